@@ -1,0 +1,1062 @@
+#region using directives
+
+using System;
+using System.IO;
+using System.Data;
+using System.Windows.Forms;
+using System.Data.Odbc;
+using System.Net.Sockets;
+using System.Text;
+using MySql.Data.MySqlClient;
+using System.Threading;
+using System.Data.SqlClient;
+using Tamir.SharpSsh.jsch;
+
+using EDI.Constant;
+using EDI.Message;
+#endregion
+
+namespace BriveVel
+{
+    public partial class AutomaticSendRecieve
+    {
+        #region Member Variables
+
+        private string Service = string.Empty;
+
+        private int m_totalSend;
+        private int m_totalRecieve;
+        private string m_connected;
+
+        private string dbHostName = string.Empty;
+        private string dbPort = string.Empty;
+        private string dbUserName = string.Empty;
+        private string dbPassword = string.Empty;
+        private string dbName = string.Empty;
+        private string dbPrefix = string.Empty;
+
+        private string sshHostName = string.Empty;
+        private string sshPortNo = string.Empty;
+        private string sshUserName = string.Empty;
+        private string sshPassword = string.Empty;
+
+        private string showCount;
+
+        private EDI.Message.Outlook m_outlook;
+
+        private DateTime eBayUpdatedDate;
+        private string eBayToken;
+        private string eBaytradingPartnerName;
+        private string eBayType = string.Empty;
+
+        private string osCommerceConnectionString;
+        private DateTime osCommerceUpdatedDate;
+        private string osCommerceTradingPartnerName;
+
+        DefaultAccountSettings m_accountSettings;
+        MYOBEntities.MYOBAccounts m_myobAccounts;
+        private string m_growLabel;
+
+        private Session session;
+        private string host;
+        private JSch jsch = new JSch();
+        private int rPort = -1;
+
+        #endregion
+
+        /// <summary>
+        /// This is design for the setting up te background worker which will be useful to get 
+        /// the mail from the mail servers
+        /// </summary>
+        /// <param name="outlook"></param>
+        /// <param name="connectedSoftware"></param>
+        public AutomaticSendRecieve(Outlook outlook, string connectedSoftware, MYOBEntities.MYOBAccounts myobAccounts,
+            DefaultAccountSettings accountSettings, string growLabel)
+        {
+            //Get the count for the draft mails
+            m_totalSend = new MessageController().GetDraftMessageCount();
+            m_connected = connectedSoftware;
+            m_growLabel = growLabel;
+
+            // This DefaultAccountSettings is used for QuickBooks to populate the Default Accounts in QB Form
+            if (accountSettings != null)
+            {
+                m_accountSettings = accountSettings.GetDefaultAccountSettings();
+            }
+            else if (myobAccounts != null)
+            {
+                this.m_myobAccounts = myobAccounts.GetMYOBAccountsSettings();
+            }
+
+            //Initialise the outlook
+            m_outlook = outlook;
+
+            //Start the background worker
+            backgroundWorkerSend();
+        }
+
+        /// <summary>
+        /// This is design for setting up the background worker which will be useful to get the orders from 
+        /// eBay servers
+        /// </summary>
+        /// <param name="ebay_Service"></param>
+        /// <param name="eBay_updatedDate"></param>
+        /// <param name="eBay_Token"></param>
+        /// <param name="eBay_tradingPartnerName"></param>
+        public AutomaticSendRecieve(string ebay_Service, DateTime eBay_updatedDate, string eBay_Token, string eBay_tradingPartnerName,
+            string eBayType)
+        {
+            Service = ebay_Service;
+            eBayUpdatedDate = eBay_updatedDate;
+            eBayToken = eBay_Token;
+            eBaytradingPartnerName = eBay_tradingPartnerName;
+            if (string.IsNullOrEmpty(eBayType))
+            {
+                this.eBayType = "SandBox";
+            }
+            else
+            {
+                this.eBayType = eBayType;
+            }
+
+            //Start the background worker
+            backgroundWorkerSend();
+        }
+
+
+        /// <summary>
+        /// This is design for setting up the background worker which will be useful to get the orders from 
+        /// osCommerce server
+        /// </summary>
+        /// <param name="osCommerce_service"></param>
+        /// <param name="commerce_UpdatedDate"></param>
+        /// <param name="commerce_oscommerceServer"></param>
+        /// <param name="os_tradingPartnerName"></param>
+        public AutomaticSendRecieve(string osCommerce_service, DateTime commerce_UpdatedDate,
+            string commerce_oscommerceServer, string os_userName, string os_password, string os_dbName,
+            string os_tradingPartnerName)
+        {
+            Service = osCommerce_service;
+            osCommerceUpdatedDate = commerce_UpdatedDate;
+            dbHostName = commerce_oscommerceServer;
+            dbUserName = os_userName;
+            dbPassword = os_password;
+            dbName = os_dbName;
+            osCommerceTradingPartnerName = os_tradingPartnerName;
+
+            //Start the background worker
+            backgroundWorkerSend();
+        }
+
+
+        /// <summary>
+        /// This is design for setting up the background worker which will be useful to send mail 
+        /// from the running application
+        /// </summary>
+        private void backgroundWorkerSend()
+        {
+            //To get the necessary values from the xml config
+            CommonUtilities _commonUtilities = CommonUtilities.GetInstance();
+            bool outboundFlag = _commonUtilities.IsOutboundFlag;
+
+            int index = 1;
+
+            //If the setconfigdata is true then it will allow you to send mail
+            if (outboundFlag)
+            {
+
+                try
+                {
+                    //Delcare dataset which will have all the draft mail
+                    DataSet _ds = new MessageController().GetDraftMails();
+                    //if not null
+                    if (_ds != null && _ds.Tables[0].Rows.Count > 0)
+                    {
+                        //Iterate through the each mail 
+                        //and pass it to outlook to send the mail
+                        foreach (DataRow _dr in _ds.Tables[0].Rows)
+                        {
+                            m_outlook.Send(_dr);
+                            index++;
+                        }
+
+                    }
+                }
+                catch (Exception ex)
+                {
+                    CommonUtilities.WriteErrorLog(ex.Message);
+                    CommonUtilities.WriteErrorLog(ex.StackTrace);
+                }
+            }
+
+            try
+            {
+                m_totalRecieve = m_outlook.GetMessageCount();
+            }
+            catch
+            {
+                //Suppress the exception
+            }
+            if (Service.Equals("eBay"))
+            {
+                backgroundWorkerEbayService();
+            }
+            else if (Service.Equals("OsCommerce"))
+            {
+                backgroundWorkerOsCommerceService();
+            }
+            else
+            {
+                //Start the background worker to recieve the mail
+                backgroundWorkerRecieve();
+            }
+
+
+        }
+
+        /// <summary>
+        /// This is design for setting up the background worker which will be useful to get the mail from the mail servers
+        /// </summary>
+        private void backgroundWorkerRecieve()
+        {
+
+            try
+            {
+                //Initialise the pop client
+                Pop3MailClient m_popClient = null;
+                try
+                {
+                    //Connect to the pop client
+                    m_popClient = m_outlook.Connect();
+                }
+                catch
+                {
+                    //Ignore the exception
+                }
+                //Get the mail one by one and save it in the database
+                for (int _index = 1; _index <= m_totalRecieve; _index++)
+                {
+
+                    m_outlook.Save(m_popClient, _index);
+                }
+                //Disconnect the pop client
+                try
+                {
+
+                    m_outlook.Disconnect(m_popClient);
+                }
+                catch
+                {
+                }
+
+            }
+            catch (Exception ex)
+            {
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
+            }
+
+            //Wait for 0.5 sec
+            Thread.Sleep(500);
+
+        }
+
+#region EBay Methods
+
+        //To save the response directly in the outbox
+        private void SaveOrder(StringBuilder sb, string orderId, string tradingPartnerName)
+        {
+            //Get the connection string
+            OdbcConnection con = new OdbcConnection();
+            con.ConnectionString = TransactionImporter.TransactionImporter.GetConnectionValueFromReg("MySQLConnectionString");
+            OdbcCommand cmdTradingPartner = new OdbcCommand();
+            cmdTradingPartner.Connection = con;
+            cmdTradingPartner.CommandText = "SELECT TradingPartnerID FROM trading_partner_schema WHERE TPName=?";
+            cmdTradingPartner.Parameters.AddWithValue("TPName", tradingPartnerName ?? string.Empty);
+            con.Open();
+            OdbcDataReader odbcDatareader = cmdTradingPartner.ExecuteReader();
+
+            String TradingPartnerName = string.Empty;
+
+            //While reader reads the row
+            while (odbcDatareader.Read())
+            {
+                //Reading the TradingPartnerID
+                TradingPartnerName = odbcDatareader[0].ToString();
+            }
+            odbcDatareader.Close();
+            cmdTradingPartner.Dispose();
+            con.Close();
+
+            MemoryStream m1 = null;
+            string attachName = "eBay " + (char)32 + tradingPartnerName + (char)32 + orderId;
+            try
+            {
+
+                //Inserting the order to message_schema
+                con.Open();
+                string ss = sb.ToString();
+                byte[] str = System.Text.Encoding.ASCII.GetBytes(ss);
+
+                m1 = new MemoryStream(str);
+                BinaryReader br = new BinaryReader(m1);
+
+
+
+                string strdate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+
+                OdbcParameter param = new OdbcParameter("parameterName", br.ReadBytes((int)m1.Length));
+
+                string strMessageSql = string.Empty;
+
+                strMessageSql = "INSERT INTO message_schema (MessageDate,Status,FromAddress,Subject,ReadFlag,TradingPartnerID,MailProtocolID) VALUES ('" + strdate + "','3',?,?,0," + TradingPartnerName + ",'4'"
+                      + ")";
+                cmdTradingPartner.Connection = con;
+                cmdTradingPartner.CommandText = strMessageSql;
+                cmdTradingPartner.Parameters.Clear();
+                cmdTradingPartner.Parameters.AddWithValue("FromAddress", tradingPartnerName ?? string.Empty);
+                cmdTradingPartner.Parameters.AddWithValue("Subject", "Order " + orderId);
+                cmdTradingPartner.ExecuteNonQuery();
+                cmdTradingPartner.Dispose();
+                con.Close();
+
+                //Getting the MessageID from the message_schema
+                OdbcCommand cmd4 = new OdbcCommand();
+                con.Open();
+                cmd4.Connection = con;
+                cmd4.CommandText = "SELECT MAX(MessageID) FROM message_schema";
+                object val3 = cmd4.ExecuteScalar();
+                cmd4.Dispose();
+                con.Close();
+
+                //Inserting into the mail attachment
+                String insertAttachmentSQL = string.Empty;
+                if (val3 != null)
+                {
+
+                    insertAttachmentSQL = "INSERT INTO mail_attachment (MessageID,AttachName,AttachFile,Status) VALUES (" + val3.ToString() + ",?,?,'3')";
+                }
+
+                OdbcCommand cmdAttachment = new OdbcCommand();
+                con.Open();
+                cmdAttachment.Connection = con;
+                cmdAttachment.CommandText = insertAttachmentSQL;
+                cmdAttachment.Parameters.AddWithValue("AttachName", attachName);
+                cmdAttachment.Parameters.Add(param);
+                cmdAttachment.ExecuteNonQuery();
+                con.Close();
+
+                br.Close();
+                m1.Close();
+
+                String strUpdateLastImportedDate = " UPDATE trading_partner_schema SET LastUpdatedDate = '" + strdate + "' WHERE TradingPartnerID =" + TradingPartnerName + "";
+                OdbcCommand cmdLastImportedDate = new OdbcCommand();
+                cmdLastImportedDate.Connection = con;
+                con.Open();
+                cmdLastImportedDate.CommandText = strUpdateLastImportedDate;
+                cmdLastImportedDate.ExecuteNonQuery();
+                cmdLastImportedDate.Dispose();
+                con.Close();
+
+            }
+            catch (Exception exception)
+            {
+                CommonUtilities.WriteErrorLog(exception.Message.ToString());
+                CommonUtilities.WriteErrorLog(exception.StackTrace.ToString());
+            }
+        }
+
+#endregion
+
+#region OsCommerce Methods
+
+#region Method for getting total value
+
+        /// <summary>
+        /// Getting total value of an order from database
+        /// </summary>
+        /// <param name="connectionString">mysql database connection string</param>
+        /// <param name="version">number of database tables</param>
+        /// <param name="orderID">query with this id to get total</param>
+        /// <returns>total</returns>
+        /// <accessibility>public</accessibility>
+        public string GetTotal(string connectionString, int version, string orderID)
+        {
+            string total = string.Empty;
+            if (!string.IsNullOrEmpty(sshHostName))
+            {
+
+                try
+                {
+                    if (session.isConnected() == true)
+                    {
+                        try
+                        {
+                            MySqlConnection mySqlConnection = new MySqlConnection();
+                            MySqlCommand mySqlCommand = new MySqlCommand();
+
+                            mySqlConnection.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout =30;";
+                            mySqlConnection.Open();
+
+                            mySqlCommand = new MySqlCommand();
+                            mySqlCommand.Connection = mySqlConnection;
+
+                            //Query to get totalvalue
+                            string commandText = string.Empty;
+                            commandText = "SELECT value FROM " + dbPrefix.Trim() + "orders_total WHERE orders_id =@orderId AND class='ot_total'";
+                            mySqlCommand.CommandText = commandText;
+                            mySqlCommand.Parameters.AddWithValue("@orderId", orderID);
+                            MySqlDataAdapter comDataAdapter = new MySqlDataAdapter(mySqlCommand);
+
+                            DataSet totalinfo = new DataSet();
+                            comDataAdapter.Fill(totalinfo);
+
+                            if (totalinfo == null)
+                            {
+                                return null;
+                            }
+
+                            if (totalinfo.Tables[0].Rows.Count == 0)
+                            {
+                                return null;
+                            }
+
+                            total = totalinfo.Tables[0].Rows[0][0].ToString();
+                            mySqlCommand.Dispose();
+                            mySqlConnection.Close();
+
+
+                        }
+                        catch (SocketException e)
+                        {
+                            CommonUtilities.WriteErrorLog("Connection timeout for the OSCommerce.Please try again.\n" + e.Message);
+                            session.disconnect();
+                        }
+                        catch
+                        {
+                            //suppress exception
+                        }
+                    }
+                }
+                catch
+                {
+                    //suppress exception
+                }
+
+            }
+            else
+            {
+
+
+                //Select The OrderID
+                MySqlConnection mySqlConn = new MySqlConnection();
+                if (dbPort == string.Empty || dbPort == "3306")
+                {
+                    connectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                }
+                else
+                {
+                    connectionString = "Server=" + dbHostName + ";Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                }
+                mySqlConn.ConnectionString = connectionString;
+                MySqlCommand mysqlcmd = new MySqlCommand();
+                mysqlcmd.Connection = mySqlConn;
+
+                string ssql = string.Empty;
+
+                //Query to get totalvalue
+                ssql = "SELECT value FROM " + dbPrefix.Trim() + "orders_total WHERE orders_id =@orderId AND class='ot_total'";
+                mysqlcmd.CommandText = ssql;
+                mysqlcmd.Parameters.AddWithValue("@orderId", orderID);
+
+                mySqlConn.Open();
+                MySqlDataAdapter ad = new MySqlDataAdapter(mysqlcmd);
+
+                DataSet totalinfo = new DataSet();
+                ad.Fill(totalinfo);
+
+                mysqlcmd.Dispose();
+                mySqlConn.Close();
+
+                if (totalinfo == null)
+                {
+                    return string.Empty;
+                }
+
+                if (totalinfo.Tables[0].Rows.Count == 0)
+                {
+                    return string.Empty;
+                }
+
+                total = totalinfo.Tables[0].Rows[0][0].ToString();
+
+            }
+
+            return total;
+
+        }
+
+        #endregion
+
+#region Method to check whether the OSCommerce is in oscommerce_orders or orders table
+
+        /// <summary>
+        /// Check whether the OSCommerce is in oscommerce_orders or orders table
+        /// </summary>
+        public bool CheckOrderV2(string oscServer, string userName, string password, string databaseName)
+        {
+            //For the latest version of OSC with separate tables
+
+            try
+            {
+
+                MySqlConnection mySqlCon = new MySqlConnection();
+                MySqlCommand mySqlCommand = new MySqlCommand();
+
+                if (!string.IsNullOrEmpty(sshHostName))
+                {
+                    int port = 22; //SSH Port      
+                    try
+                    {
+                        session = jsch.getSession(sshUserName, sshHostName, port);
+                        session.setHost(sshHostName);
+                        session.setPassword(sshPassword);
+                        UserInfo ui = new AutomaticSendRecieve.MyUserInfo();
+                        session.setUserInfo(ui);
+                        session.connect();
+                        session.setPortForwardingL(Convert.ToInt32(dbPort), dbHostName, Convert.ToInt32(sshPortNo));
+
+                        if (session.isConnected() == true)
+                        {
+                            try
+                            {
+                                MySqlConnection mySqlCon1 = new MySqlConnection();
+                                MySqlCommand mySqlCommand1 = new MySqlCommand();
+
+                                mySqlCon1.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+
+
+                                if (mySqlCon1.State != ConnectionState.Open)
+                                {
+                                    mySqlCon1.Open();
+                                }
+
+                                mySqlCommand1 = new MySqlCommand();
+                                mySqlCommand1.Connection = mySqlCon1;
+
+                                osCommerceConnectionString = mySqlCon1.ConnectionString;
+
+                                mySqlCommand1.CommandText = "SHOW TABLES IN " + dbName + "";
+
+
+                                MySqlDataReader mySqlDataReader = mySqlCommand1.ExecuteReader();
+
+
+                                bool tableFound1 = true;
+
+                                while (mySqlDataReader.Read())
+                                {
+
+                                    if ((mySqlDataReader[0].ToString()).ToLower() == dbPrefix.Trim() + "orders")
+                                    {
+                                        tableFound1 = true;
+                                        break;
+                                    }
+                                    tableFound1 = false;
+                                }
+
+                                mySqlDataReader.Close();
+                                mySqlCommand1.Dispose();
+
+
+                                if (mySqlCon1.State != ConnectionState.Closed)
+                                {
+                                    mySqlCon1.Close();
+                                }
+
+                                return tableFound1;
+
+                            }
+                            catch (SocketException ioe)
+                            {
+                                CommonUtilities.WriteErrorLog("Connection timeout for the OSCommerce.Please try again.");
+                                session.disconnect();
+                                return false;
+                            }
+                            catch
+                            {
+                                //Suppress exception
+                            }
+                        }
+                    }
+                    catch (SocketException exSocketEx)
+                    {
+                        CommonUtilities.WriteErrorLog(exSocketEx.Message + exSocketEx.StackTrace);
+                        session.disconnect();
+                        return false;
+                    }
+                    catch (Exception exEx)
+                    {
+                        CommonUtilities.WriteErrorLog(exEx.Message + exEx.StackTrace);
+                        session.disconnect();
+                        return false;
+
+                    }
+
+                }
+                else
+                {
+                    mySqlCon = new MySqlConnection();
+                    string connectStr = string.Empty;
+                    if (dbPort == string.Empty || dbPort == "3306")
+                    {
+                        connectStr = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                    }
+                    else
+                    {
+                        connectStr = "Server=" + dbHostName + ";Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                    }
+                    mySqlCon.ConnectionString = connectStr;
+                    mySqlCommand = new MySqlCommand();
+                    mySqlCommand.Connection = mySqlCon;
+
+                    osCommerceConnectionString = connectStr;
+
+                    mySqlCommand.CommandText = "SHOW TABLES IN " + databaseName + "";
+                    mySqlCon.Open();
+
+                    MySqlDataReader mySqlDataReader = mySqlCommand.ExecuteReader();
+                    bool tableFound = true;
+                    while (mySqlDataReader.Read())
+                    {
+                        //If found the extra table then it is oscommerce_table else normal osc
+                        if ((mySqlDataReader[0].ToString()).ToLower() == dbPrefix.Trim() + "orders")
+                        {
+                            tableFound = true;
+                            break;
+                        }
+                        tableFound = false;
+                    }
+                    mySqlDataReader.Close();
+                    mySqlCommand.Dispose();
+                    mySqlCon.Close();
+                    return tableFound;
+                }
+
+            }
+            catch (Exception ex)
+            {
+                CommonUtilities.WriteErrorLog(ex.Message.ToString());
+                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                //Return false for making the method as always return value
+                return false;
+            }
+            //Return false for making the method as alsways return value
+            return false;
+        }
+        /// <summary>
+        /// Check whether the OSCommerce is in oscommerce_orders or orders table
+        /// </summary>
+        public bool CheckOrderV3(string oscServer, string userName, string password, string databaseName)
+        {
+            //For the latest version of OSC with separate tables
+            try
+            {
+
+                MySqlConnection mySqlCon = new MySqlConnection();
+                MySqlCommand mySqlCommand = new MySqlCommand();
+
+                if (!string.IsNullOrEmpty(sshHostName))
+                {
+                    MySqlConnection mySqlCon1 = new MySqlConnection();
+                    MySqlCommand mySqlCommand1 = new MySqlCommand();
+
+                    if (session.isConnected() == true)
+                    {
+                        try
+                        {
+                            mySqlCon1.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+
+
+                            if (mySqlCon1.State != ConnectionState.Open)
+                            {
+                                mySqlCon1.Open();
+                            }
+
+                            mySqlCommand1 = new MySqlCommand();
+                            mySqlCommand1.Connection = mySqlCon1;
+                            osCommerceConnectionString = mySqlCon1.ConnectionString;
+
+                            mySqlCommand1.CommandText = "SHOW TABLES IN " + dbName + "";
+
+
+                            MySqlDataReader mySqlDataReader = mySqlCommand1.ExecuteReader();
+
+
+                            bool tableFound1 = true;
+
+                            while (mySqlDataReader.Read())
+                            {
+
+                                if ((mySqlDataReader[0].ToString()).ToLower() == dbPrefix.Trim() + "osc_orders")
+                                {
+                                    tableFound1 = true;
+                                    break;
+                                }
+                                tableFound1 = false;
+                            }
+
+                            mySqlDataReader.Close();
+                            mySqlCommand1.Dispose();
+                            if (mySqlCon1.State != ConnectionState.Closed)
+                            {
+                                mySqlCon1.Close();
+                            }
+
+                            return tableFound1;
+                        }
+                        catch (SocketException ioe)
+                        {
+                            CommonUtilities.WriteErrorLog("Connection timeout for the OSCommerce.Please try again.\n" + ioe.Message);
+                            session.disconnect();
+                            return false;
+                        }
+                        catch
+                        {
+                            //Suppress exception
+                        }
+                    }
+
+                }
+                else
+                {
+                    mySqlCon = new MySqlConnection();
+
+                    string connectStr = string.Empty;
+                    if (dbPort == string.Empty || dbPort == "3306")
+                    {
+                        connectStr = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                    }
+                    else
+                    {
+                        connectStr = "Server=" + dbHostName + ";Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                    }
+
+                    mySqlCon.ConnectionString = connectStr;
+                    mySqlCommand = new MySqlCommand();
+                    mySqlCommand.Connection = mySqlCon;
+                    osCommerceConnectionString = connectStr;
+                    mySqlCommand.CommandText = "SHOW TABLES IN " + dbName + "";
+                    mySqlCon.Open();
+
+                    MySqlDataReader mySqlDataReader = mySqlCommand.ExecuteReader();
+                    bool tableFound = true;
+                    while (mySqlDataReader.Read())
+                    {
+
+                        if ((mySqlDataReader[0].ToString()).ToLower() == dbPrefix.Trim() + "osc_orders")
+                        {
+                            tableFound = true;
+                            break;
+                        }
+                        tableFound = false;
+                    }
+                    mySqlDataReader.Close();
+                    mySqlCommand.Dispose();
+                    mySqlCon.Close();
+                    return tableFound;
+                }
+
+            }
+            catch (SocketException ioe)
+            {
+                CommonUtilities.WriteErrorLog("Test Connection Failed.Please enter the correct details & try again.");
+                session.disconnect();
+
+            }
+            catch (Exception ex)
+            {
+                CommonUtilities.WriteErrorLog("Test Connection Failed.Please enter the correct details & try again.");
+                if (session != null)
+                {
+                    session.disconnect();
+                }
+                CommonUtilities.WriteErrorLog(ex.Message.ToString());
+                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                return false;
+
+
+
+            }
+            //Return false for making the method as alsways return value
+            return false;
+        }
+        #endregion
+
+        #region Method for getting shipping details
+
+        /// <summary>
+        /// Getting shipping details from osCommerce table
+        /// </summary>
+        /// <param name="connectionString">mysql database connection string</param>
+        /// <param name="version">number of database tables</param>
+        /// <param name="orderID">query with this id to get shipping details</param>
+        /// <returns>shipping and shipping cost</returns>
+        /// <accessibility>public</accessibility>
+        public string[] GetShippingDetails(string connectionString, int version, string orderID)
+        {
+            string[] shipping = new string[2];
+
+            if (!string.IsNullOrEmpty(sshHostName))
+            {
+                try
+                {
+                    if (session.isConnected() == true)
+                    {
+                        try
+                        {
+                            MySqlConnection mySqlConnection = new MySqlConnection();
+                            MySqlCommand mySqlCommand = new MySqlCommand();
+
+                            mySqlConnection.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+
+                            if (mySqlConnection.State != ConnectionState.Open)
+                            {
+                                mySqlConnection.Open();
+                            }
+
+                            mySqlCommand = new MySqlCommand();
+                            mySqlCommand.Connection = mySqlConnection;
+
+                            //Query to get the value for total,subtotal &shipping from the osc order_total
+                            string commandText = string.Empty;
+                            commandText = "SELECT title,value FROM " + dbPrefix.Trim() + "orders_total WHERE orders_id =@orderId AND class='ot_shipping'";
+
+                            mySqlCommand.CommandText = commandText;
+                            mySqlCommand.Parameters.AddWithValue("@orderId", orderID);
+                            MySqlDataAdapter comDataAdapter = new MySqlDataAdapter(mySqlCommand);
+
+                            DataSet totalinfo = new DataSet();
+                            comDataAdapter.Fill(totalinfo);
+
+                            if (totalinfo == null)
+                            {
+                                return null;
+                            }
+
+                            if (totalinfo.Tables[0].Rows.Count == 0)
+                            {
+                                return null;
+                            }
+
+                            shipping[0] = totalinfo.Tables[0].Rows[0][0].ToString();
+                            shipping[1] = totalinfo.Tables[0].Rows[0][1].ToString();
+                            mySqlCommand.Dispose();
+                            if (mySqlConnection.State != ConnectionState.Closed)
+                            {
+                                mySqlConnection.Close();
+                            }
+                        }
+                        catch (SocketException ioe)
+                        {
+                            CommonUtilities.WriteErrorLog("Connection timeout for the OSCommerce.Please try again.\n" + ioe.Message);
+                            session.disconnect();
+                        }
+                        catch
+                        {
+                            //Suppress exception
+                        }
+                    }
+                }
+                catch
+                {
+                    //Suppress exception
+                }
+            }
+            else
+            {
+                MySqlConnection mySqlConn = new MySqlConnection();
+                mySqlConn.ConnectionString = connectionString;
+                MySqlCommand mysqlcmd = new MySqlCommand();
+                mysqlcmd.Connection = mySqlConn;
+
+                //Select The OrderID
+                string ssql = string.Empty;
+
+                //Query to get the value for total,subtotal &shipping from the osc order_total
+                ssql = "SELECT title,value FROM " + dbPrefix.Trim() + "orders_total WHERE orders_id =@orderId AND class='ot_shipping'";
+
+                mysqlcmd.CommandText = ssql;
+                mysqlcmd.Parameters.AddWithValue("@orderId", orderID);
+                mySqlConn.Open();
+                MySqlDataAdapter ad = new MySqlDataAdapter(mysqlcmd);
+
+                DataSet totalinfo = new DataSet();
+                ad.Fill(totalinfo);
+
+
+                mysqlcmd.Dispose();
+                mySqlConn.Close();
+
+                if (totalinfo == null)
+                {
+                    return null;
+                }
+
+                if (totalinfo.Tables[0].Rows.Count == 0)
+                {
+                    return null;
+                }
+
+                shipping[0] = totalinfo.Tables[0].Rows[0][0].ToString();
+                shipping[1] = totalinfo.Tables[0].Rows[0][1].ToString();
+            }
+
+            return shipping;
+
+        }
+
+        public class MyUserInfo : UserInfo
+        {
+            private String passwd;
+
+            public String getPassword() { return passwd; }
+
+            public bool promptYesNo(String str)
+            {
+                return true;
+            }
+
+            public String getPassphrase() { return null; }
+
+            public bool promptPassphrase(String message)
+            {
+                return true;
+            }
+
+            public bool promptPassword(String message)
+            {
+
+                return true;
+            }
+
+            public void showMessage(String message)
+            {
+
+            }
+        }
+
+
+
+
+        #endregion
+
+        //To save the response directly in the outbox
+        private void Save(StringBuilder respData, string orderId, string tradingPartnerName)
+        {
+            //Get the connection string
+            OdbcConnection con = new OdbcConnection();
+            con.ConnectionString = TransactionImporter.TransactionImporter.GetConnectionValueFromReg("MySQLConnectionString");
+            OdbcCommand cmdTradingPartner = new OdbcCommand();
+            cmdTradingPartner.Connection = con;
+            cmdTradingPartner.CommandText = @"SELECT TradingPartnerID FROM trading_partner_schema WHERE TPName=?";
+            cmdTradingPartner.Parameters.AddWithValue("TPName", tradingPartnerName ?? string.Empty);
+            con.Open();
+            OdbcDataReader odbcDatareader = cmdTradingPartner.ExecuteReader();
+
+            String TradingPartnerName = string.Empty;
+
+            //While reader reads the row
+            while (odbcDatareader.Read())
+            {
+                //Reading the TradingPartnerID
+                TradingPartnerName = odbcDatareader[0].ToString();
+            }
+            odbcDatareader.Close();
+            cmdTradingPartner.Dispose();
+            con.Close();
+
+            MemoryStream m1 = null;
+            string attachName = "OSCommerce " + (char)32 + tradingPartnerName + (char)32 + orderId;
+            try
+            {
+
+                //Inserting the order to message_schema
+                con.Open();
+                string ss = respData.ToString();
+                byte[] str = System.Text.Encoding.ASCII.GetBytes(ss);
+
+                m1 = new MemoryStream(str);
+                BinaryReader br = new BinaryReader(m1);
+
+
+
+                string strdate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+
+                OdbcParameter param = new OdbcParameter("parameterName", br.ReadBytes((int)m1.Length));
+
+                
+                string strMessageSql = string.Empty;
+
+                strMessageSql = "INSERT INTO message_schema (MessageDate,Status,FromAddress,Subject,ReadFlag,TradingPartnerID,MailProtocolID) VALUES ('" + strdate + "','3',?,?,0," + TradingPartnerName + ",'5'" 
+                      + ")";
+                cmdTradingPartner.Connection = con;
+                cmdTradingPartner.CommandText = strMessageSql;
+                cmdTradingPartner.Parameters.Clear();
+                cmdTradingPartner.Parameters.AddWithValue("FromAddress", tradingPartnerName ?? string.Empty);
+                cmdTradingPartner.Parameters.AddWithValue("Subject", "Order " + orderId);
+                cmdTradingPartner.ExecuteNonQuery();
+                cmdTradingPartner.Dispose();
+                con.Close();
+
+                //Getting the MessageID from the message_schema
+                OdbcCommand cmd4 = new OdbcCommand();
+                con.Open();
+                cmd4.Connection = con;
+                cmd4.CommandText = "SELECT MAX(MessageID) FROM message_schema";
+                object val3 = cmd4.ExecuteScalar();
+                cmd4.Dispose();
+                con.Close();
+
+                //Inserting into the mail attachment
+                String insertAttachmentSQL = string.Empty;
+                if (val3 != null)
+                {
+
+                    insertAttachmentSQL = "INSERT INTO mail_attachment (MessageID,AttachName,AttachFile,Status) VALUES (" + val3.ToString() + ",?,?,'3')";
+                }
+
+                OdbcCommand cmdAttachment = new OdbcCommand();
+                con.Open();
+                cmdAttachment.Connection = con;
+                cmdAttachment.CommandText = insertAttachmentSQL;
+                cmdAttachment.Parameters.AddWithValue("AttachName", attachName);
+                cmdAttachment.Parameters.Add(param);
+                cmdAttachment.ExecuteNonQuery();
+                con.Close();
+
+                br.Close();
+                m1.Close();
+
+                String strUpdateLastImportedDate = " UPDATE trading_partner_schema SET LastUpdatedDate = '" + strdate + "' WHERE TradingPartnerID =" + TradingPartnerName + "";
+                OdbcCommand cmdLastImportedDate = new OdbcCommand();
+                cmdLastImportedDate.Connection = con;
+                con.Open();
+                cmdLastImportedDate.CommandText = strUpdateLastImportedDate;
+                cmdLastImportedDate.ExecuteNonQuery();
+                cmdLastImportedDate.Dispose();
+                con.Close();
+
+            }
+            catch (Exception exception)
+            {
+                CommonUtilities.WriteErrorLog(exception.Message.ToString());
+                CommonUtilities.WriteErrorLog(exception.StackTrace.ToString());
+            }
+        }
+
+
+
+#endregion
+    }
+}

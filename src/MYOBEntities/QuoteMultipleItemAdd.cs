@@ -1,0 +1,511 @@
+using TransactionImporter;
+
+namespace MYOBEntities
+{
+    /// <summary>
+    /// Flat record for one quote line with its customer, tax, freight and payment details. Every
+    /// value is kept as the text it arrived as. Nothing is parsed, trimmed or checked here, so
+    /// callers must convert and validate each field themselves.
+    /// </summary>
+    public class QuoteMultipleItemAdd
+    {
+        /// <summary>
+        /// Every field starts as null. A column that was never set therefore reads back as null
+        /// rather than an empty string, and consumers must handle both.
+        /// </summary>
+        private string m_CoLastName;
+        private string m_FirstName;
+        private string m_AddressLine1;
+        private string m_AddressLine2;
+        private string m_AddressLine3;
+        private string m_AddressLine4;
+        private string m_Phone1;
+        private string m_Phone2;
+        private string m_Phone3;
+        private string m_Fax;
+        private string m_Email;        
+        /// <summary>
+        /// Inclusive is stored as free text. This class does not enforce which values are allowed
+        /// or decide whether the line prices include tax.
+        /// </summary>
+        private string m_Inclusive;
+        private string m_InvoiceNumber;
+        private string m_SaleDate;
+        private string m_CustomersNumber;
+        private string m_ShipVia;
+        private string m_ItemNumber;
+        private string m_DeliveryStatus;
+        /// <summary>
+        /// The quantity, price, discount and total fields are independent strings. No total is
+        /// recomputed when a quantity or price changes, so they can disagree if only one is
+        /// updated.
+        /// </summary>
+        private string m_Quantity;
+        private string m_Description;
+        private string m_ExTaxPrice;
+        private string m_IncTaxPrice;
+        private string m_Discount;
+        private string m_ExTaxTotal;
+        private string m_IncTaxTotal;
+        private string m_Comment;
+        private string m_Memo;
+        private string m_SalespersonLastName;
+        private string m_SalespersonFirstName;
+        private string m_ShippingDate;
+        private string m_TaxCode;
+        /// <summary>
+        /// Line tax amounts are kept as given and are not checked against TaxCode or against the
+        /// ex-tax and inc-tax totals.
+        /// </summary>
+        private string m_NonGSTLCTAmount;
+        private string m_GSTAmount;
+        private string m_LCTAmount;
+        /// <summary>
+        /// The freight fields mirror the line tax fields but are stored separately. Changing one
+        /// set never updates the other.
+        /// </summary>
+        private string m_FreightExTaxAmount;
+        private string m_FreightIncTaxAmount;
+        private string m_FreightTaxCode;
+        private string m_FreightNonGSTLCTAmount;
+        private string m_FreightGSTAmount;
+        private string m_FreightLCTAmount;
+        /// <summary>
+        /// The currency code and exchange rate are passed through untouched. Amounts are not
+        /// converted between currencies here.
+        /// </summary>
+        private string m_CurrencyCode;
+        private string m_ExchangeRate;
+        private string m_PaymentlsDue;
+        /// <summary>
+        /// Day counts and percentages are text, so a value such as "7" or "2.5" must be parsed by
+        /// the consumer. No range or sign is enforced.
+        /// </summary>
+        private string m_DiscountDays;
+        private string m_BalanceDueDays;
+        private string m_PercentDiscount;
+        private string m_PercentMonthlyCharge;
+        private string m_AmountPaid;
+        private string m_PaymentMethod;
+        private string m_PaymentNotes;
+        /// <summary>
+        /// The card and drawer fields are held as plain strings in memory with no masking,
+        /// formatting or length check applied by this class.
+        /// </summary>
+        private string m_CardNumber;
+        private string m_ExpiryDate;
+        private string m_AuthorisationCode;
+        private string m_DrawerBSB;
+        private string m_DrawerAccountNumber;
+        private string m_DrawerAccountName;
+        private string m_DrawerChequeNumber;
+        private string m_Category;
+        private string m_Location;
+        private string m_CardID;
+        private string m_RecordID;
+
+        /// <summary>
+        /// The constructor is empty, so a new instance has every property null until it is
+        /// assigned.
+        /// </summary>
+        public QuoteMultipleItemAdd()
+        {
+        }
+        
+        /// <summary>
+        /// All properties below are plain get/set wrappers over the matching field. Assigning a
+        /// value replaces it with no side effects and no change notification.
+        /// </summary>
+        public string CoLastName
+        {
+            get { return m_CoLastName; }
+            set { m_CoLastName = value; }
+        }
+
+        public string FirstName
+        {
+            get { return m_FirstName; }
+            set { m_FirstName = value; }
+        }
+
+        public string AddressLine1
+        {
+            get { return m_AddressLine1; }
+            set { m_AddressLine1 = value; }
+        }
+
+        public string AddressLine2
+        {
+            get { return m_AddressLine2; }
+            set { m_AddressLine2 = value; }
+        }
+
+        public string AddressLine3
+        {
+            get { return m_AddressLine3; }
+            set { m_AddressLine3 = value; }
+        }
+
+        public string AddressLine4
+        {
+            get { return m_AddressLine4; }
+            set { m_AddressLine4 = value; }
+        }
+
+        public string Phone1
+        {
+            get { return m_Phone1; }
+            set { m_Phone1 = value; }
+        }
+
+        public string Phone2
+        {
+            get { return m_Phone2; }
+            set { m_Phone2 = value; }
+        }
+
+        public string Phone3
+        {
+            get { return m_Phone3; }
+            set { m_Phone3 = value; }
+        }
+
+        public string Fax
+        {
+            get { return m_Fax; }
+            set { m_Fax = value; }
+        }
+
+        public string Email
+        {
+            get { return m_Email; }
+            set { m_Email = value; }
+        }
+
+        public string Inclusive
+        {
+            get { return m_Inclusive; }
+            set { m_Inclusive = value; }
+        }
+
+        /// <summary>
+        /// InvoiceNumber is the same kind of key that MYOBQuoteEntryCollection searches by.
+        /// Matching there is exact and case-sensitive, so stray spaces or a different case prevent
+        /// a match.
+        /// </summary>
+        public string InvoiceNumber
+        {
+            get { return m_InvoiceNumber; }
+            set { m_InvoiceNumber = value; }
+        }
+
+        public string SaleDate
+        {
+            get { return m_SaleDate; }
+            set { m_SaleDate = value; }
+        }
+
+        public string CustomersNumber
+        {
+            get { return m_CustomersNumber; }
+            set { m_CustomersNumber = value; }
+        }
+
+        public string ShipVia
+        {
+            get { return m_ShipVia; }
+            set { m_ShipVia = value; }
+        }
+
+        public string ItemNumber
+        {
+            get { return m_ItemNumber; }
+            set { m_ItemNumber = value; }
+        }
+
+        public string DeliveryStatus
+        {
+            get { return m_DeliveryStatus; }
+            set { m_DeliveryStatus = value; }
+        }
+
+        /// <summary>
+        /// Quantity accepts any text, including empty, zero or negative values. Validation belongs
+        /// to whatever consumes this record.
+        /// </summary>
+        public string Quantity
+        {
+            get { return m_Quantity; }
+            set { m_Quantity = value; }
+        }
+
+        public string Description
+        {
+            get { return m_Description; }
+            set { m_Description = value; }
+        }
+
+        /// <summary>
+        /// Both ex-tax and inc-tax prices are kept. Neither is derived from the other, so setting
+        /// one leaves the other unchanged.
+        /// </summary>
+        public string ExTaxPrice
+        {
+            get { return m_ExTaxPrice; }
+            set { m_ExTaxPrice = value; }
+        }
+
+        public string IncTaxPrice
+        {
+            get { return m_IncTaxPrice; }
+            set { m_IncTaxPrice = value; }
+        }
+
+        public string Discount
+        {
+            get { return m_Discount; }
+            set { m_Discount = value; }
+        }
+
+        public string ExTaxTotal
+        {
+            get { return m_ExTaxTotal; }
+            set { m_ExTaxTotal = value; }
+        }
+
+        public string IncTaxTotal
+        {
+            get { return m_IncTaxTotal; }
+            set { m_IncTaxTotal = value; }
+        }
+
+        public string Comment
+        {
+            get { return m_Comment; }
+            set { m_Comment = value; }
+        }
+
+        public string Memo
+        {
+            get { return m_Memo; }
+            set { m_Memo = value; }
+        }
+
+        public string SalespersonLastName
+        {
+            get { return m_SalespersonLastName; }
+            set { m_SalespersonLastName = value; }
+        }
+
+        public string SalespersonFirstName
+        {
+            get { return m_SalespersonFirstName; }
+            set { m_SalespersonFirstName = value; }
+        }
+
+        public string ShippingDate
+        {
+            get { return m_ShippingDate; }
+            set { m_ShippingDate = value; }
+        }
+
+        public string TaxCode
+        {
+            get { return m_TaxCode; }
+            set { m_TaxCode = value; }
+        }
+
+        public string NonGSTLCTAmount
+        {
+            get { return m_NonGSTLCTAmount; }
+            set { m_NonGSTLCTAmount = value; }
+        }
+
+        public string GSTAmount
+        {
+            get { return m_GSTAmount; }
+            set { m_GSTAmount = value; }
+        }
+
+        public string LCTAmount
+        {
+            get { return m_LCTAmount; }
+            set { m_LCTAmount = value; }
+        }
+
+        public string FreightExTaxAmount
+        {
+            get { return m_FreightExTaxAmount; }
+            set { m_FreightExTaxAmount = value; }
+        }
+
+        public string FreightIncTaxAmount
+        {
+            get { return m_FreightIncTaxAmount; }
+            set { m_FreightIncTaxAmount = value; }
+        }
+
+        public string FreightTaxCode
+        {
+            get { return m_FreightTaxCode; }
+            set { m_FreightTaxCode = value; }
+        }
+
+        public string FreightNonGSTLCTAmount
+        {
+            get { return m_FreightNonGSTLCTAmount; }
+            set { m_FreightNonGSTLCTAmount = value; }
+        }
+
+        public string FreightGSTAmount
+        {
+            get { return m_FreightGSTAmount; }
+            set { m_FreightGSTAmount = value; }
+        }
+
+        public string FreightLCTAmount
+        {
+            get { return m_FreightLCTAmount; }
+            set { m_FreightLCTAmount = value; }
+        }
+
+        public string CurrencyCode
+        {
+            get { return m_CurrencyCode; }
+            set { m_CurrencyCode = value; }
+        }
+
+        /// <summary>
+        /// ExchangeRate is not parsed here. Its decimal separator depends on the source text and on
+        /// the culture used when the consumer converts it.
+        /// </summary>
+        public string ExchangeRate
+        {
+            get { return m_ExchangeRate; }
+            set { m_ExchangeRate = value; }
+        }
+
+        /// <summary>
+        /// PaymentlsDue keeps its name as declared. Any code that binds or maps properties by name
+        /// must use this exact spelling.
+        /// </summary>
+        public string PaymentlsDue
+        {
+            get { return m_PaymentlsDue; }
+            set { m_PaymentlsDue = value; }
+        }
+
+        public string DiscountDays
+        {
+            get { return m_DiscountDays; }
+            set { m_DiscountDays = value; }
+        }
+
+        public string BalanceDueDays
+        {
+            get { return m_BalanceDueDays; }
+            set { m_BalanceDueDays = value; }
+        }
+
+        public string PercentDiscount
+        {
+            get { return m_PercentDiscount; }
+            set { m_PercentDiscount = value; }
+        }
+
+        public string PercentMonthlyCharge
+        {
+            get { return m_PercentMonthlyCharge; }
+            set { m_PercentMonthlyCharge = value; }
+        }
+
+        public string AmountPaid
+        {
+            get { return m_AmountPaid; }
+            set { m_AmountPaid = value; }
+        }
+
+        public string PaymentMethod
+        {
+            get { return m_PaymentMethod; }
+            set { m_PaymentMethod = value; }
+        }
+
+        public string PaymentNotes
+        {
+            get { return m_PaymentNotes; }
+            set { m_PaymentNotes = value; }
+        }
+
+        public string CardNumber
+        {
+            get { return m_CardNumber; }
+            set { m_CardNumber = value; }
+        }
+
+        public string ExpiryDate
+        {
+            get { return m_ExpiryDate; }
+            set { m_ExpiryDate = value; }
+        }
+
+        public string AuthorisationCode
+        {
+            get { return m_AuthorisationCode; }
+            set { m_AuthorisationCode = value; }
+        }
+
+        public string DrawerBSB
+        {
+            get { return m_DrawerBSB; }
+            set { m_DrawerBSB = value; }
+        }
+
+        public string DrawerAccountNumber
+        {
+            get { return m_DrawerAccountNumber; }
+            set { m_DrawerAccountNumber = value; }
+        }
+
+        public string DrawerAccountName
+        {
+            get { return m_DrawerAccountName; }
+            set { m_DrawerAccountName = value; }
+        }
+
+        public string DrawerChequeNumber
+        {
+            get { return m_DrawerChequeNumber; }
+            set { m_DrawerChequeNumber = value; }
+        }
+
+        public string Category
+        {
+            get { return m_Category; }
+            set { m_Category = value; }
+        }
+
+        public string Location
+        {
+            get { return m_Location; }
+            set { m_Location = value; }
+        }
+
+        public string CardID
+        {
+            get { return m_CardID; }
+            set { m_CardID = value; }
+        }
+
+        /// <summary>
+        /// RecordID and CardID are stored verbatim. This class does not check whether they are
+        /// unique or whether they agree with the name fields.
+        /// </summary>
+        public string RecordID
+        {
+            get { return m_RecordID; }
+            set { m_RecordID = value; }
+        }
+
+    }
+}

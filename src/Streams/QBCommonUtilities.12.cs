@@ -1,0 +1,12 @@
+namespace Streams
+{
+    /// <summary>
+    /// Holds no state or members, so constructing it has no effect.
+    /// </summary>
+    public class QBCommonUtilities
+    {
+        public QBCommonUtilities()
+        {
+        }
+    }
+}

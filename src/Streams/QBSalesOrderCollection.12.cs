@@ -1,0 +1,693 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Xml;
+using System.Windows.Forms;
+using System.ComponentModel;
+using BriveVel;
+using DataAccessLayer;
+
+namespace Streams
+{
+    /// <summary>
+    /// Holds the sales orders read from the company file. Each call to PopulateSalesOrderList
+    /// appends its records to this same collection and returns the collection itself.
+    /// </summary>
+    public class QBSalesOrderCollection : Collection<SalesOrderList>
+    {
+        /// <summary>
+        /// Keeps the raw response text of the most recent non-empty query, so it can be read after
+        /// the collection has been built.
+        /// </summary>
+        string XmlFileData;
+        /// <summary>
+        /// Queries sales orders in the given date and reference-number range and adds one
+        /// SalesOrderList per returned order. It returns this collection, or null if the background
+        /// loader asks to cancel partway through. Records added before the cancel stay in the
+        /// collection even though the caller gets null.
+        /// </summary>
+        public Collection<SalesOrderList> PopulateSalesOrderList(string QBFileName, DateTime FromDate, DateTime ToDate, string FromRefNum, string ToRefNum)
+        {
+            string xmlOut = string.Empty;
+
+            // The request name must match a query type the shared helper understands. An empty
+            // string is taken to mean nothing came back, and the XML parsing below is then
+            // skipped.
+            xmlOut = QBCommonUtilities.GetListFromQuickBook("SalesOrderQueryRq", QBFileName, FromDate, ToDate, FromRefNum, ToRefNum);
+            // i indexes plain line items and n indexes item-group lines within the current order.
+            // Both are reset for every order. strSetting picks the service-date layout further
+            // down.
+            string strSetting = string.Empty; int i = 0, n = 0;
+            SalesOrderList ObjSalesOrder;
+
+            // This looks up the open importer form by name so its background worker's cancel flag
+            // can be polled. The cast throws if the form is open under another type. If no form of
+            // that name is open, the next line fails with a null reference.
+            TransactionImporter.TransactionImporter objGroup1 = (TransactionImporter.TransactionImporter)System.Windows.Forms.Application.OpenForms["TransactionImporter"];
+            BackgroundWorker worker = objGroup1.backgroundWorkerQBItemLoader;
+
+            // With an empty response, no records are added and the collection is returned as it
+            // already stands.
+            if (xmlOut != string.Empty)
+            {
+                XmlDocument outputXMLDoc = new XmlDocument();
+                // LoadXml throws on malformed text, and nothing here catches that exception.
+                outputXMLDoc.LoadXml(xmlOut);
+                XmlFileData = xmlOut;
+                //Identify Node
+                XmlNodeList nodeList = outputXMLDoc.GetElementsByTagName(QBXmlSalesOrderList.SalesOrderRet.ToString());
+                // Each SalesOrderRet element becomes one record. GetElementsByTagName searches the
+                // whole document, so nesting depth does not matter.
+                foreach (XmlNode node in nodeList)
+                {
+
+                    // Cancellation is checked once per order, not inside the line loops. A single
+                    // large order is always finished before the cancel is seen.
+                    if (!worker.CancellationPending)
+                    {
+                        // Start a new record and reset the line counters so indexes from the
+                        // previous order do not carry over.
+                        ObjSalesOrder = new SalesOrderList();
+                        i = 0;
+                        n = 0;
+
+                        // Every per-line array is sized to the number of child elements of the
+                        // order. Each line or group is itself one such child, so the count is
+                        // always at least the number of lines. For example, an order with 12
+                        // header fields and 3 lines gives arrays of 15, and the unused slots stay
+                        // null.
+                        ObjSalesOrder.TxnLineID = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.ItemFullName = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.Desc = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.Quantity = new Nullable<decimal>[node.ChildNodes.Count];
+                        ObjSalesOrder.UOM = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.OverrideUOMFullName = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.Rate = new Nullable<decimal>[node.ChildNodes.Count];
+                        ObjSalesOrder.Amount = new Nullable<decimal>[node.ChildNodes.Count];
+                        ObjSalesOrder.InventorySiteRefFullName = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.ServiceDate = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.SalesTaxCodeFullName = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.Other1 = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.Other2 = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.Invoiced = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.LineIsManuallyClosed = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.LineClass = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupTxnLineID = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.ItemGroupFullName = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupDesc = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupQuantity = new Nullable<decimal>[node.ChildNodes.Count];
+                        ObjSalesOrder.IsPrintItemsInGroup = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupLineTxnLineID = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupLineItemFullName = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupLineDesc = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupLineQuantity = new Nullable<decimal>[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupLineUOM = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupLineOverrideUOM = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupLineRate = new Nullable<decimal>[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupLineAmount = new Nullable<decimal>[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupLineServiceDate = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupLineSalesTaxCodeFullName = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.Other1 = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.Other2 = new string[node.ChildNodes.Count];
+
+                        //Identify The Node Type
+                        foreach (XmlNode subNode in node.ChildNodes)
+                        {
+                            // The enum member is parsed from its own name and turned back into a
+                            // string, so each comparison is just against the member's name.
+                            // Element names are matched case-sensitively, and the enum names must
+                            // be spelled exactly like the XML tags.
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.RefNumber.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.RefNumber = subNode.InnerText;
+                            }
+                            // Reference elements carry a ListID and FullName pair. Only the
+                            // children that are needed are read, and any others are ignored.
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.CustomerRef.ToString())).ToString()))
+                            {
+                                foreach (XmlNode SubSubNode in subNode.ChildNodes)
+                                {
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ListID.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.CustomerListID = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.CustomerFullName = SubSubNode.InnerText;
+                                    }
+                                }
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TemplateRef.ToString())).ToString()))
+                            {
+                                foreach (XmlNode SubSubNode in subNode.ChildNodes)
+                                {
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.TemplateRefFullName = SubSubNode.InnerText;
+                                    }
+                                }
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TermsRef.ToString())).ToString()))
+                            {
+                                foreach (XmlNode SubSubNode in subNode.ChildNodes)
+                                {
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.TermsRefFullName = SubSubNode.InnerText;
+                                    }
+                                }
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.CurrencyRef.ToString())).ToString()))
+                            {
+                                foreach (XmlNode SubSubNode in subNode.ChildNodes)
+                                {
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.CurrencyRefFullName = SubSubNode.InnerText;
+                                    }
+                                }
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ShipDate.ToString())).ToString()))
+                            {
+                                try
+                                {
+                                    ObjSalesOrder.ShipDate = Convert.ToDateTime(subNode.InnerText).ToString("yyyy-MM-dd");
+                                }
+                                catch
+                                {
+                                    ObjSalesOrder.ShipDate = subNode.InnerText;
+                                }
+
+                                ObjSalesOrder.ShipDate = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.DueDate.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.DueDate = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnID.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.TxnID = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ExchangeRate.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.ExchangeRate = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TotalAmountInHomeCurrency.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.TotalAmountInHomeCurrency = subNode.InnerText;
+                            }
+                            // A parsable transaction date is normalised to year-month-day, for
+                            // example "2/3/2024" becomes "2024-02-03" under a month-first culture.
+                            // Convert.ToDateTime uses the current culture, so ambiguous day/month
+                            // text depends on the machine's settings. Text that cannot be parsed
+                            // is stored as it is.
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnDate.ToString())).ToString()))
+                            {
+                                try
+                                {
+                                    ObjSalesOrder.TxnDate = Convert.ToDateTime(subNode.InnerText).ToString("yyyy-MM-dd");
+                                }
+                                catch
+                                {
+                                    ObjSalesOrder.TxnDate = subNode.InnerText;
+                                }
+                            }
+                            // The billing address fills the plain Addr and City fields, while the
+                            // shipping address below fills the Ship-prefixed fields. The same tag
+                            // names therefore go to different properties depending on the parent
+                            // element.
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.BillAddress.ToString())).ToString()))
+                            {
+                                foreach (XmlNode SubSubNode in subNode.ChildNodes)
+                                {
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Addr1.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.Addr1 = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Addr2.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.Addr2 = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Addr3.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.Addr3 = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.City.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.City = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.State.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.State = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.PostalCode.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.PostalCode = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Country.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.Country = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Note.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.Note = SubSubNode.InnerText;
+                                    }
+                                }
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ShipAddress.ToString())).ToString()))
+                            {
+                                foreach (XmlNode SubSubNode in subNode.ChildNodes)
+                                {
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Addr1.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.ShipToAdd1 = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Addr2.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.ShipToAdd2 = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Addr3.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.ShipToAdd3 = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.City.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.ShipCity = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.State.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.ShipState = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.PostalCode.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.ShipPostalCode = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Country.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.ShipCountry = SubSubNode.InnerText;
+                                    }
+                                }
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ShipMethodRef.ToString())).ToString()))
+                            {
+                                foreach (XmlNode SubSubNode in subNode.ChildNodes)
+                                {
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.ShipMethodFullName = SubSubNode.InnerText;
+                                    }
+                                }
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.CustomerMsgRef.ToString())).ToString()))
+                            {
+                                foreach (XmlNode SubSubNode in subNode.ChildNodes)
+                                {
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.CustomerMsgRefFullName = SubSubNode.InnerText;
+                                    }
+                                }
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.CustomerSalesTaxCodeRef.ToString())).ToString()))
+                            {
+                                foreach (XmlNode SubSubNode in subNode.ChildNodes)
+                                {
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.CustomerSalesTaxCodeRefFullName = SubSubNode.InnerText;
+                                    }
+                                }
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.PONumber.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.PONumber = subNode.InnerText;
+                            }
+                            // Only the TxnID of a linked transaction is kept. If several LinkedTxn
+                            // elements are present, each one overwrites the last, so the final one
+                            // wins.
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.LinkedTxn.ToString())).ToString()))
+                            {
+                                foreach (XmlNode SubSubNode in subNode.ChildNodes)
+                                {
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnID.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.LinkedTxn = SubSubNode.InnerText;
+                                    }
+                                }
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FOB.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.FOB = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Memo.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.Memo = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Subtotal.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.SubTotal = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesTaxPercentage.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.SalesTaxPercentage = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesTaxTotal.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.SalesTaxTotal = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TotalAmount.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.TotalAmount = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsManuallyClosed.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.IsManuallyClosed = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsFullyInvoiced.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.IsFullyInvoiced = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsToBePrinted.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.IsToBePrinted = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsToBeEmailed.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.IsToBeEmailed = subNode.InnerText;
+                            }
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Other.ToString())).ToString()))
+                            {
+                                ObjSalesOrder.Other = subNode.InnerText;
+                            }
+                            // Each plain line element fills slot i of the line arrays. i moves
+                            // forward once per line, whether or not the line had any recognised
+                            // fields, so arrays from the same line stay aligned by index.
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesOrderLineRet.ToString())).ToString()))
+                            {
+                                foreach (XmlNode SubSubNode in subNode.ChildNodes)
+                                {
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnLineID.ToString())).ToString()))
+                                    {
+                                        // Line IDs longer than 36 characters are cut to the first
+                                        // 36 and trimmed. A 40-character value keeps characters 0
+                                        // to 35.
+                                        if (SubSubNode.InnerText.Length > 36)
+                                            ObjSalesOrder.TxnLineID[i] = SubSubNode.InnerText.Remove(36, SubSubNode.InnerText.Length - 36).Trim();
+                                        else
+                                            ObjSalesOrder.TxnLineID[i] = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ItemRef.ToString())).ToString()))
+                                    {
+                                        foreach (XmlNode node1 in SubSubNode.ChildNodes)
+                                        {
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                            {
+                                                // Item names longer than 159 characters are cut to
+                                                // the first 159 and trimmed. Shorter names are
+                                                // stored unchanged.
+                                                if (node1.InnerText.Length > 159)
+                                                    ObjSalesOrder.ItemFullName[i] = node1.InnerText.Remove(159, node1.InnerText.Length - 159).Trim();
+                                                else
+                                                    ObjSalesOrder.ItemFullName[i] = node1.InnerText;
+                                            }
+                                        }
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Desc.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.Desc[i] = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Quantity.ToString())).ToString()))
+                                    {
+                                        // A quantity that cannot be parsed leaves the slot null
+                                        // rather than stopping the import. Parsing follows the
+                                        // current culture's decimal separator.
+                                        try { ObjSalesOrder.Quantity[i] = Convert.ToDecimal(SubSubNode.InnerText); }
+                                        catch { }
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.UnitOfMeasure.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.UOM[i] = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.OverrideUOMSetRef.ToString())).ToString()))
+                                    {
+                                        foreach (XmlNode node1 in SubSubNode.ChildNodes)
+                                        {
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                            {
+                                                ObjSalesOrder.OverrideUOMFullName[i] = node1.InnerText;
+                                            }
+                                        }
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Rate.ToString())).ToString()))
+                                    {
+                                        try { ObjSalesOrder.Rate[i] = Convert.ToDecimal(SubSubNode.InnerText); }
+                                        catch { }
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Amount.ToString())).ToString()))
+                                    {
+                                        try { ObjSalesOrder.Amount[i] = Convert.ToDecimal(SubSubNode.InnerText); }
+                                        catch { }
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.InventorySiteRef.ToString())).ToString()))
+                                    {
+                                        foreach (XmlNode node1 in SubSubNode.ChildNodes)
+                                        {
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                            {
+                                                ObjSalesOrder.InventorySiteRefFullName[i] = node1.InnerText;
+                                            }
+                                        }
+                                    }
+                                    // A parsable service date is written month-first only when
+                                    // strSetting is exactly "United States", and day-first
+                                    // otherwise. For example, 3 Feb 2024 becomes "02/03/2024" or
+                                    // "03/02/2024". Unparsable text is stored as it is.
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ServiceDate.ToString())).ToString()))
+                                    {
+                                        try
+                                        {
+                                            DateTime serviceDate = Convert.ToDateTime(SubSubNode.InnerText);
+                                            if (strSetting == "United States")
+                                                ObjSalesOrder.ServiceDate[i] = serviceDate.ToString("MM/dd/yyyy");
+                                            else
+                                                ObjSalesOrder.ServiceDate[i] = serviceDate.ToString("dd/MM/yyyy");
+                                        }
+                                        catch
+                                        {
+                                            ObjSalesOrder.ServiceDate[i] = SubSubNode.InnerText;
+                                        }
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesTaxCodeRef.ToString())).ToString()))
+                                    {
+                                        foreach (XmlNode node1 in SubSubNode.ChildNodes)
+                                        {
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                            {
+                                                ObjSalesOrder.SalesTaxCodeFullName[i] = node1.InnerText;
+                                            }
+                                        }
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Other1.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.Other1[i] = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Other2.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.Other2[i] = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Invoiced.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.Invoiced[i] = SubSubNode.InnerText;
+                                    }
+                                    // The line-level closed flag has the same tag name as the
+                                    // header flag. Because this check is inside the line loop, it
+                                    // goes to LineIsManuallyClosed and not to IsManuallyClosed.
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsManuallyClosed.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.LineIsManuallyClosed[i] = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ClassRef.ToString())).ToString()))
+                                    {
+                                        foreach (XmlNode node1 in SubSubNode.ChildNodes)
+                                        {
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                            {
+                                                ObjSalesOrder.LineClass[i] = node1.InnerText;
+                                            }
+                                        }
+                                    }
+                                }
+                                // Advancing after the whole line is read keeps every field of that
+                                // line at the same index.
+                                i = i + 1;
+                            }
+
+                            // A group element fills slot n of the group arrays. Its nested lines
+                            // are counted separately by j.
+                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString())).ToString()))
+                            {
+                                // j starts at zero for every group. Nested lines from each group
+                                // are therefore written from index 0 of the GroupLine arrays.
+                                int j = 0;
+                                foreach (XmlNode SubSubNode in subNode.ChildNodes)
+                                {
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnLineID.ToString())).ToString()))
+                                    {
+                                        // Group line IDs use the same 36-character cut as plain
+                                        // line IDs.
+                                        if (SubSubNode.InnerText.Length > 36)
+                                            ObjSalesOrder.GroupTxnLineID[n] = SubSubNode.InnerText.Remove(36, SubSubNode.InnerText.Length - 36).Trim();
+                                        else
+                                            ObjSalesOrder.GroupTxnLineID[n] = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ItemGroupRef.ToString())).ToString()))
+                                    {
+                                        foreach (XmlNode node1 in SubSubNode.ChildNodes)
+                                        {
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                            {
+                                                ObjSalesOrder.ItemGroupFullName[n] = node1.InnerText;
+                                            }
+                                        }
+
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Desc.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.GroupDesc[n] = SubSubNode.InnerText;
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Quantity.ToString())).ToString()))
+                                    {
+                                        // A group quantity that cannot be parsed leaves the slot
+                                        // null.
+                                        try { ObjSalesOrder.GroupQuantity[n] = Convert.ToDecimal(SubSubNode.InnerText); }
+                                        catch { }
+                                    }
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsPrintItemsInGroup.ToString())).ToString()))
+                                    {
+                                        ObjSalesOrder.IsPrintItemsInGroup[n] = SubSubNode.InnerText;
+                                    }
+                                    // A line nested inside a group is read into the GroupLine
+                                    // arrays at index j, not into the plain line arrays.
+                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesOrderLineRet.ToString())).ToString()))
+                                    {
+                                        foreach (XmlNode node1 in SubSubNode.ChildNodes)
+                                        {
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnLineID.ToString())).ToString()))
+                                            {
+                                                if (node1.InnerText.Length > 36)
+                                                    ObjSalesOrder.GroupLineTxnLineID[j] = node1.InnerText.Remove(36, node1.InnerText.Length - 36).Trim();
+                                                else
+                                                    ObjSalesOrder.GroupLineTxnLineID[j] = node1.InnerText;
+                                            }
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ItemRef.ToString())).ToString()))
+                                            {
+                                                foreach (XmlNode node2 in node1.ChildNodes)
+                                                {
+                                                    if (node2.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                                    {
+                                                        ObjSalesOrder.GroupLineItemFullName[j] = node2.InnerText;
+                                                    }
+                                                }
+                                            }
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Desc.ToString())).ToString()))
+                                            {
+                                                ObjSalesOrder.GroupLineDesc[j] = node1.InnerText;
+                                            }
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Quantity.ToString())).ToString()))
+                                            {
+                                                // Parsing failures in nested group lines leave the
+                                                // slot null, the same as for plain lines.
+                                                try { ObjSalesOrder.GroupLineQuantity[j] = Convert.ToDecimal(node1.InnerText); }
+                                                catch { }
+                                            }
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.UnitOfMeasure.ToString())).ToString()))
+                                            {
+                                                ObjSalesOrder.GroupLineUOM[j] = node1.InnerText;
+                                            }
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.OverrideUOMSetRef.ToString())).ToString()))
+                                            {
+                                                foreach (XmlNode node2 in node1.ChildNodes)
+                                                {
+                                                    if (node2.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                                    {
+                                                        ObjSalesOrder.GroupLineOverrideUOM[j] = node2.InnerText;
+                                                    }
+                                                }
+                                            }
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Rate.ToString())).ToString()))
+                                            {
+                                                try { ObjSalesOrder.GroupLineRate[j] = Convert.ToDecimal(node1.InnerText); }
+                                                catch { }
+                                            }
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Amount.ToString())).ToString()))
+                                            {
+                                                try { ObjSalesOrder.GroupLineAmount[j] = Convert.ToDecimal(node1.InnerText); }
+                                                catch { }
+                                            }
+                                            // Nested service dates follow the same strSetting rule
+                                            // as plain lines: month-first only for "United
+                                            // States", day-first otherwise, and the raw text if
+                                            // the date cannot be parsed.
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ServiceDate.ToString())).ToString()))
+                                            {
+                                                try
+                                                {
+                                                    DateTime serviceDate = Convert.ToDateTime(node1.InnerText);
+                                                    if (strSetting == "United States")
+                                                        ObjSalesOrder.GroupLineServiceDate[j] = serviceDate.ToString("MM/dd/yyyy");
+                                                    else
+                                                        ObjSalesOrder.GroupLineServiceDate[j] = serviceDate.ToString("dd/MM/yyyy");
+                                                }
+                                                catch
+                                                {
+                                                    ObjSalesOrder.GroupLineServiceDate[j] = node1.InnerText;
+                                                }
+                                            }
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesTaxCodeRef.ToString())).ToString()))
+                                            {
+                                                foreach (XmlNode node2 in node1.ChildNodes)
+                                                {
+                                                    if (node2.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                                    {
+                                                        ObjSalesOrder.GroupLineSalesTaxCodeFullName[j] = node2.InnerText;
+                                                    }
+                                                }
+                                            }
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Other1.ToString())).ToString()))
+                                            {
+                                                ObjSalesOrder.Other1[j] = node1.InnerText;
+                                            }
+                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Other2.ToString())).ToString()))
+                                            {
+                                                ObjSalesOrder.Other2[j] = node1.InnerText;
+                                            }
+                                        }
+                                        // j moves forward once per nested line, so a group's
+                                        // nested line fields share one index.
+                                        j = j + 1;
+                                    }
+                                }
+                                // n moves forward once per group element, even if the group had no
+                                // recognised fields.
+                                n = n + 1;
+                            }
+                        }
+                        // The record is added only after all its children have been read, so a
+                        // half-built order is never stored.
+                        this.Add(ObjSalesOrder);
+                    }
+                    else
+                    {
+                        // Returning here skips RemoveAll and the remaining orders. The caller sees
+                        // null, not a partial list.
+                        return null;
+                    }
+                }
+                // Clears the parsed document's nodes once every order has been read. XmlFileData
+                // still keeps the raw text.
+                outputXMLDoc.RemoveAll();
+            }
+            return this;
+        }
+    }
+}
