@@ -8,7 +8,6 @@ using System.ServiceProcess;
 using System.Configuration.Install;
 using System.Web.Services.Protocols;
 using System.CodeDom;
-using DataAccessLayer;
 using System.Data.Odbc;
 using System.IO;
 using System.Diagnostics;
@@ -17,7 +16,6 @@ using MySql.Data.MySqlClient;
 using Tamir.SharpSsh.jsch;
 using System.Net.Security;
 using System.Net.Sockets;
-using Tamir.SharpSsh.java;
 
 namespace Monitor
 {

@@ -47,7 +47,13 @@ namespace TnTWebServiceProduction {
         private System.Threading.SendOrPostCallback validateClientOperationCompleted;
         
         public TnTWebService() {
-            this.Url = "http://neptune.alliedexpress.com.au:8080/ttws-ejb/TTWS";
+            string urlSetting = System.Configuration.ConfigurationManager.AppSettings["TnTWebServiceUrl"];
+            if ((urlSetting != null)) {
+                this.Url = urlSetting;
+            }
+            else {
+                this.Url = "http://neptune.alliedexpress.com.au:8080/ttws-ejb/TTWS";
+            }
         }
         
         public event cancelJobCompletedEventHandler cancelJobCompleted;

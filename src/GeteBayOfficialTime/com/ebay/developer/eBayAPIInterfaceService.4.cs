@@ -5,12 +5,6 @@ namespace GeteBayOfficialTime.com.ebay.developer {
     using System.Web.Services;
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.4927")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Web.Services.WebServiceBindingAttribute(Name="eBayAPISoapBinding", Namespace="urn:ebay:apis:eBLBaseComponents")]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(AbstractRequestType))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(AbstractResponseType))]
     public partial class eBayAPIInterfaceService : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
         public void GetHighBiddersAsync(GetHighBiddersRequestType GetHighBiddersRequest, object userState) {

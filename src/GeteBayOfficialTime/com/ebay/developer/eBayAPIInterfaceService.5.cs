@@ -34,15 +34,15 @@ namespace GeteBayOfficialTime.com.ebay.developer
         /// </summary>
         private void OnGetRuNameOperationCompleted(object arg)
         {
-            // When fx is null the completion is dropped. The response, and any error it carried,
+            // When GetRuNameCompleted is null the completion is dropped. The response, and any error it carried,
             // is then never surfaced, so no exception escapes from here.
-            if (this.fx != null)
+            if (this.GetRuNameCompleted != null)
             {
                 // Error, Cancelled and UserState are copied through unchanged. On failure Results
                 // is not a usable response, and the completed-event arguments are expected to
                 // rethrow Error when the result is read.
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.fx(this, new GetRuNameCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetRuNameCompleted(this, new GetRuNameCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -88,15 +88,15 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetSearchResults. When fy is null the outcome is discarded, including any
+        /// Completion for GetSearchResults. When GetSearchResultsCompleted is null the outcome is discarded, including any
         /// error.
         /// </summary>
         private void OnGetSearchResultsOperationCompleted(object arg)
         {
-            if (this.fy != null)
+            if (this.GetSearchResultsCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.fy(this, new GetSearchResultsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetSearchResultsCompleted(this, new GetSearchResultsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -128,14 +128,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetSearchResultsExpress. When fz is null the outcome is discarded.
+        /// Completion for GetSearchResultsExpress. When GetSearchResultsExpressCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetSearchResultsExpressOperationCompleted(object arg)
         {
-            if (this.fz != null)
+            if (this.GetSearchResultsExpressCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.fz(this, new GetSearchResultsExpressCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetSearchResultsExpressCompleted(this, new GetSearchResultsExpressCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -169,14 +169,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetSellerEvents. When ga is null the outcome is discarded.
+        /// Completion for GetSellerEvents. When GetSellerEventsCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetSellerEventsOperationCompleted(object arg)
         {
-            if (this.ga != null)
+            if (this.GetSellerEventsCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.ga(this, new GetSellerEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetSellerEventsCompleted(this, new GetSellerEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -206,14 +206,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetSellerList. When gb is null the outcome is discarded.
+        /// Completion for GetSellerList. When GetSellerListCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetSellerListOperationCompleted(object arg)
         {
-            if (this.gb != null)
+            if (this.GetSellerListCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.gb(this, new GetSellerListCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetSellerListCompleted(this, new GetSellerListCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -241,14 +241,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetSellerPayments. When gc is null the outcome is discarded.
+        /// Completion for GetSellerPayments. When GetSellerPaymentsCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetSellerPaymentsOperationCompleted(object arg)
         {
-            if (this.gc != null)
+            if (this.GetSellerPaymentsCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.gc(this, new GetSellerPaymentsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetSellerPaymentsCompleted(this, new GetSellerPaymentsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -276,14 +276,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetSellerTransactions. When gd is null the outcome is discarded.
+        /// Completion for GetSellerTransactions. When GetSellerTransactionsCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetSellerTransactionsOperationCompleted(object arg)
         {
-            if (this.gd != null)
+            if (this.GetSellerTransactionsCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.gd(this, new GetSellerTransactionsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetSellerTransactionsCompleted(this, new GetSellerTransactionsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -311,14 +311,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetShippingDiscountProfiles. When ge is null the outcome is discarded.
+        /// Completion for GetShippingDiscountProfiles. When GetShippingDiscountProfilesCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetShippingDiscountProfilesOperationCompleted(object arg)
         {
-            if (this.ge != null)
+            if (this.GetShippingDiscountProfilesCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.ge(this, new GetShippingDiscountProfilesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetShippingDiscountProfilesCompleted(this, new GetShippingDiscountProfilesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -346,14 +346,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetStore. When gf is null the outcome is discarded.
+        /// Completion for GetStore. When GetStoreCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetStoreOperationCompleted(object arg)
         {
-            if (this.gf != null)
+            if (this.GetStoreCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.gf(this, new GetStoreCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetStoreCompleted(this, new GetStoreCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -381,14 +381,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetStoreCategoryUpdateStatus. When gg is null the outcome is discarded.
+        /// Completion for GetStoreCategoryUpdateStatus. When GetStoreCategoryUpdateStatusCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetStoreCategoryUpdateStatusOperationCompleted(object arg)
         {
-            if (this.gg != null)
+            if (this.GetStoreCategoryUpdateStatusCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.gg(this, new GetStoreCategoryUpdateStatusCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetStoreCategoryUpdateStatusCompleted(this, new GetStoreCategoryUpdateStatusCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -416,14 +416,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetStoreCustomPage. When gh is null the outcome is discarded.
+        /// Completion for GetStoreCustomPage. When GetStoreCustomPageCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetStoreCustomPageOperationCompleted(object arg)
         {
-            if (this.gh != null)
+            if (this.GetStoreCustomPageCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.gh(this, new GetStoreCustomPageCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetStoreCustomPageCompleted(this, new GetStoreCustomPageCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -451,14 +451,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetStoreOptions. When gi is null the outcome is discarded.
+        /// Completion for GetStoreOptions. When GetStoreOptionsCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetStoreOptionsOperationCompleted(object arg)
         {
-            if (this.gi != null)
+            if (this.GetStoreOptionsCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.gi(this, new GetStoreOptionsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetStoreOptionsCompleted(this, new GetStoreOptionsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -486,14 +486,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetStorePreferences. When gj is null the outcome is discarded.
+        /// Completion for GetStorePreferences. When GetStorePreferencesCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetStorePreferencesOperationCompleted(object arg)
         {
-            if (this.gj != null)
+            if (this.GetStorePreferencesCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.gj(this, new GetStorePreferencesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetStorePreferencesCompleted(this, new GetStorePreferencesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -521,14 +521,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetSuggestedCategories. When gk is null the outcome is discarded.
+        /// Completion for GetSuggestedCategories. When GetSuggestedCategoriesCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetSuggestedCategoriesOperationCompleted(object arg)
         {
-            if (this.gk != null)
+            if (this.GetSuggestedCategoriesCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.gk(this, new GetSuggestedCategoriesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetSuggestedCategoriesCompleted(this, new GetSuggestedCategoriesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -556,14 +556,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetTaxTable. When gl is null the outcome is discarded.
+        /// Completion for GetTaxTable. When GetTaxTableCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetTaxTableOperationCompleted(object arg)
         {
-            if (this.gl != null)
+            if (this.GetTaxTableCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.gl(this, new GetTaxTableCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetTaxTableCompleted(this, new GetTaxTableCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -593,14 +593,14 @@ namespace GeteBayOfficialTime.com.ebay.developer
         }
 
         /// <summary>
-        /// Completion for GetUser. When gm is null the outcome is discarded.
+        /// Completion for GetUser. When GetUserCompleted is null the outcome is discarded.
         /// </summary>
         private void OnGetUserOperationCompleted(object arg)
         {
-            if (this.gm != null)
+            if (this.GetUserCompleted != null)
             {
                 InvokeCompletedEventArgs invokeArgs = (InvokeCompletedEventArgs)arg;
-                this.gm(this, new GetUserCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.GetUserCompleted(this, new GetUserCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
     }

@@ -1,0 +1,12 @@
+namespace GeteBayOfficialTime.com.ebay.developer
+{
+    using System;
+    using System.Xml.Serialization;
+
+    [Serializable()]
+    [XmlType(Namespace = "urn:ebay:apis:eBLBaseComponents")]
+    public enum ClassifiedAdPaymentMethodEnabledCodeType
+    {
+        CustomCode,
+    }
+}

@@ -1,0 +1,31 @@
+namespace GeteBayOfficialTime.com.ebay.developer
+{
+    using System;
+    using System.ComponentModel;
+    using System.Diagnostics;
+
+    [DebuggerStepThrough()]
+    [DesignerCategory("code")]
+    public class EndItemCompletedEventArgs : AsyncCompletedEventArgs
+    {
+        private object[] results;
+
+        internal EndItemCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
+            : base(exception, cancelled, userState)
+        {
+            this.results = results;
+        }
+
+        /// <summary>
+        /// The response of the call; reading it rethrows the error the call ended with.
+        /// </summary>
+        public EndItemResponseType Result
+        {
+            get
+            {
+                this.RaiseExceptionIfNecessary();
+                return (EndItemResponseType)this.results[0];
+            }
+        }
+    }
+}

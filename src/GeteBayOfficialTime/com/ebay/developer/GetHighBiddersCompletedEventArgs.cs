@@ -1,0 +1,31 @@
+namespace GeteBayOfficialTime.com.ebay.developer
+{
+    using System;
+    using System.ComponentModel;
+    using System.Diagnostics;
+
+    [DebuggerStepThrough()]
+    [DesignerCategory("code")]
+    public class GetHighBiddersCompletedEventArgs : AsyncCompletedEventArgs
+    {
+        private object[] results;
+
+        internal GetHighBiddersCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
+            : base(exception, cancelled, userState)
+        {
+            this.results = results;
+        }
+
+        /// <summary>
+        /// The response of the call; reading it rethrows the error the call ended with.
+        /// </summary>
+        public AbstractResponseType Result
+        {
+            get
+            {
+                this.RaiseExceptionIfNecessary();
+                return (AbstractResponseType)this.results[0];
+            }
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace GeteBayOfficialTime.com.ebay.developer
+{
+    public delegate void GetItemsAwaitingFeedbackCompletedEventHandler(object sender, GetItemsAwaitingFeedbackCompletedEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace GeteBayOfficialTime.com.ebay.developer
+{
+    public delegate void GetMyeBaySellingCompletedEventHandler(object sender, GetMyeBaySellingCompletedEventArgs e);
+}

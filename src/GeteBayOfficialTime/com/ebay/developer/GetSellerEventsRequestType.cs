@@ -1,0 +1,11 @@
+namespace GeteBayOfficialTime.com.ebay.developer
+{
+    using System;
+    using System.Xml.Serialization;
+
+    [Serializable()]
+    [XmlType(Namespace = "urn:ebay:apis:eBLBaseComponents")]
+    public class GetSellerEventsRequestType : AbstractRequestType
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace GeteBayOfficialTime.com.ebay.developer
+{
+    public delegate void GetShippingDiscountProfilesCompletedEventHandler(object sender, GetShippingDiscountProfilesCompletedEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace GeteBayOfficialTime.com.ebay.developer
+{
+    public delegate void GetStoreCustomPageCompletedEventHandler(object sender, GetStoreCustomPageCompletedEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace GeteBayOfficialTime.com.ebay.developer
+{
+    public delegate void SetPromotionalSaleListingsCompletedEventHandler(object sender, SetPromotionalSaleListingsCompletedEventArgs e);
+}

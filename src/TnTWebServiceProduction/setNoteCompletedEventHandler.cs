@@ -1,0 +1,5 @@
+namespace TnTWebServiceProduction {
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "2.0.50727.3038")]
+    public delegate void setNoteCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
+}
