@@ -13,7 +13,7 @@ using Excel = Microsoft.Office.Interop.Excel;
 using Microsoft.Win32;
 using Outlook = Microsoft.Office.Interop.Outlook; namespace Streams
 {
-    public class QBSalesReceiptListCollection : Collection<SalesReceiptList>
+    public partial class QBSalesReceiptListCollection : Collection<SalesReceiptList>
     {
         #region Members
         String XmlFileData = string.Empty;

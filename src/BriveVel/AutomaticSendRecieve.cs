@@ -9,6 +9,9 @@ using System.Net.Sockets;
 using System.Text;
 using MySql.Data.MySqlClient;
 using System.Threading;
+using System.Net;
+using System.Xml;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using Tamir.SharpSsh.jsch;
 
@@ -259,6 +262,198 @@ namespace BriveVel
             //Wait for 0.5 sec
             Thread.Sleep(500);
 
+        }
+
+        /// <summary>
+        /// Saves each eBay order changed since eBayUpdatedDate to the inbox, its order as the
+        /// attachment.
+        /// </summary>
+        private void backgroundWorkerEbayService()
+        {
+            try
+            {
+                foreach (KeyValuePair<string, StringBuilder> order in GetEBayOrders(eBayToken, eBayType, eBayUpdatedDate, eBaytradingPartnerName))
+                {
+                    SaveOrder(order.Value, order.Key, eBaytradingPartnerName);
+                }
+            }
+            catch (Exception ex)
+            {
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
+            }
+        }
+
+        /// <summary>
+        /// Saves each order placed since osCommerceUpdatedDate in the partner's osCommerce database
+        /// to the inbox, its order as the attachment. The partner's row keeps the table prefix
+        /// (XSDLocation), the database port (eBayAuthToken) and any SSH tunnel (eBayItemMapping
+        /// host, eBayDevId port, eBayCertID user, eBayAppId password).
+        /// </summary>
+        private void backgroundWorkerOsCommerceService()
+        {
+            try
+            {
+                OdbcConnection con = new OdbcConnection(TransactionImporter.TransactionImporter.GetConnectionValueFromReg("MySQLConnectionString"));
+                OdbcDataAdapter partnerAdapter = new OdbcDataAdapter(SQLQueries.Queries.TPByName, con);
+                partnerAdapter.SelectCommand.Parameters.AddWithValue("TPName", osCommerceTradingPartnerName ?? string.Empty);
+                DataTable partner = new DataTable();
+                partnerAdapter.Fill(partner);
+                if (partner.Rows.Count > 0)
+                {
+                    dbPrefix = partner.Rows[0]["XSDLocation"].ToString();
+                    dbPort = partner.Rows[0]["eBayAuthToken"].ToString();
+                    sshHostName = partner.Rows[0]["eBayItemMapping"].ToString();
+                    sshPortNo = partner.Rows[0]["eBayDevId"].ToString();
+                    sshUserName = partner.Rows[0]["eBayCertID"].ToString();
+                    sshPassword = partner.Rows[0]["eBayAppId"].ToString();
+                }
+                // Opens the SSH tunnel when one is set, and sets osCommerceConnectionString.
+                if (!CheckOrderV2(dbHostName, dbUserName, dbPassword, dbName))
+                {
+                    return;
+                }
+                DataTable orders = new DataTable();
+                using (MySqlConnection store = new MySqlConnection(osCommerceConnectionString))
+                {
+                    MySqlDataAdapter orderAdapter = new MySqlDataAdapter("SELECT orders_id, delivery_name, delivery_street_address, delivery_suburb, delivery_city, delivery_postcode, delivery_state, delivery_country, customers_telephone, payment_method, date_purchased, currency, customers_email_address FROM " + dbPrefix.Trim() + "orders WHERE date_purchased > @from ORDER BY orders_id", store);
+                    orderAdapter.SelectCommand.Parameters.AddWithValue("@from", osCommerceUpdatedDate);
+                    orderAdapter.Fill(orders);
+                }
+                foreach (DataRow order in orders.Rows)
+                {
+                    string orderId = order["orders_id"].ToString();
+                    DataTable products = new DataTable();
+                    using (MySqlConnection store = new MySqlConnection(osCommerceConnectionString))
+                    {
+                        MySqlDataAdapter productAdapter = new MySqlDataAdapter("SELECT products_model, products_name, final_price, products_tax, products_price, products_quantity FROM " + dbPrefix.Trim() + "orders_products WHERE orders_id = @orderId", store);
+                        productAdapter.SelectCommand.Parameters.AddWithValue("@orderId", orderId);
+                        productAdapter.Fill(products);
+                    }
+                    StringBuilder sb = GetOSCommerceOrder(order, products, GetShippingDetails(osCommerceConnectionString, 0, orderId), GetTotal(osCommerceConnectionString, 0, orderId), osCommerceTradingPartnerName);
+                    Save(sb, orderId, osCommerceTradingPartnerName);
+                }
+            }
+            catch (Exception ex)
+            {
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
+            }
+            finally
+            {
+                if (session != null)
+                {
+                    session.disconnect();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Fetches the eBay orders changed since from with the Trading API's GetOrders call. Each
+        /// order id comes with its attachment text: a header line, one eBay1 line for the order and
+        /// one eBay2 line per item.
+        /// </summary>
+        public static List<KeyValuePair<string, StringBuilder>> GetEBayOrders(string eBayToken, string eBayType, DateTime from, string tradingPartnerName)
+        {
+            string request = "<?xml version=\"1.0\" encoding=\"utf-8\"?>" +
+                "<GetOrdersRequest xmlns=\"urn:ebay:apis:eBLBaseComponents\">" +
+                "<RequesterCredentials><eBayAuthToken>" + System.Security.SecurityElement.Escape(eBayToken) + "</eBayAuthToken></RequesterCredentials>" +
+                "<ModTimeFrom>" + from.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss'.000Z'") + "</ModTimeFrom>" +
+                "<ModTimeTo>" + DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'.000Z'") + "</ModTimeTo>" +
+                "<OrderRole>Seller</OrderRole><OrderStatus>Completed</OrderStatus></GetOrdersRequest>";
+            byte[] body = Encoding.UTF8.GetBytes(request);
+            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(eBayType.Equals("SandBox") ? "https://api.sandbox.ebay.com/ws/api.dll" : "https://api.ebay.com/ws/api.dll");
+            webRequest.Method = "POST";
+            webRequest.ContentType = "text/xml";
+            webRequest.ContentLength = body.Length;
+            webRequest.Headers.Add("X-EBAY-API-COMPATIBILITY-LEVEL: 551");
+            webRequest.Headers.Add("X-EBAY-API-CALL-NAME: GetOrders");
+            webRequest.Headers.Add("X-EBAY-API-SITEID: 0");
+            webRequest.Timeout = 15000;
+            using (Stream requestStream = webRequest.GetRequestStream())
+            {
+                requestStream.Write(body, 0, body.Length);
+            }
+            XmlDocument response = new XmlDocument();
+            using (WebResponse webResponse = webRequest.GetResponse())
+            {
+                response.Load(webResponse.GetResponseStream());
+            }
+            XmlNamespaceManager ns = new XmlNamespaceManager(response.NameTable);
+            ns.AddNamespace("e", "urn:ebay:apis:eBLBaseComponents");
+            List<KeyValuePair<string, StringBuilder>> orders = new List<KeyValuePair<string, StringBuilder>>();
+            foreach (XmlNode order in response.SelectNodes("//e:OrderArray/e:Order", ns))
+            {
+                string orderId = NodeText(order, "e:OrderID", ns);
+                XmlNode address = order.SelectSingleNode("e:ShippingAddress", ns);
+                StringBuilder sb = new StringBuilder();
+                sb.Append("eBay|" + tradingPartnerName + "|" + orderId + "\n");
+                sb.Append(StreamLine(new string[] { "eBay1", orderId, NodeText(order, "e:BuyerUserID", ns), orderId,
+                    NodeText(order, "e:PaidTime", ns), NodeText(order, "e:ShippedTime", ns),
+                    NodeText(address, "e:Name", ns), NodeText(address, "e:Phone", ns), NodeText(address, "e:Street1", ns), NodeText(address, "e:Street2", ns),
+                    NodeText(address, "e:CityName", ns), NodeText(address, "e:StateOrProvince", ns), NodeText(address, "e:PostalCode", ns), NodeText(address, "e:Country", ns),
+                    NodeText(order, "e:CheckoutStatus/e:PaymentMethod", ns), NodeText(order, "e:Subtotal", ns), NodeText(order, "e:Total", ns), NodeText(order, "e:AmountPaid", ns),
+                    NodeText(order, "e:ShippingServiceSelected/e:ShippingServiceCost", ns), NodeText(order, "e:ShippingServiceSelected/e:ShippingService", ns),
+                    NodeText(order, "e:CreatedTime", ns), NodeText(order, "e:AdjustmentAmount", ns) }));
+                foreach (XmlNode transaction in order.SelectNodes("e:TransactionArray/e:Transaction", ns))
+                {
+                    string itemId = NodeText(transaction, "e:Item/e:ItemID", ns);
+                    string sku = NodeText(transaction, "e:Item/e:SKU", ns);
+                    sb.Append(StreamLine(new string[] { "eBay2", orderId, itemId, sku == string.Empty ? itemId : sku,
+                        NodeText(transaction, "e:Item/e:Title", ns), NodeText(transaction, "e:QuantityPurchased", ns), NodeText(transaction, "e:TransactionPrice", ns) }));
+                }
+                orders.Add(new KeyValuePair<string, StringBuilder>(orderId, sb));
+            }
+            return orders;
+        }
+
+        /// <summary>
+        /// Attachment text of one osCommerce order: a header line, one OSCommerce1 line for the
+        /// order (a row of the orders table) and one OSCommerce2 line per row of orders_products.
+        /// shipping holds the shipping title and cost; a null one leaves both empty.
+        /// </summary>
+        public static StringBuilder GetOSCommerceOrder(DataRow order, DataTable products, string[] shipping, string total, string tradingPartnerName)
+        {
+            if (shipping == null)
+            {
+                shipping = new string[] { string.Empty, string.Empty };
+            }
+            string orderId = order["orders_id"].ToString();
+            StringBuilder sb = new StringBuilder();
+            sb.Append("OSCommerce|" + tradingPartnerName + "|" + orderId + "\n");
+            sb.Append(StreamLine(new string[] { "OSCommerce1", orderId, order["delivery_name"].ToString(), order["delivery_street_address"].ToString(),
+                order["delivery_suburb"].ToString(), order["delivery_city"].ToString(), order["delivery_postcode"].ToString(), order["delivery_state"].ToString(),
+                order["delivery_country"].ToString(), order["customers_telephone"].ToString(), order["payment_method"].ToString(),
+                Convert.ToDateTime(order["date_purchased"]).ToString("yyyy-MM-dd HH:mm:ss"), shipping[1], shipping[0],
+                total, order["currency"].ToString(), order["customers_email_address"].ToString() }));
+            foreach (DataRow product in products.Rows)
+            {
+                sb.Append(StreamLine(new string[] { "OSCommerce2", orderId, product["products_model"].ToString(), product["products_name"].ToString(),
+                    product["final_price"].ToString(), product["products_tax"].ToString(), product["products_price"].ToString(), product["products_quantity"].ToString() }));
+            }
+            return sb;
+        }
+
+        /// <summary>
+        /// Joins the fields with "|" into one attachment line; a "|" or line break inside a field
+        /// becomes a space.
+        /// </summary>
+        public static string StreamLine(string[] fields)
+        {
+            for (int i = 0; i < fields.Length; i++)
+            {
+                fields[i] = (fields[i] ?? string.Empty).Replace("|", " ").Replace("\r", " ").Replace("\n", " ");
+            }
+            return string.Join("|", fields) + "\n";
+        }
+
+        /// <summary>
+        /// Text of the node at path below node, or an empty string when there is none.
+        /// </summary>
+        public static string NodeText(XmlNode node, string path, XmlNamespaceManager ns)
+        {
+            XmlNode child = node == null ? null : node.SelectSingleNode(path, ns);
+            return child == null ? string.Empty : child.InnerText;
         }
 
 #region EBay Methods

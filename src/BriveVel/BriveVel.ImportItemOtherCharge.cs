@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Data;
 using EDI.Constant;
 using System.Xml;
-using BriveVel.Core.Utilities;
 using TransactionImporter;
 using System.ComponentModel;
 #endregion

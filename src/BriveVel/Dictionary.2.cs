@@ -5,7 +5,6 @@ namespace BriveVel
     /// </summary>
     public partial class Dictionary : BaseDictionary
     {
-        private System.Collections.Hashtable hashTable;
         public string value = string.Empty;
         /// <summary>
         /// function to retrieve value of a key

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
-using BaseUtilities;
 using System.Data;
 using System.Data.OleDb;
 using System.Text.RegularExpressions;
@@ -1728,7 +1727,7 @@ namespace BriveVel
                                 // which the XmlException catch does not handle, so it ends up as
                                 // ER001.
                                 XmlNodeList nodeList = docNode.ChildNodes[0].ChildNodes[0].ChildNodes[0].ChildNodes;
-                                XmlNode transactionNode = TransactionImporter.Mappings.GetInstance().XMLNodedata;
+                                string transactionNode = TransactionImporter.Mappings.GetInstance().XMLNodedata;
                                 foreach (XmlNode node in nodeList)
                                 {
                                     // The shared list is cleared for each record, but columnNames

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using EDI.Constant;
 using BriveVel;
 using System.IO;
 using QuickBookEntities;

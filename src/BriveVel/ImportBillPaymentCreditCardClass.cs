@@ -9,7 +9,6 @@ using Streams;
 using System.Windows.Forms;
 using System.Globalization;   
 using System.Threading;       
-using QBEntityCollection;
 using QuickBookEntities;
 
 using TransactionImporter;

@@ -10,7 +10,6 @@ using System.Configuration;
 using System.IO;
 using System.Data.OleDb;
 using System.Xml.XPath;
-using EDI.Encompass;
 using BriveVel.CreditModule;
 using System.Globalization;
 using BriveVel;
@@ -568,7 +567,7 @@ namespace BriveVel
 
                             #region Fileds of CreditCardCharge expense lineadd
 
-                            ExpenseLineAdd exp_Add = new ExpenseLineAdd();
+                            CreditModule.ExpenseLineAdd exp_Add = new CreditModule.ExpenseLineAdd();
                             // defaultSettings is required to build lines. Its absence shows the
                             // message and ends the whole import with null.
                             if (defaultSettings == null)
@@ -964,7 +963,7 @@ namespace BriveVel
                             #endregion
 
                             #region Fileds of CreditCardCharge item lineadd
-                            ItemLineAdd item_Add = new ItemLineAdd();
+                            CreditModule.ItemLineAdd item_Add = new CreditModule.ItemLineAdd();
                             if (defaultSettings == null)
                             {
                                 CommonUtilities.WriteErrorLog(MessageCodes.GetValue("Zed Axis MSG098"));
@@ -1479,7 +1478,7 @@ namespace BriveVel
                         {
                             // Appended row: only line fields are read. Header columns on this row
                             // are ignored in favour of the first row of the group.
-                            ExpenseLineAdd exp_Add = new ExpenseLineAdd();
+                            CreditModule.ExpenseLineAdd exp_Add = new CreditModule.ExpenseLineAdd();
                             if (defaultSettings == null)
                             {
                                 CommonUtilities.WriteErrorLog(MessageCodes.GetValue("Zed Axis MSG098"));
@@ -1850,7 +1849,7 @@ namespace BriveVel
 
 
 
-                            ItemLineAdd item_Add = new ItemLineAdd();
+                            CreditModule.ItemLineAdd item_Add = new CreditModule.ItemLineAdd();
                             if (defaultSettings == null)
                             {
                                 CommonUtilities.WriteErrorLog(MessageCodes.GetValue("Zed Axis MSG098"));
@@ -2786,7 +2785,7 @@ namespace BriveVel
 
                         #region Fileds of CreditCardCharge expense lineadd
 
-                        ExpenseLineAdd exp_Add = new ExpenseLineAdd();
+                        CreditModule.ExpenseLineAdd exp_Add = new CreditModule.ExpenseLineAdd();
                         if (defaultSettings == null)
                         {
                             CommonUtilities.WriteErrorLog(MessageCodes.GetValue("Zed Axis MSG098"));
@@ -3157,7 +3156,7 @@ namespace BriveVel
                         #endregion
 
                         #region Fileds of CreditCardCharge item lineadd
-                        ItemLineAdd item_Add = new ItemLineAdd();
+                        CreditModule.ItemLineAdd item_Add = new CreditModule.ItemLineAdd();
                         if (defaultSettings == null)
                         {
                             CommonUtilities.WriteErrorLog(MessageCodes.GetValue("Zed Axis MSG098"));

@@ -1,9 +1,7 @@
-using Interop.TSCActiveX;
 using System;
 using System.Linq;
 using System.Windows.Forms;
 using System.Data;
-using BriveVel.Exception_Manager;
 using Interop.QBXMLRP2;
 using EDI.Constant;
 using Excel = Microsoft.Office.Interop.Excel;
@@ -12,7 +10,6 @@ using QuickBookEntities;
 using System.Configuration;
 using System.IO;
 using System.Globalization;
-using DataAccess;
 using System.ComponentModel;
 namespace BriveVel
 {

@@ -5,7 +5,6 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using EDI.Constant;
-using BriveVel.ItemDiscountQBEntryCollection;
 using System.Windows.Forms;
 using Streams;
 using System.Configuration;

@@ -8,7 +8,6 @@ using System.Data.SqlClient;
 using System.Threading;
 using System.Data;
 using BriveVel;
-using OutlookAddIn;
 using QuickBookEntities;
 using Interop.QBXMLRP2;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using EDI.Constant;
 using System.Configuration;
 using System.IO;
 using System.Linq;

@@ -1,7 +1,6 @@
 using System;
 using BriveVel;
 using System.Windows.Forms;
-using OutlookAddIn1;
 using System.Configuration;
 using TransactionImporter;
 

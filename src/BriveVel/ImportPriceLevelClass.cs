@@ -3,7 +3,6 @@ using System;
 using BriveVel;
 using TransactionImporter;
 using System.Windows.Forms;
-using BriveVel.PriceLevelQBEntry;
 using System.Configuration;
 using System.IO;
 using QuickBookEntities;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Data;
+using EDI.Constant;
 using System.Windows.Forms;
 using System.Xml;
 using QuickBookEntities;

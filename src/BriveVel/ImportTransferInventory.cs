@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EDI.Constant;
 using System.Data;
-using EDI.ErrorLog;
 using System.IO;
 using System.Threading;
 using System.Configuration;

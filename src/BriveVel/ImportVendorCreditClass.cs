@@ -3234,7 +3234,7 @@ namespace BriveVel
                                                     outputxmldoc1.LoadXml(output1);
                                                     foreach (System.Xml.XmlNode oNode in outputxmldoc1.SelectNodes("/QBXML/QBXMLMsgsRs/CustomerAddRs"))
                                                     {
-                                                        string statusmessage = oNode.Attributes["statusSeverity"].Value.ToString();
+                                                        statusmessage = oNode.Attributes["statusSeverity"].Value.ToString();
                                                         // Only "Error" is shown to the user. A "Warn" from
                                                         // the create request passes silently.
                                                         if (statusmessage == "Error")

@@ -4,8 +4,6 @@ using System.Xml;
 using System.Windows.Forms;
 using System.Collections.ObjectModel;
 using Interop.QBXMLRP2;
-using BriveVel.XMLMapping;
-using BriveVel.QBPOSEntities;
 using System.Xml.Serialization;
 using BriveVel;
 using QuickBookEntities;

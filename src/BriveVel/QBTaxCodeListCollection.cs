@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using EDI.Constant;
 using System.Xml;
-using TransactionImporter.Properties;
 using System.Windows.Forms;
 using System.Collections.ObjectModel;
 

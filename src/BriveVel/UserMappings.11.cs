@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using OutSideQBDataStore;
 namespace BriveVel
 {
     public partial class UserMappings

@@ -12,15 +12,10 @@ namespace BriveVel
     /// all sets, from the shared settings file or its own template file, and can write changes back
     /// to either.
     /// </summary>
-    public class UserMappings
+    public partial class UserMappings
     {
         #region Private Members
 
-        private string m_Name;
-        private NameValueCollection m_Mappings;
-        private NameValueCollection m_ConstantMappings;
-        private NameValueCollection m_ConstantMappingsXML;
-        private NameValueCollection m_FunctionMappings;
         /// <summary>
         /// This static path is shared by every instance and reassigned by each method before use.
         /// Concurrent calls would therefore overwrite each other's target path.
@@ -29,8 +24,6 @@ namespace BriveVel
         #endregion
 
         #region Public Methods
-        public string ImType { get; set; }
-        public string MappingType { get; set; }
 
         /// <summary>
         /// Deletes the mapping called m_Name. Which store is checked first depends on the browse
@@ -291,6 +284,100 @@ namespace BriveVel
                     doc.Save(m_settingsPath);
                 }
             }
+        }
+
+        /// <summary>
+        /// Stores this mapping under m_Name. While an XML file is browsed and the selected
+        /// mapping's template file exists, the template is rewritten. Otherwise an entry of that
+        /// name in Settings.xml is updated in place, or new entries are added to its
+        /// UserMappings, ConstantMappings and FunctionMappings sections, each starting with the
+        /// name the loaders match on.
+        /// </summary>
+        public void Save()
+        {
+            if (CommonUtilities.GetInstance().BrowseFileExtension.Equals("xml") && !CommonUtilities.GetInstance().XmlCheckExportFlag
+                && File.Exists(CommonUtilities.GetSharedPath(CommonUtilities.GetInstance().getXslFile())))
+            {
+                UpdateXSL();
+                return;
+            }
+            m_settingsPath = CommonUtilities.GetSharedPath(Path.Combine(Application.StartupPath, "Settings.xml"));
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.Load(m_settingsPath);
+            XmlNode userSection = GetSection(doc, "UserMappings");
+            foreach (XmlNode node in userSection.ChildNodes)
+            {
+                if (node.FirstChild.InnerText == m_Name)
+                {
+                    Update();
+                    return;
+                }
+            }
+            string mappingType = string.IsNullOrEmpty(this.MappingType) ? TransactionImporter.Mappings.GetInstance().ConnectedSoft : this.MappingType;
+            AddEntry(doc, userSection, "name", mappingType, m_Mappings);
+            AddEntry(doc, GetSection(doc, "ConstantMappings"), "name", mappingType, m_ConstantMappings);
+            AddEntry(doc, GetSection(doc, "FunctionMappings"), "MappingName", mappingType, m_FunctionMappings);
+            doc.Save(m_settingsPath);
+        }
+
+        /// <summary>
+        /// Deletes the entries named m_Name from the three mapping sections of Settings.xml.
+        /// </summary>
+        public void Remove()
+        {
+            m_settingsPath = CommonUtilities.GetSharedPath(Path.Combine(Application.StartupPath, "Settings.xml"));
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.Load(m_settingsPath);
+            foreach (string sectionName in new string[] { "UserMappings", "ConstantMappings", "FunctionMappings" })
+            {
+                XmlNode section = GetSection(doc, sectionName);
+                // Walks backwards so removals do not shift the entries still to be checked.
+                for (int j = section.ChildNodes.Count - 1; j >= 0; j--)
+                {
+                    if (section.ChildNodes[j].FirstChild.InnerText == m_Name)
+                    {
+                        section.RemoveChild(section.ChildNodes[j]);
+                    }
+                }
+            }
+            doc.Save(m_settingsPath);
+        }
+
+        /// <summary>
+        /// The first section of that name under the root of Settings.xml, added when missing.
+        /// </summary>
+        private static XmlNode GetSection(XmlDocument doc, string sectionName)
+        {
+            XmlNode section = doc.DocumentElement.SelectSingleNode(sectionName);
+            if (section == null)
+            {
+                section = doc.DocumentElement.AppendChild(doc.CreateElement(sectionName));
+            }
+            return section;
+        }
+
+        /// <summary>
+        /// Appends one mapping entry: its name, ImportType and MappingType, then one element per
+        /// field holding the field's value.
+        /// </summary>
+        private void AddEntry(XmlDocument doc, XmlNode section, string nameElement, string mappingType, NameValueCollection values)
+        {
+            XmlElement entry = doc.CreateElement("mapping");
+            entry.AppendChild(doc.CreateElement(nameElement)).InnerText = m_Name;
+            entry.AppendChild(doc.CreateElement("ImportType")).InnerText = this.ImType;
+            entry.AppendChild(doc.CreateElement("MappingType")).InnerText = mappingType;
+            for (int i = 0; i < values.Count; i++)
+            {
+                XmlElement field = doc.CreateElement(values.GetKey(i));
+                if (!string.IsNullOrEmpty(values.Get(i)))
+                {
+                    field.InnerText = values.Get(i);
+                }
+                entry.AppendChild(field);
+            }
+            section.AppendChild(entry);
         }
 
         /// <summary>

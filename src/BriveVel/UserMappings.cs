@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
-using Telerik.WinControls.UI.Data;
-using Telerik.WinControls.Data;
 using Excel = Microsoft.Office.Interop.Excel;
 
 namespace BriveVel
@@ -707,6 +705,659 @@ namespace BriveVel
             m_FunctionMappings.Add("Location", string.Empty);
             m_FunctionMappings.Add("CardID", string.Empty);
             m_FunctionMappings.Add("RecordID", string.Empty);
+        }
+
+        /// <summary>
+        /// Registers the customer fields, in the order the customer import reads them. The XML
+        /// constant set names the addresses BillAddress.../ShipAddress... and each referenced
+        /// record ...RefFullName.
+        /// </summary>
+        private void addCustomerTag()
+        {
+            m_Mappings.Add("Name", string.Empty);
+            m_Mappings.Add("IsActive", string.Empty);
+            m_Mappings.Add("ParentFullName", string.Empty);
+            m_Mappings.Add("CompanyName", string.Empty);
+            m_Mappings.Add("Salutation", string.Empty);
+            m_Mappings.Add("FirstName", string.Empty);
+            m_Mappings.Add("MiddleName", string.Empty);
+            m_Mappings.Add("LastName", string.Empty);
+            m_Mappings.Add("BillAddr1", string.Empty);
+            m_Mappings.Add("BillAddr2", string.Empty);
+            m_Mappings.Add("BillAddr3", string.Empty);
+            m_Mappings.Add("BillAddr4", string.Empty);
+            m_Mappings.Add("BillAddr5", string.Empty);
+            m_Mappings.Add("BillCity", string.Empty);
+            m_Mappings.Add("BillState", string.Empty);
+            m_Mappings.Add("BillPostalCode", string.Empty);
+            m_Mappings.Add("BillCountry", string.Empty);
+            m_Mappings.Add("BillNote", string.Empty);
+            m_Mappings.Add("ShipAddr1", string.Empty);
+            m_Mappings.Add("ShipAddr2", string.Empty);
+            m_Mappings.Add("ShipAddr3", string.Empty);
+            m_Mappings.Add("ShipAddr4", string.Empty);
+            m_Mappings.Add("ShipAddr5", string.Empty);
+            m_Mappings.Add("ShipCity", string.Empty);
+            m_Mappings.Add("ShipState", string.Empty);
+            m_Mappings.Add("ShipPostalCode", string.Empty);
+            m_Mappings.Add("ShipCountry", string.Empty);
+            m_Mappings.Add("ShipNote", string.Empty);
+            m_Mappings.Add("Phone", string.Empty);
+            m_Mappings.Add("AltPhone", string.Empty);
+            m_Mappings.Add("Fax", string.Empty);
+            m_Mappings.Add("Email", string.Empty);
+            m_Mappings.Add("Contact", string.Empty);
+            m_Mappings.Add("AltContact", string.Empty);
+            m_Mappings.Add("CustomerTypeFullName", string.Empty);
+            m_Mappings.Add("TermFullName", string.Empty);
+            m_Mappings.Add("SalesRepFullName", string.Empty);
+            m_Mappings.Add("OpenBalance", string.Empty);
+            m_Mappings.Add("OpenBalanceDate", string.Empty);
+            m_Mappings.Add("SalesTaxCodeFullName", string.Empty);
+            m_Mappings.Add("ItemSalesTaxFullName", string.Empty);
+            m_Mappings.Add("SalesTaxCountry", string.Empty);
+            m_Mappings.Add("ReSaleNumber", string.Empty);
+            m_Mappings.Add("AccountNumber", string.Empty);
+            m_Mappings.Add("CreditLimit", string.Empty);
+            m_Mappings.Add("PreferredPaymentMethodFullName", string.Empty);
+            m_Mappings.Add("CreditCardInfoCreditCardNumber", string.Empty);
+            m_Mappings.Add("CreditCardInfoExpirationMonth", string.Empty);
+            m_Mappings.Add("CreditCardInfoExpirationYear", string.Empty);
+            m_Mappings.Add("CreditCardInfoNameOnCard", string.Empty);
+            m_Mappings.Add("CreditCardInfoCreditCardAddress", string.Empty);
+            m_Mappings.Add("CreditCardInfoCreditCardPostalCode", string.Empty);
+            m_Mappings.Add("JobStatus", string.Empty);
+            m_Mappings.Add("JobStartDate", string.Empty);
+            m_Mappings.Add("JobProjectedEndDate", string.Empty);
+            m_Mappings.Add("JobEndDate", string.Empty);
+            m_Mappings.Add("JobDesc", string.Empty);
+            m_Mappings.Add("JobTypeFullName", string.Empty);
+            m_Mappings.Add("Notes", string.Empty);
+            m_Mappings.Add("PriceLevelFullName", string.Empty);
+            m_Mappings.Add("ExternalGUID", string.Empty);
+            m_Mappings.Add("CurrencyFullName", string.Empty);
+
+            m_ConstantMappings.Add("Name", string.Empty);
+            m_ConstantMappings.Add("IsActive", string.Empty);
+            m_ConstantMappings.Add("ParentFullName", string.Empty);
+            m_ConstantMappings.Add("CompanyName", string.Empty);
+            m_ConstantMappings.Add("Salutation", string.Empty);
+            m_ConstantMappings.Add("FirstName", string.Empty);
+            m_ConstantMappings.Add("MiddleName", string.Empty);
+            m_ConstantMappings.Add("LastName", string.Empty);
+            m_ConstantMappings.Add("BillAddr1", string.Empty);
+            m_ConstantMappings.Add("BillAddr2", string.Empty);
+            m_ConstantMappings.Add("BillAddr3", string.Empty);
+            m_ConstantMappings.Add("BillAddr4", string.Empty);
+            m_ConstantMappings.Add("BillAddr5", string.Empty);
+            m_ConstantMappings.Add("BillCity", string.Empty);
+            m_ConstantMappings.Add("BillState", string.Empty);
+            m_ConstantMappings.Add("BillPostalCode", string.Empty);
+            m_ConstantMappings.Add("BillCountry", string.Empty);
+            m_ConstantMappings.Add("BillNote", string.Empty);
+            m_ConstantMappings.Add("ShipAddr1", string.Empty);
+            m_ConstantMappings.Add("ShipAddr2", string.Empty);
+            m_ConstantMappings.Add("ShipAddr3", string.Empty);
+            m_ConstantMappings.Add("ShipAddr4", string.Empty);
+            m_ConstantMappings.Add("ShipAddr5", string.Empty);
+            m_ConstantMappings.Add("ShipCity", string.Empty);
+            m_ConstantMappings.Add("ShipState", string.Empty);
+            m_ConstantMappings.Add("ShipPostalCode", string.Empty);
+            m_ConstantMappings.Add("ShipCountry", string.Empty);
+            m_ConstantMappings.Add("ShipNote", string.Empty);
+            m_ConstantMappings.Add("Phone", string.Empty);
+            m_ConstantMappings.Add("AltPhone", string.Empty);
+            m_ConstantMappings.Add("Fax", string.Empty);
+            m_ConstantMappings.Add("Email", string.Empty);
+            m_ConstantMappings.Add("Contact", string.Empty);
+            m_ConstantMappings.Add("AltContact", string.Empty);
+            m_ConstantMappings.Add("CustomerTypeFullName", string.Empty);
+            m_ConstantMappings.Add("TermFullName", string.Empty);
+            m_ConstantMappings.Add("SalesRepFullName", string.Empty);
+            m_ConstantMappings.Add("OpenBalance", string.Empty);
+            m_ConstantMappings.Add("OpenBalanceDate", string.Empty);
+            m_ConstantMappings.Add("SalesTaxCodeFullName", string.Empty);
+            m_ConstantMappings.Add("ItemSalesTaxFullName", string.Empty);
+            m_ConstantMappings.Add("SalesTaxCountry", string.Empty);
+            m_ConstantMappings.Add("ReSaleNumber", string.Empty);
+            m_ConstantMappings.Add("AccountNumber", string.Empty);
+            m_ConstantMappings.Add("CreditLimit", string.Empty);
+            m_ConstantMappings.Add("PreferredPaymentMethodFullName", string.Empty);
+            m_ConstantMappings.Add("CreditCardInfoCreditCardNumber", string.Empty);
+            m_ConstantMappings.Add("CreditCardInfoExpirationMonth", string.Empty);
+            m_ConstantMappings.Add("CreditCardInfoExpirationYear", string.Empty);
+            m_ConstantMappings.Add("CreditCardInfoNameOnCard", string.Empty);
+            m_ConstantMappings.Add("CreditCardInfoCreditCardAddress", string.Empty);
+            m_ConstantMappings.Add("CreditCardInfoCreditCardPostalCode", string.Empty);
+            m_ConstantMappings.Add("JobStatus", string.Empty);
+            m_ConstantMappings.Add("JobStartDate", string.Empty);
+            m_ConstantMappings.Add("JobProjectedEndDate", string.Empty);
+            m_ConstantMappings.Add("JobEndDate", string.Empty);
+            m_ConstantMappings.Add("JobDesc", string.Empty);
+            m_ConstantMappings.Add("JobTypeFullName", string.Empty);
+            m_ConstantMappings.Add("Notes", string.Empty);
+            m_ConstantMappings.Add("PriceLevelFullName", string.Empty);
+            m_ConstantMappings.Add("ExternalGUID", string.Empty);
+            m_ConstantMappings.Add("CurrencyFullName", string.Empty);
+
+            m_ConstantMappingsXML.Add("Name", string.Empty);
+            m_ConstantMappingsXML.Add("IsActive", string.Empty);
+            m_ConstantMappingsXML.Add("ParentRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("CompanyName", string.Empty);
+            m_ConstantMappingsXML.Add("Salutation", string.Empty);
+            m_ConstantMappingsXML.Add("FirstName", string.Empty);
+            m_ConstantMappingsXML.Add("MiddleName", string.Empty);
+            m_ConstantMappingsXML.Add("LastName", string.Empty);
+            m_ConstantMappingsXML.Add("BillAddressAddr1", string.Empty);
+            m_ConstantMappingsXML.Add("BillAddressAddr2", string.Empty);
+            m_ConstantMappingsXML.Add("BillAddressAddr3", string.Empty);
+            m_ConstantMappingsXML.Add("BillAddressAddr4", string.Empty);
+            m_ConstantMappingsXML.Add("BillAddressAddr5", string.Empty);
+            m_ConstantMappingsXML.Add("BillAddressCity", string.Empty);
+            m_ConstantMappingsXML.Add("BillAddressState", string.Empty);
+            m_ConstantMappingsXML.Add("BillAddressPostalCode", string.Empty);
+            m_ConstantMappingsXML.Add("BillAddressCountry", string.Empty);
+            m_ConstantMappingsXML.Add("BillAddressNote", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressAddr1", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressAddr2", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressAddr3", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressAddr4", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressAddr5", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressCity", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressState", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressPostalCode", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressCountry", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressNote", string.Empty);
+            m_ConstantMappingsXML.Add("Phone", string.Empty);
+            m_ConstantMappingsXML.Add("AltPhone", string.Empty);
+            m_ConstantMappingsXML.Add("Fax", string.Empty);
+            m_ConstantMappingsXML.Add("Email", string.Empty);
+            m_ConstantMappingsXML.Add("Contact", string.Empty);
+            m_ConstantMappingsXML.Add("AltContact", string.Empty);
+            m_ConstantMappingsXML.Add("CustomerTypeRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("TermsRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("SalesRepRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("OpenBalance", string.Empty);
+            m_ConstantMappingsXML.Add("OpenBalanceDate", string.Empty);
+            m_ConstantMappingsXML.Add("SalesTaxCodeRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("ItemSalesTaxRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("SalesTaxCountry", string.Empty);
+            m_ConstantMappingsXML.Add("ReSaleNumber", string.Empty);
+            m_ConstantMappingsXML.Add("AccountNumber", string.Empty);
+            m_ConstantMappingsXML.Add("CreditLimit", string.Empty);
+            m_ConstantMappingsXML.Add("PreferredPaymentMethodRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("CreditCardInfoCreditCardNumber", string.Empty);
+            m_ConstantMappingsXML.Add("CreditCardInfoExpirationMonth", string.Empty);
+            m_ConstantMappingsXML.Add("CreditCardInfoExpirationYear", string.Empty);
+            m_ConstantMappingsXML.Add("CreditCardInfoNameOnCard", string.Empty);
+            m_ConstantMappingsXML.Add("CreditCardInfoCreditCardAddress", string.Empty);
+            m_ConstantMappingsXML.Add("CreditCardInfoCreditCardPostalCode", string.Empty);
+            m_ConstantMappingsXML.Add("JobStatus", string.Empty);
+            m_ConstantMappingsXML.Add("JobStartDate", string.Empty);
+            m_ConstantMappingsXML.Add("JobProjectedEndDate", string.Empty);
+            m_ConstantMappingsXML.Add("JobEndDate", string.Empty);
+            m_ConstantMappingsXML.Add("JobDesc", string.Empty);
+            m_ConstantMappingsXML.Add("JobTypeRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("Notes", string.Empty);
+            m_ConstantMappingsXML.Add("PriceLevelRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("ExternalGUID", string.Empty);
+            m_ConstantMappingsXML.Add("CurrencyRefFullName", string.Empty);
+
+            m_FunctionMappings.Add("Name", string.Empty);
+            m_FunctionMappings.Add("IsActive", string.Empty);
+            m_FunctionMappings.Add("ParentFullName", string.Empty);
+            m_FunctionMappings.Add("CompanyName", string.Empty);
+            m_FunctionMappings.Add("Salutation", string.Empty);
+            m_FunctionMappings.Add("FirstName", string.Empty);
+            m_FunctionMappings.Add("MiddleName", string.Empty);
+            m_FunctionMappings.Add("LastName", string.Empty);
+            m_FunctionMappings.Add("BillAddr1", string.Empty);
+            m_FunctionMappings.Add("BillAddr2", string.Empty);
+            m_FunctionMappings.Add("BillAddr3", string.Empty);
+            m_FunctionMappings.Add("BillAddr4", string.Empty);
+            m_FunctionMappings.Add("BillAddr5", string.Empty);
+            m_FunctionMappings.Add("BillCity", string.Empty);
+            m_FunctionMappings.Add("BillState", string.Empty);
+            m_FunctionMappings.Add("BillPostalCode", string.Empty);
+            m_FunctionMappings.Add("BillCountry", string.Empty);
+            m_FunctionMappings.Add("BillNote", string.Empty);
+            m_FunctionMappings.Add("ShipAddr1", string.Empty);
+            m_FunctionMappings.Add("ShipAddr2", string.Empty);
+            m_FunctionMappings.Add("ShipAddr3", string.Empty);
+            m_FunctionMappings.Add("ShipAddr4", string.Empty);
+            m_FunctionMappings.Add("ShipAddr5", string.Empty);
+            m_FunctionMappings.Add("ShipCity", string.Empty);
+            m_FunctionMappings.Add("ShipState", string.Empty);
+            m_FunctionMappings.Add("ShipPostalCode", string.Empty);
+            m_FunctionMappings.Add("ShipCountry", string.Empty);
+            m_FunctionMappings.Add("ShipNote", string.Empty);
+            m_FunctionMappings.Add("Phone", string.Empty);
+            m_FunctionMappings.Add("AltPhone", string.Empty);
+            m_FunctionMappings.Add("Fax", string.Empty);
+            m_FunctionMappings.Add("Email", string.Empty);
+            m_FunctionMappings.Add("Contact", string.Empty);
+            m_FunctionMappings.Add("AltContact", string.Empty);
+            m_FunctionMappings.Add("CustomerTypeFullName", string.Empty);
+            m_FunctionMappings.Add("TermFullName", string.Empty);
+            m_FunctionMappings.Add("SalesRepFullName", string.Empty);
+            m_FunctionMappings.Add("OpenBalance", string.Empty);
+            m_FunctionMappings.Add("OpenBalanceDate", string.Empty);
+            m_FunctionMappings.Add("SalesTaxCodeFullName", string.Empty);
+            m_FunctionMappings.Add("ItemSalesTaxFullName", string.Empty);
+            m_FunctionMappings.Add("SalesTaxCountry", string.Empty);
+            m_FunctionMappings.Add("ReSaleNumber", string.Empty);
+            m_FunctionMappings.Add("AccountNumber", string.Empty);
+            m_FunctionMappings.Add("CreditLimit", string.Empty);
+            m_FunctionMappings.Add("PreferredPaymentMethodFullName", string.Empty);
+            m_FunctionMappings.Add("CreditCardInfoCreditCardNumber", string.Empty);
+            m_FunctionMappings.Add("CreditCardInfoExpirationMonth", string.Empty);
+            m_FunctionMappings.Add("CreditCardInfoExpirationYear", string.Empty);
+            m_FunctionMappings.Add("CreditCardInfoNameOnCard", string.Empty);
+            m_FunctionMappings.Add("CreditCardInfoCreditCardAddress", string.Empty);
+            m_FunctionMappings.Add("CreditCardInfoCreditCardPostalCode", string.Empty);
+            m_FunctionMappings.Add("JobStatus", string.Empty);
+            m_FunctionMappings.Add("JobStartDate", string.Empty);
+            m_FunctionMappings.Add("JobProjectedEndDate", string.Empty);
+            m_FunctionMappings.Add("JobEndDate", string.Empty);
+            m_FunctionMappings.Add("JobDesc", string.Empty);
+            m_FunctionMappings.Add("JobTypeFullName", string.Empty);
+            m_FunctionMappings.Add("Notes", string.Empty);
+            m_FunctionMappings.Add("PriceLevelFullName", string.Empty);
+            m_FunctionMappings.Add("ExternalGUID", string.Empty);
+            m_FunctionMappings.Add("CurrencyFullName", string.Empty);
+        }
+
+        /// <summary>
+        /// Registers the purchase order header fields, the vendor and ship addresses with Phone,
+        /// Fax and Email, and the line fields. The XML constant set gives the line fields the
+        /// PurchaseOrderLineAdd prefix.
+        /// </summary>
+        private void addPurchaseOrderTag()
+        {
+            m_Mappings.Add("VendorRefFullName", string.Empty);
+            m_Mappings.Add("ClassRefFullName", string.Empty);
+            m_Mappings.Add("ShipToEntityRefFullName", string.Empty);
+            m_Mappings.Add("TemplateRefFullName", string.Empty);
+            m_Mappings.Add("TxnDate", string.Empty);
+            m_Mappings.Add("PurchaseOrderRefNumber", string.Empty);
+            PurchaseOrderAddressTag();
+            m_Mappings.Add("TermsRefFullName", string.Empty);
+            m_Mappings.Add("DueDate", string.Empty);
+            m_Mappings.Add("ExpectedDate", string.Empty);
+            m_Mappings.Add("ShipMethodRefFullName", string.Empty);
+            m_Mappings.Add("FOB", string.Empty);
+            m_Mappings.Add("Memo", string.Empty);
+            m_Mappings.Add("VendorMsg", string.Empty);
+            m_Mappings.Add("IsToBeEmailed", string.Empty);
+            m_Mappings.Add("IsToBePrinted", string.Empty);
+            m_Mappings.Add("IsTaxIncluded", string.Empty);
+            m_Mappings.Add("SalesTaxCodeRefFullName", string.Empty);
+            m_Mappings.Add("Other1", string.Empty);
+            m_Mappings.Add("Other2", string.Empty);
+            m_Mappings.Add("ExchangeRate", string.Empty);
+            m_Mappings.Add("ItemRefFullName", string.Empty);
+            m_Mappings.Add("ManufacturerPartNumber", string.Empty);
+            m_Mappings.Add("Description", string.Empty);
+            m_Mappings.Add("Quantity", string.Empty);
+            m_Mappings.Add("UnitOfMeasure", string.Empty);
+            m_Mappings.Add("Rate", string.Empty);
+            m_Mappings.Add("PurchaseOrdLineClassName", string.Empty);
+            m_Mappings.Add("Amount", string.Empty);
+            m_Mappings.Add("CustomerRefFullName", string.Empty);
+            m_Mappings.Add("ServiceDate", string.Empty);
+            m_Mappings.Add("PurchaseOrdLineSalesTaxCodeName", string.Empty);
+            m_Mappings.Add("OverrideItemAccountFullName", string.Empty);
+            m_Mappings.Add("POLineOther1", string.Empty);
+            m_Mappings.Add("POLineOther2", string.Empty);
+            m_Mappings.Add("OwnerID", string.Empty);
+            m_Mappings.Add("DataExtName", string.Empty);
+            m_Mappings.Add("DataExtValue", string.Empty);
+
+            m_ConstantMappings.Add("VendorRefFullName", string.Empty);
+            m_ConstantMappings.Add("ClassRefFullName", string.Empty);
+            m_ConstantMappings.Add("ShipToEntityRefFullName", string.Empty);
+            m_ConstantMappings.Add("TemplateRefFullName", string.Empty);
+            m_ConstantMappings.Add("TxnDate", string.Empty);
+            m_ConstantMappings.Add("PurchaseOrderRefNumber", string.Empty);
+            PurchaseOrderConstantAddressTag();
+            m_ConstantMappings.Add("TermsRefFullName", string.Empty);
+            m_ConstantMappings.Add("DueDate", string.Empty);
+            m_ConstantMappings.Add("ExpectedDate", string.Empty);
+            m_ConstantMappings.Add("ShipMethodRefFullName", string.Empty);
+            m_ConstantMappings.Add("FOB", string.Empty);
+            m_ConstantMappings.Add("Memo", string.Empty);
+            m_ConstantMappings.Add("VendorMsg", string.Empty);
+            m_ConstantMappings.Add("IsToBeEmailed", string.Empty);
+            m_ConstantMappings.Add("IsToBePrinted", string.Empty);
+            m_ConstantMappings.Add("IsTaxIncluded", string.Empty);
+            m_ConstantMappings.Add("SalesTaxCodeRefFullName", string.Empty);
+            m_ConstantMappings.Add("Other1", string.Empty);
+            m_ConstantMappings.Add("Other2", string.Empty);
+            m_ConstantMappings.Add("ExchangeRate", string.Empty);
+            m_ConstantMappings.Add("ItemRefFullName", string.Empty);
+            m_ConstantMappings.Add("ManufacturerPartNumber", string.Empty);
+            m_ConstantMappings.Add("Description", string.Empty);
+            m_ConstantMappings.Add("Quantity", string.Empty);
+            m_ConstantMappings.Add("UnitOfMeasure", string.Empty);
+            m_ConstantMappings.Add("Rate", string.Empty);
+            m_ConstantMappings.Add("PurchaseOrdLineClassName", string.Empty);
+            m_ConstantMappings.Add("Amount", string.Empty);
+            m_ConstantMappings.Add("CustomerRefFullName", string.Empty);
+            m_ConstantMappings.Add("ServiceDate", string.Empty);
+            m_ConstantMappings.Add("PurchaseOrdLineSalesTaxCodeName", string.Empty);
+            m_ConstantMappings.Add("OverrideItemAccountFullName", string.Empty);
+            m_ConstantMappings.Add("POLineOther1", string.Empty);
+            m_ConstantMappings.Add("POLineOther2", string.Empty);
+            m_ConstantMappings.Add("OwnerID", string.Empty);
+            m_ConstantMappings.Add("DataExtName", string.Empty);
+            m_ConstantMappings.Add("DataExtValue", string.Empty);
+
+            m_ConstantMappingsXML.Add("VendorRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("ClassRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("ShipToEntityRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("TemplateRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("TxnDate", string.Empty);
+            m_ConstantMappingsXML.Add("RefNumber", string.Empty);
+            m_ConstantMappingsXML.Add("VendorAddressAddr1", string.Empty);
+            m_ConstantMappingsXML.Add("VendorAddressAddr2", string.Empty);
+            m_ConstantMappingsXML.Add("VendorAddressAddr3", string.Empty);
+            m_ConstantMappingsXML.Add("VendorAddressAddr4", string.Empty);
+            m_ConstantMappingsXML.Add("VendorAddressAddr5", string.Empty);
+            m_ConstantMappingsXML.Add("VendorAddressCity", string.Empty);
+            m_ConstantMappingsXML.Add("VendorAddressState", string.Empty);
+            m_ConstantMappingsXML.Add("VendorAddressPostalCode", string.Empty);
+            m_ConstantMappingsXML.Add("VendorAddressCountry", string.Empty);
+            m_ConstantMappingsXML.Add("VendorAddressNote", string.Empty);
+            m_ConstantMappingsXML.Add("Phone", string.Empty);
+            m_ConstantMappingsXML.Add("Fax", string.Empty);
+            m_ConstantMappingsXML.Add("Email", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressAddr1", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressAddr2", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressAddr3", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressAddr4", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressAddr5", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressCity", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressState", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressPostalCode", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressCountry", string.Empty);
+            m_ConstantMappingsXML.Add("ShipAddressNote", string.Empty);
+            m_ConstantMappingsXML.Add("TermsRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("DueDate", string.Empty);
+            m_ConstantMappingsXML.Add("ExpectedDate", string.Empty);
+            m_ConstantMappingsXML.Add("ShipMethodRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("FOB", string.Empty);
+            m_ConstantMappingsXML.Add("Memo", string.Empty);
+            m_ConstantMappingsXML.Add("VendorMsg", string.Empty);
+            m_ConstantMappingsXML.Add("IsToBeEmailed", string.Empty);
+            m_ConstantMappingsXML.Add("IsToBePrinted", string.Empty);
+            m_ConstantMappingsXML.Add("IsTaxIncluded", string.Empty);
+            m_ConstantMappingsXML.Add("SalesTaxCodeRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("Other1", string.Empty);
+            m_ConstantMappingsXML.Add("Other2", string.Empty);
+            m_ConstantMappingsXML.Add("ExchangeRate", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddItemRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddManufacturerPartNumber", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddDesc", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddQuantity", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddUnitOfMeasure", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddRate", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddClassRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddAmount", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddCustomerRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddServiceDate", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddSalesTaxCodeRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddOverrideItemAccountRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddOther1", string.Empty);
+            m_ConstantMappingsXML.Add("PurchaseOrderLineAddOther2", string.Empty);
+            m_ConstantMappingsXML.Add("OwnerID", string.Empty);
+            m_ConstantMappingsXML.Add("DataExtName", string.Empty);
+            m_ConstantMappingsXML.Add("DataExtValue", string.Empty);
+
+            m_FunctionMappings.Add("VendorRefFullName", string.Empty);
+            m_FunctionMappings.Add("ClassRefFullName", string.Empty);
+            m_FunctionMappings.Add("ShipToEntityRefFullName", string.Empty);
+            m_FunctionMappings.Add("TemplateRefFullName", string.Empty);
+            m_FunctionMappings.Add("TxnDate", string.Empty);
+            m_FunctionMappings.Add("PurchaseOrderRefNumber", string.Empty);
+            PurchaseOrderFunctionAddressTag();
+            m_FunctionMappings.Add("TermsRefFullName", string.Empty);
+            m_FunctionMappings.Add("DueDate", string.Empty);
+            m_FunctionMappings.Add("ExpectedDate", string.Empty);
+            m_FunctionMappings.Add("ShipMethodRefFullName", string.Empty);
+            m_FunctionMappings.Add("FOB", string.Empty);
+            m_FunctionMappings.Add("Memo", string.Empty);
+            m_FunctionMappings.Add("VendorMsg", string.Empty);
+            m_FunctionMappings.Add("IsToBeEmailed", string.Empty);
+            m_FunctionMappings.Add("IsToBePrinted", string.Empty);
+            m_FunctionMappings.Add("IsTaxIncluded", string.Empty);
+            m_FunctionMappings.Add("SalesTaxCodeRefFullName", string.Empty);
+            m_FunctionMappings.Add("Other1", string.Empty);
+            m_FunctionMappings.Add("Other2", string.Empty);
+            m_FunctionMappings.Add("ExchangeRate", string.Empty);
+            m_FunctionMappings.Add("ItemRefFullName", string.Empty);
+            m_FunctionMappings.Add("ManufacturerPartNumber", string.Empty);
+            m_FunctionMappings.Add("Description", string.Empty);
+            m_FunctionMappings.Add("Quantity", string.Empty);
+            m_FunctionMappings.Add("UnitOfMeasure", string.Empty);
+            m_FunctionMappings.Add("Rate", string.Empty);
+            m_FunctionMappings.Add("PurchaseOrdLineClassName", string.Empty);
+            m_FunctionMappings.Add("Amount", string.Empty);
+            m_FunctionMappings.Add("CustomerRefFullName", string.Empty);
+            m_FunctionMappings.Add("ServiceDate", string.Empty);
+            m_FunctionMappings.Add("PurchaseOrdLineSalesTaxCodeName", string.Empty);
+            m_FunctionMappings.Add("OverrideItemAccountFullName", string.Empty);
+            m_FunctionMappings.Add("POLineOther1", string.Empty);
+            m_FunctionMappings.Add("POLineOther2", string.Empty);
+            m_FunctionMappings.Add("OwnerID", string.Empty);
+            m_FunctionMappings.Add("DataExtName", string.Empty);
+            m_FunctionMappings.Add("DataExtValue", string.Empty);
+        }
+
+        /// <summary>
+        /// Registers the inventory transfer fields, in the order the transfer import reads them,
+        /// with the same keys in every set.
+        /// </summary>
+        private void addTransferInventoryTag()
+        {
+            m_Mappings.Add("RefNumber", string.Empty);
+            m_Mappings.Add("TxnDate", string.Empty);
+            m_Mappings.Add("Memo", string.Empty);
+            m_Mappings.Add("FromInventorySiteRefFullName", string.Empty);
+            m_Mappings.Add("ToInventorySiteRefFullName", string.Empty);
+            m_Mappings.Add("ItemRefFullName", string.Empty);
+            m_Mappings.Add("QuantityToTransfer", string.Empty);
+            m_Mappings.Add("Description", string.Empty);
+            m_Mappings.Add("CustomPrice", string.Empty);
+
+            m_ConstantMappings.Add("RefNumber", string.Empty);
+            m_ConstantMappings.Add("TxnDate", string.Empty);
+            m_ConstantMappings.Add("Memo", string.Empty);
+            m_ConstantMappings.Add("FromInventorySiteRefFullName", string.Empty);
+            m_ConstantMappings.Add("ToInventorySiteRefFullName", string.Empty);
+            m_ConstantMappings.Add("ItemRefFullName", string.Empty);
+            m_ConstantMappings.Add("QuantityToTransfer", string.Empty);
+            m_ConstantMappings.Add("Description", string.Empty);
+            m_ConstantMappings.Add("CustomPrice", string.Empty);
+
+            m_ConstantMappingsXML.Add("RefNumber", string.Empty);
+            m_ConstantMappingsXML.Add("TxnDate", string.Empty);
+            m_ConstantMappingsXML.Add("Memo", string.Empty);
+            m_ConstantMappingsXML.Add("FromInventorySiteRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("ToInventorySiteRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("ItemRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("QuantityToTransfer", string.Empty);
+            m_ConstantMappingsXML.Add("Description", string.Empty);
+            m_ConstantMappingsXML.Add("CustomPrice", string.Empty);
+
+            m_FunctionMappings.Add("RefNumber", string.Empty);
+            m_FunctionMappings.Add("TxnDate", string.Empty);
+            m_FunctionMappings.Add("Memo", string.Empty);
+            m_FunctionMappings.Add("FromInventorySiteRefFullName", string.Empty);
+            m_FunctionMappings.Add("ToInventorySiteRefFullName", string.Empty);
+            m_FunctionMappings.Add("ItemRefFullName", string.Empty);
+            m_FunctionMappings.Add("QuantityToTransfer", string.Empty);
+            m_FunctionMappings.Add("Description", string.Empty);
+            m_FunctionMappings.Add("CustomPrice", string.Empty);
+        }
+
+        /// <summary>
+        /// Registers the custom field value fields: the owner, the field name, the list type and
+        /// the full name of the record it belongs to (ListObjRefFullName in the XML set), and the
+        /// value.
+        /// </summary>
+        private void addDataExtTag()
+        {
+            m_Mappings.Add("OwnerID", string.Empty);
+            m_Mappings.Add("DataExtName", string.Empty);
+            m_Mappings.Add("ListDataExtType", string.Empty);
+            m_Mappings.Add("FullName", string.Empty);
+            m_Mappings.Add("DataExtValue", string.Empty);
+
+            m_ConstantMappings.Add("OwnerID", string.Empty);
+            m_ConstantMappings.Add("DataExtName", string.Empty);
+            m_ConstantMappings.Add("ListDataExtType", string.Empty);
+            m_ConstantMappings.Add("FullName", string.Empty);
+            m_ConstantMappings.Add("DataExtValue", string.Empty);
+
+            m_ConstantMappingsXML.Add("OwnerID", string.Empty);
+            m_ConstantMappingsXML.Add("DataExtName", string.Empty);
+            m_ConstantMappingsXML.Add("ListDataExtType", string.Empty);
+            m_ConstantMappingsXML.Add("ListObjRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("DataExtValue", string.Empty);
+
+            m_FunctionMappings.Add("OwnerID", string.Empty);
+            m_FunctionMappings.Add("DataExtName", string.Empty);
+            m_FunctionMappings.Add("ListDataExtType", string.Empty);
+            m_FunctionMappings.Add("FullName", string.Empty);
+            m_FunctionMappings.Add("DataExtValue", string.Empty);
+        }
+
+        /// <summary>
+        /// Registers the statement charge fields. The XML constant set names each referenced
+        /// record ...RefFullName.
+        /// </summary>
+        private void addChargeTag()
+        {
+            m_Mappings.Add("CustomerFullName", string.Empty);
+            m_Mappings.Add("TxnDate", string.Empty);
+            m_Mappings.Add("RefNumber", string.Empty);
+            m_Mappings.Add("ItemFullName", string.Empty);
+            m_Mappings.Add("Quantity", string.Empty);
+            m_Mappings.Add("UnitOfMeasure", string.Empty);
+            m_Mappings.Add("Rate", string.Empty);
+            m_Mappings.Add("Amount", string.Empty);
+            m_Mappings.Add("Desc", string.Empty);
+            m_Mappings.Add("ARAccountFullName", string.Empty);
+            m_Mappings.Add("ClassFullName", string.Empty);
+            m_Mappings.Add("BilledDate", string.Empty);
+            m_Mappings.Add("DueDate", string.Empty);
+            m_Mappings.Add("OverrideItemAccountFullName", string.Empty);
+
+            m_ConstantMappings.Add("CustomerFullName", string.Empty);
+            m_ConstantMappings.Add("TxnDate", string.Empty);
+            m_ConstantMappings.Add("RefNumber", string.Empty);
+            m_ConstantMappings.Add("ItemFullName", string.Empty);
+            m_ConstantMappings.Add("Quantity", string.Empty);
+            m_ConstantMappings.Add("UnitOfMeasure", string.Empty);
+            m_ConstantMappings.Add("Rate", string.Empty);
+            m_ConstantMappings.Add("Amount", string.Empty);
+            m_ConstantMappings.Add("Desc", string.Empty);
+            m_ConstantMappings.Add("ARAccountFullName", string.Empty);
+            m_ConstantMappings.Add("ClassFullName", string.Empty);
+            m_ConstantMappings.Add("BilledDate", string.Empty);
+            m_ConstantMappings.Add("DueDate", string.Empty);
+            m_ConstantMappings.Add("OverrideItemAccountFullName", string.Empty);
+
+            m_ConstantMappingsXML.Add("CustomerRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("TxnDate", string.Empty);
+            m_ConstantMappingsXML.Add("RefNumber", string.Empty);
+            m_ConstantMappingsXML.Add("ItemRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("Quantity", string.Empty);
+            m_ConstantMappingsXML.Add("UnitOfMeasure", string.Empty);
+            m_ConstantMappingsXML.Add("Rate", string.Empty);
+            m_ConstantMappingsXML.Add("Amount", string.Empty);
+            m_ConstantMappingsXML.Add("Desc", string.Empty);
+            m_ConstantMappingsXML.Add("ARAccountRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("ClassRefFullName", string.Empty);
+            m_ConstantMappingsXML.Add("BilledDate", string.Empty);
+            m_ConstantMappingsXML.Add("DueDate", string.Empty);
+            m_ConstantMappingsXML.Add("OverrideItemAccountRefFullName", string.Empty);
+
+            m_FunctionMappings.Add("CustomerFullName", string.Empty);
+            m_FunctionMappings.Add("TxnDate", string.Empty);
+            m_FunctionMappings.Add("RefNumber", string.Empty);
+            m_FunctionMappings.Add("ItemFullName", string.Empty);
+            m_FunctionMappings.Add("Quantity", string.Empty);
+            m_FunctionMappings.Add("UnitOfMeasure", string.Empty);
+            m_FunctionMappings.Add("Rate", string.Empty);
+            m_FunctionMappings.Add("Amount", string.Empty);
+            m_FunctionMappings.Add("Desc", string.Empty);
+            m_FunctionMappings.Add("ARAccountFullName", string.Empty);
+            m_FunctionMappings.Add("ClassFullName", string.Empty);
+            m_FunctionMappings.Add("BilledDate", string.Empty);
+            m_FunctionMappings.Add("DueDate", string.Empty);
+            m_FunctionMappings.Add("OverrideItemAccountFullName", string.Empty);
+        }
+
+        /// <summary>
+        /// Registers the class fields. The key layout is the same as addJobTypeTag.
+        /// </summary>
+        private void addClassTag()
+        {
+            m_Mappings.Add("Name", string.Empty);
+            m_Mappings.Add("IsActive", string.Empty);
+            m_Mappings.Add("ParentFullName", string.Empty);
+
+            m_ConstantMappings.Add("Name", string.Empty);
+            m_ConstantMappings.Add("IsActive", string.Empty);
+            m_ConstantMappings.Add("ParentFullName", string.Empty);
+
+            m_ConstantMappingsXML.Add("Name", string.Empty);
+            m_ConstantMappingsXML.Add("IsActive", string.Empty);
+            m_ConstantMappingsXML.Add("ParentRefFullName", string.Empty);
+
+            m_FunctionMappings.Add("Name", string.Empty);
+            m_FunctionMappings.Add("IsActive", string.Empty);
+            m_FunctionMappings.Add("ParentFullName", string.Empty);
+        }
+
+        /// <summary>
+        /// Registers the currency fields; the currency format parts are flattened into
+        /// CurrencyFormat... keys, the same in every set.
+        /// </summary>
+        private void addCurrencyTag()
+        {
+            m_Mappings.Add("Name", string.Empty);
+            m_Mappings.Add("IsActive", string.Empty);
+            m_Mappings.Add("CurrencyCode", string.Empty);
+            m_Mappings.Add("CurrencyFormatThousandSeparator", string.Empty);
+            m_Mappings.Add("CurrencyFormatThousandSeparatorGrouping", string.Empty);
+            m_Mappings.Add("CurrencyFormatDecimalPlaces", string.Empty);
+            m_Mappings.Add("CurrencyFormatDecimalSeparator", string.Empty);
+
+            m_ConstantMappings.Add("Name", string.Empty);
+            m_ConstantMappings.Add("IsActive", string.Empty);
+            m_ConstantMappings.Add("CurrencyCode", string.Empty);
+            m_ConstantMappings.Add("CurrencyFormatThousandSeparator", string.Empty);
+            m_ConstantMappings.Add("CurrencyFormatThousandSeparatorGrouping", string.Empty);
+            m_ConstantMappings.Add("CurrencyFormatDecimalPlaces", string.Empty);
+            m_ConstantMappings.Add("CurrencyFormatDecimalSeparator", string.Empty);
+
+            m_ConstantMappingsXML.Add("Name", string.Empty);
+            m_ConstantMappingsXML.Add("IsActive", string.Empty);
+            m_ConstantMappingsXML.Add("CurrencyCode", string.Empty);
+            m_ConstantMappingsXML.Add("CurrencyFormatThousandSeparator", string.Empty);
+            m_ConstantMappingsXML.Add("CurrencyFormatThousandSeparatorGrouping", string.Empty);
+            m_ConstantMappingsXML.Add("CurrencyFormatDecimalPlaces", string.Empty);
+            m_ConstantMappingsXML.Add("CurrencyFormatDecimalSeparator", string.Empty);
+
+            m_FunctionMappings.Add("Name", string.Empty);
+            m_FunctionMappings.Add("IsActive", string.Empty);
+            m_FunctionMappings.Add("CurrencyCode", string.Empty);
+            m_FunctionMappings.Add("CurrencyFormatThousandSeparator", string.Empty);
+            m_FunctionMappings.Add("CurrencyFormatThousandSeparatorGrouping", string.Empty);
+            m_FunctionMappings.Add("CurrencyFormatDecimalPlaces", string.Empty);
+            m_FunctionMappings.Add("CurrencyFormatDecimalSeparator", string.Empty);
         }
 
         #endregion

@@ -312,7 +312,7 @@ namespace DBConnection
         #endregion
 
         /// <summary>
-        /// Writes exportDate under HKCU\SOFTWARE\Zed Systems\Connection, using exportType as the
+        /// Writes exportDate under HKCU\SOFTWARE\PririLor\Connection, using exportType as the
         /// value name. Permission failures show a message box and are not rethrown.
         /// </summary>
         public static void StoreExportRegistry(string exportType, string exportDate)
@@ -324,7 +324,7 @@ namespace DBConnection
                 RegistryKey sofKey = rK.OpenSubKey("SOFTWARE", true);
                 // CreateSubKey opens the key if it already exists, so repeated calls overwrite the
                 // value and do not fail.
-                subKey = sofKey.CreateSubKey("Zed Systems\\Connection");
+                subKey = sofKey.CreateSubKey("PririLor\\Connection");
                 subKey.SetValue(exportType, exportDate);
             }
             catch (System.UnauthorizedAccessException)
@@ -347,7 +347,7 @@ namespace DBConnection
                 RegistryKey rK = Registry.CurrentUser;
                 RegistryKey subKey;
                 RegistryKey sofKey = rK.OpenSubKey("SOFTWARE", true);
-                subKey = sofKey.CreateSubKey("Zed Systems\\DBExist");
+                subKey = sofKey.CreateSubKey("Weltevia Systems\\DBExist");
                 // The bool is stored through SetValue, which writes it as the string "True" or
                 // "False".
                 subKey.SetValue("IsDBExist", isExist);

@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.Odbc;
 using MySql.Data.MySqlClient;
 using Telerik.WinControls.UI;
-using DataAccessLayer;
 using BriveVel;
 using System.Windows.Forms;
 using Tamir.SharpSsh;

@@ -6,7 +6,7 @@ using BriveVel;
 using System.Data;
 using System.Xml.Serialization;
 using System.Text;
-using FinancialEntities.Streams;
+using Streams;
 using QuickBookEntities;
 
 namespace FinancialEntities

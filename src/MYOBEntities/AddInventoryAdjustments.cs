@@ -1,7 +1,7 @@
 using System;
 using BriveVel;
 using System.Data;
-using MYOBConnection=Streams.MYOBConnection;
+using MYOBConnection=MYOBEntities.MYOBConnection;
 using System.Windows.Forms;
 using System.Globalization;
 
@@ -83,6 +83,35 @@ namespace MYOBEntities
                 m_AddInventoryAdjustmetns = new AddInventoryAdjustments();
             }
             return m_AddInventoryAdjustmetns;
+        }
+
+        /// <summary>
+        /// Imports the stock adjustments of an attachment into MYOB. The first line is the header;
+        /// each SA line after it becomes a row of the adjustment table through ExportToMYOB, and
+        /// the rows of one date go to IMPORT_INVENTORY_ADJUSTMENTS in one insert, as one
+        /// adjustment. Returns the result of each insert ("true" or the driver's message), each on
+        /// its own line.
+        /// </summary>
+        /// <param name="attachmentContent">The attachment text, lines split by "\n" and fields by "|"</param>
+        public string Parse(string attachmentContent)
+        {
+            // Column order follows the row AddInventoryAdjustmentsToMYOb builds.
+            dtInvAdju = new DataTable();
+            foreach (string column in new string[] { "AdjustmentDate", "Memo", "ItemNumber", "Quantity", "Amount", "UnitCost" })
+            {
+                dtInvAdju.Columns.Add(column);
+            }
+            count = 0;
+            string records = attachmentContent.Substring(attachmentContent.IndexOf("\n") + 1);
+            foreach (string record in records.Split(Convert.ToChar("\n")))
+            {
+                string[] invAdjuStreams = record.Split(Convert.ToChar("|"));
+                if (invAdjuStreams[0].Trim() == "SA")
+                {
+                    ExportToMYOB(invAdjuStreams);
+                }
+            }
+            return MYOBConnection.GetInstance().ImportRows("IMPORT_INVENTORY_ADJUSTMENTS", dtInvAdju, "AdjustmentDate");
         }
 
         /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using BriveVel;
-using BriveVel.CustomerSales;
-using Configuration;
 using System.Windows.Forms;
 
 
@@ -86,6 +84,35 @@ namespace MYOBEntities
                 m_ItemReceipt = new ItemReceipt();
             }
             return m_ItemReceipt;
+        }
+
+        /// <summary>
+        /// Imports the item receipts of an attachment into MYOB. The first line is the header;
+        /// each TP line after it becomes a row of the receipt table through ExportToMYOB, and the
+        /// rows of one purchase number go to IMPORT_ITEM_PURCHASES in one insert. Returns the
+        /// result of each insert ("true" or the driver's message), each on its own line.
+        /// </summary>
+        /// <param name="attachmentContent">The attachment text, lines split by "\n" and fields by "|"</param>
+        public string Parse(string attachmentContent)
+        {
+            // Column order follows the row AddItemReceiptToMYOb builds: the quantity fills the
+            // ordered, received and billed quantities.
+            dtItmRpt = new DataTable();
+            foreach (string column in new string[] { "PurchaseNumber", "CoLastName", "ShippingDate", "ItemNumber", "Quantity", "Received", "Billed", "Comment", "IncTaxPrice", "IncTaxTotal", "TaxCode" })
+            {
+                dtItmRpt.Columns.Add(column);
+            }
+            count = 0;
+            string records = attachmentContent.Substring(attachmentContent.IndexOf("\n") + 1);
+            foreach (string record in records.Split(Convert.ToChar("\n")))
+            {
+                string[] itemReceiveStreams = record.Split(Convert.ToChar("|"));
+                if (itemReceiveStreams[0].Trim() == "TP")
+                {
+                    ExportToMYOB(itemReceiveStreams);
+                }
+            }
+            return MYOBConnection.GetInstance().ImportRows("IMPORT_ITEM_PURCHASES", dtItmRpt, "PurchaseNumber");
         }
 
         /// <summary>

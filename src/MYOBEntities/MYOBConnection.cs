@@ -505,9 +505,10 @@ namespace MYOBEntities
         /// <summary>
         /// Runs one write statement inside an explicit transaction, sends "END TRANSACTION" on the
         /// same transaction, and only then commits. The connection is closed afterwards, so the
-        /// next call reopens it. Returns lowercase "true" on success or an error text.
+        /// next call reopens it. Returns lowercase "true" on success or an error text. Values, when
+        /// given, are bound in order to the statement's ? markers.
         /// </summary>
-        public string MYOBExecuteNonQuery(string Query)
+        public string MYOBExecuteNonQuery(string Query, params object[] values)
         {
             OdbcTransaction MyobTransaction = null;
             try
@@ -521,7 +522,12 @@ namespace MYOBEntities
                 Cmd.CommandText = Query;
                 Cmd.Connection = Con;
                 Cmd.Transaction = MyobTransaction;
+                foreach (object value in values)
+                {
+                    Cmd.Parameters.AddWithValue("?", value);
+                }
                 Cmd.ExecuteNonQuery();
+                Cmd.Parameters.Clear();
                 // The END TRANSACTION statement is sent on the same command, after the main
                 // statement and before Commit. If it fails, the OdbcException path below rolls
                 // back both statements.
@@ -580,6 +586,49 @@ namespace MYOBEntities
                 return e.Message.ToString();
             }
         }
+        /// <summary>
+        /// Writes the rows of a table into the MYOB import table of the same columns. The rows
+        /// that share a value of groupColumn (consecutive or not) make one transaction, so they go
+        /// in one multi-row insert, in the order of their first row. Returns the result of each
+        /// insert, each followed by a line break.
+        /// </summary>
+        public string ImportRows(string importTable, DataTable rows, string groupColumn)
+        {
+            string result = string.Empty;
+            System.Collections.Generic.List<string> groups = new System.Collections.Generic.List<string>();
+            foreach (DataRow row in rows.Rows)
+            {
+                if (!groups.Contains(row[groupColumn].ToString()))
+                {
+                    groups.Add(row[groupColumn].ToString());
+                }
+            }
+            string[] columns = new string[rows.Columns.Count];
+            string[] markers = new string[rows.Columns.Count];
+            for (int i = 0; i < columns.Length; i++)
+            {
+                columns[i] = rows.Columns[i].ColumnName;
+                markers[i] = "?";
+            }
+            string rowMarkers = "(" + string.Join(",", markers) + ")";
+            foreach (string group in groups)
+            {
+                System.Collections.Generic.List<string> groupMarkers = new System.Collections.Generic.List<string>();
+                System.Collections.Generic.List<object> values = new System.Collections.Generic.List<object>();
+                foreach (DataRow row in rows.Rows)
+                {
+                    if (row[groupColumn].ToString() == group)
+                    {
+                        groupMarkers.Add(rowMarkers);
+                        values.AddRange(row.ItemArray);
+                    }
+                }
+                string query = string.Format("INSERT INTO {0} ({1}) VALUES ({2})", importTable, string.Join(",", columns), string.Join(",", groupMarkers.ToArray()));
+                result += MYOBExecuteNonQuery(query, values.ToArray()) + "\n";
+            }
+            return result;
+        }
+
         /// <summary>
         /// Same statements as MYOBExecuteNonQuery but with no explicit transaction and no rollback.
         /// On an ODBC error that is not 42S02 and has no hyphen, it returns an empty string.

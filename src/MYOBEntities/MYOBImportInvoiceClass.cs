@@ -860,5 +860,62 @@ strLastNameCard, strFirstNameCard, strCardId, strAddress1Line1, strAddress1Line2
             { }
 
         }
+
+        #region ImportMYOBInvoiceData
+
+        /// <summary>
+        /// Builds one MYOB invoice per distinct InvoiceNumber from the mapped rows: the first row of
+        /// a number fills the invoice and each later row of it one more item line
+        /// (InvoiceMultipleItemAdd), every column checked for its MYOB length, number or date. The
+        /// customer card of a new invoice is queued when MYOB lacks it (by CardID, else by name).
+        /// Returns null when the import is cancelled or the user answers No to a prompt. No
+        /// invoice is skipped here, so the skip count published for the summary is nought.
+        /// </summary>
+        public MYOBInvoiceEntryCollection ImportMYOBInvoiceData(DataTable dt, bool isSkip)
+        {
+            MYOBInvoiceEntryCollection invoiceCollection = new MYOBInvoiceEntryCollection();
+            BriveVel.ImportRowReader reader = new BriveVel.ImportRowReader("MYOB", string.Empty, null);
+            string dateFormat = GetMYOBRegionalDateFormat();
+            int rowcount = 1;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (reader.IsCancelled)
+                    return null;
+                if (!reader.ReadRow(dr, rowcount++, dt.Rows.Count))
+                    continue;
+                MYOBInvoiceEntry invoice = null;
+                if (reader.Has("InvoiceNumber"))
+                    invoice = invoiceCollection.FindMYOBInvoiceEntry(dr["InvoiceNumber"].ToString());
+                if (invoice == null)
+                {
+                    invoice = new MYOBInvoiceEntry();
+                    reader.ReadMYOBSale(invoice, dateFormat);
+                    if (reader.isQuit)
+                        return null;
+                    if (reader.isCancel)
+                        continue;
+                    if (reader.Has("CardID"))
+                        CreateCustomerByCardId(dr);
+                    else if (reader.Has("CoLastName") || reader.Has("FirstName"))
+                        CreateCustomerByFirstNameLastName(dr);
+                    invoiceCollection.Add(invoice);
+                }
+                else
+                {
+                    InvoiceMultipleItemAdd invoiceLine = new InvoiceMultipleItemAdd();
+                    reader.ReadMYOBSale(invoiceLine, dateFormat);
+                    if (reader.isQuit)
+                        return null;
+                    if (reader.isCancel)
+                        continue;
+                    invoice.InvoiceMultipleItems.Add(invoiceLine);
+                }
+            }
+            BriveVel.CommonUtilities.GetInstance().MYOBSkipCount = 0;
+            BriveVel.CommonUtilities.GetInstance().MYOBSkipCountMessage = string.Empty;
+            return invoiceCollection;
+        }
+
+        #endregion
     }
 }

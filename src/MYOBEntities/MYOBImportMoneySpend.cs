@@ -5,7 +5,6 @@ using System.Data;
 using BriveVel;
 using System.ComponentModel;
 using System.Threading;
-using ReportBlocks;
 using System.Data.Common;
 using System.ServiceProcess;
 using System.Management;

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using DataAccessLayer;
 namespace MYOBEntities
 {
     public partial class MYOBImportOrderClass
@@ -704,5 +703,62 @@ namespace MYOBEntities
 
             }
         }
+
+        #region ImportMYOBOrderData
+
+        /// <summary>
+        /// Builds one MYOB order per distinct InvoiceNumber from the mapped rows: the first row of
+        /// a number fills the order and each later row of it one more item line
+        /// (OrderMultipleItemAdd), every column checked for its MYOB length, number or date. The
+        /// customer card of a new order is queued when MYOB lacks it (by CardID, else by name).
+        /// Returns null when the import is cancelled or the user answers No to a prompt. No
+        /// order is skipped here, so the skip count published for the summary is nought.
+        /// </summary>
+        public MYOBOrderEntryCollection ImportMYOBOrderData(DataTable dt, bool isSkip)
+        {
+            MYOBOrderEntryCollection orderCollection = new MYOBOrderEntryCollection();
+            BriveVel.ImportRowReader reader = new BriveVel.ImportRowReader("MYOB", string.Empty, null);
+            string dateFormat = GetMYOBRegionalDateFormat();
+            int rowcount = 1;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (reader.IsCancelled)
+                    return null;
+                if (!reader.ReadRow(dr, rowcount++, dt.Rows.Count))
+                    continue;
+                MYOBOrderEntry order = null;
+                if (reader.Has("InvoiceNumber"))
+                    order = orderCollection.FindMYOBOrderEntry(dr["InvoiceNumber"].ToString());
+                if (order == null)
+                {
+                    order = new MYOBOrderEntry();
+                    reader.ReadMYOBSale(order, dateFormat);
+                    if (reader.isQuit)
+                        return null;
+                    if (reader.isCancel)
+                        continue;
+                    if (reader.Has("CardID"))
+                        CreateCustomerByCardId(dr);
+                    else if (reader.Has("CoLastName") || reader.Has("FirstName"))
+                        CreateCustomerByFirstNameLastName(dr);
+                    orderCollection.Add(order);
+                }
+                else
+                {
+                    OrderMultipleItemAdd orderLine = new OrderMultipleItemAdd();
+                    reader.ReadMYOBSale(orderLine, dateFormat);
+                    if (reader.isQuit)
+                        return null;
+                    if (reader.isCancel)
+                        continue;
+                    order.OrderMultipleItems.Add(orderLine);
+                }
+            }
+            BriveVel.CommonUtilities.GetInstance().MYOBSkipCount = 0;
+            BriveVel.CommonUtilities.GetInstance().MYOBSkipCountMessage = string.Empty;
+            return orderCollection;
+        }
+
+        #endregion
     }
 }

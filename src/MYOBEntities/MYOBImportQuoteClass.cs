@@ -922,5 +922,62 @@ namespace MYOBEntities
             catch
             { }
         }
+
+        #region ImportMYOBQuoteData
+
+        /// <summary>
+        /// Builds one MYOB quote per distinct InvoiceNumber from the mapped rows: the first row of
+        /// a number fills the quote and each later row of it one more item line
+        /// (QuoteMultipleItemAdd), every column checked for its MYOB length, number or date. The
+        /// customer card of a new quote is queued when MYOB lacks it (by CardID, else by name).
+        /// Returns null when the import is cancelled or the user answers No to a prompt. No
+        /// quote is skipped here, so the skip count published for the summary is nought.
+        /// </summary>
+        public MYOBQuoteEntryCollection ImportMYOBQuoteData(DataTable dt, bool isSkip)
+        {
+            MYOBQuoteEntryCollection quoteCollection = new MYOBQuoteEntryCollection();
+            BriveVel.ImportRowReader reader = new BriveVel.ImportRowReader("MYOB", string.Empty, null);
+            string dateFormat = GetMYOBRegionalDateFormat();
+            int rowcount = 1;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (reader.IsCancelled)
+                    return null;
+                if (!reader.ReadRow(dr, rowcount++, dt.Rows.Count))
+                    continue;
+                MYOBQuoteEntry quote = null;
+                if (reader.Has("InvoiceNumber"))
+                    quote = quoteCollection.FindMYOBQuoteEntry(dr["InvoiceNumber"].ToString());
+                if (quote == null)
+                {
+                    quote = new MYOBQuoteEntry();
+                    reader.ReadMYOBSale(quote, dateFormat);
+                    if (reader.isQuit)
+                        return null;
+                    if (reader.isCancel)
+                        continue;
+                    if (reader.Has("CardID"))
+                        CreateCustomerByCardId(dr);
+                    else if (reader.Has("CoLastName") || reader.Has("FirstName"))
+                        CreateCustomerByFirstNameLastName(dr);
+                    quoteCollection.Add(quote);
+                }
+                else
+                {
+                    QuoteMultipleItemAdd quoteLine = new QuoteMultipleItemAdd();
+                    reader.ReadMYOBSale(quoteLine, dateFormat);
+                    if (reader.isQuit)
+                        return null;
+                    if (reader.isCancel)
+                        continue;
+                    quote.QuoteMultipleItems.Add(quoteLine);
+                }
+            }
+            BriveVel.CommonUtilities.GetInstance().MYOBSkipCount = 0;
+            BriveVel.CommonUtilities.GetInstance().MYOBSkipCountMessage = string.Empty;
+            return quoteCollection;
+        }
+
+        #endregion
     }
 }

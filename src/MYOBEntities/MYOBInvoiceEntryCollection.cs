@@ -1,4 +1,3 @@
-using BriveVel.Invoices;
 
 namespace MYOBEntities
 {

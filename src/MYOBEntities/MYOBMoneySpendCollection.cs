@@ -1,6 +1,3 @@
-using DataAccessLayer.Common;
-using Utility;
-
 namespace MYOBEntities
 {
     /// <summary>

@@ -1,7 +1,5 @@
 using System.ComponentModel;
 using System.Web;
-using DataAccessLayer;
-using GlobalAccessor;
 using System.Windows.Forms;
 using Microsoft.Office.Interop;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using BusinessEntityLayer;
 using BriveVel;
 using System.Xml;
 using System.ComponentModel;

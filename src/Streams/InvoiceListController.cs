@@ -12,7 +12,6 @@ using System.Xml.Schema;
 using System.Globalization;
 using System.IO;
 using System.Diagnostics;
-using DataAccessLayer;
 using System.Linq.Expressions;
 
 namespace Streams

@@ -3,9 +3,7 @@ using System.Xml;
 using System.Windows.Forms;
 using System.Data;
 using System.IO;
-using EDI.Schema;
 using EDI.Constants;
-using EDI.DataAccess;
 using EDI.Message;
 using BriveVel;
 using Interop.QBXMLRP2;
@@ -64,6 +62,7 @@ namespace Streams
     private Boolean AddTP(string[] stream)
     {
       ItemLineAdd itemLine = new ItemLineAdd();
+      itemLine.ItemRef = new QuickBookEntities.ItemRef();
       // Lines sharing the current reference number only add an item line; vendor, date and memo
       // come from the first line of the group.
       if (m_itemReceiptAdd.RefNumber == stream[1].Trim())
@@ -74,7 +73,7 @@ namespace Streams
         if (stream[6].Trim() == string.Empty)
           throw new Exception("Item quantity field missing");
         // Quantity must be a whole number; a decimal or non-numeric value throws FormatException.
-        itemLine.Quantity = Convert.ToInt32(stream[6].Trim());
+        itemLine.Quantity = Convert.ToInt32(stream[6].Trim()).ToString();
       }
       else
       {
@@ -96,7 +95,7 @@ namespace Streams
         itemLine.ItemRef.FullName = stream[5].Trim();
         if (stream[6].Trim() == string.Empty)
           throw new Exception("Item quantity field missing");
-        itemLine.Quantity = Convert.ToInt32(stream[6].Trim());
+        itemLine.Quantity = Convert.ToInt32(stream[6].Trim()).ToString();
         // Set only after the first group starts, so the first line never triggers an export of an
         // empty receipt.
         m_refExists = true;

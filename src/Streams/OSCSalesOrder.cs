@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 using FinancialEntities;
 using QuickBookEntities;
 using System.Collections.ObjectModel;
+using BriveVel;
 
 namespace Streams
 {

@@ -20,7 +20,7 @@ namespace Streams
         private QuickBookEntities.ShipMethodRef m_ShipMethodRef;
         private string m_ShipDate;
         private string m_Memo;
-        private Collection<FinancialEntities.SalesReceiptLineAdd> m_SalesReceiptLineAdd = new Collection<FinancialEntities.SalesReceiptLineAdd>();
+        private Collection<BriveVel.SalesReceiptLineAdd> m_SalesReceiptLineAdd = new Collection<BriveVel.SalesReceiptLineAdd>();
         private string m_Other;
 
         public OSCSalesReceipt()
@@ -31,7 +31,7 @@ namespace Streams
             m_ShipAddress = new Collection<QuickBookEntities.ShipAddress>();
             m_ShipMethodRef = new QuickBookEntities.ShipMethodRef();
             m_PaymentMethodRef = new QuickBookEntities.PaymentMethodRef();
-            m_SalesReceiptLineAdd = new Collection<FinancialEntities.SalesReceiptLineAdd>();
+            m_SalesReceiptLineAdd = new Collection<BriveVel.SalesReceiptLineAdd>();
         }
         /// <summary>
         /// Unparseable or minimum-value dates read back as null and are left out of the serialized
@@ -116,7 +116,7 @@ namespace Streams
             set { m_Memo = value; }
         }
         [XmlArray("SalesReceiptLineAddREM")]
-        public Collection<FinancialEntities.SalesReceiptLineAdd> SalesReceiptLineAdd
+        public Collection<BriveVel.SalesReceiptLineAdd> SalesReceiptLineAdd
         {
             get { return m_SalesReceiptLineAdd; }
             set { m_SalesReceiptLineAdd = value; }

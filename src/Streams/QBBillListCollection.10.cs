@@ -11,9 +11,8 @@ namespace Streams
     /// <summary>
     /// It is the collection class, inherits the collection class
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
-        private string XmlFileData;
         /// <summary>
         /// Returns this same collection with one BillList added per BillRet element, or null if the
         /// user cancels part-way. Records added before the cancel stay in this instance, and

@@ -3,7 +3,6 @@ using System.Data.Common;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Xml;
-using DataAccessLayer;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
@@ -15,9 +14,8 @@ namespace Streams
     /// Holds the bills read from the company file; each call appends to the same collection, and
     /// the same instance is returned.
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
-        string XmlFileData;
         /// <summary>
         /// Builds one BillList per BillRet element in the response, returning this collection, or
         /// null when the user cancels part way through.

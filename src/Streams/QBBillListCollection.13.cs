@@ -16,12 +16,11 @@ namespace Streams
     /// <summary>
     /// This class contains the properties and methods for Bill List
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
 
         # region Member Variables
 
-        private string XmlFileData;
 
         # endregion
 

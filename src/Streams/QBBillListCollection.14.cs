@@ -11,9 +11,8 @@ namespace Streams
     /// This collection holds one BillList per bill in the company file. PopulateBillList fills it
     /// and returns the same instance.
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
-        private string XmlFileData;
 
         /// <summary>
         /// Parses every BillRet in the reply into a BillList, with the header fields plus expense,

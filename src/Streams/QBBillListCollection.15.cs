@@ -12,9 +12,8 @@ namespace Streams
     /// A collection of BillList entries built from one bill query response. Each entry carries a
     /// bill's header fields and parallel per-line arrays for expense, item and item-group lines.
     /// </summary>
-    public class QBBillListCollection:Collection<BillList>
+    public partial class QBBillListCollection:Collection<BillList>
     {
-        private string XmlFileData;
 
         /// <summary>
         /// To get Bill response in list collection
@@ -24,7 +23,7 @@ namespace Streams
         public Collection<BillList> PopulateBillList(String QBFileName,string PaidStatus)
         {
             string outputXMLResponse = string.Empty;
-            outputXMLResponse = Common.QBCommonUtilities.GetListFromQuickBookPaidStatus("BillQueryRq", QBFileName, PaidStatus);
+            outputXMLResponse = QBCommonUtilities.GetListFromQuickBookPaidStatus("BillQueryRq", QBFileName, PaidStatus);
             BillList objbilllist;
             // The main form must be open under the name "TransactionImporter". Its background
             // worker is the only source of the cancellation flag checked for each bill, so calling

@@ -17,10 +17,9 @@ namespace Streams
     /// This is a collection of bill records built from the bill query response. Each record holds
     /// header fields plus parallel arrays for expense, item and item-group lines.
     /// </summary>
-    public class QBBillListCollection : System.Collections.ObjectModel.Collection<BillList>
+    public partial class QBBillListCollection : System.Collections.ObjectModel.Collection<BillList>
     {
         #region Fields
-        private string XmlFileData;
         #endregion
 
         #region Public Methods

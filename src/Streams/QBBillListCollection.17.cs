@@ -15,13 +15,12 @@ namespace Streams
     /// PopulateBillList appends to what is already held, so calling it twice on the same instance
     /// keeps the earlier bills as well.
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
         /// <summary>
         /// Raw response text from the most recent successful query, kept after the parsed document
         /// is cleared.
         /// </summary>
-        string XmlFileData;
         #region Method To Populate Bil Object
         /// <summary>
         /// Reads each bill element of the response into a BillList record and adds it to this

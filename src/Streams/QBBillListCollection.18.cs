@@ -12,9 +12,8 @@ using BriveVel;
 
 namespace Streams
 {
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
-        string XmlFileData;
 
         /// <summary>
         /// Populate Bill List with from date to Todate and Paid/UnPaid Status

@@ -15,10 +15,9 @@ namespace Streams
     /// Collection of bills built from a query response. Each call appends to the same instance, so
     /// results from earlier calls stay in the collection.
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
         #region Public Methods
-        private string XmlFileData;
 
         /// <summary>
         /// Parses every bill in the response into a BillList, with header fields as scalars and

@@ -8,9 +8,8 @@ using BriveVel;
 
 namespace Streams
 {
-    public class QBBillListCollection : System.Collections.ObjectModel.Collection<BillList>
+    public partial class QBBillListCollection : System.Collections.ObjectModel.Collection<BillList>
     {
-        string XmlFileData;
         /// <summary>
         /// This loads the bills in the given date range from the named company file and appends one
         /// BillList per bill to this collection. It returns null if the background load is

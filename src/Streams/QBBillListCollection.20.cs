@@ -13,9 +13,8 @@ namespace Streams
     /// This class builds a QBBillListCollection object that tabulates the header and item elems
     /// of a QuickBook Bill Transaction on the QuickBook Data File. 
     /// </summary>
-    public class QBBillListCollection : System.Collections.ObjectModel.Collection<BillList>
+    public partial class QBBillListCollection : System.Collections.ObjectModel.Collection<BillList>
     {
-        private string XmlFileData;
         /// <summary>
         /// This method Populate the QBBillListCollection from quickbook xml file
         /// </summary>

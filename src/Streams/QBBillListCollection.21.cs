@@ -14,13 +14,12 @@ namespace Streams
     /// appends to this same instance, so calling it twice without clearing keeps the earlier bills
     /// as well.
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
         /// <summary>
         /// Raw response text of the last non-empty query, kept after the parsed document is emptied
         /// at the end of the method.
         /// </summary>
-        string XmlFileData;
         /// <summary>
         /// Queries bills whose reference numbers fall between FromRefnum and ToRefnum and that
         /// match PaidStatus, then adds one BillList per bill element. Returns this collection, or

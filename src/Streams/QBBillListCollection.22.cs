@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BriveVel;
-using DataAccessLayer;
 using Streams;
 using System.Xml;
 using QuickBookEntities;
@@ -16,12 +15,11 @@ namespace Streams
     /// Collects one BillList per bill returned by a BillQueryRq. PopulateBillList adds to this same
     /// instance and never clears it, so bills from earlier calls stay in it.
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
         /// <summary>
         /// Holds the raw XML text of the last non-empty query response.
         /// </summary>
-        string XmlFileData;
        
         /// <summary>
         /// Runs the bill query and fills this collection, one entry per bill. It returns this

@@ -11,9 +11,8 @@ namespace Streams
     /// <summary>
     /// A BillList Collection used to create the BillList input Xml file to be imported into QuickBooks for creation of Bills
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
-        private string  XmlFileData;
         #region Public Methods
 
         /// <summary>

@@ -11,9 +11,8 @@ namespace Streams
     /// This is a collection of bill records built from a bill query response. Each bill carries
     /// parallel arrays for its expense, item and group lines.
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
-        string XmlFileData;
         /// <summary>
         /// The method queries bills by date range, reference number range and paid status, and adds
         /// one record for each bill to this collection. It returns this collection, or null if the

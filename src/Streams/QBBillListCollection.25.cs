@@ -1,7 +1,6 @@
 #region Using Directives
 using System;
 using System.Collections.Generic;
-using System.Windows;
 using System.Windows.Forms;
 using System.Xml;
 using System.Collections.ObjectModel;
@@ -11,10 +10,9 @@ using System.Globalization;
 
 namespace Streams
 {
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
         // Set private variable
-        private string XmlFileData;
 
         #region generic get  Methods
         /// <summary>

@@ -15,7 +15,7 @@ namespace Streams
    /// Collection of bills read from one bill query response. Each BillList holds the header fields
    /// plus parallel arrays for expense, item and item-group lines.
    /// </summary>
-   public class QBBillListCollection:Collection<BillList>
+   public partial class QBBillListCollection:Collection<BillList>
     {
        /// <summary>
        /// Raw response XML from the last non-empty query, returned by GetXmlFileData. It stays at

@@ -10,9 +10,8 @@ using BriveVel;
 
 namespace Streams
 {
-    public class QBBillListCollection : Collection<Streams.BillList>
+    public partial class QBBillListCollection : Collection<Streams.BillList>
     {
-        string XmlFileData;
 
         public Collection<Streams.BillList> ModifiedPopulateBillList(string QBFileName, DateTime FromDate, string ToDate, string entityFilter,bool flag)
         {

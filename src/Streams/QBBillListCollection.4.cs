@@ -12,12 +12,11 @@ namespace Streams
     /// This collection collects the bills parsed from a BillQueryRq reply, one BillList per BillRet
     /// element.
     /// </summary>
-    public  class QBBillListCollection : Collection<BillList>
+    public  partial class QBBillListCollection : Collection<BillList>
     {
         /// <summary>
         /// This holds the raw reply of the last call that returned a non-empty response.
         /// </summary>
-        string XmlFileData;
 
         //Create the XML and get the response on BillQueryRq
         public Collection<BillList> ModifiedPopulateBillList(string QBFileName, DateTime FromDate, DateTime ToDate, string entityFilter, bool flag)

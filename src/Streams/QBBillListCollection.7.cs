@@ -13,13 +13,12 @@ namespace Streams
     /// <summary>
     /// Collection of BillList  
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
         /// <summary>
         /// Holds the raw response from the most recent call whose response was not empty. It is
         /// kept on the instance and is not cleared when the next call returns an empty response.
         /// </summary>
-        private string XmlFileData;     
 
         /// <summary>
         /// Populate the BillList 

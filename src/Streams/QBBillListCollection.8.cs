@@ -15,9 +15,8 @@ namespace Streams
     /// A collection of BillList entries filled from one bill query. Each call adds to the existing
     /// entries and does not clear them first.
     /// </summary>
-    public class QBBillListCollection:Collection<BillList>
+    public partial class QBBillListCollection:Collection<BillList>
     {
-        string XmlFileData;
         /// <summary>
         /// Reads the bills in the reference-number range, adds one BillList per bill to this
         /// collection and returns the collection. Returns null if the user cancels while bills

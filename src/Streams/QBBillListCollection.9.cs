@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Xml;
 using System.Globalization;
 using BriveVel;
-using BriveVel.CsvReader;
 using T = TransactionImporter;
 
 namespace Streams
@@ -15,9 +14,8 @@ namespace Streams
     /// Collection of vendor bills read from the company file. Each BillList holds one bill's header
     /// fields, plus parallel arrays for its expense, item and item-group lines.
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
-        private string XmlFileData;
 
         /// <summary>
         /// Runs the BillQueryRq request for the given date, reference and entity range, then adds

@@ -14,12 +14,11 @@ namespace Streams
     /// Collects the bills read from the company file; each BillList holds one bill's header fields
     /// plus parallel arrays for its expense, item and item-group lines.
     /// </summary>
-    public class QBBillListCollection : Collection<BillList>
+    public partial class QBBillListCollection : Collection<BillList>
     {
         /// <summary>
         /// Keeps the raw response of the last non-empty load.
         /// </summary>
-        private string XmlFileData;
         /// <summary>
         /// This function is used to get the list of Bill from Quickbook.
         /// And parse the Bill xml data using the Bill list class.

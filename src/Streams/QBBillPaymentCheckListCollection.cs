@@ -1,5 +1,4 @@
 using BriveVel;
-using DBUploadUtilityClasses;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

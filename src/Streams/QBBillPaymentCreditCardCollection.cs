@@ -20,7 +20,7 @@ namespace Streams
     {
         /// <summary>
         /// Loads payments filtered by entity only, through GetListFromQuickBookEntityFilter with
-        /// the request name BillPaymentCheckQueryRq. The method returns this collection, or null if
+        /// the request name BillPaymentCreditCardQueryRq. The method returns this collection, or null if
         /// the background load is cancelled part way. An empty reply adds nothing and returns the
         /// collection unchanged.
         /// </summary>
@@ -30,7 +30,7 @@ namespace Streams
 
             // The query is sent before the form lookup below, so it runs even when that lookup
             // then fails.
-            resXmlout = QBCommonUtilities.GetListFromQuickBookEntityFilter("BillPaymentCheckQueryRq", QBFileName, entityFilter);
+            resXmlout = QBCommonUtilities.GetListFromQuickBookEntityFilter("BillPaymentCreditCardQueryRq", QBFileName, entityFilter);
 
             BillPaymentCreditCardList bpCredit;
             // Precondition: a form whose Name is "TransactionImporter" must be open. OpenForms
@@ -220,14 +220,14 @@ namespace Streams
 
         /// <summary>
         /// Loads payments for a date range and entity, through GetListFromQuickBook with the
-        /// request name BillPaymentCheckQueryRq. It returns this collection, or null when
+        /// request name BillPaymentCreditCardQueryRq. It returns this collection, or null when
         /// cancelled, and leaves the collection unchanged on an empty reply.
         /// </summary>
         public Collection<BillPaymentCreditCardList> PopulateBillPaymentCreditCard(string QBFileName, DateTime FromDate, DateTime ToDate, string entityFilter)
         {
             string resXmlout = string.Empty;
 
-            resXmlout = QBCommonUtilities.GetListFromQuickBook("BillPaymentCheckQueryRq", QBFileName, FromDate, ToDate, entityFilter);
+            resXmlout = QBCommonUtilities.GetListFromQuickBook("BillPaymentCreditCardQueryRq", QBFileName, FromDate, ToDate, entityFilter);
 
             BillPaymentCreditCardList bpCredit;
             // Requires the open form named "TransactionImporter"; without it, the next line throws
@@ -355,14 +355,14 @@ namespace Streams
 
         /// <summary>
         /// Loads payments for a date range without an entity filter, through GetListFromQuickBook
-        /// with the request name BillPaymentCheckQueryRq. It returns this collection, or null when
+        /// with the request name BillPaymentCreditCardQueryRq. It returns this collection, or null when
         /// cancelled.
         /// </summary>
         public Collection<BillPaymentCreditCardList> PopulateBillPaymentCreditCard(string QBFileName, DateTime FromDate, DateTime ToDate)
         {
             string resXmlout = string.Empty;
 
-            resXmlout = QBCommonUtilities.GetListFromQuickBook("BillPaymentCheckQueryRq", QBFileName, FromDate, ToDate);
+            resXmlout = QBCommonUtilities.GetListFromQuickBook("BillPaymentCreditCardQueryRq", QBFileName, FromDate, ToDate);
 
             BillPaymentCreditCardList bpCredit;
             // Requires the open "TransactionImporter" form; if it is missing, a
@@ -487,14 +487,14 @@ namespace Streams
         }
         /// <summary>
         /// Loads payments through ModifiedGetListFromQuickBook with the request name
-        /// BillPaymentCheckQueryRq, a DateTime start, a text end and an entity filter. ToDate is
+        /// BillPaymentCreditCardQueryRq, a DateTime start, a text end and an entity filter. ToDate is
         /// passed on unchanged, so its format is whatever that helper accepts.
         /// </summary>
         public Collection<BillPaymentCreditCardList> ModifiedPopulateBillPaymentCreditCard(string QBFileName, DateTime FromDate, string ToDate, string entityFilter)
         {
             string resXmlout = string.Empty;
 
-            resXmlout = QBCommonUtilities.ModifiedGetListFromQuickBook("BillPaymentCheckQueryRq", QBFileName, FromDate, ToDate, entityFilter);
+            resXmlout = QBCommonUtilities.ModifiedGetListFromQuickBook("BillPaymentCreditCardQueryRq", QBFileName, FromDate, ToDate, entityFilter);
 
             BillPaymentCreditCardList bpCredit;
             // Needs the open "TransactionImporter" form for the cancel flag; this lookup happens
@@ -621,14 +621,14 @@ namespace Streams
         }
         /// <summary>
         /// Loads payments through ModifiedGetListFromQuickBook with the request name
-        /// BillPaymentCheckQueryRq, a DateTime range and an entity filter. It returns this
+        /// BillPaymentCreditCardQueryRq, a DateTime range and an entity filter. It returns this
         /// collection, or null when cancelled.
         /// </summary>
         public Collection<BillPaymentCreditCardList> ModifiedPopulateBillPaymentCreditCard(string QBFileName, DateTime FromDate, DateTime ToDate, string entityFilter)
         {
             string resXmlout = string.Empty;
 
-            resXmlout = QBCommonUtilities.ModifiedGetListFromQuickBook("BillPaymentCheckQueryRq", QBFileName, FromDate, ToDate, entityFilter);
+            resXmlout = QBCommonUtilities.ModifiedGetListFromQuickBook("BillPaymentCreditCardQueryRq", QBFileName, FromDate, ToDate, entityFilter);
 
             BillPaymentCreditCardList bpCredit;
             // The "TransactionImporter" form must be open; a missing form makes the worker read
@@ -755,14 +755,14 @@ namespace Streams
         }
         /// <summary>
         /// Loads payments through ModifiedGetListFromQuickBook with the request name
-        /// BillPaymentCheckQueryRq, a DateTime start and a text end, with no entity filter. ToDate
+        /// BillPaymentCreditCardQueryRq, a DateTime start and a text end, with no entity filter. ToDate
         /// is forwarded as given.
         /// </summary>
         public Collection<BillPaymentCreditCardList> ModifiedPopulateBillPaymentCreditCard(string QBFileName, DateTime FromDate, string ToDate)
         {
             string resXmlout = string.Empty;
 
-            resXmlout = QBCommonUtilities.ModifiedGetListFromQuickBook("BillPaymentCheckQueryRq", QBFileName, FromDate, ToDate);
+            resXmlout = QBCommonUtilities.ModifiedGetListFromQuickBook("BillPaymentCreditCardQueryRq", QBFileName, FromDate, ToDate);
 
             BillPaymentCreditCardList bpCredit;
             // The lookup needs an open form named "TransactionImporter"; the query has already run
@@ -885,14 +885,14 @@ namespace Streams
         }
         /// <summary>
         /// Loads payments through ModifiedGetListFromQuickBook with the request name
-        /// BillPaymentCheckQueryRq and a DateTime range, with no entity filter. It returns this
+        /// BillPaymentCreditCardQueryRq and a DateTime range, with no entity filter. It returns this
         /// collection, or null when cancelled.
         /// </summary>
         public Collection<BillPaymentCreditCardList> ModifiedPopulateBillPaymentCreditCard(string QBFileName, DateTime FromDate, DateTime ToDate)
         {
             string resXmlout = string.Empty;
 
-            resXmlout = QBCommonUtilities.ModifiedGetListFromQuickBook("BillPaymentCheckQueryRq", QBFileName, FromDate, ToDate);
+            resXmlout = QBCommonUtilities.ModifiedGetListFromQuickBook("BillPaymentCreditCardQueryRq", QBFileName, FromDate, ToDate);
 
             BillPaymentCreditCardList bpCredit;
             // Requires the "TransactionImporter" form to be open by that Name.

@@ -11,10 +11,9 @@ namespace Streams
     /// <summary>
     /// A collection of checks read from the accounting package's check query response.
     /// </summary>
-    public class QBCheckListCollection : Collection<CheckList>
+    public partial class QBCheckListCollection : Collection<CheckList>
     {
 
-        private string XmlFileData;
         /// <summary>
         /// Used to populate CheckList object with all data for CheckList.
         /// </summary>

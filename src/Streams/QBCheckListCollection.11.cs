@@ -10,12 +10,11 @@ namespace Streams
     /// This class provides a container for storing type CheckList
     /// and collection logic for populating the list.
     /// </summary> 
-    public class QBCheckListCollection : System.Collections.ObjectModel.Collection<CheckList>
+    public partial class QBCheckListCollection : System.Collections.ObjectModel.Collection<CheckList>
     {
         /// <summary>
         /// Contains XML File Data.
         /// </summary>
-        string XmlFileData;
       
         /// <summary>
         /// Populates the Qb Data in to class objects

@@ -14,9 +14,8 @@ namespace Streams
     /// A collection of cheque records filled from one query response. Each CheckList holds header
     /// fields plus parallel arrays for its expense, item and item group lines.
     /// </summary>
-    public class QBCheckListCollection : Collection<CheckList>
+    public partial class QBCheckListCollection : Collection<CheckList>
     {
-        string XmlFileData = null;
 
         /// <summary>
         /// This function will retrieve Checks from Quickbooks

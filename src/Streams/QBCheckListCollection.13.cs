@@ -16,9 +16,8 @@ namespace Streams
     /// Collects one CheckList per cheque returned by the accounting system. Each call adds to this
     /// same collection, so records from earlier calls stay in it.
     /// </summary>
-    public class QBCheckListCollection : Collection<CheckList>
+    public partial class QBCheckListCollection : Collection<CheckList>
     {
-        string XmlFileData;
         /// <summary>
         /// Sends a CheckQueryRq for the given file, date range, reference range and entity filter,
         /// and parses each CheckRet into a CheckList. Returns this collection, or null if the user

@@ -15,7 +15,7 @@ namespace Streams
     /// ModifiedPopulateCheckList appends to this same collection, so entries from an earlier call
     /// stay in it.
     /// </summary>
-    public class QBCheckListCollection : Collection<CheckList>
+    public partial class QBCheckListCollection : Collection<CheckList>
     {
         /// <summary>
         /// Holds the raw XML of the most recent non-empty reply so GetXmlFileData can return it. It

@@ -11,12 +11,11 @@ namespace Streams
     /// Collection of parsed cheque records. PopulateCheckList appends to this same instance and
     /// returns it, so calling it twice on one object keeps the records from both calls.
     /// </summary>
-    public class QBCheckListCollection : Collection<CheckList>
+    public partial class QBCheckListCollection : Collection<CheckList>
     {
         /// <summary>
         /// Raw response text from the last non-empty query, kept alongside the parsed records.
         /// </summary>
-        string XmlFileData;
         /// <summary>
         /// Runs a CheckQueryRq for the date range and payee filter, then builds one CheckList per
         /// CheckRet element. It returns null if loading is cancelled part way, and returns this

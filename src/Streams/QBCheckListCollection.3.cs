@@ -13,13 +13,12 @@ namespace Streams
     /// Collection of cheque records built from one CheckQueryRq reply; PopulateCheckList appends to
     /// this instance and returns it, so calling it twice keeps the records of both calls.
     /// </summary>
-    public class QBCheckListCollection : Collection<CheckList>
+    public partial class QBCheckListCollection : Collection<CheckList>
     {
         /// <summary>
         /// Holds the raw reply of the last non-empty query; it is overwritten on each call and is
         /// left unchanged when the reply is empty.
         /// </summary>
-        private string XmlFileData;
 
         /// <summary>
         /// PopulateCheckList() method to set the Check values

@@ -12,9 +12,8 @@ namespace Streams
     /// A collection of CheckList records built from one CheckQueryRq response; each call appends to
     /// the records already held rather than replacing them.
     /// </summary>
-    public class QBCheckListCollection : System.Collections.ObjectModel.Collection<CheckList>
+    public partial class QBCheckListCollection : System.Collections.ObjectModel.Collection<CheckList>
     {
-        private string XmlFileData;
         /// <summary>
         /// Returns this same collection holding every CheckRet in the response, an empty collection
         /// when the query returns an empty string, or null as soon as the load is cancelled.

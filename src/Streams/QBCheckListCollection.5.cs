@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using DataAccessLayer;
 using TransactionImporter;
 using BriveVel;
 using System.Windows;

@@ -12,12 +12,11 @@ namespace Streams
     /// This holds the checks read from the company file, one CheckList per CheckRet element in the
     /// query response.
     /// </summary>
-    public class QBCheckListCollection : Collection<CheckList>
+    public partial class QBCheckListCollection : Collection<CheckList>
     {
         /// <summary>
         /// This holds the raw XML of the last non-empty response, set before parsing begins.
         /// </summary>
-        string XmlFileData;
         #region Modified Code As Per MaterialReceipt
 
         /// <summary>

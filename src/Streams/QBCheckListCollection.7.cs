@@ -11,10 +11,9 @@ using System.Windows.Forms.Design;
 using TransactionImporter;
 namespace Streams
 {
-   public class QBCheckListCollection : Collection<CheckList>
+   public partial class QBCheckListCollection : Collection<CheckList>
         {
             #region Field Declaration
-            private string XmlFileData;
             #endregion
             #region Public Methods
             /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
-using XmlUtilitiesAccess;
 using System.Xml;
 
 namespace Streams
@@ -12,12 +11,11 @@ namespace Streams
     /// This collection holds checks read from a company file. It fills itself through
     /// PopulateCheckList, and each check's lines are kept in arrays that run side by side by index.
     /// </summary>
-    public class QBCheckListCollection : Collection<CheckList>
+    public partial class QBCheckListCollection : Collection<CheckList>
     {
         /// <summary>
         /// This holds the raw response from the most recent load that was not empty.
         /// </summary>
-        private string XmlFileData;
 
         /// <summary>
         /// This function Popullates the list of Check available from quickbooks company file.

@@ -15,10 +15,9 @@ namespace Streams
    /// fields as single values and its line data as parallel arrays, where one index across the
    /// related arrays describes one line.
    /// </summary>
-   public class QBCheckListCollection:Collection<CheckList>
+   public partial class QBCheckListCollection:Collection<CheckList>
     {
        //Create the getList for CheckQuery
-       private string XmlFileData;
        /// <summary>
        /// Fills this collection with the checks whose reference numbers fall between FromRefnum and
        /// ToRefnum and returns it. It returns null if the background loader is cancelled partway

@@ -15,9 +15,8 @@ namespace Streams
 /// <summary>
 /// A collection of checks parsed from a CheckQueryRq response. It fills itself and returns itself.
 /// </summary>
-public class QBCheckListCollection : Collection<CheckList>
+public partial class QBCheckListCollection : Collection<CheckList>
 {
-    string XmlFileData;
     /// <summary>
     /// Builds a check query filtered by entity, parses every CheckRet into a CheckList and adds it
     /// here. Returns null if the background load is cancelled, otherwise this collection.

@@ -3,7 +3,7 @@ namespace Streams
     /// <summary>
     /// Holds no state or members, so constructing it has no effect.
     /// </summary>
-    public class QBCommonUtilities
+    public partial class QBCommonUtilities
     {
         public QBCommonUtilities()
         {

@@ -13,21 +13,8 @@ namespace Streams
     /// write the request and response to the log folder and add status messages to the shared error
     /// buffer.
     /// </summary>
-    public class QBCommonUtilities
+    public partial class QBCommonUtilities
     {
-        /// <summary>
-        /// Account full name used as the ReportAccountFilter when GeneralDetailReportValue is
-        /// "MissingChecks". It must be set before such a report is requested, because ToString is
-        /// called on it.
-        /// </summary>
-        public static string AccountTypeFilterValue { get; set; }
-
-        /// <summary>
-        /// Report type written into GeneralDetailReportType or GeneralSummaryReportType. It must be
-        /// set before either report request is built, or ToString throws before anything is sent.
-        /// </summary>
-        public static string GeneralDetailReportValue { get; set; }
-
         /// <summary>
         /// Builds a query limited to records modified between FromDate and ToDate, optionally
         /// narrowed to one customer, vendor or other entity by full name. Returns the raw response

@@ -7,7 +7,6 @@ using BriveVel;
 using Interop.QBXMLRP2;
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using DataAccessLayer;
 namespace Streams
 {
     public partial class QBCommonUtilities

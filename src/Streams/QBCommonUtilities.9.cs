@@ -14,7 +14,7 @@ namespace Streams
     /// processor and its session ticket from CommonUtilities. Every call ends any earlier session
     /// and begins a new one.
     /// </summary>
-    public class QBCommonUtilities
+    public partial class QBCommonUtilities
     {
         /// <summary>
         /// Getting Customer List by customer name

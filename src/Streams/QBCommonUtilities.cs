@@ -11,13 +11,13 @@ using System.IO;
 
 namespace Streams
 {
-    public class QBCommonUtilities
+    public partial class QBCommonUtilities
     {
         //Axis 11 Release 2 Changes
         private static string m_GeneralDetailReportType;
         /// <summary>
-        /// This value is stored and exposed through AccountTypeFilterValue, and no request built in
-        /// this class reads it.
+        /// Account full name used as the ReportAccountFilter when GeneralDetailReportValue is
+        /// "MissingChecks"; exposed through AccountTypeFilterValue.
         /// </summary>
         private static string m_AccountTypeFilter;
 

@@ -10,12 +10,11 @@ namespace Streams
     /// <summary>
     /// Represents the CreditCardChargeList Collection.
     /// </summary>
-    public class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
     {
         /// <summary>
         /// Holds the raw XML text of the last non-empty response that was parsed.
         /// </summary>
-        private string XmlFileData;
         /// <summary>
         /// Method to parse CreditCardChargeList XML response.
         /// </summary>

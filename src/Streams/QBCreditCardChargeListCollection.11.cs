@@ -9,10 +9,9 @@ using System.Windows.Forms;
 
 namespace Streams
 {
-    public class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
     {
         // Assign the XML file content to the string variable
-        string XmlFileData;
         public Collection<CreditCardChargeList> PopulateCreditCardChargeList(string QBFileName, DateTime FromDate, DateTime ToDate, string FromRefnum, string ToRefnum)
         {
             // Represent the query request to export Credit Card Charge

@@ -14,13 +14,12 @@ namespace Streams
     /// Collection of credit-card charges read from the accounting program's CreditCardChargeQueryRq
     /// response, one entry per CreditCardChargeRet element, kept in response order.
     /// </summary>
-    public class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
     {
         /// <summary>
         /// Raw response text from the most recent successful load; it is only overwritten when the
         /// response is non-empty.
         /// </summary>
-        private string XmlFileData;
         /// <summary>
         /// Populates the credit card charge list from QuickBooks.
         /// </summary>

@@ -11,7 +11,7 @@ namespace Streams
     /// <summary>
     /// Represents the Credit card charge list
     /// </summary>
-    public class QBCreditCardChargeListCollection : Collection<Streams.CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection : Collection<Streams.CreditCardChargeList>
     {
         #region Private Properties
 

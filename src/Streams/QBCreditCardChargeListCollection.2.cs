@@ -12,9 +12,8 @@ namespace Streams
     /// <summary>
     /// This Class holds a List of QBCreditCardChargeList
     /// </summary>
-    public class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
     {
-        string XmlFileData;
 
         /// <summary>
         /// This method will populate the CreditCardChargeList List.

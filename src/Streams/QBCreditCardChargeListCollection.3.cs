@@ -16,9 +16,8 @@ namespace Streams
     /// A collection of credit card charges, filled from the accounting file's XML response. One
     /// call adds one entry for each CreditCardChargeRet found.
     /// </summary>
-    public class QBCreditCardChargeListCollection:Collection<CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection:Collection<CreditCardChargeList>
     {
-        private string XmlFileData;
       
         /// <summary>
         /// This function adds the data contained in the data source to the collection.

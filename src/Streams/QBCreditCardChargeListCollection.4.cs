@@ -14,9 +14,8 @@ namespace Streams
     /// <summary>
     /// Represents a collection of CreditCardChargeList type parameters.
     /// </summary>
-    public class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
     {
-        string XmlFileData;
         /// <summary>
         /// Fills this collection with one record per credit card charge found in the date range and
         /// returns the collection itself. It returns null when the user cancels the load partway

@@ -12,9 +12,8 @@ namespace Streams
     /// <summary>
     /// Represent QBCreditCardChargeListCollection
     /// </summary>
-    public class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
     {
-        private String XmlFileData;
         /// <summary>
         /// this function is calling ModifiedGetListFromQuickBook to retrive the list from QuickBooks.
         /// </summary>

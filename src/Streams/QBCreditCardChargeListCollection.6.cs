@@ -13,12 +13,11 @@ namespace Streams
     /// A collection of credit card charge records, filled from a company file response by the
     /// method below.
     /// </summary>
-    public class QBCreditCardChargeListCollection : System.Collections.ObjectModel.Collection<CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection : System.Collections.ObjectModel.Collection<CreditCardChargeList>
     {
         /// <summary>
         /// Holds the raw XML of the last non-empty response loaded by this instance.
         /// </summary>
-        private string XmlFileData;
 
         /// <summary>
         /// Loads credit card charges for one payee from the given company file and adds one record

@@ -11,7 +11,7 @@ namespace  Streams {
     /// <summary>
     /// Collection Class For CreditCardCharges
     /// </summary>
-    public class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
     {
         #region XML File Data
 
@@ -19,7 +19,6 @@ namespace  Streams {
         /// Response Xml data of the last query
         /// </summary>
         /// 
-        private string XmlFileData;
 
         #endregion
 

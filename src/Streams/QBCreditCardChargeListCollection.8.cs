@@ -12,9 +12,8 @@ namespace Streams
     /// Collection of credit card charges read from the company file. Each query adds to the items
     /// already held, so a reused instance keeps earlier results.
     /// </summary>
-    public class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
     {
-        private string XmlFileData;
 
         /// <summary>
         /// Runs the credit card charge query for the given file and reference number range and adds

@@ -14,9 +14,8 @@ namespace Streams
     /// Holds the charges built by PopulateCreditCardChargeList, one per CreditCardChargeRet
     /// element.
     /// </summary>
-    public class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
     {
-        string XmlFileData;
         /// <summary>
         /// Requests credit card charges for the given date and reference range from the company
         /// file. It turns each returned charge into a CreditCardChargeList with header fields and

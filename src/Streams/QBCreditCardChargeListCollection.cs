@@ -11,9 +11,8 @@ namespace Streams
     /// The class holds the parsed credit card charges. Each entry carries its header values and
     /// parallel arrays for expense lines, item lines and item group lines.
     /// </summary>
-    public class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
+    public partial class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
     {
-        string XmlFileData;
         /// <summary>
         /// The method loads charges from the company file and adds one CreditCardChargeList per
         /// charge to this collection. It returns this collection, or null if the user cancels part

@@ -11,12 +11,11 @@ namespace Streams
     /// <summary>
     /// A collection of credit memo records built from a qbXML query response.
     /// </summary>
-    public class QBCreditMemoListCollection : Collection<CreditMemoList>
+    public partial class QBCreditMemoListCollection : Collection<CreditMemoList>
     {
         /// <summary>
         /// Holds the text of the last non-empty response read by this instance.
         /// </summary>
-        string XmlFileData;
         /// <summary>
         /// Queries credit memos for the given date or reference range and customer filter, then
         /// builds one record per memo with header, addresses, totals and line details. Returns null

@@ -14,9 +14,8 @@ namespace Streams
     /// appends to this same instance, so calling it twice without clearing keeps the earlier
     /// records.
     /// </summary>
-    public class QBCreditMemoListCollection : Collection<CreditMemoList>
+    public partial class QBCreditMemoListCollection : Collection<CreditMemoList>
     {
-        private string XmlFileData;
 
         /// <summary>
         /// Queries the company file for credit memos in the given date or reference range and

@@ -13,12 +13,11 @@ namespace Streams
     /// Holds one CreditMemoList per credit memo returned by the query, in the order they appear in
     /// the response.
     /// </summary>
-    public class QBCreditMemoListCollection : Collection<CreditMemoList>
+    public partial class QBCreditMemoListCollection : Collection<CreditMemoList>
     {
         /// <summary>
         /// Keeps the most recent non-empty raw response text.
         /// </summary>
-        string XmlFileData;
 
         /// <summary>
         /// This method will get all the data from Quickbook and store it in CreditMemoList collection.

@@ -14,7 +14,7 @@ namespace Streams
     /// Collection of credit memos read from the company file; each call appends to this same
     /// instance, so memos from an earlier call stay in it.
     /// </summary>
-    public class QBCreditMemoListCollection : Collection<CreditMemoList>
+    public partial class QBCreditMemoListCollection : Collection<CreditMemoList>
     {
         /// <summary>
         /// Queries credit memos in the given date and reference range and adds one record per memo.

@@ -12,10 +12,9 @@ namespace Streams
     /// This class is a collection of credit memos built from a query response. Each item holds
     /// header fields plus parallel arrays for its detail lines and group lines.
     /// </summary>
-    public class QBCreditMemoListCollection : System.Collections.ObjectModel.Collection<CreditMemoList>
+    public partial class QBCreditMemoListCollection : System.Collections.ObjectModel.Collection<CreditMemoList>
     {
 
-        private string XmlFileData;
         /// <summary>
         /// The method queries credit memos between FromDate and ToDate from the given company file
         /// and adds one CreditMemoList per CreditMemoRet to this collection. It returns null if the

@@ -1,24 +1,23 @@
+#region Using Directives.
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using System.Globalization;
+using System.ComponentModel;
+using System.Xml;
+
+using TransactionImporter;
+using BriveVel;
+using System.Collections.ObjectModel;
+#endregion
+
 namespace Streams
 {
-    #region Using Directives.
-
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Windows.Forms;
-    using System.Globalization;
-    using System.ComponentModel;
-    using System.Xml;
-
-    using TransactionImporter;
-    using BriveVel;
-    using System.Collections.ObjectModel;
-    #endregion
-
     //Note:QBCreditMemoListCollection class is derived from Colection class, this is because of to maintain list of CreditMemoList type.
-    public class QBCreditMemoListCollection : System.Collections.ObjectModel.Collection<CreditMemoList>
+    public partial class QBCreditMemoListCollection : System.Collections.ObjectModel.Collection<CreditMemoList>
     {
-        string XmlFileData = null;
 
         //ModifiedPopulateCreditMemoList method for initializing variables of memberobjects of CreditMemoList Class type 
         //i.e variables declared in CreditMemoList class and for saving each Credit Memos data to a list<>  

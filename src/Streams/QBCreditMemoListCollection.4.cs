@@ -12,10 +12,9 @@ namespace Streams
     /// Collection of credit memos built from the accounting software's query response, one
     /// CreditMemoList per CreditMemoRet element, in document order.
     /// </summary>
-    public class QBCreditMemoListCollection : System.Collections.ObjectModel.Collection<CreditMemoList>
+    public partial class QBCreditMemoListCollection : System.Collections.ObjectModel.Collection<CreditMemoList>
     {
         // this field holds the xml data returned from QB
-        private string XmlFileData;
         /// <summary>
         /// Runs CreditMemoQueryRq for the date range and entity filter and appends one record per
         /// returned memo to this collection. It returns this collection, or null if the background

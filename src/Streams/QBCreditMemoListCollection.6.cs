@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using System.Xml;
-using DraraLix.Configuration;
 using System.Globalization;
 using System.ComponentModel;
 using TransactionImporter;
 using BriveVel;
-using Configuration;
  
 namespace Streams
 {
@@ -16,12 +14,11 @@ namespace Streams
     /// This is a collection of CreditMemoList records filled from a CreditMemoQueryRq response, one
     /// record per CreditMemoRet element.
     /// </summary>
-    public class QBCreditMemoListCollection : Collection<CreditMemoList>
+    public partial class QBCreditMemoListCollection : Collection<CreditMemoList>
     {
         /// <summary>
         /// This holds the last non-empty response text that this method has parsed.
         /// </summary>
-        private string XmlFileData;
 
         /// <summary>
         /// This queries credit memos between FromDate and ToDate from the given company file and

@@ -13,9 +13,8 @@ namespace Streams
     /// Collects credit memos read from the accounting package's qbXML reply. Each entry keeps
     /// header fields as single values and line details as parallel arrays indexed by line position.
     /// </summary>
-    public class QBCreditMemoListCollection : System.Collections.ObjectModel.Collection<CreditMemoList>
+    public partial class QBCreditMemoListCollection : System.Collections.ObjectModel.Collection<CreditMemoList>
     {
-        private string XmlFileData; // xml file data
         /// <summary>
         /// This method will allow the user to load the Credit Memo group items
         /// based on the applied filters

@@ -13,9 +13,8 @@ namespace Streams
     /// Collects one CreditMemoList per CreditMemoRet element of the company file's credit memo
     /// query response, with header fields, bill and ship addresses, lines and line groups.
     /// </summary>
-    public class QBCreditMemoListCollection : Collection<CreditMemoList>
+    public partial class QBCreditMemoListCollection : Collection<CreditMemoList>
     {
-        string XmlFileData;
         /// <summary>
         /// Returns this same collection, with the new memos appended after any already added by
         /// earlier calls, or null if the user cancels partway; memos read before the cancel stay in

@@ -9,9 +9,8 @@ namespace Streams
     /// Holds the credit memos read from one query. Each entry is one CreditMemoRet with its header
     /// fields and parallel arrays for plain lines and grouped lines.
     /// </summary>
-    public class QBCreditMemoListCollection : Collection<CreditMemoList>
+    public partial class QBCreditMemoListCollection : Collection<CreditMemoList>
     {
-        string XmlFileData;
 
         /// <summary>
         /// Queries credit memos whose reference numbers lie between FromRefnum and ToRefnum and

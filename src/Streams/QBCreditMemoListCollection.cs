@@ -14,13 +14,12 @@ namespace Streams
     /// Collection of parsed credit memos. Items accumulate across calls, because
     /// PopulateCreditMemoList adds to this same instance and never clears it.
     /// </summary>
-    public class QBCreditMemoListCollection : Collection<CreditMemoList>
+    public partial class QBCreditMemoListCollection : Collection<CreditMemoList>
     {
         /// <summary>
         /// Holds the raw text of the last non-empty response. Each call that gets data overwrites
         /// it.
         /// </summary>
-        string XmlFileData;
 
         /// <summary>
         /// Returns this collection, holding every memo read so far. If the query returns an empty

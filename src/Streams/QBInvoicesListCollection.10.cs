@@ -9,13 +9,12 @@ namespace Streams
     /// <summary>
     /// Summary description for QBInvoicesListCollection.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
         /// <summary>
         /// Holds the raw response of the most recent query that returned data; an empty response
         /// leaves the previous value in place.
         /// </summary>
-        string XmlFileData;
 
         #region Populate Invoices List from QuickBooks
         /// <summary>

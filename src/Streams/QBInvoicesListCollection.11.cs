@@ -14,9 +14,8 @@ namespace Streams
     /// records to this same instance, so a second call on one object appends to the records from
     /// the first.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
-        private string XmlFileData;
 
         /// <summary>
         /// Queries invoices for the given file, date range, reference range and entity filter, and

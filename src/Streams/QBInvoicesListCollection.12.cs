@@ -7,7 +7,6 @@ using EDI.Constant;
 using Streams;
 using BriveVel;
 using System.Globalization;
-using TransactionImporter.StatusForm;
 using System.ComponentModel;
 using System.Windows.Forms;
 
@@ -17,9 +16,8 @@ namespace Streams
     /// This collection holds one InvoicesList per InvoiceRet element returned by the invoice query.
     /// The method fills the collection and returns it.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
-        string XmlFileData;
 		/// <summary>
 		/// Sends an InvoiceQueryRq for the given date and reference-number range, then builds one
 		/// record per returned invoice. It returns null if the user cancels the background worker

@@ -1,6 +1,5 @@
 #region USING DIRECTIVES
 
-using DataAccessLayer;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -20,7 +19,7 @@ namespace Streams
     /// PopulateInvoicesList appends to this same instance and never clears it, so items from
     /// earlier calls stay in it.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
 
         #region PUBLIC METHODS
@@ -34,7 +33,6 @@ namespace Streams
         /// <returns></returns>
 
 
-        string XmlFileData;
         /// <summary>
         /// Builds an InvoicesList for every InvoiceRet in the query response and adds it to this
         /// collection. Returns this collection when the walk finishes. Returns null when the loader

@@ -10,13 +10,12 @@ namespace Streams
     /// appended to this collection itself, so calling PopulateInvoicesList again on the same
     /// instance adds to the records already held rather than replacing them.
     /// </summary>
-    public class QBInvoicesListCollection : System.Collections.ObjectModel.Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : System.Collections.ObjectModel.Collection<InvoicesList>
     {
         /// <summary>
         /// Holds the raw XML text of the last non-empty response. It is left unchanged when the
         /// response is empty.
         /// </summary>
-        private string XmlFileData;
         /// <summary>
         /// Queries the company file for invoices with the given paid status and parses each
         /// InvoiceRet element into an InvoicesList. It returns this collection when it finishes, or

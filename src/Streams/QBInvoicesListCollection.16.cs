@@ -8,9 +8,8 @@ using System.ComponentModel;
 
 namespace Streams
 {
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
-        string XmlFileData;
         /// <summary>
         /// Fills this collection from one invoice query and returns the collection itself, not a
         /// copy. Items are only ever added here, so a second call on the same instance appends to

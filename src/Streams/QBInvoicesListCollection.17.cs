@@ -13,9 +13,8 @@ namespace Streams
     /// Collection of invoices read from a single query response; PopulateInvoicesList adds to this
     /// same instance, so each call appends to whatever earlier calls already loaded.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
-        private string XmlFileData;
         
         /// <summary>
         /// Runs the invoice query for the date range and paid status and turns each InvoiceRet

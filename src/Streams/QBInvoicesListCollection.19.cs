@@ -13,9 +13,8 @@ namespace Streams
     /// Collects invoices from an InvoiceQueryRq reply; each InvoiceRet element becomes one
     /// InvoicesList added to this collection.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
-        private string XmlFileData;
         /// <summary>
         /// Queries the accounting system for invoices in the date range and paid status, parses the
         /// reply, and returns this collection. Returns null when the user cancels the importer's

@@ -11,9 +11,8 @@ namespace Streams
     /// A collection of invoice records built from one query response. Each call appends to this
     /// same collection.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
-        private string XmlFileData;
 
         /// <summary>
         /// Queries invoices dated from FromDate to ToDate from the named company file and adds one

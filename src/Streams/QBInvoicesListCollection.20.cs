@@ -10,12 +10,11 @@ namespace Streams
     /// <summary>
     /// Mention the list name of Generic collection
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
         /// <summary>
         /// Declared global variable for assign xml format result from QBD
         /// </summary>
-        string XmlFileData;
 
         /// <summary>
         /// This function is to populate the entities with its associated data from QBD
@@ -56,7 +55,7 @@ namespace Streams
                 // call also gets a non-empty response.
                 XmlFileData = strRequest;
                 //Store SchemaName, XMLTag & XMLValue
-                XmlNodeList nodeLst = XMLDoc.GetElementsByTagName(TransactionImporter.BriveVel.QBInvoicesList.InvoiceRet.ToString());
+                XmlNodeList nodeLst = XMLDoc.GetElementsByTagName(BriveVel.QBInvoicesList.InvoiceRet.ToString());
 
                 //Load each entity into collection
                 foreach (XmlNode accnode in nodeLst)
@@ -79,57 +78,57 @@ namespace Streams
                         // matches on the exact element name, except TxnNumber.
                         foreach (XmlNode eNode in accnode.ChildNodes)
                         {
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.TxnID.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.TxnID.ToString()))
                             {
                                 //use xml tag name, to assign XML value into correct object property
                                 Iteminfo.TxnID = eNode.InnerText;
                             }
                             // Uses EndsWith rather than Equals, so any child whose name ends with
                             // the TxnNumber text also lands in this property.
-                            if (eNode.Name.EndsWith(TransactionImporter.BriveVel.QBInvoicesList.TxnNumber.ToString()))
+                            if (eNode.Name.EndsWith(BriveVel.QBInvoicesList.TxnNumber.ToString()))
                             {
                                 //use xml tag name, to assign XML value into correct object property
                                 Iteminfo.TxnNumber = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.CustomerRef.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.CustomerRef.ToString()))
                             {
                                 // Both ListID and FullName are read from the same reference
                                 // element. If either is absent, its property keeps its default.
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ListID.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.ListID.ToString()))
                                         Iteminfo.CustomerListID = childNode.InnerText;
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                         Iteminfo.CustomerFullName = childNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ClassRef.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.ClassRef.ToString()))
                             {
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                         Iteminfo.ClassFullName = childNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ARAccountRef.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.ARAccountRef.ToString()))
                             {
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                         Iteminfo.ARAccountFullName = childNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.TemplateRef.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.TemplateRef.ToString()))
                             {
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                         Iteminfo.TemplateFullName = childNode.InnerText;
                                 }
                             }
                             // Convert.ToDateTime parses with the current culture. If parsing
                             // fails, the raw text is stored as it came.
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.TxnDate.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.TxnDate.ToString()))
                             {
                                 try
                                 {
@@ -150,67 +149,67 @@ namespace Streams
                                     Iteminfo.TxnDate = eNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.RefNumber.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.RefNumber.ToString()))
                             {
                                 Iteminfo.RefNumber = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.BillAddress.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.BillAddress.ToString()))
                             {
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Addr1.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Addr1.ToString()))
                                         Iteminfo.Addr1 = childNode.InnerText;
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Addr2.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Addr2.ToString()))
                                         Iteminfo.Addr2 = childNode.InnerText;
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.City.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.City.ToString()))
                                         Iteminfo.City = childNode.InnerText;
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.State.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.State.ToString()))
                                         Iteminfo.State = childNode.InnerText;
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.PostalCode.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.PostalCode.ToString()))
                                         Iteminfo.PostalCode = childNode.InnerText;
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Country.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Country.ToString()))
                                         Iteminfo.Country = childNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ShipAddress.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.ShipAddress.ToString()))
                             {
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Addr1.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Addr1.ToString()))
                                         Iteminfo.shipAddr1 = childNode.InnerText;
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Addr2.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Addr2.ToString()))
                                         Iteminfo.ShipAddr2 = childNode.InnerText;
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.City.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.City.ToString()))
                                         Iteminfo.ShipCity = childNode.InnerText;
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.State.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.State.ToString()))
                                         Iteminfo.ShipState = childNode.InnerText;
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.PostalCode.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.PostalCode.ToString()))
                                         Iteminfo.ShipPostalCode = childNode.InnerText;
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Country.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Country.ToString()))
                                         Iteminfo.ShipCountry = childNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.IsPending.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.IsPending.ToString()))
                             {
                                 Iteminfo.ISPending = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.IsFinanceCharge.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.IsFinanceCharge.ToString()))
                             {
                                 Iteminfo.IsFinanceCharge = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.PONumber.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.PONumber.ToString()))
                             {
                                 Iteminfo.PONumber = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.TermsRef.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.TermsRef.ToString()))
                             {
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                         Iteminfo.TermsFullName = childNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.DueDate.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.DueDate.ToString()))
                             {
                                 try
                                 {
@@ -225,19 +224,19 @@ namespace Streams
                                     Iteminfo.DueDate = eNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.SalesRepRef.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.SalesRepRef.ToString()))
                             {
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                         Iteminfo.SalesRepFullName = childNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FOB.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.FOB.ToString()))
                             {
                                 Iteminfo.FOB = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ShipDate.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.ShipDate.ToString()))
                             {
                                 try
                                 {
@@ -252,31 +251,31 @@ namespace Streams
                                     Iteminfo.ShipDate = eNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ShipMethodRef.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.ShipMethodRef.ToString()))
                             {
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                         Iteminfo.ShipMethodFullName = childNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Memo.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.Memo.ToString()))
                             {
                                 Iteminfo.Memo = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ItemSalesTaxRef.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.ItemSalesTaxRef.ToString()))
                             {
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                         Iteminfo.ItemSalesTaxFullName = childNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.SalesTaxPercentage.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.SalesTaxPercentage.ToString()))
                             {
                                 Iteminfo.SalesTaxPercentage = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.AppliedAmount.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.AppliedAmount.ToString()))
                             {
                                 // Unlike the line amounts further down, this conversion has no
                                 // try. Text that does not parse as a decimal throws out of the
@@ -285,70 +284,70 @@ namespace Streams
                                 // only null, not an empty string.
                                 Iteminfo.AppliedAmount = Convert.ToDecimal(eNode.InnerText);
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                             {
                                 // The same unguarded conversion as AppliedAmount. A bad value
                                 // aborts the whole call.
                                 Iteminfo.BalanceRemaining = Convert.ToDecimal(eNode.InnerText);
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.CurrencyRef.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
                             {
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                         Iteminfo.CurrencyFullName = childNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ExchangeRate.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
                             {
                                 // Unguarded. It is parsed with the current culture, so the decimal
                                 // separator in the text must match that culture.
                                 Iteminfo.ExchangeRate = Convert.ToDecimal(eNode.InnerText);
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
                                 // Unguarded. A failure here ends the loop and leaves earlier
                                 // invoices already added.
                                 Iteminfo.BalanceRemainingInHomeCurrency = Convert.ToDecimal(eNode.InnerText);
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.IsPaid.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
                             {
                                 Iteminfo.IsPaid = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.CustomerMsgRef.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.CustomerMsgRef.ToString()))
                             {
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                         Iteminfo.CustomerMsgFullName = childNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.IsToBePrinted.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.IsToBePrinted.ToString()))
                             {
                                 Iteminfo.IsToBePrinted = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.IsToBeEmailed.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.IsToBeEmailed.ToString()))
                             {
                                 Iteminfo.IsToBeEmailed = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.IsTaxIncluded.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.IsTaxIncluded.ToString()))
                             {
                                 Iteminfo.IsTaxIncluded = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.CustomerSalesTaxCodeRef.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.CustomerSalesTaxCodeRef.ToString()))
                             {
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                         Iteminfo.CustomerSalesTaxCodeFullName = childNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
                                 // Unguarded, like the other header amounts.
                                 Iteminfo.SuggestedDiscountAmount = Convert.ToDecimal(eNode.InnerText);
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
                                 try
                                 {
@@ -363,31 +362,31 @@ namespace Streams
                                     Iteminfo.SuggestedDiscountDate = eNode.InnerText;
                                 }
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Other.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.Other.ToString()))
                             {
                                 Iteminfo.Other = eNode.InnerText;
                             }
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.LinkedTxn.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.LinkedTxn.ToString()))
                             {
                                 // An invoice can list several LinkedTxn elements. Each one
                                 // overwrites LinkTxnID, so only the TxnID of the last linked
                                 // transaction is kept.
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.TxnID.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.TxnID.ToString()))
                                         Iteminfo.LinkTxnID = childNode.InnerText;
                                    
                                 }
                             }
                             //Invoice line Data
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.InvoiceLineRet.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineRet.ToString()))
                             {
                                 // Every field of this line is written at index colCount. The
                                 // counter moves on only after all children are read, so all values
                                 // of one line share one slot.
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.TxnLineID.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
                                     {
                                         // Line IDs longer than 36 characters are cut to their
                                         // first 36 and then trimmed. Shorter IDs are stored as
@@ -402,11 +401,11 @@ namespace Streams
                                         else
                                             Iteminfo.TxnLineID[colCount] = childNode.InnerText;
                                     }
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ItemRef.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.ItemRef.ToString()))
                                     {
                                         foreach (XmlNode grandChild in childNode.ChildNodes)
                                         {
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 // Item names are capped at 159 characters in the
                                                 // same way. A 200-character name keeps its first 159
@@ -420,14 +419,14 @@ namespace Streams
                                             }
                                         }
                                     }
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Desc.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Desc.ToString()))
                                     {
                                         Iteminfo.Desc[colCount] = childNode.InnerText;
                                     }
                                     // If the quantity fails to parse, the exception is swallowed
                                     // and the slot keeps whatever value it already held. Loading
                                     // of the line continues.
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Quantity.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Quantity.ToString()))
                                     {
                                         try
                                         {
@@ -435,15 +434,15 @@ namespace Streams
                                         }
                                         catch { }
                                     }
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
                                     {
                                         Iteminfo.UOM[colCount] = childNode.InnerText;
                                     }
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.OverrideUOMSetRef.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.OverrideUOMSetRef.ToString()))
                                     {
                                         foreach (XmlNode grandChild in childNode.ChildNodes)
                                         {
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 Iteminfo.OverrideUOMFullName[colCount] = grandChild.InnerText;
                                             }
@@ -451,7 +450,7 @@ namespace Streams
                                     }
                                     // A rate that does not parse is skipped silently, like the
                                     // quantity.
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Rate.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Rate.ToString()))
                                     {
                                         try
                                         {
@@ -461,7 +460,7 @@ namespace Streams
                                     }
                                     // A line amount that does not parse is skipped silently. This
                                     // differs from the header amounts above, which throw.
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Amount.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Amount.ToString()))
                                     {
                                         try
                                         {
@@ -469,11 +468,11 @@ namespace Streams
                                         }
                                         catch { }
                                     }
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.InventorySiteRef.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.InventorySiteRef.ToString()))
                                     {
                                         foreach (XmlNode grandChild in childNode.ChildNodes)
                                         {
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 Iteminfo.InventorySiteRefFullName[colCount] = grandChild.InnerText;
                                             }
@@ -481,7 +480,7 @@ namespace Streams
                                     }
                                     // Reformatted by the same region rule as the header dates.
                                     // When parsing fails, the raw text is kept.
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ServiceDate.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.ServiceDate.ToString()))
                                     {
                                         try
                                         {
@@ -496,21 +495,21 @@ namespace Streams
                                             Iteminfo.ServiceDate[colCount] = childNode.InnerText;
                                         }
                                     }
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.SalesTaxCodeRef.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.SalesTaxCodeRef.ToString()))
                                     {
                                         foreach (XmlNode grandChild in childNode.ChildNodes)
                                         {
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 Iteminfo.SalesTaxCodeFullName[colCount] = grandChild.InnerText;
                                             }
                                         }
                                     }
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Other1.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                     {
                                         Iteminfo.Other1[colCount] = childNode.InnerText;
                                     }
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Other2.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                     {
                                         Iteminfo.Other2[colCount] = childNode.InnerText;
                                     }
@@ -520,7 +519,7 @@ namespace Streams
                                 colCount++;
                             }
                             //Invoice line group
-                            if (eNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
+                            if (eNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
                                 // lineCount numbers the lines inside one group. It restarts at
                                 // zero for every group, so lines of different groups share the
@@ -530,7 +529,7 @@ namespace Streams
                                 // own lines at index lineCount.
                                 foreach (XmlNode childNode in eNode.ChildNodes)
                                 {
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.TxnLineID.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
                                     {
                                         // Group line IDs get the same 36-character cap as
                                         // standalone line IDs.
@@ -541,23 +540,23 @@ namespace Streams
                                         else
                                             Iteminfo.GroupTxnLineID[grnt] = childNode.InnerText;
                                     }
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ItemGroupRef.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.ItemGroupRef.ToString()))
                                     {
                                         foreach (XmlNode grandChild in childNode.ChildNodes)
                                         {
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 Iteminfo.ItemGroupFullName[grnt] = grandChild.InnerText;
                                             }
                                         }
                                     }
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Desc.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Desc.ToString()))
                                     {
                                         Iteminfo.GroupDesc[grnt] = childNode.InnerText;
                                     }
                                     // A group quantity that does not parse is ignored, and the
                                     // slot keeps its previous value.
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Quantity.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.Quantity.ToString()))
                                     {
                                         try
                                         {
@@ -565,22 +564,22 @@ namespace Streams
                                         }
                                         catch { }
                                     }
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
                                     {
                                         Iteminfo.GroupUOM[grnt] = childNode.InnerText;
                                     }
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.IsPrintItemsInGroup.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.IsPrintItemsInGroup.ToString()))
                                     {
                                         Iteminfo.IsPrintItemsInGroup[grnt] = childNode.InnerText;
                                     }
                                     // These are the lines nested inside the group. They are stored
                                     // in the GroupLine arrays, not in the standalone line arrays
                                     // indexed by colCount.
-                                    if (childNode.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.InvoiceLineRet.ToString()))
+                                    if (childNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineRet.ToString()))
                                     {
                                         foreach (XmlNode grandChild in childNode.ChildNodes)
                                         {
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.TxnLineID.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
                                             {
                                                 // The nested line ID is capped at 36 characters like
                                                 // the others. The item name below has no
@@ -592,23 +591,23 @@ namespace Streams
                                                 else
                                                     Iteminfo.GroupLineTxnLineID[lineCount] = grandChild.InnerText;
                                             }
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ItemRef.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.ItemRef.ToString()))
                                             {
                                                 foreach (XmlNode item in grandChild.ChildNodes)
                                                 {
-                                                    if (item.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                                    if (item.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                                     {
                                                         Iteminfo.GroupLineItemFullName[lineCount] = item.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Desc.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.Desc.ToString()))
                                             {
                                                 Iteminfo.GroupLineDesc[lineCount] = grandChild.InnerText;
                                             }
                                             // Parse failures for nested quantity, rate and amount
                                             // are swallowed, and the slot keeps its prior value.
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Quantity.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.Quantity.ToString()))
                                             {
                                                 try
                                                 {
@@ -617,21 +616,21 @@ namespace Streams
                                                 catch { }
                                             }
 
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
                                             {
                                                 Iteminfo.GroupLineUOM[lineCount] = grandChild.InnerText;
                                             }
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.OverrideUOMSetRef.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.OverrideUOMSetRef.ToString()))
                                             {
                                                 foreach (XmlNode ouomSetref in grandChild.ChildNodes)
                                                 {
-                                                    if (ouomSetref.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                                    if (ouomSetref.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                                     {
                                                         Iteminfo.GroupLineOverrideUOM[lineCount] = ouomSetref.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Rate.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.Rate.ToString()))
                                             {
                                                 try
                                                 {
@@ -639,7 +638,7 @@ namespace Streams
                                                 }
                                                 catch { }
                                             }
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Amount.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.Amount.ToString()))
                                             {
                                                 try
                                                 {
@@ -649,7 +648,7 @@ namespace Streams
                                             }
                                             // Nested service dates follow the same region rule and
                                             // the same raw-text fallback as all other dates.
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.ServiceDate.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.ServiceDate.ToString()))
                                             {
                                                 try
                                                 {
@@ -664,22 +663,22 @@ namespace Streams
                                                     Iteminfo.GroupLineServiceDate[lineCount] = grandChild.InnerText;
                                                 }
                                             }
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.SalesTaxCodeRef.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.SalesTaxCodeRef.ToString()))
                                             {
                                                 foreach (XmlNode sctaxRef in grandChild.ChildNodes)
                                                 {
-                                                    if (sctaxRef.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.FullName.ToString()))
+                                                    if (sctaxRef.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                                     {
                                                         Iteminfo.GroupLineSalesTaxCodeFullName[lineCount] = sctaxRef.InnerText;
                                                     }
                                                 }
                                             }
 
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Other1.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
                                                 Iteminfo.Other1[colCount] = grandChild.InnerText;
                                             }
-                                            if (grandChild.Name.Equals(TransactionImporter.BriveVel.QBInvoicesList.Other2.ToString()))
+                                            if (grandChild.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
                                                 Iteminfo.Other2[colCount] = grandChild.InnerText;
                                             }

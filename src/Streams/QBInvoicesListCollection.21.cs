@@ -16,12 +16,11 @@ namespace Streams
     /// PopulateInvoicesList adds to this same collection and returns it, so records from an earlier
     /// call stay in it.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
         /// <summary>
         /// Keeps the raw response text of the last call that got a non-empty response.
         /// </summary>
-        string XmlFileData;
 
         /// <summary>
         /// Returns this collection filled with one record per invoice element in the response.

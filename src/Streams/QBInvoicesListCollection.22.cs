@@ -14,14 +14,13 @@ namespace Streams
     /// <summary>
     /// The Collection class that will be used as the Data Source object.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
 
         #region Private Members
         /// <summary>
         /// We need to store the XML data of the Query, to Display in Invalid Nodes.
         /// </summary>
-        private string XmlFileData;
 
 
         #endregion

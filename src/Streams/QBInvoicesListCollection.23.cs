@@ -15,9 +15,8 @@ namespace Streams
     /// Holds the invoices read from the company file. Each item keeps its line items, groups and
     /// grouped lines in parallel arrays, one array per field, indexed by line position.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
-        string XmlFileData;
         /// <summary>
         /// Queries all invoices and appends one InvoicesList per InvoiceRet element to this
         /// collection. It returns null if the background loader is cancelled partway through.

@@ -13,10 +13,9 @@ namespace Streams
     /// header fields, billing and shipping address fields, and parallel per-line and per-group
     /// arrays indexed by line order.
     /// </summary>
-    public class QBInvoicesListCollection : System.Collections.ObjectModel.Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : System.Collections.ObjectModel.Collection<InvoicesList>
     {
 
-        String XmlFileData;
         /// <summary>
         /// Queries invoices in the given date range, reference-number range and paid status, and
         /// appends one InvoicesList per InvoiceRet to this collection. It returns this collection,

@@ -12,10 +12,9 @@ namespace Streams
     /// Collects parsed invoices in the order they appear in the response. Each call appends to this
     /// same instance, so records from earlier calls stay unless the caller clears it.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
     
-        private string XmlFileData;
 
 
         /// <summary>

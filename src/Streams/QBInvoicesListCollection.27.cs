@@ -13,7 +13,7 @@ namespace Streams
     /// Holds invoices read from the accounting file and writes them out as pipe-delimited order
     /// files, one combined file or one file per invoice.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
         /// <summary>
         /// This method generate a text file for Invoices.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Zenvazo;
 using System.Xml;
 using System.Windows.Forms;
 using System.Collections.ObjectModel;
@@ -12,9 +11,8 @@ namespace Streams
     /// Collection of invoice records loaded from the accounting system. Every load appends to this
     /// same instance, so records from earlier calls stay in it.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
-        private string XmlFileData;
         //------->  ModifiedPopulateInvoicesList
         public Collection<InvoicesList> ModifiedPopulateInvoicesList(string QBFileName, DateTime FromDate, string ToDate, string entityFilter, bool flag)
         {

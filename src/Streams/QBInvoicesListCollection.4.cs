@@ -16,11 +16,10 @@ namespace Streams
     /// Collection of invoice records built from an InvoiceQueryRq response;
     /// ModifiedPopulateInvoicesList fills this same instance and returns it.
     /// </summary>
-    public class QBInvoicesListCollection : System.Collections.ObjectModel.Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : System.Collections.ObjectModel.Collection<InvoicesList>
     {
         #region Public Methods
 
-        private string XmlFileData;
         /// <summary>
         /// Queries the company file for invoices in the given date range and filter and adds one
         /// InvoicesList per InvoiceRet to this collection. It returns null as soon as cancellation

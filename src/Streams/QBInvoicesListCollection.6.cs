@@ -13,9 +13,8 @@ namespace Streams
 	/// This is a collection of invoice records that fills itself from one invoice query against the
 	/// company file.
 	/// </summary>
-	public class QBInvoicesListCollection : Collection<InvoicesList>
+	public partial class QBInvoicesListCollection : Collection<InvoicesList>
 	{
-		private string XmlFileData;
 		#region PopulateInvoicesList
 		/// <summary>
 		/// This builds one InvoicesList per returned invoice for the date range. It returns this

@@ -9,7 +9,6 @@ using System.Xml.XPath;
 using System.Globalization;
 using System.Collections.ObjectModel;
 using BriveVel;
-using BriveVel.QBInvoiceSalesOrder;
 using TransactionImporter;
 #endregion
 

@@ -3,9 +3,8 @@ using System.Collections.ObjectModel;
 using System.Xml;
 namespace Streams
 {
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
-        string XmlFileData;
         public Collection<InvoicesList> PopulateInvoicesList(string QBFileName,string FromRefnum, string ToRefnum)
         {
             string xmlOut = string.Empty;

@@ -12,13 +12,12 @@ namespace Streams
     /// record holds the header fields plus parallel arrays for the invoice's lines, groups and the
     /// lines within groups.
     /// </summary>
-    public class QBInvoicesListCollection : Collection<InvoicesList>
+    public partial class QBInvoicesListCollection : Collection<InvoicesList>
     {
         #region public methods
         /// <summary>
         /// The last non-empty response text read by PopulateInvoicesList.
         /// </summary>
-        private string XmlFileData;
         #region PopulateInvoicesList
 
         /// <summary>

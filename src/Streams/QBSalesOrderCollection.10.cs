@@ -10,9 +10,8 @@ namespace Streams
     /// Collection of sales orders read from the company file. Each element holds header fields plus
     /// parallel arrays, one slot per item line, group, or line inside a group.
     /// </summary>
-    public class QBSalesOrderCollection : Collection<SalesOrderList>
+    public partial class QBSalesOrderCollection : Collection<SalesOrderList>
     {
-        private string XmlFileData;
         /// <summary>
         /// Populate the collection of SalesOrder through Quickbook.
         /// </summary>

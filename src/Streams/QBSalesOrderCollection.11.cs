@@ -12,9 +12,8 @@ namespace Streams
     /// The collection of sales order records built from one query response. Each record holds the
     /// header fields plus parallel arrays for plain lines, group headers and group lines.
     /// </summary>
-    public class QBSalesOrderCollection : Collection<SalesOrderList>
+    public partial class QBSalesOrderCollection : Collection<SalesOrderList>
     {
-        string XmlFileData;
         /// <summary>
         /// Queries the company file named by QBFileName for sales orders and adds one record per
         /// order to this collection. Returns null if the background load is cancelled part way

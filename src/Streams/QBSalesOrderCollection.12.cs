@@ -5,7 +5,6 @@ using System.Xml;
 using System.Windows.Forms;
 using System.ComponentModel;
 using BriveVel;
-using DataAccessLayer;
 
 namespace Streams
 {
@@ -13,13 +12,12 @@ namespace Streams
     /// Holds the sales orders read from the company file. Each call to PopulateSalesOrderList
     /// appends its records to this same collection and returns the collection itself.
     /// </summary>
-    public class QBSalesOrderCollection : Collection<SalesOrderList>
+    public partial class QBSalesOrderCollection : Collection<SalesOrderList>
     {
         /// <summary>
         /// Keeps the raw response text of the most recent non-empty query, so it can be read after
         /// the collection has been built.
         /// </summary>
-        string XmlFileData;
         /// <summary>
         /// Queries sales orders in the given date and reference-number range and adds one
         /// SalesOrderList per returned order. It returns this collection, or null if the background

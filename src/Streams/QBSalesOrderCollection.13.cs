@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using TransactionImporter;
 using BriveVel;
-using BriveVel.CommonUtilities;
 using Streams;
 
 namespace Streams
@@ -15,9 +14,8 @@ namespace Streams
    /// <summary>
    /// This collection of sales order records is filled from a sales order query reply.
    /// </summary>
-   public class QBSalesOrderCollection :Collection<SalesOrderList>
+   public partial class QBSalesOrderCollection :Collection<SalesOrderList>
     {
-        private string XmlFileData;
 
         #region Public Method
 

@@ -11,7 +11,6 @@ using BriveVel;
 using Streams;
 
 using TransactionImporter;
-using BriveVel.ErrorAndEmailmodule;
 
 #endregion
 
@@ -19,9 +18,8 @@ namespace Streams
 {
     #region SalesOrder List
 
-    public class QBSalesOrderCollection : Collection<SalesOrderList>
+    public partial class QBSalesOrderCollection : Collection<SalesOrderList>
     {
-        private string XmlFileData;
         /// <summary>
         /// Populate the sales order list
         /// </summary>

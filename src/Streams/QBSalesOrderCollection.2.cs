@@ -9,12 +9,11 @@ using System.Windows.Forms;
 namespace Streams
 {
     //Collection of SalesOrderList objects
-    public class QBSalesOrderCollection : Collection<SalesOrderList>
+    public partial class QBSalesOrderCollection : Collection<SalesOrderList>
     {
         /// <summary>
         /// Holds the raw qbXML text of the last non-empty response, kept after parsing finishes.
         /// </summary>
-        private string XmlFileData;
 
         /// <summary>
         /// Queries the company file for sales orders in the date range and entity filter, and

@@ -11,12 +11,11 @@ namespace Streams
     /// order header and address fields are single values, while line and group data are held in
     /// parallel arrays indexed by position.
     /// </summary>
-    public class QBSalesOrderCollection : Collection<SalesOrderList>
+    public partial class QBSalesOrderCollection : Collection<SalesOrderList>
     {                
         /// <summary>
         /// This field holds the last response text that was loaded successfully.
         /// </summary>
-        string XmlFileData;
 
         /// <summary>
         /// This method queries sales orders between FromDate and ToDate from the named company file

@@ -11,12 +11,11 @@ namespace Streams
     #region Collections
     
     // Collections class for SalesOrder_.
-    public class QBSalesOrderCollection : System.Collections.ObjectModel.Collection<SalesOrderList>
+    public partial class QBSalesOrderCollection : System.Collections.ObjectModel.Collection<SalesOrderList>
     {
         /// <summary>
         /// This holds the raw qbXML of the most recent non-empty response.
         /// </summary>
-        private string XmlFileData = null;
 
         #region modifiedmethods
 

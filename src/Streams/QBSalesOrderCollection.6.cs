@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.Collections.ObjectModel;
-using BusinessObjects;
 using BriveVel;
 using System.Windows.Forms;
 

@@ -10,9 +10,8 @@ namespace Streams
     /// Holds the sales orders read from the accounting file. Each item carries header fields plus
     /// parallel arrays for its lines, groups and group lines.
     /// </summary>
-    public class QBSalesOrderCollection : System.Collections.ObjectModel.Collection<SalesOrderList>
+    public partial class QBSalesOrderCollection : System.Collections.ObjectModel.Collection<SalesOrderList>
     {
-        string XmlFileData;
 
         #region Methods
 

@@ -12,9 +12,8 @@ namespace Streams
     /// <summary>
     /// This class holds collection of SalesOrders list which is queried from QuickBooks.
     /// </summary>
-    public class QBSalesOrderCollection : Collection<SalesOrderList>
+    public partial class QBSalesOrderCollection : Collection<SalesOrderList>
     {
-        string XmlFileData;
 
         /// <summary>
         /// This function will populate the SalesOrderList  collection with the sales order information,

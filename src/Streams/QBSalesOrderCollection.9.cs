@@ -12,13 +12,12 @@ namespace Streams
     /// Collection of sales order records read from the company file. Each record keeps its header
     /// fields as single values and its lines as parallel arrays indexed by line position.
     /// </summary>
-    public class QBSalesOrderCollection : Collection<SalesOrderList>
+    public partial class QBSalesOrderCollection : Collection<SalesOrderList>
     {
         /// <summary>
         /// Raw response text from the last query that returned data. It is kept after the parsed
         /// document is cleared.
         /// </summary>
-        private string XmlFileData;
         /// <summary>
         /// NAME : PopulateSalesOrderList
         /// PURPOSE : Populate Sales Order list

@@ -11,9 +11,8 @@ namespace Streams
     /// Holds the sales orders read from the accounting software. Each call appends to this same
     /// collection, so a second call on one instance keeps the earlier orders as well.
     /// </summary>
-    public class QBSalesOrderCollection : Collection<SalesOrderList>
+    public partial class QBSalesOrderCollection : Collection<SalesOrderList>
     {
-        private string XmlFileData;
         /// <summary>
         /// Asks the accounting software for sales orders that match the entity filter and turns
         /// each SalesOrderRet element into a SalesOrderList record. Returns this collection when

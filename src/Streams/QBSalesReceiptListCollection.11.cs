@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows.Forms;
 using System.Xml;
-using QBNSLib;
 
 namespace Streams
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ProgressBarForm;
 using System.Xml;
 using TransactionImporter;
 using System.Globalization;

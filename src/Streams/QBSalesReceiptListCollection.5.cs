@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Xml;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CustomMessageBox;
 using System.Globalization;
 namespace Streams
 {

@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 using System.Collections;
 using System.Xml;
 using System.Globalization;
-using Streams.BriveVel;
+using BriveVel;
 namespace Streams
 {
 	/// <summary>

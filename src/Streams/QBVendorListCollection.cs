@@ -278,7 +278,7 @@ namespace Streams
                                 {
                                     if (BillingRateRef.Name.Equals(BriveVel.QBVendorList.FullName.ToString()))
                                     {
-                                        VendorList.TermFullName = BillingRateRef.InnerText;
+                                        VendorList.BillingRateFullName = BillingRateRef.InnerText;
                                     }
                                 }
                             }
@@ -555,7 +555,7 @@ namespace Streams
                                 {
                                     if (BillingRateRef.Name.Equals(BriveVel.QBVendorList.FullName.ToString()))
                                     {
-                                        VendorList.TermFullName = BillingRateRef.InnerText;
+                                        VendorList.BillingRateFullName = BillingRateRef.InnerText;
                                     }
                                 }
                             }
@@ -817,7 +817,7 @@ namespace Streams
                                 {
                                     if (BillingRateRef.Name.Equals(BriveVel.QBVendorList.FullName.ToString()))
                                     {
-                                        VendorList.TermFullName = BillingRateRef.InnerText;
+                                        VendorList.BillingRateFullName = BillingRateRef.InnerText;
                                     }
                                 }
                             }

@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Xml.Serialization;
 using QuickBookEntities;
 using FinancialEntities;
+using BriveVel;
 namespace Streams
 {
         /// <summary>

@@ -3,8 +3,6 @@ using System.Collections.ObjectModel;
 using System.Xml.Serialization;
 using QuickBookEntities;
 using System.Xml;
-using MyDataAccessLayer;
-using DataAccessLayer;
 using BriveVel;
 using System.Windows.Forms;
 using System.Xml.Schema;
@@ -27,7 +25,7 @@ namespace Streams
         private Collection<ShipAddress> m_ShipAddress = new Collection<ShipAddress>();
         private ShipMethodRef m_ShipMethodRef;        
         private string m_Memo;        
-        private Collection<FinancialEntities.InvoiceLineAdd> m_InvoiceLineAdd = new Collection<FinancialEntities.InvoiceLineAdd>();
+        private Collection<BriveVel.InvoiceLineAdd> m_InvoiceLineAdd = new Collection<BriveVel.InvoiceLineAdd>();
         #endregion
 
         #region Public Properties
@@ -89,7 +87,7 @@ namespace Streams
         /// Serialized as an InvoiceLineAddREM wrapper element holding the line items.
         /// </summary>
         [XmlArray("InvoiceLineAddREM")]        
-        public Collection<FinancialEntities.InvoiceLineAdd> InvoiceLineAdd 
+        public Collection<BriveVel.InvoiceLineAdd> InvoiceLineAdd 
         {
             get { return this.m_InvoiceLineAdd; }
             set { this.m_InvoiceLineAdd = value; }
@@ -103,7 +101,7 @@ namespace Streams
             this.m_ShipAddress = new Collection<ShipAddress>();
             m_CustomerRef = new CustomerRef();
             m_ShipMethodRef = new ShipMethodRef();
-            m_InvoiceLineAdd = new Collection<FinancialEntities.InvoiceLineAdd>();
+            m_InvoiceLineAdd = new Collection<BriveVel.InvoiceLineAdd>();
         }
         #endregion
     }

@@ -22,7 +22,7 @@ namespace Streams
     ShipMethodRef m_ShipMethodRef;
     string m_Memo;
     string m_Other;
-    Collection<FinancialEntities.SalesReceiptLineAdd> m_SalesReceiptLineAdd = new Collection<FinancialEntities.SalesReceiptLineAdd>();
+    Collection<BriveVel.SalesReceiptLineAdd> m_SalesReceiptLineAdd = new Collection<BriveVel.SalesReceiptLineAdd>();
 
     #endregion
 
@@ -141,7 +141,7 @@ namespace Streams
       }
     }
     [XmlArray("SalesReceiptLineAddREM")]
-    public Collection<FinancialEntities.SalesReceiptLineAdd> SalesReceiptLineAdd
+    public Collection<BriveVel.SalesReceiptLineAdd> SalesReceiptLineAdd
     {
       get
       {
@@ -161,7 +161,7 @@ namespace Streams
       m_ShipAddress = new Collection<ShipAddress>();
       m_ShipMethodRef = new ShipMethodRef();
       m_PaymentMethodRef = new PaymentMethodRef();
-      m_SalesReceiptLineAdd = new Collection<FinancialEntities.SalesReceiptLineAdd>();
+      m_SalesReceiptLineAdd = new Collection<BriveVel.SalesReceiptLineAdd>();
     }
     #endregion
   }

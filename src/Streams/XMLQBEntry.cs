@@ -16,7 +16,7 @@ namespace Streams
         private System.Collections.ObjectModel.Collection<QuickBookEntities.ShipAddress> m_ShipAddress = new System.Collections.ObjectModel.Collection<QuickBookEntities.ShipAddress>();
         private QuickBookEntities.ShipMethodRef m_ShipMethodRef;
         private string m_Memo;
-        private System.Collections.ObjectModel.Collection<FinancialEntities.SalesOrderLineAdd> m_SalesOrderLineAdd = new System.Collections.ObjectModel.Collection<FinancialEntities.SalesOrderLineAdd>();
+        private System.Collections.ObjectModel.Collection<BriveVel.SalesOrderLineAdd> m_SalesOrderLineAdd = new System.Collections.ObjectModel.Collection<BriveVel.SalesOrderLineAdd>();
 
         #region Constructor
         public XCartSalesOrder()
@@ -26,7 +26,7 @@ namespace Streams
             m_ShipAddress = new System.Collections.ObjectModel.Collection<QuickBookEntities.ShipAddress>();
             m_ShipMethodRef = new QuickBookEntities.ShipMethodRef();
             m_CustomerRef = new QuickBookEntities.CustomerRef();
-            m_SalesOrderLineAdd = new System.Collections.ObjectModel.Collection<FinancialEntities.SalesOrderLineAdd>();
+            m_SalesOrderLineAdd = new System.Collections.ObjectModel.Collection<BriveVel.SalesOrderLineAdd>();
         }
         #endregion
 
@@ -84,7 +84,7 @@ namespace Streams
         }
 
         [System.Xml.Serialization.XmlArray("SalesOrderLineAddREM")]
-        public System.Collections.ObjectModel.Collection<FinancialEntities.SalesOrderLineAdd> SalesOrderLineAdd
+        public System.Collections.ObjectModel.Collection<BriveVel.SalesOrderLineAdd> SalesOrderLineAdd
         {
             get { return m_SalesOrderLineAdd; }
             set { m_SalesOrderLineAdd = value; }
@@ -111,14 +111,14 @@ namespace Streams
         private string m_ShipDate;
         private string m_Memo;
         private string m_Other;
-        private System.Collections.ObjectModel.Collection<FinancialEntities.InvoiceLineAdd> m_InvoiceLineAdd = new System.Collections.ObjectModel.Collection<FinancialEntities.InvoiceLineAdd>();
+        private System.Collections.ObjectModel.Collection<BriveVel.InvoiceLineAdd> m_InvoiceLineAdd = new System.Collections.ObjectModel.Collection<BriveVel.InvoiceLineAdd>();
 
         #region Constructor
         public Invoice()
         {
            m_ShipAddress = new System.Collections.ObjectModel.Collection<QuickBookEntities.ShipAddress>();
            m_CustomerRef = new QuickBookEntities.CustomerRef();
-           m_InvoiceLineAdd = new System.Collections.ObjectModel.Collection<FinancialEntities.InvoiceLineAdd>();
+           m_InvoiceLineAdd = new System.Collections.ObjectModel.Collection<BriveVel.InvoiceLineAdd>();
         }
         #endregion
 
@@ -186,7 +186,7 @@ namespace Streams
             set { m_Other = value; }
         }
         [System.Xml.Serialization.XmlArray("InvoiceLineAddREM")]
-        public System.Collections.ObjectModel.Collection<FinancialEntities.InvoiceLineAdd> InvoiceLineAdd
+        public System.Collections.ObjectModel.Collection<BriveVel.InvoiceLineAdd> InvoiceLineAdd
         {
             get { return m_InvoiceLineAdd; }
             set { m_InvoiceLineAdd = value; }

@@ -5,6 +5,7 @@ namespace Streams
     using QuickBookEntities;
     using FinancialEntities;
     using System.Collections.ObjectModel;
+    using BriveVel;
     /// <summary>
     /// Holds one online-shop order in the shape of an invoice add. The REM wrapper names on the
     /// collections are presumably stripped from the serialized XML the same way the item group

@@ -117,14 +117,14 @@ namespace TransactionImporter
         private void backgroundWorkerProcess_DoWork(object sender, DoWorkEventArgs e)
         {
             //220898
-            InventoryAdjustmentReceiveCollection receiveCollection = new InventoryAdjustmentReceiveCollection();
+            BriveVel.InventoryAdjustmentEntryCollection receiveCollection = new BriveVel.InventoryAdjustmentEntryCollection();
             // If there is no "\n", IndexOf gives -1, so -1 + 1 = 0 and parsing starts at the
             // beginning.
             int iNindex = attachmentContent.IndexOf("\n") + "\n".Length;
             int iNindex1 = attachmentContent.IndexOf("\n", iNindex);
             // Without a further "\n", the last line runs to the end of the text.
             iNindex1 = iNindex1 == -1 ? attachmentContent.Length : iNindex1;
-            InventoryAdjusttReceive Inventory = null;
+            BriveVel.InventoryAdjustmentEntry Inventory = null;
 
             List<string> tempTransDateList = new List<string>();
             bool isDateMisMatched = false;
@@ -166,8 +166,8 @@ namespace TransactionImporter
                         }
                         tempTransDateList.Add(Trans1Date);
 
-                        Inventory = new InventoryAdjusttReceive();
-                        Inventory.AccountRef.FullName = acctRefFullName;
+                        Inventory = new BriveVel.InventoryAdjustmentEntry();
+                        Inventory.AccountRef = new QuickBookEntities.AccountRef(acctRefFullName);
                         Inventory.TxnDate = Trans1Date;
                         // Each SA line must have at least six fields. Fewer fields throw and are
                         // reported as the parsing error.
@@ -211,12 +211,13 @@ namespace TransactionImporter
                                 string InvTrans1Date = InvTrDate.ToString("yyyy-MM-dd");
                                 if (InvTrans1Date == Trans1Date)
                                 {
-                                    InventoryAdjustmentLineAdd Invline = new InventoryAdjustmentLineAdd();
+                                    BriveVel.InventoryAdjustmentLineAdd Invline = new BriveVel.InventoryAdjustmentLineAdd();
                                     string IncOrDec = String.Empty;
-                                    Invline.ItemRef.FullName = inventoryLines1[2].Trim();
+                                    Invline.ItemRef = new QuickBookEntities.ItemRef(inventoryLines1[2].Trim());
                                     IncOrDec = inventoryLines1[3].Trim();
                                     // The sign and the amount are joined, so "-" and "5" give
                                     // "-5".
+                                    Invline.QuantityAdjustment = new QuickBookEntities.QuantityAdjustment();
                                     Invline.QuantityAdjustment.QuantityDifference = IncOrDec + inventoryLines1[4].Trim();
                                     Inventory.InventoryAdjustmentLineAdd.Add(Invline);
                                 }
@@ -261,10 +262,11 @@ namespace TransactionImporter
             int failCount = 0;
             #endregion
             
-            foreach (InventoryAdjusttReceive inventoryRecord in receiveCollection)
+            foreach (BriveVel.InventoryAdjustmentEntry inventoryRecord in receiveCollection)
             {
                 String errMsg = String.Empty;
-                if (!inventoryRecord.ExportToQuickBooks(ref errMsg, QBFileName))
+                String requestText = String.Empty;
+                if (!inventoryRecord.ExportToQuickBooks(ref errMsg, ref requestText, passCount + failCount + 1, QBFileName))
                 {
                     failCount++;
                     strLogMessage.Append(errMsg);

@@ -23,14 +23,14 @@ protected void SaveItemInventoryMapping()
     string value = string.Empty;
             // Index 0 of the mapping-name combo stands for no chosen mapping, so edit mode cannot
             // go on without a real selection.
-            if (m_Mode != MappingMode.Default && comboBoxMappingNames.SelectedIndex == 0)
+            if (m_Mode != MappingMode.New && comboBoxMappingNames.SelectedIndex == 0)
             {
                 MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis TIMSG006"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
              // Edit path: overwrite the selected mapping in place. This branch always returns and
              // never reaches the create path below.
-             if (m_Mode != MappingMode.Default)
+             if (m_Mode != MappingMode.New)
             {
                 UserMappings selectedMapping = CommonUtilities.GetInstance().SelectedMapping;
                 // When no mapping is selected, nothing is validated or saved, but the dialog still

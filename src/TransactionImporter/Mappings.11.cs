@@ -25,7 +25,7 @@ namespace TransactionImporter
             // after cleanup, "1" otherwise. The save only goes ahead if at least one "1" is
             // present. With no rows the string stays empty and the no-fields message is shown.
             string IsNameExist = string.Empty;
-            if (m_Mode != MappingMode.AddMappings)
+            if (m_Mode != MappingMode.New)
             {
                 // Index 0 of the mapping-name combo is treated as "no mapping chosen", so editing
                 // is refused until a real entry is picked.
@@ -37,7 +37,7 @@ namespace TransactionImporter
 
             }
             UserMappings UserMapping;
-            if (m_Mode != MappingMode.AddMappings)
+            if (m_Mode != MappingMode.New)
             {
                 UserMapping = CommonUtilities.GetInstance().SelectedMapping;
                 // With nothing selected to edit, the form closes with OK rather than reporting an
@@ -367,7 +367,7 @@ namespace TransactionImporter
 
             if (IsNameExist.Contains("1"))
             {
-                if (m_Mode == MappingMode.AddMappings)
+                if (m_Mode == MappingMode.New)
                 {
                     // The new mapping becomes the selection before the name and duplicate checks.
                     // If either check fails, SelectedMapping already points at this unsaved

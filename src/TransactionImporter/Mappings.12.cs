@@ -7,10 +7,8 @@ using System.Collections.ObjectModel;
 using Path = System.IO.Path;
 
 using QBNonInventoryItemCategory=System.Collections.Generic.Dictionary<string, string>;
-using OutLook = Microsoft.Office.Interop.Outlook;
 
 using BriveVel;
-using Telerik.WinControls.UI;
 
 namespace TransactionImporter
 {
@@ -48,7 +46,7 @@ namespace TransactionImporter
             #endregion
             // Outside Export mode an existing mapping must be selected to update. Index 0 of the
             // combo is treated as "no mapping selected", so the save is refused.
-            if (m_Mode != ConnectionMode.Export)
+            if (m_Mode != MappingMode.New)
             {
                 if (comboBoxMappingNames.SelectedIndex == 0)
                 {
@@ -59,7 +57,7 @@ namespace TransactionImporter
             }
             // Export mode always builds a new mapping from the grid. Every other mode rewrites the
             // selected mapping further down.
-            if (m_Mode == ConnectionMode.Export)
+            if (m_Mode == MappingMode.New)
             {
                 #region New Mapping
                 UserMappings newMapping = new UserMappings();

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.Resources;
 using BriveVel;
 using TransactionImporter;
-using Telerik.WinControls;
-using Telerik.WinControls.UI;
 
 
 namespace TransactionImporter
@@ -44,7 +42,7 @@ namespace TransactionImporter
 
             // Outside View mode the selected mapping is updated in place. In View mode the else
             // branch builds a new mapping from the grid and the name box.
-            if (m_Mode != Mode.View)
+            if (m_Mode != MappingMode.New)
             {
                 // Index 0 of the mapping list is treated as "nothing chosen", so the user must
                 // pick a real mapping before it can be updated.

@@ -22,11 +22,11 @@ namespace TransactionImporter {
             string res = System.String.Empty;
             // In any mode other than NewMode, combo index 0 is refused as a mapping to edit. The
             // method shows a message and stops before anything is read or changed.
-            if (this.m_Mode != MappingMode.NewMode && this.comboBoxMappingNames.SelectedIndex == 0) {
+            if (this.m_Mode != MappingMode.New && this.comboBoxMappingNames.SelectedIndex == 0) {
                 MessageBox.Show(MessageCodes.GetValue("Weltevia Axis TIMSG006"), "Weltevia Axis", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             return;
 			}
-            if (this.m_Mode != MappingMode.NewMode) {
+            if (this.m_Mode != MappingMode.New) {
                 UserMappings objMap = CommonUtilities.GetInstance().SelectedMapping;
 				// With no selected mapping there is nothing to update, so the form closes with OK
 				// and saves nothing.

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
-using Telerik.WinControls;
-using Telerik.WinControls.UI;
 using BriveVel;
-using Customer = BriveVel.Customer;
 
 namespace TransactionImporter
 {
@@ -24,7 +21,7 @@ namespace TransactionImporter
             // it has neither. For example, three rows where only the second is mapped give "010",
             // which still counts as something to save.
             String ss = string.Empty;
-            if (m_Mode != MappingMode.ImportNew)
+            if (m_Mode != MappingMode.New)
             {
                 // Index 0 of the name list is not treated as a saved mapping, so editing refuses
                 // to go on until a real one is picked.
@@ -36,7 +33,7 @@ namespace TransactionImporter
                     return;
                 }
             }
-            if (m_Mode != MappingMode.ImportNew)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings op = CommonUtilities.GetInstance().SelectedMapping;
                 if (op != null)
@@ -497,7 +494,7 @@ namespace TransactionImporter
         protected void SaveItemSalesTaxGroupMapping()
         {
             String ss = string.Empty;
-            if (m_Mode != MappingMode.ImportNew)
+            if (m_Mode != MappingMode.New)
             {
                 // Index 0 of the name list is not treated as a saved mapping.
                 if (comboBoxMappingNames.SelectedIndex == 0)
@@ -506,7 +503,7 @@ namespace TransactionImporter
                     return;
                 }
             }
-            if (m_Mode != MappingMode.ImportNew)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings op = CommonUtilities.GetInstance().SelectedMapping;
                 if (op != null)

@@ -42,7 +42,7 @@ namespace TransactionImporter
             int isSalesAndPurchasePrefVendor = 0;
             // In edit mode, index 0 of the names combo is treated as no mapping chosen, so the
             // user is told and nothing is saved.
-            if (m_Mode != MappingModeEnum.Add)
+            if (m_Mode != MappingMode.New)
             {
                 if (comboBoxMappingNames.SelectedIndex == 0)
                 {
@@ -52,7 +52,7 @@ namespace TransactionImporter
             }
             // This is the edit path. The new-mapping path is the else branch at the end, which
             // repeats the same row clean-up and checks against a fresh object.
-            if (m_Mode != MappingModeEnum.Add)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings _SelectedMapping = CommonUtilities.GetInstance().SelectedMapping;
                 if (_SelectedMapping != null)

@@ -40,7 +40,7 @@ namespace TransactionImporter
                     {
                         // The result is discarded, so only whatever this call does to the form's
                         // state matters before the sheet's columns are read.
-                        this.GetInstance();
+                        GetInstance();
                         // A null column list skips the column check entirely and the save goes
                         // ahead.
                         columnNames = ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);

@@ -30,13 +30,13 @@ namespace TransactionImporter
             int MarkupRatePercent = 0;
             // Outside add mode, a mapping other than the first combo entry must be selected. Index
             // 0 is treated as "no mapping chosen".
-            if (m_Mode != ApplicationMode.ModeAdd && comboBoxMappingNames.SelectedIndex == 0)
+            if (m_Mode != MappingMode.New && comboBoxMappingNames.SelectedIndex == 0)
             {
                 MessageBox.Show(MessageCodes.GetValue("Zed Axis TIMSG006"), "Zed Axis",
                       MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            if(m_Mode==ApplicationMode.ModeAdd)
+            if(m_Mode==MappingMode.New)
             {
                 UserMappings userMapping = new UserMappings();
                 if (userMapping != null)

@@ -5,7 +5,6 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.Office.Interop.Excel;
 using System.Data.OleDb;
 using BriveVel;
 using EDI.Constant;
@@ -30,7 +29,7 @@ namespace TransactionImporter
             #endregion
 
             #region validations For Mapping
-            if (m_Mode != ModeType.AddTemplate)
+            if (m_Mode != MappingMode.New)
             {
                 // In edit mode the first entry of the list is rejected. A saved mapping must be
                 // picked before anything is checked or stored.
@@ -45,7 +44,7 @@ namespace TransactionImporter
             // Map stays null until it is set below: from the selected mapping in edit mode, or
             // newly created in add mode.
             UserMappings Map = null;
-            if (m_Mode != ModeType.AddTemplate)
+            if (m_Mode != MappingMode.New)
             {
                 Map = CommonUtilities.GetInstance().SelectedMapping;
 
@@ -102,7 +101,7 @@ namespace TransactionImporter
 
             // A new template gets its name, import type and mapping type before the grid loop, so
             // the loop fills it the same way as an existing mapping.
-            if (m_Mode == ModeType.AddTemplate)
+            if (m_Mode == MappingMode.New)
             {
                 Map = new UserMappings();
                 // Leading and trailing white space is removed from the name before it is stored.
@@ -1138,7 +1137,7 @@ namespace TransactionImporter
                 {
                     // Name checks apply only to new templates; an existing mapping is saved under
                     // its own name.
-                    if (m_Mode == ModeType.AddTemplate)
+                    if (m_Mode == MappingMode.New)
                     {
                         // In add mode the new object becomes the selected mapping here, before the
                         // name checks below run.

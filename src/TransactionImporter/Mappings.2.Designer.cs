@@ -2,9 +2,6 @@ namespace TransactionImporter
 {
     using System;
     using System.Windows.Forms;
-    using Telerik.WinControls;
-    using Telerik.WinControls.Styles;
-    using Telerik.WinControls.UI;
     using BriveVel;
     public partial class Mappings : System.Windows.Forms.Form
     {
@@ -12,7 +9,7 @@ namespace TransactionImporter
         {
             String contant = String.Empty;
 
-            if (m_Mode != ApplicationConstants.Packs.Import)
+            if (m_Mode != MappingMode.New)
             {
                 if (comboBoxMappingNames.SelectedIndex == 0)
                 {
@@ -20,7 +17,7 @@ namespace TransactionImporter
                         System.Windows.Forms.MessageBoxIcon.Error); return;
                 }
             }
-            if (m_Mode == ApplicationConstants.Packs.Import)
+            if (m_Mode != MappingMode.New)
             {
                 BriveVel.UserMappings mapp = CommonUtilities.GetInstance().SelectedMapping;
                 if (mapp != null)

@@ -47,7 +47,7 @@ namespace TransactionImporter
                         // One branch per record type. An import type with no branch here is
                         // silently not saved, so a new ImportType value needs its own branch
                         // added.
-                        if (CommonUtilities.GetInstance().SelectedImportType == ImportType.JournalEntry)
+                        if (CommonUtilities.GetInstance().SelectedImportType == ImportType.Journal)
                         {
                             SaveJournalMapping();
                         }
@@ -364,7 +364,7 @@ namespace TransactionImporter
         private void saveXmlMapping()
         {
             string columnCount = string.Empty;
-            if (m_Mode != MappingMode.AddMap)
+            if (m_Mode != MappingMode.New)
             {
                 // Index 0 is the "<Select Mapping Name>" placeholder added in
                 // comboBoxTmportType_SelectedIndexChanged.
@@ -376,7 +376,7 @@ namespace TransactionImporter
             }
 
 
-            if (m_Mode != MappingMode.AddMap)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappingsCollection mapping = new UserMappingsCollection();
 
@@ -673,7 +673,7 @@ namespace TransactionImporter
                     }
                 }
 
-                if (m_Mode == MappingMode.AddMap)
+                if (m_Mode == MappingMode.New)
                 {
                     // In AddMap mode the grid is filled with a blank template for the new type.
                     SetMappGrid(string.Empty);

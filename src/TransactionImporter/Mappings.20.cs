@@ -20,7 +20,7 @@ namespace TransactionImporter
             // least one "1" is present.
             string checkColumnMappingIsEmptyorNot = String.Empty;
             // The mode decides between updating the selected mapping and creating a new named one.
-            if (m_Mode != BriveVel.Constants.ImportModes.Import)
+            if (m_Mode != BriveVel.MappingMode.New)
             {
                 // Outside Import mode the entry at index 0 of comboBoxMappingNames is not accepted
                 // as a mapping to update, so saving stops with a warning.
@@ -34,7 +34,7 @@ namespace TransactionImporter
 
             // In this branch the name in textBoxMappingName is never checked for emptiness or
             // duplicates.
-            if (m_Mode != BriveVel.Constants.ImportModes.Import)
+            if (m_Mode != BriveVel.MappingMode.New)
             {
                 // This is the mapping object held by CommonUtilities, not a copy made here. The
                 // Set calls below change it directly.

@@ -5,10 +5,8 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
-using Telerik.WinControls;
 using BriveVel;
 using EDI.Constant;
-using DataAccessLayer;
 
 namespace TransactionImporter
 {
@@ -33,12 +31,12 @@ namespace TransactionImporter
             string isMappingEntered = string.Empty;
             // Index 0 of the mapping-name combo box is refused when not in ADD mode. The method
             // returns before any grid cell or mapping is touched.
-            if (m_Mode != Mode.ADD && (comboBoxMappingNames.SelectedIndex == 0))
+            if (m_Mode != MappingMode.New && (comboBoxMappingNames.SelectedIndex == 0))
             {
                 MessageBox.Show(MessageCodes.GetValue("Zed Axis TIMSG006"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            if (m_Mode != Mode.ADD)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings userMappingsSelectedForADD = CommonUtilities.GetInstance().SelectedMapping;
 

@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using EDI.Constant;
 using BriveVel;
 using System.Data.OleDb;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.Globalization;
 namespace TransactionImporter
 {

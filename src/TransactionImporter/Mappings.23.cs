@@ -4,9 +4,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using BriveVel;
-using Excel = Microsoft.Office.Interop.Excel;
-using BriveVel.WizardControl;
-using Telerik.WinControls.UI;
 using System.Globalization;
 
 
@@ -30,7 +27,7 @@ namespace TransactionImporter
             var mapFields = string.Empty;
             // Index 0 of the names combo is treated as "no mapping chosen", so editing is refused
             // until a real mapping is picked.
-            if (m_Mode != MappingMode.NewMapping && comboBoxMappingNames.SelectedIndex == 0)
+            if (m_Mode != MappingMode.New && comboBoxMappingNames.SelectedIndex == 0)
             {
                 MessageBox.Show(MessageCodes.GetValue("Zed Axis TIMSG006"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
@@ -38,7 +35,7 @@ namespace TransactionImporter
 
             // Edit path: the mapping is saved in place, with no empty-name or duplicate-name
             // check.
-            if (m_Mode != MappingMode.NewMapping)
+            if (m_Mode != MappingMode.New)
             {
 
                 UserMappings userMapping = CommonUtilities.GetInstance().SelectedMapping;

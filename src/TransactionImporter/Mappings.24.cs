@@ -23,7 +23,7 @@ namespace TransactionImporter
             string Test = string.Empty;
             // In the edit path, the currently selected mapping is rewritten. The else branch
             // builds a new one.
-            if (m_Mode != MappingModeType.Add)
+            if (m_Mode != MappingMode.New)
             {
                 // Editing is refused when the first entry of the mapping name list is selected,
                 // and nothing is changed.
@@ -34,7 +34,7 @@ namespace TransactionImporter
                     return;
                 }
             }
-            if (m_Mode != MappingModeType.Add)
+            if (m_Mode != MappingMode.New)
             {
                 // objUserMapping1 is taken from CommonUtilities, and the loop below changes it in
                 // memory even when the method later returns without saving.

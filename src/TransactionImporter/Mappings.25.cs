@@ -9,22 +9,6 @@ namespace TransactionImporter
 {
     public partial class Mappings : Form
     {
-        public MappingMode m_Mode;
-        bool flag = false;
-        /// <summary>
-        /// The three *Index fields are per-form flags. 0 means the required-field prompt has not
-        /// been dismissed with Ignore yet; 1 means it has, and the prompt is no longer shown while
-        /// this form lives.
-        /// </summary>
-        private int m_AccountIndex = 0;
-        /// <summary>
-        /// Guards the DepositToAccountRefFullName prompt, despite its name.
-        /// </summary>
-        private int m_RefNumIndex = 0;
-        private int m_AmountIndex = 0;
-        public string TestSheetName { get; set; }
-        public string[] MappingsList { get; set; }
-        public string ConnectedSoft{get;set;}
 
         /// <summary>
         /// Writes the grid into a named mapping. In any mode other than ModeNew it updates the
@@ -41,13 +25,13 @@ namespace TransactionImporter
            
             // In any mode except ModeNew, selection index 0 is rejected before anything is read or
             // written.
-            if (m_Mode != MappingMode.ModeNew && comboBoxMappingNames.SelectedIndex == 0)
+            if (m_Mode != MappingMode.New && comboBoxMappingNames.SelectedIndex == 0)
             {
                 MessageBox.Show(MessageCodes.GetValue("Zed Axis TIMSG006"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             
-            if (m_Mode != MappingMode.ModeNew)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings mappingItem = CommonUtilities.GetInstance().SelectedMapping;
                 if (mappingItem != null)

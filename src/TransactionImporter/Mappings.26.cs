@@ -1,6 +1,5 @@
 namespace TransactionImporter
 {
-    using DataAccessLayer;
     using BriveVel;
     using Microsoft.Win32;
     using System;
@@ -11,9 +10,6 @@ namespace TransactionImporter
     using System.Globalization;
     using System.Runtime.CompilerServices;
     using System.Windows.Forms;
-    using Telerik.WinControls;
-    using Telerik.WinControls.Enumerations;
-    using Telerik.WinControls.UI;
 
     public partial class Mappings : Form
     {
@@ -28,18 +24,18 @@ namespace TransactionImporter
             string str = string.Empty;
             // Outside create mode, the first entry of the name list is not accepted as a mapping
             // to update.
-            if ((this.m_Mode != Mode.Create) && (this.comboBoxMappingNames.SelectedIndex == 0))
+            if ((this.m_Mode != MappingMode.New) && (this.comboBoxMappingNames.SelectedIndex == 0))
             {
                 MessageBox.Show(MessageCodes.GetValue("Zed Axis TIMSG006"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else
             {
-                if (this.m_Mode != Mode.Create)
+                if (this.m_Mode != MappingMode.New)
                 {
                     UserMappings selectedMapping = CommonUtilities.GetInstance().SelectedMapping;
                     if (selectedMapping != null)
                     {
-                        this.GetInstance();
+                        GetInstance();
                         Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
                         // When no column names come back from the sheet, this check is skipped and
                         // the save goes ahead.
@@ -249,7 +245,7 @@ namespace TransactionImporter
                     {
                         mappings2.Name = this.textBoxMappingName.Text.Trim();
                         mappings2.ImType = CommonUtilities.GetInstance().SelectedImportType.ToString();
-                        mappings2.MappingType = this.MimeLix;
+                        mappings2.MappingType = this.ConnectedSoft;
                         foreach (DataGridViewRow row in (IEnumerable)this.dataGridViewMapping.Rows)
                         {
                             DateTime time2;

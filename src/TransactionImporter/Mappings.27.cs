@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using BriveVel;
-using Excel = Microsoft.Office.Interop.Excel;
 
 namespace TransactionImporter
 {
@@ -25,13 +24,13 @@ namespace TransactionImporter
 
             // Outside default mode, an existing mapping must be chosen. Index 0 of the combo
             // counts as no choice, so the error shows and nothing is saved.
-            if ((m_Mode != MappingMode.DefaultMode) && comboBoxMappingNames.SelectedIndex == 0)
+            if ((m_Mode != MappingMode.New) && comboBoxMappingNames.SelectedIndex == 0)
             {
                 MessageBox.Show(MessageCodes.GetValue("Zed Axis TIMSG006"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
-            if (m_Mode != MappingMode.DefaultMode)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings selectedMappings = CommonUtilities.GetInstance().SelectedMapping;
                 if (selectedMappings == null)

@@ -2,9 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Collections.ObjectModel;
 using TransactionImporter;
-using TransactionImporter.Properties;
 using BriveVel;
-using Telerik.WinControls.UI;
 using System.Globalization;
 
 namespace TransactionImporter
@@ -30,14 +28,14 @@ namespace TransactionImporter
             int appliedToID = 0;
             int applyToInvoiceRef = 0;
             // In edit mode, index 0 of the names combo counts as no mapping chosen.
-            if (m_Mode != MappingMode.AddNewMapping && comboBoxMappingNames.SelectedIndex == 0)
+            if (m_Mode != MappingMode.New && comboBoxMappingNames.SelectedIndex == 0)
             {
                 MessageBox.Show(MessageCodes.GetValue("Zed Axis TIMSG006"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             // This is the edit path. Every path through it returns, so the add path below never
             // runs after it.
-            if (m_Mode != MappingMode.AddNewMapping)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings selectedMappings = CommonUtilities.GetInstance().SelectedMapping;
                 if (selectedMappings != null)
@@ -908,6 +906,165 @@ namespace TransactionImporter
             this.DialogResult = DialogResult.OK;
             this.Close();
             return;
+        }
+
+        /// <summary>
+        /// Saves the grid as a new receive-payment mapping under a name taken from the
+        /// MessageMapping dialog. The rows follow the rules of SaveReceivePaymentMapping: the
+        /// customer name, ref number and total prompt once when left blank, a TxnDate constant
+        /// must be a date, a constant clears the column, and IsAutoApply, AppliedToId and
+        /// ApplyToInvoiceRef must form a valid set.
+        /// </summary>
+        protected void SaveAsReceivePayment()
+        {
+            if (comboBoxMappingNames.SelectedIndex == 0 && !textBoxMappingName.Visible)
+            {
+                MessageBox.Show(MessageCodes.GetValue("Zed Axis TIMSG006"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            MessageMapping messageMapping = new MessageMapping();
+            if (messageMapping.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
+            string mapName = messageMapping.mapName;
+            // Every non-empty column of the selected mapping must exist in the current sheet.
+            UserMappings selectedMapping = CommonUtilities.GetInstance().SelectedMapping;
+            Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
+            if (columnNames != null && selectedMapping != null)
+            {
+                for (int i = 0; i < selectedMapping.Mappings.Count; i++)
+                {
+                    if (selectedMapping.Mappings.Get(i) != string.Empty && !columnNames.Contains(selectedMapping.Mappings.Get(i)))
+                    {
+                        MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        return;
+                    }
+                }
+            }
+            UserMappings mappings = new UserMappings();
+            mappings.Name = mapName;
+            mappings.ImType = CommonUtilities.GetInstance().SelectedImportType.ToString();
+            mappings.MappingType = this.ConnectedSoft;
+            string paymentMappingFields = string.Empty;
+            int isAutoApply = 0;
+            int appliedToID = 0;
+            int applyToInvoiceRef = 0;
+            foreach (DataGridViewRow row in dataGridViewMapping.Rows)
+            {
+                string field = row.Cells[0].Value.ToString();
+                if (row.Cells[1].Value != null && (row.Cells[1].Value.ToString() == "<None>" || row.Cells[1].Value.ToString() == string.Empty))
+                {
+                    row.Cells[1].Value = null;
+                }
+                bool hasConstant = row.Cells[2].Value != null && row.Cells[2].Value.ToString() != string.Empty;
+                if (hasConstant)
+                {
+                    row.Cells[1].Value = null;
+                }
+                if (row.Cells[1].Value == null && row.Cells[2].Value == null)
+                {
+                    if ((field == "CustomerRefFullName" && !ConfirmBlankRequiredField("This Customer Name mapping can not left blank or None.", ref m_CustomerNameIndex)) ||
+                        (field == "RefNumber" && !ConfirmBlankRequiredField("This ref number mapping can not left blank or None.", ref m_RefNumIndex)) ||
+                        (field == "TotalAmount" && !ConfirmBlankRequiredField("This Total mapping can not left blank or None.", ref m_TotalAmount)))
+                    {
+                        return;
+                    }
+                }
+                if (field == "TxnDate" && hasConstant)
+                {
+                    DateTime date;
+                    if (!DateTime.TryParse(row.Cells[2].Value.ToString(), out date) &&
+                        !DateTime.TryParseExact(row.Cells[2].Value.ToString(), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+                    {
+                        string smessage = "This TxnDate constant value (" + row.Cells[2].Value +
+                                          ") is not valid for this mapping.If you press cancel this record will not be added to QuickBooks." +
+                                          "If Ignore it will proceed.";
+                        if (Convert.ToString(CommonUtilities.ShowMappingMessage(smessage, System.Windows.Forms.MessageBoxIcon.Warning)) == "Cancel")
+                        {
+                            row.Cells[2].Value = null;
+                            return;
+                        }
+                    }
+                }
+                mappings.Mappings.Set(field, row.Cells[1].Value == null ? string.Empty : row.Cells[1].Value.ToString());
+                mappings.ConstantMappings.Set(field, row.Cells[2].Value == null ? string.Empty : row.Cells[2].Value.ToString());
+                mappings.FunctionMappings.Set(field, (row.Cells[3].Value == null || row.Cells[3].Value.ToString().Equals("<None>")) ? string.Empty : row.Cells[3].Value.ToString());
+                if (row.Cells[1].Value == null && !hasConstant)
+                {
+                    paymentMappingFields += "0";
+                }
+                else
+                {
+                    paymentMappingFields += "1";
+                    if (field == "IsAutoApply")
+                        isAutoApply = 1;
+                    else if (field == "AppliedToId")
+                        appliedToID = 1;
+                    else if (field == "ApplyToInvoiceRef")
+                        applyToInvoiceRef = 1;
+                }
+            }
+            if (!paymentMappingFields.Contains("1"))
+            {
+                MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG035"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            // The valid sets of (IsAutoApply, AppliedToId, ApplyToInvoiceRef) are (1,0,0),
+            // (0,1,0), (0,0,1) and (1,0,1), as in SaveReceivePaymentMapping.
+            if ((isAutoApply == 1 && appliedToID == 1) || (applyToInvoiceRef == 1 && appliedToID == 1) ||
+                (isAutoApply == appliedToID && appliedToID == applyToInvoiceRef))
+            {
+                string mesageToShow = "This RecievePayment mapping contains invalid mapping fields ." +
+                                      "Please either select IsAutoApply or AppliedToId.(Also please " +
+                                      "either select ApplyToInvoiceRef or AppliedToId)If you click " +
+                                      "Ignore it will proceed without changing mapping.";
+                if (Convert.ToString(CommonUtilities.ShowMappingMessage(mesageToShow, System.Windows.Forms.MessageBoxIcon.Warning)) != "Ignore")
+                {
+                    return;
+                }
+            }
+            if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
+            {
+                MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            if (MappingsList != null)
+            {
+                for (int i = 0; i < MappingsList.Length && MappingsList[i] != null; i++)
+                {
+                    if (MappingsList[i].ToLower().Trim() == mapName.ToLower().Trim())
+                    {
+                        MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG026"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        return;
+                    }
+                }
+            }
+            mappings.Save();
+            flag = true;
+            comboBoxMappingNames.Items.Add(mappings.Name);
+            MessageBox.Show(string.Format(MessageCodes.GetValue("Zed Axis MSG007"), mappings.Name), MessageCodes.GetValue("ProductName"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        /// <summary>
+        /// Asks once per form whether a blank required field may be left out. Ignore sets
+        /// promptIndex to 1 so the question is not asked again; Cancel returns false.
+        /// </summary>
+        private bool ConfirmBlankRequiredField(string message, ref int promptIndex)
+        {
+            if (promptIndex == 0)
+            {
+                DialogResult result = CommonUtilities.ShowMappingMessage(message + "If you click Ignore it will proceed without adding this field in mapping.", System.Windows.Forms.MessageBoxIcon.Warning);
+                if (Convert.ToString(result) == "Cancel")
+                {
+                    return false;
+                }
+                if (Convert.ToString(result) == "Ignore")
+                {
+                    promptIndex = 1;
+                }
+            }
+            return true;
         }
     }
 }

@@ -31,7 +31,7 @@ namespace TransactionImporter
             int ExchangeRateIndex = 0;
             // In edit mode the first entry of the mapping-name combo is rejected, so a real saved
             // mapping has to be picked before anything is validated or written.
-            if (m_Mode != MapMode.NewMapping && comboBoxMappingNames.SelectedIndex == 0)
+            if (m_Mode != MappingMode.New && comboBoxMappingNames.SelectedIndex == 0)
             {
                 MessageBox.Show(MessageCodes.GetValue("Zed Axis TIMSG006"), "Zed Axis", MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);
@@ -40,7 +40,7 @@ namespace TransactionImporter
             // Edit branch: validates the grid and writes it into the shared selected mapping, then
             // saves it under its existing name. The else branch builds a new named mapping
             // instead.
-            if (m_Mode != MapMode.NewMapping)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings SelectedMapping = CommonUtilities.GetInstance().SelectedMapping;
                 // With no selected mapping there is nothing to update. The form closes with OK and
@@ -51,7 +51,7 @@ namespace TransactionImporter
                     this.Close();
                     return;
                 }
-                this.GetInstance();
+                GetInstance();
                 // The source columns already stored in the mapping are checked against the columns
                 // of the test sheet before the grid overwrites them. A stored column that is
                 // missing from the sheet stops the save.

@@ -433,7 +433,7 @@ namespace TransactionImporter
                 }
                 if (IsAllMappingIsEmpy.Contains("1"))
                 {
-                    if (m_Mode == BriveVel.MappingMode.CreateMapping && textBoxMappingName.Text.Trim()== String.Empty)
+                    if (m_Mode == BriveVel.MappingMode.New && textBoxMappingName.Text.Trim()== String.Empty)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
@@ -645,7 +645,7 @@ namespace TransactionImporter
                 }
                 if (IsAllMappingIsEmpy.Contains("1"))
                 {
-                    if ((m_Mode == BriveVel.MappingMode.CreateMapping) && textBoxMappingName.Text.Trim()==String.Empty)
+                    if ((m_Mode == BriveVel.MappingMode.New) && textBoxMappingName.Text.Trim()==String.Empty)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;

@@ -4,10 +4,7 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.Office.Interop.Excel;
 using BriveVel;
-using Telerik.WinControls.UI;
-using Telerik.WinControls;
 #endregion
 
 
@@ -15,29 +12,6 @@ namespace TransactionImporter
 {
     public partial class Mappings : Form
     {
-        /// <summary>
-        /// Starts in Edit; any value other than MappingMode.Create takes the edit branch, which
-        /// updates the mapping selected in CommonUtilities.
-        /// </summary>
-        public BriveVel.MappingMode m_Mode = BriveVel.MappingMode.Edit;
-        public string TestSheetName { get; set; }
-        public String[] MappingsList { get; set; }
-        public string ConnectedSoft { get; set; }
-        bool flag;
-        /// <summary>
-        /// Stays 0 until the user picks Ignore on the blank CreditCardAccountRefFullName warning.
-        /// After that it is 1 and the warning is not shown again while this form instance lives, so
-        /// repeated saves go through silently.
-        /// </summary>
-        private int m_AccountIndex = 0;
-        /// <summary>
-        /// Same rule as m_AccountIndex, but for the PayeeEntityRefFullName warning.
-        /// </summary>
-        private int m_VendorNameIndex = 0;
-        /// <summary>
-        /// Same rule as m_AccountIndex, but for the AppliedToTxnID warning.
-        /// </summary>
-        private int m_TxnIdIndex = 0;
         /// <summary>
         /// saving Bill Payment Credit Card Mapping with validation
         /// </summary>
@@ -49,12 +23,12 @@ namespace TransactionImporter
             string allRowEmpty = string.Empty;
             // Index 0 of the mapping-name combo counts as no mapping chosen, so editing cannot go
             // on.
-            if (m_Mode != MappingMode.Create && comboBoxMappingNames.SelectedIndex == 0)
+            if (m_Mode != MappingMode.New && comboBoxMappingNames.SelectedIndex == 0)
             {
                 MessageBox.Show(MessageCodes.GetValue("Zed Axis TIMSG006"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            if (m_Mode != MappingMode.Create)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings rw = CommonUtilities.GetInstance().SelectedMapping;
 

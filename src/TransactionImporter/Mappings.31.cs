@@ -32,14 +32,14 @@ namespace TransactionImporter
             string rowOutput = string.Empty;
             // Index 0 of the name combo is treated as "no mapping chosen", so an edit cannot go
             // ahead until a real mapping is selected.
-            if (m_Mode != ControlMode.None && comboBoxMappingNames.SelectedIndex == 0)
+            if (m_Mode != MappingMode.New && comboBoxMappingNames.SelectedIndex == 0)
             {
                 MessageBox.Show(MessageCodes.GetValue("Zed Axis TIMSG006"), "Zed Axis", MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
                 return;
             }
 
-            if (m_Mode != ControlMode.None)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings userMapping = CommonUtilities.GetInstance().SelectedMapping;
                 if (userMapping != null)

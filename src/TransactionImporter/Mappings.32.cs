@@ -18,7 +18,7 @@ namespace TransactionImporter
                     // This starts empty and grows by one character per grid row.
                     string SkipPriceLevel = string.Empty;
                     // When editing, selection index 0 is rejected before anything else runs.
-                    if (m_Mode != MappingMode.Create && this.comboBoxMappingNames.SelectedIndex == 0)
+                    if (m_Mode != MappingMode.New && this.comboBoxMappingNames.SelectedIndex == 0)
                         {
                             MessageBox.Show(MessageCodes.GetValue("Zed Axis TIMSG006"),
                                 "Zed Axis",
@@ -27,7 +27,7 @@ namespace TransactionImporter
                                 );
                             return;
                         }
-                    if (m_Mode != MappingMode.Create)
+                    if (m_Mode != MappingMode.New)
                     {   
                         CommonUtilities commonUtilties = CommonUtilities.GetInstance();
                         UserMappings mappingConfiguration = commonUtilties.SelectedMapping;

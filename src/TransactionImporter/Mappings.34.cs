@@ -9,7 +9,6 @@ namespace TransactionImporter {
     using System.Windows.Forms;
     using BriveVel;
     using MySql.Data;
-    using Telerik.WinControls.UI;
 
     public partial class Mappings : Form {
         /// <summary>

@@ -10,7 +10,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using CommonUtilities = BriveVel.CommonUtilities;
-using DataPropagation = DataPropagationBlocks.DataPropagation;
 
 using System.Collections.ObjectModel;
 using BriveVel;
@@ -36,7 +35,7 @@ namespace TransactionImporter
             string zeroOneCombination = string.Empty;
             // Outside export mode an existing mapping must be chosen. Index 0 of the name list is
             // treated as no choice, so the method stops before it touches the grid.
-            if (m_Mode != TransactionImportMode.ExportMode && comboBoxMappingNames.SelectedIndex == 0)
+            if (m_Mode != MappingMode.New && comboBoxMappingNames.SelectedIndex == 0)
             {
                 MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis TIMSG006"),
                                                 "Zed Axis",
@@ -44,7 +43,7 @@ namespace TransactionImporter
                                                 MessageBoxIcon.Hand);
                 return;
             }
-            if (m_Mode != TransactionImportMode.ExportMode)
+            if (m_Mode != MappingMode.New)
             {
                 CommonUtilities GetUsrMapSettings = CommonUtilities.GetInstance();
                 BriveVel.UserMappings usrMappings = GetUsrMapSettings.SelectedMapping;
@@ -744,7 +743,7 @@ namespace TransactionImporter
                     usrMappings.Name = (textBoxMappingName.Text.Trim());
                     // The import type comes from the current selection in the shared settings.
                     usrMappings.ImType = CommonUtilities.GetInstance().SelectedMYOBImportType.ToString();
-                    usrMappings.MappingType = MimeLix;
+                    usrMappings.MappingType = ConnectedSoft;
                     foreach (DataGridViewRow drmappings in dataGridViewMapping.Rows)
                     {
                         switch (drmappings.Cells[0].Value.ToString())

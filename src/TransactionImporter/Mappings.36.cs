@@ -21,7 +21,7 @@ namespace TransactionImporter
             string mappingValidation = string.Empty;
             // Only edit mode needs an existing entry selected. Add mode builds a new mapping in
             // the else branch.
-            if (m_Mode != MappingMode.Add)
+            if (m_Mode != MappingMode.New)
             {
                 // Index 0 of the name list counts as no existing mapping chosen. Editing needs a
                 // real entry.
@@ -32,7 +32,7 @@ namespace TransactionImporter
                 }
             }
 
-            if (m_Mode != MappingMode.Add)
+            if (m_Mode != MappingMode.New)
             {
                 // Edit mode writes straight into this shared mapping object. When it is null, the
                 // whole validation and save below are skipped.
@@ -1213,7 +1213,7 @@ namespace TransactionImporter
                     newOrderMapping.Name = textBoxMappingName.Text.Trim();
                     // Stores the currently selected import type as a string on the new mapping.
                     newOrderMapping.ImType = (CommonUtilities.GetInstance().SelectedMYOBImportType).ToString();
-                    newOrderMapping.MappingType = MimeLix;
+                    newOrderMapping.MappingType = ConnectedSoft;
 
                     // Applies the same per-row cleaning, checks, override and storage as the edit
                     // branch, but to the new mapping object.

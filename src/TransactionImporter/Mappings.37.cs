@@ -25,7 +25,7 @@ namespace TransactionImporter
             // give "010". The mapping is saved only if at least one "1" appears; an all-"0"
             // string, or an empty one from an empty grid, stops the save.
             string FinalString = string.Empty;
-            if (m_Mode != Mode.AddNewMapping)
+            if (m_Mode != MappingMode.New)
             {
                 // In edit mode, the first entry of the name list is refused as the mapping to
                 // update. An error is shown and nothing else runs.
@@ -35,7 +35,7 @@ namespace TransactionImporter
                     return;
                 }
             }
-            if (m_Mode != Mode.AddNewMapping)
+            if (m_Mode != MappingMode.New)
             {
                 // Edit mode works on the shared selected mapping object and writes each row into
                 // it with the Set calls below. If an early return happens part way through the
@@ -930,7 +930,7 @@ namespace TransactionImporter
                     // The import type is stored as the string form of the current import
                     // selection.
                     uM.ImType = CommonUtilities.GetInstance().SelectedMYOBImportType.ToString();
-                    uM.MappingType = MimeLix;
+                    uM.MappingType = ConnectedSoft;
 
                     // Row handling matches the edit branch case for case. A change to the rules in
                     // one branch needs the same change in the other, or the same grid would save

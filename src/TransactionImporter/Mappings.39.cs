@@ -6,10 +6,7 @@ namespace TransactionImporter
 	using System.Data;
 	using System.Windows.Forms;
 	using MySql.Data.MySqlClient;
-	using Excel = Microsoft.Office.Interop.Excel;
-	using Outlook = Microsoft.Office.Interop.Outlook;
 	using Microsoft.Win32;
-	using TransactionImporter;
 	using System.Collections.ObjectModel;
 	using BriveVel;
 	using System.Globalization;
@@ -48,10 +45,10 @@ namespace TransactionImporter
 				UserMappings map = CommonUtilities.GetInstance().SelectedMapping;
 				UserMappings newMap = new UserMappings();
 				#region Checking for Excel sheet columns
-				this.GetInstance();
+				GetInstance();
 				// The check is skipped when the sheet returns no column list or no mapping is
 				// selected.
-				Collection<string> excelColumnNames = ExcellUtility.GetInstance().GetColumnNames(Mappings.TestSheetName);
+				Collection<string> excelColumnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
 				if (excelColumnNames != null && map != null)
 				{
 					// breakFlag ends true only when every non-empty mapped column is found in the
@@ -955,8 +952,8 @@ namespace TransactionImporter
 				// information message instead.
 				if (strFlag.Contains("1"))
 				{
-					// In update mode, the name box must not be blank.
-					if (m_Mode == Using.Updating && textBoxMappingName.Text.Trim() == string.Empty)
+					// In New mode, the name box must not be blank.
+					if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
 					{
 						MessageBox.Show(MessageCodes.GetValue("Weltevia Axis MSG017"), "Weltevia Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 						return;

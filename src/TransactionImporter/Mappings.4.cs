@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Globalization;
 using BriveVel;
-using BriveVel.ExcelAdaptor;
 using System.Collections.ObjectModel;
 using EDI.Constant;
 using System.IO;
@@ -11,7 +10,6 @@ using System.Linq;
 using System.Xml.XPath;
 using System.Web.Services;
 using System.Data;
-using BriveVel.Outlook;
 
 
 namespace TransactionImporter
@@ -32,13 +30,13 @@ namespace TransactionImporter
             
             // Editing requires a saved mapping chosen in the combo box. Index 0 is rejected before
             // any grid cell is touched or any mapping is loaded.
-            if (m_Mode != Modes.Create && comboBoxMappingNames.SelectedIndex == 0)
+            if (m_Mode != MappingMode.New && comboBoxMappingNames.SelectedIndex == 0)
             {
                 MessageBox.Show(MessageCodes.GetValue("Weltevia Axis TIMSG006"), "Weltevia Axis", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
           
-            if (m_Mode != Modes.Create)
+            if (m_Mode != MappingMode.New)
             {
 
                 // Edit mode works on the shared selected mapping object itself rather than on a

@@ -2,10 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Windows.Forms;
-using DataAccessLayer;
 using BriveVel;
-using Microsoft.Office.Interop.Excel;
-using Telerik.WinControls.UI;
 
 namespace TransactionImporter
 {

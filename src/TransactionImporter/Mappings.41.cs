@@ -896,7 +896,7 @@ namespace TransactionImporter
                                     {
                                         // In Create mode a blank name text box blocks the save,
                                         // even though the name used comes from the dialog (mname).
-                                        if (m_Mode == MapMode.Create && textBoxMappingName.Text.Trim() == string.Empty)
+                                        if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                                         {
                                             MessageBox.Show(MessageCodes.GetValue("ZaldaBex MSG017"), "ZaldaBex", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                             return;
@@ -937,7 +937,7 @@ namespace TransactionImporter
                                 // This save path is reached when the clearing conflict is ignored
                                 // and there is no rate conflict. It runs the same name checks as
                                 // the other paths.
-                                if (m_Mode == MapMode.Create && textBoxMappingName.Text.Trim() == string.Empty)
+                                if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                                 {
                                     MessageBox.Show(MessageCodes.GetValue("ZaldaBex MSG017"), "ZaldaBex", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                     return;
@@ -978,7 +978,7 @@ namespace TransactionImporter
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    if (m_Mode == MapMode.Create && textBoxMappingName.Text.Trim() == string.Empty)
+                                    if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                                     {
                                         MessageBox.Show(MessageCodes.GetValue("ZaldaBex MSG017"), "ZaldaBex", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                         return;
@@ -1008,7 +1008,7 @@ namespace TransactionImporter
                             }
                             // There is no conflict at all on this path. Only the blank-name and
                             // duplicate checks remain before saving.
-                            if (m_Mode == MapMode.Create && textBoxMappingName.Text.Trim() == string.Empty)
+                            if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                             {
                                 MessageBox.Show(MessageCodes.GetValue("ZaldaBex MSG017"), "ZaldaBex", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                 return;

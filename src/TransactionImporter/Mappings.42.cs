@@ -256,7 +256,7 @@ namespace TransactionImporter
                             {
                                 // In create mode the name text box must not be blank, even though
                                 // the saved name comes from the dialog.
-                                if (m_Mode == MappingMode.Create && textBoxMappingName.Text.Trim() == string.Empty)
+                                if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                                 {
                                     MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK,
                                             MessageBoxIcon.Exclamation);
@@ -302,7 +302,7 @@ namespace TransactionImporter
                             else
                                 return;
                     }
-                    if (m_Mode == MappingMode.Create && textBoxMappingName.Text.Trim() == string.Empty)
+                    if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK,
                                 MessageBoxIcon.Exclamation);

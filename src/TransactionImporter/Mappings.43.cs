@@ -630,7 +630,7 @@ namespace TransactionImporter
                 {
                     // In default mode the name text box must also be filled, even though the name
                     // itself comes from the dialog.
-                    if (m_Mode == MappingMode.Default && textBoxMappingName.Text.Trim() == string.Empty)
+                    if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;

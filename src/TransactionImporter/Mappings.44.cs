@@ -242,7 +242,7 @@ namespace TransactionImporter
 
                 if (tempValueCheck.Contains("1"))
                 {
-                    if (m_Mode == MappingMode.SAVE)
+                    if (m_Mode == MappingMode.New)
                     {
                         // In SAVE mode the name box must be non-blank, even though the saved name
                         // is taken from the dialog.
@@ -675,7 +675,7 @@ namespace TransactionImporter
 
                 if (tempValueCheck.Contains("1"))
                 {
-                    if (m_Mode == MappingMode.SAVE)
+                    if (m_Mode == MappingMode.New)
                     {
                         // In SAVE mode the name box must be non-blank, even though the saved name
                         // is taken from the dialog.

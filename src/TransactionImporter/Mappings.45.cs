@@ -1,15 +1,12 @@
 namespace TransactionImporter
 {
     using BriveVel;
-    using Microsoft.Office.Interop.Excel;
     using System;
     using System.Collections.ObjectModel;
     using System.Data;
     using System.Globalization;
     using System.Security.Cryptography;
     using System.Windows.Forms;
-    using Telerik.WinControls;
-    using Telerik.WinControls.UI;
 
     public partial class Mappings : Form
     {
@@ -36,7 +33,7 @@ namespace TransactionImporter
                     UserMappings mapping3 = new UserMappings();
 
                     // Validate mappings against available columns
-                    this.GetInstance();
+                    GetInstance();
                     Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
 
                     if (columnNames != null && inventoryAssemblyMappings != null)

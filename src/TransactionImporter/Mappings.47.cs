@@ -429,7 +429,7 @@ namespace TransactionImporter
                                     // In SaveAs mode, a blank or whitespace-only name in the text
                                     // box blocks the save, even though the name itself comes from
                                     // the dialog.
-                                    if (m_Mode == MappingMode.SaveAs && this.textBoxMappingName.Text.Trim() == string.Empty)
+                                    if (m_Mode == MappingMode.New && this.textBoxMappingName.Text.Trim() == string.Empty)
                                     {
                                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                         return;
@@ -470,7 +470,7 @@ namespace TransactionImporter
                             }
                             else
                             {
-                                if (m_Mode == MappingMode.SaveAs && this.textBoxMappingName.Text.Trim() == string.Empty)
+                                if (m_Mode == MappingMode.New && this.textBoxMappingName.Text.Trim() == string.Empty)
                                 {
                                     MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                     return;
@@ -513,7 +513,7 @@ namespace TransactionImporter
                             }
                             if (Convert.ToString(da) == "Ignore")
                             {
-                                if (m_Mode == MappingMode.SaveAs && this.textBoxMappingName.Text.Trim() == string.Empty)
+                                if (m_Mode == MappingMode.New && this.textBoxMappingName.Text.Trim() == string.Empty)
                                 {
                                     MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                     return;
@@ -545,7 +545,7 @@ namespace TransactionImporter
                         {
                             // This is the path with no conflicts: the blank-name check, then the
                             // duplicate-name check, then the save.
-                            if (m_Mode == MappingMode.SaveAs && this.textBoxMappingName.Text.Trim() == string.Empty)
+                            if (m_Mode == MappingMode.New && this.textBoxMappingName.Text.Trim() == string.Empty)
                             {
                                 MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                 return;
@@ -764,7 +764,7 @@ namespace TransactionImporter
                 // saved.
                 if (strMapped.Contains("1"))
                 {
-                    if (m_Mode == MappingMode.SaveAs && this.textBoxMappingName.Text.Trim() == string.Empty)
+                    if (m_Mode == MappingMode.New && this.textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;

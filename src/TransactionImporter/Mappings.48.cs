@@ -263,7 +263,7 @@ namespace TransactionImporter
                     {
                         // In SaveAs mode the name text box must not be blank. The new mapping
                         // itself is named from the dialog's mapName, not from this text box.
-                        if (m_Mode == BriveVel.MappingMode.SaveAs && textBoxMappingName.Text.Trim() == string.Empty)
+                        if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                         {
                             MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
@@ -874,7 +874,7 @@ namespace TransactionImporter
                                         // steps used by SaveAsItemSalesTaxGroupMapping. Changes to
                                         // the name checks or the save order need to be made in
                                         // every copy.
-                                        if (m_Mode == BriveVel.MappingMode.SaveAs && textBoxMappingName.Text.Trim() == string.Empty)
+                                        if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                                         {
                                             MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
@@ -909,7 +909,7 @@ namespace TransactionImporter
                                 }
                                 else
                                 {
-                                    if (m_Mode == BriveVel.MappingMode.SaveAs && textBoxMappingName.Text.Trim() == string.Empty)
+                                    if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                                     {
                                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
@@ -957,7 +957,7 @@ namespace TransactionImporter
                                 }
                                 else if (Convert.ToString(getMsgBoxResult) == "Ignore")
                                 {
-                                    if (m_Mode == BriveVel.MappingMode.SaveAs && textBoxMappingName.Text.Trim() == string.Empty)
+                                    if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                                     {
                                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
@@ -994,7 +994,7 @@ namespace TransactionImporter
                             {
                                 // This is the path with no conflicts, where the mapping is saved
                                 // without any extra prompt.
-                                if (m_Mode == BriveVel.MappingMode.SaveAs && textBoxMappingName.Text.Trim() == string.Empty)
+                                if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                                 {
                                     MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using Excel = Microsoft.Office.Interop.Excel;
 using BriveVel;
 using System.Collections.ObjectModel;
 
@@ -199,7 +198,7 @@ namespace TransactionImporter
                     {
                         // In SAVEAS mode an empty name box blocks the save even though the name
                         // itself comes from the dialog.
-                        if (m_Mode == MappingMode.SAVEAS && textBoxMappingName.Text.Trim().Equals(string.Empty))
+                        if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim().Equals(string.Empty))
                         {
                             MessageBox.Show(BriveVel.MessageCodes.GetValue("ZaldaBex MSG017"), "ZaldaBex", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             return;

@@ -2,14 +2,10 @@ using System;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Windows.Forms;
-using BriveVel.ExcelToQuickBooks;
 using TransactionImporter;
-using QuickBookAddin;
 using BriveVel;
 using EDI.Constant;
-using EDI.CommonGUI;
 using System.Data.OleDb;
-using EDI.FTP_Client;
 using System.Globalization;
 
 namespace TransactionImporter
@@ -33,9 +29,9 @@ namespace TransactionImporter
 
             #region space for validations
 
-            if (m_Mode == ModeType.View)
+            if (m_Mode != MappingMode.New)
             {
-                // In View mode the first combo entry cannot be saved. The user must pick a later
+                // Outside New mode the first combo entry cannot be saved. The user must pick a later
                 // entry.
                 if (comboBoxMappingNames.SelectedIndex == 0)
                 {
@@ -44,7 +40,7 @@ namespace TransactionImporter
                 }
             }
 
-            if (m_Mode == ModeType.View)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings selectedMapping = CommonUtilities.GetInstance().SelectedMapping;
                 if (selectedMapping == null)

@@ -598,7 +598,7 @@ namespace TransactionImporter
                     }
                     // Checked only in NEW mode. The name tested is the text box, not the prompt's
                     // name.
-                    if (this.m_Mode == MappingMode.NEW && textBoxMappingName.Text.Trim() == string.Empty)
+                    if (this.m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;

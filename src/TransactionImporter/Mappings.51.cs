@@ -6,8 +6,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using BriveVel;
 using EDI.Constant;
-using Telerik.WinControls.UI;
-using Constant;
 
 namespace TransactionImporter
 {
@@ -1064,7 +1062,7 @@ namespace TransactionImporter
                 {
                     // In New mode, the name box must also be filled, even though the dialog
                     // already supplied mapName.
-                    if (m_Mode == ViewMode.New && textBoxMappingName.Text.Trim() == string.Empty)
+                    if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;

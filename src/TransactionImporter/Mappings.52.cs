@@ -704,7 +704,7 @@ namespace TransactionImporter
                     {
                         // In Add mode the text box must also hold a name, even though the saved
                         // name comes from the dialog.
-                        if (m_Mode == MappingModes.Add)
+                        if (m_Mode == MappingMode.New)
                         {
                             if (textBoxMappingName.Text.Trim() == string.Empty)
                             {

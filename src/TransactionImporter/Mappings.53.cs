@@ -5,9 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using BriveVel;
-using Telerik.WinControls.UI;
-using Excel = Microsoft.Office.Interop.Excel;
-using EMQuickBooksConnector;
 using System.Globalization;
 using LinkLabel = System.Windows.Forms.LinkLabel;
 

@@ -285,7 +285,7 @@ namespace TransactionImporter
                 if (strRow.Contains("1"))
                 {
                     // The empty text box check applies only in SaveAs mode.
-                    if (this.m_Mode == BriveVel.MappingMode.SaveAs && this.textBoxMappingName.Text.Trim() == string.Empty)
+                    if (this.m_Mode == BriveVel.MappingMode.New && this.textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("ZaldaBex MSG017"), "ZaldaBex", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;
@@ -524,7 +524,7 @@ namespace TransactionImporter
                 if (strRow.Contains("1"))
                 {
                     // The empty text box check applies only in SaveAs mode.
-                    if (this.m_Mode == BriveVel.MappingMode.SaveAs && this.textBoxMappingName.Text.Trim() == string.Empty)
+                    if (this.m_Mode == BriveVel.MappingMode.New && this.textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("ZaldaBex MSG017"), "ZaldaBex", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;

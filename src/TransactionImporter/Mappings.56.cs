@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using EDI.Constant;
 using EDI.Message;
 using System.Collections.ObjectModel;
-using Microsoft.Office.Interop;
 using Microsoft.Win32;
 namespace TransactionImporter
 {
@@ -50,7 +49,7 @@ namespace TransactionImporter
                 BriveVel.UserMappings um = BriveVel.CommonUtilities.GetInstance().SelectedMapping;
                 BriveVel.UserMappings userMappings = new BriveVel.UserMappings();
 
-                this.GetInstance();
+                GetInstance();
                 // The column names come from the sheet named by TestSheetName. Every non-empty
                 // column referenced by the selected mapping must be among them.
                 Collection<string> clmnNames = BriveVel.ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
@@ -940,7 +939,7 @@ namespace TransactionImporter
                 {
                     // In Create mode the name box on this form must also be filled, even though
                     // the saved name comes from the dialog.
-                    if (this.m_Mode == ModeType.Create && this.textBoxMappingName.Text.Trim() == string.Empty)
+                    if (this.m_Mode == BriveVel.MappingMode.New && this.textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;

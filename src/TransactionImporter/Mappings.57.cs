@@ -6,7 +6,6 @@ using EDI.Constant;
 using System.Resources;
 using System.Linq;
 using System.Collections.ObjectModel;
-using BriveVel.CsvDelimitedFile;
 
 namespace TransactionImporter
 {
@@ -471,7 +470,7 @@ namespace TransactionImporter
                 if (sArray.Contains("1"))
                 {
                     // In SaveMapping mode an empty or blank-only name text box stops the save.
-                    if (m_Mode == MappingMode.SaveMapping && textBoxMappingName.Text.Trim() == string.Empty)
+                    if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017") ,
                             "Zed Axis",

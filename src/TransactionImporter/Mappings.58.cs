@@ -212,7 +212,7 @@ namespace TransactionImporter
                 {
                     // In Add mode the name box must not be blank, even though the saved name comes
                     // from the MessageMapping dialog.
-                    if (m_Mode == MappingMode.Add && textBoxMappingName.Text.Trim() == string.Empty)
+                    if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Weltevia Axis MSG017"), "Weltevia Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;

@@ -30,14 +30,14 @@ namespace TransactionImporter
             int ratepercent = 0;
             // Outside add mode, index 0 of the mapping list is not accepted as a choice, and the
             // save stops with a message before any row is touched.
-            if (m_Mode != ImportMode.AddMapping && comboBoxMappingNames.SelectedIndex == 0)
+            if (m_Mode != MappingMode.New && comboBoxMappingNames.SelectedIndex == 0)
             {
                 MessageBox.Show(BriveVel.MessageCodes.GetValue("Weltevia Axis TIMSG006"), "Weltevia Axis", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             // Add mode builds a fresh mapping from the grid. The else branch writes the grid into
             // the mapping already held as the selected one.
-            if (m_Mode == ImportMode.AddMapping)
+            if (m_Mode == MappingMode.New)
             {
                 UserMappings newMapping = new UserMappings();
                 if (newMapping != null)

@@ -3,9 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using BriveVel;
-using Excel = Microsoft.Office.Interop.Excel;
 using EDI.Constant;
-using EDI.File;
 
 namespace TransactionImporter
 {
@@ -466,7 +464,7 @@ namespace TransactionImporter
                     {
                         // When the form is in saving mode, its own name box must hold non-blank
                         // text, even though the name itself comes from the dialog.
-                        if (m_Mode == MappingMode.SAVING && textBoxMappingName.Text.Trim() == string.Empty)
+                        if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                         {
                             MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             return;

@@ -647,7 +647,7 @@ namespace TransactionImporter
                             {
                                 // In Save_As mode the form's name box must not be blank, even
                                 // though the saved name comes from the dialog.
-                                if (m_Mode == MappingMode.Save_As && textBoxMappingName.Text.Trim() == string.Empty)
+                                if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                                 {
                                     MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                     return;
@@ -686,7 +686,7 @@ namespace TransactionImporter
                         {
                             // A mapping that passes the rules goes through the same name check,
                             // duplicate check and save steps as the Ignore path.
-                            if (m_Mode == MappingMode.Save_As && textBoxMappingName.Text.Trim() == string.Empty)
+                            if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                             {
                                 MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                 return;

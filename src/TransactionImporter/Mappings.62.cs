@@ -294,7 +294,7 @@ namespace TransactionImporter
                         {
                             // In Create mode the name box must also be filled, even though the
                             // saved name comes from the dialog.
-                            if (m_Mode == MappingMode.Create && textBoxMappingName.Text.Trim() == string.Empty)
+                            if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                             {
                                 MessageBox.Show(MessageCodes.GetValue("Weltevia Axis MSG017"), "Weltevia Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                 return;
@@ -340,7 +340,7 @@ namespace TransactionImporter
                             // unchanged. It still runs the same name checks as the valid path.
                             if (Convert.ToString(value1)=="Ignore")
                             {
-                                if (m_Mode == MappingMode.Create && textBoxMappingName.Text.Trim() == string.Empty)
+                                if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                                 {
                                     MessageBox.Show(MessageCodes.GetValue("Weltevia Axis MSG017"), "Weltevia Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                     return;

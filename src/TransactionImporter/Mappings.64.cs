@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using System.Collections.ObjectModel;
 using BriveVel;
-using TransactionImporter.Properties;
 namespace TransactionImporter
 {
     public partial class Mappings : Form

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using BriveVel;
 using System.Data;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.Collections.ObjectModel;
 namespace TransactionImporter
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Globalization;
 using System.Windows.Forms;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.Collections.ObjectModel;
 using BriveVel;
 
@@ -11,21 +10,6 @@ namespace TransactionImporter
 {
    public partial class  Mappings : Form
     {
-        #region MemberVariables
-        bool flag = new bool();
-
-        public BriveVel.MappingMode m_Mode;
-        private Int32 m_RefNumIndex = 0;
-        private Int32 m_ItemNameIndex = 0;
-        private Int32 m_FromInventorySiteRefNameIndex = 0;
-        private Int32 m_ToInventorySiteRefNameIndex = 0;
-        #endregion
-        public string TestSheetName { get; set; }
-		public string[] MappingsList { get; set; }
-		public string ConnectedSoft { get; set; }
-		private ComboBox comboBoxMappingNames;
-		private DataGridView dataGridViewMapping;
-		private TextBox textBoxMappingName;
 
 		/// <summary>
 		/// Saves the grid as a mapping. Outside View mode it rewrites the mapping already held as
@@ -41,13 +25,13 @@ namespace TransactionImporter
 			string text = string.Empty;
 			// Index 0 of the names combo is taken to be a placeholder rather than a stored
 			// mapping, so updating needs a real entry chosen.
-			if (m_Mode != BriveVel.MappingMode.View && comboBoxMappingNames.SelectedIndex == 0)
+			if (m_Mode != MappingMode.New && comboBoxMappingNames.SelectedIndex == 0)
 			{
 				MessageBox.Show(BriveVel.MessageCodes.GetValue("ZaldaBex TIMSG006"), "ZaldaBex", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 			else
 			{
-				if (m_Mode != BriveVel.MappingMode.View)
+				if (m_Mode != MappingMode.New)
 				{
 					BriveVel.UserMappings selectedMapping = CommonUtilities.GetInstance().SelectedMapping;
 					if (selectedMapping != null)

@@ -4,16 +4,8 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 
-using Telerik.WinControls;
-using Telerik.WinControls.UI;
-using Telerik.WinControls.Themes;
-using Telerik.WinControls.Enumerations;
-using Telerik.WinControls.Data;
-using Telerik.WinControls.RenderObjects;
 using BriveVel;
-using TransactionImporter.Browser;
 using System.Data.Odbc;
-using SalesInvoiceBL;
 using System.Globalization;
 
 namespace TransactionImporter
@@ -775,7 +767,7 @@ namespace TransactionImporter
                 {
                     // In Add mode the name text box must hold text, even though the stored name
                     // comes from the dialog.
-                    if (m_Mode == OpenMode.Add && textBoxMappingName.Text.Trim() == string.Empty)
+                    if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Weltevia Axis MSG017"), "Weltevia Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;

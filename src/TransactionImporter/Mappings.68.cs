@@ -6,9 +6,6 @@ using System.Globalization;
 using System.Resources;
 using System.Windows.Forms;
 using BriveVel;
-using Telerik.WinControls.Data;
-using Telerik.WinControls.UI;
-using Telerik.WinControls;
 
 namespace TransactionImporter
 {
@@ -788,7 +785,7 @@ namespace TransactionImporter
                 {
                     // In add mode the typed name box must hold text. Otherwise this counts as Save
                     // As and the chosen name is checked against the existing names.
-                    if (m_Mode == MODE.ADD && textBoxMappingName.Text.Trim() == string.Empty)
+                    if (m_Mode == MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;

@@ -39,7 +39,7 @@ namespace TransactionImporter
                 BriveVel.UserMappings mapping = BriveVel.CommonUtilities.GetInstance().SelectedMapping;
 
                 BriveVel.UserMappings newMapping = new BriveVel.UserMappings();
-                this.GetInstance();
+                GetInstance();
                 Collection<string> columnNames = BriveVel.ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 // If either the sheet's column names or the selected mapping is null, the
                 // column-existence check is skipped entirely. The copy below still reads
@@ -844,7 +844,7 @@ namespace TransactionImporter
                 {
                     // In New mode the name box must be filled in, even though the saved name comes
                     // from the dialog.
-                    if (m_Mode == FormMode.New && textBoxMappingName.Text.Trim() == string.Empty)
+                    if (m_Mode == BriveVel.MappingMode.New && textBoxMappingName.Text.Trim() == string.Empty)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG017"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }

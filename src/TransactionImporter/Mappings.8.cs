@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using BriveVel;
 using TransactionImporter;
 using System.Globalization;
-using TransactionExporter;
-using Telerik.WinControls;
 namespace TransactionImporter
 {
     public partial class Mappings : System.Windows.Forms.Form
@@ -844,10 +842,10 @@ namespace TransactionImporter
                 // and the dialog stays open.
                 if (numberOfMappingItems.Contains("1"))
                 {
-                    // Save runs only after every row has passed its checks. Mappings.flag is
-                    // static and is set after every successful save from either mode.
+                    // Save runs only after every row has passed its checks. flag is set after
+                    // every successful save from either mode.
                     mapping.Save();
-                    Mappings.flag = true;
+                    flag = true;
                     // The name added to the list comes from the text box, trimmed, rather than
                     // from mapping.Name.
                     this.comboBoxMappingNames.Items.Add(textBoxMappingName.Text.TrimStart().TrimEnd().Trim());
@@ -1594,7 +1592,7 @@ namespace TransactionImporter
 
                         // Reached only with a non-empty name that matches no listed mapping.
                         mapping.Save();
-                        Mappings.flag = true;
+                        flag = true;
                         this.comboBoxMappingNames.Items.Add(textBoxMappingName.Text.TrimStart().TrimEnd().Trim());
                         MessageBox.Show(string.Format(MessageCodes.GetValue("Zed Axis MSG007"), mapping.Name), MessageCodes.GetValue("ProductName"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }

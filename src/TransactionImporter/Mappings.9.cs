@@ -4,9 +4,7 @@ using Microsoft.Win32;
 using System.Collections.ObjectModel;
 using BriveVel;
 
-using OfficeOpenXml;
 using System.Data;
-using GenericParsing;
 
 namespace TransactionImporter
 {
@@ -26,7 +24,7 @@ namespace TransactionImporter
             // constant cell are null, "1" otherwise. Rows [Name, IsActive, ItemDesc] with only
             // ItemDesc mapped give "001", which counts as saveable; "000" does not.
             String check = string.Empty;
-            if (m_Mode != MappingMode.AddImportMapping)
+            if (m_Mode != MappingMode.New)
             {
                 // Index 0 of comboBoxMappingNames is treated as "no mapping chosen", so editing is
                 // refused until a real entry is selected.
@@ -36,7 +34,7 @@ namespace TransactionImporter
                     return;
                 }
             }
-            if (m_Mode != MappingMode.AddImportMapping)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings selectedMapping = CommonUtilities.GetInstance().SelectedMapping;
 

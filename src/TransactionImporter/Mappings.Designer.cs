@@ -7,8 +7,6 @@ using System.Globalization;
 using EDI.Constant;
 using BriveVel;
 using System.Data.Common;
-using Excel = Microsoft.Office.Interop.Excel;
-using DBInterface;
 
 namespace TransactionImporter
 {
@@ -17,7 +15,7 @@ namespace TransactionImporter
         protected void SaveBillMapping()
         {
             string strFlag = string.Empty;
-            if (m_Mode != ImportMode.ConnectedSoft)
+            if (m_Mode != MappingMode.New)
             {
                 if (comboBoxMappingNames.SelectedIndex == 0)
                 {
@@ -26,7 +24,7 @@ namespace TransactionImporter
                     return;
                 }
             }
-            if (m_Mode != ImportMode.ConnectedSoft)
+            if (m_Mode != MappingMode.New)
             {
                 UserMappings mySavedMapping = CommonUtilities.GetInstance().SelectedMapping;
                 if (mySavedMapping != null)

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Forms;
 using BriveVel;
-using Telerik.WinControls.UI;
 
 namespace TransactionImporter
 {
@@ -49,7 +48,7 @@ namespace TransactionImporter
                     // Column names are read from the sheet named by Mappings.TestSheetName. If
                     // they come back null, the column-existence check is skipped and saving goes
                     // on.
-                    Collection<string> excelColNames = ExcellUtility.GetInstance().GetColumnNames(Mappings.TestSheetName);
+                    Collection<string> excelColNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                     if (excelColNames != null && um != null)
                     {
                         // Each stored column mapping must name a column that exists in the sheet,

@@ -3,7 +3,6 @@ namespace TransactionImporter
     using System;
     using System.Collections.ObjectModel;
     using System.Windows.Forms;
-    using Telerik.WinControls.UI;
     using System.Globalization;
     using BriveVel;
 
@@ -26,7 +25,7 @@ namespace TransactionImporter
             // Any mode other than TransactionAdd edits the mapping held in
             // CommonUtilities.SelectedMapping. That branch always ends by closing the form or
             // returning, so the add-mode code below runs only in TransactionAdd.
-            if (m_Mode != Mode.TransactionAdd)
+            if (m_Mode != MappingMode.New)
             {
                 // Selection index 0 is rejected, so a mapping must be chosen from index 1 onward
                 // before it can be updated.

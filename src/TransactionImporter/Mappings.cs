@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Xml;
 using System.Windows.Forms;
 using BriveVel;
-using Microsoft.Office.Interop.Excel;
 
 namespace TransactionImporter
 {
@@ -837,6 +836,10 @@ namespace TransactionImporter
                         {
                             this.SaveAsPurchaseOrder();
                         }
+                        else if (CommonUtilities.GetInstance().SelectedImportType == ImportType.TransferInventory)
+                        {
+                            this.SaveAsTransferInventory();
+                        }
                         else if (CommonUtilities.GetInstance().SelectedImportType == ImportType.CustomFieldList)
                         {
                             this.SaveAsCustomField();
@@ -849,7 +852,7 @@ namespace TransactionImporter
                 }
                 else if (this.ConnectedSoft == "MYOB")
                 {
-                    if (CommonUtilities.GetInstance().SelectedMYOBImportType == MYOBImportType.Quote)
+                    if (CommonUtilities.GetInstance().SelectedMYOBImportType == MYOBImportType.MYOBQuote)
                     {
                         this.SaveAsMYOBQuote();
                     }

@@ -102,7 +102,7 @@ namespace TransactionImporter
 
                         // Clearing ConnectedSoft makes the mapping logic treat the tool as having
                         // no connected package.
-                        BriveVel.Mappings.GetInstance().ConnectedSoft = String.Empty;
+                        Mappings.GetInstance().ConnectedSoft = String.Empty;
                         BriveVel.QBandMYOBMessage objQBandMYOBMessage = new BriveVel.QBandMYOBMessage(MessageCodes.GetValue("Zed Axis MSG067"));
                         objQBandMYOBMessage.ShowDialog();
                         return;
@@ -169,7 +169,7 @@ namespace TransactionImporter
                     buttonImport.Enabled = true;
                     buttonHelp.Enabled = true;
                     labelDataMapingInfo.Text = "Match the columns from the import file to the corresponding fields in MYOB";
-                    BriveVel.Mappings.GetInstance().ConnectedSoft = "MYOB";
+                    Mappings.GetInstance().ConnectedSoft = "MYOB";
                     toolStripStatusLabelConnectionStatus.Text = MessageCodes.GetValue("Zed Axis MSG049");
                     // The company file path is taken from textBoxMYOBFile even on the DSN route;
                     // that box may be empty here.
@@ -482,7 +482,7 @@ namespace TransactionImporter
                     comboBoxImportStatement.Enabled = false;
                     buttonPreviewImportStatement.Enabled = false;
 
-                    BriveVel.Mappings.GetInstance().ConnectedSoft = String.Empty;
+                    Mappings.GetInstance().ConnectedSoft = String.Empty;
                     BriveVel.QBandMYOBMessage objQBandMYOBMessage = new BriveVel.QBandMYOBMessage(MessageCodes.GetValue("Zed Axis MSG067"));
                     objQBandMYOBMessage.ShowDialog();
                     return;
@@ -560,7 +560,7 @@ namespace TransactionImporter
                         buttonImport.Enabled = true;
                         buttonHelp.Enabled = true;
                         labelDataMapingInfo.Text = "Match the columns from the import file to the corresponding fields in MYOB";
-                        BriveVel.Mappings.GetInstance().ConnectedSoft = "MYOB";
+                        Mappings.GetInstance().ConnectedSoft = "MYOB";
                         BriveVel.CommonUtilities.GetInstance().MyobCompanyFile = this.textBoxMYOBFile.Text;
                         toolStripStatusLabelMajorVersion.Text = String.Empty;
                         toolStripStatusLabelMinorVersion.Text = String.Empty;

@@ -3,7 +3,6 @@ namespace TransactionImporter
     using System;
     using System.Diagnostics;
     using System.Windows.Forms;
-    using DataAccessLayer;
     using BriveVel;
 
     /// <summary>

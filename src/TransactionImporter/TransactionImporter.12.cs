@@ -103,6 +103,67 @@ namespace TransactionImporter
                 MessageBox.Show("There was an error when saving the data.", "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
+
+        /// <summary>
+        /// OK of the export format group. EDI Outbox and Shipping Request need no file:
+        /// backgroundWorkerExportData builds and sends them. Every other format asks for the file
+        /// in saveExportedDialog, whose FileOk writes it: ExportTransactions for the ticked rows of
+        /// the result grid, or GenerateISM for an ISIS file from MYOB.
+        /// </summary>
+        private void buttonOK_Click(object sender, EventArgs e)
+        {
+            if (comboBoxExportFormat.SelectedIndex == -1)
+            {
+                comboBoxExportFormat.Focus();
+                return;
+            }
+            selectedExportFormat = comboBoxExportFormat.SelectedItem.ToString();
+            if (selectedExportFormat.Equals("EDI Outbox") || selectedExportFormat.Equals("Shipping Request"))
+            {
+                if (!backgroundWorkerExportData.IsBusy)
+                {
+                    toolStripProgressBarIndicator.Visible = true;
+                    backgroundWorkerExportData.RunWorkerAsync();
+                    BriveVel.CommonUtilities.ShowSplash("Exporting the records", true);
+                }
+                return;
+            }
+            // Only the ticked rows (the check box column at index 0) are exported, in the order
+            // the grid shows them.
+            System.Data.DataTable shownData = dataGridViewResult.DataSource as System.Data.DataTable;
+            if (shownData != null)
+            {
+                System.Data.DataTable exportData = shownData.Clone();
+                foreach (DataGridViewRow row in dataGridViewResult.Rows)
+                {
+                    if (Convert.ToBoolean(row.Cells[0].FormattedValue))
+                    {
+                        exportData.ImportRow(((System.Data.DataRowView)row.DataBoundItem).Row);
+                    }
+                }
+                BriveVel.ExportQuickBooksData.GetInstance().ExportDataTable = exportData;
+            }
+            BriveVel.ExportQuickBooksData.GetInstance().FileXmlData = xmlFileContent;
+            if (selectedExportFormat.Equals("Excel"))
+                saveExportedDialog.Filter = "Excel files (*.xls)|*.xls";
+            else if (selectedExportFormat.Equals("Excel 2007"))
+                saveExportedDialog.Filter = "Excel 2007 files (*.xlsx)|*.xlsx";
+            else if (selectedExportFormat.Equals("Text"))
+                saveExportedDialog.Filter = "Text files (*.txt)|*.txt";
+            else if (selectedExportFormat.Equals("XML"))
+                saveExportedDialog.Filter = "Xml files (*.xml)|*.xml";
+            else
+                saveExportedDialog.Filter = "ISIS files (*.ism)|*.ism";
+            saveExportedDialog.FileName = string.Empty;
+            exportCount = 1;
+            saveExportedDialog.FileOk -= new CancelEventHandler(ExportTransactions);
+            saveExportedDialog.FileOk -= new CancelEventHandler(GenerateISM);
+            if (selectedExportFormat.Equals("ISIS Format") && strConnectedSoftware == "MYOB")
+                saveExportedDialog.FileOk += new CancelEventHandler(GenerateISM);
+            else
+                saveExportedDialog.FileOk += new CancelEventHandler(ExportTransactions);
+            saveExportedDialog.ShowDialog();
+        }
         #endregion
 
         #region Private Methods.

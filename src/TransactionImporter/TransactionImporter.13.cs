@@ -572,6 +572,111 @@ namespace TransactionImporter
 
             }
         }
+
+        /// <summary>
+        /// Querries the open purchase orders based on date or purchase number and shows them in
+        /// grid
+        /// </summary>
+        private void ShowPurchaseOrder()
+        {
+            ShowMYOBRecords("Purchase Order", purchaseOrderQueries,
+                "SELECT PURCHASES.PURCHASENUMBER,SUPPLIERS.SUPPLIERID,PURCHASES.PROMISEDDATE FROM purchases left outer join Suppliers ON Purchases.CardRecordid = Suppliers.CardRecordId WHERE PURCHASES.PurchaseStatusID='OR'",
+                "PURCHASES.PURCHASEDATE", "PURCHASES.PURCHASENUMBER", checkBoxPurchaseNumber, textBoxFromPurchaseNumber, textBoxToPurchaseNumber);
+        }
+
+        /// <summary>
+        /// Querries the open invoices based on date or invoice number and shows them in grid
+        /// </summary>
+        private void ShowInvoice()
+        {
+            ShowMYOBRecords("Invoices", invoiceQueries,
+                "SELECT sales.InvoiceNumber,Customers.CustomerID,sales.PromisedDate,sales.InvoiceDate,sales.ShipToAddress,sales.ShipToAddressLine1,sales.ShipToAddressline2,sales.ShipToAddressline3,sales.ShipToAddressline4,sales.CustomerPONumber,sales.Comment,ShippingMethods.ShippingMethod FROM sales Left outer join Customers on Sales.CardRecordid = Customers.CardRecordId left outer join ShippingMethods on sales.ShippingMethodID = ShippingMethods.ShippingMethodID WHERE sales.invoicestatusid ='O'",
+                "SALES.InvoiceDate", "SALES.INVOICENUMBER", checkBoxMyobInvoiceNumber, textBoxFromInvoiceNumber, textBoxToInvoiceNumber);
+        }
+
+        /// <summary>
+        /// Shared by ShowPurchaseOrder and ShowInvoice, with the same filter rules as
+        /// ShowSalesOrder: last export alone runs from the saved export time to now, a date range
+        /// runs between the picked dates (its end pushed out to the last export time when that is
+        /// later), and the number range is added on top. The query is kept in queries[0], which the
+        /// export reruns, so grid row N stays row N of its result. The end of the window is saved
+        /// as the last export date of dataType.
+        /// </summary>
+        private void ShowMYOBRecords(string dataType, string[] queries, string selectQuery, string dateColumn, string numberColumn,
+            CheckBox numberFilter, TextBox fromNumber, TextBox toNumber)
+        {
+            if (this.strConnectedSoftware != "MYOB")
+            {
+                return;
+            }
+            try
+            {
+                string query = selectQuery;
+                System.DateTime fromDate = System.DateTime.MinValue, toDate = System.DateTime.MinValue;
+                if (this.checkBoxLastExport.Checked || this.checkBoxDaterange.Checked)
+                {
+                    System.DateTime lastExportTime = System.DateTime.MinValue;
+                    if (this.checkBoxLastExport.Checked)
+                    {
+                        lastExportTime = this.exportSettings.GetLastExportDate(dataType);
+                    }
+                    if (this.checkBoxDaterange.Checked)
+                    {
+                        fromDate = this.dateTimePickerFrom.Value;
+                        toDate = this.dateTimePickerTo.Value;
+                        if (this.checkBoxLastExport.Checked && lastExportTime > toDate)
+                        {
+                            toDate = lastExportTime;
+                        }
+                    }
+                    else
+                    {
+                        fromDate = lastExportTime;
+                        toDate = System.DateTime.Now;
+                    }
+                    query += string.Format(" AND {0} >= '{1}' AND {0} <= '{2}'", dateColumn, fromDate.ToString("yyyy-MM-dd HH:mm:ss"), toDate.ToString("yyyy-MM-dd HH:mm:ss"));
+                }
+                if (numberFilter.Checked)
+                {
+                    // Both bounds must be whole numbers, so only digits reach the SQL text.
+                    long number;
+                    if (!long.TryParse(fromNumber.Text, out number) || !long.TryParse(toNumber.Text, out number))
+                    {
+                        MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG072"), "Zed Axis",
+                            MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        fromNumber.Focus();
+                        return;
+                    }
+                    query += string.Format(" AND {0} >= '{1}' AND {0} <= '{2}'", numberColumn, fromNumber.Text.Trim(), toNumber.Text.Trim());
+                }
+                queries[0] = query;
+                ExportToDate = toDate;
+                this.dataGridViewResult.DataSource = null;
+                DataSet records = MYOBConnection.GetInstance().GetData(query);
+                if (records == null || records.Tables[0].Rows.Count == 0)
+                {
+                    MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG061"), "Zed Axis",
+                        MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    this.dataGridViewResult.Visible = false;
+                }
+                else
+                {
+                    this.dataGridViewResult.DataSource = records.Tables[0];
+                    this.dataGridViewResult.Visible = true;
+                    this.checkBoxSelectAll.Visible = true;
+                    this.checkBoxSelectAll.Checked = false;
+                    this.checkBoxSelectAll.Checked = true;
+                    this.groupBoxExportFormat.Visible = true;
+                }
+                this.exportSettings.SaveLastExportDate(dataType, ExportToDate);
+            }
+            catch (Exception ex)
+            {
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
+                MessageBox.Show(ex.Message.ToString());
+            }
+        }
         #endregion
     }
 }

@@ -1,16 +1,10 @@
 using System.Windows.Forms;
 using EDI.Constant;
 using BriveVel;
-using Intuit.Ipp.Data;
 using TransactionImporter;
-using OPTRELLOGINPROSub;
 using System.ServiceProcess;
 using System.Data;
 #region GSP-11537 - Export Report Integration
-using Intuit.Ipp.Data.Qbo;
-using Intuit.Ipp.QueryFilter;
-using Intuit.Ipp.LinqExtender;
-using AGL = Accounting_Grid_Lib;
 #endregion
 
 namespace TransactionImporter

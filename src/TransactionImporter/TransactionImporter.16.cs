@@ -6,7 +6,6 @@ using System.ComponentModel;
 using BriveVel;
 using System.ServiceProcess;
 #region Converter API
-using Telerik.WinControls.UI;
 using System.Net.Sockets;
 
 

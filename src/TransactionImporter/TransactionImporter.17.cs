@@ -2,11 +2,8 @@ namespace TransactionImporter
 {
     using DBConnection;
     using BriveVel;
-    using EDI.AckAnalysis;
     using EDI.Constant;
     using EDI.Exports;
-    using EDI.FileDownLoad;
-    using EDI.Printing;
     using MYOBEntities;
     using Streams;
     using System;
@@ -218,7 +215,7 @@ namespace TransactionImporter
                             // ExportToDate is set only when population succeeds. If population
                             // fails, ExportToDate keeps its value from the previous run.
                             this.xmlFileContent = this.QBSalesOrderListColl.GetXmlFileData();
-                            this.ExportToDate = toDate;
+                            ExportToDate = toDate;
                         }
                         catch (COMException)
                         {
@@ -293,7 +290,7 @@ namespace TransactionImporter
                         }
                         // Generation returns one or more file paths. All of them are sent to the
                         // outbox with the shared fileStamp.
-                        this.strSalesOrderQBpathShipping = this.QBSalesOrderListColl.GenerateISISFileFormat(fileStamp, objSMessage.ISMFilePath, this.QB_Connected_FileName);
+                        this.strSalesOrderQBpathShipping = this.QBSalesOrderListColl.GenerateISISFileFormat(fileStamp, objSMessage.ISMFilePath, QB_Connected_FileName);
                         string operationName = "Sales Order list update";
                         foreach (string exportFile in this.strSalesOrderQBpathShipping)
                         {
@@ -438,7 +435,7 @@ namespace TransactionImporter
                                 this.QBSalesOrderListColl.PopulateSalesOrderListEntityFilter(this.growLabelQBCompanyFile.Text, this.entityFilter);
                             }
                             this.xmlFileContent = this.QBSalesOrderListColl.GetXmlFileData();
-                            this.ExportToDate = toDate;
+                            ExportToDate = toDate;
                         }
                         catch (COMException)
                         {
@@ -492,7 +489,7 @@ namespace TransactionImporter
                             index++;
                         }
                         // The path is only stored; nothing in this method sends it on.
-                        this.strSalesOrderQBpath = this.QBSalesOrderListColl.GenerateISISFileFormatEDI(fileStamp, objSMessage.ISMFilePath, this.QB_Connected_FileName);
+                        this.strSalesOrderQBpath = this.QBSalesOrderListColl.GenerateISISFileFormatEDI(fileStamp, objSMessage.ISMFilePath, QB_Connected_FileName);
                     }
                     else if (selectedExportFormat.Equals("ISIS Format"))
                     {
@@ -627,7 +624,7 @@ namespace TransactionImporter
                                     this.QBSalesOrderListColl.PopulateSalesOrderListEntityFilter(this.growLabelQBCompanyFile.Text, this.entityFilter);
                                 }
                                 this.xmlFileContent = this.QBSalesOrderListColl.GetXmlFileData();
-                                this.ExportToDate = toDate;
+                                ExportToDate = toDate;
                             }
                             catch (COMException)
                             {
@@ -682,7 +679,7 @@ namespace TransactionImporter
                             }
                             // The generated file path is stored, then control falls to the
                             // SaveLastExportDate call at the end of this branch.
-                            this.strSalesOrderQBpath = this.QBSalesOrderListColl.GenerateISISFileFormatEDI_OUTBOX(fileStamp, objSMessage.ISMFilePath, this.QB_Connected_FileName);
+                            this.strSalesOrderQBpath = this.QBSalesOrderListColl.GenerateISISFileFormatEDI_OUTBOX(fileStamp, objSMessage.ISMFilePath, QB_Connected_FileName);
                         }
                         else if (this.strConnectedSoftware.Equals("MYOB"))
                         {
@@ -841,7 +838,7 @@ namespace TransactionImporter
                                     }));
                                     // ExportToDate is set only in the QuickBooks fetch paths. On
                                     // this MYOB path it keeps its previous value.
-                                    MySqlDataAcess.UpdateExprotFilter(this.ExportToDate, dataTypeName);
+                                    MySqlDataAcess.UpdateExprotFilter(ExportToDate, dataTypeName);
                                     MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG073"), "Zed Axis", MessageBoxButtons.OK);
                                     try
                                     {
@@ -1132,7 +1129,7 @@ namespace TransactionImporter
                                 this.QBInvoiceListColl.PopulateInvoicesListEntityFilter(this.growLabelQBCompanyFile.Text, this.entityFilter);
                             }
                             this.xmlFileContent = this.QBInvoiceListColl.GetXmlFileData();
-                            this.ExportToDate = toDate;
+                            ExportToDate = toDate;
                         }
                         catch (COMException)
                         {
@@ -1185,7 +1182,7 @@ namespace TransactionImporter
                             }
                             index++;
                         }
-                        this.strInvoiceQBpathShipping = this.QBInvoiceListColl.GenerateISISFileFormat(fileStamp, objSMessage.ISMFilePath, this.QB_Connected_FileName);
+                        this.strInvoiceQBpathShipping = this.QBInvoiceListColl.GenerateISISFileFormat(fileStamp, objSMessage.ISMFilePath, QB_Connected_FileName);
                         string operationName = "Invoice list update";
                         foreach (string exportFile in this.strInvoiceQBpathShipping)
                         {
@@ -1450,7 +1447,7 @@ namespace TransactionImporter
                                     this.QBInvoiceListColl.PopulateInvoicesListEntityFilter(this.growLabelQBCompanyFile.Text, this.entityFilter);
                                 }
                                 this.xmlFileContent = this.QBInvoiceListColl.GetXmlFileData();
-                                this.ExportToDate = toDate;
+                                ExportToDate = toDate;
                             }
                             catch (COMException)
                             {
@@ -1503,7 +1500,7 @@ namespace TransactionImporter
                                 }
                                 index++;
                             }
-                            this.strInvoiceQBpath = this.QBInvoiceListColl.GenerateISISFileFormatEDI_OUTBOX(fileStamp, objSMessage.ISMFilePath, this.QB_Connected_FileName);
+                            this.strInvoiceQBpath = this.QBInvoiceListColl.GenerateISISFileFormatEDI_OUTBOX(fileStamp, objSMessage.ISMFilePath, QB_Connected_FileName);
                         }
                         else if (this.strConnectedSoftware.Equals("MYOB"))
                         {
@@ -1628,7 +1625,7 @@ namespace TransactionImporter
                                     base.Invoke(new MethodInvoker(delegate {
                                         dataTypeName = this.comboBoxDatatype.SelectedItem.ToString();
                                     }));
-                                    MySqlDataAcess.UpdateExprotFilter(this.ExportToDate, dataTypeName);
+                                    MySqlDataAcess.UpdateExprotFilter(ExportToDate, dataTypeName);
                                     MessageBox.Show("Invoice exported successfully.", "Zed Axis", MessageBoxButtons.OK);
                                     try
                                     {
@@ -1791,7 +1788,7 @@ namespace TransactionImporter
                                 this.QBSalesReceiptColl.PopulateSalesReceiptListEntityFilter(this.growLabelQBCompanyFile.Text, this.entityFilter);
                             }
                             this.xmlFileContent = this.QBSalesReceiptColl.GetXmlFileData();
-                            this.ExportToDate = toDate;
+                            ExportToDate = toDate;
                         }
                         catch (COMException)
                         {
@@ -1846,7 +1843,7 @@ namespace TransactionImporter
                         }
                         // Each generated file goes to the outbox. The first failure shows a
                         // message and returns, and this branch never saves the last export date.
-                        this.strSalesReceiptQBPathShipping = this.QBSalesReceiptColl.GenerateISISFileFormat(fileStamp, objSMessage.ISMFilePath, this.QB_Connected_FileName);
+                        this.strSalesReceiptQBPathShipping = this.QBSalesReceiptColl.GenerateISISFileFormat(fileStamp, objSMessage.ISMFilePath, QB_Connected_FileName);
                         string operationName = "Sales Receipt list update";
                         foreach (string exportFile in this.strSalesReceiptQBPathShipping)
                         {
@@ -1985,7 +1982,7 @@ namespace TransactionImporter
                                 this.QBSalesReceiptColl.PopulateSalesReceiptListEntityFilter(this.growLabelQBCompanyFile.Text, this.entityFilter);
                             }
                             this.xmlFileContent = this.QBSalesReceiptColl.GetXmlFileData();
-                            this.ExportToDate = toDate;
+                            ExportToDate = toDate;
                         }
                         catch (COMException)
                         {
@@ -2040,7 +2037,7 @@ namespace TransactionImporter
                         }
                         // The file path is stored and the export date is saved straight away.
                         // Nothing in this method sends the file on.
-                        this.strSalesReceiptQBpath = this.QBSalesReceiptColl.GenerateISISFileFormatEDI_OUTBOX(fileStamp, objSMessage.ISMFilePath, this.QB_Connected_FileName);
+                        this.strSalesReceiptQBpath = this.QBSalesReceiptColl.GenerateISISFileFormatEDI_OUTBOX(fileStamp, objSMessage.ISMFilePath, QB_Connected_FileName);
                         this.exportSettings.SaveLastExportDate(selectedDataTypes, Convert.ToDateTime(exportDateText));
                     }
                 }
@@ -2176,7 +2173,7 @@ namespace TransactionImporter
                                 this.QBPurchaseOrderColl.PopulatePurchaseOrderListEntityFilter(this.growLabelQBCompanyFile.Text, this.entityFilter);
                             }
                             this.xmlFileContent = this.QBPurchaseOrderColl.GetXmlFileData();
-                            this.ExportToDate = toDate;
+                            ExportToDate = toDate;
                         }
                         catch (COMException)
                         {
@@ -2229,7 +2226,7 @@ namespace TransactionImporter
                             }
                             index++;
                         }
-                        this.strQBISMFilePath = this.QBPurchaseOrderColl.GenerateISISFileFormat(fileStamp, objSMessage.ISMFilePath, this.QB_Connected_FileName);
+                        this.strQBISMFilePath = this.QBPurchaseOrderColl.GenerateISISFileFormat(fileStamp, objSMessage.ISMFilePath, QB_Connected_FileName);
                         // Saved only when no exception was thrown earlier. An empty selection
                         // throws at the Remove call above, so the date is not saved in that case.
                         this.exportSettings.SaveLastExportDate(selectedDataTypes, Convert.ToDateTime(exportDateText));
@@ -2240,7 +2237,7 @@ namespace TransactionImporter
                         // EDI Outbox for purchase orders does no fetch and no filtering. It
                         // generates from whatever the collection holds, and does not save the last
                         // export date.
-                        this.strQBISMFilePath = this.QBPurchaseOrderColl.GenerateISISFileFormatEDI(fileStamp, objSMessage.ISMFilePath, this.QB_Connected_FileName);
+                        this.strQBISMFilePath = this.QBPurchaseOrderColl.GenerateISISFileFormatEDI(fileStamp, objSMessage.ISMFilePath, QB_Connected_FileName);
                     }
                 }
             }

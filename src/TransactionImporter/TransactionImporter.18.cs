@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Diagnostics;
 using System.Windows.Forms;
 using EDI.Constant;
-using EDI.MemCompanyEntity;
 using System.Security.Principal;
 using System.Xml.XPath;
 
@@ -35,6 +34,24 @@ namespace TransactionImporter
             BriveVel.CommonUtilities.CloseSplash();
 
             this.toolStripProgressBarIndicator.Visible = false;
+        }
+        #endregion
+
+        #region Filter check boxes
+        /// <summary>
+        /// The date pickers can be used only while the date range box is checked.
+        /// </summary>
+        private void checkBoxDaterange_CheckedChanged(object sender, EventArgs e)
+        {
+            panelDateRange.Enabled = checkBoxDaterange.Checked;
+        }
+
+        /// <summary>
+        /// The ref number boxes can be used only while the ref number box is checked.
+        /// </summary>
+        private void checkBoxRefnumber_CheckedChanged(object sender, EventArgs e)
+        {
+            panelRefNumber.Enabled = checkBoxRefnumber.Checked;
         }
         #endregion
 

@@ -4,9 +4,7 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using System.Text;
-using Tamir.SharpSsh;
 using System.ServiceProcess;
-using Telerik.WinControls.UI;
 using MySql.Data;
 
 

@@ -2428,6 +2428,1386 @@ namespace TransactionImporter
 						}
 					}
 					#endregion
+					#region Import Customer
+					if (MapsNames == BriveVel.ImportType.Customer.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.CustomerQBEntryCollection customerAddCollection = BriveVel.ImportCustomerClass.GetInstance().ImportCustomerData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (customerAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.CustomerQBEntry customerAdd in customerAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = customerAdd.Name == null ? null : (customerAdd.ParentRef != null && !string.IsNullOrEmpty(customerAdd.ParentRef.FullName) ? customerAdd.ParentRef.FullName.TrimEnd(':') + ":" : string.Empty) + customerAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.GetCustomerDetailsExistsInQuickBooks(fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!customerAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!customerAdd.UpdateCustomerInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import Vendor
+					if (MapsNames == BriveVel.ImportType.Vendor.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.VendorQBEntryCollection vendorAddCollection = BriveVel.ImportVendorClass.GetInstance().ImportVendorData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (vendorAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.VendorQBEntry vendorAdd in vendorAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = vendorAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.GetVendorDetailsExistsInQuickBooks(fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!vendorAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!vendorAdd.UpdateVendorInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import Employee
+					if (MapsNames == BriveVel.ImportType.Employee.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.EmployeeQBEntryCollection employeeAddCollection = BriveVel.ImportEmployeeClass.GetInstance().ImportEmployeeData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (employeeAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.EmployeeQBEntry employeeAdd in employeeAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = ((employeeAdd.FirstName + " " + employeeAdd.MiddleName).Trim() + " " + employeeAdd.LastName).Trim();
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetNameExistsInQuickBooks("Employee", fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!employeeAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!employeeAdd.UpdateEmployeeInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import ItemDiscount
+					if (MapsNames == BriveVel.ImportType.ItemDiscount.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.ItemDiscountQBEntryCollection itemDiscountAddCollection = BriveVel.ImportItemDiscountClass.GetInstance().ImportItemDiscountData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (itemDiscountAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.ItemDiscountQBEntry itemDiscountAdd in itemDiscountAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = itemDiscountAdd.Name == null ? null : (itemDiscountAdd.ParentRef != null && !string.IsNullOrEmpty(itemDiscountAdd.ParentRef.FullName) ? itemDiscountAdd.ParentRef.FullName.TrimEnd(':') + ":" : string.Empty) + itemDiscountAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetNameExistsInQuickBooks("ItemDiscount", fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!itemDiscountAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!itemDiscountAdd.UpdateItemDiscountInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import ItemFixedAsset
+					if (MapsNames == BriveVel.ImportType.ItemFixedAsset.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.ItemFixedAssetQBEntryCollection itemFixedAssetAddCollection = BriveVel.ImportItemFixedAssetClass.GetInstance().ImportItemFixedAssetData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (itemFixedAssetAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.ItemFixedAssetQBEntry itemFixedAssetAdd in itemFixedAssetAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = itemFixedAssetAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetNameExistsInQuickBooks("ItemFixedAsset", fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!itemFixedAssetAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!itemFixedAssetAdd.UpdateItemFixedAssetInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import ItemGroup
+					if (MapsNames == BriveVel.ImportType.ItemGroup.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.ItemGroupQBEntryCollection itemGroupAddCollection = BriveVel.ImportItemGroupClass.GetInstance().ImportItemGroupData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (itemGroupAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.ItemGroupQBEntry itemGroupAdd in itemGroupAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = itemGroupAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetNameExistsInQuickBooks("ItemGroup", fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!itemGroupAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!itemGroupAdd.UpdateItemGroupInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import ItemInventory
+					if (MapsNames == BriveVel.ImportType.ItemInventory.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.ItemInventoryQBEntryCollection itemInventoryAddCollection = BriveVel.ImportItemInventoryClass.GetInstance().ImportItemInventoryData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (itemInventoryAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.ItemInventoryQBEntry itemInventoryAdd in itemInventoryAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = itemInventoryAdd.Name == null ? null : (itemInventoryAdd.ParentRef != null && !string.IsNullOrEmpty(itemInventoryAdd.ParentRef.FullName) ? itemInventoryAdd.ParentRef.FullName.TrimEnd(':') + ":" : string.Empty) + itemInventoryAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetNameExistsInQuickBooks("ItemInventory", fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!itemInventoryAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!itemInventoryAdd.UpdateItemInventoryInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import ItemInventoryAssembly
+					if (MapsNames == BriveVel.ImportType.ItemInventoryAssembly.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.ItemInventoryAssemblyQBEntryCollection itemInventoryAssemblyAddCollection = BriveVel.ImportItemInventoryAssemblyClass.GetInstance().ImportItemInventoryAssemblyData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (itemInventoryAssemblyAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.ItemInventoryAssemblyQBEntry itemInventoryAssemblyAdd in itemInventoryAssemblyAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = itemInventoryAssemblyAdd.Name == null ? null : (itemInventoryAssemblyAdd.ParentRef != null && !string.IsNullOrEmpty(itemInventoryAssemblyAdd.ParentRef.FullName) ? itemInventoryAssemblyAdd.ParentRef.FullName.TrimEnd(':') + ":" : string.Empty) + itemInventoryAssemblyAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetNameExistsInQuickBooks("ItemInventoryAssembly", fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!itemInventoryAssemblyAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!itemInventoryAssemblyAdd.UpdateItemInventoryAssemblyInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import ItemNonInventory
+					if (MapsNames == BriveVel.ImportType.ItemNonInventory.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.ItemNonInventoryQBEntryCollection itemNonInventoryAddCollection = BriveVel.ImportItemNonInventoryClass.GetInstance().ImportItemNonInventoryData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (itemNonInventoryAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.ItemNonInventoryQBEntry itemNonInventoryAdd in itemNonInventoryAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = itemNonInventoryAdd.Name == null ? null : (itemNonInventoryAdd.ParentRef != null && !string.IsNullOrEmpty(itemNonInventoryAdd.ParentRef.FullName) ? itemNonInventoryAdd.ParentRef.FullName.TrimEnd(':') + ":" : string.Empty) + itemNonInventoryAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetNameExistsInQuickBooks("ItemNonInventory", fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!itemNonInventoryAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!itemNonInventoryAdd.UpdateItemNonInventoryInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import ItemOtherCharge
+					if (MapsNames == BriveVel.ImportType.ItemOtherCharge.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.ItemOtherChargeQBEntryCollection itemOtherChargeAddCollection = BriveVel.ImportItemOtherChargeClass.GetInstance().ImportItemOtherChargeData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (itemOtherChargeAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.ItemOtherChargeQBEntry itemOtherChargeAdd in itemOtherChargeAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = itemOtherChargeAdd.Name == null ? null : (itemOtherChargeAdd.ParentRef != null && !string.IsNullOrEmpty(itemOtherChargeAdd.ParentRef.FullName) ? itemOtherChargeAdd.ParentRef.FullName.TrimEnd(':') + ":" : string.Empty) + itemOtherChargeAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetNameExistsInQuickBooks("ItemOtherCharge", fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!itemOtherChargeAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!itemOtherChargeAdd.UpdateItemOtherChargeInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import ItemPayment
+					if (MapsNames == BriveVel.ImportType.ItemPayment.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.ItemPaymentQBEntryCollection itemPaymentAddCollection = BriveVel.ImportItemPaymentClass.GetInstance().ImportItemPaymentData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (itemPaymentAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.ItemPaymentQBEntry itemPaymentAdd in itemPaymentAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = itemPaymentAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetNameExistsInQuickBooks("ItemPayment", fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!itemPaymentAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!itemPaymentAdd.UpdateItemPaymentInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import ItemSalesTaxGroup
+					if (MapsNames == BriveVel.ImportType.ItemSalesTaxGroup.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.ItemSalesTaxGroupQBEntryCollection itemSalesTaxGroupAddCollection = BriveVel.ImportItemSalesTaxGroupClass.GetInstance().ImportItemSalesTaxGroupData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (itemSalesTaxGroupAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.ItemSalesTaxGroupQBEntry itemSalesTaxGroupAdd in itemSalesTaxGroupAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = itemSalesTaxGroupAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetNameExistsInQuickBooks("ItemSalesTaxGroup", fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!itemSalesTaxGroupAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!itemSalesTaxGroupAdd.UpdateItemSalesTaxGroupInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import ItemService
+					if (MapsNames == BriveVel.ImportType.ItemService.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.ItemServiceQBEntryCollection itemServiceAddCollection = BriveVel.ImportItemServiceClass.GetInstance().ImportItemServiceData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (itemServiceAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.ItemServiceQBEntry itemServiceAdd in itemServiceAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = itemServiceAdd.Name == null ? null : (itemServiceAdd.ParentRef != null && !string.IsNullOrEmpty(itemServiceAdd.ParentRef.FullName) ? itemServiceAdd.ParentRef.FullName.TrimEnd(':') + ":" : string.Empty) + itemServiceAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetNameExistsInQuickBooks("ItemService", fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!itemServiceAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!itemServiceAdd.UpdateItemServiceInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import ItemSubtotal
+					if (MapsNames == BriveVel.ImportType.ItemSubtotal.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.ItemSubtotalQBEntryCollection itemSubtotalAddCollection = BriveVel.ImportItemSubtotalClass.GetInstance().ImportItemSubtotalData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (itemSubtotalAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.ItemSubtotalQBEntry itemSubtotalAdd in itemSubtotalAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								string fullName = itemSubtotalAdd.Name;
+								Hashtable listNameExistsInQuickBooks = new Hashtable();
+								if (fullName != null)
+									listNameExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetNameExistsInQuickBooks("ItemSubtotal", fullName, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listNameExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!itemSubtotalAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listNameExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!itemSubtotalAdd.UpdateItemSubtotalInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import ItemReceipt
+					if (MapsNames == BriveVel.ImportType.ItemReceipt.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.ItemReceiptQBEntryCollection itemReceiptAddCollection = BriveVel.ImportItemReceiptClass.GetInstance().ImportItemReceiptData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (itemReceiptAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.ItemReceiptQBEntry itemReceiptAdd in itemReceiptAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								if (checkBoxAutoNumbering.Checked)
+									itemReceiptAdd.RefNumber = null;
+								string refNumber = itemReceiptAdd.RefNumber;
+								Hashtable listRefNoExistsInQuickBooks = new Hashtable();
+								if (refNumber != null)
+									listRefNoExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetRefNoExistsInQuickBooks("ItemReceipt", refNumber, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listRefNoExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!itemReceiptAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listRefNoExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!itemReceiptAdd.UpdateItemReceiptInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + refNumber + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
+					#region Import TransferInventory
+					if (MapsNames == BriveVel.ImportType.TransferInventory.ToString())
+					{
+						string appPath = string.Empty;
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						BriveVel.TransferInventoryQBEntryCollection transferInventoryAddCollection = BriveVel.ImportTransferInventory.GetInstance().ImportTransferInventoryData(growLabelQBCompanyFile.Text, impData, ref appPath, m_DefaultSetting);
+						if (transferInventoryAddCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						else
+						{
+							int Qcount = 1;
+							foreach (BriveVel.TransferInventoryQBEntry transferInventoryAdd in transferInventoryAddCollection)
+							{
+								// Temp string contains messgage details like imported successfully or Error importing and file name with time duration...
+								string tempStr = string.Empty;
+								string toasteMessage = string.Empty;
+								string xmlFilePath = appPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? appPath + "TI_Request" + (count + showSkip).ToString() + ".xml" : appPath + System.IO.Path.DirectorySeparatorChar + @"TI_Request" + (count + showSkip).ToString() + @".xml";
+								try
+								{
+									if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Documents and Settings\\All Users\\Documents");
+									else
+										xmlFilePath = xmlFilePath.Replace("Program Files", "Users\\Public\\Documents");
+								}
+								catch { }
+								if (checkBoxAutoNumbering.Checked)
+									transferInventoryAdd.RefNumber = null;
+								string refNumber = transferInventoryAdd.RefNumber;
+								Hashtable listRefNoExistsInQuickBooks = new Hashtable();
+								if (refNumber != null)
+									listRefNoExistsInQuickBooks = BriveVel.CommonUtilities.CheckAndGetRefNoExistsInQuickBooks("TransferInventory", refNumber, growLabelQBCompanyFile.Text);
+								if (!backgroundWorkerProcessLoader.CancellationPending)
+								{
+									if (listRefNoExistsInQuickBooks.Count == 0 || radioButtonDuplicate.Checked)
+									{
+										if (!transferInventoryAdd.ExportToQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonOverwrite.Checked)
+									{
+										string listID = string.Empty;
+										string editSequence = string.Empty;
+										foreach (DictionaryEntry de in listRefNoExistsInQuickBooks)
+										{
+											listID = de.Key.ToString();
+											editSequence = de.Value.ToString();
+										}
+										if (!transferInventoryAdd.UpdateTransferInventoryInQuickBooks(ref toasteMessage, ref tempStr, Qcount, growLabelQBCompanyFile.Text, listID, editSequence))
+										{
+											showSkip++;
+											strBuilder.Append(toasteMessage);
+										}
+										else
+											count++;
+									}
+									else if (radioButtonSkip.Checked)
+									{
+										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + refNumber + " Skipped.");
+										strBuilder.AppendLine();
+										strBuilder.AppendLine();
+										Skip++;
+									}
+								}
+								else
+								{
+									return;
+								}
+								System.IO.File.WriteAllText(xmlFilePath, tempStr);
+								Qcount++;
+							}
+							Successes = count;
+							Failures = showSkip;
+							StrBuilder = strBuilder;
+						}
+					}
+					#endregion
 
 
 					#endregion

@@ -2,23 +2,13 @@ using System;
 using System.Text;
 using System.Windows.Forms;
 using BriveVel;
-using BriveVel.ExportSettings;
 using BriveVel.MailSettings;
 using System.Diagnostics;
-using BriveVel.ImportSettings;
-using Streaming;
-using Word = Microsoft.Office.Interop.Excel;
-using Excel = Microsoft.Office.Interop.Excel;
-using SetupWizard;
-using Telerik.WinControls;
 using MessageMonitoringService;
 using DBConnection;
 using System.Data;
 using MySql.Data.MySqlClient;
 using System.Net.NetworkInformation;
-using interop.WelteviaControlLib;
-using BriveVel.RulesControl;
-using BriveVel.LicenseSetting;
 namespace TransactionImporter
 {
     public partial class TransactionImporter : System.Windows.Forms.Form

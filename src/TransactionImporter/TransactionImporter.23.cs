@@ -4,20 +4,14 @@ using System.Windows.Forms;
 using System.IO;
 using System.Net.Mail;
 using System.Configuration;
-using Telerik.WinControls.UI;
 using System.Diagnostics;
 using System.Data.OleDb;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.Security;
 using System.Security.Cryptography.X509Certificates;
 using Microsoft.Win32;
-using Tamir.SharpSsh.java.net;
-using Tamir.SharpSsh.java.sql;
-using Tamir.SharpSsh;
 using DBConnection;
 
 using EDI.Constant;
-using BLL;
 
 
 

@@ -8,7 +8,6 @@ using System.Net.Mail;
 using System.IO.Compression;
 using HELPER = BriveVel.CommonUtilities;
 using SQLQueries;
-using DataAccessLayer;
 namespace TransactionImporter
 {
     public partial class TransactionImporter : System.Windows.Forms.Form

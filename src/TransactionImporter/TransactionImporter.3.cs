@@ -4,18 +4,13 @@ using System.IO;
 using System.Windows.Forms;
 using BriveVel;
 using System.Diagnostics;
-using Tamir.SharpSsh;
 using Microsoft.Win32;
 using System.Data.Odbc;
 using System.Data.OleDb;
-using Excel = Microsoft.Office.Interop.Excel;
-using Telerik.WinControls;
 using System.Xml;
 using System.Web;
 using System.Web.Services;
 using System.Windows.Forms.ComponentModel;
-using Telerik.WinControls.UI;
-using Inventory;
 using System.Diagnostics.CodeAnalysis;
 
 namespace TransactionImporter

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using EDI.Constant;
 using System.Diagnostics;
 using Streams;
-using DataAccessLayer;
 using MySql.Data;
 using MySql.Data.MySqlClient;
 using System.Data;

@@ -2,8 +2,6 @@ namespace TransactionImporter
 {
     using BriveVel;
     using EDI.Constant;
-    using EDI.File;
-    using OutlookLib;
     using QuickBookEntities;
     using Streams;
     using System;
@@ -16,12 +14,7 @@ namespace TransactionImporter
     using System.Web.Services.Protocols;
     using System.Windows.Forms;
     using System.Xml;
-    using Telerik.WinControls;
-    using Telerik.WinControls.UI;
-    using Tamir.SharpSSH;
     using System.Net.NetworkInformation;
-    using Telerik.WinControls.Data;
-    using Excel = Microsoft.Office.Interop.Excel;
     using Interop.QBXMLRP2;
     using System.Runtime.InteropServices.ComTypes;
      

@@ -7,22 +7,15 @@ using System.Text;
 using System.Data.OleDb;
 using System.Windows.Forms;
 using System.IO;
-using Telerik.WinControls.UI;
-using Telerik.WinControls.UI.Docking;
 using System.Runtime.InteropServices;
 using System.Reflection;
 using System.Resources;
-using System.Deployment.Application;
-using TransactionImporter.Properties;
 using BriveVel;
-using DataAccessLayer;
 using Interop.QBXMLRP2;
 using Microsoft.Win32;
 using System.Xml;
-using Streaming;
 using System.Data.SqlClient;
 
-using RKLib.ExportData;
 
 namespace TransactionImporter
 {
@@ -326,6 +319,61 @@ namespace TransactionImporter
             }
         }
         #region BackGround Trun On ProgressBar
+        /// <summary>
+        /// The import itself. buttonImport_Click hands a mapped file in as the prepared DataTable,
+        /// which ImportData sends to the connected software. An XML file comes without an
+        /// argument: its qbXML request (rebuilt through the saved mappings when a mapping is
+        /// selected) is sent to QuickBooks as it stands, after the customers and items it names
+        /// are created. The counts and messages go to Successes, Failures and StrBuilder, which
+        /// buttonImport_Click shows as the summary.
+        /// </summary>
+        private void backgroundWorkerProcessLoader_DoWork(object sender, DoWorkEventArgs e)
+        {
+            DataTable data = e.Argument as DataTable;
+            if (data != null)
+            {
+                ImportData(data);
+                return;
+            }
+            string requestFile = CommonUtilities.GetInstance().IsSelectedMappings ?
+                getMappedXml(CommonUtilities.GetInstance().SelectedMappingName) : CommonUtilities.GetInstance().BrowseFileName;
+            DataSet requestData = new DataSet();
+            requestData.ReadXml(requestFile);
+            ImportCustomerItemData(growLabelQBCompanyFile.Text, requestData);
+            try
+            {
+                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+            }
+            catch { }
+            CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(growLabelQBCompanyFile.Text, QBFileMode.qbFileOpenDoNotCare);
+            string response = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, File.ReadAllText(requestFile));
+            XmlDocument responseDoc = new XmlDocument();
+            responseDoc.LoadXml(response);
+            int successes = 0;
+            int failures = 0;
+            StringBuilder messages = new StringBuilder();
+            // Every response element under QBXMLMsgsRs answers one request; status code 0 is a
+            // success.
+            foreach (XmlNode responseNode in responseDoc.SelectNodes("/QBXML/QBXMLMsgsRs/*"))
+            {
+                if (responseNode.Attributes["statusCode"] != null && responseNode.Attributes["statusCode"].Value == "0")
+                {
+                    successes++;
+                }
+                else
+                {
+                    failures++;
+                    if (responseNode.Attributes["statusMessage"] != null)
+                    {
+                        messages.AppendLine(responseNode.Attributes["statusMessage"].Value);
+                    }
+                }
+            }
+            Successes = successes;
+            Failures = failures;
+            StrBuilder = messages;
+        }
+
         private void backgroundWorkerProcessLoader_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             CommonUtilities.SetPercentageComplete(e.ProgressPercentage);

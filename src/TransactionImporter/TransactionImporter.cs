@@ -17,14 +17,11 @@ using System.Windows.Forms;
 using MySql.Data.MySqlClient;
 
 using BriveVel;
-using BriveVel.GeneralLibrary;
-using MYOBDataBlocks;
 
 using EDI.Message;
 using Microsoft.Win32;
 using FileDialog = System.Windows.Forms.FileDialog;
 using Form = System.Windows.Forms.Form;
-using BriveVel.QuickBooksUtilities;
 using Path = System.IO.Path;
 using Telerik.WinControls.UI;
 
@@ -240,6 +237,36 @@ namespace TransactionImporter
                 CommonUtilities.WriteErrorLog(ex.Message.ToString());
                 CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
             }
+        }
+        #endregion
+
+        #region Private Methods
+        /// <summary>
+        /// Returns the operating system's name as Windows reports it (for example "Microsoft
+        /// Windows XP Professional"); the paths built throughout the program test it for "XP".
+        /// Where the management query gives nothing, the runtime's OS version string is returned.
+        /// </summary>
+        private string GetOSFriendlyName()
+        {
+            string osName = string.Empty;
+            try
+            {
+                ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem");
+                foreach (ManagementObject os in searcher.Get())
+                {
+                    osName = os["Caption"].ToString();
+                    break;
+                }
+            }
+            catch (Exception ex)
+            {
+                CommonUtilities.WriteErrorLog(ex.Message);
+            }
+            if (osName == string.Empty)
+            {
+                osName = Environment.OSVersion.VersionString;
+            }
+            return osName;
         }
         #endregion
 

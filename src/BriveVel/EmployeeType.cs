@@ -1,0 +1,13 @@
+namespace BriveVel
+{
+    /// <summary>
+    /// qbXML values of EmployeeType.
+    /// </summary>
+    public enum EmployeeType
+    {
+        Officer,
+        Owner,
+        Regular,
+        Statutory
+    }
+}

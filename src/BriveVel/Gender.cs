@@ -1,0 +1,11 @@
+namespace BriveVel
+{
+    /// <summary>
+    /// qbXML values of Gender.
+    /// </summary>
+    public enum Gender
+    {
+        Male,
+        Female
+    }
+}

@@ -1,0 +1,11 @@
+namespace BriveVel
+{
+    /// <summary>
+    /// Columns of the message_status table.
+    /// </summary>
+    public enum MessageStatusColumns
+    {
+        StatusId,
+        Name
+    }
+}

@@ -1,0 +1,56 @@
+namespace BriveVel
+{
+    /// <summary>
+    /// qbXML element names that the export collections look for; each member is spelled as its element.
+    /// </summary>
+    public enum QBXmlCustomerList
+    {
+        CustomerRet,
+        Phone,
+        Email,
+        FullName,
+        ListID,
+        Name,
+        CompanyName,
+        Contact,
+        IsActive,
+        Sublevel,
+        Salutation,
+        FirstName,
+        MiddleName,
+        LastName,
+        Balance,
+        TotalBalance,
+        JobStatus,
+        JobStartDate,
+        JobProjectedEndDate,
+        JobEndDate,
+        Notes,
+        ParentRef,
+        CustomerTypeRef,
+        TermsRef,
+        SalesRepRef,
+        SalesTaxCodeRef,
+        ItemSalesTaxRef,
+        JobTypeRef,
+        PriceLevelRef,
+        CurrencyRef,
+        BillAddress,
+        Addr1,
+        Addr2,
+        Addr3,
+        City,
+        State,
+        PostalCode,
+        Country,
+        ShipAddress,
+        AltPhone,
+        Fax,
+        AltContact,
+        ResaleNumber,
+        AccountNumber,
+        CreditLimit,
+        PreferredPaymentMethodRef,
+        DataExtRet
+    }
+}

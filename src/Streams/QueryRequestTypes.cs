@@ -1,0 +1,10 @@
+namespace Streams
+{
+    /// <summary>
+    /// qbXML request names passed to the QBCommonUtilities query builders; each member is spelled as its element.
+    /// </summary>
+    public enum QueryRequestTypes
+    {
+        InvoiceQueryRq
+    }
+}
