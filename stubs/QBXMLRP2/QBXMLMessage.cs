@@ -298,9 +298,22 @@ namespace Interop.QBXMLRP2
 
         #region Add
 
+        /// <summary>The reference a transaction's *Add must hold, as the qbXML schema requires it.</summary>
+        private static readonly Dictionary<string, string> RequiredReference = new Dictionary<string, string>
+        {
+            { "Invoice", "CustomerRef" }, { "SalesOrder", "CustomerRef" }, { "CreditMemo", "CustomerRef" },
+            { "Estimate", "CustomerRef" }, { "Bill", "VendorRef" }, { "VendorCredit", "VendorRef" },
+            { "ItemReceipt", "VendorRef" }, { "Check", "AccountRef" }, { "CreditCardCharge", "AccountRef" }
+        };
+
         /// <summary>Stores the record of an *Add body and returns the stored *Ret.</summary>
         private XmlElement Add(string type, XmlElement body)
         {
+            string required;
+            if (RequiredReference.TryGetValue(type, out required) && body[required] == null)
+            {
+                throw new QBStatusException(-1, "The " + body.Name + " has no " + required + " element.");
+            }
             if (type == "DataExtDef")
             {
                 return AddDataExtDef(body);

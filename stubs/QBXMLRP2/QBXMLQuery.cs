@@ -374,7 +374,7 @@ namespace Interop.QBXMLRP2
                 {
                     owners.Add(node.InnerText);
                 }
-                else if (node.Name == "IncludeRetElement")
+                else if (node.Name == "IncludeRetElement" && node.InnerText != string.Empty)
                 {
                     included.Add(node.InnerText);
                 }
