@@ -204,7 +204,7 @@ namespace BriveVel
             {
                 backgroundWorkerEbayService();
             }
-            else if (Service.Equals("OsCommerce"))
+            else if (Service.Equals("OsCommerce") || Service.Equals("Zen Cart") || Service.Equals("X-Cart"))
             {
                 backgroundWorkerOsCommerceService();
             }
@@ -285,8 +285,8 @@ namespace BriveVel
         }
 
         /// <summary>
-        /// Saves each order placed since osCommerceUpdatedDate in the partner's osCommerce database
-        /// to the inbox, its order as the attachment. The partner's row keeps the table prefix
+        /// Saves each order placed since osCommerceUpdatedDate in the partner's osCommerce, Zen Cart
+        /// or X-Cart database (Service names which) to the inbox, its order as the attachment. The partner's row keeps the table prefix
         /// (XSDLocation), the database port (eBayAuthToken) and any SSH tunnel (eBayItemMapping
         /// host, eBayDevId port, eBayCertID user, eBayAppId password).
         /// </summary>
@@ -313,10 +313,13 @@ namespace BriveVel
                 {
                     return;
                 }
+                bool isXCart = Service.Equals("X-Cart");
                 DataTable orders = new DataTable();
                 using (MySqlConnection store = new MySqlConnection(osCommerceConnectionString))
                 {
-                    MySqlDataAdapter orderAdapter = new MySqlDataAdapter("SELECT orders_id, delivery_name, delivery_street_address, delivery_suburb, delivery_city, delivery_postcode, delivery_state, delivery_country, customers_telephone, payment_method, date_purchased, currency, customers_email_address FROM " + dbPrefix.Trim() + "orders WHERE date_purchased > @from ORDER BY orders_id", store);
+                    MySqlDataAdapter orderAdapter = new MySqlDataAdapter(isXCart
+                        ? "SELECT orderid AS orders_id, CONCAT(s_firstname, ' ', s_lastname) AS delivery_name, s_address AS delivery_street_address, s_city AS delivery_city, s_zipcode AS delivery_postcode, s_state AS delivery_state, s_country AS delivery_country, phone AS customers_telephone, payment_method, FROM_UNIXTIME(date) AS date_purchased, total, shipping_cost FROM " + dbPrefix.Trim() + "orders WHERE date > UNIX_TIMESTAMP(@from) ORDER BY orderid"
+                        : "SELECT orders_id, delivery_name, delivery_street_address, delivery_suburb, delivery_city, delivery_postcode, delivery_state, delivery_country, customers_telephone, payment_method, date_purchased, currency, customers_email_address FROM " + dbPrefix.Trim() + "orders WHERE date_purchased > @from ORDER BY orders_id", store);
                     orderAdapter.SelectCommand.Parameters.AddWithValue("@from", osCommerceUpdatedDate);
                     orderAdapter.Fill(orders);
                 }
@@ -326,11 +329,15 @@ namespace BriveVel
                     DataTable products = new DataTable();
                     using (MySqlConnection store = new MySqlConnection(osCommerceConnectionString))
                     {
-                        MySqlDataAdapter productAdapter = new MySqlDataAdapter("SELECT products_model, products_name, final_price, products_tax, products_price, products_quantity FROM " + dbPrefix.Trim() + "orders_products WHERE orders_id = @orderId", store);
+                        MySqlDataAdapter productAdapter = new MySqlDataAdapter(isXCart
+                            ? "SELECT productid, productcode, product, price, amount FROM " + dbPrefix.Trim() + "order_details WHERE orderid = @orderId"
+                            : "SELECT products_model, products_name, final_price, products_tax, products_price, products_quantity FROM " + dbPrefix.Trim() + "orders_products WHERE orders_id = @orderId", store);
                         productAdapter.SelectCommand.Parameters.AddWithValue("@orderId", orderId);
                         productAdapter.Fill(products);
                     }
-                    StringBuilder sb = GetOSCommerceOrder(order, products, GetShippingDetails(osCommerceConnectionString, 0, orderId), GetTotal(osCommerceConnectionString, 0, orderId), osCommerceTradingPartnerName);
+                    StringBuilder sb = isXCart
+                        ? GetStoreOrder(Service, order, products, new string[] { string.Empty, order["shipping_cost"].ToString() }, order["total"].ToString(), osCommerceTradingPartnerName)
+                        : GetStoreOrder(Service, order, products, GetShippingDetails(osCommerceConnectionString, 0, orderId), GetTotal(osCommerceConnectionString, 0, orderId), osCommerceTradingPartnerName);
                     Save(sb, orderId, osCommerceTradingPartnerName);
                 }
             }
@@ -414,22 +421,55 @@ namespace BriveVel
         /// </summary>
         public static StringBuilder GetOSCommerceOrder(DataRow order, DataTable products, string[] shipping, string total, string tradingPartnerName)
         {
+            return GetStoreOrder("OsCommerce", order, products, shipping, total, tradingPartnerName);
+        }
+
+        /// <summary>
+        /// Attachment text of one order of an osCommerce, Zen Cart or X-Cart store (service names
+        /// which), in the layout that store's importer reads: a header line, one line for the order
+        /// and one per product.
+        /// </summary>
+        private static StringBuilder GetStoreOrder(string service, DataRow order, DataTable products, string[] shipping, string total, string tradingPartnerName)
+        {
             if (shipping == null)
             {
                 shipping = new string[] { string.Empty, string.Empty };
             }
             string orderId = order["orders_id"].ToString();
+            string date = Convert.ToDateTime(order["date_purchased"]).ToString("yyyy-MM-dd HH:mm:ss");
             StringBuilder sb = new StringBuilder();
-            sb.Append("OSCommerce|" + tradingPartnerName + "|" + orderId + "\n");
-            sb.Append(StreamLine(new string[] { "OSCommerce1", orderId, order["delivery_name"].ToString(), order["delivery_street_address"].ToString(),
+            if (service.Equals("X-Cart"))
+            {
+                sb.Append("XCart|" + tradingPartnerName + "|" + orderId + "\n");
+                sb.Append(StreamLine(new string[] { "XCart1", orderId, order["delivery_name"].ToString(), order["delivery_street_address"].ToString(),
+                    order["delivery_city"].ToString(), order["delivery_postcode"].ToString(), order["delivery_state"].ToString(), order["delivery_country"].ToString(),
+                    order["customers_telephone"].ToString(), order["payment_method"].ToString(), date, total, shipping[1] }));
+                foreach (DataRow product in products.Rows)
+                {
+                    sb.Append(StreamLine(new string[] { "XCart2", orderId, product["productid"].ToString(), product["amount"].ToString(),
+                        product["price"].ToString(), product["productcode"].ToString(), product["product"].ToString() }));
+                }
+                return sb;
+            }
+            string kind = service.Equals("Zen Cart") ? "ZenCart" : "OSCommerce";
+            sb.Append(kind + "|" + tradingPartnerName + "|" + orderId + "\n");
+            sb.Append(StreamLine(new string[] { kind + "1", orderId, order["delivery_name"].ToString(), order["delivery_street_address"].ToString(),
                 order["delivery_suburb"].ToString(), order["delivery_city"].ToString(), order["delivery_postcode"].ToString(), order["delivery_state"].ToString(),
                 order["delivery_country"].ToString(), order["customers_telephone"].ToString(), order["payment_method"].ToString(),
-                Convert.ToDateTime(order["date_purchased"]).ToString("yyyy-MM-dd HH:mm:ss"), shipping[1], shipping[0],
-                total, order["currency"].ToString(), order["customers_email_address"].ToString() }));
+                date, shipping[1], shipping[0], total, order["currency"].ToString(), order["customers_email_address"].ToString() }));
             foreach (DataRow product in products.Rows)
             {
-                sb.Append(StreamLine(new string[] { "OSCommerce2", orderId, product["products_model"].ToString(), product["products_name"].ToString(),
-                    product["final_price"].ToString(), product["products_tax"].ToString(), product["products_price"].ToString(), product["products_quantity"].ToString() }));
+                if (kind == "ZenCart")
+                {
+                    sb.Append(StreamLine(new string[] { "ZenCart2", orderId, product["products_price"].ToString(), product["products_model"].ToString(),
+                        product["final_price"].ToString(), (Convert.ToDecimal(product["final_price"]) * Convert.ToDecimal(product["products_quantity"])).ToString(),
+                        product["products_tax"].ToString(), product["products_quantity"].ToString(), product["products_name"].ToString() }));
+                }
+                else
+                {
+                    sb.Append(StreamLine(new string[] { "OSCommerce2", orderId, product["products_model"].ToString(), product["products_name"].ToString(),
+                        product["final_price"].ToString(), product["products_tax"].ToString(), product["products_price"].ToString(), product["products_quantity"].ToString() }));
+                }
             }
             return sb;
         }

@@ -35,12 +35,12 @@ namespace BriveVel
         #region Import Credit Memo Data
 
         /// <summary>
-        /// Builds one credit memo per distinct CreditMemoRefNumber from the mapped rows: the first
-        /// row of a number sets the header and each row adds its item line. Freight, Insurance and
-        /// Discount add a line of the item the default settings name for each. A second pass adds
-        /// to the company file the customers and items the rows name and it lacks. Returns null
-        /// when the import is cancelled, the user answers No to a prompt, or there are no default
-        /// settings; logDirectory is set to the cleared log folder.
+        /// Builds one credit memo per distinct CreditMemoRefNumber from the mapped rows: the first row of a
+        /// number sets the header and each row adds its item line. Freight, Insurance and Discount add,
+        /// after those, a line of the item the default settings name for each. A second pass adds to the
+        /// company file the customers and items the rows name and it lacks. Returns null when the import is
+        /// cancelled, the user answers No to a prompt, or there are no default settings; logDirectory is
+        /// set to the cleared log folder.
         /// </summary>
         public CreditMemoQBEntryCollection ImportCreditMemoData(string QBFileName, System.Data.DataTable dt, ref string logDirectory, DefaultAccountSettings defaultSettings)
         {
@@ -48,6 +48,7 @@ namespace BriveVel
             if (ImportRowReader.IsSettingsMissing(defaultSettings))
                 return null;
             ImportRowReader reader = new ImportRowReader("QuickBooks", QBFileName, defaultSettings);
+            System.Collections.Generic.List<string[]> chargesOfEntries = new System.Collections.Generic.List<string[]>();
             int rowcounter = 1;
             foreach (System.Data.DataRow dr in dt.Rows)
             {
@@ -133,10 +134,12 @@ namespace BriveVel
                     creditMemo.CreditMemoLineAdd.Add(creditMemoLine);
                 if (isNewCreditMemo)
                 {
-                    reader.AddChargeLines(creditMemo.CreditMemoLineAdd, charges);
                     creditMemoCollection.Add(creditMemo);
+                    chargesOfEntries.Add(charges);
                 }
             }
+            for (int i = 0; i < creditMemoCollection.Count; i++)
+                reader.AddChargeLines(creditMemoCollection[i].CreditMemoLineAdd, chargesOfEntries[i]);
 
             foreach (System.Data.DataRow dr in dt.Rows)
             {

@@ -32,12 +32,12 @@ namespace BriveVel
         #region Import Estimate Data
 
         /// <summary>
-        /// Builds one estimate per distinct EstimateRefNumber from the mapped rows: the first row
-        /// of a number sets the header and each row adds its item line. Freight, Insurance and
-        /// Discount add a line of the item the default settings name for each. A second pass adds
-        /// to the company file the customers and items the rows name and it lacks. Returns null
-        /// when the import is cancelled, the user answers No to a prompt (isQuit), or there are no
-        /// default settings; logDirectory is set to the cleared log folder.
+        /// Builds one estimate per distinct EstimateRefNumber from the mapped rows: the first row of a
+        /// number sets the header and each row adds its item line. Freight, Insurance and Discount add,
+        /// after those, a line of the item the default settings name for each. A second pass adds to the
+        /// company file the customers and items the rows name and it lacks. Returns null when the import is
+        /// cancelled, the user answers No to a prompt (isQuit), or there are no default settings;
+        /// logDirectory is set to the cleared log folder.
         /// </summary>
         public EstimateQBEntryCollection ImportEstimateData(string QBFileName, System.Data.DataTable dt, ref string logDirectory, DefaultAccountSettings defaultSettings)
         {
@@ -46,6 +46,7 @@ namespace BriveVel
             if (ImportRowReader.IsSettingsMissing(defaultSettings))
                 return null;
             ImportRowReader reader = new ImportRowReader("QuickBooks", QBFileName, defaultSettings);
+            System.Collections.Generic.List<string[]> chargesOfEntries = new System.Collections.Generic.List<string[]>();
             int rowcounter = 1;
             foreach (System.Data.DataRow dr in dt.Rows)
             {
@@ -130,10 +131,12 @@ namespace BriveVel
                     estimate.EstimateLineAdd.Add(estimateLine);
                 if (isNewEstimate)
                 {
-                    reader.AddChargeLines(estimate.EstimateLineAdd, charges);
                     estimateCollection.Add(estimate);
+                    chargesOfEntries.Add(charges);
                 }
             }
+            for (int i = 0; i < estimateCollection.Count; i++)
+                reader.AddChargeLines(estimateCollection[i].EstimateLineAdd, chargesOfEntries[i]);
 
             foreach (System.Data.DataRow dr in dt.Rows)
             {

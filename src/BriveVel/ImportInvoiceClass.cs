@@ -42,12 +42,12 @@ namespace BriveVel
         #region Import Invoice Data
 
         /// <summary>
-        /// Builds one invoice per distinct InvoiceRefNumber from the mapped rows: the first row of
-        /// a number sets the header and each row adds its item line (and group line). Freight,
-        /// Insurance and Discount add a line of the item the default settings name for each. A
-        /// second pass adds to the company file the customers and items the rows name and it
-        /// lacks. Returns null when the import is cancelled, the user answers No to a prompt, or
-        /// there are no default settings; logDirectory is set to the cleared log folder.
+        /// Builds one invoice per distinct InvoiceRefNumber from the mapped rows: the first row of a number
+        /// sets the header and each row adds its item line (and group line). Freight, Insurance and
+        /// Discount add, after those, a line of the item the default settings name for each. A second pass
+        /// adds to the company file the customers and items the rows name and it lacks. Returns null when
+        /// the import is cancelled, the user answers No to a prompt, or there are no default settings;
+        /// logDirectory is set to the cleared log folder.
         /// </summary>
         public InVoiceQBEntryCollection ImportInvoiceData(string QBFileName, System.Data.DataTable dt, ref string logDirectory, DefaultAccountSettings defaultSettings)
         {
@@ -55,6 +55,7 @@ namespace BriveVel
             if (ImportRowReader.IsSettingsMissing(defaultSettings))
                 return null;
             ImportRowReader reader = new ImportRowReader("QuickBooks", QBFileName, defaultSettings);
+            System.Collections.Generic.List<string[]> chargesOfEntries = new System.Collections.Generic.List<string[]>();
             int rowcounter = 1;
             foreach (System.Data.DataRow dr in dt.Rows)
             {
@@ -156,10 +157,12 @@ namespace BriveVel
                     invoice.InvoiceLineGroupAdd.Add(invoiceLineGroup);
                 if (isNewInvoice)
                 {
-                    reader.AddChargeLines(invoice.InvoiceLineAdd, charges);
                     invoiceCollection.Add(invoice);
+                    chargesOfEntries.Add(charges);
                 }
             }
+            for (int i = 0; i < invoiceCollection.Count; i++)
+                reader.AddChargeLines(invoiceCollection[i].InvoiceLineAdd, chargesOfEntries[i]);
 
             foreach (System.Data.DataRow dr in dt.Rows)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Configuration;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -693,22 +692,12 @@ namespace BriveVel
         #region Logs
 
         /// <summary>
-        /// The log folder of the LOGS setting (under the program's folder when it starts with the
-        /// separator, moved to the public documents folder from the program-files folder), made
-        /// when missing, with the request files of earlier imports (TI_Request*) deleted.
+        /// The log folder (CommonUtilities.GetLogDirectory) with the request files of earlier
+        /// imports (TI_Request*) deleted.
         /// </summary>
         public static string ClearRequestLogs()
         {
-            string logDirectory = ConfigurationManager.AppSettings.Get("LOGS");
-            if (logDirectory.StartsWith(Path.DirectorySeparatorChar.ToString()))
-            {
-                logDirectory = MovedFromProgramFiles(Application.StartupPath + logDirectory);
-            }
-            if (!Directory.Exists(logDirectory))
-            {
-                logDirectory = MovedFromProgramFiles(logDirectory);
-                Directory.CreateDirectory(logDirectory);
-            }
+            string logDirectory = CommonUtilities.GetLogDirectory();
             foreach (string filepath in Directory.GetFiles(logDirectory))
             {
                 if (filepath.Contains("TI_Request"))
@@ -717,19 +706,6 @@ namespace BriveVel
                 }
             }
             return logDirectory;
-        }
-
-        private static string MovedFromProgramFiles(string path)
-        {
-            try
-            {
-                CommonUtilities common = CommonUtilities.GetInstance();
-                return path.Replace(common.OSProgramFileFolderName, common.OSName.Contains(common.OSXPName) ? common.OSXPAppDataFolderName : common.OSVistaAppDataFolderName);
-            }
-            catch
-            {
-                return path;
-            }
         }
 
         #endregion

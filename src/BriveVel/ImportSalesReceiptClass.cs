@@ -32,12 +32,12 @@ namespace BriveVel
         #region Import Sales Receipt Data
 
         /// <summary>
-        /// Builds one sales receipt per distinct SalesReceiptRefNumber from the mapped rows: the
-        /// first row of a number sets the header and each row adds its item line. Freight,
-        /// Insurance and Discount add a line of the item the default settings name for each. A
-        /// second pass adds to the company file the customers and items the rows name and it
-        /// lacks. Returns null when the import is cancelled, the user answers No to a prompt, or
-        /// there are no default settings; logDirectory is set to the cleared log folder.
+        /// Builds one sales receipt per distinct SalesReceiptRefNumber from the mapped rows: the first row
+        /// of a number sets the header and each row adds its item line. Freight, Insurance and Discount
+        /// add, after those, a line of the item the default settings name for each. A second pass adds to
+        /// the company file the customers and items the rows name and it lacks. Returns null when the
+        /// import is cancelled, the user answers No to a prompt, or there are no default settings;
+        /// logDirectory is set to the cleared log folder.
         /// </summary>
         public SalesReceiptQBEntryCollection ImportSalesReceiptData(string QBFileName, System.Data.DataTable dt, ref string logDirectory, DefaultAccountSettings defaultSettings)
         {
@@ -45,6 +45,7 @@ namespace BriveVel
             if (ImportRowReader.IsSettingsMissing(defaultSettings))
                 return null;
             ImportRowReader reader = new ImportRowReader("QuickBooks", QBFileName, defaultSettings);
+            System.Collections.Generic.List<string[]> chargesOfEntries = new System.Collections.Generic.List<string[]>();
             int rowcounter = 1;
             foreach (System.Data.DataRow dr in dt.Rows)
             {
@@ -132,10 +133,12 @@ namespace BriveVel
                     salesReceipt.SalesReceiptLineAdd.Add(salesReceiptLine);
                 if (isNewSalesReceipt)
                 {
-                    reader.AddChargeLines(salesReceipt.SalesReceiptLineAdd, charges);
                     salesReceiptCollection.Add(salesReceipt);
+                    chargesOfEntries.Add(charges);
                 }
             }
+            for (int i = 0; i < salesReceiptCollection.Count; i++)
+                reader.AddChargeLines(salesReceiptCollection[i].SalesReceiptLineAdd, chargesOfEntries[i]);
 
             foreach (System.Data.DataRow dr in dt.Rows)
             {

@@ -265,9 +265,9 @@ namespace MYOBEntities
         #region IsFileExist
         private bool IsFileExist(XmlNode fileNode)
         {
-            // ChildNodes[0] is the text node of File. An empty File element has no child, so the
-            // indexer returns null and the Value access throws.
-            if (fileNode.ChildNodes[0].Value == CommonUtilities.GetInstance().MyobCompanyFile)
+            // An empty File element (settings saved while connected through a DSN, which names no
+            // company file) matches an empty company file.
+            if (fileNode.InnerText == CommonUtilities.GetInstance().MyobCompanyFile)
             {
                 return true;
             }

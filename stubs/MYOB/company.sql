@@ -76,11 +76,13 @@ CREATE TABLE Sales (SaleID INTEGER PRIMARY KEY, InvoiceNumber TEXT, CardRecordID
     SalespersonID INTEGER);
 INSERT INTO Sales VALUES
     (1, '00000101', 1, 'OR', '2024-03-01 00:00:00', '2024-03-08 00:00:00', 'John Smith',
-     '1 George St', 'Sydney NSW 2000', '', '', 'PO-77', 'Leave at door', 1, 4);
+     '1 George St', 'Sydney NSW 2000', '', '', 'PO-77', 'Leave at door', 1, 4),
+    (2, '00000102', 2, 'O', '2024-03-05 00:00:00', '2024-03-12 00:00:00', 'Mary Brown',
+     '5 Pitt St', 'Sydney NSW 2000', '', '', 'PO-78', '', 2, 4);
 
 CREATE TABLE ItemSaleLines (SaleID INTEGER, LineNumber INTEGER, ItemID INTEGER, Quantity REAL,
     Discount REAL);
-INSERT INTO ItemSaleLines VALUES (1, 1, 1, 2, 0), (1, 2, 2, 1, 0);
+INSERT INTO ItemSaleLines VALUES (1, 1, 1, 2, 0), (1, 2, 2, 1, 0), (2, 1, 3, 2, 0);
 CREATE VIEW ItemSaleLinesAll AS SELECT * FROM ItemSaleLines;
 
 CREATE TABLE Purchases (PurchaseID INTEGER PRIMARY KEY, PurchaseNumber TEXT,

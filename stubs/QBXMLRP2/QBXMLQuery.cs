@@ -12,7 +12,8 @@ namespace Interop.QBXMLRP2
     /// One query request: ListID, FullName, TxnID and RefNumber ask for those records; otherwise
     /// the filters ActiveStatus, FromModifiedDate/ToModifiedDate, ModifiedDateRangeFilter,
     /// TxnDateRangeFilter, NameFilter, NameRangeFilter, EntityFilter, TimeTrackingEntityFilter,
-    /// AccountFilter, RefNumberFilter, RefNumberRangeFilter, PaidStatus and MaxReturned choose them.
+    /// AccountFilter, RefNumberFilter, RefNumberRangeFilter, PaidStatus, AccountType (any of those given) and
+    /// MaxReturned choose them.
     /// IncludeLineItems, OwnerID and IncludeRetElement shape what each returned record holds.
     /// </summary>
     internal class QBXMLQuery
@@ -177,7 +178,12 @@ namespace Interop.QBXMLRP2
             {
                 return false;
             }
-            return true;
+            List<string> accountTypes = new List<string>();
+            foreach (XmlNode node in m_request.SelectNodes("AccountType"))
+            {
+                accountTypes.Add(node.InnerText);
+            }
+            return accountTypes.Count == 0 || accountTypes.Contains(Text(record["AccountType"]));
         }
 
         /// <summary>ActiveOnly (the default) passes active records, InactiveOnly the others, All every one.</summary>

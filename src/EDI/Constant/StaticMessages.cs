@@ -13,12 +13,11 @@ namespace EDI.Constant
         #region Properties
 
         /// <summary>
-        /// Folder of the generated ISM files: "ISM" beside the program. Callers create it when it is
-        /// missing.
+        /// Folder of the generated ISM files: "ISM" beside the program, made when it is missing.
         /// </summary>
         public string ISMFilePath
         {
-            get { return Path.Combine(Application.StartupPath, "ISM"); }
+            get { return Directory.CreateDirectory(Path.Combine(Application.StartupPath, "ISM")).FullName; }
         }
 
         /// <summary>

@@ -1,0 +1,224 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using BriveVel;
+using Interop.QBXMLRP2;
+using Xunit;
+
+namespace TransactionImporter.Tests
+{
+    /// <summary>
+    /// The import workers of the transaction types (issue 5): rows read through the mapping's
+    /// columns into the type's entries, sent to the QuickBooks stand-in as the main window sends
+    /// them. The workers report through the main window, so each test opens it.
+    /// </summary>
+    public class ImportTests : IDisposable
+    {
+        private readonly global::TransactionImporter.TransactionImporter m_MainWindow;
+        private readonly string m_CompanyFile = Path.Combine(Path.GetTempPath(), "import-" + Guid.NewGuid().ToString("N") + ".qbw");
+        private readonly DefaultAccountSettings m_Settings = new DefaultAccountSettings();
+
+        public ImportTests()
+        {
+            using (new Fixtures.DialogCloser())
+            {
+                m_MainWindow = new global::TransactionImporter.TransactionImporter();
+                m_MainWindow.Show();
+            }
+            // A close that the dialog closer has sent and the window has not handled yet would
+            // close the first dialog of the test.
+            Application.DoEvents();
+            CommonUtilities common = CommonUtilities.GetInstance();
+            common.QBRequestProcessor.OpenConnection2(string.Empty, "tests", QBXMLRPConnectionType.localQBD);
+            string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
+            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", m_CompanyFile);
+            common.QBRequestProcessor.EndSession(common.QBRequestProcessor.BeginSession(string.Empty, QBFileMode.qbFileOpenDoNotCare));
+            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", openFile);
+            common.QBSessionTicket = common.QBRequestProcessor.BeginSession(m_CompanyFile, QBFileMode.qbFileOpenDoNotCare);
+            common.SuportedVersion = "13.0";
+            common.MajorVersion = "24";
+            m_Settings.Type = "Service";
+            m_Settings.TaxCode = "NON";
+            m_Settings.IncomeAccount = "Sales";
+            m_Settings.GrossToNet = "0";
+            m_Settings.Frieght = "Freight";
+        }
+
+        public void Dispose()
+        {
+            m_MainWindow.Close();
+            File.Delete(m_CompanyFile);
+        }
+
+        /// <summary>A mapped sheet: the first string names the columns ('|' between them), each other a row.</summary>
+        private static DataTable Sheet(params string[] lines)
+        {
+            DataTable dt = new DataTable();
+            foreach (string column in lines[0].Split('|'))
+                dt.Columns.Add(column);
+            for (int i = 1; i < lines.Length; i++)
+                dt.Rows.Add(lines[i].Split('|'));
+            return dt;
+        }
+
+        /// <summary>The stand-in's answer to one query request (e.g. "InvoiceQueryRq").</summary>
+        private XmlDocument Query(string request)
+        {
+            CommonUtilities common = CommonUtilities.GetInstance();
+            string ticket = common.QBRequestProcessor.BeginSession(m_CompanyFile, QBFileMode.qbFileOpenDoNotCare);
+            XmlDocument response = new XmlDocument();
+            response.LoadXml(common.QBRequestProcessor.ProcessRequest(ticket, "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><"
+                + request + " requestID=\"1\"><IncludeLineItems>true</IncludeLineItems></" + request + "></QBXMLMsgsRq></QBXML>"));
+            return response;
+        }
+
+        [Fact]
+        public void InvoiceRowsOfOneRefNumberAreOneInvoiceAndOneWithoutCustomerIsRefused()
+        {
+            string logs = string.Empty;
+            InVoiceQBEntryCollection invoices = ImportInvoiceClass.GetInstance().ImportInvoiceData(m_CompanyFile, Sheet(
+                "CustomerRefFullName|InvoiceRefNumber|TxnDate|ItemRefFullName|Quantity|Rate|Freight",
+                "Acme|INV-1|2024-03-05|Consulting|2|50|15",
+                "Acme|INV-1|2024-03-05|Travel|1|30|",
+                "|INV-2|2024-03-06|Consulting|1|50|"), ref logs, m_Settings);
+
+            Assert.Equal(2, invoices.Count);
+            Assert.Equal(new[] { "Consulting", "Travel", "Freight" }, invoices[0].InvoiceLineAdd.Select(l => l.ItemRef.FullName));
+            string status = string.Empty, request = string.Empty;
+            Assert.True(invoices[0].ExportToQuickBooks(ref status, ref request, 1, m_CompanyFile));
+            Assert.False(invoices[1].ExportToQuickBooks(ref status, ref request, 2, m_CompanyFile));
+            Assert.Contains("CustomerRef", status);
+            XmlDocument stored = Query("InvoiceQueryRq");
+            Assert.Equal("INV-1", stored.SelectSingleNode("//InvoiceRet/RefNumber").InnerText);
+            Assert.Equal(3, stored.SelectNodes("//InvoiceRet/InvoiceLineRet").Count);
+            Assert.Equal("Acme", Query("CustomerQueryRq").SelectSingleNode("//CustomerRet/FullName").InnerText);
+        }
+
+        [Fact]
+        public void SalesOrderAddsTheCustomerAndItemItNamesLevelByLevel()
+        {
+            string logs = string.Empty;
+            SaleOrderQBEntryCollection orders = ImportSalesOrderClass.GetInstance().ImportSalesOrderData(m_CompanyFile, Sheet(
+                "CustomerRefFullName|SalesOrderRefNumber|ItemRefFullName|Quantity|Rate",
+                "Acme:Site A|SO-1|Parts:Bolt|10|1.5"), ref logs, m_Settings);
+
+            string status = string.Empty, request = string.Empty;
+            Assert.True(orders[0].ExportToQuickBooks(ref status, ref request, 1, m_CompanyFile), status);
+            Assert.Equal("Acme", Query("CustomerQueryRq").SelectSingleNode("//CustomerRet[FullName='Acme:Site A']/ParentRef/FullName").InnerText);
+            Assert.Equal("Parts", Query("ItemQueryRq").SelectSingleNode("//ItemServiceRet[FullName='Parts:Bolt']/ParentRef/FullName").InnerText);
+        }
+
+        [Fact]
+        public void SalesReceiptRowWhoseValueIsCancelledIsLeftOut()
+        {
+            string logs = string.Empty;
+            SalesReceiptQBEntryCollection receipts;
+            using (new Fixtures.DialogCloser(DialogResult.Cancel))
+            {
+                receipts = ImportSalesReceiptClass.GetInstance().ImportSalesReceiptData(m_CompanyFile, Sheet(
+                    "CustomerRefFullName|SalesReceiptRefNumber|ItemRefFullName|Rate",
+                    "Acme|SR-1|Consulting|50",
+                    "Acme|SR-1|Travel|thirty",
+                    "Bob|SR-2|Consulting|fifty"), ref logs, m_Settings);
+            }
+
+            Assert.Equal(1, receipts.Count);
+            Assert.Equal(1, receipts[0].SalesReceiptLineAdd.Count);
+        }
+
+        [Fact]
+        public void CreditMemoImportEndsWithNothingWhenTheUserQuits()
+        {
+            string logs = string.Empty;
+            using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser(DialogResult.No))
+            {
+                Assert.Null(ImportCreditMemoClass.GetInstance().ImportCreditMemoData(m_CompanyFile, Sheet(
+                    "CustomerRefFullName|CreditMemoRefNumber|TxnDate|ItemRefFullName",
+                    "Acme|CM-1|not a date|Consulting",
+                    "Acme|CM-2|also not|Consulting"), ref logs, m_Settings));
+                Assert.Equal(1, closer.Captions.Count);
+            }
+        }
+
+        [Fact]
+        public void EstimateKeepsEveryInvalidValueOnceIgnoreAllIsAnswered()
+        {
+            string logs = string.Empty;
+            EstimateQBEntryCollection estimates;
+            using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser(DialogResult.Abort))
+            {
+                estimates = ImportEstimateClass.GetInstance().ImportEstimateData(m_CompanyFile, Sheet(
+                    "CustomerRefFullName|EstimateRefNumber|ItemRefFullName|MarkupRate",
+                    "Acme|EST-1|Consulting|ten",
+                    "Acme|EST-2|Consulting|five"), ref logs, m_Settings);
+                Assert.Equal(1, closer.Captions.Count);
+            }
+
+            Assert.Equal("five", estimates[1].EstimateLineAdd[0].MarkupRate);
+        }
+
+        [Fact]
+        public void CheckRowGivesAnExpenseAndAnItemLineAndAddsThePayee()
+        {
+            string logs = string.Empty;
+            BriveVel.CheckModule.CheckEntryCollection checks = ImportChequeClass.GetInstance().ImportChequeData(m_CompanyFile, Sheet(
+                "AccountFullName|PayeeEntityFullName|RefNumber|ExpenseAccountFullName|ExpenseAmount|ItemFullName|Quantity|Cost",
+                "Checking|Office Supplies|101|Office Expense|25.5|Paper|2|5"), ref logs, m_Settings);
+
+            string status = string.Empty, request = string.Empty;
+            Assert.True(checks[0].ExportToQuickBooks(ref status, ref request, 1, m_CompanyFile), status);
+            XmlDocument stored = Query("CheckQueryRq");
+            Assert.Equal("000025.50", stored.SelectSingleNode("//CheckRet/ExpenseLineRet/Amount").InnerText);
+            Assert.Equal("Paper", stored.SelectSingleNode("//CheckRet/ItemLineRet/ItemRef/FullName").InnerText);
+            Assert.NotNull(Query("VendorQueryRq").SelectSingleNode("//VendorRet[Name='Office Supplies']"));
+        }
+
+        [Fact]
+        public void PurchaseOrderSendsTheVendorAddressAndTheLineCustomField()
+        {
+            string logs = string.Empty;
+            PurchaseOrderQBEntryCollection orders = ImportPurchaseOrderClass.GetInstance().ImportPurchaseOrderData(m_CompanyFile, Sheet(
+                "VendorRefFullName|PurchaseOrderRefNumber|VendorAddr1|ItemRefFullName|Quantity|OwnerID|DataExtName|DataExtValue",
+                "Parts Inc|PO-1|9 Dock Rd|Bolt|100|0|Color|Red"), ref logs, m_Settings);
+
+            string status = string.Empty, request = string.Empty;
+            Assert.True(orders[0].ExportToQuickBooks(ref status, ref request, 1, m_CompanyFile), status);
+            XmlDocument stored = Query("PurchaseOrderQueryRq");
+            Assert.Equal("9 Dock Rd", stored.SelectSingleNode("//PurchaseOrderRet/VendorAddress/Addr1").InnerText);
+            Assert.Equal("Red", stored.SelectSingleNode("//PurchaseOrderLineRet/DataExt/DataExtValue").InnerText);
+        }
+
+        private static readonly string[] m_MYOBSale = { "CoLastName|InvoiceNumber|ItemNumber|Quantity|IncTaxPrice",
+            "Smith|00000101|WIDGET|2|22", "Smith|00000101|GADGET|1|55", "Brown|00000102|BOOK|1|30" };
+
+        [Fact]
+        public void MYOBInvoiceRowsOfOneNumberAreOneSaleWithFurtherItemLines()
+        {
+            MYOBEntities.MYOBInvoiceEntryCollection invoices = MYOBEntities.MYOBImportInvoiceClass.GetInstance().ImportMYOBInvoiceData(Sheet(m_MYOBSale), false);
+
+            Assert.Equal(2, invoices.Count);
+            Assert.Equal("GADGET", invoices[0].InvoiceMultipleItems[0].ItemNumber);
+        }
+
+        [Fact]
+        public void MYOBOrderRowsOfOneNumberAreOneSaleWithFurtherItemLines()
+        {
+            MYOBEntities.MYOBOrderEntryCollection orders = MYOBEntities.MYOBImportOrderClass.GetInstance().ImportMYOBOrderData(Sheet(m_MYOBSale), false);
+
+            Assert.Equal(2, orders.Count);
+            Assert.Equal("GADGET", orders[0].OrderMultipleItems[0].ItemNumber);
+        }
+
+        [Fact]
+        public void MYOBQuoteRowsOfOneNumberAreOneSaleWithFurtherItemLines()
+        {
+            MYOBEntities.MYOBQuoteEntryCollection quotes = MYOBEntities.MYOBImportQuoteClass.GetInstance().ImportMYOBQuoteData(Sheet(m_MYOBSale), false);
+
+            Assert.Equal(2, quotes.Count);
+            Assert.Equal("GADGET", quotes[0].QuoteMultipleItems[0].ItemNumber);
+        }
+    }
+}
