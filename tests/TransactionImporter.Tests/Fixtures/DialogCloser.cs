@@ -38,6 +38,8 @@ namespace TransactionImporter.Tests.Fixtures
         public void Dispose()
         {
             m_timer.Dispose();
+            // Mono leaves the last close message pending; without this it closes the next dialog with Cancel.
+            Application.DoEvents();
         }
     }
 }
