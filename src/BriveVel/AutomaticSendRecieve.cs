@@ -468,7 +468,8 @@ namespace BriveVel
                 else
                 {
                     sb.Append(StreamLine(new string[] { "OSCommerce2", orderId, product["products_model"].ToString(), product["products_name"].ToString(),
-                        product["final_price"].ToString(), product["products_tax"].ToString(), product["products_price"].ToString(), product["products_quantity"].ToString() }));
+                        product["final_price"].ToString(), product["products_tax"].ToString(), product["products_price"].ToString(), product["products_quantity"].ToString(),
+                        (Convert.ToDecimal(product["final_price"]) * Convert.ToDecimal(product["products_quantity"])).ToString() }));
                 }
             }
             return sb;

@@ -1262,7 +1262,7 @@ namespace FinancialEntities
                         }
                     }
                     catch { }
-                    osline.ItemRef.FullName = stream[2].Trim().Replace("'", string.Empty);
+                    osline.ItemRef = new QuickBookEntities.ItemRef(stream[2].Trim().Replace("'", string.Empty));
                 }
                 else
                 {
@@ -1326,7 +1326,7 @@ namespace FinancialEntities
                         }
                     }
                     catch { }
-                    osline.ItemRef.FullName = stream[2].Trim().Replace("'", string.Empty);
+                    osline.ItemRef = new QuickBookEntities.ItemRef(stream[2].Trim().Replace("'", string.Empty));
                 }
                 else
                 {
@@ -1387,7 +1387,7 @@ namespace FinancialEntities
                         }
                     }
                     catch { }
-                    osline.ItemRef.FullName = stream[2].Trim().Replace("'", string.Empty);
+                    osline.ItemRef = new QuickBookEntities.ItemRef(stream[2].Trim().Replace("'", string.Empty));
                 }
                 else
                 {
@@ -1442,7 +1442,7 @@ namespace FinancialEntities
                 {
                     #region
                     SalesReceiptLineAdd ServiceChargeline = new SalesReceiptLineAdd();
-                    ServiceChargeline.ItemRef.FullName = ShippingItem;
+                    ServiceChargeline.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
                     decimal xyz = Convert.ToDecimal(serviceCost);
                     // The amount is formatted with two decimals, for example 5 becomes "5.00" and
                     // 4.567 becomes "4.57".
@@ -1454,7 +1454,7 @@ namespace FinancialEntities
                 {
                     #region
                     SalesOrderLineAdd ServiceChargeline = new SalesOrderLineAdd();
-                    ServiceChargeline.ItemRef.FullName = ShippingItem;
+                    ServiceChargeline.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
                     decimal xyz = Convert.ToDecimal(serviceCost);
                     ServiceChargeline.Amount = string.Format("{0:0.00}", xyz);
                     m_salesOrderAdd.SalesOrderLineAdd.Add(ServiceChargeline);
@@ -1464,7 +1464,7 @@ namespace FinancialEntities
                 {
                     #region
                     InvoiceLineAdd ServiceChargeline = new InvoiceLineAdd();
-                    ServiceChargeline.ItemRef.FullName = ShippingItem;
+                    ServiceChargeline.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
                     decimal xyz = Convert.ToDecimal(serviceCost);
                     ServiceChargeline.Amount = string.Format("{0:0.00}", xyz);
                     m_invoiceAdd.InvoiceLineAdd.Add(ServiceChargeline);

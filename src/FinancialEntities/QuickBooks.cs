@@ -867,7 +867,7 @@ namespace FinancialEntities
                         stream[3] = stream[3].Trim().Remove(31, (stream[3].Trim().Length - 31));
                     }
                     CreateItem(stream);
-                    sla.ItemRef.FullName = stream[3].Trim();
+                    sla.ItemRef = new QuickBookEntities.ItemRef(stream[3].Trim());
                 }
                 if (stream[4].Trim() != string.Empty)
                 {
@@ -921,7 +921,7 @@ namespace FinancialEntities
                         stream[3] = stream[3].Trim().Remove(31, (stream[3].Trim().Length - 31));
                     }
                     CreateItem(stream);
-                    soa.ItemRef.FullName = stream[3].Trim();
+                    soa.ItemRef = new QuickBookEntities.ItemRef(stream[3].Trim());
                 }
                 if (stream[4].Trim() != string.Empty)
                 {
@@ -970,7 +970,7 @@ namespace FinancialEntities
                         stream[3] = stream[3].Trim().Remove(31, (stream[3].Trim().Length - 31));
                     }
                     CreateItem(stream);
-                    iva.ItemRef.FullName = stream[3].Trim();
+                    iva.ItemRef = new QuickBookEntities.ItemRef(stream[3].Trim());
                 }
                 if (stream[4].Trim() != string.Empty)
                 {
@@ -1042,7 +1042,7 @@ namespace FinancialEntities
                 if (CommonUtilities.GetInstance().EDIClickedItem.Equals("Sales Receipt"))
                 {
                     SalesReceiptLineAdd ss = new SalesReceiptLineAdd();
-                    ss.ItemRef.FullName = ShippingItem;
+                    ss.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
                     if (TaxRate1 != string.Empty)
                     {
                         decimal newAmt = 0;
@@ -1074,7 +1074,7 @@ namespace FinancialEntities
                 else if (CommonUtilities.GetInstance().EDIClickedItem.Equals("Sales Order"))
                 {
                     SalesOrderLineAdd ssa = new SalesOrderLineAdd();
-                    ssa.ItemRef.FullName = ShippingItem;
+                    ssa.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
                     if (TaxRate1 != string.Empty)
                     {
                         decimal newAmt = 0;
@@ -1104,7 +1104,7 @@ namespace FinancialEntities
                 else if (CommonUtilities.GetInstance().EDIClickedItem.Equals("Invoice"))
                 {
                     InvoiceLineAdd sia = new InvoiceLineAdd();
-                    sia.ItemRef.FullName = ShippingItem;
+                    sia.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
                     if (TaxRate1 != string.Empty)
                     {
                         decimal newAmt = 0;
@@ -1155,7 +1155,7 @@ namespace FinancialEntities
                 if (CommonUtilities.GetInstance().EDIClickedItem.Equals("Sales Receipt"))
                 {
                     SalesReceiptLineAdd bi = new SalesReceiptLineAdd();
-                    bi.ItemRef.FullName = DiscountItem;
+                    bi.ItemRef = new QuickBookEntities.ItemRef(DiscountItem);
                     if (TaxRate2 != string.Empty)
                     {
                         decimal newAmt = 0;
@@ -1188,7 +1188,7 @@ namespace FinancialEntities
                 else if (CommonUtilities.GetInstance().EDIClickedItem.Equals("Sales Order"))
                 {
                     SalesOrderLineAdd bi = new SalesOrderLineAdd();
-                    bi.ItemRef.FullName = DiscountItem;
+                    bi.ItemRef = new QuickBookEntities.ItemRef(DiscountItem);
                     if (TaxRate2 != string.Empty)
                     {
                         decimal newAmt = 0;
@@ -1218,7 +1218,7 @@ namespace FinancialEntities
                 else if (CommonUtilities.GetInstance().EDIClickedItem.Equals("Invoice"))
                 {
                     InvoiceLineAdd bi = new InvoiceLineAdd();
-                    bi.ItemRef.FullName = DiscountItem;
+                    bi.ItemRef = new QuickBookEntities.ItemRef(DiscountItem);
                     if (TaxRate2 != string.Empty)
                     {
                         decimal newAmt = 0;

@@ -1194,7 +1194,7 @@ namespace FinancialEntities
                         }
                     }
                     catch { }
-                    salesReceiptLineAdd.ItemRef.FullName = stream[5].Trim().Replace("'",string.Empty);
+                    salesReceiptLineAdd.ItemRef = new QuickBookEntities.ItemRef(stream[5].Trim().Replace("'",string.Empty));
                 }
                 else
                 {
@@ -1256,7 +1256,7 @@ namespace FinancialEntities
                         }
                     }
                     catch { }
-                    salesOrderLineAdd.ItemRef.FullName = stream[5].Trim().Replace("'",string.Empty);
+                    salesOrderLineAdd.ItemRef = new QuickBookEntities.ItemRef(stream[5].Trim().Replace("'",string.Empty));
                 }
                 else
                 {
@@ -1311,7 +1311,7 @@ namespace FinancialEntities
                         }
                     }
                     catch { }
-                    invoiceAdd.ItemRef.FullName = stream[5].Trim().Replace("'",string.Empty);
+                    invoiceAdd.ItemRef = new QuickBookEntities.ItemRef(stream[5].Trim().Replace("'",string.Empty));
                 }
                 else
                 {
@@ -1363,7 +1363,7 @@ namespace FinancialEntities
                     if (CommonUtilities.GetInstance().EDIClickedItem.Equals("Sales Receipt"))
                     {
                         SalesReceiptLineAdd shippingSR = new SalesReceiptLineAdd();
-                        shippingSR.ItemRef.FullName = ShippingItem;
+                        shippingSR.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
                         decimal cost = Convert.ToDecimal(serviceCost);
                         shippingSR.Amount = string.Format("{0:0.00}", cost);
                         m_salesReceiptAdd.SalesReceiptLineAdd.Add(shippingSR);
@@ -1371,7 +1371,7 @@ namespace FinancialEntities
                     if (CommonUtilities.GetInstance().EDIClickedItem.Equals("Sales Order"))
                     {
                         SalesOrderLineAdd shippingSO = new SalesOrderLineAdd();
-                        shippingSO.ItemRef.FullName = ShippingItem;
+                        shippingSO.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
                         decimal cost = Convert.ToDecimal(serviceCost);
                         shippingSO.Amount = string.Format("{0:0.00}", cost);
                         m_salesOrderAdd.SalesOrderLineAdd.Add(shippingSO);
@@ -1379,7 +1379,7 @@ namespace FinancialEntities
                     if (CommonUtilities.GetInstance().EDIClickedItem.Equals("Invoice"))
                     {
                         InvoiceLineAdd shippingINV = new InvoiceLineAdd();
-                        shippingINV.ItemRef.FullName = ShippingItem;
+                        shippingINV.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
                         decimal cost = Convert.ToDecimal(serviceCost);
                         shippingINV.Amount = string.Format("{0:0.00}", cost);
                         m_invoiceAdd.InvoiceLineAdd.Add(shippingINV);

@@ -1226,7 +1226,7 @@ namespace FinancialEntities
                     catch
                     {
                     }
-                    salesReceiptLineAdd1.ItemRef.FullName = stream[3].Trim().Replace("'", string.Empty);
+                    salesReceiptLineAdd1.ItemRef = new QuickBookEntities.ItemRef(stream[3].Trim().Replace("'", string.Empty));
                 }
                 else
                 {
@@ -1320,7 +1320,7 @@ namespace FinancialEntities
                     catch
                     {
                     }
-                    salesOrderLineAdd1.ItemRef.FullName = stream[3].Trim().Replace("'", string.Empty);
+                    salesOrderLineAdd1.ItemRef = new QuickBookEntities.ItemRef(stream[3].Trim().Replace("'", string.Empty));
                 }
                 else
                 {
@@ -1380,7 +1380,7 @@ namespace FinancialEntities
                     catch
                     {
                     }
-                    invoiceLineAdd1.ItemRef.FullName = stream[3].Trim().Replace("'", string.Empty);
+                    invoiceLineAdd1.ItemRef = new QuickBookEntities.ItemRef(stream[3].Trim().Replace("'", string.Empty));
                 }
                 else
                 {
@@ -1437,7 +1437,7 @@ namespace FinancialEntities
                 if (CommonUtilities.GetInstance().EDIClickedItem.Equals("Sales Receipt"))
                 {
                     SalesReceiptLineAdd salesReceiptLineAdd1 = new SalesReceiptLineAdd();
-                    salesReceiptLineAdd1.ItemRef.FullName = ShippingItem;
+                    salesReceiptLineAdd1.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
                     decimal cost = Convert.ToDecimal(serviceCost);
                     // The shipping line carries an amount only, with no rate or quantity. A cost
                     // of 7.5 is sent as "7.50".
@@ -1449,7 +1449,7 @@ namespace FinancialEntities
                 if (CommonUtilities.GetInstance().EDIClickedItem.Equals("Sales Order"))
                 {
                     SalesOrderLineAdd salesOrderLineAdd1 = new SalesOrderLineAdd();
-                    salesOrderLineAdd1.ItemRef.FullName = ShippingItem;
+                    salesOrderLineAdd1.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
                     decimal cost = Convert.ToDecimal(serviceCost);
                     salesOrderLineAdd1.Amount = string.Format("{0:0.00}", cost);
 
@@ -1459,7 +1459,7 @@ namespace FinancialEntities
                 if (CommonUtilities.GetInstance().EDIClickedItem.Equals("Invoice"))
                 {
                     InvoiceLineAdd invoiceLineAdd1 = new InvoiceLineAdd();
-                    invoiceLineAdd1.ItemRef.FullName = ShippingItem;
+                    invoiceLineAdd1.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
                     decimal cost = Convert.ToDecimal(serviceCost);
                     invoiceLineAdd1.Amount = string.Format("{0:0.00}", cost);
 

@@ -372,7 +372,7 @@ namespace MYOBEntities
 
                         foreach (XmlNode nodeMyob in nodeSetting)
                         {
-                            if (nodeMyob.Name == "MYOB")
+                            if (nodeMyob.Name == "MYOB" && IsFileExist(nodeMyob["File"]))
                             {
                                 foreach (XmlNode node in nodeMyob.ChildNodes)
                                 {
@@ -403,8 +403,8 @@ namespace MYOBEntities
                                         node.InnerText = objAccounts[3].ToString();
                                     }
                                 }
-                                // Only the first MYOB element under the first ItemSettings is
-                                // visited here. Writes therefore land in that block alone.
+                                // Only the MYOB block of the current company file is
+                                // updated.
                                 break;
                             }
                         }
@@ -462,7 +462,7 @@ namespace MYOBEntities
                         nodeSetting = nodeRequiredDoc.ChildNodes.Item(iCount).ChildNodes;
                         foreach (XmlNode nodeMyob in nodeSetting)
                         {
-                            if (nodeMyob.Name == "MYOB")
+                            if (nodeMyob.Name == "MYOB" && IsFileExist(nodeMyob["File"]))
                             {
                                 foreach (XmlNode node in nodeMyob.ChildNodes)
                                 {
@@ -493,8 +493,8 @@ namespace MYOBEntities
                                         MYOBAccounts_List.AssetAccount = node.InnerText;
                                     }
                                 }
-                                // Only the first MYOB element is read. If it belongs to another
-                                // company file, the returned object keeps null properties.
+                                // Only the MYOB block of the current company file is read; with
+                                // none, the returned object keeps null properties.
                                 break;
                             }
                         }

@@ -812,6 +812,22 @@ namespace TransactionImporter
         }
 
         /// <summary>
+        /// Ticking Report type lists the reports of the selected data type (detail reports also load
+        /// the accounts for MissingChecks); unticking it empties the list.
+        /// </summary>
+        private void checkBoxReportType_CheckedChanged(object sender, EventArgs e)
+        {
+            comboBoxReportType.Items.Clear();
+            if (checkBoxReportType.Checked && selectedDataTypes == "GeneralDetailReport")
+            {
+                FilterCriteriaForMissingChecks();
+                FilterCriteriaOfDetailReport();
+            }
+            else if (checkBoxReportType.Checked)
+                FilterCriteriaOfSummaryReport();
+        }
+
+        /// <summary>
         /// Handles the SelectedIndexChanged event of the comboBoxReportType control.
         /// </summary>
         /// <param name="sender">The source of the event.</param>

@@ -2103,6 +2103,7 @@ namespace TransactionImporter
             this.textBoxToItemID.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBoxToItemID_KeyPress);
             this.checkBoxEntityFilter.CheckedChanged += new System.EventHandler(this.checkBoxEntityFilter_CheckedChanged);
             this.comboBoxEntityFilter.SelectedIndexChanged += new System.EventHandler(this.comboBoxEntityFilter_SelectedIndexChanged);
+            this.checkBoxReportType.CheckedChanged += new System.EventHandler(this.checkBoxReportType_CheckedChanged);
             this.comboBoxReportType.SelectedIndexChanged += new System.EventHandler(this.comboBoxReportType_SelectedIndexChanged);
             this.comboBoxAccountTypeFilter.SelectedIndexChanged += new System.EventHandler(this.comboBoxAccountTypeFilter_SelectedIndexChanged);
             this.checkBoxPaidStatus.CheckedChanged += new System.EventHandler(this.checkBoxPaidStatus_CheckedChanged);
