@@ -1,0 +1,307 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using BriveVel;
+using Interop.QBXMLRP2;
+using NPOI.HSSF.UserModel;
+using Streams;
+using Xunit;
+
+namespace TransactionImporter.Tests
+{
+    /// <summary>
+    /// The Export tab's jobs (issue 6) as its handlers run them: a Streams collection filled from the
+    /// QuickBooks stand-in, its table from GenerateExportData, the files from ExportQuickBooksData and
+    /// the ISM generators; then the filters they rest on. The company (ExportCompany) is made once.
+    /// </summary>
+    public class ExportTests : IClassFixture<ExportTests.ExportCompany>, IDisposable
+    {
+        private readonly string m_File;
+        private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "export-" + Guid.NewGuid().ToString("N"));
+        private readonly global::TransactionImporter.TransactionImporter m_MainWindow;
+        private readonly CultureInfo m_Culture = Thread.CurrentThread.CurrentCulture;
+
+        public ExportTests(ExportCompany company)
+        {
+            m_File = company.File;
+            Directory.CreateDirectory(m_Folder);
+            // The collections write dates in the order of the machine's region and read them back
+            // in its culture; a machine has both of one country (mono's C locale has neither).
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
+            // The collections watch the main window's loader for a cancel.
+            using (new Fixtures.DialogCloser())
+            {
+                m_MainWindow = new global::TransactionImporter.TransactionImporter();
+                m_MainWindow.Show();
+            }
+            Application.DoEvents();
+            CommonUtilities.GetInstance().QBRequestProcessor.OpenConnection2(string.Empty, "tests", QBXMLRPConnectionType.localQBD);
+        }
+
+        public void Dispose()
+        {
+            m_MainWindow.Close();
+            Thread.CurrentThread.CurrentCulture = m_Culture;
+            Directory.Delete(m_Folder, true);
+        }
+
+        /// <summary>Writes the table (and the query's XML) as the Export tab's OK does, to a file of the extension.</summary>
+        private string Export(DataTable table, string xml, string extension)
+        {
+            string path = Path.Combine(m_Folder, "export" + extension);
+            ExportQuickBooksData.GetInstance().ExportDataTable = table;
+            ExportQuickBooksData.GetInstance().FileXmlData = xml;
+            ExportQuickBooksData.GetInstance().ExportFilePath = path;
+            ExportQuickBooksData.GetInstance().Export();
+            return path;
+        }
+
+        private static List<string> Column(DataTable table, string column)
+        {
+            return table.Rows.Cast<DataRow>().Select(row => Convert.ToString(row[column])).ToList();
+        }
+
+        private static List<string> RefNumbers(IEnumerable<InvoicesList> invoices)
+        {
+            return invoices.Select(invoice => invoice.RefNumber).OrderBy(number => number).ToList();
+        }
+
+        [Fact]
+        public void CustomersFillTheGridTableAndAreWrittenToExcelTextAndXml()
+        {
+            QBCustomerListCollection customers = new QBCustomerListCollection();
+            customers.PopulateCustomerList(m_File);
+            DataTable table = GenerateExportData.GetInstance().CreateCustomerDataTable(customers);
+            Assert.Equal(new[] { "Acme Corp", "Bolt Ltd" }, Column(table, "CustomerFullName"));
+
+            using (FileStream excel = File.OpenRead(Export(table, customers.GetXmlFileData(), ".xls")))
+            {
+                NPOI.SS.UserModel.ISheet sheet = new HSSFWorkbook(excel).GetSheetAt(0);
+                Assert.Equal("CustomerFullName", sheet.GetRow(0).GetCell(table.Columns.IndexOf("CustomerFullName")).StringCellValue);
+                Assert.Equal("Bolt Ltd", sheet.GetRow(2).GetCell(table.Columns.IndexOf("CustomerFullName")).StringCellValue);
+            }
+            string[] text = File.ReadAllLines(Export(table, customers.GetXmlFileData(), ".txt"));
+            Assert.Equal(3, text.Length);
+            Assert.Contains("\tAcme Corporation\t", text[1]);
+            XmlDocument xml = new XmlDocument();
+            xml.Load(Export(table, customers.GetXmlFileData(), ".xml"));
+            Assert.Equal(2, xml.GetElementsByTagName("CustomerRet").Count);
+        }
+
+        [Fact]
+        public void InvoicesOfADateRangeWithTheirLinesAreWrittenToText()
+        {
+            QBInvoicesListCollection invoices = new QBInvoicesListCollection();
+            invoices.PopulateInvoicesList(m_File, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31));
+            DataTable table = GenerateExportData.GetInstance().CreateInvoiceDataTable(invoices);
+
+            string[] text = File.ReadAllLines(Export(table, invoices.GetXmlFileData(), ".txt"));
+            List<string> header = text[0].Split('\t').ToList();
+            Assert.Equal(new[] { "1001", "1002" }, text.Skip(1).Select(line => line.Split('\t')[header.IndexOf("RefNumber")]));
+            Assert.Equal("WIDGET", text[1].Split('\t')[header.IndexOf("ItemRefFullName")]);
+            Assert.Equal("3", text[1].Split('\t')[header.IndexOf("Quantity")]);
+        }
+
+        [Fact]
+        public void ASalesOrdersIsmFileHoldsItsOrderLinesAndItsCustomerAndItemFiles()
+        {
+            QBSalesOrderCollection orders = new QBSalesOrderCollection();
+            orders.PopulateSalesOrderList(m_File);
+
+            string orderFile = orders.GenerateISISFileFormatEDI_OUTBOX("0101", m_Folder, m_File);
+            string[] lines = File.ReadAllLines(orderFile);
+            Assert.Equal("HD|0101|OR", lines[0]);
+            Assert.StartsWith("OR1|A|5001|", lines[1]);
+            Assert.Contains("|20240307000000|", lines[1]);
+            Assert.Equal("OR2|A|5001||WIDGET|4", lines[2]);
+            string folder = Path.GetDirectoryName(orderFile), name = Path.GetFileName(orderFile);
+            Assert.Contains("RC|U|Acme Corp|", File.ReadAllText(Path.Combine(folder, name.Replace("OR", "RC"))));
+            Assert.Contains("IT|U|WIDGET|Blue widget|", File.ReadAllText(Path.Combine(folder, name.Replace("OR", "IT"))));
+        }
+
+        [Fact]
+        public void InvoicesAndSalesReceiptsAreWrittenAsIsmOrders()
+        {
+            QBInvoicesListCollection invoices = new QBInvoicesListCollection();
+            invoices.PopulateInvoicesList(m_File, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31));
+            string[] invoiceLines = File.ReadAllLines(invoices.GenerateISISFileFormatEDI_OUTBOX("0101", m_Folder, m_File));
+            Assert.StartsWith("OR1|A|1001|", invoiceLines[1]);
+            Assert.Contains("|20240320000000|", invoiceLines.First(line => line.StartsWith("OR1|A|1002|")));
+            Assert.Contains("OR2|A|1002||Labour|2", invoiceLines);
+
+            QBSalesReceiptListCollection receipts = new QBSalesReceiptListCollection();
+            receipts.PopulateSalesReceiptList(m_File);
+            string[] receiptLines = File.ReadAllLines(receipts.GenerateISISFileFormatEDI_OUTBOX("0101", m_Folder, m_File));
+            Assert.Contains("|20240308000000|", receiptLines.First(line => line.StartsWith("OR1|A|7001|")));
+            Assert.Contains("OR2|A|7001||WIDGET|2", receiptLines);
+        }
+
+        /// <summary>The other data types of the Export tab: the collection and table its handler makes, and a value of the record.</summary>
+        public static IEnumerable<object[]> OtherTypes()
+        {
+            GenerateExportData tables = GenerateExportData.GetInstance();
+            Func<string, DataTable>[] gets =
+            {
+                f => { QBVendorListCollection c = new QBVendorListCollection(); c.PopulateVendorList(f); return tables.CreateVendorDataTable(c); },
+                f => { QBEmployeeListCollection c = new QBEmployeeListCollection(); c.PopulateEmployeeList(f); return tables.CreateEmployeeDataTable(c); },
+                f => { QBOtherListCollection c = new QBOtherListCollection(); c.PopulateOtherList(f); return tables.CreateOtherDataTable(c); },
+                f => { QBTransferInventoryListCollection c = new QBTransferInventoryListCollection(); c.PopulateTransferInventoryList(f); return tables.CreateTransferInventoryDataTable(c); },
+                f => { QBNonInventoryItemListCollection c = new QBNonInventoryItemListCollection(); c.PopulateNonInventoryItemList(f); return tables.CreateNonInventoryItemDataTable(c); },
+                f => { QBItemListCollection c = new QBItemListCollection(); c.PopulateItemList(f); return tables.CreateItemDataTable(c); },
+                f => { QBItemServiceListCollection c = new QBItemServiceListCollection(); c.PopulateItemServiceList(f); return tables.CreateItemServiceDataTable(c); },
+                f => { QBPurchaseOrderCollection c = new QBPurchaseOrderCollection(); c.PopulatePurchaseOrderList(f); return tables.CreatePurchaseOrderDataTable(c); },
+                f => { QBSalesReceiptListCollection c = new QBSalesReceiptListCollection(); c.PopulateSalesReceiptList(f); return tables.CreateSalesReceiptDataTable(c); },
+                f => { QBCreditMemoListCollection c = new QBCreditMemoListCollection(); c.PopulateCreditMemoList(f); return tables.CreateCreditMemoDataTable(c); },
+                f => { QBReceivedPaymentsListCollection c = new QBReceivedPaymentsListCollection(); c.PopulateReceivedPaymentsList(f); return tables.CreateReceivePaymentsDataTable(c); },
+                f => { QBBillListCollection c = new QBBillListCollection(); c.PopulateBillList(f); return tables.CreateBillDataTable(c); },
+                f => { QBBillPaymentCheckListCollection c = new QBBillPaymentCheckListCollection(); c.PopulateBillPaymentList(f); return tables.CreateBillPaymentsCheckDataTable(c); },
+                f => { QBBillPaymentCreditCardCollection c = new QBBillPaymentCreditCardCollection(); c.PopulateBillPaymentCreditCard(f); return tables.CreateBillPaymentsCheckDataTable(c); },
+                f => { QBCheckListCollection c = new QBCheckListCollection(); c.PopulateCheckList(f); return tables.CreateCheckDataTable(c); },
+                f => { QBCreditCardChargeListCollection c = new QBCreditCardChargeListCollection(); c.PopulateCreditCardChargeList(f); return tables.CreateCreditCardChargeDataTable(c); },
+                f => { QBJournalEntryListCollection c = new QBJournalEntryListCollection(); c.PopulateJournalEntryList(f); return tables.CreateJournalEntryDataTable(c); },
+                f => { QBTimeEntryListCollection c = new QBTimeEntryListCollection(); c.populateTimeEntryList(f); return tables.CreateTimeEntryDataTable(c); },
+                f => { PriceLevelListCollection c = new PriceLevelListCollection(); c.PopulatePriceLevelList(f); return tables.CreatePriceLevelDataTable(c); },
+            };
+            string[] values = { "Supply Co", "Jane Doe", "Misc Person", "T1", "Gift box", "WIDGET", "Labour", "9001", "7001", "3001",
+                "D-1", "B-1", "B-1", "B-1", "601", "Visa", "J1", "Labour", "Wholesale" };
+            return gets.Select((get, i) => new object[] { i, get, values[i] });
+        }
+
+        [Theory]
+        [MemberData(nameof(OtherTypes))]
+        public void EveryOtherDataTypeFillsItsTable(int type, Func<string, DataTable> get, string value)
+        {
+            DataTable table = get(m_File);
+            Assert.True(table.Rows.Cast<DataRow>().Any(row => row.ItemArray.Contains(value)), "data type " + type + " lacks " + value);
+        }
+
+        [Fact]
+        public void RefNumberRangeNameAndPaidStatusChooseTheInvoices()
+        {
+            QBInvoicesListCollection range = new QBInvoicesListCollection();
+            Assert.Equal(new[] { "1002", "1003" }, RefNumbers(range.PopulateInvoicesList(m_File, "1002", "1003")));
+            // The name filter of the tab alone goes as an EntityFilter.
+            QBInvoicesListCollection bolt = new QBInvoicesListCollection();
+            Assert.Equal(new[] { "1002" }, RefNumbers(bolt.PopulateInvoicesListEntityFilter(m_File, "Bolt Ltd")));
+            QBInvoicesListCollection paid = new QBInvoicesListCollection();
+            Assert.Equal(new[] { "1001" }, RefNumbers(paid.PopulateInvoicesList(m_File, "PaidOnly")));
+            QBInvoicesListCollection unpaid = new QBInvoicesListCollection();
+            Assert.Equal(new[] { "1002", "1003" }, RefNumbers(unpaid.PopulateInvoicesList(m_File, "NotPaidOnly")));
+        }
+
+        [Fact]
+        public void SinceLastExportGetsWhatChangedAfterTheSavedDate()
+        {
+            ExportSettings settings = new ExportSettings("QuickBooks");
+            settings.SaveLastExportDate("Credit Memo", new DateTime(2024, 6, 1, 9, 30, 0));
+            DateTime lastExport = settings.GetLastExportDate("Credit Memo");
+            Assert.Equal(new DateTime(2024, 6, 1, 9, 30, 0), lastExport);
+
+            QBCreditMemoListCollection before = new QBCreditMemoListCollection();
+            Assert.Empty(before.ModifiedPopulateCreditMemoList(m_File, lastExport, DateTime.Now.ToString()));
+            ExportCompany.Send(m_File, "<CreditMemoAddRq><CreditMemoAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>3002</RefNumber></CreditMemoAdd></CreditMemoAddRq>");
+            QBCreditMemoListCollection after = new QBCreditMemoListCollection();
+            Assert.Equal(new[] { "3002" }, after.ModifiedPopulateCreditMemoList(m_File, lastExport, DateTime.Now.ToString()).Select(memo => memo.RefNumber));
+        }
+
+        /// <summary>
+        /// A company file holding one record or two of each type, added through the QuickBooks
+        /// stand-in; their TimeModified is set back to 2024-04-01 so that a later change stands out.
+        /// </summary>
+        public sealed class ExportCompany : IDisposable
+        {
+            public readonly string File = Path.Combine(Path.GetTempPath(), "export-" + Guid.NewGuid().ToString("N") + ".qbw");
+
+            public ExportCompany()
+            {
+                CommonUtilities common = CommonUtilities.GetInstance();
+                common.QBRequestProcessor.OpenConnection2(string.Empty, "tests", QBXMLRPConnectionType.localQBD);
+                string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
+                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", File);
+                common.QBRequestProcessor.EndSession(common.QBRequestProcessor.BeginSession(string.Empty, QBFileMode.qbFileOpenDoNotCare));
+                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", openFile);
+                common.SuportedVersion = "13.0";
+                Send(File, Records);
+                XmlDocument company = new XmlDocument();
+                company.Load(File);
+                foreach (XmlNode modified in company.GetElementsByTagName("TimeModified"))
+                    modified.InnerText = "2024-04-01T00:00:00+00:00";
+                company.Save(File);
+                System.IO.File.SetLastWriteTimeUtc(File, DateTime.UtcNow.AddMinutes(1));
+            }
+
+            public void Dispose()
+            {
+                System.IO.File.Delete(File);
+            }
+
+            /// <summary>Sends the requests to the company through the stand-in; a refused one fails the test.</summary>
+            public static void Send(string file, string requests)
+            {
+                RequestProcessor2 processor = CommonUtilities.GetInstance().QBRequestProcessor;
+                string ticket = processor.BeginSession(file, QBFileMode.qbFileOpenDoNotCare);
+                XmlDocument response = new XmlDocument();
+                response.LoadXml(processor.ProcessRequest(ticket, "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\">" + requests + "</QBXMLMsgsRq></QBXML>"));
+                processor.EndSession(ticket);
+                foreach (XmlElement status in response.SelectNodes("//*[@statusCode]"))
+                    Assert.True(status.GetAttribute("statusCode") == "0", status.OuterXml);
+            }
+
+            private static string Ref(string name, string value)
+            {
+                return "<" + name + "><FullName>" + value + "</FullName></" + name + ">";
+            }
+
+            private static string Line(string kind, string item, string quantity)
+            {
+                return "<" + kind + "LineAdd>" + Ref("ItemRef", item) + "<Quantity>" + quantity + "</Quantity><Rate>10.00</Rate></" + kind + "LineAdd>";
+            }
+
+            private static string Add(string type, string body)
+            {
+                return "<" + type + "AddRq><" + type + "Add>" + body + "</" + type + "Add></" + type + "AddRq>";
+            }
+
+            private static string Expense(string account, string amount)
+            {
+                return "<ExpenseLineAdd>" + Ref("AccountRef", account) + "<Amount>" + amount + "</Amount></ExpenseLineAdd>";
+            }
+
+            private static readonly string Records = string.Concat(
+                Add("Customer", "<Name>Acme Corp</Name><CompanyName>Acme Corporation</CompanyName><BillAddress><Addr1>1 Main St</Addr1></BillAddress>"),
+                Add("Customer", "<Name>Bolt Ltd</Name>"),
+                Add("Vendor", "<Name>Supply Co</Name>"),
+                Add("Employee", "<FirstName>Jane</FirstName><LastName>Doe</LastName>"),
+                Add("OtherName", "<Name>Misc Person</Name>"),
+                Add("Account", "<Name>Sales</Name><AccountType>Income</AccountType>"),
+                Add("Account", "<Name>Checking</Name><AccountType>Bank</AccountType>"),
+                Add("Account", "<Name>Visa</Name><AccountType>CreditCard</AccountType>"),
+                Add("ItemInventory", "<Name>WIDGET</Name><SalesDesc>Blue widget</SalesDesc><SalesPrice>10.00</SalesPrice>"),
+                Add("ItemService", "<Name>Labour</Name><SalesOrPurchase><Price>50.00</Price></SalesOrPurchase>"),
+                Add("ItemNonInventory", "<Name>Gift box</Name>"),
+                Add("Invoice", Ref("CustomerRef", "Acme Corp") + "<TxnDate>2024-03-05</TxnDate><RefNumber>1001</RefNumber><IsPaid>true</IsPaid>" + Line("Invoice", "WIDGET", "3")),
+                Add("Invoice", Ref("CustomerRef", "Bolt Ltd") + "<TxnDate>2024-03-20</TxnDate><RefNumber>1002</RefNumber><IsPaid>false</IsPaid>" + Line("Invoice", "Labour", "2")),
+                Add("Invoice", Ref("CustomerRef", "Acme Corp") + "<TxnDate>2024-05-10</TxnDate><RefNumber>1003</RefNumber><IsPaid>false</IsPaid>" + Line("Invoice", "WIDGET", "1")),
+                Add("SalesOrder", Ref("CustomerRef", "Acme Corp") + "<TxnDate>2024-03-07</TxnDate><RefNumber>5001</RefNumber>" + Line("SalesOrder", "WIDGET", "4")),
+                Add("SalesReceipt", Ref("CustomerRef", "Bolt Ltd") + "<TxnDate>2024-03-08</TxnDate><RefNumber>7001</RefNumber>" + Line("SalesReceipt", "WIDGET", "2")),
+                Add("PurchaseOrder", Ref("VendorRef", "Supply Co") + "<RefNumber>9001</RefNumber>" + Line("PurchaseOrder", "WIDGET", "10")),
+                Add("CreditMemo", Ref("CustomerRef", "Acme Corp") + "<RefNumber>3001</RefNumber>" + Line("CreditMemo", "WIDGET", "1")),
+                Add("ReceivePayment", Ref("CustomerRef", "Acme Corp") + "<RefNumber>4001</RefNumber><TotalAmount>30.00</TotalAmount><AppliedToTxnAdd><TxnID>D-1</TxnID><PaymentAmount>30.00</PaymentAmount></AppliedToTxnAdd>"),
+                Add("Bill", Ref("VendorRef", "Supply Co") + "<RefNumber>B-1</RefNumber>" + Expense("Sales", "40.00")),
+                Add("BillPaymentCheck", Ref("PayeeEntityRef", "Supply Co") + Ref("BankAccountRef", "Checking") + "<RefNumber>602</RefNumber><AppliedToTxnAdd><TxnID>B-1</TxnID><PaymentAmount>20.00</PaymentAmount></AppliedToTxnAdd>"),
+                Add("BillPaymentCreditCard", Ref("PayeeEntityRef", "Supply Co") + Ref("CreditCardAccountRef", "Visa") + "<RefNumber>802</RefNumber><AppliedToTxnAdd><TxnID>B-1</TxnID><PaymentAmount>20.00</PaymentAmount></AppliedToTxnAdd>"),
+                Add("Check", Ref("AccountRef", "Checking") + Ref("PayeeEntityRef", "Supply Co") + "<RefNumber>601</RefNumber>" + Expense("Sales", "25.00")),
+                Add("CreditCardCharge", Ref("AccountRef", "Visa") + Ref("PayeeEntityRef", "Supply Co") + Expense("Sales", "15.00")),
+                Add("JournalEntry", "<RefNumber>J1</RefNumber><JournalDebitLine>" + Ref("AccountRef", "Sales") + "<Amount>5.00</Amount></JournalDebitLine><JournalCreditLine>" + Ref("AccountRef", "Checking") + "<Amount>5.00</Amount></JournalCreditLine>"),
+                Add("TimeTracking", "<TxnDate>2024-03-16</TxnDate>" + Ref("EntityRef", "Jane Doe") + Ref("ItemServiceRef", "Labour") + "<Duration>PT2H0M</Duration>"),
+                Add("PriceLevel", "<Name>Wholesale</Name><PriceLevelFixedPercentage>-10</PriceLevelFixedPercentage>"),
+                Add("TransferInventory", "<RefNumber>T1</RefNumber>"));
+        }
+    }
+}
