@@ -149,7 +149,7 @@ namespace BriveVel
         /// Saves the message to the outbox. A new message is inserted and gets its id, and the file
         /// it was opened with is stored as its attachment (from a copy, as storing removes the file).
         /// </summary>
-        private bool SaveToOutbox()
+        internal bool SaveToOutbox()
         {
             Outlook outlook = new Outlook();
             bool isNew = m_messageId == 0;

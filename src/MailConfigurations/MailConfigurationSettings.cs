@@ -45,7 +45,7 @@ namespace MailConfigurations
 
         public static MailConfigurationSettings GetInstance()
         {
-            if (m_MailConfigurationSettings == null)
+            if (m_MailConfigurationSettings == null || m_MailConfigurationSettings.IsDisposed)
                 m_MailConfigurationSettings = new MailConfigurationSettings();
             return m_MailConfigurationSettings;
         }

@@ -51,7 +51,7 @@ namespace TransactionImporter
 
 					// Check which transaction type to import...
 					#region import journal
-					if (MapsNames == BriveVel.ImportType.Journal.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.Journal.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -173,7 +173,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import Estimate
-					if (MapsNames == BriveVel.ImportType.Estimate.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.Estimate.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -342,7 +342,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region ImportInvoice
-					if (MapsNames == BriveVel.ImportType.Invoice.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.Invoice.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -511,7 +511,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import SalesOrder
-					if (MapsNames == BriveVel.ImportType.SalesOrder.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.SalesOrder.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -680,7 +680,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import salesReceipt
-					if (MapsNames == BriveVel.ImportType.SalesReceipt.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.SalesReceipt.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -849,7 +849,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import Bill
-					if (MapsNames == BriveVel.ImportType.Bill.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.Bill.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -960,7 +960,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import VendorCredit
-					if (MapsNames == BriveVel.ImportType.VendorCredits.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.VendorCredits.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1072,7 +1072,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import TimeTracking
-					if (MapsNames == BriveVel.ImportType.TimeTracking.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.TimeTracking.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1135,7 +1135,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import CreditMemo
-					if (MapsNames == BriveVel.ImportType.CreditMemo.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.CreditMemo.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1246,7 +1246,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import Deposit
-					if (MapsNames == BriveVel.ImportType.Deposit.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.Deposit.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1309,7 +1309,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import Check
-					if (MapsNames == BriveVel.ImportType.Check.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.Check.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1491,7 +1491,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import CreditCardCharge
-					if (MapsNames == BriveVel.ImportType.CreditCardCharge.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.CreditCardCharge.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1603,7 +1603,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import CreditCardCredit
-					if (MapsNames == BriveVel.ImportType.CreditCardCredit.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.CreditCardCredit.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1716,7 +1716,7 @@ namespace TransactionImporter
 					#endregion
 
 					#region import ReceivePayment
-					if (MapsNames == BriveVel.ImportType.ReceivePayment.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ReceivePayment.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1829,7 +1829,7 @@ namespace TransactionImporter
 					#endregion
 
 					#region import BillPaymentCreditCard
-					if (MapsNames == BriveVel.ImportType.BillPaymentCreditCard.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.BillPaymentCreditCard.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1942,7 +1942,7 @@ namespace TransactionImporter
 					#endregion
 
 					#region ImportBillPaymentCheck
-					if (MapsNames == BriveVel.ImportType.BillPaymentCheck.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.BillPaymentCheck.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2055,7 +2055,7 @@ namespace TransactionImporter
 					#endregion
 
 					#region ImportPriceLevel
-					if (MapsNames == BriveVel.ImportType.PriceLevel.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.PriceLevel.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2163,7 +2163,7 @@ namespace TransactionImporter
 					#endregion
 					#region ImportInventoryAdjustment
 					#region import Inventory adjustment
-					if (MapsNames == BriveVel.ImportType.InventoryAdjustment.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.InventoryAdjustment.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2275,7 +2275,7 @@ namespace TransactionImporter
 					#endregion
 					#endregion
 					#region import PurchaseOrder
-					if (MapsNames == BriveVel.ImportType.PurchaseOrder.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.PurchaseOrder.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2429,7 +2429,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import Customer
-					if (MapsNames == BriveVel.ImportType.Customer.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.Customer.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2515,7 +2515,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import Vendor
-					if (MapsNames == BriveVel.ImportType.Vendor.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.Vendor.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2601,7 +2601,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import Employee
-					if (MapsNames == BriveVel.ImportType.Employee.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.Employee.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2687,7 +2687,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemDiscount
-					if (MapsNames == BriveVel.ImportType.ItemDiscount.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ItemDiscount.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2773,7 +2773,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemFixedAsset
-					if (MapsNames == BriveVel.ImportType.ItemFixedAsset.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ItemFixedAsset.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2859,7 +2859,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemGroup
-					if (MapsNames == BriveVel.ImportType.ItemGroup.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ItemGroup.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2945,7 +2945,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemInventory
-					if (MapsNames == BriveVel.ImportType.ItemInventory.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ItemInventory.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3031,7 +3031,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemInventoryAssembly
-					if (MapsNames == BriveVel.ImportType.ItemInventoryAssembly.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ItemInventoryAssembly.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3117,7 +3117,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemNonInventory
-					if (MapsNames == BriveVel.ImportType.ItemNonInventory.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ItemNonInventory.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3203,7 +3203,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemOtherCharge
-					if (MapsNames == BriveVel.ImportType.ItemOtherCharge.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ItemOtherCharge.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3289,7 +3289,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemPayment
-					if (MapsNames == BriveVel.ImportType.ItemPayment.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ItemPayment.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3375,7 +3375,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemSalesTaxGroup
-					if (MapsNames == BriveVel.ImportType.ItemSalesTaxGroup.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ItemSalesTaxGroup.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3461,7 +3461,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemService
-					if (MapsNames == BriveVel.ImportType.ItemService.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ItemService.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3547,7 +3547,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemSubtotal
-					if (MapsNames == BriveVel.ImportType.ItemSubtotal.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ItemSubtotal.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3633,7 +3633,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemReceipt
-					if (MapsNames == BriveVel.ImportType.ItemReceipt.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.ItemReceipt.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3721,7 +3721,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import TransferInventory
-					if (MapsNames == BriveVel.ImportType.TransferInventory.ToString())
+					if (usrMapp.ImType == BriveVel.ImportType.TransferInventory.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3822,7 +3822,7 @@ namespace TransactionImporter
 						chkSkipValue = true;
 					m_MYOBSettings = m_MYOBSettings.GetMYOBAccountsSettings();
 					#region Import MYOB Quote
-					if (MapsNames == BriveVel.MYOBImportType.MYOBQuote.ToString())
+					if (usrMapp.ImType == BriveVel.MYOBImportType.MYOBQuote.ToString())
 					{
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
 						strBuilder.AppendLine();
@@ -3919,7 +3919,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import MYOB Order
-					if (MapsNames == BriveVel.MYOBImportType.MYOBOrder.ToString())
+					if (usrMapp.ImType == BriveVel.MYOBImportType.MYOBOrder.ToString())
 					{
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
 						strBuilder.AppendLine();
@@ -4022,7 +4022,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import MYOB Invoice
-					if (MapsNames == BriveVel.MYOBImportType.MYOBInvoice.ToString())
+					if (usrMapp.ImType == BriveVel.MYOBImportType.MYOBInvoice.ToString())
 					{
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
 						strBuilder.AppendLine();

@@ -25,15 +25,11 @@ namespace TransactionImporter.Tests
         private readonly string m_File;
         private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "export-" + Guid.NewGuid().ToString("N"));
         private readonly global::TransactionImporter.TransactionImporter m_MainWindow;
-        private readonly CultureInfo m_Culture = Thread.CurrentThread.CurrentCulture;
 
         public ExportTests(ExportCompany company)
         {
             m_File = company.File;
             Directory.CreateDirectory(m_Folder);
-            // The collections write dates in the order of the machine's region and read them back
-            // in its culture; a machine has both of one country (mono's C locale has neither).
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
             // The collections watch the main window's loader for a cancel.
             using (new Fixtures.DialogCloser())
             {
@@ -47,7 +43,6 @@ namespace TransactionImporter.Tests
         public void Dispose()
         {
             m_MainWindow.Close();
-            Thread.CurrentThread.CurrentCulture = m_Culture;
             Directory.Delete(m_Folder, true);
         }
 

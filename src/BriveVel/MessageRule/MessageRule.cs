@@ -21,7 +21,8 @@ namespace BriveVel.MessageRule
         /// </summary>
         private long m_RuleId = -1;
 
-        private DataGridView dataGridViewRules;
+        private ListBox listBoxRules;
+        private DataTable m_rules;
         private TextBox textBoxName;
         private ComboBox comboBoxTradingPartner;
         private TextBox textBoxSubjectEquals;
@@ -51,7 +52,7 @@ namespace BriveVel.MessageRule
 
         public static MessageRule GetInstance()
         {
-            if (m_MessageRule == null)
+            if (m_MessageRule == null || m_MessageRule.IsDisposed)
                 m_MessageRule = new MessageRule();
             return m_MessageRule;
         }
@@ -62,7 +63,7 @@ namespace BriveVel.MessageRule
 
         private void InitializeComponent()
         {
-            this.dataGridViewRules = new DataGridView();
+            this.listBoxRules = new ListBox();
             this.textBoxName = new TextBox();
             this.comboBoxTradingPartner = new ComboBox();
             this.textBoxSubjectEquals = new TextBox();
@@ -83,14 +84,10 @@ namespace BriveVel.MessageRule
             TableLayoutPanel table = new TableLayoutPanel();
             FlowLayoutPanel buttons = new FlowLayoutPanel();
 
-            this.dataGridViewRules.Name = "dataGridViewRules";
-            this.dataGridViewRules.Dock = DockStyle.Left;
-            this.dataGridViewRules.Width = 260;
-            this.dataGridViewRules.ReadOnly = true;
-            this.dataGridViewRules.AllowUserToAddRows = false;
-            this.dataGridViewRules.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            this.dataGridViewRules.MultiSelect = false;
-            this.dataGridViewRules.SelectionChanged += new EventHandler(this.dataGridViewRules_SelectionChanged);
+            this.listBoxRules.Name = "listBoxRules";
+            this.listBoxRules.Dock = DockStyle.Left;
+            this.listBoxRules.Width = 200;
+            this.listBoxRules.SelectedIndexChanged += new EventHandler(this.listBoxRules_SelectedIndexChanged);
             this.textBoxName.Name = "textBoxName";
             this.comboBoxTradingPartner.Name = "comboBoxTradingPartner";
             this.comboBoxTradingPartner.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -151,7 +148,7 @@ namespace BriveVel.MessageRule
             this.CancelButton = this.buttonClose;
             this.ClientSize = new System.Drawing.Size(700, 460);
             this.Controls.Add(table);
-            this.Controls.Add(this.dataGridViewRules);
+            this.Controls.Add(this.listBoxRules);
             this.Controls.Add(buttons);
             this.Name = "MessageRule";
             this.Text = "Message Rules";
@@ -220,10 +217,11 @@ namespace BriveVel.MessageRule
         private void LoadRules()
         {
             DataSet rules = MessageRules.GetMessageRulesDetails();
-            this.dataGridViewRules.DataSource = rules == null ? null : rules.Tables[0];
-            foreach (DataGridViewColumn column in this.dataGridViewRules.Columns)
+            m_rules = rules == null ? new DataTable() : rules.Tables[0];
+            this.listBoxRules.Items.Clear();
+            foreach (DataRow rule in m_rules.Rows)
             {
-                column.Visible = column.Name == "Name" || column.Name == "RuleStatus";
+                this.listBoxRules.Items.Add(rule["Name"].ToString());
             }
         }
 
@@ -255,18 +253,18 @@ namespace BriveVel.MessageRule
                 return;
             FillChoices();
             LoadRules();
-            this.dataGridViewRules.ClearSelection();
+            this.listBoxRules.SelectedIndex = -1;
             ClearFields();
         }
 
         /// <summary>
         /// Shows the selected rule in the fields for editing.
         /// </summary>
-        private void dataGridViewRules_SelectionChanged(object sender, EventArgs e)
+        private void listBoxRules_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (this.dataGridViewRules.SelectedRows.Count == 0 || this.dataGridViewRules.SelectedRows[0].DataBoundItem == null)
+            if (this.listBoxRules.SelectedIndex < 0)
                 return;
-            DataRow rule = ((DataRowView)this.dataGridViewRules.SelectedRows[0].DataBoundItem).Row;
+            DataRow rule = m_rules.Rows[this.listBoxRules.SelectedIndex];
             m_RuleId = Convert.ToInt64(rule["RuleID"]);
             this.textBoxName.Text = rule["Name"].ToString();
             string tradingPartnerId = rule["TradingPartnerID"].ToString();
@@ -286,7 +284,7 @@ namespace BriveVel.MessageRule
 
         private void buttonNew_Click(object sender, EventArgs e)
         {
-            this.dataGridViewRules.ClearSelection();
+            this.listBoxRules.SelectedIndex = -1;
             ClearFields();
         }
 
@@ -321,7 +319,7 @@ namespace BriveVel.MessageRule
             if (rules.SaveMessageRuleDetails())
             {
                 LoadRules();
-                this.dataGridViewRules.ClearSelection();
+                this.listBoxRules.SelectedIndex = -1;
                 ClearFields();
             }
             else
@@ -336,7 +334,7 @@ namespace BriveVel.MessageRule
                 return;
             MessageRules.DeleteMessageRuleByID(m_RuleId);
             LoadRules();
-            this.dataGridViewRules.ClearSelection();
+            this.listBoxRules.SelectedIndex = -1;
             ClearFields();
         }
 

@@ -1,0 +1,383 @@
+using System;
+using System.Data;
+using System.Data.Odbc;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using BriveVel;
+using EDI.Message;
+using MailSettings;
+using Microsoft.Win32;
+using Xunit;
+
+namespace TransactionImporter.Tests
+{
+    /// <summary>
+    /// The EDI mailbox (issue 8) on its own MariaDB database and Debian's mail servers (.ci/run
+    /// starts exim4 on port 25 and dovecot's POP3 on port 110 for the user ediuser): database
+    /// setup, trading partners, mail setup, sending, receiving, drafts, message rules, attachments,
+    /// deleting and the ISM export to the outbox.
+    /// </summary>
+    [Collection("MariaDb")]
+    public class EdiTests : IDisposable
+    {
+        private static readonly string MailHost = Environment.GetEnvironmentVariable("EDI_MAIL_HOST") ?? "127.0.0.1";
+        private const string MailUser = "ediuser";
+        private const string MailPassword = "edipass";
+        private const string Address = "ediuser@edi.test";
+
+        private readonly Fixtures.MariaDb m_Db = new Fixtures.MariaDb();
+
+        public EdiTests()
+        {
+            Pop3MailClient client = Mailbox();
+            for (int i = MessageCount(client); i > 0; i--)
+                client.DeleteEmail(i);
+            client.Disconnect();
+        }
+
+        public void Dispose()
+        {
+            m_Db.Dispose();
+        }
+
+        #region Helpers
+
+        private static Pop3MailClient Mailbox()
+        {
+            Pop3MailClient client = new Pop3MailClient(MailHost, 110, false, MailUser, MailPassword);
+            client.Connect();
+            return client;
+        }
+
+        private static int MessageCount(Pop3MailClient client)
+        {
+            return Convert.ToInt32(client.GetMessageCount().Split(' ')[1]);
+        }
+
+        /// <summary>Waits for the mail server to deliver count messages to the mailbox.</summary>
+        private static int WaitForMail(int count)
+        {
+            int found = 0;
+            for (int i = 0; i < 50 && found < count; i++)
+            {
+                Thread.Sleep(200);
+                Pop3MailClient client = Mailbox();
+                found = MessageCount(client);
+                client.Disconnect();
+            }
+            return found;
+        }
+
+        private static void SaveMailSetup()
+        {
+            MailSetup setup = new MailSetup("POP3", MailHost, MailHost, "110", "25", false, MailUser, Address, MailPassword, false, true, true, 5);
+            setup.IsPasswordRemembered = true;
+            Assert.True(setup.SaveMailSetupDetails());
+        }
+
+        private static T Control<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        private static object Invoke(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        /// <summary>The messages of the folder's statuses, as the mailbox's folders list them.</summary>
+        private static DataRowCollection Inbox() { return new MessageController().ShowMessages(3, 5, 7, 10).Tables[0].Rows; }
+        private static DataRowCollection Outbox() { return new MessageController().ShowMessages(1, 0, 0, 0).Tables[0].Rows; }
+        private static DataRowCollection SentItems() { return new MessageController().ShowMessages(4, 8, 0, 0).Tables[0].Rows; }
+
+        /// <summary>A received message from the address with one attachment, as Receive stores it.</summary>
+        private static int StoreReceived(string from, string subject, string attachName, string content)
+        {
+            EDI.Message.Message message = new EDI.Message.Message();
+            message.MessageDate = DateTime.Now;
+            message.ArchiveDate = DateTime.Now;
+            message.FromAddress = from;
+            message.ToAddress = Address;
+            message.RefMessageId = "1";
+            message.Subject = subject;
+            message.Body = string.Empty;
+            message.Status = ((int)PROCESS_STATUS.READ).ToString();
+            MessageController controller = new MessageController();
+            Assert.True(controller.SaveMessage(message));
+            int id = controller.GetMaxMessageId();
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, content);
+            MailAttachment attachment = new MailAttachment();
+            attachment.MessageID = id;
+            attachment.AttachName = attachName;
+            attachment.AttachFile = file;
+            attachment.Status = message.Status;
+            message.MailAttachment.Add(attachment);
+            Assert.True(controller.SaveAttachment(message));
+            return id;
+        }
+
+        #endregion
+
+        #region Jobs
+
+        [Fact]
+        public void DatabaseSetupCreatesTheTablesAndStoresTheConnection()
+        {
+            string database = "edi_setup_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Assert.True(MySqlSetting.InstallODBCDriver());
+            MySqlSetting dialog = new MySqlSetting();
+            dialog.Show();
+            Control<TextBox>(dialog, "textBoxServer").Text = Fixtures.MariaDb.Server;
+            Control<TextBox>(dialog, "textBoxPort").Text = Fixtures.MariaDb.Port;
+            Control<TextBox>(dialog, "textBoxUserName").Text = Fixtures.MariaDb.User;
+            Control<TextBox>(dialog, "textBoxPassword").Text = Fixtures.MariaDb.Password;
+            Control<TextBox>(dialog, "textBoxDatabase").Text = database;
+            try
+            {
+                using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser())
+                {
+                    Control<Button>(dialog, "buttonOK").PerformClick();
+                    Assert.Empty(closer.Captions);
+                }
+                Assert.Contains("DATABASE=" + database, global::TransactionImporter.TransactionImporter.GetConnectionValueFromReg("MySQLConnectionString"));
+                Assert.Equal(3, Convert.ToInt32(DBConnection.MySqlDataAcess.ExecuteScaler("SELECT COUNT(*) FROM message_status WHERE Name IN ('Draft', 'Received', 'Sent')")));
+                // The EDI tab reads the flag under this key before it opens the mailbox.
+                Assert.Equal("True", Registry.CurrentUser.OpenSubKey("Software\\Weltevia Systems\\DBExist").GetValue("IsDBExist").ToString());
+            }
+            finally
+            {
+                dialog.Close();
+                Fixtures.MariaDb.ServerCommand("DROP DATABASE IF EXISTS `" + database + "`");
+            }
+        }
+
+        [Fact]
+        public void TradingPartnerDialogAddsAPartner()
+        {
+            TradingPartnerDetails.TradingPartnerAddressBook dialog = TradingPartnerDetails.TradingPartnerAddressBook.GetInstance();
+            dialog.Show();
+            Control<ComboBox>(dialog, "comboBoxProtocol").SelectedItem = "POP3";
+            Control<TextBox>(dialog, "textBoxTPName").Text = "Acme";
+            Control<TextBox>(dialog, "textBoxEmailID").Text = Address;
+            Control<Button>(dialog, "buttonSave").PerformClick();
+            Assert.Contains("Acme", Control<ListBox>(dialog, "listBoxTradingPartner").Items.Cast<string>());
+            dialog.Close();
+
+            DataRow partner = TradingPartner.GetTradingPartnerAddressDetails().Tables[0].Rows[0];
+            Assert.Equal(new object[] { "Acme", Address }, partner.ItemArray);
+            Assert.Equal(1, TradingPartner.GetProtocolId("POP3"));
+        }
+
+        [Fact]
+        public void MailSettingsDialogSavesTheSetup()
+        {
+            MailConfigurations.MailConfigurationSettings dialog = MailConfigurations.MailConfigurationSettings.GetInstance();
+            dialog.Show();
+            Control<TextBox>(dialog, "textBoxIncomingServer").Text = MailHost;
+            Control<TextBox>(dialog, "textBoxInPort").Text = "110";
+            Control<TextBox>(dialog, "textBoxOutgoingServer").Text = MailHost;
+            Control<TextBox>(dialog, "textBoxOutPort").Text = "25";
+            Control<TextBox>(dialog, "textBoxUserName").Text = MailUser;
+            Control<TextBox>(dialog, "textBoxEmail").Text = Address;
+            Control<TextBox>(dialog, "textBoxPassword").Text = MailPassword;
+            Control<CheckBox>(dialog, "checkBoxReceive").Checked = true;
+            Control<Button>(dialog, "buttonSave").PerformClick();
+
+            // Outlook reads the row by position: 2 in port, 3 out port, 5 POP3 server, 9 password.
+            object[] setup = MailSetup.GetMailSetupDetails().Tables[0].Rows[0].ItemArray;
+            Assert.Equal(new object[] { 110, 25, MailHost, MailHost, MailUser, Address }, new[] { setup[2], setup[3], setup[5], setup[6], setup[7], setup[8] });
+            // Without "remember password" the password is asked for at each send and receive.
+            Assert.Equal(DBNull.Value, setup[9]);
+        }
+
+        [Fact]
+        public void SendingAMessageMovesItToTheSentItems()
+        {
+            SaveMailSetup();
+            string file = Path.Combine(Path.GetTempPath(), "order-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(file, "Customer,Item,Qty\r\nAcme,Widget,3\r\n");
+            SendMessage message = new SendMessage(file);
+            message.Show();
+            message.textBoxTo.Text = Address;
+            message.textBoxSubject.Text = "Order 42";
+            message.richTextBoxBody.Text = "The order is attached.";
+            using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser())
+            {
+                Control<Button>(message, "buttonSend").PerformClick();
+                Assert.Empty(closer.Captions);
+            }
+
+            DataRow sent = SentItems().Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "Order 42", "Sent" }, new[] { sent["Subject"], sent["Name"] });
+            Assert.Equal("4", MailSetup.GetAttchmentById(Convert.ToInt32(sent["MessageID"])).Tables[0].Rows[0]["Status"].ToString());
+            Assert.Empty(Outbox());
+            Assert.True(File.Exists(file));
+            Assert.Equal(1, WaitForMail(1));
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void ReceivingMailStoresItWithItsAttachmentInTheInbox()
+        {
+            SaveMailSetup();
+            using (System.Net.Mail.MailMessage mail = new System.Net.Mail.MailMessage("partner@edi.test", Address, "Invoice 7", "See attachment"))
+            {
+                mail.Attachments.Add(new System.Net.Mail.Attachment(new MemoryStream(Encoding.ASCII.GetBytes("Customer,Amount\r\nAcme,10\r\n")), "invoice.csv", "text/plain"));
+                new System.Net.Mail.SmtpClient(MailHost, 25).Send(mail);
+            }
+            Assert.Equal(1, WaitForMail(1));
+
+            Outlook outlook = new Outlook("QuickBooks");
+            Invoke(outlook, "POP3ConnectionDetails");
+            new SendRecieveProgress(outlook, "QuickBooks", null, new DefaultAccountSettings(), string.Empty).ShowDialog();
+
+            DataRow received = Inbox().Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "Invoice 7", "Received" }, new[] { received["Subject"], received["Name"] });
+            Assert.Contains("partner@edi.test", received["FromAddress"].ToString());
+            DataRow attachment = MailSetup.GetAttchmentById(Convert.ToInt32(received["MessageID"])).Tables[0].Rows[0];
+            Assert.Equal("invoice.csv", attachment["AttachName"]);
+            Assert.StartsWith("Customer,Amount\r\nAcme,10", Encoding.ASCII.GetString((byte[])attachment["AttachFile"]));
+            // A received message is taken off the server.
+            Assert.Equal(0, WaitForMail(0));
+        }
+
+        [Fact]
+        public void SavingADraftKeepsOneMessageInTheOutbox()
+        {
+            SendMessage message = new SendMessage(0);
+            message.Show();
+            message.textBoxTo.Text = Address;
+            message.textBoxSubject.Text = "Draft";
+            Control<Button>(message, "buttonSaveDraft").PerformClick();
+            // Saving the stored draft again updates it.
+            message = new SendMessage(Convert.ToInt32(Outbox()[0]["MessageID"]));
+            message.Show();
+            message.textBoxTo.Text = Address;
+            message.textBoxSubject.Text = "Draft 2";
+            Control<Button>(message, "buttonSaveDraft").PerformClick();
+
+            DataRow draft = Outbox().Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "Draft 2", "Draft", Address }, new[] { draft["Subject"], draft["Name"], draft["ToAddress"] });
+        }
+
+        [Fact]
+        public void MessageRuleDialogCreatesEditsAndDeletesARule()
+        {
+            BriveVel.MessageRule.MessageRule dialog = BriveVel.MessageRule.MessageRule.GetInstance();
+            dialog.Show();
+            Control<TextBox>(dialog, "textBoxName").Text = "Orders";
+            Control<TextBox>(dialog, "textBoxFileContains").Text = ".csv";
+            Control<ComboBox>(dialog, "comboBoxTransactionType").SelectedItem = "Invoice";
+            Control<ComboBox>(dialog, "comboBoxSuccessStatus").SelectedItem = "Processed";
+            Control<ComboBox>(dialog, "comboBoxErrorStatus").SelectedItem = "Failed";
+            Control<Button>(dialog, "buttonSave").PerformClick();
+            DataRow rule = DBConnection.MySqlDataAcess.ExecuteDataset(SQLQueries.Queries.SQ050).Tables[0].Rows[0];
+            Assert.Equal(new object[] { "Orders", ".csv", "Invoice", "Processed", "Failed" }, new[] { rule["Name"], rule["CondFileMatches"], rule["ActTransType"], rule["OnCompleteStatusID"], rule["OnCompleteErrStatusID"] });
+
+            // Saving the chosen rule unchanged, then renamed, updates it in place.
+            Control<ListBox>(dialog, "listBoxRules").SelectedIndex = 0;
+            Control<Button>(dialog, "buttonSave").PerformClick();
+            Control<ListBox>(dialog, "listBoxRules").SelectedIndex = 0;
+            Control<TextBox>(dialog, "textBoxName").Text = "CSV orders";
+            Control<Button>(dialog, "buttonSave").PerformClick();
+            Assert.Equal("CSV orders", DBConnection.MySqlDataAcess.ExecuteDataset(SQLQueries.Queries.SQ045).Tables[0].Rows.Cast<DataRow>().Single()["Name"]);
+
+            Control<ListBox>(dialog, "listBoxRules").SelectedIndex = 0;
+            Control<Button>(dialog, "buttonDelete").PerformClick();
+            dialog.Close();
+            Assert.Empty(DBConnection.MySqlDataAcess.ExecuteDataset(SQLQueries.Queries.SQ045).Tables[0].Rows);
+        }
+
+        [Fact]
+        public void ViewingAnAttachmentReadsItForItsFolderOnly()
+        {
+            int id = StoreReceived(Address, "Order", "order.csv", "A,B\r\n1,2\r\n");
+            MessageController controller = new MessageController();
+            // The inbox link asks for the inbox statuses, the outbox link for the outbox's.
+            object inbox = Invoke(controller, "GetAttachmentFile", id, "order.csv", 3, 5, 7, 10);
+            RadFormAttachmentViewer viewer = new RadFormAttachmentViewer();
+            viewer.AttachmentContent = Encoding.ASCII.GetString((byte[])inbox);
+            Assert.Equal("A,B\r\n1,2\r\n", viewer.AttachmentContent);
+            Assert.Null(Invoke(controller, "GetAttachmentFile", id, "order.csv", 1, 0, 0, 0));
+        }
+
+        [Fact]
+        public void DeletingAMessageRemovesItAndItsAttachment()
+        {
+            int id = StoreReceived(Address, "Order", "order.csv", "A\r\n");
+            MessageController controller = new MessageController();
+            Assert.True(controller.DeleteSelectedRow(id));
+            Assert.True(controller.DeleteAttachment(id));
+            Assert.Empty(Inbox());
+            Assert.Empty(MailSetup.GetAttchmentById(id).Tables[0].Rows);
+        }
+
+        [Fact]
+        public void IsmExportGoesToTheOutboxWithTheFileAsAttachment()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "OR" + Guid.NewGuid().ToString("N") + ".ism");
+            File.WriteAllText(file, "SO|1|Acme\r\n");
+            Assert.True(EDI.Exports.Exports.ExportISMtoOutBox(file, "0101120000", "Sales Order list update"));
+
+            DataRow message = Outbox().Cast<DataRow>().Single();
+            Assert.Equal("Sales Order list update", message["Subject"]);
+            DataRow attachment = MailSetup.GetAttchmentById(Convert.ToInt32(message["MessageID"])).Tables[0].Rows[0];
+            Assert.Equal("SO|1|Acme\r\n", Encoding.ASCII.GetString((byte[])attachment["AttachFile"]));
+            Assert.False(File.Exists(file));
+            Assert.False(EDI.Exports.Exports.ExportISMtoOutBox(file, "0101120000", "Sales Order list update"));
+        }
+
+        #endregion
+
+        #region Rules and error paths
+
+        [Fact]
+        public void RuleConditionsMatchTheTradingPartnerSubjectAndAttachment()
+        {
+            DBConnection.MySqlDataAcess.ExecuteNonQuery("INSERT INTO trading_partner_schema (TPName, MailProtocolID, EmailID) VALUES ('Acme', 1, '" + Address + "')");
+            string partner = DBConnection.MySqlDataAcess.ExecuteScaler("SELECT TradingPartnerID FROM trading_partner_schema").ToString();
+            EDI.Message.Message message = new EDI.Message.Message();
+            message.FromAddress = "ediuser [" + Address.ToUpper() + "]";
+            message.Subject = "Order 42";
+            MailAttachment attachment = new MailAttachment();
+            attachment.AttachName = "ORDERS.CSV";
+
+            Assert.True(message.IsTradingPartner(partner, "r") && message.IsTradingPartner(string.Empty, "r"));
+            Assert.True(message.IsSubjectMatch("order", "r") && message.IsSubjectEqual("Order 42", "r") && attachment.IsAttachmentMatch(".csv", "r"));
+            Assert.False(message.IsSubjectEqual("order 42", "r"));
+            message.FromAddress = "other [other@edi.test]";
+            Assert.False(message.IsTradingPartner(partner, "r"));
+        }
+
+        [Fact]
+        public void Pop3RefusesAWrongPassword()
+        {
+            Pop3MailClient client = new Pop3MailClient(MailHost, 110, false, MailUser, "wrong");
+            Assert.Throws<EDI.Message.Pop3Exception>(() => client.Connect());
+        }
+
+        [Fact]
+        public void SendingWithoutMailSetupIsRefused()
+        {
+            SendMessage message = new SendMessage(0);
+            message.textBoxTo.Text = Address;
+            Assert.Throws<ArgumentNullException>(() => new Outlook().Send(message));
+        }
+
+        [Fact]
+        public void StorePartnerWithoutFetchedOrdersHasNoLastUpdatedDate()
+        {
+            // Send/Receive then fetches from midnight today instead of from a stored date.
+            DBConnection.MySqlDataAcess.ExecuteNonQuery("INSERT INTO trading_partner_schema (TPName, MailProtocolID) VALUES ('Shop', 5)");
+            DataRow shop = DBConnection.MySqlDataAcess.ExecuteDataset(SQLQueries.Queries.TPWithEBayOSCommerce).Tables[0].Rows[0];
+            Assert.Null(DBConnection.MySqlDataAcess.ExecuteScaler(string.Format(SQLQueries.Queries.TPGetLastUpdatedDate, shop[0])));
+        }
+
+        #endregion
+    }
+}
