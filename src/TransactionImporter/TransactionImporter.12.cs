@@ -108,7 +108,8 @@ namespace TransactionImporter
         /// OK of the export format group. EDI Outbox and Shipping Request need no file:
         /// backgroundWorkerExportData builds and sends them. Every other format asks for the file
         /// in saveExportedDialog, whose FileOk writes it: ExportTransactions for the ticked rows of
-        /// the result grid, or GenerateISM for an ISIS file from MYOB.
+        /// the result grid, or GenerateISM for an ISIS file from MYOB; an ISIS file then goes to
+        /// the worker as well.
         /// </summary>
         private void buttonOK_Click(object sender, EventArgs e)
         {
@@ -120,12 +121,7 @@ namespace TransactionImporter
             selectedExportFormat = comboBoxExportFormat.SelectedItem.ToString();
             if (selectedExportFormat.Equals("EDI Outbox") || selectedExportFormat.Equals("Shipping Request"))
             {
-                if (!backgroundWorkerExportData.IsBusy)
-                {
-                    toolStripProgressBarIndicator.Visible = true;
-                    backgroundWorkerExportData.RunWorkerAsync();
-                    BriveVel.CommonUtilities.ShowSplash("Exporting the records", true);
-                }
+                StartExportWorker();
                 return;
             }
             // Only the ticked rows (the check box column at index 0) are exported, in the order
@@ -162,7 +158,25 @@ namespace TransactionImporter
                 saveExportedDialog.FileOk += new CancelEventHandler(GenerateISM);
             else
                 saveExportedDialog.FileOk += new CancelEventHandler(ExportTransactions);
-            saveExportedDialog.ShowDialog();
+            // An ISIS file saved to disk is also put in the EDI outbox by the export worker, which
+            // records the last export date.
+            if (saveExportedDialog.ShowDialog() == DialogResult.OK && selectedExportFormat.Equals("ISIS Format"))
+            {
+                StartExportWorker();
+            }
+        }
+
+        /// <summary>
+        /// Runs backgroundWorkerExportData behind the splash, unless it is already running.
+        /// </summary>
+        private void StartExportWorker()
+        {
+            if (!backgroundWorkerExportData.IsBusy)
+            {
+                toolStripProgressBarIndicator.Visible = true;
+                backgroundWorkerExportData.RunWorkerAsync();
+                BriveVel.CommonUtilities.ShowSplash("Exporting the records", true);
+            }
         }
         #endregion
 

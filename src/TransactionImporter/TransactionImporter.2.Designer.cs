@@ -25,6 +25,10 @@ namespace TransactionImporter
 			string custEditSequence = string.Empty;
 			// Assing the mappings to the object...
 			BriveVel.UserMappings usrMapp = new BriveVel.UserMappingsCollection().GetUserMapping(MapsNames);
+			// MapsNames holds the selected mapping's name on the import button path and the
+			// transaction type on the mail rule path, so the type comes from the mapping when one
+			// is found.
+			string importType = usrMapp != null ? usrMapp.ImType : MapsNames;
 			EDI.Message.MessageController messageController = new EDI.Message.MessageController();
 			string appStartPath = Application.StartupPath;
 			BriveVel.CommonUtilities.WriteErrorLog("Transaction Type : " + MapsNames);
@@ -51,7 +55,7 @@ namespace TransactionImporter
 
 					// Check which transaction type to import...
 					#region import journal
-					if (usrMapp.ImType == BriveVel.ImportType.Journal.ToString())
+					if (importType == BriveVel.ImportType.Journal.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -151,7 +155,7 @@ namespace TransactionImporter
 										}
 										else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 										{
-											strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + journalAdd.RefNumber + " Skipped.");
+											strBuilder.Append("The " + importType + " with Ref Number " + journalAdd.RefNumber + " Skipped.");
 											strBuilder.AppendLine();
 											strBuilder.AppendLine();
 											Skip++;
@@ -173,7 +177,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import Estimate
-					if (usrMapp.ImType == BriveVel.ImportType.Estimate.ToString())
+					if (importType == BriveVel.ImportType.Estimate.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -263,7 +267,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + estimateAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + estimateAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -342,7 +346,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region ImportInvoice
-					if (usrMapp.ImType == BriveVel.ImportType.Invoice.ToString())
+					if (importType == BriveVel.ImportType.Invoice.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -433,7 +437,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + invoiceAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + invoiceAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -511,7 +515,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import SalesOrder
-					if (usrMapp.ImType == BriveVel.ImportType.SalesOrder.ToString())
+					if (importType == BriveVel.ImportType.SalesOrder.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -601,7 +605,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + receiptAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + receiptAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -680,7 +684,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import salesReceipt
-					if (usrMapp.ImType == BriveVel.ImportType.SalesReceipt.ToString())
+					if (importType == BriveVel.ImportType.SalesReceipt.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -771,7 +775,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + receiptAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + receiptAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -849,7 +853,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import Bill
-					if (usrMapp.ImType == BriveVel.ImportType.Bill.ToString())
+					if (importType == BriveVel.ImportType.Bill.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -939,7 +943,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + billAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + billAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -960,7 +964,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import VendorCredit
-					if (usrMapp.ImType == BriveVel.ImportType.VendorCredits.ToString())
+					if (importType == BriveVel.ImportType.VendorCredits.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1051,7 +1055,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + vendorCreditAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + vendorCreditAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -1072,7 +1076,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import TimeTracking
-					if (usrMapp.ImType == BriveVel.ImportType.TimeTracking.ToString())
+					if (importType == BriveVel.ImportType.TimeTracking.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1135,7 +1139,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import CreditMemo
-					if (usrMapp.ImType == BriveVel.ImportType.CreditMemo.ToString())
+					if (importType == BriveVel.ImportType.CreditMemo.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1225,7 +1229,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + CreditMemoAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + CreditMemoAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -1246,7 +1250,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import Deposit
-					if (usrMapp.ImType == BriveVel.ImportType.Deposit.ToString())
+					if (importType == BriveVel.ImportType.Deposit.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1309,7 +1313,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import Check
-					if (usrMapp.ImType == BriveVel.ImportType.Check.ToString())
+					if (importType == BriveVel.ImportType.Check.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1399,7 +1403,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + chequeAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + chequeAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -1491,7 +1495,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import CreditCardCharge
-					if (usrMapp.ImType == BriveVel.ImportType.CreditCardCharge.ToString())
+					if (importType == BriveVel.ImportType.CreditCardCharge.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1582,7 +1586,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + creditCardChargeAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + creditCardChargeAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -1603,7 +1607,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region import CreditCardCredit
-					if (usrMapp.ImType == BriveVel.ImportType.CreditCardCredit.ToString())
+					if (importType == BriveVel.ImportType.CreditCardCredit.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1694,7 +1698,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + CreditCardCreditAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + CreditCardCreditAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -1716,7 +1720,7 @@ namespace TransactionImporter
 					#endregion
 
 					#region import ReceivePayment
-					if (usrMapp.ImType == BriveVel.ImportType.ReceivePayment.ToString())
+					if (importType == BriveVel.ImportType.ReceivePayment.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1807,7 +1811,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + receivePaymentAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + receivePaymentAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -1829,7 +1833,7 @@ namespace TransactionImporter
 					#endregion
 
 					#region import BillPaymentCreditCard
-					if (usrMapp.ImType == BriveVel.ImportType.BillPaymentCreditCard.ToString())
+					if (importType == BriveVel.ImportType.BillPaymentCreditCard.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -1920,7 +1924,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + billPaymentCreditCardAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + billPaymentCreditCardAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -1942,7 +1946,7 @@ namespace TransactionImporter
 					#endregion
 
 					#region ImportBillPaymentCheck
-					if (usrMapp.ImType == BriveVel.ImportType.BillPaymentCheck.ToString())
+					if (importType == BriveVel.ImportType.BillPaymentCheck.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2033,7 +2037,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + billPaymentChequeAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + billPaymentChequeAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -2055,7 +2059,7 @@ namespace TransactionImporter
 					#endregion
 
 					#region ImportPriceLevel
-					if (usrMapp.ImType == BriveVel.ImportType.PriceLevel.ToString())
+					if (importType == BriveVel.ImportType.PriceLevel.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2141,7 +2145,7 @@ namespace TransactionImporter
 									}
 									else if (listNameExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + priceLevelAdd.Name + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + priceLevelAdd.Name + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -2163,7 +2167,7 @@ namespace TransactionImporter
 					#endregion
 					#region ImportInventoryAdjustment
 					#region import Inventory adjustment
-					if (usrMapp.ImType == BriveVel.ImportType.InventoryAdjustment.ToString())
+					if (importType == BriveVel.ImportType.InventoryAdjustment.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2253,7 +2257,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + inventoryAdjustmentAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + inventoryAdjustmentAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -2275,7 +2279,7 @@ namespace TransactionImporter
 					#endregion
 					#endregion
 					#region import PurchaseOrder
-					if (usrMapp.ImType == BriveVel.ImportType.PurchaseOrder.ToString())
+					if (importType == BriveVel.ImportType.PurchaseOrder.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2365,7 +2369,7 @@ namespace TransactionImporter
 									}
 									else if (listRefNoExistsInQuickBooks.Count > 0 && radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + purchaseOrderAdd.RefNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + purchaseOrderAdd.RefNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -2429,7 +2433,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import Customer
-					if (usrMapp.ImType == BriveVel.ImportType.Customer.ToString())
+					if (importType == BriveVel.ImportType.Customer.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2495,7 +2499,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -2515,7 +2519,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import Vendor
-					if (usrMapp.ImType == BriveVel.ImportType.Vendor.ToString())
+					if (importType == BriveVel.ImportType.Vendor.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2581,7 +2585,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -2601,7 +2605,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import Employee
-					if (usrMapp.ImType == BriveVel.ImportType.Employee.ToString())
+					if (importType == BriveVel.ImportType.Employee.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2667,7 +2671,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -2687,7 +2691,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemDiscount
-					if (usrMapp.ImType == BriveVel.ImportType.ItemDiscount.ToString())
+					if (importType == BriveVel.ImportType.ItemDiscount.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2753,7 +2757,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -2773,7 +2777,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemFixedAsset
-					if (usrMapp.ImType == BriveVel.ImportType.ItemFixedAsset.ToString())
+					if (importType == BriveVel.ImportType.ItemFixedAsset.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2839,7 +2843,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -2859,7 +2863,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemGroup
-					if (usrMapp.ImType == BriveVel.ImportType.ItemGroup.ToString())
+					if (importType == BriveVel.ImportType.ItemGroup.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -2925,7 +2929,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -2945,7 +2949,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemInventory
-					if (usrMapp.ImType == BriveVel.ImportType.ItemInventory.ToString())
+					if (importType == BriveVel.ImportType.ItemInventory.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3011,7 +3015,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -3031,7 +3035,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemInventoryAssembly
-					if (usrMapp.ImType == BriveVel.ImportType.ItemInventoryAssembly.ToString())
+					if (importType == BriveVel.ImportType.ItemInventoryAssembly.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3097,7 +3101,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -3117,7 +3121,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemNonInventory
-					if (usrMapp.ImType == BriveVel.ImportType.ItemNonInventory.ToString())
+					if (importType == BriveVel.ImportType.ItemNonInventory.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3183,7 +3187,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -3203,7 +3207,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemOtherCharge
-					if (usrMapp.ImType == BriveVel.ImportType.ItemOtherCharge.ToString())
+					if (importType == BriveVel.ImportType.ItemOtherCharge.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3269,7 +3273,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -3289,7 +3293,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemPayment
-					if (usrMapp.ImType == BriveVel.ImportType.ItemPayment.ToString())
+					if (importType == BriveVel.ImportType.ItemPayment.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3355,7 +3359,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -3375,7 +3379,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemSalesTaxGroup
-					if (usrMapp.ImType == BriveVel.ImportType.ItemSalesTaxGroup.ToString())
+					if (importType == BriveVel.ImportType.ItemSalesTaxGroup.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3441,7 +3445,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -3461,7 +3465,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemService
-					if (usrMapp.ImType == BriveVel.ImportType.ItemService.ToString())
+					if (importType == BriveVel.ImportType.ItemService.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3527,7 +3531,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -3547,7 +3551,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemSubtotal
-					if (usrMapp.ImType == BriveVel.ImportType.ItemSubtotal.ToString())
+					if (importType == BriveVel.ImportType.ItemSubtotal.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3613,7 +3617,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Name " + fullName + " Skipped.");
+										strBuilder.Append("The " + importType + " with Name " + fullName + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -3633,7 +3637,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import ItemReceipt
-					if (usrMapp.ImType == BriveVel.ImportType.ItemReceipt.ToString())
+					if (importType == BriveVel.ImportType.ItemReceipt.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3701,7 +3705,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + refNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + refNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -3721,7 +3725,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import TransferInventory
-					if (usrMapp.ImType == BriveVel.ImportType.TransferInventory.ToString())
+					if (importType == BriveVel.ImportType.TransferInventory.ToString())
 					{
 						string appPath = string.Empty;
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
@@ -3789,7 +3793,7 @@ namespace TransactionImporter
 									}
 									else if (radioButtonSkip.Checked)
 									{
-										strBuilder.Append("The " + usrMapp.ImType + " with Ref Number " + refNumber + " Skipped.");
+										strBuilder.Append("The " + importType + " with Ref Number " + refNumber + " Skipped.");
 										strBuilder.AppendLine();
 										strBuilder.AppendLine();
 										Skip++;
@@ -3822,7 +3826,7 @@ namespace TransactionImporter
 						chkSkipValue = true;
 					m_MYOBSettings = m_MYOBSettings.GetMYOBAccountsSettings();
 					#region Import MYOB Quote
-					if (usrMapp.ImType == BriveVel.MYOBImportType.MYOBQuote.ToString())
+					if (importType == BriveVel.MYOBImportType.MYOBQuote.ToString())
 					{
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
 						strBuilder.AppendLine();
@@ -3919,7 +3923,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import MYOB Order
-					if (usrMapp.ImType == BriveVel.MYOBImportType.MYOBOrder.ToString())
+					if (importType == BriveVel.MYOBImportType.MYOBOrder.ToString())
 					{
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
 						strBuilder.AppendLine();
@@ -4022,7 +4026,7 @@ namespace TransactionImporter
 					}
 					#endregion
 					#region Import MYOB Invoice
-					if (usrMapp.ImType == BriveVel.MYOBImportType.MYOBInvoice.ToString())
+					if (importType == BriveVel.MYOBImportType.MYOBInvoice.ToString())
 					{
 						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
 						strBuilder.AppendLine();

@@ -290,6 +290,8 @@ namespace TransactionImporter
                         }
                     }
 
+                    // A new message (id 0) is stored first, so the sent mail is kept in Sent Items.
+                    objSendMessage.SaveToOutbox();
                     if (objOutlook.Send(objSendMessage))
                     {
                         MessageBox.Show("Message sent.",
