@@ -369,7 +369,14 @@ namespace BriveVel
                 "<ModTimeTo>" + DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'.000Z'") + "</ModTimeTo>" +
                 "<OrderRole>Seller</OrderRole><OrderStatus>Completed</OrderStatus></GetOrdersRequest>";
             byte[] body = Encoding.UTF8.GetBytes(request);
-            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(eBayType.Equals("SandBox") ? "https://api.sandbox.ebay.com/ws/api.dll" : "https://api.ebay.com/ws/api.dll");
+            // The appSettings key eBayTradingApiUrl names the Trading API endpoint; without it the
+            // eBay type picks eBay's sandbox or production host.
+            string url = System.Configuration.ConfigurationManager.AppSettings["eBayTradingApiUrl"];
+            if (string.IsNullOrEmpty(url))
+            {
+                url = eBayType.Equals("SandBox") ? "https://api.sandbox.ebay.com/ws/api.dll" : "https://api.ebay.com/ws/api.dll";
+            }
+            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
             webRequest.Method = "POST";
             webRequest.ContentType = "text/xml";
             webRequest.ContentLength = body.Length;
@@ -491,7 +498,7 @@ namespace BriveVel
         /// <summary>
         /// Text of the node at path below node, or an empty string when there is none.
         /// </summary>
-        public static string NodeText(XmlNode node, string path, XmlNamespaceManager ns)
+        private static string NodeText(XmlNode node, string path, XmlNamespaceManager ns)
         {
             XmlNode child = node == null ? null : node.SelectSingleNode(path, ns);
             return child == null ? string.Empty : child.InnerText;

@@ -740,10 +740,6 @@ namespace BriveVel
         public static string GetLogDirectory()
         {
             string logDirectory = GetAppSettingValue("LOGS");
-            if (string.IsNullOrEmpty(logDirectory))
-            {
-                logDirectory = Path.DirectorySeparatorChar + "LOGS";
-            }
             if (logDirectory.StartsWith("\\") || logDirectory.StartsWith("/"))
             {
                 logDirectory = GetSharedPath(Application.StartupPath + Path.DirectorySeparatorChar + logDirectory.Substring(1));

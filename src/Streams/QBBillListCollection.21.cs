@@ -17,10 +17,6 @@ namespace Streams
     public partial class QBBillListCollection : Collection<BillList>
     {
         /// <summary>
-        /// Raw response text of the last non-empty query, kept after the parsed document is emptied
-        /// at the end of the method.
-        /// </summary>
-        /// <summary>
         /// Queries bills whose reference numbers fall between FromRefnum and ToRefnum and that
         /// match PaidStatus, then adds one BillList per bill element. Returns this collection, or
         /// null if loading was cancelled. On cancellation the bills already added stay in the

@@ -17,9 +17,6 @@ namespace Streams
     public partial class QBBillListCollection : Collection<BillList>
     {
         /// <summary>
-        /// Keeps the raw response of the last non-empty load.
-        /// </summary>
-        /// <summary>
         /// This function is used to get the list of Bill from Quickbook.
         /// And parse the Bill xml data using the Bill list class.
         /// Then the parsed Bill list is returned to the caller.

@@ -14,9 +14,6 @@ namespace Streams
     public partial class QBCheckListCollection : Collection<CheckList>
     {
         /// <summary>
-        /// Raw response text from the last non-empty query, kept alongside the parsed records.
-        /// </summary>
-        /// <summary>
         /// Runs a CheckQueryRq for the date range and payee filter, then builds one CheckList per
         /// CheckRet element. It returns null if loading is cancelled part way, and returns this
         /// collection unchanged if the response is empty.

@@ -13,9 +13,6 @@ namespace Streams
     public partial class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
     {
         /// <summary>
-        /// Holds the raw XML text of the last non-empty response that was parsed.
-        /// </summary>
-        /// <summary>
         /// Method to parse CreditCardChargeList XML response.
         /// </summary>
         /// <param name="QBFileName">Name of the company file.</param>

@@ -17,10 +17,6 @@ namespace Streams
     public partial class QBCreditCardChargeListCollection : Collection<CreditCardChargeList>
     {
         /// <summary>
-        /// Raw response text from the most recent successful load; it is only overwritten when the
-        /// response is non-empty.
-        /// </summary>
-        /// <summary>
         /// Populates the credit card charge list from QuickBooks.
         /// </summary>
         /// <returns></returns>

@@ -14,9 +14,6 @@ namespace Streams
     public partial class QBCreditMemoListCollection : Collection<CreditMemoList>
     {
         /// <summary>
-        /// Holds the text of the last non-empty response read by this instance.
-        /// </summary>
-        /// <summary>
         /// Queries credit memos for the given date or reference range and customer filter, then
         /// builds one record per memo with header, addresses, totals and line details. Returns null
         /// if the user cancels while memos are being read.

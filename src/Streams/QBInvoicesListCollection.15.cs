@@ -13,10 +13,6 @@ namespace Streams
     public partial class QBInvoicesListCollection : System.Collections.ObjectModel.Collection<InvoicesList>
     {
         /// <summary>
-        /// Holds the raw XML text of the last non-empty response. It is left unchanged when the
-        /// response is empty.
-        /// </summary>
-        /// <summary>
         /// Queries the company file for invoices with the given paid status and parses each
         /// InvoiceRet element into an InvoicesList. It returns this collection when it finishes, or
         /// null if the user cancels the background load partway through. Records already added

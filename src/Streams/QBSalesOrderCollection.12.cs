@@ -15,10 +15,6 @@ namespace Streams
     public partial class QBSalesOrderCollection : Collection<SalesOrderList>
     {
         /// <summary>
-        /// Keeps the raw response text of the most recent non-empty query, so it can be read after
-        /// the collection has been built.
-        /// </summary>
-        /// <summary>
         /// Queries sales orders in the given date and reference-number range and adds one
         /// SalesOrderList per returned order. It returns this collection, or null if the background
         /// loader asks to cancel partway through. Records added before the cancel stay in the

@@ -15,10 +15,6 @@ namespace Streams
     public partial class QBSalesOrderCollection : Collection<SalesOrderList>
     {
         /// <summary>
-        /// Raw response text from the last query that returned data. It is kept after the parsed
-        /// document is cleared.
-        /// </summary>
-        /// <summary>
         /// NAME : PopulateSalesOrderList
         /// PURPOSE : Populate Sales Order list
         /// </summary>

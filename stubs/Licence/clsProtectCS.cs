@@ -150,10 +150,10 @@ public static class clsProtectCS
         return false;
     }
 
-    /// <summary>Ends the program.</summary>
+    /// <summary>Ends the program, with a non-zero exit code: it did not run.</summary>
     public static void LPEndApplication()
     {
-        Environment.Exit(0);
+        Environment.Exit(1);
     }
 
     #endregion

@@ -98,7 +98,7 @@ namespace Interop.QBXMLRP2
             }
             if (missing != null)
             {
-                QBXMLMessage.SetStatus(response, 500, "The query request has not been fully completed. There was a required element (\"" + missing + "\") that could not be found in QuickBooks.");
+                QBXMLMessage.SetStatus(response, 500, "The company file has no record \"" + missing + "\" named in the query; the records it has are returned.");
             }
             else if (found.Count == 0)
             {
