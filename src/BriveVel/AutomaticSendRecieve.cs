@@ -365,8 +365,8 @@ namespace BriveVel
             string request = "<?xml version=\"1.0\" encoding=\"utf-8\"?>" +
                 "<GetOrdersRequest xmlns=\"urn:ebay:apis:eBLBaseComponents\">" +
                 "<RequesterCredentials><eBayAuthToken>" + System.Security.SecurityElement.Escape(eBayToken) + "</eBayAuthToken></RequesterCredentials>" +
-                "<ModTimeFrom>" + from.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss'.000Z'") + "</ModTimeFrom>" +
-                "<ModTimeTo>" + DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'.000Z'") + "</ModTimeTo>" +
+                "<ModTimeFrom>" + from.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss'.000Z'", System.Globalization.CultureInfo.InvariantCulture) + "</ModTimeFrom>" +
+                "<ModTimeTo>" + DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'.000Z'", System.Globalization.CultureInfo.InvariantCulture) + "</ModTimeTo>" +
                 "<OrderRole>Seller</OrderRole><OrderStatus>Completed</OrderStatus></GetOrdersRequest>";
             byte[] body = Encoding.UTF8.GetBytes(request);
             // The appSettings key eBayTradingApiUrl names the Trading API endpoint; without it the

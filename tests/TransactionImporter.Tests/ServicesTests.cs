@@ -80,6 +80,43 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void MonitorEBayPassStoresTheStandInsNewOrderAsAMessage()
+        {
+            // The Trading API stand-in at the tests' eBayTradingApiUrl, with an order changed before
+            // the partner's last fetch and one changed since.
+            Stubs.eBay.eBayServer eBay = new Stubs.eBay.eBayServer("http://127.0.0.1:8089/", "seller-token");
+            eBay.AddOrder(new Stubs.eBay.eBayServer.Order { OrderID = "110-1", LastModifiedTime = DateTime.Now.AddHours(-2) });
+            Stubs.eBay.eBayServer.Order order = new Stubs.eBay.eBayServer.Order { OrderID = "110-2", BuyerUserID = "annlee", Name = "Ann Lee", Total = 25, LastModifiedTime = DateTime.Now.AddMinutes(-1) };
+            order.Lines.Add(new Stubs.eBay.eBayServer.OrderLine { ItemID = "3301", SKU = "W-1", Title = "Widget", QuantityPurchased = 2, TransactionPrice = 10 });
+            eBay.AddOrder(order);
+            eBay.Start();
+            try
+            {
+                using (Fixtures.MariaDb database = new Fixtures.MariaDb())
+                {
+                    string program = database.ConnectionString;
+                    // The eBay trading partner as the trading partner dialog keeps it, fetched an hour ago.
+                    Execute(program, "INSERT INTO trading_partner_schema (TPName, MailProtocolID, eBayAuthToken, LastUpdatedDate) VALUES ('Seller', 4, 'seller-token', NOW() - INTERVAL 1 HOUR)");
+
+                    // The timer's first pass picks the eBay trading partner, the next one fetches.
+                    Monitor.eBay service = new Monitor.eBay(program);
+                    MethodInfo pass = typeof(Monitor.eBay).GetMethod("DoWork", BindingFlags.NonPublic | BindingFlags.Instance);
+                    pass.Invoke(service, new object[] { null });
+                    pass.Invoke(service, new object[] { null });
+
+                    Assert.Equal("Order 110-2|10", Scalar(program, "SELECT GROUP_CONCAT(CONCAT(Subject, '|', Status)) FROM message_schema"));
+                    string attachment = Scalar(program, "SELECT CAST(AttachFile AS CHAR) FROM mail_attachment");
+                    Assert.StartsWith("eBay|Seller|110-2\neBay1|110-2|annlee|110-2|", attachment);
+                    Assert.EndsWith("\neBay2|110-2|3301|W-1|Widget|2|10.00\n", attachment);
+                }
+            }
+            finally
+            {
+                eBay.Stop();
+            }
+        }
+
+        [Fact]
         public void MessageMonitoringServiceGoesOnAfterAFailedPass()
         {
             // The source leaves the polled folder and the log path empty: every pass fails, and so
