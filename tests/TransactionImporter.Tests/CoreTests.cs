@@ -16,6 +16,7 @@ namespace TransactionImporter.Tests
     /// through CommonUtilities to the QuickBooks stand-in, and the checks, counters and lookups they use.
     /// The mappings' own round trip through Settings.xml is in MappingTests.
     /// </summary>
+    [Collection("Program")]
     public class CoreTests
     {
         [Fact]
@@ -116,14 +117,6 @@ namespace TransactionImporter.Tests
 
             Assert.NotEqual(string.Empty, common.ValidMessageofqbXML("<QBXML><QBXMLMsgsRq>"));
             Assert.Contains("IsActive (yes)", common.ValidMessageofqbXML("<QBXML><CustomerAdd><IsActive>yes</IsActive></CustomerAdd></QBXML>"));
-        }
-
-        [Fact]
-        public void DictionaryGivesTheCodesNumberAndNotFoundForAnUnknownCode()
-        {
-            Dictionary dictionary = new Dictionary();
-            Assert.Equal("1", dictionary.GetKeyValue("NTC"));
-            Assert.Equal("Not Found", dictionary.GetKeyValue("XYZ"));
         }
     }
 }

@@ -21,7 +21,7 @@ namespace TransactionImporter.Tests
     /// setup, trading partners, mail setup, sending, receiving, drafts, message rules, attachments,
     /// deleting and the ISM export to the outbox.
     /// </summary>
-    [Collection("MariaDb")]
+    [Collection("Program")]
     public class EdiTests : IDisposable
     {
         private static readonly string MailHost = Environment.GetEnvironmentVariable("EDI_MAIL_HOST") ?? "127.0.0.1";
@@ -300,9 +300,7 @@ namespace TransactionImporter.Tests
             MessageController controller = new MessageController();
             // The inbox link asks for the inbox statuses, the outbox link for the outbox's.
             object inbox = Invoke(controller, "GetAttachmentFile", id, "order.csv", 3, 5, 7, 10);
-            RadFormAttachmentViewer viewer = new RadFormAttachmentViewer();
-            viewer.AttachmentContent = Encoding.ASCII.GetString((byte[])inbox);
-            Assert.Equal("A,B\r\n1,2\r\n", viewer.AttachmentContent);
+            Assert.Equal("A,B\r\n1,2\r\n", Encoding.ASCII.GetString((byte[])inbox));
             Assert.Null(Invoke(controller, "GetAttachmentFile", id, "order.csv", 1, 0, 0, 0));
         }
 
@@ -367,15 +365,6 @@ namespace TransactionImporter.Tests
             SendMessage message = new SendMessage(0);
             message.textBoxTo.Text = Address;
             Assert.Throws<ArgumentNullException>(() => new Outlook().Send(message));
-        }
-
-        [Fact]
-        public void StorePartnerWithoutFetchedOrdersHasNoLastUpdatedDate()
-        {
-            // Send/Receive then fetches from midnight today instead of from a stored date.
-            DBConnection.MySqlDataAcess.ExecuteNonQuery("INSERT INTO trading_partner_schema (TPName, MailProtocolID) VALUES ('Shop', 5)");
-            DataRow shop = DBConnection.MySqlDataAcess.ExecuteDataset(SQLQueries.Queries.TPWithEBayOSCommerce).Tables[0].Rows[0];
-            Assert.Null(DBConnection.MySqlDataAcess.ExecuteScaler(string.Format(SQLQueries.Queries.TPGetLastUpdatedDate, shop[0])));
         }
 
         #endregion

@@ -20,6 +20,7 @@ namespace TransactionImporter.Tests
     /// QuickBooks stand-in, its table from GenerateExportData, the files from ExportQuickBooksData and
     /// the ISM generators; then the filters they rest on. The company (ExportCompany) is made once.
     /// </summary>
+    [Collection("Program")]
     public class ExportTests : IClassFixture<ExportTests.ExportCompany>, IDisposable
     {
         private readonly string m_File;

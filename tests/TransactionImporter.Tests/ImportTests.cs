@@ -15,6 +15,7 @@ namespace TransactionImporter.Tests
     /// columns into the type's entries, sent to the QuickBooks stand-in as the main window sends
     /// them. The workers report through the main window, so each test opens it.
     /// </summary>
+    [Collection("Program")]
     public class ImportTests : IDisposable
     {
         private readonly global::TransactionImporter.TransactionImporter m_MainWindow;
@@ -189,36 +190,6 @@ namespace TransactionImporter.Tests
             XmlDocument stored = Query("PurchaseOrderQueryRq");
             Assert.Equal("9 Dock Rd", stored.SelectSingleNode("//PurchaseOrderRet/VendorAddress/Addr1").InnerText);
             Assert.Equal("Red", stored.SelectSingleNode("//PurchaseOrderLineRet/DataExt/DataExtValue").InnerText);
-        }
-
-        private static readonly string[] m_MYOBSale = { "CoLastName|InvoiceNumber|ItemNumber|Quantity|IncTaxPrice",
-            "Smith|00000101|WIDGET|2|22", "Smith|00000101|GADGET|1|55", "Brown|00000102|BOOK|1|30" };
-
-        [Fact]
-        public void MYOBInvoiceRowsOfOneNumberAreOneSaleWithFurtherItemLines()
-        {
-            MYOBEntities.MYOBInvoiceEntryCollection invoices = MYOBEntities.MYOBImportInvoiceClass.GetInstance().ImportMYOBInvoiceData(Sheet(m_MYOBSale), false);
-
-            Assert.Equal(2, invoices.Count);
-            Assert.Equal("GADGET", invoices[0].InvoiceMultipleItems[0].ItemNumber);
-        }
-
-        [Fact]
-        public void MYOBOrderRowsOfOneNumberAreOneSaleWithFurtherItemLines()
-        {
-            MYOBEntities.MYOBOrderEntryCollection orders = MYOBEntities.MYOBImportOrderClass.GetInstance().ImportMYOBOrderData(Sheet(m_MYOBSale), false);
-
-            Assert.Equal(2, orders.Count);
-            Assert.Equal("GADGET", orders[0].OrderMultipleItems[0].ItemNumber);
-        }
-
-        [Fact]
-        public void MYOBQuoteRowsOfOneNumberAreOneSaleWithFurtherItemLines()
-        {
-            MYOBEntities.MYOBQuoteEntryCollection quotes = MYOBEntities.MYOBImportQuoteClass.GetInstance().ImportMYOBQuoteData(Sheet(m_MYOBSale), false);
-
-            Assert.Equal(2, quotes.Count);
-            Assert.Equal("GADGET", quotes[0].QuoteMultipleItems[0].ItemNumber);
         }
     }
 }

@@ -11,6 +11,7 @@ namespace TransactionImporter.Tests
     /// Mappings kept in Settings.xml beside the program, saved and removed as the mapping dialog does it.
     /// Each test uses names of its own and removes them again.
     /// </summary>
+    [Collection("Program")]
     public class MappingTests
     {
         private readonly string m_Name = "core-" + Guid.NewGuid().ToString("N");

@@ -12,7 +12,7 @@ namespace TransactionImporter.Tests
     /// file import tab and of the EDI inbox into the IMPORT_* tables, and the MYOB lists as ISM
     /// files. Each test works on its own copy of the stand-in's company file.
     /// </summary>
-    [Collection("MYOB")]
+    [Collection("Program")]
     public class MyobTests : IDisposable
     {
         private readonly Fixtures.MyobCompany m_Company = new Fixtures.MyobCompany();

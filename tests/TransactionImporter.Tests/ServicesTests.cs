@@ -11,6 +11,7 @@ namespace TransactionImporter.Tests
     /// <summary>
     /// The separate service programs (issue 10) and the TnT courier proxy.
     /// </summary>
+    [Collection("Program")]
     public class ServicesTests
     {
         [Fact]

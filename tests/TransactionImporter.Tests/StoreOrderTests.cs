@@ -13,7 +13,7 @@ namespace TransactionImporter.Tests
     /// inbox, parsed by the store's importer into a QuickBooks sales receipt, invoice or sales order
     /// (the QuickBooks stand-in) or into a MYOB sale (the MYOB stand-in), as the inbox's menu does.
     /// </summary>
-    [Collection("MYOB")]
+    [Collection("Program")]
     public class StoreOrderTests : IDisposable
     {
         private readonly string m_CompanyFile = Path.Combine(Path.GetTempPath(), "store-" + Guid.NewGuid().ToString("N") + ".qbw");
