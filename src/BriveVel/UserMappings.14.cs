@@ -359,15 +359,15 @@ namespace BriveVel
         }
 
         /// <summary>
-        /// Appends one mapping entry: its name, ImportType and MappingType, then one element per
-        /// field holding the field's value.
+        /// Appends one mapping entry: its name, MappingType (the second child, which the message
+        /// rules read) and ImportType, then one element per field holding the field's value.
         /// </summary>
         private void AddEntry(XmlDocument doc, XmlNode section, string nameElement, string mappingType, NameValueCollection values)
         {
             XmlElement entry = doc.CreateElement("mapping");
             entry.AppendChild(doc.CreateElement(nameElement)).InnerText = m_Name;
-            entry.AppendChild(doc.CreateElement("ImportType")).InnerText = this.ImType;
             entry.AppendChild(doc.CreateElement("MappingType")).InnerText = mappingType;
+            entry.AppendChild(doc.CreateElement("ImportType")).InnerText = this.ImType;
             for (int i = 0; i < values.Count; i++)
             {
                 XmlElement field = doc.CreateElement(values.GetKey(i));

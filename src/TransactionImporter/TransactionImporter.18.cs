@@ -574,10 +574,9 @@ namespace TransactionImporter
                                 // today.
                                 Lastupdatedate = DateTime.Now.ToString("yyyy-MM-dd");
 
-                                // In this branch the eBay importer is chosen for type code "5",
-                                // while the branch above with a stored date uses "4"; every other
-                                // code goes to OsCommerce.
-                                if (ds.Tables[0].Rows[i][2].ToString() == "5")
+                                // Type code "4" goes to the eBay importer; every other code
+                                // goes to OsCommerce.
+                                if (ds.Tables[0].Rows[i][2].ToString() == "4")
                                 {
                                     EDI.Message.SendRecieveProgress sendReceiveProgress = new EDI.Message.SendRecieveProgress("eBay", Convert.ToDateTime(Lastupdatedate), ds.Tables[0].Rows[i]["eBayAuthToken"].ToString(), ds.Tables[0].Rows[i]["TPName"].ToString(), ds.Tables[0].Rows[i]["CompanyName"].ToString());
                                     sendReceiveProgress.ShowDialog();

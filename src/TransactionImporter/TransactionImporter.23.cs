@@ -178,9 +178,7 @@ namespace TransactionImporter
                             {
                                 if (objDateTime.ToString() != string.Empty)
                                 {
-                                    // The codes checked here differ from the ones in the no-date
-                                    // branch ("4" here, "5" there). Any code not listed falls
-                                    // through to OsCommerce.
+                                    // Any code not listed falls through to OsCommerce.
                                     if (dsTradingPartner.Tables[0].Rows[i][2].ToString() == "7")
                                     {
 
@@ -242,7 +240,7 @@ namespace TransactionImporter
                                 // the start is midnight of the current day. For example, a run at
                                 // 14:35 fetches from 00:00 that day.
                                 objDateTime =  DateTime.Now.ToString("yyyy-MM-dd");
-                               if (dsTradingPartner.Tables[0].Rows[i][2].ToString() == "5")
+                               if (dsTradingPartner.Tables[0].Rows[i][2].ToString() == "4")
                                 {
                                     EDI.Message.SendRecieveProgress ssr = new EDI.Message.SendRecieveProgress("eBay", Convert.ToDateTime(objDateTime), dsTradingPartner.Tables[0].Rows[i]["eBayAuthToken"].ToString(), dsTradingPartner.Tables[0].Rows[i]["TPName"].ToString(), dsTradingPartner.Tables[0].Rows[i]["CompanyName"].ToString());
                                     ssr.ShowDialog();
@@ -597,9 +595,8 @@ namespace TransactionImporter
                             {
                                 if (objDateTime.ToString() != string.Empty)
                                 {
-                                    // Here only code "4" (with a date) or "5" (without a date) is
-                                    // eBay. Every other code, including X-Cart and Zen Cart codes,
-                                    // is handled as OsCommerce.
+                                    // Only code "4" is eBay. Every other code, including X-Cart
+                                    // and Zen Cart codes, is handled as OsCommerce.
                                     if (dsTradingPartner.Tables[0].Rows[i][2].ToString() == "4")
                                     {
                                        BriveVel.AutomaticSendRecieve  SRP = new BriveVel.AutomaticSendRecieve("eBay", Convert.ToDateTime(objDateTime), dsTradingPartner.Tables[0].Rows[i]["eBayAuthToken"].ToString(), dsTradingPartner.Tables[0].Rows[i]["TPName"].ToString(), dsTradingPartner.Tables[0].Rows[i]["CompanyName"].ToString());
@@ -624,7 +621,7 @@ namespace TransactionImporter
                                 // With no stored date, the start is midnight of the current day,
                                 // the same as in the manual flow.
                                 objDateTime = DateTime.Now.ToString("yyyy-MM-dd");
-                                if (dsTradingPartner.Tables[0].Rows[i][2].ToString() == "5")
+                                if (dsTradingPartner.Tables[0].Rows[i][2].ToString() == "4")
                                 {
                                     BriveVel.AutomaticSendRecieve SRP = new BriveVel.AutomaticSendRecieve("eBay", Convert.ToDateTime(objDateTime), dsTradingPartner.Tables[0].Rows[i]["eBayAuthToken"].ToString(), dsTradingPartner.Tables[0].Rows[i]["TPName"].ToString(), dsTradingPartner.Tables[0].Rows[i]["CompanyName"].ToString());
                                     Notify();

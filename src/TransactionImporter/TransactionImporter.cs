@@ -220,6 +220,9 @@ namespace TransactionImporter
                 string scheduleMinutes = GetTimeFromMailSetup("SELECT ScheduleInMin FROM mail_setup_schema");
                 if (!string.IsNullOrEmpty(scheduleMinutes))
                 {
+                    // The tick runs only while the mail setup's automatic send/receive is on.
+                    object autoFlag = CheckInboundOutBoundOptionFromMailSetup("SELECT AutoFlag FROM mail_setup_schema");
+                    CommonUtilities.GetInstance().IsAutoFlag = autoFlag != null && autoFlag.ToString() != string.Empty && Convert.ToInt32(autoFlag) == 1;
                     // A Windows Forms timer raises Tick on the UI thread, so the handler must stay
                     // short and hand the real work to a background worker.
                     timer = new System.Windows.Forms.Timer();

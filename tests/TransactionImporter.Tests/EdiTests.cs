@@ -330,6 +330,60 @@ namespace TransactionImporter.Tests
             Assert.False(EDI.Exports.Exports.ExportISMtoOutBox(file, "0101120000", "Sales Order list update"));
         }
 
+        [Fact]
+        public void SendReceiveFetchesTheStoreOrdersOfANewOSCommercePartner()
+        {
+            // An osCommerce store with an order of a minute ago, and its trading partner as the
+            // trading partner dialog adds it: never fetched, so no LastUpdatedDate.
+            string store = m_Db.Database + "_store";
+            Fixtures.MariaDb.ServerCommand("CREATE DATABASE `" + store + "`");
+            foreach (string sql in new[] {
+                "CREATE TABLE `{0}`.orders (orders_id INT, delivery_name TEXT, delivery_street_address TEXT, delivery_suburb TEXT, delivery_city TEXT, delivery_postcode TEXT, delivery_state TEXT, delivery_country TEXT, customers_telephone TEXT, payment_method TEXT, date_purchased DATETIME, currency TEXT, customers_email_address TEXT)",
+                "CREATE TABLE `{0}`.orders_products (orders_id INT, products_model TEXT, products_name TEXT, final_price DECIMAL(15,4), products_tax DECIMAL(7,4), products_price DECIMAL(15,4), products_quantity INT)",
+                "CREATE TABLE `{0}`.orders_total (orders_id INT, title TEXT, value DECIMAL(15,4), class TEXT)",
+                "INSERT INTO `{0}`.orders VALUES (7, 'Ann Lee', '1 High St', '', 'Sydney', '2000', 'NSW', 'Australia', '0299990000', 'Cash', NOW() - INTERVAL 1 MINUTE, 'AUD', 'ann@example.com')",
+                "INSERT INTO `{0}`.orders_products VALUES (7, 'W-1', 'Widget', 10, 0, 10, 2)",
+                "INSERT INTO `{0}`.orders_total VALUES (7, 'Total:', 20, 'ot_total')" })
+                Fixtures.MariaDb.ServerCommand(string.Format(sql, store));
+            DBConnection.MySqlDataAcess.ExecuteNonQuery("INSERT INTO trading_partner_schema (TPName, MailProtocolID, UserName, Password, OSCWebStoreUrl, OSCDatabase, eBayAuthToken) VALUES ('Shop', 5, '"
+                + Fixtures.MariaDb.User + "', '" + Fixtures.MariaDb.Password + "', '" + Fixtures.MariaDb.Server + "', '" + store + "', '" + Fixtures.MariaDb.Port + "')");
+            SaveMailSetup();
+            // Send/Receive asks for the default item settings kept beside the program.
+            string settingsFile = Path.Combine(Application.StartupPath, "Settings.xml");
+            string settings = File.ReadAllText(settingsFile);
+            DefaultAccountSettings accounts = new DefaultAccountSettings();
+            accounts.File = "edi.qbw";
+            accounts.Type = "Service";
+            accounts.save();
+            global::TransactionImporter.TransactionImporter window;
+            using (new Fixtures.DialogCloser())
+            {
+                window = new global::TransactionImporter.TransactionImporter();
+                window.Show();
+            }
+            Application.DoEvents();
+            try
+            {
+                typeof(global::TransactionImporter.TransactionImporter).GetField("strConnectedSoftware", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, "QuickBooks");
+                using (new Fixtures.DialogCloser())
+                    Invoke(window, "radMenuItemSendReceive_Click", null, EventArgs.Empty);
+                // The progress window fetches in the background.
+                object subject = null;
+                for (int i = 0; i < 50 && subject == null; i++)
+                {
+                    Thread.Sleep(200);
+                    subject = DBConnection.MySqlDataAcess.ExecuteScaler("SELECT Subject FROM message_schema WHERE MailProtocolID = 5");
+                }
+                Assert.Equal("Order 7", subject);
+            }
+            finally
+            {
+                window.Close();
+                File.WriteAllText(settingsFile, settings);
+                Fixtures.MariaDb.ServerCommand("DROP DATABASE `" + store + "`");
+            }
+        }
+
         #endregion
 
         #region Rules and error paths

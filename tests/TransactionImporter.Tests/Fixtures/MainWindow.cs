@@ -20,6 +20,11 @@ namespace TransactionImporter.Tests.Fixtures
             }
         }
 
+        public global::TransactionImporter.TransactionImporter Window
+        {
+            get { return m_Window; }
+        }
+
         public void Dispose()
         {
             m_Window.Close();

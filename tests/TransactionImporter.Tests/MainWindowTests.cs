@@ -1,0 +1,351 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BriveVel;
+using EDI.Message;
+using MailSettings;
+using NPOI.XSSF.UserModel;
+using Xunit;
+
+namespace TransactionImporter.Tests
+{
+    /// <summary>
+    /// The main window's own jobs (issue 7) as a user runs them: its buttons, boxes and tabs, through the
+    /// handlers the window joins to them, against the QuickBooks stand-in (a company file of each test's
+    /// own, named by $QB_COMPANY_FILE as the Connect button opens it), the licence stand-in, MariaDB and
+    /// the local mail servers. The classes under the jobs have their own tests (CoreTests, ImportTests,
+    /// ExportTests, MappingTests, EdiTests); Settings.xml is put back after each test.
+    /// </summary>
+    [Collection("Program")]
+    public class MainWindowTests : IDisposable
+    {
+        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+        private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "window-" + Guid.NewGuid().ToString("N"));
+        private readonly string m_SettingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
+        private readonly string m_Settings;
+        private readonly string m_OpenCompanyFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
+        private Fixtures.MainWindow m_Main;
+
+        public MainWindowTests()
+        {
+            Directory.CreateDirectory(m_Folder);
+            m_Settings = File.ReadAllText(m_SettingsPath);
+            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", CompanyFile);
+        }
+
+        public void Dispose()
+        {
+            if (m_Main != null)
+                m_Main.Dispose();
+            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", m_OpenCompanyFile);
+            File.WriteAllText(m_SettingsPath, m_Settings);
+            Directory.Delete(m_Folder, true);
+        }
+
+        #region Helpers
+
+        private string CompanyFile
+        {
+            get { return Path.Combine(m_Folder, "company.qbw"); }
+        }
+
+        /// <summary>The main window, made (and its trial notices closed) on first use.</summary>
+        private global::TransactionImporter.TransactionImporter Window
+        {
+            get
+            {
+                if (m_Main == null)
+                {
+                    m_Main = new Fixtures.MainWindow();
+                    Application.DoEvents();
+                }
+                return m_Main.Window;
+            }
+        }
+
+        private T Find<T>(string name) where T : Control
+        {
+            return (T)Window.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>A member of the window that is no control (its dialogs).</summary>
+        private T Field<T>(string name)
+        {
+            return (T)typeof(global::TransactionImporter.TransactionImporter).GetField(name, Private).GetValue(Window);
+        }
+
+        /// <summary>Brings the tab page up as a click on its tab does.</summary>
+        private void ShowTab(string page)
+        {
+            TabControl tabs = Find<TabControl>("tabControltabHolder");
+            tabs.SelectedTab = tabs.TabPages[page];
+            typeof(Control).GetMethod("OnClick", Private).Invoke(tabs, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>Clicks the button, closing the dialogs it opens; returns their texts.</summary>
+        private List<string> Click(string button, DialogResult answer = DialogResult.OK)
+        {
+            using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser(answer))
+            {
+                Find<Button>(button).PerformClick();
+                return closer.Texts;
+            }
+        }
+
+        private void Connect()
+        {
+            ShowTab("tabPageConnection");
+            Click("buttonQuickBooksConnect");
+        }
+
+        /// <summary>Picks the file in the File import tab's Browse dialog.</summary>
+        private void Browse(string path)
+        {
+            ShowTab("tabPageFileImport");
+            using (new Fixtures.FileDialogAnswer(Field<FileDialog>("openFileDialogBrowseFile"), path))
+            {
+                Click("buttonBrowseFile");
+            }
+        }
+
+        /// <summary>The grid's column headers, then each row, values joined by '|'.</summary>
+        private static string[] Lines(DataGridView grid)
+        {
+            List<string> lines = new List<string>();
+            lines.Add(string.Join("|", grid.Columns.Cast<DataGridViewColumn>().Select(column => column.HeaderText)));
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                if (!row.IsNewRow)
+                    lines.Add(string.Join("|", row.Cells.Cast<DataGridViewCell>().Select(cell => Convert.ToString(cell.Value))));
+            }
+            return lines.ToArray();
+        }
+
+        private string WriteFile(string name, string text)
+        {
+            string path = Path.Combine(m_Folder, name);
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        private static void SaveMailSetup(bool automatic, int minutes)
+        {
+            MailSetup setup = new MailSetup("POP3", EdiHost, EdiHost, "110", "25", false, "ediuser", "ediuser@edi.test", "edipass", automatic, true, true, minutes);
+            setup.IsPasswordRemembered = true;
+            Assert.True(setup.SaveMailSetupDetails());
+        }
+
+        private static readonly string EdiHost = Environment.GetEnvironmentVariable("EDI_MAIL_HOST") ?? "127.0.0.1";
+
+        #endregion
+
+        #region Jobs
+
+        [Fact]
+        public void WindowShowsItsFiveTabs()
+        {
+            Assert.Equal(new[] { "Connection", "File import", "Export", "EDI", "About" },
+                Find<TabControl>("tabControltabHolder").TabPages.Cast<TabPage>().Select(page => page.Text));
+        }
+
+        [Fact]
+        public void ConnectButtonOpensTheCompanyFileAndListsTheExportTypes()
+        {
+            Connect();
+
+            Assert.Equal(CompanyFile, Find<Control>("growLabelQBCompanyFile").Text);
+            Assert.Equal("Disconnect", Find<Button>("buttonQuickBooksConnect").Text);
+            Assert.Contains("Invoices", Find<ComboBox>("comboBoxDatatype").Items.Cast<string>());
+        }
+
+        [Fact]
+        public void BrowsedTextFileIsPreviewedWithThePickedDelimiterAndHeaderRow()
+        {
+            Connect();
+            Browse(WriteFile("invoices.txt", "Customer|Ref\r\nAcme|INV-1\r\n"));
+            DataGridView preview = Find<DataGridView>("dataGridViewDataPreview");
+            // A text file is read tab delimited first: one column.
+            Assert.Equal(1, preview.Columns.Count);
+
+            Find<RadioButton>("radioButtonPipe").Checked = true;
+            Assert.Equal(2, preview.Columns.Count);
+            Assert.Equal(new[] { "Customer|Ref", "Acme|INV-1" }, Lines(preview));
+
+            Find<CheckBox>("checkBoxHasHeaders").Checked = false;
+            Assert.Equal(new[] { "Column1|Column2", "Customer|Ref", "Acme|INV-1" }, Lines(preview));
+        }
+
+        [Fact]
+        public void BrowsedWorkbookIsPreviewedSheetBySheet()
+        {
+            XSSFWorkbook workbook = new XSSFWorkbook();
+            NPOI.SS.UserModel.IRow bills = workbook.CreateSheet("Bills").CreateRow(0);
+            bills.CreateCell(0).SetCellValue("RefNo");
+            workbook.GetSheet("Bills").CreateRow(1).CreateCell(0).SetCellValue("X-1");
+            workbook.CreateSheet("Notes").CreateRow(0).CreateCell(0).SetCellValue("March");
+            string path = Path.Combine(m_Folder, "book.xlsx");
+            using (FileStream file = File.Create(path))
+            {
+                workbook.Write(file);
+            }
+            Connect();
+            Browse(path);
+            Assert.Equal(new[] { "RefNo", "X-1" }, Lines(Find<DataGridView>("dataGridViewDataPreview")));
+
+            Find<ComboBox>("comboBoxWorkSheet").SelectedItem = "Notes";
+            Assert.Equal(new[] { "March" }, Lines(Find<DataGridView>("dataGridViewDataPreview")));
+        }
+
+        [Fact]
+        public void AddNewMappingOpensTheMappingFormInNewMode()
+        {
+            Connect();
+            Browse(WriteFile("invoices.csv", "Customer,Ref\r\nAcme,INV-1\r\n"));
+            using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser(DialogResult.Cancel))
+            {
+                Find<ComboBox>("comboBoxMappings").SelectedItem = "<Add New Mapping>";
+
+                Mappings form = closer.Forms.OfType<Mappings>().Single();
+                Assert.Equal(MappingMode.New, form.m_Mode);
+            }
+        }
+
+        [Fact]
+        public void ImportButtonSendsTheRowsThroughTheChosenMapping()
+        {
+            string name = "window-" + Guid.NewGuid().ToString("N");
+            Mappings.GetInstance().ConnectedSoft = "QuickBooks";
+            UserMappings mapping = new UserMappings();
+            mapping.Name = name;
+            mapping.ImType = ImportType.Invoice.ToString();
+            mapping.MappingType = "QuickBooks";
+            mapping.Mappings["CustomerRefFullName"] = "Customer";
+            mapping.Mappings["InvoiceRefNumber"] = "Ref";
+            mapping.Mappings["ItemRefFullName"] = "Item";
+            mapping.Save();
+            DefaultAccountSettings settings = new DefaultAccountSettings();
+            settings.File = CompanyFile;
+            settings.Type = "Service";
+            settings.IncomeAccount = "Sales";
+            settings.save();
+            Connect();
+            Browse(WriteFile("invoices.csv", "Customer,Ref,Item\r\nAcme,INV-7,Consulting\r\n"));
+            Find<ComboBox>("comboBoxMappings").SelectedItem = name;
+
+            Click("buttonImport");
+
+            Assert.Equal(1, CommonUtilities.CheckAndGetRefNoExistsInQuickBooks("Invoice", "INV-7", CompanyFile).Count);
+        }
+
+        [Fact]
+        public void ExportTabGetsTheCustomersAndWritesTheChosenFormat()
+        {
+            Connect();
+            ExportTests.ExportCompany.Send(CompanyFile, "<CustomerAddRq><CustomerAdd><Name>Acme Corp</Name></CustomerAdd></CustomerAddRq>");
+            ShowTab("tabPageExport");
+            Find<ComboBox>("comboBoxDatatype").SelectedItem = "Customer";
+            Click("buttonGet");
+            Assert.Contains("Acme Corp", Lines(Find<DataGridView>("dataGridViewResult"))[1]);
+
+            string path = Path.Combine(m_Folder, "customers.txt");
+            Find<ComboBox>("comboBoxExportFormat").SelectedItem = "Text";
+            using (new Fixtures.FileDialogAnswer(Field<FileDialog>("saveExportedDialog"), path))
+            {
+                Click("buttonOK");
+            }
+
+            Assert.Contains("Acme Corp", File.ReadAllText(path));
+        }
+
+        [Fact]
+        public void AboutTabLicenceButtonsShowTheProductIsNotActivated()
+        {
+            ShowTab("tabPageAbout");
+            Assert.Equal(new[] { "Application not activated." }, Click("buttonLicenseInfo"));
+            // Asked to reactivate, the licence stand-in refuses: the product stays in its trial.
+            Click("buttonReactivateLicense", DialogResult.Yes);
+            Assert.Equal(new[] { "Application not activated." }, Click("buttonLicenseInfo"));
+        }
+
+        [Fact]
+        public void MessageTypedInTheEdiTabIsSentAndKeptInSentItems()
+        {
+            // The window starts before the mail setup: it runs no send/receive timer then.
+            Assert.NotNull(Window);
+            using (new Fixtures.MariaDb())
+            {
+                DBConnection.MySqlDataAcess.StoreEDIRegistry(true);
+                SaveMailSetup(false, 5);
+                ShowTab("tabPageEDI");
+                Find<TextBox>("radTextBoxTo").Text = "ediuser@edi.test";
+                Find<TextBox>("radTextBoxSubject").Text = "Typed in the EDI tab";
+                Find<TextBox>("radTextBoxMailData").Text = "Hello";
+
+                Assert.Equal(new[] { "Message sent." }, Click("radButtonSend"));
+
+                Assert.Equal("Typed in the EDI tab", new MessageController().ShowMessages(4, 8, 0, 0).Tables[0].Rows[0]["Subject"]);
+                Assert.Equal("Sent Items(1)", Find<TreeView>("radTreeViewEDI").Nodes[0].Nodes[2].Text);
+            }
+            // The mail itself is taken off the test mailbox again.
+            for (int i = 0; i < 50; i++)
+            {
+                Pop3MailClient client = new Pop3MailClient(EdiHost, 110, false, "ediuser", "edipass");
+                client.Connect();
+                int count = Convert.ToInt32(client.GetMessageCount().Split(' ')[1]);
+                for (int j = count; j > 0; j--)
+                    client.DeleteEmail(j);
+                client.Disconnect();
+                if (count > 0)
+                    break;
+                Thread.Sleep(200);
+            }
+        }
+
+        [Fact]
+        public void AutomaticSendReceiveSavedInTheMailSetupIsOnWhenTheWindowStarts()
+        {
+            CommonUtilities.GetInstance().IsAutoFlag = false;
+            using (new Fixtures.MariaDb())
+            {
+                // Ten hours between passes: none runs while the tests do.
+                SaveMailSetup(true, 600);
+                using (new Fixtures.MainWindow())
+                {
+                    Assert.True(CommonUtilities.GetInstance().IsAutoFlag);
+                }
+            }
+            CommonUtilities.GetInstance().IsAutoFlag = false;
+        }
+
+        #endregion
+
+        #region Rules
+
+        [Fact]
+        public void SavedMappingIsAcceptedByAMessageRuleForItsType()
+        {
+            string name = "window-" + Guid.NewGuid().ToString("N");
+            Mappings.GetInstance().ConnectedSoft = "QuickBooks";
+            UserMappings mapping = new UserMappings();
+            mapping.Name = name;
+            mapping.ImType = ImportType.Invoice.ToString();
+            mapping.MappingType = "QuickBooks";
+            mapping.Mappings["CustomerRefFullName"] = "Customer";
+            mapping.Save();
+
+            // The rules (the rule dialog's save, the inbox's rule pass) read a mapping's software from
+            // its second element.
+            object rules = Activator.CreateInstance(typeof(CommonUtilities).Assembly.GetType("BriveVel.MailSettings.MessageRules"), true);
+            Func<string, object[], object> call = (method, args) => rules.GetType().GetMethod(method).Invoke(rules, args);
+            Assert.Equal(true, call("MatchTypeWithMapping", new object[] { "Invoice", name }));
+            Assert.Equal(true, call("CheckSoftwareType", new object[] { "Invoice", name, "QuickBooks" }));
+            Assert.Equal(false, call("CheckSoftwareType", new object[] { "Invoice", name, "MYOB" }));
+        }
+
+        #endregion
+    }
+}
