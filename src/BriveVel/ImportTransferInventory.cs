@@ -543,9 +543,9 @@ namespace BriveVel
 
                         else
                         {
-                            // For a row joining an existing reference group, only the item name is
-                            // read. This row's date, memo, sites and other header fields are not
-                            // used.
+                            // For a row joining an existing reference group, only the line (item
+                            // and quantity) is read. This row's date, memo, sites and other header
+                            // fields are not used.
                             TransferInventoryLineAdd transferInventoryLineAdd = new TransferInventoryLineAdd();
                             if (dt.Columns.Contains("ItemRefFullName") && dr["ItemRefFullName"].ToString() != string.Empty)
                             {
@@ -609,6 +609,8 @@ namespace BriveVel
                                     }
                                 }
                             }
+                            if (dt.Columns.Contains("QuantityToTransfer") && dr["QuantityToTransfer"].ToString() != string.Empty)
+                                transferInventoryLineAdd.QuantityToTransfer = dr["QuantityToTransfer"].ToString();
 
                             // The line goes onto the entry returned by the lookup, so it is added
                             // to the group created by an earlier row.

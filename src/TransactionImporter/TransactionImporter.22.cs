@@ -115,6 +115,37 @@ namespace TransactionImporter
             }
         }
 
+        /// <summary>
+        /// Shows the inbox message of the selected row in the reading pane, with its attachment
+        /// as the link labelAttachInbox_Click opens, and marks it read.
+        /// </summary>
+        private void radGridViewEDI_SelectionChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                if (!isInboxOpen || radGridViewEDI.SelectedRows.Count == 0)
+                    return;
+                int messageId = Convert.ToInt32(radGridViewEDI.SelectedRows[0].Cells[5].Value);
+                EDI.Message.MessageController objMessageController = new EDI.Message.MessageController();
+                DataSet dsMessage = objMessageController.GetMessage(messageId, 3, 5, 7, 10);
+                if (dsMessage == null || dsMessage.Tables[0].Rows.Count == 0)
+                    return;
+                DataRow drMessage = dsMessage.Tables[0].Rows[0];
+                this.radLabelFrom1.Text = drMessage["FromAddress"].ToString();
+                this.radLabelCc1.Text = drMessage["Cc"].ToString();
+                this.radLabelSubjectOut.Text = drMessage["Subject"].ToString();
+                this.radTextBoxMailData.Text = drMessage["Body"].ToString();
+                DataSet dsNames = objMessageController.GetAttachmentNames(messageId, 3, 5, 7, 10);
+                this.labelAttachInbox.Tag = messageId;
+                this.labelAttachInbox.Text = dsNames != null && dsNames.Tables[0].Rows.Count > 0 ? dsNames.Tables[0].Rows[0][0].ToString() : string.Empty;
+                objMessageController.UpdateReadFlag(messageId);
+            }
+            catch
+            {
+                // While the columns are rebuilt the row has no message id cell yet.
+            }
+        }
+
         private void labelAttachInbox_Click(object sender, EventArgs e)
         {
             try

@@ -339,8 +339,7 @@ namespace TransactionImporter
             // the grid as it is but still reselects its first row.
             if (LabelNodeSearch.Text == "Inbox")
             {
-                MailboxColumnBinding();
-                ShowInbox();
+                inboxToolStripMenuItem_Click(sender, e);
             }
             else if (LabelNodeSearch.Text == "Outbox")
             {

@@ -2129,6 +2129,7 @@ namespace TransactionImporter
             this.toolStripButtonMonitor.Click += new System.EventHandler(this.toolStripButtonMonitor_Click);
             this.toolStripLabelRefresh.Click += new System.EventHandler(this.toolStripLabelRefresh_Click);
             this.radGridViewEDI.MouseClick += new System.Windows.Forms.MouseEventHandler(this.radGridViewEDI_MouseClick);
+            this.radGridViewEDI.SelectionChanged += new System.EventHandler(this.radGridViewEDI_SelectionChanged);
             this.radGridViewEDI.DataError += new Telerik.WinControls.UI.GridViewDataErrorEventHandler(this.radGridViewEDI_DataError);
             this.dataGridViewMailbox.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.dataGridViewMailbox_MouseDoubleClick);
             this.radButtonTo.Click += new System.EventHandler(this.buttonTo_Click);

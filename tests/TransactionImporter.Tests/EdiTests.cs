@@ -384,6 +384,56 @@ namespace TransactionImporter.Tests
             }
         }
 
+        [Fact]
+        public void InboxMenuAddsAStoreOrderToQuickBooks()
+        {
+            // An osCommerce order as Send/Receive stores it, and the default item settings of the
+            // company file the Connect button opens.
+            int id = StoreReceived("Shop", "Order 501", "order.txt", StoreOrderTests.OSCommerceOrder());
+            DBConnection.MySqlDataAcess.ExecuteNonQuery("UPDATE message_schema SET MailProtocolID = 5 WHERE MessageID = " + id);
+            DBConnection.MySqlDataAcess.StoreEDIRegistry(true);
+            string company = Path.Combine(Path.GetTempPath(), "edi-" + Guid.NewGuid().ToString("N") + ".qbw");
+            string settingsFile = Path.Combine(Application.StartupPath, "Settings.xml");
+            string settings = File.ReadAllText(settingsFile);
+            string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
+            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", company);
+            DefaultAccountSettings accounts = new DefaultAccountSettings();
+            accounts.File = company;
+            accounts.Type = "Service";
+            accounts.save();
+            try
+            {
+                using (Fixtures.MainWindow main = new Fixtures.MainWindow())
+                using (new Fixtures.DialogCloser())
+                {
+                    TabControl tabs = Control<TabControl>(main.Window, "tabControltabHolder");
+                    Action<string> showTab = page =>
+                    {
+                        tabs.SelectedTab = tabs.TabPages[page];
+                        typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tabs, new object[] { EventArgs.Empty });
+                    };
+                    showTab("tabPageConnection");
+                    Control<Button>(main.Window, "buttonQuickBooksConnect").PerformClick();
+                    showTab("tabPageEDI");
+                    // The user right-clicks the order in the inbox and picks the transaction type.
+                    DataGridView grid = Control<DataGridView>(main.Window, "radGridViewEDI");
+                    grid.Rows[0].Selected = true;
+                    Invoke(main.Window, "radGridViewEDI_MouseClick", grid, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
+                    ContextMenuStrip menu = grid.ContextMenuStrip;
+                    ToolStripItem salesReceipt = menu.Items.Cast<ToolStripItem>().Single(item => item.Text == "Sales Receipt");
+                    Invoke(main.Window, "contextMenuStripAddTo_ItemClicked", menu, new ToolStripItemClickedEventArgs(salesReceipt));
+                    Assert.Equal(1, CommonUtilities.CheckAndGetRefNoExistsInQuickBooks("SalesReceipt", "501", company).Count);
+                }
+                Assert.Equal("Processed", Inbox()[0]["Name"]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", openFile);
+                File.WriteAllText(settingsFile, settings);
+                File.Delete(company);
+            }
+        }
+
         #endregion
 
         #region Rules and error paths

@@ -191,5 +191,34 @@ namespace TransactionImporter.Tests
             Assert.Equal("9 Dock Rd", stored.SelectSingleNode("//PurchaseOrderRet/VendorAddress/Addr1").InnerText);
             Assert.Equal("Red", stored.SelectSingleNode("//PurchaseOrderLineRet/DataExt/DataExtValue").InnerText);
         }
+
+        [Fact]
+        public void TransferRowsOfOneRefNumberGoThroughTheWindowsImportAsOneTransferWithEachQuantity()
+        {
+            string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
+            string settings = File.ReadAllText(settingsPath);
+            try
+            {
+                // As the Connect button leaves it, with the default settings saved for the file.
+                CommonUtilities.GetInstance().CompanyFile = m_CompanyFile;
+                m_Settings.File = m_CompanyFile;
+                m_Settings.save();
+                m_MainWindow.Software = "QuickBooks";
+                m_MainWindow.Controls.Find("growLabelQBCompanyFile", true)[0].Text = m_CompanyFile;
+                // The mail rules name the type where the Import button names the mapping.
+                m_MainWindow.MapsNames = ImportType.TransferInventory.ToString();
+                m_MainWindow.ImportData(Sheet(
+                    "RefNumber|TxnDate|FromInventorySiteRefFullName|ToInventorySiteRefFullName|ItemRefFullName|QuantityToTransfer",
+                    "TI-1|2026-03-01|Main|Annex|Bolt|10",
+                    "TI-1|2026-03-01|Main|Annex|Nut|5"));
+            }
+            finally
+            {
+                File.WriteAllText(settingsPath, settings);
+            }
+
+            Assert.Equal(1, m_MainWindow.Successes);
+            Assert.Equal(new[] { "10", "5" }, Query("TransferInventoryQueryRq").SelectNodes("//TransferInventoryLineRet/QuantityToTransfer").Cast<XmlNode>().Select(n => n.InnerText));
+        }
     }
 }

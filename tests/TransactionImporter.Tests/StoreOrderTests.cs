@@ -51,7 +51,7 @@ namespace TransactionImporter.Tests
         }
 
         /// <summary>An osCommerce order of two products as the store's tables hold it.</summary>
-        private static string OSCommerceOrder()
+        internal static string OSCommerceOrder()
         {
             DataTable orders = new DataTable();
             foreach (string column in new[] { "orders_id", "delivery_name", "delivery_street_address", "delivery_suburb", "delivery_city", "delivery_postcode",
