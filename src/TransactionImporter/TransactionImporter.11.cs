@@ -24,6 +24,9 @@ namespace TransactionImporter
             try
             {
                 dataGridViewResult.DataSource = null;
+                // The columns added for purchase orders go as well; the check box column stays.
+                while (dataGridViewResult.Columns.Count > 1)
+                    dataGridViewResult.Columns.RemoveAt(1);
                 dataGridViewResult.Visible = false;
                 groupBoxExportFormat.Visible = false;
                 // Export permission starts cleared on every click. Only the "no filters"

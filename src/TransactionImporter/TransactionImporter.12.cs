@@ -108,8 +108,8 @@ namespace TransactionImporter
         /// OK of the export format group. EDI Outbox and Shipping Request need no file:
         /// backgroundWorkerExportData builds and sends them. Every other format asks for the file
         /// in saveExportedDialog, whose FileOk writes it: ExportTransactions for the ticked rows of
-        /// the result grid, or GenerateISM for an ISIS file from MYOB; an ISIS file then goes to
-        /// the worker as well.
+        /// the result grid, or GenerateISM for an ISIS file from MYOB; an ISIS file goes to the
+        /// worker as well (from QuickBooks before the file is asked for).
         /// </summary>
         private void buttonOK_Click(object sender, EventArgs e)
         {
@@ -159,8 +159,12 @@ namespace TransactionImporter
             else
                 saveExportedDialog.FileOk += new CancelEventHandler(ExportTransactions);
             // An ISIS file saved to disk is also put in the EDI outbox by the export worker, which
-            // records the last export date.
-            if (saveExportedDialog.ShowDialog() == DialogResult.OK && selectedExportFormat.Equals("ISIS Format"))
+            // records the last export date. From QuickBooks the worker runs first: it keeps only the
+            // ticked orders in the collection that the saved file is made from.
+            bool isisFromQuickBooks = selectedExportFormat.Equals("ISIS Format") && strConnectedSoftware == "QuickBooks";
+            if (isisFromQuickBooks)
+                StartExportWorker();
+            if (saveExportedDialog.ShowDialog() == DialogResult.OK && selectedExportFormat.Equals("ISIS Format") && !isisFromQuickBooks)
             {
                 StartExportWorker();
             }

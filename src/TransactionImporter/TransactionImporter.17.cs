@@ -2189,12 +2189,13 @@ namespace TransactionImporter
                         {
                             if (Convert.ToBoolean(this.dataGridViewResult.Rows[rowIndex].Cells[0].FormattedValue))
                             {
-                                string txnId = this.dataGridViewResult.Rows[rowIndex].Cells[1].FormattedValue.ToString();
+                                // The purchase order grid holds RefNumber at column 1 and TxnID at 2.
+                                string txnId = this.dataGridViewResult.Rows[rowIndex].Cells[2].FormattedValue.ToString();
                                 if (!previousTxnId.Equals(txnId))
                                 {
                                     selectedTxnList = selectedTxnList + txnId + "~";
                                 }
-                                previousTxnId = this.dataGridViewResult.Rows[rowIndex].Cells[1].FormattedValue.ToString();
+                                previousTxnId = this.dataGridViewResult.Rows[rowIndex].Cells[2].FormattedValue.ToString();
                             }
                         }
                         selectedTxnList = selectedTxnList.Remove(selectedTxnList.Length - 1, 1);

@@ -4,6 +4,7 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -204,6 +205,50 @@ namespace TransactionImporter.Tests
             ExportCompany.Send(m_File, "<CreditMemoAddRq><CreditMemoAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>3002</RefNumber></CreditMemoAdd></CreditMemoAddRq>");
             QBCreditMemoListCollection after = new QBCreditMemoListCollection();
             Assert.Equal(new[] { "3002" }, after.ModifiedPopulateCreditMemoList(m_File, lastExport, DateTime.Now.ToString()).Select(memo => memo.RefNumber));
+        }
+
+        [Fact]
+        public void ExportTabWritesTheTickedPurchaseOrdersToAnIsmFile()
+        {
+            ExportCompany.Send(m_File, "<PurchaseOrderAddRq><PurchaseOrderAdd><VendorRef><FullName>Supply Co</FullName></VendorRef><RefNumber>9002</RefNumber>"
+                + "<PurchaseOrderLineAdd><ItemRef><FullName>Gift box</FullName></ItemRef><Quantity>3</Quantity></PurchaseOrderLineAdd></PurchaseOrderAdd></PurchaseOrderAddRq>");
+            Func<string, Control> find = name => m_MainWindow.Controls.Find(name, true)[0];
+            string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE"), path = Path.Combine(m_Folder, "orders.ism");
+            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", m_File);
+            // The Connect button opens the file $QB_COMPANY_FILE names; each click closes its own dialogs.
+            try
+            {
+                using (new Fixtures.DialogCloser())
+                    ((Button)find("buttonQuickBooksConnect")).PerformClick();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", openFile);
+            }
+            // The user brings up the Export tab (its buttons click only while it shows).
+            TabControl tabs = (TabControl)find("tabControltabHolder");
+            tabs.SelectedTab = tabs.TabPages["tabPageExport"];
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tabs, new object[] { EventArgs.Empty });
+            ((ComboBox)find("comboBoxDatatype")).SelectedItem = "Purchase Order";
+            using (new Fixtures.DialogCloser())
+                ((Button)find("buttonGet")).PerformClick();
+            // The grid shows RefNumber at column 1 (TxnID at 2); the user unticks 9002.
+            foreach (DataGridViewRow row in ((DataGridView)find("dataGridViewResult")).Rows)
+                row.Cells[0].Value = Convert.ToString(row.Cells[1].Value) != "9002";
+            ((ComboBox)find("comboBoxExportFormat")).SelectedItem = "ISIS Format";
+            FileDialog dialog = (FileDialog)typeof(global::TransactionImporter.TransactionImporter).GetField("saveExportedDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_MainWindow);
+            using (new Fixtures.FileDialogAnswer(dialog, path))
+            using (new Fixtures.DialogCloser())
+            {
+                ((Button)find("buttonOK")).PerformClick();
+            }
+
+            // The export worker writes the purchase orders into the program's ISM folder.
+            string[] lines = File.ReadAllLines((string)typeof(global::TransactionImporter.TransactionImporter).GetField("strQBISMFilePath", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_MainWindow));
+            Assert.Equal("HD", lines[0].Split('|')[0]);
+            Assert.StartsWith("PT1|A|9001|", lines[1]);
+            Assert.Equal("PT2||9001|WIDGET|10", lines[2]);
+            Assert.DoesNotContain(lines, line => line.Contains("9002"));
         }
 
         /// <summary>

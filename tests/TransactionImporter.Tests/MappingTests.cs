@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using BriveVel;
@@ -90,6 +91,45 @@ namespace TransactionImporter.Tests
             finally
             {
                 BillMapping(other, "Vendor").Remove();
+            }
+        }
+
+        [Fact]
+        public void ExportMappingButtonWritesTheChosenMappingToThePickedFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), m_Name);
+            string companyFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", Path.Combine(folder, "company.qbw"));
+            BillMapping(m_Name, "Vendor").Save();
+            try
+            {
+                string bills = Path.Combine(folder, "bills.csv"), exported = Path.Combine(folder, "exported.xml");
+                File.WriteAllText(bills, "Vendor,Ref\r\nAcme,B-1\r\n");
+                using (Fixtures.MainWindow main = new Fixtures.MainWindow())
+                using (new Fixtures.DialogCloser())
+                {
+                    Func<string, Control> find = name => main.Window.Controls.Find(name, true)[0];
+                    Func<string, FileDialog> dialog = name => (FileDialog)main.Window.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main.Window);
+                    ((Button)find("buttonQuickBooksConnect")).PerformClick();
+                    ((TabControl)find("tabControltabHolder")).SelectedTab = (TabPage)find("tabPageFileImport");
+                    using (new Fixtures.FileDialogAnswer(dialog("openFileDialogBrowseFile"), bills))
+                        ((Button)find("buttonBrowseFile")).PerformClick();
+                    ((ComboBox)find("comboBoxMappings")).SelectedItem = m_Name;
+                    using (new Fixtures.FileDialogAnswer(dialog("saveFileDialogExportMapping"), exported))
+                        ((Button)find("buttonExportMapping")).PerformClick();
+                }
+
+                XmlDocument doc = new XmlDocument();
+                doc.Load(exported);
+                Assert.Equal("Vendor", doc.SelectSingleNode("/ExportMapping/UserMappings/mapping[name='" + m_Name + "']/VendorFullName").InnerText);
+                Assert.Equal("Accounts Payable", doc.SelectSingleNode("/ExportMapping/ConstantMappings/mapping[name='" + m_Name + "']/APAccountFullName").InnerText);
+            }
+            finally
+            {
+                BillMapping(m_Name, "Vendor").Remove();
+                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", companyFile);
+                Directory.Delete(folder, true);
             }
         }
     }
