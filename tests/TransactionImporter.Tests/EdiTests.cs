@@ -406,15 +406,9 @@ namespace TransactionImporter.Tests
                 using (Fixtures.MainWindow main = new Fixtures.MainWindow())
                 using (new Fixtures.DialogCloser())
                 {
-                    TabControl tabs = Control<TabControl>(main.Window, "tabControltabHolder");
-                    Action<string> showTab = page =>
-                    {
-                        tabs.SelectedTab = tabs.TabPages[page];
-                        typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tabs, new object[] { EventArgs.Empty });
-                    };
-                    showTab("tabPageConnection");
+                    Fixtures.MainWindow.ShowTab(main.Window, "tabPageConnection");
                     Control<Button>(main.Window, "buttonQuickBooksConnect").PerformClick();
-                    showTab("tabPageEDI");
+                    Fixtures.MainWindow.ShowTab(main.Window, "tabPageEDI");
                     // The user right-clicks the order in the inbox and picks the transaction type.
                     DataGridView grid = Control<DataGridView>(main.Window, "radGridViewEDI");
                     grid.Rows[0].Selected = true;

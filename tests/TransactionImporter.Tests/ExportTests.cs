@@ -4,7 +4,6 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -212,39 +211,36 @@ namespace TransactionImporter.Tests
         {
             ExportCompany.Send(m_File, "<PurchaseOrderAddRq><PurchaseOrderAdd><VendorRef><FullName>Supply Co</FullName></VendorRef><RefNumber>9002</RefNumber>"
                 + "<PurchaseOrderLineAdd><ItemRef><FullName>Gift box</FullName></ItemRef><Quantity>3</Quantity></PurchaseOrderLineAdd></PurchaseOrderAdd></PurchaseOrderAddRq>");
-            Func<string, Control> find = name => m_MainWindow.Controls.Find(name, true)[0];
             string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE"), path = Path.Combine(m_Folder, "orders.ism");
             Environment.SetEnvironmentVariable("QB_COMPANY_FILE", m_File);
             // The Connect button opens the file $QB_COMPANY_FILE names; each click closes its own dialogs.
             try
             {
                 using (new Fixtures.DialogCloser())
-                    ((Button)find("buttonQuickBooksConnect")).PerformClick();
+                    Fixtures.MainWindow.Find<Button>(m_MainWindow, "buttonQuickBooksConnect").PerformClick();
             }
             finally
             {
                 Environment.SetEnvironmentVariable("QB_COMPANY_FILE", openFile);
             }
             // The user brings up the Export tab (its buttons click only while it shows).
-            TabControl tabs = (TabControl)find("tabControltabHolder");
-            tabs.SelectedTab = tabs.TabPages["tabPageExport"];
-            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tabs, new object[] { EventArgs.Empty });
-            ((ComboBox)find("comboBoxDatatype")).SelectedItem = "Purchase Order";
+            Fixtures.MainWindow.ShowTab(m_MainWindow, "tabPageExport");
+            Fixtures.MainWindow.Find<ComboBox>(m_MainWindow, "comboBoxDatatype").SelectedItem = "Purchase Order";
             using (new Fixtures.DialogCloser())
-                ((Button)find("buttonGet")).PerformClick();
+                Fixtures.MainWindow.Find<Button>(m_MainWindow, "buttonGet").PerformClick();
             // The grid shows RefNumber at column 1 (TxnID at 2); the user unticks 9002.
-            foreach (DataGridViewRow row in ((DataGridView)find("dataGridViewResult")).Rows)
+            foreach (DataGridViewRow row in Fixtures.MainWindow.Find<DataGridView>(m_MainWindow, "dataGridViewResult").Rows)
                 row.Cells[0].Value = Convert.ToString(row.Cells[1].Value) != "9002";
-            ((ComboBox)find("comboBoxExportFormat")).SelectedItem = "ISIS Format";
-            FileDialog dialog = (FileDialog)typeof(global::TransactionImporter.TransactionImporter).GetField("saveExportedDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_MainWindow);
+            Fixtures.MainWindow.Find<ComboBox>(m_MainWindow, "comboBoxExportFormat").SelectedItem = "ISIS Format";
+            FileDialog dialog = Fixtures.MainWindow.Field<FileDialog>(m_MainWindow, "saveExportedDialog");
             using (new Fixtures.FileDialogAnswer(dialog, path))
             using (new Fixtures.DialogCloser())
             {
-                ((Button)find("buttonOK")).PerformClick();
+                Fixtures.MainWindow.Find<Button>(m_MainWindow, "buttonOK").PerformClick();
             }
 
             // The export worker writes the purchase orders into the program's ISM folder.
-            string[] lines = File.ReadAllLines((string)typeof(global::TransactionImporter.TransactionImporter).GetField("strQBISMFilePath", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_MainWindow));
+            string[] lines = File.ReadAllLines(Fixtures.MainWindow.Field<string>(m_MainWindow, "strQBISMFilePath"));
             Assert.Equal("HD", lines[0].Split('|')[0]);
             Assert.StartsWith("PT1|A|9001|", lines[1]);
             Assert.Equal("PT2||9001|WIDGET|10", lines[2]);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BriveVel;
@@ -23,7 +22,6 @@ namespace TransactionImporter.Tests
     [Collection("Program")]
     public class MainWindowTests : IDisposable
     {
-        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
         private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "window-" + Guid.NewGuid().ToString("N"));
         private readonly string m_SettingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
         private readonly string m_Settings;
@@ -69,21 +67,19 @@ namespace TransactionImporter.Tests
 
         private T Find<T>(string name) where T : Control
         {
-            return (T)Window.Controls.Find(name, true)[0];
+            return Fixtures.MainWindow.Find<T>(Window, name);
         }
 
         /// <summary>A member of the window that is no control (its dialogs).</summary>
         private T Field<T>(string name)
         {
-            return (T)typeof(global::TransactionImporter.TransactionImporter).GetField(name, Private).GetValue(Window);
+            return Fixtures.MainWindow.Field<T>(Window, name);
         }
 
         /// <summary>Brings the tab page up as a click on its tab does.</summary>
         private void ShowTab(string page)
         {
-            TabControl tabs = Find<TabControl>("tabControltabHolder");
-            tabs.SelectedTab = tabs.TabPages[page];
-            typeof(Control).GetMethod("OnClick", Private).Invoke(tabs, new object[] { EventArgs.Empty });
+            Fixtures.MainWindow.ShowTab(Window, page);
         }
 
         /// <summary>Clicks the button, closing the dialogs it opens; returns their texts.</summary>

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using BriveVel;
@@ -109,15 +108,13 @@ namespace TransactionImporter.Tests
                 using (Fixtures.MainWindow main = new Fixtures.MainWindow())
                 using (new Fixtures.DialogCloser())
                 {
-                    Func<string, Control> find = name => main.Window.Controls.Find(name, true)[0];
-                    Func<string, FileDialog> dialog = name => (FileDialog)main.Window.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main.Window);
-                    ((Button)find("buttonQuickBooksConnect")).PerformClick();
-                    ((TabControl)find("tabControltabHolder")).SelectedTab = (TabPage)find("tabPageFileImport");
-                    using (new Fixtures.FileDialogAnswer(dialog("openFileDialogBrowseFile"), bills))
-                        ((Button)find("buttonBrowseFile")).PerformClick();
-                    ((ComboBox)find("comboBoxMappings")).SelectedItem = m_Name;
-                    using (new Fixtures.FileDialogAnswer(dialog("saveFileDialogExportMapping"), exported))
-                        ((Button)find("buttonExportMapping")).PerformClick();
+                    Fixtures.MainWindow.Find<Button>(main.Window, "buttonQuickBooksConnect").PerformClick();
+                    Fixtures.MainWindow.ShowTab(main.Window, "tabPageFileImport");
+                    using (new Fixtures.FileDialogAnswer(Fixtures.MainWindow.Field<FileDialog>(main.Window, "openFileDialogBrowseFile"), bills))
+                        Fixtures.MainWindow.Find<Button>(main.Window, "buttonBrowseFile").PerformClick();
+                    Fixtures.MainWindow.Find<ComboBox>(main.Window, "comboBoxMappings").SelectedItem = m_Name;
+                    using (new Fixtures.FileDialogAnswer(Fixtures.MainWindow.Field<FileDialog>(main.Window, "saveFileDialogExportMapping"), exported))
+                        Fixtures.MainWindow.Find<Button>(main.Window, "buttonExportMapping").PerformClick();
                 }
 
                 XmlDocument doc = new XmlDocument();
