@@ -260,7 +260,7 @@ namespace Streams
         }
         /// <summary>
         /// Takes the date range as two DateTime values and uses the general-report query builder;
-        /// it parses the same fields as the overload above.
+        /// it parses the same fields as the overload above, and the row and column counts.
         /// </summary>
         public Collection<GeneralDetailReport> PopulateGeneralDetailReportList(string QBFileName, DateTime FromDate, DateTime ToDate)
         {
@@ -288,6 +288,10 @@ namespace Streams
                         generalDetailReport = new GeneralDetailReport();
                         foreach (XmlNode invoiceElement in invoiceNode.ChildNodes)
                         {
+                            if (invoiceElement.Name.Equals(QBGeneralDetailReport.NumRows.ToString()))
+                                generalDetailReport.NumRows = invoiceElement.InnerText;
+                            if (invoiceElement.Name.Equals(QBGeneralDetailReport.NumColumns.ToString()))
+                                generalDetailReport.NumColumns = invoiceElement.InnerText;
 
                             if (invoiceElement.Name.Equals(QBGeneralDetailReport.ColDesc.ToString()))
                             {

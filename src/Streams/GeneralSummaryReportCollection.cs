@@ -225,10 +225,14 @@ namespace Streams
                         // and slot 0 stays unset.
                         int k = 1;
                         objGeneralSummaryReport = new GeneralSummaryReport();
-                        // This variant reads only column titles and data rows. Counts, text,
+                        // This variant reads only counts, column titles and data rows. Text,
                         // subtotal and total rows are not read here.
                         foreach (XmlNode TbySubTag in TbyTag.ChildNodes)
                         {
+                            if (TbySubTag.Name.Equals(QBGeneralSummaryReport.NumRows.ToString()))
+                                objGeneralSummaryReport.NumRows = TbySubTag.InnerText;
+                            if (TbySubTag.Name.Equals(QBGeneralSummaryReport.NumColumns.ToString()))
+                                objGeneralSummaryReport.NumColumns = TbySubTag.InnerText;
                             //ColDesc
                             if (TbySubTag.Name.Equals(QBGeneralSummaryReport.ColDesc.ToString()))
                             {

@@ -2,8 +2,9 @@
 // qbXML Request Processor, namespace Interop.QBXMLRP2. See RequestProcessor2Class.
 // This class answers one qbXML request message against a CompanyFile. It keeps no accounting
 // rules: an *AddRq is stored as its *Ret with a new ListID or TxnID, an *ModRq replaces the
-// fields it names, an *QueryRq returns the stored records that pass its filters (QBXMLQuery), and
-// a request it cannot read is answered with a non-zero statusCode and a message.
+// fields it names, an *QueryRq returns the stored records that pass its filters (QBXMLQuery), a
+// report query a report of the stored transaction lines (Report), and a request it cannot read
+// is answered with a non-zero statusCode and a message.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -912,21 +913,122 @@ namespace Interop.QBXMLRP2
 
         #region Reports
 
+        /// <summary>The references that name a transaction's customer, vendor or payee.</summary>
+        private static readonly string[] s_nameReferences = { "CustomerRef", "VendorRef", "PayeeEntityRef", "EntityRef" };
+
         /// <summary>
-        /// Answers a report query with a report of no rows: the stand-in keeps no accounts to
-        /// report on.
+        /// Answers a GeneralDetailReportQueryRq or GeneralSummaryReportQueryRq, whatever report type
+        /// it names, from the lines of the stored transactions dated within its ReportPeriod (all of
+        /// them without one). The detail report has a row per line: the transaction's type, date,
+        /// number and name, the line's item or account and its amount (Amount, else Quantity times
+        /// Rate). The summary report has a row per name (per item or account for a transaction
+        /// without one) with the total of its lines, and a total row.
         /// </summary>
         private void Report(XmlElement request, XmlElement response, string reportName)
         {
+            XmlElement period = request["ReportPeriod"];
+            List<string[]> lines = new List<string[]>();
+            foreach (XmlNode node in m_company.Records.SelectNodes("*"))
+            {
+                XmlElement record = (XmlElement)node;
+                string type = CompanyFile.TypeOf(record);
+                if (IsList(type) || !QBXMLQuery.InDateRange(record["TxnDate"], period != null ? period["FromReportDate"] : null, period != null ? period["ToReportDate"] : null))
+                {
+                    continue;
+                }
+                string name = string.Empty;
+                foreach (string reference in s_nameReferences)
+                {
+                    if (name.Length == 0 && record[reference] != null)
+                    {
+                        name = ReferenceText(record[reference]);
+                    }
+                }
+                foreach (XmlNode child in record.SelectNodes("*"))
+                {
+                    XmlElement line = (XmlElement)child;
+                    if (IsLine(line.Name))
+                    {
+                        XmlElement target = line["ItemRef"] != null ? line["ItemRef"] : line["AccountRef"];
+                        lines.Add(new string[] { type, record["TxnDate"].InnerText, record["RefNumber"] != null ? record["RefNumber"].InnerText : string.Empty,
+                            name, target != null ? ReferenceText(target) : string.Empty, LineAmount(line).ToString("0.00", CultureInfo.InvariantCulture) });
+                    }
+                }
+            }
+
+            List<string[]> rows = lines;
+            string[] titles = { "Type", "Date", "Num", "Name", "Item/Account", "Amount" };
+            decimal total = 0;
+            if (reportName == "GeneralSummaryReport")
+            {
+                titles = new string[] { string.Empty, "Total" };
+                SortedDictionary<string, decimal> totals = new SortedDictionary<string, decimal>(StringComparer.OrdinalIgnoreCase);
+                foreach (string[] line in lines)
+                {
+                    string key = line[3].Length > 0 ? line[3] : line[4];
+                    decimal amount = decimal.Parse(line[5], CultureInfo.InvariantCulture), sum;
+                    totals.TryGetValue(key, out sum);
+                    totals[key] = sum + amount;
+                    total += amount;
+                }
+                rows = new List<string[]>();
+                foreach (KeyValuePair<string, decimal> pair in totals)
+                {
+                    rows.Add(new string[] { pair.Key, pair.Value.ToString("0.00", CultureInfo.InvariantCulture) });
+                }
+            }
+            bool totalRow = reportName == "GeneralSummaryReport" && rows.Count > 0;
+
             XmlElement report = m_response.CreateElement("ReportRet");
             response.AppendChild(report);
             XmlElement reportType = request[reportName + "Type"];
             CompanyFile.AddText(report, "ReportTitle", reportType != null ? reportType.InnerText : reportName);
-            CompanyFile.AddText(report, "ReportBasis", "Accrual");
-            CompanyFile.AddText(report, "NumRows", "0");
-            CompanyFile.AddText(report, "NumColumns", "0");
-            CompanyFile.AddText(report, "NumColTitleRows", "0");
+            CompanyFile.AddText(report, "NumRows", (rows.Count + (totalRow ? 1 : 0)).ToString(CultureInfo.InvariantCulture));
+            CompanyFile.AddText(report, "NumColumns", titles.Length.ToString(CultureInfo.InvariantCulture));
+            foreach (string title in titles)
+            {
+                XmlElement columnTitle = m_response.CreateElement("ColTitle");
+                columnTitle.SetAttribute("value", title);
+                report.AppendChild(m_response.CreateElement("ColDesc")).AppendChild(columnTitle);
+            }
+            XmlElement reportData = m_response.CreateElement("ReportData");
+            report.AppendChild(reportData);
+            foreach (string[] row in rows)
+            {
+                AddReportRow(reportData, "DataRow", row);
+            }
+            if (totalRow)
+            {
+                AddReportRow(reportData, "TotalRow", new string[] { "Total", total.ToString("0.00", CultureInfo.InvariantCulture) });
+            }
             SetStatus(response, 0, "Status OK");
+        }
+
+        /// <summary>A line's Amount, else its Quantity times its Rate.</summary>
+        private static decimal LineAmount(XmlElement line)
+        {
+            return line["Amount"] != null ? Number(line["Amount"]) : Number(line["Quantity"]) * Number(line["Rate"]);
+        }
+
+        /// <summary>The element's text as a number; 0 for a missing element or text that is no number.</summary>
+        private static decimal Number(XmlElement element)
+        {
+            decimal value;
+            return element != null && decimal.TryParse(element.InnerText, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : 0;
+        }
+
+        /// <summary>Appends a report row (DataRow or TotalRow) with a ColData per value, colID counted from 1.</summary>
+        private void AddReportRow(XmlElement reportData, string rowName, string[] values)
+        {
+            XmlElement row = m_response.CreateElement(rowName);
+            reportData.AppendChild(row);
+            for (int i = 0; i < values.Length; i++)
+            {
+                XmlElement cell = m_response.CreateElement("ColData");
+                cell.SetAttribute("colID", (i + 1).ToString(CultureInfo.InvariantCulture));
+                cell.SetAttribute("value", values[i]);
+                row.AppendChild(cell);
+            }
         }
 
         #endregion

@@ -288,7 +288,7 @@ namespace Interop.QBXMLRP2
         }
 
         /// <summary>True when the date (yyyy-MM-dd) lies between the dates from and to, both included.</summary>
-        private static bool InDateRange(XmlElement date, XmlElement from, XmlElement to)
+        internal static bool InDateRange(XmlElement date, XmlElement from, XmlElement to)
         {
             DateTime value, bound;
             if (date == null || !TryParseDate(date.InnerText, out value))

@@ -68,6 +68,23 @@ namespace TransactionImporter.Tests
             return invoices.Select(invoice => invoice.RefNumber).OrderBy(number => number).ToList();
         }
 
+        /// <summary>Connects the window to the company (the Connect button opens the file $QB_COMPANY_FILE names) and brings up the Export tab, whose buttons click only while it shows.</summary>
+        private void OpenExportTab()
+        {
+            string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
+            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", m_File);
+            try
+            {
+                using (new Fixtures.DialogCloser())
+                    Fixtures.MainWindow.Find<Button>(m_MainWindow, "buttonQuickBooksConnect").PerformClick();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", openFile);
+            }
+            Fixtures.MainWindow.ShowTab(m_MainWindow, "tabPageExport");
+        }
+
         [Fact]
         public void CustomersFillTheGridTableAndAreWrittenToExcelTextAndXml()
         {
@@ -211,20 +228,8 @@ namespace TransactionImporter.Tests
         {
             ExportCompany.Send(m_File, "<PurchaseOrderAddRq><PurchaseOrderAdd><VendorRef><FullName>Supply Co</FullName></VendorRef><RefNumber>9002</RefNumber>"
                 + "<PurchaseOrderLineAdd><ItemRef><FullName>Gift box</FullName></ItemRef><Quantity>3</Quantity></PurchaseOrderLineAdd></PurchaseOrderAdd></PurchaseOrderAddRq>");
-            string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE"), path = Path.Combine(m_Folder, "orders.ism");
-            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", m_File);
-            // The Connect button opens the file $QB_COMPANY_FILE names; each click closes its own dialogs.
-            try
-            {
-                using (new Fixtures.DialogCloser())
-                    Fixtures.MainWindow.Find<Button>(m_MainWindow, "buttonQuickBooksConnect").PerformClick();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", openFile);
-            }
-            // The user brings up the Export tab (its buttons click only while it shows).
-            Fixtures.MainWindow.ShowTab(m_MainWindow, "tabPageExport");
+            string path = Path.Combine(m_Folder, "orders.ism");
+            OpenExportTab();
             Fixtures.MainWindow.Find<ComboBox>(m_MainWindow, "comboBoxDatatype").SelectedItem = "Purchase Order";
             using (new Fixtures.DialogCloser())
                 Fixtures.MainWindow.Find<Button>(m_MainWindow, "buttonGet").PerformClick();
@@ -245,6 +250,36 @@ namespace TransactionImporter.Tests
             Assert.StartsWith("PT1|A|9001|", lines[1]);
             Assert.Equal("PT2||9001|WIDGET|10", lines[2]);
             Assert.DoesNotContain(lines, line => line.Contains("9002"));
+        }
+
+        [Fact]
+        public void ExportTabShowsTheSummaryReportOfADateRangeAndWritesItToExcel()
+        {
+            OpenExportTab();
+            Fixtures.MainWindow.Find<ComboBox>(m_MainWindow, "comboBoxDatatype").SelectedItem = "GeneralSummaryReport";
+            Fixtures.MainWindow.Find<CheckBox>(m_MainWindow, "checkBoxReportType").Checked = true;
+            Fixtures.MainWindow.Find<ComboBox>(m_MainWindow, "comboBoxReportType").SelectedItem = "ProfitAndLossStandard";
+            Fixtures.MainWindow.Find<CheckBox>(m_MainWindow, "checkBoxDaterange").Checked = true;
+            Fixtures.MainWindow.Find<DateTimePicker>(m_MainWindow, "dateTimePickerFrom").Value = new DateTime(2024, 1, 1);
+            Fixtures.MainWindow.Find<DateTimePicker>(m_MainWindow, "dateTimePickerTo").Value = new DateTime(2024, 12, 31);
+            using (new Fixtures.DialogCloser())
+                Fixtures.MainWindow.Find<Button>(m_MainWindow, "buttonGet").PerformClick();
+            // A row per name of the 2024 transactions with its total; the check box column comes first.
+            DataGridView grid = Fixtures.MainWindow.Find<DataGridView>(m_MainWindow, "dataGridViewResult");
+            Assert.Equal(new[] { "Acme Corp 80.00", "Bolt Ltd 40.00", "Supply Co 25.00" },
+                grid.Rows.Cast<DataGridViewRow>().Select(row => row.Cells[1].Value + " " + row.Cells[2].Value));
+
+            string path = Path.Combine(m_Folder, "report.xls");
+            Fixtures.MainWindow.Find<ComboBox>(m_MainWindow, "comboBoxExportFormat").SelectedItem = "Excel";
+            using (new Fixtures.FileDialogAnswer(Fixtures.MainWindow.Field<FileDialog>(m_MainWindow, "saveExportedDialog"), path))
+            using (new Fixtures.DialogCloser())
+                Fixtures.MainWindow.Find<Button>(m_MainWindow, "buttonOK").PerformClick();
+            using (FileStream excel = File.OpenRead(path))
+            {
+                NPOI.SS.UserModel.ISheet sheet = new HSSFWorkbook(excel).GetSheetAt(0);
+                Assert.Equal("Bolt Ltd", sheet.GetRow(2).GetCell(0).StringCellValue);
+                Assert.Equal("40.00", sheet.GetRow(2).GetCell(1).StringCellValue);
+            }
         }
 
         /// <summary>
@@ -333,7 +368,7 @@ namespace TransactionImporter.Tests
                 Add("Bill", Ref("VendorRef", "Supply Co") + "<RefNumber>B-1</RefNumber>" + Expense("Sales", "40.00")),
                 Add("BillPaymentCheck", Ref("PayeeEntityRef", "Supply Co") + Ref("BankAccountRef", "Checking") + "<RefNumber>602</RefNumber><AppliedToTxnAdd><TxnID>B-1</TxnID><PaymentAmount>20.00</PaymentAmount></AppliedToTxnAdd>"),
                 Add("BillPaymentCreditCard", Ref("PayeeEntityRef", "Supply Co") + Ref("CreditCardAccountRef", "Visa") + "<RefNumber>802</RefNumber><AppliedToTxnAdd><TxnID>B-1</TxnID><PaymentAmount>20.00</PaymentAmount></AppliedToTxnAdd>"),
-                Add("Check", Ref("AccountRef", "Checking") + Ref("PayeeEntityRef", "Supply Co") + "<RefNumber>601</RefNumber>" + Expense("Sales", "25.00")),
+                Add("Check", Ref("AccountRef", "Checking") + Ref("PayeeEntityRef", "Supply Co") + "<TxnDate>2024-03-12</TxnDate><RefNumber>601</RefNumber>" + Expense("Sales", "25.00")),
                 Add("CreditCardCharge", Ref("AccountRef", "Visa") + Ref("PayeeEntityRef", "Supply Co") + Expense("Sales", "15.00")),
                 Add("JournalEntry", "<RefNumber>J1</RefNumber><JournalDebitLine>" + Ref("AccountRef", "Sales") + "<Amount>5.00</Amount></JournalDebitLine><JournalCreditLine>" + Ref("AccountRef", "Checking") + "<Amount>5.00</Amount></JournalCreditLine>"),
                 Add("TimeTracking", "<TxnDate>2024-03-16</TxnDate>" + Ref("EntityRef", "Jane Doe") + Ref("ItemServiceRef", "Labour") + "<Duration>PT2H0M</Duration>"),
