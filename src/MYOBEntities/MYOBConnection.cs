@@ -630,6 +630,41 @@ namespace MYOBEntities
         }
 
         /// <summary>
+        /// Writes one entry as a row of a MYOB import table: the columns whose value is set, a null
+        /// value left out as the invoice, order and quote imports leave it out. Returns true when
+        /// MYOB takes the row; statusMessage gets MYOB's answer, or on an error the row number and
+        /// the error, as ExportToMYOB of an invoice reports them.
+        /// </summary>
+        public bool ImportEntry(string importTable, string[] columns, string[] values, ref string statusMessage, int rowcount)
+        {
+            DataTable dtEntry = new DataTable();
+            System.Collections.Generic.List<object> setValues = new System.Collections.Generic.List<object>();
+            for (int i = 0; i < columns.Length; i++)
+            {
+                if (values[i] != null)
+                {
+                    dtEntry.Columns.Add(columns[i]);
+                    setValues.Add(values[i]);
+                }
+            }
+            dtEntry.Rows.Add(setValues.ToArray());
+            string strResult = ImportRows(importTable, dtEntry, dtEntry.Columns[0].ColumnName).TrimEnd('\n');
+            if (strResult == "true" || strResult.Contains(BriveVel.MessageCodes.GetValue("ZaldaBex MSG081")) || strResult.Contains("default substituted") || strResult.Contains("ignored."))
+            {
+                statusMessage = statusMessage + "\n";
+                statusMessage = statusMessage + strResult;
+                return true;
+            }
+            else
+            {
+                statusMessage = statusMessage + "\n ";
+                statusMessage = statusMessage + "\n" + "The Error location is Row Number : " + rowcount + "\n";
+                statusMessage = statusMessage + strResult;
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Same statements as MYOBExecuteNonQuery but with no explicit transaction and no rollback.
         /// On an ODBC error that is not 42S02 and has no hyphen, it returns an empty string.
         /// </summary>

@@ -205,5 +205,16 @@ namespace MYOBEntities
             get { return m_RecordID; }
             set { m_RecordID = value; }
         }
+
+        /// <summary>
+        /// Writes the entry as one row of MYOB's receive money import table, IMPORT_RECEIVE_MONEY, as an
+        /// invoice goes into IMPORT_ITEM_SALES (see MYOBConnection.ImportEntry).
+        /// </summary>
+        public bool ExportToMYOB(ref string statusMessage, int rowcount, MYOBMoneyReceivedEntry objEntry)
+        {
+            string[] columns = new string[] { "DepositAccount", "TransactionID", "ReceiptDate", "CoLastName", "FirstName", "Memo", "Inclusive", "AllocationAccount", "ExTaxAmount", "IncTaxAmount", "Job", "TaxCode", "CurrencyCode", "ExchangeRate", "PaymentMethod", "DrawerAccountName", "DrawerBSB", "DrawerAccountNumber", "DrawerChequeNumber", "CardNumber", "NameOnCard", "ExpiryDate", "AuthorisationCode", "PaymentNotes", "AllocationMemo", "Category", "CardID", "RecordID" };
+            string[] values = new string[] { objEntry.DepositAccount, objEntry.TransactionID, objEntry.ReceiptDate, objEntry.CoLastName, objEntry.FirstName, objEntry.Memo, objEntry.Inclusive, objEntry.AllocationAccount, objEntry.ExTaxAmount, objEntry.IncTaxAmount, objEntry.Job, objEntry.TaxCode, objEntry.CurrencyCode, objEntry.ExchangeRate, objEntry.PaymentMethod, objEntry.DrawerAccountName, objEntry.DrawerBSB, objEntry.DrawerAccountNumber, objEntry.DrawerChequeNumber, objEntry.CardNumber, objEntry.NameOnCard, objEntry.ExpiryDate, objEntry.AuthorisationCode, objEntry.PaymentNotes, objEntry.AllocationMemo, objEntry.Category, objEntry.CardID, objEntry.RecordID };
+            return MYOBConnection.GetInstance().ImportEntry("IMPORT_RECEIVE_MONEY", columns, values, ref statusMessage, rowcount);
+        }
     }
 }

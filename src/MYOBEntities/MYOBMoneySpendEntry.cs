@@ -198,5 +198,16 @@ namespace MYOBEntities
             get { return m_DeliveryStatus; }
             set { m_DeliveryStatus = value; }
         }
+
+        /// <summary>
+        /// Writes the entry as one row of MYOB's spend money import table, IMPORT_SPEND_MONEY, as an
+        /// invoice goes into IMPORT_ITEM_SALES (see MYOBConnection.ImportEntry).
+        /// </summary>
+        public bool ExportToMYOB(ref string statusMessage, int rowcount, MYOBMoneySpendEntry objEntry)
+        {
+            string[] columns = new string[] { "ChequeAccount", "ChequeNumber", "PaymentDate", "Inclusive", "CoLastName", "FirstName", "PayeeLine1", "PayeeLine2", "PayeeLine3", "PayeeLine4", "Memo", "AllocationAccount", "ExTaxAmount", "IncTaxAmount", "Job", "TaxCode", "NonGSTImportAmount", "ImportDutyAmount", "AlreadyPrinted", "CurrencyCode", "ExchangeRate", "StatementText", "AllocationMemo", "Category", "CardID", "RecordID", "DeliveryStatus" };
+            string[] values = new string[] { objEntry.ChequeAccount, objEntry.ChequeNumber, objEntry.PaymentDate, objEntry.Inclusive, objEntry.CoLastName, objEntry.FirstName, objEntry.PayeeLine1, objEntry.PayeeLine2, objEntry.PayeeLine3, objEntry.PayeeLine4, objEntry.Memo, objEntry.AllocationAccount, objEntry.ExTaxAmount, objEntry.IncTaxAmount, objEntry.Job, objEntry.TaxCode, objEntry.NonGSTImportAmount, objEntry.ImportDutyAmount, objEntry.AlreadyPrinted, objEntry.CurrencyCode, objEntry.ExchangeRate, objEntry.StatementText, objEntry.AllocationMemo, objEntry.Category, objEntry.CardID, objEntry.RecordID, objEntry.DeliveryStatus };
+            return MYOBConnection.GetInstance().ImportEntry("IMPORT_SPEND_MONEY", columns, values, ref statusMessage, rowcount);
+        }
     }
 }

@@ -128,3 +128,18 @@ CREATE TABLE Import_Item_Purchases (PurchaseNumber TEXT, CoLastName TEXT, Shippi
 
 CREATE TABLE Import_Inventory_Adjustments (AdjustmentDate TEXT, Memo TEXT, ItemNumber TEXT,
     Quantity TEXT, Amount TEXT, UnitCost TEXT);
+
+CREATE TABLE Import_Receive_Money (DepositAccount TEXT, TransactionID TEXT, ReceiptDate TEXT,
+    CoLastName TEXT, FirstName TEXT, Memo TEXT, Inclusive TEXT, AllocationAccount TEXT,
+    ExTaxAmount TEXT, IncTaxAmount TEXT, Job TEXT, TaxCode TEXT, CurrencyCode TEXT,
+    ExchangeRate TEXT, PaymentMethod TEXT, DrawerAccountName TEXT, DrawerBSB TEXT,
+    DrawerAccountNumber TEXT, DrawerChequeNumber TEXT, CardNumber TEXT, NameOnCard TEXT,
+    ExpiryDate TEXT, AuthorisationCode TEXT, PaymentNotes TEXT, AllocationMemo TEXT,
+    Category TEXT, CardID TEXT, RecordID TEXT);
+
+CREATE TABLE Import_Spend_Money (ChequeAccount TEXT, ChequeNumber TEXT, PaymentDate TEXT,
+    Inclusive TEXT, CoLastName TEXT, FirstName TEXT, PayeeLine1 TEXT, PayeeLine2 TEXT,
+    PayeeLine3 TEXT, PayeeLine4 TEXT, Memo TEXT, AllocationAccount TEXT, ExTaxAmount TEXT,
+    IncTaxAmount TEXT, Job TEXT, TaxCode TEXT, NonGSTImportAmount TEXT, ImportDutyAmount TEXT,
+    AlreadyPrinted TEXT, CurrencyCode TEXT, ExchangeRate TEXT, StatementText TEXT,
+    AllocationMemo TEXT, Category TEXT, CardID TEXT, RecordID TEXT, DeliveryStatus TEXT);
