@@ -4,7 +4,8 @@ using System.Windows.Forms;
 namespace TransactionImporter
 {
     /// <summary>
-    /// The program's start: it runs the main window.
+    /// The program's start: it runs the main window, the shared instance that the rest of the
+    /// program reaches through GetInstance().
     /// </summary>
     static class Program
     {
@@ -12,7 +13,7 @@ namespace TransactionImporter
         static void Main()
         {
             Application.EnableVisualStyles();
-            Application.Run(new TransactionImporter());
+            Application.Run(TransactionImporter.GetInstance());
         }
     }
 }

@@ -160,6 +160,7 @@ namespace TransactionImporter
             this.isInboxOpen = true;
             this.isOutboxOpen = false;
             this.isSentItemsOpen = false;
+            LabelNodeSearch.Text = "Inbox";
             
             this.contextMenuStripAddTo.Enabled = true;
 
@@ -296,8 +297,36 @@ namespace TransactionImporter
         #endregion
 
         #region MenuStrip Event Handlers
+        /// <summary>
+        /// Shows the outbox (drafts and messages waiting to be sent) as its delete path reloads it.
+        /// </summary>
         private void outboxToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
         {
+            this.isInboxOpen = false;
+            this.isOutboxOpen = true;
+            this.isSentItemsOpen = false;
+            LabelNodeSearch.Text = "Outbox";
+            try
+            {
+                radGridViewEDI.DataSource = null;
+                EDI.Message.Outlook objOutbox = new EDI.Message.Outlook();
+                DataSet dsOutbox = objOutbox.ShowOutbox();
+                if (dsOutbox != null)
+                {
+                    bindingSourcePreviewData.DataSource = dsOutbox.Tables[0];
+                    radGridViewEDI.DataSource = this.bindingSourcePreviewData.DataSource;
+                    this.radTreeViewEDI.Nodes[0].Nodes[1].Text = "Outbox(" + dsOutbox.Tables[0].Rows.Count.ToString() + ")";
+                }
+                this.MailboxColumnBinding();
+                ShowOutbox();
+                MailCount();
+                this.m_type = BriveVel.MailboxFolders.Outbox;
+            }
+            catch (Exception objex)
+            {
+                BriveVel.CommonUtilities.WriteErrorLog(objex.Message);
+                BriveVel.CommonUtilities.WriteErrorLog(objex.StackTrace);
+            }
         }
         /// <summary>
         /// Only the selected rows are styled, each one by its ReadFlag value.
@@ -391,8 +420,36 @@ namespace TransactionImporter
         #endregion
 
         #region MenuStrip Event Handlers
+        /// <summary>
+        /// Shows the sent items as their delete path reloads them.
+        /// </summary>
         private void sentItemsToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
         {
+            this.isInboxOpen = false;
+            this.isOutboxOpen = false;
+            this.isSentItemsOpen = true;
+            LabelNodeSearch.Text = "Sent Items";
+            try
+            {
+                radGridViewEDI.DataSource = null;
+                EDI.Message.Outlook objSentItems = new EDI.Message.Outlook();
+                DataSet objResult = objSentItems.ShowSentItems();
+                if (objResult != null)
+                {
+                    this.bindingSourcePreviewData.DataSource = objResult.Tables[0];
+                    radGridViewEDI.DataSource = this.bindingSourcePreviewData.DataSource;
+                    this.radTreeViewEDI.Nodes[0].Nodes[2].Text = "Sent Items(" + objResult.Tables[0].Rows.Count.ToString() + ")";
+                }
+                this.MailboxColumnBinding();
+                ShowSentItems();
+                MailCount();
+                this.m_type = BriveVel.MailboxFolders.SentItems;
+            }
+            catch (Exception objex)
+            {
+                BriveVel.CommonUtilities.WriteErrorLog(objex.Message);
+                BriveVel.CommonUtilities.WriteErrorLog(objex.StackTrace);
+            }
         }
         #endregion
         #region Send Receive Button Handler

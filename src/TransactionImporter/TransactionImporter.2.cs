@@ -793,8 +793,8 @@ namespace TransactionImporter
                     buttonPreviewImportStatement.Enabled = false;
                 }
                 TransactionImporter ti = TransactionImporter.GetInstance();
-                // NewCount and FilePathTI are set on the shared instance, which may be a different
-                // object from this form.
+                // NewCount and FilePathTI are set on the shared instance, the window the program's
+                // start runs.
                 ti.NewCount = 0;
                 ti.FilePathTI = openFileDialogBrowseFile.FileName;
             }

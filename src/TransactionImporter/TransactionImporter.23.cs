@@ -343,13 +343,11 @@ namespace TransactionImporter
             }
             else if (LabelNodeSearch.Text == "Outbox")
             {
-                MailboxColumnBinding();
-                ShowOutbox();
+                outboxToolStripMenuItem_Click(sender, e);
             }
             else if (LabelNodeSearch.Text == "Sent Items")
             {
-                MailboxColumnBinding();
-                ShowSentItems();
+                sentItemsToolStripMenuItem_Click(sender, e);
             }
             // The first row is reselected so that the detail view has a current row after
             // rebinding.

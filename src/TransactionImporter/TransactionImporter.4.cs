@@ -486,6 +486,9 @@ namespace TransactionImporter
                             TransactionImporter instance = TransactionImporter.GetInstance();
 
                             instance.NewCount = 0;
+                            // TestCount 0: the preview reads the file through the chosen mapping,
+                            // not every column as the raw preview of Browse did.
+                            instance.TestCount = 0;
 
                             Mappings iMaps = Mappings.GetInstance();
                             MapsNames = comboBoxMappings.Text;

@@ -428,6 +428,37 @@ namespace TransactionImporter.Tests
             }
         }
 
+        [Fact]
+        public void OutboxAndSentItemsListTheirMessagesAndRefreshKeepsTheFolder()
+        {
+            SaveMailSetup();
+            DBConnection.MySqlDataAcess.StoreEDIRegistry(true);
+            using (Fixtures.MainWindow main = new Fixtures.MainWindow())
+            {
+                Fixtures.MainWindow.ShowTab(main.Window, "tabPageEDI");
+                Control<TextBox>(main.Window, "radTextBoxTo").Text = Address;
+                using (new Fixtures.DialogCloser())
+                {
+                    Control<TextBox>(main.Window, "radTextBoxSubject").Text = "Draft";
+                    Control<Button>(main.Window, "radButtonSaveDraft").PerformClick();
+                    Control<TextBox>(main.Window, "radTextBoxSubject").Text = "Sent";
+                    Control<Button>(main.Window, "radButtonSend").PerformClick();
+                }
+                DataGridView grid = Control<DataGridView>(main.Window, "radGridViewEDI");
+                ToolStripItemCollection folders = Control<ToolStrip>(main.Window, "toolStripEDI").Items;
+                ToolStripItem refresh = Control<ToolStrip>(main.Window, "radMenuEDI").Items["radMenuItemRefresh"];
+                // Each folder lists its message, and Refresh reloads the folder shown.
+                foreach (string[] folder in new[] { new[] { "outboxToolStripMenuItem", "Outbox", "Draft" }, new[] { "sentItemsToolStripMenuItem", "SentItems", "Sent" } })
+                {
+                    folders[folder[0]].PerformClick();
+                    refresh.PerformClick();
+                    Assert.Equal(new object[] { folder[1], "1 Item", folder[2] }, new[] {
+                        Control<Label>(main.Window, "labelFolderType").Text, Control<Label>(main.Window, "labelMailCount").Text, grid.Rows[0].Cells["Subject"].Value });
+                }
+            }
+            Assert.Equal(1, WaitForMail(1));
+        }
+
         #endregion
 
         #region Rules and error paths

@@ -151,7 +151,10 @@ namespace TransactionImporter.Tests
         [Fact]
         public void ConnectButtonOpensTheCompanyFileAndListsTheExportTypes()
         {
-            Connect();
+            ShowTab("tabPageConnection");
+            // Connect reaches the window through GetInstance(): the shown one, so no second window
+            // starts with its own trial notices.
+            Assert.DoesNotContain(Click("buttonQuickBooksConnect"), text => text.Contains("trial"));
 
             Assert.Equal(CompanyFile, Find<Control>("growLabelQBCompanyFile").Text);
             Assert.Equal("Disconnect", Find<Button>("buttonQuickBooksConnect").Text);

@@ -5,8 +5,9 @@ using System.Windows.Forms;
 namespace TransactionImporter.Tests.Fixtures
 {
     /// <summary>
-    /// The program's main window, shown for code that reports through it (the import workers find it
-    /// among the open forms); the trial notices of its start are closed.
+    /// The program's main window, the shared instance as the program's start runs it, shown for code
+    /// that reports through it (the import workers find it among the open forms); the trial notices of
+    /// its start are closed. Disposed, it leaves the next test a fresh window.
     /// </summary>
     public sealed class MainWindow : IDisposable
     {
@@ -17,7 +18,7 @@ namespace TransactionImporter.Tests.Fixtures
         {
             using (new DialogCloser())
             {
-                m_Window = new global::TransactionImporter.TransactionImporter();
+                m_Window = global::TransactionImporter.TransactionImporter.GetInstance();
                 m_Window.Show();
             }
         }
@@ -50,6 +51,7 @@ namespace TransactionImporter.Tests.Fixtures
         public void Dispose()
         {
             m_Window.Close();
+            typeof(global::TransactionImporter.TransactionImporter).GetField("m_DataPreview", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
     }
 }
