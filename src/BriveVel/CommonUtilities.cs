@@ -981,8 +981,8 @@ namespace BriveVel
         {
             using (TransactionImporter.ImportSummary summary = new TransactionImporter.ImportSummary())
             {
-                summary.FailMsg = string.Format(MessageCodes.GetValue("Zed Axis MSG020"), failureCount);
-                summary.SuccesMsg = string.Format(MessageCodes.GetValue("Zed Axis MSG019"), successCount);
+                summary.FailMsg = MessageCodes.GetValue("Zed Axis MSG020") + ": " + failureCount;
+                summary.SuccesMsg = MessageCodes.GetValue("Zed Axis MSG019") + ": " + successCount;
                 summary.SkipMsg = skipCount > 0 ? "Skipped: " + skipCount : string.Empty;
                 summary.SDKMSG = messages == null ? string.Empty : messages.ToString();
                 summary.SummaryTable = dt;

@@ -374,10 +374,10 @@ namespace TransactionImporter
         private void buttonOpenlogs_Click(object sender, EventArgs e)
         {
             string logDirectory = ConfigurationManager.AppSettings.Get("LOGS");
-            // A setting that begins with a backslash is treated as relative to the install folder.
+            // A setting that begins with the directory separator is treated as relative to the install folder.
             // The Program Files part is then moved to the shared documents folder for the detected
             // OS. Any failure while reading the OS name leaves the unmodified path in place.
-            if (logDirectory.StartsWith("\\"))
+            if (logDirectory.StartsWith(Path.DirectorySeparatorChar.ToString()))
             {
                 logDirectory = Application.StartupPath + logDirectory;
                 try

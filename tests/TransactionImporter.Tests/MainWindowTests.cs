@@ -229,12 +229,20 @@ namespace TransactionImporter.Tests
             settings.IncomeAccount = "Sales";
             settings.save();
             Connect();
-            Browse(WriteFile("invoices.csv", "Customer,Ref,Item\r\nAcme,INV-7,Consulting\r\n"));
+            Browse(WriteFile("invoices.csv", "Customer,Ref,Item\r\nAcme,INV-7,Consulting\r\n,INV-8,Consulting\r\n"));
             Find<ComboBox>("comboBoxMappings").SelectedItem = name;
 
-            Click("buttonImport");
+            ImportSummary summary;
+            using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser())
+            {
+                Find<Button>("buttonImport").PerformClick();
+                summary = closer.Forms.OfType<ImportSummary>().Single();
+            }
 
             Assert.Equal(1, CommonUtilities.CheckAndGetRefNoExistsInQuickBooks("Invoice", "INV-7", CompanyFile).Count);
+            // The summary shows each count beside its message code.
+            Assert.Equal("Zed Axis MSG019: 1", summary.SuccesMsg);
+            Assert.Equal("Zed Axis MSG020: 1", summary.FailMsg);
         }
 
         [Fact]
@@ -299,6 +307,29 @@ namespace TransactionImporter.Tests
                     break;
                 Thread.Sleep(200);
             }
+        }
+
+        [Fact]
+        public void OpenLogsShowsTheProgramsLogAndSendLogsPutsAMailItemIntoTheOutlookStore()
+        {
+            string store = Environment.GetEnvironmentVariable("OUTLOOK_STORE");
+            Environment.SetEnvironmentVariable("OUTLOOK_STORE", m_Folder);
+            CommonUtilities.WriteErrorLog("Open Logs test " + m_Folder);
+            try
+            {
+                using (new Fixtures.MariaDb())
+                using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser(DialogResult.Yes))
+                {
+                    ShowTab("tabPageEDI");
+                    Find<Button>("butttonOpenlogs").PerformClick();
+                    Assert.Contains("Open Logs test " + m_Folder, closer.Forms.OfType<OpenLogs>().Single().OpenLogsContent);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("OUTLOOK_STORE", store);
+            }
+            Assert.Contains("Subject: Log Files", File.ReadAllText(Directory.GetFiles(Path.Combine(m_Folder, "Drafts")).Single()));
         }
 
         [Fact]
