@@ -241,10 +241,15 @@ namespace BriveVel
         public string ComboBoxImportAccountNumber { get; set; }
 
         /// <summary>
-        /// Whether the name is in ItemList (items and accounts for QuickBooks).
+        /// Whether the name is an item: of the QuickBooks company file (ItemList holds its
+        /// accounts too), else of ItemList.
         /// </summary>
         public bool FindInItemList(string name)
         {
+            if (ConnectedSoftware == "QuickBooks")
+            {
+                return new Streams.QBItemListCollection().GetAllItemsList(CompanyFile).Contains(name);
+            }
             return ItemList != null && ItemList.Contains(name);
         }
 
@@ -316,7 +321,7 @@ namespace BriveVel
         }
         public string[] ImportingSalesReceiptDataTable
         {
-            get { return new string[] { "TxnDate", "RefNumber", "Memo", "CustomerFullName", "ItemFullName", "SalesTaxCodeFullName", "Amount", "DepositToAccountFullName" }; }
+            get { return new string[] { "TxnDate", "SalesReceiptRefNumber", "Memo", "CustomerRefFullName", "ItemRefFullName", "SalesTaxCodeRefFullName", "Amount", "DepositToAccountRefFullName" }; }
         }
         public string[] ImportingMyobDataTable
         {

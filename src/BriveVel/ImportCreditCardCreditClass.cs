@@ -45,7 +45,7 @@ namespace BriveVel
             //Validation for the DataRow of DataTable 
             foreach (DataRow dr in dt.Rows)
             {
-                if (!(bgworker.CancellationPending != true))
+                if (bgworker.CancellationPending != true)
                 {
                     System.Threading.Thread.Sleep(100);
                     bgworker.ReportProgress(0);
@@ -4040,7 +4040,7 @@ namespace BriveVel
             // For Creating Customer and Item in QuickBooks
             foreach (DataRow dr in dt.Rows)
             {
-                if (!(bgworker.CancellationPending != true))
+                if (bgworker.CancellationPending != true)
                 {
                     // For Create Customer name in QuickBooks
                     if (dt.Columns.Contains("ExpenseCustomerFullName"))

@@ -4126,6 +4126,46 @@ namespace TransactionImporter
 						}
 					}
 					#endregion
+					#region Import MYOB Money Received and Spent
+					// A statement row (ImportStatementData) names one of these types.
+					if (importType == "MYOBMoneyReceived" || importType == "MYOBMoneySpend")
+					{
+						System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
+						strBuilder.AppendLine();
+						int showSkip = 0;
+						IList moneyCollection = importType == "MYOBMoneyReceived" ? (IList)MYOBEntities.MYOBImportMoneyReceived.GetInstance().ImportMYOBMoneyReceivedData(impData, chkSkipValue) : MYOBEntities.MYOBImportMoneySpend.GetInstance().ImportMYOBMoneySpendData(impData, chkSkipValue);
+						if (moneyCollection == null)
+						{
+							backgroundWorkerProcessLoader.ReportProgress(0);
+							showCounter = 0;
+							BriveVel.CommonUtilities.GetInstance().DisplaySummary(0, 0, strBuilder, null, 0);
+							return;
+						}
+						int Qcount = 1;
+						foreach (object moneyAdd in moneyCollection)
+						{
+							string tempStr = string.Empty;
+							if (backgroundWorkerProcessLoader.CancellationPending)
+							{
+								return;
+							}
+							MYOBEntities.MYOBMoneyReceivedEntry receivedAdd = moneyAdd as MYOBEntities.MYOBMoneyReceivedEntry;
+							MYOBEntities.MYOBMoneySpendEntry spendAdd = moneyAdd as MYOBEntities.MYOBMoneySpendEntry;
+							if (!(receivedAdd != null ? receivedAdd.ExportToMYOB(ref tempStr, Qcount, receivedAdd) : spendAdd.ExportToMYOB(ref tempStr, Qcount, spendAdd)))
+							{
+								showSkip++;
+								strBuilder.Append(tempStr);
+							}
+							else
+								count++;
+							Qcount++;
+						}
+						Successes = count;
+						Failures = showSkip;
+						Skip = BriveVel.CommonUtilities.GetInstance().MYOBSkipCount;
+						StrBuilder = strBuilder.Append(BriveVel.CommonUtilities.GetInstance().MYOBSkipCountMessage);
+					}
+					#endregion
 					#endregion
 				}
 			}

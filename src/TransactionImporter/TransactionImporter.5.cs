@@ -145,7 +145,7 @@ namespace TransactionImporter
                             return;
                         }
 
-                        dtmodefiedData = CommonUtilities.GetInstance().GetDataTable(CommonUtilities.GetInstance().StatementDataTable);
+                        dtmodefiedData = CreateFormatedRefNumberDataTable(CommonUtilities.GetInstance().GetDataTable(CommonUtilities.GetInstance().StatementDataTable));
                         // The statement table is cleared as soon as it is copied, so a second
                         // click without loading a new statement stops at the null check above with
                         // a warning.

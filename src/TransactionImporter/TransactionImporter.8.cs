@@ -243,6 +243,76 @@ namespace TransactionImporter
         }
 
         /// <summary>
+        /// Imports each ticked coded statement row (the columns of HeaderForCodingTemplate) as a
+        /// row of its layout, the chosen Account in the layout's account column, through ImportData
+        /// under the type of the Account and the amount's sign: a QuickBooks bank account takes a
+        /// withdrawal as a check and a deposit as a sales receipt into it, a credit card account a
+        /// charge as a credit card charge and a credit as a credit card credit; MYOB takes a
+        /// deposit as money received and a withdrawal as money spent. Successes, Failures, Skip and
+        /// StrBuilder end with the totals of all rows; a row whose import is cancelled ends it.
+        /// </summary>
+        private void ImportStatementData(DataTable statement)
+        {
+            int successes = 0, failures = 0, skips = 0;
+            System.Text.StringBuilder messages = new System.Text.StringBuilder();
+            CommonUtilities common = CommonUtilities.GetInstance();
+            foreach (DataRow row in statement.Rows)
+            {
+                object[] values = row.ItemArray;
+                // Column 10 holds the amount with its sign, column 9 without it.
+                bool isDeposit = !Convert.ToString(values[10]).StartsWith("-");
+                string account = common.ComboBoxImportMappingName;
+                DataTable modifiedTable;
+                // The statement column of each layout column in the layout's order; -1 is the account.
+                int[] columns;
+                if (strConnectedSoftware == "MYOB")
+                {
+                    account = common.ComboBoxImportAccountNumber;
+                    MapsNames = isDeposit ? "MYOBMoneyReceived" : "MYOBMoneySpend";
+                    modifiedTable = isDeposit ? GetMyobModifiedTable(Convert.ToString(values[5])) : GetMyobModifiedSpendTable(Convert.ToString(values[5]));
+                    columns = isDeposit ? new int[] { 1, 3, 4, -1, 5, 6, 7, 9 } : new int[] { 1, 2, 3, 4, -1, 5, 6, 7, 9 };
+                    // The account and job picks read "number  name" (MYOBAccounts); the layout takes
+                    // the number, an account's without its dashes as the chosen account's.
+                    values[5] = Convert.ToString(values[5]).Split(new string[] { "  " }, StringSplitOptions.None)[0].Replace("-", string.Empty);
+                    values[7] = Convert.ToString(values[7]).Split(new string[] { "  " }, StringSplitOptions.None)[0];
+                }
+                else if (isDeposit && common.ComboBoxImportMapping == "Bank")
+                {
+                    MapsNames = BriveVel.ImportType.SalesReceipt.ToString();
+                    modifiedTable = GetSalesReceiptTable();
+                    columns = new int[] { 1, 2, 3, 4, 5, 6, 9, -1 };
+                }
+                else
+                {
+                    MapsNames = (common.ComboBoxImportMapping == "Bank" ? BriveVel.ImportType.Check : isDeposit ? BriveVel.ImportType.CreditCardCredit : BriveVel.ImportType.CreditCardCharge).ToString();
+                    modifiedTable = GetModifiedTable(Convert.ToString(values[5]));
+                    columns = new int[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, -1 };
+                    // The Billable tick as the line's billable status.
+                    values[8] = Convert.ToString(values[8]).ToLower() == "true" ? "Billable" : "NotBillable";
+                }
+                DataRow modifiedRow = modifiedTable.NewRow();
+                for (int i = 0; i < columns.Length; i++)
+                {
+                    modifiedRow[i] = columns[i] < 0 ? account : values[columns[i]];
+                }
+                modifiedTable.Rows.Add(modifiedRow);
+                ImportData(GenerateFinalTable(modifiedTable));
+                if (showCounter == 0)
+                {
+                    return;
+                }
+                successes += Successes;
+                failures += Failures;
+                skips += Skip;
+                messages.Append(StrBuilder);
+            }
+            Successes = successes;
+            Failures = failures;
+            Skip = skips;
+            StrBuilder = messages;
+        }
+
+        /// <summary>
         /// Rewrites the chosen XML file as a qbXML request with the first RefNumber removed.
         /// Returns the path of the new file. The file name comes from the current tick count, so
         /// each call writes a distinct file.
@@ -321,7 +391,8 @@ namespace TransactionImporter
         #region BackGround Trun On ProgressBar
         /// <summary>
         /// The import itself. buttonImport_Click hands a mapped file in as the prepared DataTable,
-        /// which ImportData sends to the connected software. An XML file comes without an
+        /// which ImportData sends to the connected software, and a statement as its ticked coded
+        /// rows, which ImportStatementData sends row by row. An XML file comes without an
         /// argument: its qbXML request (rebuilt through the saved mappings when a mapping is
         /// selected) is sent to QuickBooks as it stands, after the customers and items it names
         /// are created. The counts and messages go to Successes, Failures and StrBuilder, which
@@ -330,6 +401,11 @@ namespace TransactionImporter
         private void backgroundWorkerProcessLoader_DoWork(object sender, DoWorkEventArgs e)
         {
             DataTable data = e.Argument as DataTable;
+            if (data != null && CommonUtilities.GetInstance().IsStatementFeature())
+            {
+                ImportStatementData(data);
+                return;
+            }
             if (data != null)
             {
                 ImportData(data);

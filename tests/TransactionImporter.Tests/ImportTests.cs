@@ -220,5 +220,45 @@ namespace TransactionImporter.Tests
             Assert.Equal(1, m_MainWindow.Successes);
             Assert.Equal(new[] { "10", "5" }, Query("TransferInventoryQueryRq").SelectNodes("//TransferInventoryLineRet/QuantityToTransfer").Cast<XmlNode>().Select(n => n.InnerText));
         }
+
+        [Fact]
+        public void StatementRowsCodedThroughANewTemplateBecomeChecksAndASalesReceiptOfTheBankAccount()
+        {
+            string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
+            string settings = File.ReadAllText(settingsPath);
+            string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
+            ExportTests.ExportCompany.Send(m_CompanyFile, "<AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>"
+                + "<AccountAddRq><AccountAdd><Name>Office Expenses</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>"
+                + "<ItemServiceAddRq><ItemServiceAdd><Name>Bolts</Name></ItemServiceAdd></ItemServiceAddRq>"
+                + "<ItemServiceAddRq><ItemServiceAdd><Name>Consulting</Name></ItemServiceAdd></ItemServiceAddRq>"
+                + "<CustomerAddRq><CustomerAdd><Name>Acme</Name></CustomerAdd></CustomerAddRq>"
+                + "<VendorAddRq><VendorAdd><Name>Office Depot</Name></VendorAdd></VendorAddRq>");
+            try
+            {
+                m_Settings.File = m_CompanyFile;
+                m_Settings.save();
+                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", m_CompanyFile);
+                Fixtures.MainWindow.ShowTab(m_MainWindow, "tabPageConnection");
+                using (new Fixtures.DialogCloser())
+                    Fixtures.MainWindow.Find<Button>(m_MainWindow, "buttonQuickBooksConnect").PerformClick();
+                Fixtures.Statement.Import(m_MainWindow, "Checking", new[] { "OFFICE DEPOT", "Office Depot", "Office Expenses", null },
+                    new[] { "PARTS PLUS", "Office Depot", "Bolts", null }, new[] { "ACME", "Acme", "Consulting", null });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", openFile);
+                File.WriteAllText(settingsPath, settings);
+            }
+
+            Assert.Equal(3, m_MainWindow.Successes);
+            XmlDocument checks = Query("CheckQueryRq");
+            Assert.Equal(new[] { "Checking", "Checking" }, checks.SelectNodes("//CheckRet/AccountRef/FullName").Cast<XmlNode>().Select(n => n.InnerText));
+            Assert.Equal("Office Expenses", checks.SelectSingleNode("//CheckRet[RefNumber='30500000001']/ExpenseLineRet/AccountRef/FullName").InnerText);
+            Assert.Equal("Bolts", checks.SelectSingleNode("//CheckRet[RefNumber='30600000002']/ItemLineRet/ItemRef/FullName").InnerText);
+            XmlNode receipt = Query("SalesReceiptQueryRq").SelectSingleNode("//SalesReceiptRet");
+            Assert.Equal("Checking", receipt.SelectSingleNode("DepositToAccountRef/FullName").InnerText);
+            Assert.Equal("Acme", receipt.SelectSingleNode("CustomerRef/FullName").InnerText);
+            Assert.Equal("Consulting", receipt.SelectSingleNode("SalesReceiptLineRet/ItemRef/FullName").InnerText);
+        }
     }
 }

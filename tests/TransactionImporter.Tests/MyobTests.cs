@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using MYOBEntities;
 using Xunit;
 
@@ -182,6 +183,40 @@ namespace TransactionImporter.Tests
             {
                 File.WriteAllText(settingsFile, settings);
             }
+        }
+
+        [Fact]
+        public void StatementRowsCodedThroughANewTemplateBecomeSpendAndReceiveMoneyOfTheBankAccount()
+        {
+            string settingsFile = Path.Combine(Application.StartupPath, "Settings.xml");
+            string settings = File.ReadAllText(settingsFile);
+            try
+            {
+                BriveVel.CommonUtilities.GetInstance().MyobCompanyFile = m_Company.FileName;
+                new MYOBAccounts().SaveAccountSettings(new object[] { "GST", "Sales", "Cost of Sales", "Inventory", m_Company.FileName });
+                using (Fixtures.MainWindow main = new Fixtures.MainWindow())
+                {
+                    Fixtures.MainWindow.ShowTab(main.Window, "tabPageConnection");
+                    Fixtures.MainWindow.Find<RadioButton>(main.Window, "radioButtonConnectioWithoutDSN").Checked = true;
+                    Fixtures.MainWindow.Find<TextBox>(main.Window, "textBoxMYOBFile").Text = m_Company.FileName;
+                    Fixtures.MainWindow.Find<TextBox>(main.Window, "textBoxUserName").Text = "Administrator";
+                    Fixtures.MainWindow.Find<TextBox>(main.Window, "textBoxMYOBApp").Text = "/opt/MYOB/myobp.exe";
+                    using (new Fixtures.DialogCloser())
+                        Fixtures.MainWindow.Find<Button>(main.Window, "buttonConnectMYOB").PerformClick();
+                    Fixtures.Statement.Import(main.Window, "Cheque Account", new[] { "OFFICE DEPOT", "Parts Supply", "6-1000  Freight Paid", null },
+                        new[] { "PARTS PLUS", "Parts Supply", "5-1000  Cost of Sales", "100  Fit-out" }, new[] { "ACME", "Smith, John", "4-1000  Sales", "100  Fit-out" });
+                    Assert.Equal(3, main.Window.Successes);
+                }
+            }
+            finally
+            {
+                File.WriteAllText(settingsFile, settings);
+            }
+
+            Assert.Equal(new[] { "11110 00000001 61000  000045.00 Parts Supply", "11110 00000002 51000 100 000020.00 Parts Supply" },
+                m_Company.Rows("SELECT ChequeAccount, ChequeNumber, AllocationAccount, Job, IncTaxAmount, CardID FROM IMPORT_SPEND_MONEY"));
+            Assert.Equal(new[] { "11110 41000 100 000150.00 Smith, John" },
+                m_Company.Rows("SELECT DepositAccount, AllocationAccount, Job, IncTaxAmount, CardID FROM IMPORT_RECEIVE_MONEY"));
         }
 
         [Fact]
