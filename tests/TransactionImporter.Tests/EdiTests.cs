@@ -355,12 +355,8 @@ namespace TransactionImporter.Tests
             accounts.File = "edi.qbw";
             accounts.Type = "Service";
             accounts.save();
-            global::TransactionImporter.TransactionImporter window;
-            using (new Fixtures.DialogCloser())
-            {
-                window = new global::TransactionImporter.TransactionImporter();
-                window.Show();
-            }
+            Fixtures.MainWindow main = new Fixtures.MainWindow();
+            global::TransactionImporter.TransactionImporter window = main.Window;
             Application.DoEvents();
             try
             {
@@ -378,7 +374,7 @@ namespace TransactionImporter.Tests
             }
             finally
             {
-                window.Close();
+                main.Dispose();
                 File.WriteAllText(settingsFile, settings);
                 Fixtures.MariaDb.ServerCommand("DROP DATABASE `" + store + "`");
             }

@@ -25,6 +25,7 @@ namespace TransactionImporter.Tests
     {
         private readonly string m_File;
         private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "export-" + Guid.NewGuid().ToString("N"));
+        private readonly Fixtures.MainWindow m_Window = new Fixtures.MainWindow();
         private readonly global::TransactionImporter.TransactionImporter m_MainWindow;
 
         public ExportTests(ExportCompany company)
@@ -32,18 +33,14 @@ namespace TransactionImporter.Tests
             m_File = company.File;
             Directory.CreateDirectory(m_Folder);
             // The collections watch the main window's loader for a cancel.
-            using (new Fixtures.DialogCloser())
-            {
-                m_MainWindow = new global::TransactionImporter.TransactionImporter();
-                m_MainWindow.Show();
-            }
+            m_MainWindow = m_Window.Window;
             Application.DoEvents();
             CommonUtilities.GetInstance().QBRequestProcessor.OpenConnection2(string.Empty, "tests", QBXMLRPConnectionType.localQBD);
         }
 
         public void Dispose()
         {
-            m_MainWindow.Close();
+            m_Window.Dispose();
             Directory.Delete(m_Folder, true);
         }
 

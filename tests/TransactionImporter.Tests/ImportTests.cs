@@ -18,17 +18,14 @@ namespace TransactionImporter.Tests
     [Collection("Program")]
     public class ImportTests : IDisposable
     {
+        private readonly Fixtures.MainWindow m_Window = new Fixtures.MainWindow();
         private readonly global::TransactionImporter.TransactionImporter m_MainWindow;
         private readonly string m_CompanyFile = Path.Combine(Path.GetTempPath(), "import-" + Guid.NewGuid().ToString("N") + ".qbw");
         private readonly DefaultAccountSettings m_Settings = new DefaultAccountSettings();
 
         public ImportTests()
         {
-            using (new Fixtures.DialogCloser())
-            {
-                m_MainWindow = new global::TransactionImporter.TransactionImporter();
-                m_MainWindow.Show();
-            }
+            m_MainWindow = m_Window.Window;
             // A close that the dialog closer has sent and the window has not handled yet would
             // close the first dialog of the test.
             Application.DoEvents();
@@ -50,7 +47,7 @@ namespace TransactionImporter.Tests
 
         public void Dispose()
         {
-            m_MainWindow.Close();
+            m_Window.Dispose();
             File.Delete(m_CompanyFile);
         }
 

@@ -25,8 +25,6 @@ namespace TransactionImporter.Tests.Fixtures
             try
             {
                 MainWindow.ShowTab(window, "tabPageFileImport");
-                // Browse makes the program's shared window when there is none yet: its trial notice is closed.
-                using (new DialogCloser())
                 using (new FileDialogAnswer(MainWindow.Field<FileDialog>(window, "openFileDialogBrowseFile"), file))
                     MainWindow.Find<Button>(window, "buttonBrowseFile").PerformClick();
                 ComboBox accounts = MainWindow.Find<ComboBox>(window, "comboBoxImportStatement");
