@@ -219,12 +219,13 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
-        public void StatementRowsCodedThroughANewTemplateBecomeChecksAndASalesReceiptOfTheBankAccount()
+        public void StatementRowsBecomeChecksAndASalesReceiptOfABankAccountAndChargesAndACreditOfACreditCardAccount()
         {
             string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
             string settings = File.ReadAllText(settingsPath);
             string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
             ExportTests.ExportCompany.Send(m_CompanyFile, "<AccountAddRq><AccountAdd><Name>Checking</Name><AccountType>Bank</AccountType></AccountAdd></AccountAddRq>"
+                + "<AccountAddRq><AccountAdd><Name>Visa</Name><AccountType>CreditCard</AccountType></AccountAdd></AccountAddRq>"
                 + "<AccountAddRq><AccountAdd><Name>Office Expenses</Name><AccountType>Expense</AccountType></AccountAdd></AccountAddRq>"
                 + "<ItemServiceAddRq><ItemServiceAdd><Name>Bolts</Name></ItemServiceAdd></ItemServiceAddRq>"
                 + "<ItemServiceAddRq><ItemServiceAdd><Name>Consulting</Name></ItemServiceAdd></ItemServiceAddRq>"
@@ -240,6 +241,10 @@ namespace TransactionImporter.Tests
                     Fixtures.MainWindow.Find<Button>(m_MainWindow, "buttonQuickBooksConnect").PerformClick();
                 Fixtures.Statement.Import(m_MainWindow, "Checking", new[] { "OFFICE DEPOT", "Office Depot", "Office Expenses", null },
                     new[] { "PARTS PLUS", "Office Depot", "Bolts", null }, new[] { "ACME", "Acme", "Consulting", null });
+                Assert.Equal(3, m_MainWindow.Successes);
+                // The same statement of a credit card account: two charges and a credit.
+                Fixtures.Statement.Import(m_MainWindow, "Visa", new[] { "OFFICE DEPOT", "Office Depot", "Office Expenses", null },
+                    new[] { "PARTS PLUS", "Office Depot", "Bolts", null }, new[] { "ACME", "Acme", "Consulting", null });
             }
             finally
             {
@@ -248,6 +253,8 @@ namespace TransactionImporter.Tests
             }
 
             Assert.Equal(3, m_MainWindow.Successes);
+            Assert.Equal(new[] { "Visa", "Visa" }, Query("CreditCardChargeQueryRq").SelectNodes("//CreditCardChargeRet/AccountRef/FullName").Cast<XmlNode>().Select(n => n.InnerText));
+            Assert.Equal("Consulting", Query("CreditCardCreditQueryRq").SelectSingleNode("//CreditCardCreditRet[AccountRef/FullName='Visa']/ItemLineRet/ItemRef/FullName").InnerText);
             XmlDocument checks = Query("CheckQueryRq");
             Assert.Equal(new[] { "Checking", "Checking" }, checks.SelectNodes("//CheckRet/AccountRef/FullName").Cast<XmlNode>().Select(n => n.InnerText));
             Assert.Equal("Office Expenses", checks.SelectSingleNode("//CheckRet[RefNumber='30500000001']/ExpenseLineRet/AccountRef/FullName").InnerText);
