@@ -191,8 +191,8 @@ namespace Streams
       {
         ImportSummary importSummary = new ImportSummary();
         importSummary.SDKMSG = m_response;
-        importSummary.FailMsg = string.Format(MessageCodes.GetValue("Zed Axis MSG020"), Convert.ToString(m_failureCount));
-        importSummary.SuccesMsg = string.Format(MessageCodes.GetValue("Zed Axis MSG019"), Convert.ToString(m_successCount));
+        importSummary.FailMsg = MessageCodes.GetValue("Zed Axis MSG020") + ": " + Convert.ToString(m_failureCount);
+        importSummary.SuccesMsg = MessageCodes.GetValue("Zed Axis MSG019") + ": " + Convert.ToString(m_successCount);
         importSummary.ShowDialog();
         importSummary.Dispose();
       }

@@ -296,8 +296,8 @@ namespace TransactionImporter
             else
             {
                 ImportSummary summarypage = new ImportSummary();
-                summarypage.FailMsg = string.Format(BriveVel.MessageCodes.GetValue("Zed Axis MSG020"), failCount);
-                summarypage.SuccesMsg = string.Format(BriveVel.MessageCodes.GetValue("Zed Axis MSG019"), passCount);
+                summarypage.FailMsg = BriveVel.MessageCodes.GetValue("Zed Axis MSG020") + ": " + failCount;
+                summarypage.SuccesMsg = BriveVel.MessageCodes.GetValue("Zed Axis MSG019") + ": " + passCount;
                 if (strLogMessage.Length > 0)
                 {
                     summarypage.SDKMSG = BriveVel.MessageCodes.GetValue("Zed Axis MSG021") + "\n" + strLogMessage.ToString();
