@@ -536,11 +536,10 @@ namespace TransactionImporter
                 try
                 {
                     // When TestCount is 1, grid changes are refused: a message is shown and the
-                    // form closes before the data is touched.
+                    // handler returns before the data is touched.
                     if (this.TestCount == 1)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                        this.Close();
                         return;
                     }
                     // Accepting changes marks every row Unchanged. NewCount 1 then stops a later
@@ -567,7 +566,6 @@ namespace TransactionImporter
                     if (this.TestCount == 1)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                        this.Close();
                         return;
                     }
                     m_ModifiedData.AcceptChanges();
@@ -592,7 +590,6 @@ namespace TransactionImporter
                     if (this.TestCount == 1)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                        this.Close();
                         return;
                     }
                     m_ModifiedData.AcceptChanges();
@@ -617,7 +614,6 @@ namespace TransactionImporter
                     if (this.TestCount == 1)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                        this.Close();
                         return;
                     }
                     m_ModifiedData.AcceptChanges();
@@ -646,7 +642,6 @@ namespace TransactionImporter
                         if (this.TestCount == 1)
                         {
                             MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                            this.Close();
                             return;
                         }
 
@@ -659,7 +654,6 @@ namespace TransactionImporter
                         if (this.TestCount == 1)
                         {
                             MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                            this.Close();
                             return;
                         }
 
@@ -696,7 +690,6 @@ namespace TransactionImporter
                         if (this.TestCount == 1)
                         {
                             MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                            this.Close();
                             return;
                         }
                         int[] RowIndex = new int[dr.Count];
@@ -738,7 +731,6 @@ namespace TransactionImporter
                     if (this.TestCount == 1)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                        this.Close();
                         return;
                     }
                     m_ModifiedData.AcceptChanges();
@@ -847,7 +839,6 @@ namespace TransactionImporter
                     if (this.TestCount == 1)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                        this.Close();
                         return;
                     }
                     // The mouse locations are relative to the screen, so they must be 
@@ -961,7 +952,6 @@ namespace TransactionImporter
                 if (this.TestCount == 1)
                 {
                     MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                    this.Close();
                 }
             }
         }
@@ -978,7 +968,6 @@ namespace TransactionImporter
                 if (this.TestCount == 1)
                 {
                     MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                    this.Close();
                 }
             }
         }
@@ -995,7 +984,6 @@ namespace TransactionImporter
                 if (this.TestCount == 1)
                 {
                     MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                    this.Close();
                 }
             }
         }
@@ -1012,7 +1000,6 @@ namespace TransactionImporter
                 if (this.TestCount == 1)
                 {
                     MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG038"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                    this.Close();
                 }
             }
         }

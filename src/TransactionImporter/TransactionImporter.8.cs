@@ -776,7 +776,6 @@ namespace TransactionImporter
                             CommonUtilities.GetInstance().SelectedMappingName = string.Empty;
                         }
                         objXML.XmlPreview(this.textBoxFileName.Text);
-                        objXML.Dispose();
                     }
                     else
                     {

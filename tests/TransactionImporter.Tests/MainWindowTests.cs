@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BriveVel;
@@ -176,6 +177,13 @@ namespace TransactionImporter.Tests
 
             Find<CheckBox>("checkBoxHasHeaders").Checked = false;
             Assert.Equal(new[] { "Column1|Column2", "Customer|Ref", "Acme|INV-1" }, Lines(preview));
+            // A double-click in the preview of no mapping is refused with a message; the window stays.
+            using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser())
+            {
+                typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(preview, new object[] { new DataGridViewCellEventArgs(0, 0) });
+                Assert.Equal(new[] { "Zed Axis MSG038" }, closer.Texts);
+            }
+            Assert.False(Window.IsDisposed);
         }
 
         [Fact]
@@ -197,6 +205,24 @@ namespace TransactionImporter.Tests
 
             Find<ComboBox>("comboBoxWorkSheet").SelectedItem = "Notes";
             Assert.Equal(new[] { "March" }, Lines(Find<DataGridView>("dataGridViewDataPreview")));
+        }
+
+        [Fact]
+        public void BrowsedQbXmlFileStaysPreviewedInTheWindowAfterAnotherTab()
+        {
+            Connect();
+            Browse(WriteFile("customers.xml", "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\">"
+                + "<CustomerAddRq><CustomerAdd><Name>Acme</Name></CustomerAdd></CustomerAddRq></QBXMLMsgsRq></QBXML>"));
+            ShowTab("tabPageExport");
+            ShowTab("tabPageFileImport");
+
+            Assert.False(Window.IsDisposed);
+            Assert.Contains(Lines(Find<DataGridView>("dataGridViewDataPreview")), line => line.Contains("Acme"));
+            DefaultAccountSettings settings = new DefaultAccountSettings();
+            settings.File = CompanyFile;
+            settings.save();
+            Click("buttonImport");
+            Assert.Contains("<FullName>Acme</FullName>", File.ReadAllText(CompanyFile));
         }
 
         [Fact]
