@@ -638,7 +638,7 @@ namespace BriveVel
                             MySqlConnection mySqlConnection = new MySqlConnection();
                             MySqlCommand mySqlCommand = new MySqlCommand();
 
-                            mySqlConnection.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout =30;";
+                            mySqlConnection.ConnectionString = "Server=" + System.Net.IPAddress.Loopback + ";Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout =30;";
                             mySqlConnection.Open();
 
                             mySqlCommand = new MySqlCommand();
@@ -776,7 +776,7 @@ namespace BriveVel
                                 MySqlConnection mySqlCon1 = new MySqlConnection();
                                 MySqlCommand mySqlCommand1 = new MySqlCommand();
 
-                                mySqlCon1.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                                mySqlCon1.ConnectionString = "Server=" + System.Net.IPAddress.Loopback + ";Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
 
 
                                 if (mySqlCon1.State != ConnectionState.Open)
@@ -918,7 +918,7 @@ namespace BriveVel
                     {
                         try
                         {
-                            mySqlCon1.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                            mySqlCon1.ConnectionString = "Server=" + System.Net.IPAddress.Loopback + ";Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
 
 
                             if (mySqlCon1.State != ConnectionState.Open)
@@ -1061,7 +1061,7 @@ namespace BriveVel
                             MySqlConnection mySqlConnection = new MySqlConnection();
                             MySqlCommand mySqlCommand = new MySqlCommand();
 
-                            mySqlConnection.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                            mySqlConnection.ConnectionString = "Server=" + System.Net.IPAddress.Loopback + ";Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
 
                             if (mySqlConnection.State != ConnectionState.Open)
                             {
