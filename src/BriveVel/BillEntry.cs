@@ -277,11 +277,11 @@ namespace BriveVel
             }
             try
             {
-                // An item line without a LinkToTxn throws here, and the catch ends the loop
-                // silently. When several lines carry a TxnID, the last one sets the attribute.
+                // Item lines without a LinkToTxn are skipped. When several lines carry a TxnID,
+                // the last one sets the attribute.
                 for (int i = 0; i < this.ItemLineAdd.Count; i++)
                 {
-                    if (this.ItemLineAdd[i].LinkToTxn.TxnID != null)
+                    if (this.ItemLineAdd[i].LinkToTxn != null && this.ItemLineAdd[i].LinkToTxn.TxnID != null)
                     {
                         BillAdd.SetAttribute("defMacro", "TxnID:"+this.ItemLineAdd[i].LinkToTxn.TxnID);
                     }
@@ -403,7 +403,12 @@ namespace BriveVel
             string responseXML = string.Empty;
             try
             {
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 responseXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, doc.OuterXml);
             }
@@ -575,9 +580,13 @@ namespace BriveVel
             try
             {
                 SaveRequestxml = CommonUtilities.GetInstance().SaveRequestFile(doc);
-                // Unlike the add path, a failure to end the session here skips sending altogether,
-                // and the exception is only logged.
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                // As in the add path, a failure to end the session is ignored.
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
 
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 responseXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, doc.OuterXml);
