@@ -695,11 +695,16 @@ namespace BriveVel.CheckModule
             CheckQueryRq.AppendChild(IncludeRetElement);
 
             string resp = string.Empty;
-            // Unlike the export methods, a failure to end the previous session is not ignored
-            // here. It falls into the catch below and returns empty.
+            // As in the export methods, a failure to end the previous session is ignored here,
+            // because there may be no open session to close.
             try
             {
-                ( CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    ( CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket =  CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 resp =  CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest( CommonUtilities.GetInstance().QBSessionTicket, outputXMLDoc.OuterXml);
             }
