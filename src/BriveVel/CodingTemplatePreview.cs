@@ -2071,18 +2071,18 @@ namespace BriveVel
                             // Every "<" is dropped and the rest is split on ">". So
                             // "<TRNAMT>-45.00" gives key TRNAMT and value "-45.00". When the
                             // closing tag is on the same line, "<NAME>Coffee</NAME>" becomes
-                            // "NAME>Coffee/NAME>", and the "/" split below keeps "Coffee".
+                            // "NAME>Coffee/NAME>", and the closing-tag cut below keeps "Coffee".
                             string dataString = data.Replace("<", "").Trim();
                             string[] strdata = System.Text.RegularExpressions.Regex.Split(dataString, ">");
                             // Both "<STMTTRN>" and "</STMTTRN>" contain STMTTRN and are left out,
                             // so only the fields inside the block become keys.
                             if (!strdata[0].Contains("STMTTRN"))
                             {
-                                // Any value that holds a "/" keeps only the text before the first
-                                // one, so "A/B" is stored as "A".
-                                if (strdata[1].Contains("/"))
+                                // A value that ends with its own closing tag has that tag cut
+                                // off, so "Coffee/NAME" is stored as "Coffee" and "A/B" stays whole.
+                                if (strdata[1].EndsWith("/" + strdata[0]))
                                 {
-                                    string[] strValue = System.Text.RegularExpressions.Regex.Split(strdata[1], "/");
+                                    string[] strValue = new string[] { strdata[1].Substring(0, strdata[1].Length - strdata[0].Length - 1) };
                                     // If a tag is repeated in one transaction, Hashtable.Add
                                     // throws and the catch returns null for the whole transaction.
                                     // The fill methods then fail on the null table and add no row
@@ -2116,10 +2116,12 @@ namespace BriveVel
                         {
                             // The line is split on every "~", so a QIF value that holds "~" keeps
                             // only the part before it. If a code letter appears twice in one
-                            // transaction, such as several split lines, Add throws and the
-                            // transaction comes back as null.
+                            // transaction, such as several split lines, the first value is kept.
                             string[] strdata = System.Text.RegularExpressions.Regex.Split(data, "~");
-                            keyValueData.Add(strdata[0], strdata[1]);
+                            if (!keyValueData.Contains(strdata[0]))
+                            {
+                                keyValueData.Add(strdata[0], strdata[1]);
+                            }
                         }
 
                         foreach (string str in typeOfDataForFile)
@@ -2303,7 +2305,7 @@ namespace BriveVel
                             isEndOfTransaction = true;
                             rowData.Add(System.Convert.ToString(singleRow[i]).Trim());
                         }
-                        else if (singleRow[i].Trim().Equals("</STMTTRN>") || singleRow[i].Trim().Equals("</CCSTMTRS>"))
+                        else if (singleRow[i].Trim().Equals("</STMTTRN>") || (singleRow[i].Trim().Equals("</CCSTMTRS>") && isEndOfTransaction.Equals(true)))
                         {
                             isEndOfTransaction = false;
                             rowData.Add(System.Convert.ToString(singleRow[i]).Trim());
@@ -2402,7 +2404,7 @@ namespace BriveVel
                                 isEndOfTransaction = true;
                                 rowData.Add(System.Convert.ToString(singleRow[forCheck]).Trim());
                             }
-                            else if (singleRow[forCheck].Trim().Equals("</STMTTRN>") || singleRow[forCheck].Trim().Equals("</CCSTMTRS>"))
+                            else if (singleRow[forCheck].Trim().Equals("</STMTTRN>") || (singleRow[forCheck].Trim().Equals("</CCSTMTRS>") && isEndOfTransaction.Equals(true)))
                             {
                                 isEndOfTransaction = false;
                                 rowData.Add(System.Convert.ToString(singleRow[forCheck]).Trim());
@@ -2420,7 +2422,7 @@ namespace BriveVel
                                 isEndOfTransaction = true;
                                 rowData.Add(System.Convert.ToString(singleRow[forCheck]).Trim());
                             }
-                            else if (singleRow[forCheck].Trim().Equals("</STMTTRN>") || singleRow[forCheck].Trim().Equals("</CCSTMTRS>"))
+                            else if (singleRow[forCheck].Trim().Equals("</STMTTRN>") || (singleRow[forCheck].Trim().Equals("</CCSTMTRS>") && isEndOfTransaction.Equals(true)))
                             {
                                 isEndOfTransaction = false;
                                 rowData.Add(System.Convert.ToString(singleRow[forCheck]).Trim());
