@@ -461,9 +461,13 @@ namespace BriveVel.CreditCardModule
             string responseStr = string.Empty;
             try
             {
-                // Unlike the export methods, a failure in EndSession is not caught separately
-                // here; it goes to the outer catch and the lookup returns empty.
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                // As in the export methods, a failure in EndSession, including when no session is
+                // open yet, is ignored so that a new session can still begin.
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 responseStr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, requestXmlDoc.OuterXml);
             }
