@@ -24,28 +24,6 @@ namespace BriveVel.CreditModule
         string m_ExchangeRate;
         DateTime m_CreditCardChargeDate;
 
-        /// <summary>
-        /// Serialized as an ExpenseLineAddREM wrapper that the export methods strip out, leaving
-        /// the ExpenseLineAdd elements directly under the charge.
-        /// </summary>
-        Collection<ExpenseLineAdd> m_ExpenseLineAdd = new Collection<ExpenseLineAdd>();
-        [XmlArray("ExpenseLineAddREM")]
-        public Collection<ExpenseLineAdd> ExpenseLineAdd
-        {
-            get { return m_ExpenseLineAdd; }
-            set { m_ExpenseLineAdd = value; }
-        }
-        Collection<ItemLineAdd> m_ItemLineAdd = new Collection<ItemLineAdd>();
-        /// <summary>
-        /// Like ExpenseLineAddREM, this wrapper name is removed by string replacement before
-        /// sending, so renaming it breaks the request.
-        /// </summary>
-        [XmlArray("ItemLineAddREM")]
-        public Collection<ItemLineAdd> ItemLineAdd
-        {
-            get { return m_ItemLineAdd; }
-            set { m_ItemLineAdd = value; }
-        }
         public QuickBookEntities.AccountRef AccountRef
         {
             get { return m_AccountRef; }
@@ -159,6 +137,29 @@ namespace BriveVel.CreditModule
         {
             get { return m_ExchangeRate; }
             set { m_ExchangeRate = value; }
+        }
+
+        /// <summary>
+        /// Serialized as an ExpenseLineAddREM wrapper that the export methods strip out, leaving
+        /// the ExpenseLineAdd elements directly under the charge.
+        /// </summary>
+        Collection<ExpenseLineAdd> m_ExpenseLineAdd = new Collection<ExpenseLineAdd>();
+        [XmlArray("ExpenseLineAddREM")]
+        public Collection<ExpenseLineAdd> ExpenseLineAdd
+        {
+            get { return m_ExpenseLineAdd; }
+            set { m_ExpenseLineAdd = value; }
+        }
+        Collection<ItemLineAdd> m_ItemLineAdd = new Collection<ItemLineAdd>();
+        /// <summary>
+        /// Like ExpenseLineAddREM, this wrapper name is removed by string replacement before
+        /// sending, so renaming it breaks the request.
+        /// </summary>
+        [XmlArray("ItemLineAddREM")]
+        public Collection<ItemLineAdd> ItemLineAdd
+        {
+            get { return m_ItemLineAdd; }
+            set { m_ItemLineAdd = value; }
         }
 
         /// <summary>
@@ -395,7 +396,11 @@ namespace BriveVel.CreditModule
             string resp = string.Empty;
             try
             {
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 resp = ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, doc.OuterXml);
             }
