@@ -349,8 +349,7 @@ namespace BriveVel
         }
         /// <summary>
         /// Builds a new instance rather than filling this one. It returns null when there is no
-        /// QuickBook entry at all, and a non-null object as soon as any entry exists, even one for
-        /// another company file.
+        /// QuickBook entry for the open company file, and a non-null object when one exists.
         /// </summary>
         public DefaultAccountSettings GetDefaultAccountSettings()
         {
@@ -386,16 +385,20 @@ namespace BriveVel
                         {
                             // One object is shared across all entries, so when several entries
                             // match, the later entries overwrite the values of the earlier ones.
-                            if (defaultSet == null)
+                            bool isNew = defaultSet == null;
+                            if (isNew)
                                 defaultSet = new DefaultAccountSettings();
                             foreach (XmlNode item1 in item.ChildNodes)
                             {
                                 // As in Update, the break relies on File coming first. An entry
-                                // for another company file still yields a non-null object, but its
-                                // fields are left null.
+                                // for another company file does not by itself yield an object.
                                 if (item1.Name == "File")
                                     if (!IsFileExist(item1))
+                                    {
+                                        if (isNew)
+                                            defaultSet = null;
                                         break;
+                                    }
 
                                 if (item1.Name == "Type")
                                     defaultSet.Type = item1.InnerText;

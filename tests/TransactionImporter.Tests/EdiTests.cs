@@ -348,11 +348,12 @@ namespace TransactionImporter.Tests
             DBConnection.MySqlDataAcess.ExecuteNonQuery("INSERT INTO trading_partner_schema (TPName, MailProtocolID, UserName, Password, OSCWebStoreUrl, OSCDatabase, eBayAuthToken) VALUES ('Shop', 5, '"
                 + Fixtures.MariaDb.User + "', '" + Fixtures.MariaDb.Password + "', '" + Fixtures.MariaDb.Server + "', '" + store + "', '" + Fixtures.MariaDb.Port + "')");
             SaveMailSetup();
-            // Send/Receive asks for the default item settings kept beside the program.
+            // Send/Receive asks for the default item settings of the open company file, kept
+            // beside the program.
             string settingsFile = Path.Combine(Application.StartupPath, "Settings.xml");
             string settings = File.ReadAllText(settingsFile);
             DefaultAccountSettings accounts = new DefaultAccountSettings();
-            accounts.File = "edi.qbw";
+            accounts.File = CommonUtilities.GetInstance().CompanyFile;
             accounts.Type = "Service";
             accounts.save();
             Fixtures.MainWindow main = new Fixtures.MainWindow();
