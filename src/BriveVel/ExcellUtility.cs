@@ -839,11 +839,11 @@ namespace BriveVel
                                                     data[columnIndex] = data[columnIndex].ToString().Replace("Y", "true").Replace("N", "false");
                                                 }
                                             }
-                                            // Dates that parse under the current culture are
-                                            // rewritten as yyyy-MM-dd, for example 3/7/2021
-                                            // becomes 2021-03-07. Values that fail to parse are
-                                            // kept exactly as read. The MM/dd/yy parse result is
-                                            // not stored.
+                                            // Dates in MM/dd/yy form, and otherwise dates that
+                                            // parse under the current culture, are rewritten as
+                                            // yyyy-MM-dd, for example 3/7/2021 becomes
+                                            // 2021-03-07. Values that fail to parse are kept
+                                            // exactly as read.
                                             if (textDataFromSheet.Columns.Contains("DATE"))
                                             {
                                                 DateTime dt1 = new DateTime();
@@ -851,7 +851,11 @@ namespace BriveVel
                                                 string amount = data[columnIndex].ToString();
                                                 if (amount != string.Empty)
                                                 {
-                                                    if (!DateTime.TryParse(amount, out dt1))
+                                                    if (DateTime.TryParseExact(amount, "MM/dd/yy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dt1))
+                                                    {
+                                                        amount = dt1.ToString("yyyy-MM-dd");
+                                                    }
+                                                    else if (!DateTime.TryParse(amount, out dt1))
                                                     {
                                                         try
                                                         {
@@ -878,7 +882,11 @@ namespace BriveVel
                                                 string amount = data[columnIndex].ToString();
                                                 if (amount != string.Empty)
                                                 {
-                                                    if (!DateTime.TryParse(amount, out dt1))
+                                                    if (DateTime.TryParseExact(amount, "MM/dd/yy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dt1))
+                                                    {
+                                                        amount = dt1.ToString("yyyy-MM-dd");
+                                                    }
+                                                    else if (!DateTime.TryParse(amount, out dt1))
                                                     {
                                                         try
                                                         {
@@ -904,7 +912,11 @@ namespace BriveVel
                                                 string amount = data[columnIndex].ToString();
                                                 if (amount != string.Empty)
                                                 {
-                                                    if (!DateTime.TryParse(amount, out dt1))
+                                                    if (DateTime.TryParseExact(amount, "MM/dd/yy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dt1))
+                                                    {
+                                                        amount = dt1.ToString("yyyy-MM-dd");
+                                                    }
+                                                    else if (!DateTime.TryParse(amount, out dt1))
                                                     {
                                                         try
                                                         {
@@ -930,7 +942,11 @@ namespace BriveVel
                                                 string amount = data[columnIndex].ToString();
                                                 if (amount != string.Empty)
                                                 {
-                                                    if (!DateTime.TryParse(amount, out dt1))
+                                                    if (DateTime.TryParseExact(amount, "MM/dd/yy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dt1))
+                                                    {
+                                                        amount = dt1.ToString("yyyy-MM-dd");
+                                                    }
+                                                    else if (!DateTime.TryParse(amount, out dt1))
                                                     {
                                                         try
                                                         {
@@ -968,10 +984,11 @@ namespace BriveVel
                                     }
 
                                 }
-                                // Every occurrence of the processed transaction text is removed.
-                                // Any later transaction with identical text is removed along with
-                                // it.
-                                val1 = val1.Replace(str_Sub, string.Empty); // For checking the same values and ignore from processing
+                                // Only the first occurrence of the processed transaction text is
+                                // removed, so a later transaction with identical text is kept.
+                                int subIndex = val1.IndexOf(str_Sub, StringComparison.Ordinal);
+                                if (subIndex >= 0)
+                                    val1 = val1.Remove(subIndex, str_Sub.Length); // For checking the same values and ignore from processing
                                 int splIndex = val2.IndexOf("SPL");
                                 val2 = val2.Substring(splIndex);
                             }
@@ -1026,7 +1043,11 @@ namespace BriveVel
                                     string amount = data[columnIndex].ToString();
                                     if (amount != string.Empty)
                                     {
-                                        if (!DateTime.TryParse(amount, out dt1))
+                                        if (DateTime.TryParseExact(amount, "MM/dd/yy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dt1))
+                                        {
+                                            amount = dt1.ToString("yyyy-MM-dd");
+                                        }
+                                        else if (!DateTime.TryParse(amount, out dt1))
                                         {
                                             try
                                             {
@@ -1162,13 +1183,13 @@ namespace BriveVel
                                 object[] newData = new object[column];
                                 if (column > data.Length)
                                 {
+                                    for (int j = 0; j < data.Length; j++)
+                                    {
+                                        newData[j] = data[j];
+                                    }
                                     for (int j = data.Length; column != j; j++)
                                     {
                                         newData[j] = string.Empty;
-                                        if (j == column - 1)
-                                        {
-                                            newData[j] = record[i].Split(delimiter);
-                                        }
 
                                     }
                                     textDataFromSheet.LoadDataRow(newData, true);
@@ -1416,6 +1437,7 @@ namespace BriveVel
             OleDbConnection excelConnection = null;
             try
             {
+                string previousSheetName = m_CurrentSheetname;
                 m_CurrentSheetname = sheetName;
                 string connectionString = string.Format(connectionStringFormat,
                                                          m_filePath, (m_HDR ? "YES" : "NO"));
@@ -1438,7 +1460,8 @@ namespace BriveVel
                     // GetDataBySheetName or an earlier call.
                     if (sheetName == string.Empty)
                     {
-                        sheetName = CurrentSheetName;
+                        sheetName = previousSheetName;
+                        CurrentSheetName = sheetName;
                     }
                     // An .xls sheet name is turned into bracketed form, for example Jan becomes
                     // [Jan$]. A name already holding "[" only gets "$" appended.
@@ -2578,6 +2601,10 @@ namespace BriveVel
                         {
                             command = CommonUtilities.GetInstance().SelectedMapping.GetSelectList(dt1);
                         }
+                        else
+                        {
+                            command = CommonUtilities.GetInstance().SelectedMapping.GetSelectListWithHeader();
+                        }
 
                         if (!m_HDR)
                         {
@@ -2686,9 +2713,9 @@ namespace BriveVel
                                                 }
                                                 else
                                                 {
-                                                    // Without HDR, no columns are counted, so rows load
-                                                    // as empty arrays.
+                                                    // Without HDR, columns get default names.
                                                     dt.Columns.Add();
+                                                    column1++;
                                                 }
                                             }
                                         }
