@@ -569,24 +569,10 @@ namespace BriveVel
                                 {
                                     dro["GroupLineSalesTaxCodeFullName"] = sr.GroupLineSalesTaxCodeFullName[groupLineCount];
                                 }
-                                // Other1 and Other2 here are read at the group-line index, from
-                                // the same arrays the item rows read at the item index.
-                                if (sr.Other1[groupLineCount] == null)
-                                {
-                                    dro["Other1"] = string.Empty;
-                                }
-                                else
-                                {
-                                    dro["Other1"] = sr.Other1[groupLineCount];
-                                }
-                                if (sr.Other2[groupLineCount] == null)
-                                {
-                                    dro["Other2"] = string.Empty;
-                                }
-                                else
-                                {
-                                    dro["Other2"] = sr.Other2[groupLineCount];
-                                }               
+                                // Other1 and Other2 are item-line values, so group rows leave
+                                // them null like the other plain line columns.
+                                dro["Other1"] = DBNull.Value;
+                                dro["Other2"] = DBNull.Value;
 
                                 outTable.Rows.Add(dro);
                             }
