@@ -27,12 +27,12 @@ namespace BriveVel
                     {
                         if (objGeneralDetailReport.ColDescColTitle.GetValue(i) == null && i == 0)
                         {
-                            objDataTable.Columns.Add(" ");
+                            AddReportColumn(objDataTable, " ");
                             continue;
                         }
                         else if (objGeneralDetailReport.ColDescColTitle.GetValue(i) != null)
                         {
-                            objDataTable.Columns.Add(objGeneralDetailReport.ColDescColTitle.GetValue(i).ToString());
+                            AddReportColumn(objDataTable, objGeneralDetailReport.ColDescColTitle.GetValue(i).ToString());
                             continue;
                         }
                     }
@@ -383,17 +383,30 @@ namespace BriveVel
 
         }
         /// <summary>
+        /// Adds a report column. A title the table already has, as when the collection holds two
+        /// reports, gets a default name and keeps the title as its caption.
+        /// </summary>
+        private static void AddReportColumn(DataTable objDataTable, string title)
+        {
+            if (objDataTable.Columns.Contains(title))
+            {
+                objDataTable.Columns.Add(new DataColumn { Caption = title });
+            }
+            else
+            {
+                objDataTable.Columns.Add(title);
+            }
+        }
+        /// <summary>
         /// Builds one table from a summary report collection, using the same column and cell walk
-        /// as the detail table. The differences are that the counters are kept across reports and
-        /// that the row limit uses &lt;= instead of &lt;.
+        /// as the detail table. The difference is that the row limit uses &lt;= instead of &lt;.
         /// </summary>
         public DataTable CreateGeneralSummaryReportDataTable(GeneralSummaryReportCollection QBGeneralSummaryColl)
         {
             DataTable objDataTable = new DataTable();
             DataRow dr = objDataTable.NewRow();
-            // These counters are declared outside the report loop, so a second report in the
-            // collection starts at the row and cell positions where the first one stopped, not at
-            // zero.
+            // These counters are declared outside the report loop and reset for each report, so
+            // every report starts at row and cell position zero.
             int TextRow = 0;
             int resultColumn = 0;
             int resultColumn4 = 0;
@@ -407,17 +420,18 @@ namespace BriveVel
                     {
                         if (objGeneralSummaryReport.ColDescColTitle.GetValue(i) == null && i == 0)
                         {
-                            objDataTable.Columns.Add(" ");
+                            AddReportColumn(objDataTable, " ");
                             continue;
                         }
                         else if (objGeneralSummaryReport.ColDescColTitle.GetValue(i) != null)
                         {
-                            objDataTable.Columns.Add(objGeneralSummaryReport.ColDescColTitle.GetValue(i).ToString());
+                            AddReportColumn(objDataTable, objGeneralSummaryReport.ColDescColTitle.GetValue(i).ToString());
                             continue;
                         }
                     }
-                    // Because TextRow is not reset for each report, a later report whose NumRows
-                    // is at most the rows already read adds no rows.
+                    TextRow = 0;
+                    resultColumn = 0;
+                    resultColumn4 = 0;
                     for (; TextRow < System.Convert.ToInt32(objGeneralSummaryReport.NumRows); TextRow++)
                     {
 
