@@ -107,6 +107,8 @@ namespace BriveVel
                             // bill.
                             if (dt.Columns.Contains("RefNumber"))
                                 BillEntry = BillEntryCollection.FindBillEntry(dr["RefNumber"].ToString());
+                            if (BillEntry == null && dt.Columns.Contains("RefNumber") && dr["RefNumber"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
+                                BillEntry = BillEntryCollection.FindBillEntry(dr["RefNumber"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21));
 
                                 if (BillEntry == null)
                                 {
@@ -367,19 +369,17 @@ namespace BriveVel
                                                 }
                                                 else
                                                 {
-                                                    // This block writes its parsed due date into dtTest,
-                                                    // not dtDueDate, and leaves dateString holding the
-                                                    // due-date text. BillDate below therefore takes the
-                                                    // due date when one parsed. It takes the transaction
-                                                    // date only when DueDate is absent, empty or
-                                                    // unparsed.
-                                                    dtTest = dtxTest;
+                                                    // This block writes its parsed due date into
+                                                    // dtDueDate and leaves dateString holding the
+                                                    // due-date text. BillDate below keeps the
+                                                    // transaction date held in dtTest.
+                                                    dtDueDate = dtxTest;
                                                     BillEntry.DueDate = dtxTest.ToString("yyyy-MM-dd");
                                                 }
                                             }
                                             else
                                             {
-                                                dtTest = Convert.ToDateTime(dateString);
+                                                dtDueDate = Convert.ToDateTime(dateString);
                                                 BillEntry.DueDate = DateTime.Parse(dateString).ToString("yyyy-MM-dd");
                                             }
                                         }
@@ -419,8 +419,8 @@ namespace BriveVel
                                                     }
                                                     else if (Convert.ToString(result) == "Ignore")
                                                     {
-                                                        // The grouping lookup above used the full cell text,
-                                                        // while the bill stores the truncated one.
+                                                        // The grouping lookup above also tries this
+                                                        // truncated text for later rows.
                                                         BillEntry.RefNumber = dr["RefNumber"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                                     }
                                                     else if (Convert.ToString(result) == "Abort")
