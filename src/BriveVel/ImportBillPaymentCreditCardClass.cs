@@ -124,9 +124,13 @@ namespace BriveVel
                         BillPaymentCreditCardQBEntry BillPaymentCreditCardQBEntry = new BillPaymentCreditCardQBEntry();
 
                         // Match on the raw cell text. An entry stored with a truncated RefNumber
-                        // (Ignore below) holds different text, so later rows with the full number
-                        // will not find it and start a new entry.
+                        // (Ignore below) holds different text, so a long number is also looked up
+                        // by its first 11 characters.
                         BillPaymentCreditCardQBEntry = coll.FindBillPaymentCreditCardQBEntry(drow["RefNumber"].ToString());
+                        if (BillPaymentCreditCardQBEntry == null && drow["RefNumber"].ToString().Length > 11)
+                        {
+                            BillPaymentCreditCardQBEntry = coll.FindBillPaymentCreditCardQBEntry(drow["RefNumber"].ToString().Substring(0, 11));
+                        }
                         // The first row for a reference number supplies the header fields. Later
                         // rows with the same number only add applied-to lines (see the else
                         // branch).
