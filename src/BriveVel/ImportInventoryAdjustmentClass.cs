@@ -110,9 +110,11 @@ namespace BriveVel
                         InventoryAdjustmentEntry InventoryAdjustmentEntry = new InventoryAdjustmentEntry();
                         // Rows with the same RefNumber text are grouped. The first row gives the
                         // header fields and a line, and later rows add only lines. The lookup uses
-                        // the raw cell text, so a RefNumber trimmed by Ignore may not match later
-                        // rows.
+                        // the raw cell text, and a long one also by the 11 characters that
+                        // Ignore keeps.
                         InventoryAdjustmentEntry = coll.FindInventoryAdjustmentEntry(dr["RefNumber"].ToString());
+                        if (InventoryAdjustmentEntry == null && dr["RefNumber"].ToString().Length > 11)
+                            InventoryAdjustmentEntry = coll.FindInventoryAdjustmentEntry(dr["RefNumber"].ToString().Substring(0, 11));
                         if (InventoryAdjustmentEntry == null)
                         {
                             InventoryAdjustmentEntry = new InventoryAdjustmentEntry();
@@ -1378,10 +1380,11 @@ namespace BriveVel
                                 InventoryAdjustmentLineAdd.QuantityAdjustment.QuantityDifference = string.Format("{0:000000.00}", Convert.ToDouble(dr["QuantityDifference"].ToString()));
                         }
 
-                        // In this path the value block is built only from NewQuantity and
-                        // NewValue. The value-difference columns are not read.
+                        // The value block is created when any of its four cells has a value.
                         if (dt.Columns.Contains("ValueAdjNewQuantity") && dr["ValueAdjNewQuantity"].ToString() != string.Empty ||
-                           dt.Columns.Contains("ValueAdjNewValue") && dr["ValueAdjNewValue"].ToString() != string.Empty)
+                           dt.Columns.Contains("ValueAdjNewValue") && dr["ValueAdjNewValue"].ToString() != string.Empty ||
+                           dt.Columns.Contains("ValueAdjQuantityDifference") && dr["ValueAdjQuantityDifference"].ToString() != string.Empty ||
+                           dt.Columns.Contains("ValueAdjValueDifference") && dr["ValueAdjValueDifference"].ToString() != string.Empty)
                             InventoryAdjustmentLineAdd.ValueAdjustment = new ValueAdjustment();
                         if (dt.Columns.Contains("ValueAdjNewQuantity") && dr["ValueAdjNewQuantity"].ToString() != string.Empty)
                         {
@@ -1462,6 +1465,83 @@ namespace BriveVel
                             }
                             else
                                 InventoryAdjustmentLineAdd.ValueAdjustment.NewValue = string.Format("{0:000000.00}", Convert.ToDouble(dr["ValueAdjNewValue"].ToString()));
+                        }
+                        if (dt.Columns.Contains("ValueAdjQuantityDifference") && dr["ValueAdjQuantityDifference"].ToString() != string.Empty)
+                        {
+                            decimal QAdjQuantityDifference = 0;
+                            if (!decimal.TryParse(dr["ValueAdjQuantityDifference"].ToString(), out QAdjQuantityDifference))
+                            {
+                                if (!isIgnoreAll)
+                                {
+                                    string strMsg = "This ValueAdjQuantityDifference ( " + dr["ValueAdjQuantityDifference"].ToString() + " ) is not valid for quickbooks .If you press cancel this record will not be added to QuickBooks.If Ignore it will proceed.";
+                                    DialogResult result = CommonUtilities.ShowMessage(strMsg, MessageBoxIcon.Warning);
+                                    if (Convert.ToString(result) == "Cancel")
+                                        continue;
+
+                                    else if (Convert.ToString(result) == "No")
+                                        return null;
+                                    else if (Convert.ToString(result) == "Ignore")
+                                    {
+                                        InventoryAdjustmentLineAdd.ValueAdjustment.QuantityDifference = dr["ValueAdjQuantityDifference"].ToString();
+                                        if (InventoryAdjustmentLineAdd.ValueAdjustment.QuantityDifference == null)
+                                            InventoryAdjustmentLineAdd.ValueAdjustment.QuantityDifference = null;
+                                    }
+                                    if (Convert.ToString(result) == "Abort")
+                                    {
+                                        isIgnoreAll = true;
+                                        InventoryAdjustmentLineAdd.ValueAdjustment.QuantityDifference = dr["ValueAdjQuantityDifference"].ToString();
+                                        if (InventoryAdjustmentLineAdd.ValueAdjustment.QuantityDifference == null)
+                                            InventoryAdjustmentLineAdd.ValueAdjustment.QuantityDifference = null;
+                                    }
+                                }
+                                else
+                                {
+                                    InventoryAdjustmentLineAdd.ValueAdjustment.QuantityDifference = dr["ValueAdjQuantityDifference"].ToString();
+                                    if (InventoryAdjustmentLineAdd.ValueAdjustment.QuantityDifference == null)
+                                        InventoryAdjustmentLineAdd.ValueAdjustment.QuantityDifference = null;
+                                }
+                            }
+                            else
+                                InventoryAdjustmentLineAdd.ValueAdjustment.QuantityDifference = string.Format("{0:000000.00}", Convert.ToDouble(dr["ValueAdjQuantityDifference"].ToString()));
+                        }
+                        if (dt.Columns.Contains("ValueAdjValueDifference") && dr["ValueAdjValueDifference"].ToString() != string.Empty)
+                        {
+                            decimal QAdjValueDifference = 0;
+                            if (!decimal.TryParse(dr["ValueAdjValueDifference"].ToString(), out QAdjValueDifference))
+                            {
+                                if (!isIgnoreAll)
+                                {
+                                    string strMsg = "This ValueAdjValueDifference ( " + dr["ValueAdjValueDifference"].ToString() + " ) is not valid for quickbooks .If you press cancel this record will not be added to QuickBooks.If Ignore it will proceed.";
+                                    DialogResult result = CommonUtilities.ShowMessage(strMsg, MessageBoxIcon.Warning);
+                                    if (Convert.ToString(result) == "Cancel")
+                                        continue;
+
+                                    else if (Convert.ToString(result) == "No")
+                                        return null;
+                                    else if (Convert.ToString(result) == "Ignore")
+                                    {
+                                        InventoryAdjustmentLineAdd.ValueAdjustment.ValueDifference = dr["ValueAdjValueDifference"].ToString();
+                                        if (InventoryAdjustmentLineAdd.ValueAdjustment.ValueDifference == null)
+                                            InventoryAdjustmentLineAdd.ValueAdjustment.ValueDifference = null;
+                                    }
+                                    if (Convert.ToString(result) == "Abort")
+                                    {
+                                        isIgnoreAll = true;
+                                        InventoryAdjustmentLineAdd.ValueAdjustment.ValueDifference = dr["ValueAdjValueDifference"].ToString();
+                                        if (InventoryAdjustmentLineAdd.ValueAdjustment.ValueDifference == null)
+                                            InventoryAdjustmentLineAdd.ValueAdjustment.ValueDifference = null;
+                                    }
+                                }
+                                else
+                                {
+                                    InventoryAdjustmentLineAdd.ValueAdjustment.ValueDifference = dr["ValueAdjValueDifference"].ToString();
+                                    if (InventoryAdjustmentLineAdd.ValueAdjustment.ValueDifference == null)
+                                        InventoryAdjustmentLineAdd.ValueAdjustment.ValueDifference = null;
+                                }
+
+                            }
+                            else
+                                InventoryAdjustmentLineAdd.ValueAdjustment.ValueDifference = string.Format("{0:000000.00}", Convert.ToDouble(dr["ValueAdjValueDifference"].ToString()));
                         }
                         // The same keep rule applies as for later lines in a group.
                         if (InventoryAdjustmentLineAdd.ItemRef != null ||
