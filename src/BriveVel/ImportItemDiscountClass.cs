@@ -135,8 +135,8 @@ namespace BriveVel
                                 else if (Convert.ToString(result) == "No")
                                 {
                                     items = null;
-                                    // break ends the first pass. The log folder setup and the
-                                    // parent item pass below still run.
+                                    // break ends the first pass. The log folder setup below
+                                    // still runs; the parent item pass is skipped.
                                     break;
                                 }
                                 else if (Convert.ToString(result) == "Ignore")
@@ -623,6 +623,11 @@ namespace BriveVel
 
 
 
+            if (items == null)
+            {
+                return items;
+            }
+
             // The second pass walks every row of the table again, including rows that the first
             // pass skipped. It creates each missing level of ParentFullName as a discount item.
             foreach (DataRow dr in dt.Rows)
@@ -710,16 +715,20 @@ namespace BriveVel
                                 }
                                 // Fallback: the row's rate rounded to 5 decimal places, for
                                 // example 2.123456 becomes 2.12346.
-                                if (strdiscountRatePercent == string.Empty)
+                                if (strdiscountRatePercent == string.Empty && decimal.TryParse(dr["DiscountRate"].ToString(), out rate))
                                 {
-                                    strdiscountRatePercent = Convert.ToString(Math.Round(Convert.ToDecimal(dr["DiscountRate"]), 5));
+                                    strdiscountRatePercent = Convert.ToString(Math.Round(rate, 5));
 
                                 }
                             }
                         }
                         else if (dt.Columns.Contains("DiscountRate") && dr["DiscountRate"].ToString() != string.Empty)
                         {
-                            strdiscountRatePercent = Convert.ToString(Math.Round(Convert.ToDecimal(dr["DiscountRate"]), 5));
+                            decimal plainRate;
+                            if (decimal.TryParse(dr["DiscountRate"].ToString(), out plainRate))
+                            {
+                                strdiscountRatePercent = Convert.ToString(Math.Round(plainRate, 5));
+                            }
                         }
 
                         // Each level is first queried with ItemQueryRq. An add is sent only when
