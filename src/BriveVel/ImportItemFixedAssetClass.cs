@@ -171,7 +171,7 @@ namespace BriveVel
                     //IsActive
                     if (dt.Columns.Contains("IsActive"))
                     {
-                        if (dr["IsActive"].ToString() != "<None>" || dr["IsActive"].ToString() != string.Empty)
+                        if (dr["IsActive"].ToString() != "<None>" && dr["IsActive"].ToString() != string.Empty)
                         {
                             int result1 = 0;
                             // Numeric text is read as a flag: "2" gives "true", and "0" or "-1"
