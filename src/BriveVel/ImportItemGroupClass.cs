@@ -121,6 +121,10 @@ namespace BriveVel
                             // same Name only add member lines. Header fields on those later rows
                             // are never read.
                             itemGroupQBEntry =ItemGroupMapCol.FindItemGroupEntry(dr["Name"].ToString());
+                            if (itemGroupQBEntry == null && dr["Name"].ToString().Length > 31)
+                            {
+                                itemGroupQBEntry = ItemGroupMapCol.FindItemGroupEntry(dr["Name"].ToString().Substring(0, 31));
+                            }
                             //If Doesnot Exist Code to Add to List
                             if (itemGroupQBEntry == null)
                             {
