@@ -182,7 +182,7 @@ namespace BriveVel
                     {
                         // The flag is read as an integer when possible, and otherwise as the words
                         // true or false in any letter case.
-                        if (dr["IsActive"].ToString() != "<None>" || dr["IsActive"].ToString() != string.Empty)
+                        if (dr["IsActive"].ToString() != "<None>" && dr["IsActive"].ToString() != string.Empty)
                         {
                             int n = 0;
 
@@ -385,7 +385,7 @@ namespace BriveVel
                     // gross-to-net conversion below accepts it only as "true" or "1".
                     if (dt.Columns.Contains("IsTaxInclude"))
                     {
-                        if (dr["IsTaxInclude"].ToString() != "<None>" || dr["IsTaxInclude"].ToString() != string.Empty)
+                        if (dr["IsTaxInclude"].ToString() != "<None>" && dr["IsTaxInclude"].ToString() != string.Empty)
                         {
                             int n = 0;
                             if (Int32.TryParse(dr["IsTaxInclude"].ToString(), out n))
