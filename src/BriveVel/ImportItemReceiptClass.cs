@@ -162,8 +162,10 @@ namespace BriveVel
                 {
                     ItemReceiptQBEntry ItemReceiptQBEntryItem = new ItemReceiptQBEntry();
                     // Looks up an entry built from an earlier row with the same RefNumber text.
-                    // The lookup uses the full text, before any truncation below.
+                    // A long one is also looked up by the 20 characters that Ignore keeps below.
                     ItemReceiptQBEntryItem = ItemReceiptQBEntryCollections.FindItemReceiptEntry(dr["RefNumber"].ToString());
+                    if (ItemReceiptQBEntryItem == null && dr["RefNumber"].ToString().Length > 20)
+                        ItemReceiptQBEntryItem = ItemReceiptQBEntryCollections.FindItemReceiptEntry(dr["RefNumber"].ToString().Substring(0, 20));
                     // First row for this RefNumber: the header and one set of lines are read here.
                     // The entry joins the collection only at the end of this block, so a Cancel at
                     // any prompt in between drops the whole row.
@@ -469,7 +471,7 @@ namespace BriveVel
                         if (dt.Columns.Contains("IsTaxInclude"))
                         {
 
-                            if (dr["IsTaxInclude"].ToString() != "<None>" || dr["IsTaxInclude"].ToString() != string.Empty)
+                            if (dr["IsTaxInclude"].ToString() != "<None>" && dr["IsTaxInclude"].ToString() != string.Empty)
                             {
                                 int test = 0;
                                 // Integer text maps by sign: "2" becomes "true", while "0" and
@@ -1309,9 +1311,8 @@ namespace BriveVel
                                 }
                             }
                         }
-                        // ItemLineAddAmount is written to Cost, not Amount. When both cost and
-                        // amount columns are filled, this value replaces the one set from
-                        // ItemLineAddCost.
+                        // ItemLineAddAmount is written to Amount, so any Cost set from
+                        // ItemLineAddCost is kept.
                         if (dt.Columns.Contains("ItemLineAddAmount") && dr["ItemLineAddAmount"].ToString() != string.Empty)
                         {
                             decimal Amount = new decimal(0);
@@ -1332,19 +1333,19 @@ namespace BriveVel
                                     if (result.ToString() == "Ignore")
                                     {
                                         string itemLineAddCost = dr["ItemLineAddAmount"].ToString();
-                                        ItemLineAddItemPart.Cost = itemLineAddCost;
+                                        ItemLineAddItemPart.Amount = itemLineAddCost;
                                     }
                                     if (result.ToString() == "Abort")
                                     {
                                         isIgnoreAll = true;
                                         string itemLineAddCost = dr["ItemLineAddAmount"].ToString();
-                                        ItemLineAddItemPart.Cost = itemLineAddCost;
+                                        ItemLineAddItemPart.Amount = itemLineAddCost;
                                     }
                                 }
                                 else
                                 {
                                     string itemLineAddCost = dr["ItemLineAddAmount"].ToString();
-                                    ItemLineAddItemPart.Cost = itemLineAddCost;
+                                    ItemLineAddItemPart.Amount = itemLineAddCost;
                                 }
                             }
                             else
@@ -1364,18 +1365,18 @@ namespace BriveVel
                                                     Amount = gSalesTaxPercentage / ((getTaxrate / 100) + 1);
 
                                                 }
-                                                ItemLineAddItemPart.Cost = Convert.ToString(Math.Round(Amount, 5));
+                                                ItemLineAddItemPart.Amount = Convert.ToString(Math.Round(Amount, 5));
                                             }
                                         }
                                     }
-                                    if (ItemLineAddItemPart.Cost == null)
+                                    if (ItemLineAddItemPart.Amount == null)
                                     {
-                                        ItemLineAddItemPart.Cost = string.Format("{0:000000.00}", Convert.ToDouble(dr["ItemLineAddAmount"].ToString()));
+                                        ItemLineAddItemPart.Amount = string.Format("{0:000000.00}", Convert.ToDouble(dr["ItemLineAddAmount"].ToString()));
                                     }
                                 }
                                 else
                                 {
-                                    ItemLineAddItemPart.Cost = string.Format("{0:000000.00}", Convert.ToDouble(dr["ItemLineAddAmount"].ToString()));
+                                    ItemLineAddItemPart.Amount = string.Format("{0:000000.00}", Convert.ToDouble(dr["ItemLineAddAmount"].ToString()));
                                 }
                             }
                         }
@@ -1621,10 +1622,10 @@ namespace BriveVel
                             ItemLineAddItemPart.LinkToTxn = new LinkToTxn(dr["ItemLineAddLinkToTxnTxnID"].ToString(), string.Empty);
                         }
                         // When both link columns are filled, this replaces the LinkToTxn built
-                        // above, so only the line ID is kept.
+                        // above with one holding both the transaction ID and the line ID.
                         if (dt.Columns.Contains("ItemLineAddLinkToTxnTxnLineID") && dr["ItemLineAddLinkToTxnTxnLineID"].ToString() != string.Empty)
                         {
-                            ItemLineAddItemPart.LinkToTxn = new LinkToTxn(string.Empty, dr["ItemLineAddLinkToTxnTxnLineID"].ToString());
+                            ItemLineAddItemPart.LinkToTxn = new LinkToTxn(dt.Columns.Contains("ItemLineAddLinkToTxnTxnID") ? dr["ItemLineAddLinkToTxnTxnID"].ToString() : string.Empty, dr["ItemLineAddLinkToTxnTxnLineID"].ToString());
                         }
                         // The item line is added only if some field was set, so a row holding only
                         // expense data adds no item line.
@@ -1824,14 +1825,22 @@ namespace BriveVel
                         }
                         // The rate is read from this row's SalesTaxCodeFullName, while
                         // IsTaxIncluded still comes from the group's first row. If this row leaves
-                        // the column blank, its amounts are not converted.
+                        // the column blank, the receipt's header sales tax code is used.
                         string getTaxRate = string.Empty;
                         string getTaxRateFullName = string.Empty;
                         if (defaultSettings.GrossToNet == "1")
                         {
+                            string itemST = string.Empty;
                             if (dt.Columns.Contains("SalesTaxCodeFullName") && dr["SalesTaxCodeFullName"].ToString() != string.Empty)
                             {
-                                string itemST = dr["SalesTaxCodeFullName"].ToString();
+                                itemST = dr["SalesTaxCodeFullName"].ToString();
+                            }
+                            else if (ItemReceiptQBEntryItem.SalesTaxCodeRef != null && !string.IsNullOrEmpty(ItemReceiptQBEntryItem.SalesTaxCodeRef.FullName))
+                            {
+                                itemST = ItemReceiptQBEntryItem.SalesTaxCodeRef.FullName;
+                            }
+                            if (itemST != string.Empty)
+                            {
                                 getTaxRateFullName = QBCommonUtilities.GetItemSaleTaxFullName(QBFileName, itemST);
                                 getTaxRate = QBCommonUtilities.GetTaxRateFromSalesTaxCode(QBFileName, getTaxRateFullName);
 
@@ -2460,8 +2469,8 @@ namespace BriveVel
                                 }
                             }
                         }
-                        // As on the first row, ItemLineAddAmount fills Cost and replaces any value
-                        // taken from ItemLineAddCost.
+                        // Here ItemLineAddAmount fills Amount, so any Cost
+                        // taken from ItemLineAddCost is kept.
                         if (dt.Columns.Contains("ItemLineAddAmount") && dr["ItemLineAddAmount"].ToString() != string.Empty)
                         {
                             decimal Amount = new decimal(0);
@@ -2482,19 +2491,19 @@ namespace BriveVel
                                     if (result.ToString() == "Ignore")
                                     {
                                         string itemLineAddCost = dr["ItemLineAddAmount"].ToString();
-                                        ItemLineAddItemPart.Cost = itemLineAddCost;
+                                        ItemLineAddItemPart.Amount = itemLineAddCost;
                                     }
                                     if (result.ToString() == "Abort")
                                     {
                                         isIgnoreAll = true;
                                         string itemLineAddCost = dr["ItemLineAddAmount"].ToString();
-                                        ItemLineAddItemPart.Cost = itemLineAddCost;
+                                        ItemLineAddItemPart.Amount = itemLineAddCost;
                                     }
                                 }
                                 else
                                 {
                                     string itemLineAddCost = dr["ItemLineAddAmount"].ToString();
-                                    ItemLineAddItemPart.Cost = itemLineAddCost;
+                                    ItemLineAddItemPart.Amount = itemLineAddCost;
                                 }
                             }
                             else
@@ -2514,18 +2523,18 @@ namespace BriveVel
                                                     Amount = gSalesTaxPercentage / ((getTaxrate / 100) + 1);
 
                                                 }
-                                                ItemLineAddItemPart.Cost = Convert.ToString(Math.Round(Amount, 5));
+                                                ItemLineAddItemPart.Amount = Convert.ToString(Math.Round(Amount, 5));
                                             }
                                         }
                                     }
-                                    if (ItemLineAddItemPart.Cost == null)
+                                    if (ItemLineAddItemPart.Amount == null)
                                     {
-                                        ItemLineAddItemPart.Cost = string.Format("{0:000000.00}", Convert.ToDouble(dr["ItemLineAddAmount"].ToString()));
+                                        ItemLineAddItemPart.Amount = string.Format("{0:000000.00}", Convert.ToDouble(dr["ItemLineAddAmount"].ToString()));
                                     }
                                 }
                                 else
                                 {
-                                    ItemLineAddItemPart.Cost = string.Format("{0:000000.00}", Convert.ToDouble(dr["ItemLineAddAmount"].ToString()));
+                                    ItemLineAddItemPart.Amount = string.Format("{0:000000.00}", Convert.ToDouble(dr["ItemLineAddAmount"].ToString()));
                                 }
                             }
                         }
@@ -2768,10 +2777,10 @@ namespace BriveVel
                         {
                             ItemLineAddItemPart.LinkToTxn = new LinkToTxn(dr["ItemLineAddLinkToTxnTxnID"].ToString(), string.Empty);
                         }
-                        // When both link columns are filled, only the line ID survives.
+                        // When both link columns are filled, both IDs are kept.
                         if (dt.Columns.Contains("ItemLineAddLinkToTxnTxnLineID") && dr["ItemLineAddLinkToTxnTxnLineID"].ToString() != string.Empty)
                         {
-                            ItemLineAddItemPart.LinkToTxn = new LinkToTxn(string.Empty, dr["ItemLineAddLinkToTxnTxnLineID"].ToString());
+                            ItemLineAddItemPart.LinkToTxn = new LinkToTxn(dt.Columns.Contains("ItemLineAddLinkToTxnTxnID") ? dr["ItemLineAddLinkToTxnTxnID"].ToString() : string.Empty, dr["ItemLineAddLinkToTxnTxnLineID"].ToString());
                         }
                         if (ItemLineAddItemPart.Amount != null || ItemLineAddItemPart.BillableStatus != null ||
                             ItemLineAddItemPart.ClassRef != null || ItemLineAddItemPart.Cost != null ||
@@ -3222,7 +3231,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("IsTaxInclude"))
                     {
 
-                        if (dr["IsTaxInclude"].ToString() != "<None>" || dr["IsTaxInclude"].ToString() != string.Empty)
+                        if (dr["IsTaxInclude"].ToString() != "<None>" && dr["IsTaxInclude"].ToString() != string.Empty)
                         {
                             int test = 0;
                             if (Int32.TryParse(dr["IsTaxInclude"].ToString(), out test))
@@ -4016,8 +4025,8 @@ namespace BriveVel
                             }
                         }
                     }
-                    // ItemLineAddAmount fills Cost here too, replacing any value taken from
-                    // ItemLineAddCost.
+                    // ItemLineAddAmount fills Amount here too, so any Cost taken from
+                    // ItemLineAddCost is kept.
                     if (dt.Columns.Contains("ItemLineAddAmount") && dr["ItemLineAddAmount"].ToString() != string.Empty)
                     {
                         decimal Amount = new decimal(0);
@@ -4038,19 +4047,19 @@ namespace BriveVel
                                 if (result.ToString() == "Ignore")
                                 {
                                     string itemLineAddCost = dr["ItemLineAddAmount"].ToString();
-                                    ItemLineAddItemPart.Cost = itemLineAddCost;
+                                    ItemLineAddItemPart.Amount = itemLineAddCost;
                                 }
                                 if (result.ToString() == "Abort")
                                 {
                                     isIgnoreAll = true;
                                     string itemLineAddCost = dr["ItemLineAddAmount"].ToString();
-                                    ItemLineAddItemPart.Cost = itemLineAddCost;
+                                    ItemLineAddItemPart.Amount = itemLineAddCost;
                                 }
                             }
                             else
                             {
                                 string itemLineAddCost = dr["ItemLineAddAmount"].ToString();
-                                ItemLineAddItemPart.Cost = itemLineAddCost;
+                                ItemLineAddItemPart.Amount = itemLineAddCost;
                             }
                         }
                         else
@@ -4070,18 +4079,18 @@ namespace BriveVel
                                                 Amount = gSalesTaxPercentage / ((getTaxrate / 100) + 1);
 
                                             }
-                                            ItemLineAddItemPart.Cost = Convert.ToString(Math.Round(Amount, 5));
+                                            ItemLineAddItemPart.Amount = Convert.ToString(Math.Round(Amount, 5));
                                         }
                                     }
                                 }
-                                if (ItemLineAddItemPart.Cost == null)
+                                if (ItemLineAddItemPart.Amount == null)
                                 {
-                                    ItemLineAddItemPart.Cost = string.Format("{0:000000.00}", Convert.ToDouble(dr["ItemLineAddAmount"].ToString()));
+                                    ItemLineAddItemPart.Amount = string.Format("{0:000000.00}", Convert.ToDouble(dr["ItemLineAddAmount"].ToString()));
                                 }
                             }
                             else
                             {
-                                ItemLineAddItemPart.Cost = string.Format("{0:000000.00}", Convert.ToDouble(dr["ItemLineAddAmount"].ToString()));
+                                ItemLineAddItemPart.Amount = string.Format("{0:000000.00}", Convert.ToDouble(dr["ItemLineAddAmount"].ToString()));
                             }
                         }
                     }
@@ -4324,10 +4333,10 @@ namespace BriveVel
                     {
                         ItemLineAddItemPart.LinkToTxn = new LinkToTxn(dr["ItemLineAddLinkToTxnTxnID"].ToString(), string.Empty);
                     }
-                    // When both link columns are filled, only the line ID survives.
+                    // When both link columns are filled, both IDs are kept.
                     if (dt.Columns.Contains("ItemLineAddLinkToTxnTxnLineID") && dr["ItemLineAddLinkToTxnTxnLineID"].ToString() != string.Empty)
                     {
-                        ItemLineAddItemPart.LinkToTxn = new LinkToTxn(string.Empty, dr["ItemLineAddLinkToTxnTxnLineID"].ToString());
+                        ItemLineAddItemPart.LinkToTxn = new LinkToTxn(dt.Columns.Contains("ItemLineAddLinkToTxnTxnID") ? dr["ItemLineAddLinkToTxnTxnID"].ToString() : string.Empty, dr["ItemLineAddLinkToTxnTxnLineID"].ToString());
                     }
                     if (ItemLineAddItemPart.Amount != null || ItemLineAddItemPart.BillableStatus != null ||
                         ItemLineAddItemPart.ClassRef != null || ItemLineAddItemPart.Cost != null ||
