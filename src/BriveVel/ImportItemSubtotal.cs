@@ -506,7 +506,12 @@ namespace BriveVel
                 inputXML = CommonUtilities.GetInstance().SaveRequestFile(outputXMLDoc1);
                 // The current session is ended and a new one opened before every request, so each
                 // call pays for a session restart, and a failed restart leaves resp empty.
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 ;
                 resp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, outputXMLDoc1.OuterXml);
@@ -635,12 +640,13 @@ namespace BriveVel
                 Int32 index;
                 index = inner11.IndexOf("<ListObjRef>");
                 // IndexOf returns -1 when there is no open tag, so "<= 0" falls back to the
-                // self-closing form. If neither is found, Remove(-1) throws, the catch swallows
-                // it, and the request element is left holding only OwnerID.
+                // self-closing form. If neither is found, nothing is cut and the serialized
+                // fields are kept as they are.
                 if (index <= 0)
                 {
                     index = inner11.IndexOf("<ListObjRef />");
-                    inner11 = inner11.Remove(index);
+                    if (index >= 0)
+                        inner11 = inner11.Remove(index);
                     dataExtModRs1.InnerXml = inner11;
                 }
                 else
@@ -659,7 +665,12 @@ namespace BriveVel
             try
             {
                 inputXML = CommonUtilities.GetInstance().SaveRequestFile(outputXMLDoc1);
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 resp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, outputXMLDoc1.OuterXml);
             }
@@ -774,12 +785,13 @@ namespace BriveVel
             {
                 Int32 index;
                 index = inner11.IndexOf("<ListObjRef>");
-                // Unlike the Mod variant this tests == 0. When the open tag is absent, index is
-                // -1, Remove throws, the catch swallows it, and InnerXml is never set.
-                if (index == 0)
+                // As in the Mod variant, "<= 0" falls back to the self-closing form; if neither
+                // is found, nothing is cut and the serialized fields are kept as they are.
+                if (index <= 0)
                 {
                     index = inner11.IndexOf("<ListObjRef />");
-                    inner11 = inner11.Remove(index);
+                    if (index >= 0)
+                        inner11 = inner11.Remove(index);
                     dataExtAddRs1.InnerXml = inner11;
                 }
                 else
@@ -802,7 +814,12 @@ namespace BriveVel
             try
             {
                 inputXML = CommonUtilities.GetInstance().SaveRequestFile(outputXMLDoc1);
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 resp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, outputXMLDoc1.OuterXml);
             }
@@ -920,7 +937,12 @@ namespace BriveVel
             try
             {
                 inputXML = CommonUtilities.GetInstance().SaveRequestFile(outputXMLDoc1);
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 resp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, outputXMLDoc1.OuterXml);
             }
