@@ -837,7 +837,7 @@ namespace BriveVel
 
                         if (dt.Columns.Contains("RefNumber"))
                         {
-                            if (dr["RefNumber"].ToString() != "<None>" || dr["RefNumber"].ToString() != string.Empty)
+                            if (dr["RefNumber"].ToString() != "<None>" && dr["RefNumber"].ToString() != string.Empty)
                             {
                                 // 21 characters is the RefNumber limit checked here. Even after
                                 // Ignore, the full value is kept, not truncated.
@@ -891,7 +891,7 @@ namespace BriveVel
                             Journalcoll = new JournalQBEntry();
                             if (dt.Columns.Contains("TxnDate"))
                             {
-                                if (dr["TxnDate"].ToString() != "<None>" || dr["TxnDate"].ToString() != string.Empty)
+                                if (dr["TxnDate"].ToString() != "<None>" && dr["TxnDate"].ToString() != string.Empty)
                                 {
                                     strTxnDate = dr["TxnDate"].ToString();
                                     DateTime d = new DateTime();
@@ -941,7 +941,7 @@ namespace BriveVel
                                                 Journalcoll.TxnDate = dr["TxnDate"].ToString();
                                         }
                                         else
-                                            Journalcoll.TxnDate = d.ToString();
+                                            Journalcoll.TxnDate = d.ToString("yyyy-MM-dd");
                                     }
                                     else
                                         Journalcoll.TxnDate = DateTime.Parse(dr["TxnDate"].ToString()).ToString("yyyy-MM-dd");
@@ -957,7 +957,7 @@ namespace BriveVel
                                 Journalcoll.RefNumber = dr["RefNumber"].ToString();
                             if (dt.Columns.Contains("IsAdjustment"))
                             {
-                                if (dr["IsAdjustment"].ToString() != "<None>" || dr["IsAdjustment"].ToString() != string.Empty)
+                                if (dr["IsAdjustment"].ToString() != "<None>" && dr["IsAdjustment"].ToString() != string.Empty)
                                 {
                                     Int32 i = 0;
                                     // Integers map to flags: any value above zero becomes "true",
@@ -1012,7 +1012,7 @@ namespace BriveVel
                             }
                             if (dt.Columns.Contains("IsHomeCurrencyAdjustment"))
                             {
-                                if (dr["IsHomeCurrencyAdjustment"].ToString() != "<None>" || dr["IsHomeCurrencyAdjustment"].ToString() != string.Empty)
+                                if (dr["IsHomeCurrencyAdjustment"].ToString() != "<None>" && dr["IsHomeCurrencyAdjustment"].ToString() != string.Empty)
                                 {
                                     Int32 i = 0;
                                     if (int.TryParse(dr["IsHomeCurrencyAdjustment"].ToString(), out i))
@@ -1059,7 +1059,7 @@ namespace BriveVel
                             }
                             if (dt.Columns.Contains("IsAmountsEnteredInHomeCurrency"))
                             {
-                                if (dr["IsAmountsEnteredInHomeCurrency"].ToString() != "<None>" || dr["IsAmountsEnteredInHomeCurrency"].ToString() != string.Empty)
+                                if (dr["IsAmountsEnteredInHomeCurrency"].ToString() != "<None>" && dr["IsAmountsEnteredInHomeCurrency"].ToString() != string.Empty)
                                 {
                                     Int32 i = 0;
                                     if (int.TryParse(dr["IsAmountsEnteredInHomeCurrency"].ToString(), out i))
@@ -1106,7 +1106,7 @@ namespace BriveVel
                             }
                             if (dt.Columns.Contains("CurrencyFullName"))
                             {
-                                if (dr["CurrencyFullName"].ToString() != "<None>" || dr["CurrencyFullName"].ToString() != string.Empty)
+                                if (dr["CurrencyFullName"].ToString() != "<None>" && dr["CurrencyFullName"].ToString() != string.Empty)
                                 {
                                     // 64 characters is the currency name limit checked here.
                                     if (dr["CurrencyFullName"].ToString().Length > 64)
@@ -1201,7 +1201,7 @@ namespace BriveVel
                             }
                             if (dt.Columns.Contains("IsBillable"))
                             {
-                                if (dr["IsBillable"].ToString() != "<None>" || dr["IsBillable"].ToString() != string.Empty)
+                                if (dr["IsBillable"].ToString() != "<None>" && dr["IsBillable"].ToString() != string.Empty)
                                 {
                                     Int32 i = 0;
                                     if (int.TryParse(dr["IsBillable"].ToString(), out i))
@@ -1251,7 +1251,7 @@ namespace BriveVel
                             // kept.
                             if (dt.Columns.Contains("IsBillable"))
                             {
-                                if (dr["IsBillable"].ToString() != "<None>" || dr["IsBillable"].ToString() != string.Empty)
+                                if (dr["IsBillable"].ToString() != "<None>" && dr["IsBillable"].ToString() != string.Empty)
                                 {
                                     Int32 i = 0;
                                     if (int.TryParse(dr["IsBillable"].ToString(), out i))
@@ -1405,7 +1405,7 @@ namespace BriveVel
                             Journalcoll = new JournalQBEntry();
                             if (dt.Columns.Contains("TxnDate"))
                             {
-                                if (dr["TxnDate"].ToString() != "<None>" || dr["TxnDate"].ToString() != string.Empty)
+                                if (dr["TxnDate"].ToString() != "<None>" && dr["TxnDate"].ToString() != string.Empty)
                                 {
                                     strTxnDate = dr["TxnDate"].ToString();
                                     DateTime d = new DateTime();
@@ -1450,7 +1450,7 @@ namespace BriveVel
                                                 Journalcoll.TxnDate = dr["TxnDate"].ToString();
                                         }
                                         else
-                                            Journalcoll.TxnDate = d.ToString();
+                                            Journalcoll.TxnDate = d.ToString("yyyy-MM-dd");
                                     }
                                     else
                                         Journalcoll.TxnDate = DateTime.Parse(dr["TxnDate"].ToString()).ToString("yyyy-MM-dd");
@@ -1512,7 +1512,7 @@ namespace BriveVel
                             }
                             if (dt.Columns.Contains("IsHomeCurrencyAdjustment"))
                             {
-                                if (dr["IsHomeCurrencyAdjustment"].ToString() != "<None>" || dr["IsHomeCurrencyAdjustment"].ToString() != string.Empty)
+                                if (dr["IsHomeCurrencyAdjustment"].ToString() != "<None>" && dr["IsHomeCurrencyAdjustment"].ToString() != string.Empty)
                                 {
                                     Int32 i = 0;
                                     if (int.TryParse(dr["IsHomeCurrencyAdjustment"].ToString(), out i))
@@ -1558,7 +1558,7 @@ namespace BriveVel
                             }
                             if (dt.Columns.Contains("IsAmountsEnteredInHomeCurrency"))
                             {
-                                if (dr["IsAmountsEnteredInHomeCurrency"].ToString() != "<None>" || dr["IsAmountsEnteredInHomeCurrency"].ToString() != string.Empty)
+                                if (dr["IsAmountsEnteredInHomeCurrency"].ToString() != "<None>" && dr["IsAmountsEnteredInHomeCurrency"].ToString() != string.Empty)
                                 {
                                     Int32 i = 0;
                                     if (int.TryParse(dr["IsAmountsEnteredInHomeCurrency"].ToString(), out i))
@@ -1604,7 +1604,7 @@ namespace BriveVel
                             }
                             if (dt.Columns.Contains("CurrencyFullName"))
                             {
-                                if (dr["CurrencyFullName"].ToString() != "<None>" || dr["CurrencyFullName"].ToString() != string.Empty)
+                                if (dr["CurrencyFullName"].ToString() != "<None>" && dr["CurrencyFullName"].ToString() != string.Empty)
                                 {
                                     if (dr["CurrencyFullName"].ToString().Length > 64)
                                     {
@@ -1845,7 +1845,7 @@ namespace BriveVel
                         #region Parsing Static Fields
                         if (dt.Columns.Contains("TxnDate"))
                         {
-                            if (dr["TxnDate"].ToString() != "<None>" || dr["TxnDate"].ToString() != string.Empty)
+                            if (dr["TxnDate"].ToString() != "<None>" && dr["TxnDate"].ToString() != string.Empty)
                             {
                                 strTxnDate = dr["TxnDate"].ToString();
                                 DateTime d = new DateTime();
@@ -1890,7 +1890,7 @@ namespace BriveVel
                                             Journalcoll.TxnDate = dr["TxnDate"].ToString();
                                     }
                                     else
-                                        Journalcoll.TxnDate = d.ToString();
+                                        Journalcoll.TxnDate = d.ToString("yyyy-MM-dd");
 
                                 }
                                 else
@@ -1899,7 +1899,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("IsAdjustment"))
                         {
-                            if (dr["IsAdjustment"].ToString() != "<None>" || dr["IsAdjustment"].ToString() != string.Empty)
+                            if (dr["IsAdjustment"].ToString() != "<None>" && dr["IsAdjustment"].ToString() != string.Empty)
                             {
                                 Int32 i = 0;
                                 if (int.TryParse(dr["IsAdjustment"].ToString(), out i))
@@ -1946,7 +1946,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("IsHomeCurrencyAdjustment"))
                         {
-                            if (dr["IsHomeCurrencyAdjustment"].ToString() != "<None>" || dr["IsHomeCurrencyAdjustment"].ToString() != string.Empty)
+                            if (dr["IsHomeCurrencyAdjustment"].ToString() != "<None>" && dr["IsHomeCurrencyAdjustment"].ToString() != string.Empty)
                             {
                                 Int32 i = 0;
                                 if (int.TryParse(dr["IsHomeCurrencyAdjustment"].ToString(), out i))
@@ -1993,7 +1993,7 @@ namespace BriveVel
                         if (dt.Columns.Contains("IsAmountsEnteredInHomeCurrency"))
                         {
 
-                            if (dr["IsAmountsEnteredInHomeCurrency"].ToString() != "<None>" || dr["IsAmountsEnteredInHomeCurrency"].ToString() != string.Empty)
+                            if (dr["IsAmountsEnteredInHomeCurrency"].ToString() != "<None>" && dr["IsAmountsEnteredInHomeCurrency"].ToString() != string.Empty)
                             {
                                 Int32 i = 0;
                                 if (int.TryParse(dr["IsAmountsEnteredInHomeCurrency"].ToString(), out i))
@@ -2039,7 +2039,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("CurrencyFullName"))
                         {
-                            if (dr["CurrencyFullName"].ToString() != "<None>" || dr["CurrencyFullName"].ToString() != string.Empty)
+                            if (dr["CurrencyFullName"].ToString() != "<None>" && dr["CurrencyFullName"].ToString() != string.Empty)
                             {
                                 if (dr["CurrencyFullName"].ToString().Length > 64)
                                 {
@@ -2128,7 +2128,7 @@ namespace BriveVel
                         if (dt.Columns.Contains("IsBillable"))
                         {
 
-                            if (dr["IsBillable"].ToString() != "<None>" || dr["IsBillable"].ToString() != string.Empty)
+                            if (dr["IsBillable"].ToString() != "<None>" && dr["IsBillable"].ToString() != string.Empty)
                             {
                                 Int32 i = 0;
                                 if (int.TryParse(dr["IsBillable"].ToString(), out i))
