@@ -725,12 +725,11 @@ namespace BriveVel
                                 qbXMLMsgsRqCustomer.AppendChild(CustomerQueryRq);
                                 CustomerQueryRq.SetAttribute("requestID", "1");
                                 XmlElement CustomerFullName = inputXmlDocCustomer.CreateElement("FullName");
-                                // The query always uses the complete colon path of the row, not
-                                // the segment k. Only the leaf's existence decides whether segment
-                                // k is added. For "A:B:C" all three passes query "A:B:C". If that
-                                // exists, nothing is added; otherwise "A", then "B" under "A",
-                                // then "C" under "A:B" are each attempted.
-                                CustomerFullName.InnerText = dr["CustomerFullName"].ToString();
+                                // The query uses the colon path of segments 0..k, so each level's
+                                // own existence decides whether segment k is added. For "A:B:C"
+                                // the passes query "A", "A:B" and "A:B:C", and only the missing
+                                // ones are attempted: "A", then "B" under "A", then "C" under "A:B".
+                                CustomerFullName.InnerText = string.Join(":", arrayFullNamePaentCustomer, 0, k + 1);
                                 CustomerQueryRq.AppendChild(CustomerFullName);
 
                                 String inputXMLDocCustomer = inputXmlDocCustomer.OuterXml;
