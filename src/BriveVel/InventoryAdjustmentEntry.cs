@@ -333,7 +333,13 @@ namespace BriveVel
             try
             {
                 //connecting to QuickBooks
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                {
+                }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 resultstr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, doc.OuterXml);
             }
@@ -496,6 +502,7 @@ namespace BriveVel
             doc.InnerXml = doc.InnerXml.Replace("<QuantityAdjustment />", string.Empty);
             doc.InnerXml = doc.InnerXml.Replace("<QuantityAdjustment></QuantityAdjustment>", string.Empty);
             doc.InnerXml = doc.InnerXml.Replace("<ValueAdjustment></ValueAdjustment>", string.Empty);
+            inventoryAdjustmentModRq = (XmlElement)doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/InventoryAdjustmentModRq");
             if (RefNumber != string.Empty)
             {
                 inventoryAdjustmentModRq.SetAttribute("requestID", "RefNumber :" + RefNumber + " RowNumber (By InventoryAdjustmentRefNumber) : " + rowcount.ToString());
@@ -504,9 +511,6 @@ namespace BriveVel
             {
                 inventoryAdjustmentModRq.SetAttribute("requestID", "Row Number : " + rowcount.ToString());
             }
-            // The body is set again from InnerXml, which replaces the edited nodes above with the
-            // text as it was after the tag renames.
-            ele1.InnerXml = InnerXml;
             // requestText is taken before TxnID and EditSequence are added, so the returned text
             // lacks them.
             requestText = doc.OuterXml;
@@ -522,7 +526,13 @@ namespace BriveVel
             try
             {
                 filePath1 = CommonUtilities.GetInstance().SaveRequestFile(doc);
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                {
+                }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 resultstr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, doc.OuterXml);
             }
