@@ -243,7 +243,12 @@ namespace BriveVel
                 requestXML = CommonUtilities.GetInstance().SaveRequestFile(xmlDoc);
                 // Any current session is ended and a new one is begun before every request, so
                 // each call runs in its own session under AppName.
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 // The in-memory document is sent; the return value of SaveRequestFile is only used
                 // to pair the saved response with it.
@@ -400,7 +405,12 @@ namespace BriveVel
                 // holds the full request.
                 requestXML = CommonUtilities.GetInstance().SaveRequestFile(xmlDoc);
                 // The old session is replaced by a new one on every call.
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 resp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, xmlDoc.OuterXml);
                 #endregion
