@@ -210,7 +210,7 @@ namespace BriveVel
             //
             // buttonReset
             //
-            this.buttonReset.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.buttonReset.DialogResult = System.Windows.Forms.DialogResult.None;
             this.buttonReset.Location = new System.Drawing.Point(371, 267);
             this.buttonReset.Name = "buttonReset";
             this.buttonReset.Size = new System.Drawing.Size(75, 23);
@@ -466,8 +466,8 @@ namespace BriveVel
         }
 
         /// <summary>
-        /// Clears the selections on screen only. Nothing is saved until OK, and the button's Cancel
-        /// DialogResult closes a modal dialog.
+        /// Clears the selections on screen only. Nothing is saved until OK, and the dialog stays
+        /// open so new choices can be made.
         /// </summary>
         private void buttonReset_Click(object sender, EventArgs e)
         {
