@@ -50,10 +50,17 @@ namespace BriveVel
             {
             } //Do not care on these exception.
 
-            // The new ticket is kept only in this local and is not ended here, so the session
-            // opened now stays open until the next call closes the shared ticket.
+            // The new ticket is kept only in this local and its session is ended once the
+            // request has been processed.
             ticket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            response = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, outputXMLDoc.OuterXml);
+            try
+            {
+                response = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, outputXMLDoc.OuterXml);
+            }
+            finally
+            {
+                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
+            }
             // An empty response adds nothing and the method still returns this collection,
             // possibly empty. A non-empty response that is not well-formed XML makes LoadXml
             // throw.
@@ -113,7 +120,14 @@ namespace BriveVel
             } //Do not care on these exception.
 
             ticket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            response = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, outputXMLDoc.OuterXml);
+            try
+            {
+                response = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, outputXMLDoc.OuterXml);
+            }
+            finally
+            {
+                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
+            }
             if (response != string.Empty)
             {
                 XmlDocument outputXMLDocChartAccount = new XmlDocument();
@@ -170,7 +184,14 @@ namespace BriveVel
             } //Do not care on these exception.
 
             ticket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            response = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, outputXMLDoc.OuterXml);
+            try
+            {
+                response = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, outputXMLDoc.OuterXml);
+            }
+            finally
+            {
+                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
+            }
             if (response != string.Empty)
             {
                 XmlDocument outputXMLDocChartAccount = new XmlDocument();
@@ -223,7 +244,14 @@ namespace BriveVel
             } //Do not care on these exception.
 
             ticket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            response = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, outputXMLDoc.OuterXml);
+            try
+            {
+                response = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, outputXMLDoc.OuterXml);
+            }
+            finally
+            {
+                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
+            }
             if (response != string.Empty)
             {
                 XmlDocument outputXMLDocChartAccount = new XmlDocument();
