@@ -76,6 +76,19 @@ namespace BriveVel
                // failure are lost to callers.
                throw new Exception(ex.Message);
            }
+           finally
+           {
+               if (TicketResult != string.Empty)
+               {
+                   try
+                   {
+                       CommonUtilities.GetInstance().QBRequestProcessor.EndSession(TicketResult);
+                   }
+                   catch
+                   {
+                   }
+               }
+           }
            if (strResponse1 != string.Empty)
            {
                System.Xml.XmlDocument responseXmlDoc = new System.Xml.XmlDocument();
