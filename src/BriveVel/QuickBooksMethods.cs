@@ -55,9 +55,9 @@ namespace BriveVel
             catch { }
             try
             {
-                // The ticket opened here stays local and is never written back to QBSessionTicket.
+                // The ticket opened here is also stored in QBSessionTicket, so the next call ends it.
                 // It is also opened on the QBFileName argument, not on the QBFILE setting.
-                ticket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
+                ticket = CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 resp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputXML);
             }
             catch (Exception ex)
@@ -161,9 +161,9 @@ namespace BriveVel
             catch { }
             try
             {
-                // As in GetItemCustomFields, this uses a local ticket on QBFileName and leaves
-                // QBSessionTicket unchanged.
-                ticket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
+                // As in GetItemCustomFields, this opens a ticket on QBFileName and also stores it
+                // in QBSessionTicket.
+                ticket = CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 resp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputXML);
                 if (resp != string.Empty)
                 {
@@ -279,7 +279,7 @@ namespace BriveVel
                         try
                         {
                             // Unlike ItemQuery, this opens the session on the QBFILE app setting,
-                            // not on QBFileName, and stores the new ticket in QBSessionTicket. The
+                            // not on QBFileName. It stores the new ticket in QBSessionTicket. The
                             // Create and Update custom-field methods rely on that stored ticket.
                             CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(CommonUtilities.GetAppSettingValue("QBFILE"), Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                             resp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, inputXML);
