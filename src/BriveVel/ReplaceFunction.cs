@@ -131,7 +131,7 @@ namespace BriveVel
         }
         /// <summary>
         /// Clears the first Function whose MappingType and Name match and rebuilds its children
-        /// from the grid. Here ImportType only has to exist; its value is not compared. Returns
+        /// from the grid. Here ImportType must also match the current import type. Returns
         /// true only when a match was found and the file saved.
         /// </summary>
         private bool UpdateEditFunction()
@@ -145,12 +145,21 @@ namespace BriveVel
 
                 XmlNode root = xd.DocumentElement;
                 XmlNodeList functionNodesList = root.SelectNodes("//Function");
+                string importType = string.Empty;
+                if (Mappings.GetInstance().Mode.ToString().Equals("New"))
+                {
+                    importType = ((ComboBox)Mappings.GetInstance().Controls["comboBoxTmportType"]).SelectedItem.ToString();
+                }
+                else if (Mappings.GetInstance().Mode.ToString().Equals("Select"))
+                {
+                    importType = ((TextBox)Mappings.GetInstance().Controls["textBoxImportType"]).Text.ToString();
+                }
                 int i;
                 for (i = 0; i < functionNodesList.Count; i++)
                 {
                     XmlNode functionNode = functionNodesList.Item(i);
 
-                    if (functionNode.SelectSingleNode("./ImportType") != null && functionNode.SelectSingleNode("./MappingType").InnerText.Equals(Mappings.GetInstance().ConnectedSoft) && comboBoxFunctionName.SelectedItem.ToString().Equals(functionNode.SelectSingleNode("./Name").InnerText))
+                    if (functionNode.SelectSingleNode("./ImportType") != null && functionNode.SelectSingleNode("./ImportType").InnerText.Equals(importType) && functionNode.SelectSingleNode("./MappingType").InnerText.Equals(Mappings.GetInstance().ConnectedSoft) && comboBoxFunctionName.SelectedItem.ToString().Equals(functionNode.SelectSingleNode("./Name").InnerText))
                     {
                         // RemoveAll empties the element but keeps it in place, so position i still
                         // addresses it below.
@@ -210,9 +219,10 @@ namespace BriveVel
             {
                 MessageBox.Show(ex.Message.ToString());
                 incomplete = 1;
+                update = false;
             }
-            // Saving depends only on a match having been found. A failure after the match still
-            // saves the partly rebuilt node.
+            // Saving depends on a match having been found and no failure after it; a partly
+            // rebuilt node is not saved.
             if(update)
             {
                 xd.Save(this.GetFunctionFilePath().ToString());
@@ -583,8 +593,8 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        this.AddNewFunction();
                                         incomplete = 0;
+                                        this.AddNewFunction();
                                     }
                                 }
                                 else
@@ -636,8 +646,7 @@ namespace BriveVel
                             }
                             else
                             {
-                                this.UpdateEditFunction();
-                                incomplete = 0;
+                                incomplete = this.UpdateEditFunction() ? 0 : 1;
                             }
                         }
                         else
