@@ -586,13 +586,16 @@ namespace BriveVel
             }
             // Declare the string which will hold the XML response from QuickBooks
             string responseInvoiceQueryXmlStr = string.Empty;
-            // Unlike the export paths, a failure to end the current session is not caught on its
-            // own here. It falls into the outer catch, and the method then returns an empty string
-            // before any query is sent.
+            // As in the export paths, a failure to end the current session is caught on its own
+            // here and ignored, so the query is still sent.
             try
             {
                 // End Any Existing QuickBooks Session
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch { }
                 // Start A New QuickBooks Session
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 // Call the process request from the queryrequest variable
