@@ -359,9 +359,9 @@ namespace BriveVel
             outer.AppendChild(inner);
             inner.SetAttribute("onError", "stopOnError");
 
-            // The element name comes from the Add request type, and it carries only RefNumber and
+            // The element is a query request, and it carries only RefNumber and
             // IncludeRetElement.
-            XmlElement ItemInventoryQueryRq = doc.CreateElement("TransferInventoryAddRq");
+            XmlElement ItemInventoryQueryRq = doc.CreateElement("TransferInventoryQueryRq");
             inner.AppendChild(ItemInventoryQueryRq);
             //// Create the XML request line
             XmlElement FullNameElement = doc.CreateElement("RefNumber");
@@ -374,14 +374,18 @@ namespace BriveVel
 
             //// (2) Perform the request and obtain a response from QuickBooks
             string resp = string.Empty;
-            // A failing EndSession is not caught separately here, so it aborts the whole call with
-            // an empty result.
+            // A failing EndSession is ignored, for example when no session was open.
             try
             {
                 #region QBCommunicationStart
 
                 #region EndSession
-                ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 #endregion
 
                 ////// Start a session
@@ -477,7 +481,7 @@ namespace BriveVel
             outer.AppendChild(inner);
             inner.SetAttribute("onError", "stopOnError");
 
-            XmlElement ItemInventoryAddRq = doc.CreateElement("TransferInventoryQBEntryModRq");
+            XmlElement ItemInventoryAddRq = doc.CreateElement("TransferInventoryModRq");
             inner.AppendChild(ItemInventoryAddRq);
             //// Create the XML request line
 
@@ -486,10 +490,13 @@ namespace BriveVel
             ItemsText = ItemsText.Replace("<TransferInventoryLineAddREM />", string.Empty);
             ItemsText = ItemsText.Replace("<TransferInventoryLineAddREM>", string.Empty);
             ItemsText = ItemsText.Replace("</TransferInventoryLineAddREM>", string.Empty);
+            // A modify request takes Mod lines; TxnLineID -1 sends each as a new line.
+            ItemsText = ItemsText.Replace("<TransferInventoryLineAdd>", "<TransferInventoryLineMod>").Replace("</TransferInventoryLineAdd>", "</TransferInventoryLineMod>");
+            ItemsText = ItemsText.Replace("<ItemRef>", "<TxnLineID>-1</TxnLineID><ItemRef>");
             ItemInventoryAdd.InnerXml = ItemsText;
 
             string RefNumberDuplicate = string.Empty;
-            foreach (XmlNode item in doc.SelectNodes("/QBXML/QBXMLMsgsRq/TransferInventoryQBEntryModRq/TransferInventoryMod"))
+            foreach (XmlNode item in doc.SelectNodes("/QBXML/QBXMLMsgsRq/TransferInventoryModRq/TransferInventoryMod"))
             {
 
                 if (item.SelectSingleNode("RefNumber") != null)
@@ -512,14 +519,14 @@ namespace BriveVel
             requestText = doc.OuterXml;
 
             //// Put the TxnID in front of the request
-            XmlNode referenceNode = doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/TransferInventoryQBEntryModRq/TransferInventoryMod").FirstChild;
+            XmlNode referenceNode = doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/TransferInventoryModRq/TransferInventoryMod").FirstChild;
             XmlElement listIDElement = doc.CreateElement("TxnID");
-            doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/TransferInventoryQBEntryModRq/TransferInventoryMod").InsertBefore(listIDElement, referenceNode).InnerText = listID;
+            doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/TransferInventoryModRq/TransferInventoryMod").InsertBefore(listIDElement, referenceNode).InnerText = listID;
 
             //// Add the Edit Sequence into the request 
             XmlElement editElem = doc.CreateElement("EditSequence");
             // EditSequence must directly follow TxnID, so it is placed right after it.
-            doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/TransferInventoryQBEntryModRq/TransferInventoryMod").InsertAfter(editElem, listIDElement).InnerText = editSequence;
+            doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/TransferInventoryModRq/TransferInventoryMod").InsertAfter(editElem, listIDElement).InnerText = editSequence;
 
             string fileName = string.Empty;
             string resp = string.Empty;
@@ -530,7 +537,12 @@ namespace BriveVel
                 // response is saved.
                 fileName = CommonUtilities.GetInstance().SaveRequestFile(doc);
                 #region EndSession
-                ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 #endregion
 
                 ////// Start a session
