@@ -229,6 +229,7 @@ namespace BriveVel
             m_FunctionMappings.Add("EmployeePayrollSickHoursMaximumHours", string.Empty);
             m_FunctionMappings.Add("EmployeePayrollSickHoursIsResettingHoursEachNewYear", string.Empty);
             m_FunctionMappings.Add("EmployeePayrollSickHoursHoursUsed", string.Empty);
+            m_FunctionMappings.Add("EmployeePayrollSickHoursAccrualStartDate", string.Empty);
             m_FunctionMappings.Add("EmployeePayrollVacationHoursHoursAvailable", string.Empty);
             m_FunctionMappings.Add("EmployeePayrollVacationHoursAccrualPeriod", string.Empty);
             m_FunctionMappings.Add("EmployeePayrollVacationHoursHoursAccrued", string.Empty);
