@@ -418,7 +418,7 @@ namespace BriveVel
                     {
                         root.ChildNodes.Item(i).RemoveChild(nodes.Item(j));
                     }
-                    break;
+                    continue;
                 }
                 if (root.ChildNodes.Item(i).Name == "ConstantMappings")
                 {
@@ -630,7 +630,7 @@ namespace BriveVel
                                 }
                                 if (childnode.Name == "name")
                                     childnode.InnerText = this.m_Name;
-                                else if (childnode.Name != "ImportType")
+                                else if (childnode.Name != "ImportType" && childnode.Name != "MappingType")
                                     childnode.InnerText = this.m_ConstantMappings.Get(childnode.Name);
 
 
@@ -784,7 +784,7 @@ namespace BriveVel
         {
             string strList = string.Empty;
 
-            List<string> lk = new List<string>();
+            List<string[]> lk = new List<string[]>();
 
             int index;
 
@@ -792,10 +792,9 @@ namespace BriveVel
             {
                 if (m_Mappings.Get(index) != string.Empty)
                 {
-                    // Each pair is stored as "sourceColumn-targetField" and later split on '-'.
-                    // Only the first two parts are read, so the text before and after the first
-                    // and second dashes is what gets compared and output.
-                    lk.Add(m_Mappings.Get(index).ToString() + "-" + m_Mappings.GetKey(index));
+                    // Each pair is stored as { sourceColumn, targetField }, so names are kept
+                    // whole whatever characters they contain.
+                    lk.Add(new string[] { m_Mappings.Get(index).ToString(), m_Mappings.GetKey(index) });
 
                 }
             }
@@ -808,10 +807,10 @@ namespace BriveVel
                 // Row 0 of the table is read as the header row, so each cell there is matched
                 // against the source column names stored as mapping values.
                 string Dpa = dt.Rows[0][i].ToString();
-                foreach (string vp in lk)
+                foreach (string[] vp in lk)
                 {
                     string[] pa = new string[2];
-                    pa = vp.Split('-');
+                    pa = vp;
                     if (pa[0].Equals(Dpa))
                     {
                         // The header text is swapped for a positional name such as "Column3",
