@@ -142,9 +142,10 @@ namespace BriveVel
             m_ConstantMappings.Add("RecordID", string.Empty);
 
             // The function set repeats the column key names, so the same field name reaches all
-            // three sets. AddressLine1 is not in this list, so it has no function entry.
+            // three sets.
             m_FunctionMappings.Add("CoLastName", string.Empty);
             m_FunctionMappings.Add("FirstName", string.Empty);
+            m_FunctionMappings.Add("AddressLine1", string.Empty);
             m_FunctionMappings.Add("AddressLine2", string.Empty);
             m_FunctionMappings.Add("AddressLine3", string.Empty);
             m_FunctionMappings.Add("AddressLine4", string.Empty);
