@@ -92,7 +92,7 @@ namespace BriveVel
 
 
 		   //Expense lines
-		   m_ConstantMappingsXML.Add("ExpenseLineAddAccountFullName",string.Empty);
+		   m_ConstantMappingsXML.Add("ExpenseLineAddAccountRefFullName",string.Empty);
 		   m_ConstantMappingsXML.Add("ExpenseLineAddAmount",string.Empty);
 		   m_ConstantMappingsXML.Add("ExpenseLineAddMemo",string.Empty);
 		   m_ConstantMappingsXML.Add("ExpenseLineAddCustomerRefFullName",string.Empty);
