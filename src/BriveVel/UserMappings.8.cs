@@ -50,7 +50,7 @@ namespace BriveVel
             m_ConstantMappingsXML.Add("BankAccountRefFullName", string.Empty);
             m_ConstantMappingsXML.Add("IsToBePrinted", string.Empty);
             m_ConstantMappingsXML.Add("RefNumber", string.Empty);
-            m_ConstantMappingsXML.Add("ApplyToInvoiceRef", string.Empty);
+            m_ConstantMappingsXML.Add("ApplyToBillRef", string.Empty);
             m_ConstantMappingsXML.Add("Memo", string.Empty);
             m_ConstantMappingsXML.Add("ExchangeRate", string.Empty);
             m_ConstantMappingsXML.Add("AppliedToTxnAddTxnID", string.Empty);
