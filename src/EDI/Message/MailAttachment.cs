@@ -339,17 +339,19 @@ namespace EDI.Message
                         attachData.Columns.Add(strHeaders.ToString().Trim());
                 }
 
-                // Stops one line early, so the piece after the final "\n" is skipped. That piece
-                // is empty when the file ends with a newline.
-                for (int lineCnt = 1; lineCnt < lineSplit.Length - 1; lineCnt++)
+                // Blank lines are skipped, including the empty piece after a final "\n".
+                for (int lineCnt = 1; lineCnt < lineSplit.Length; lineCnt++)
                 {
+                    if (lineSplit[lineCnt].Trim() == string.Empty)
+                        continue;
                     datafields = lineSplit[lineCnt].Split(seperator);
                     DataRow DR = attachData.NewRow();
                     for (int headerCnt = 0; headerCnt < headers.Length; headerCnt++)
                     {
-                        // A row with fewer fields than the header line throws here and ends
-                        // parsing, keeping only the rows loaded before it.
-                        DR[headerCnt] = datafields[headerCnt];
+                        // A row with fewer fields than the header line leaves the missing
+                        // fields empty.
+                        if (headerCnt < datafields.Length)
+                            DR[headerCnt] = datafields[headerCnt];
                     }
                     attachData.Rows.Add(DR);
 
@@ -389,7 +391,11 @@ namespace EDI.Message
 
                 }
                 catch (Exception ex)
-                { }
+                {
+                    CommonUtilities.WriteErrorLog("GetDataTable() method failed.");
+                    CommonUtilities.WriteErrorLog(ex.Message);
+                    return null;
+                }
                 #endregion
 
                 if (ConstantMappingData.Count != 0)
