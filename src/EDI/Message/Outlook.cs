@@ -176,13 +176,16 @@ namespace EDI.Message
                     int maxMessageId = controller.GetMaxMessageId();
                     for (int counter = 0; counter < attachmentNames.Count; counter++)
                     {
+                        // A part without a name is not stored.
+                        if (attachmentNames[counter] == String.Empty)
+                            continue;
                         MailAttachment mailAttachment = new MailAttachment();
                         mailAttachment.MessageID = maxMessageId;
                         mailAttachment.AttachName = attachmentNames[counter];
                         string fileWritePath = GetAttachmentWritePath(attachmentPath, attachmentNames[counter]);
-                        // The content is written as text, so decoded binary attachments go through
-                        // Encoding.Default twice, once when decoded and once when written.
-                        File.WriteAllText(fileWritePath, attachments[counter]);
+                        // The content was decoded with Encoding.Default, so it is turned back into
+                        // bytes with the same encoding when written.
+                        File.WriteAllBytes(fileWritePath, System.Text.Encoding.Default.GetBytes(attachments[counter]));
                         mailAttachment.AttachFile = fileWritePath;
                         mailAttachment.Status = ( (int)PROCESS_STATUS.READ).ToString();
                         formMessage.MailAttachment.Add(mailAttachment);
@@ -288,6 +291,7 @@ namespace EDI.Message
                 }
                 mailAddresess[i] = address.Trim();
             }
+            mailAddresess = Array.FindAll(mailAddresess, delegate(string entry) { return entry.Length > 0; });
             return mailAddresess;
         }
 
@@ -460,7 +464,14 @@ namespace EDI.Message
                     // POP3ConnectionDetails or the properties. They stay null if neither was set.
                     System.Net.NetworkCredential credentials = new System.Net.NetworkCredential(m_username, m_password);
                     smtpClient.Credentials = credentials;
-                    smtpClient.Send(mail);
+                    try
+                    {
+                        smtpClient.Send(mail);
+                    }
+                    finally
+                    {
+                        mail.Dispose();
+                    }
                     // The message and attachment statuses change only after Send returns without
                     // throwing.
                     controller.ChangeMessageStatus(sendMessage.MessageId, (int)PROCESS_STATUS.SENT);
@@ -500,7 +511,14 @@ namespace EDI.Message
                     controller.UpdateMessage(messageId, mail);
                     System.Net.NetworkCredential credentials = new System.Net.NetworkCredential(m_username, m_password);
                     smtpClient.Credentials = credentials;
-                    smtpClient.Send(mail);
+                    try
+                    {
+                        smtpClient.Send(mail);
+                    }
+                    finally
+                    {
+                        mail.Dispose();
+                    }
                     controller.ChangeMessageStatus(messageId, (int)PROCESS_STATUS.SENT);
                     controller.ChangeAttachmentStatus(messageId, (int)PROCESS_STATUS.SENT);
                     return true;
