@@ -52,7 +52,8 @@ namespace EDI.Message
                 // The tag is located in a lower-cased copy, and that index is then applied to the
                 // original text so the value keeps its case. If the tag is absent, IndexOf gives
                 // -1, Substring throws, and the catch below returns an empty string.
-                string temp = m_message.Substring(m_message.ToLower().IndexOf(MessageTags[1], 0));
+                Match toMatch = Regex.Match(m_message.ToLower(), "^" + MessageTags[1], RegexOptions.Multiline);
+                string temp = m_message.Substring(toMatch.Success ? toMatch.Index : -1);
                 int toAddressStartIndex = temp.IndexOf(SPACE, 0, temp.Length) + 1;
                 // The value runs up to the next colon, which normally belongs to the following
                 // header, so a To header folded over several lines is kept whole.
@@ -196,6 +197,12 @@ namespace EDI.Message
                 {
                     messageDateEndIndex = temp.IndexOf("-", messageDateStartIndex, temp.Length - messageDateStartIndex);
                 }
+                // The slice never runs past the end of the Date line.
+                int messageDateLineEndIndex = temp.IndexOf("\r\n", messageDateStartIndex, temp.Length - messageDateStartIndex);
+                if (messageDateLineEndIndex >= 0 && (messageDateEndIndex < 0 || messageDateEndIndex > messageDateLineEndIndex))
+                {
+                    messageDateEndIndex = messageDateLineEndIndex;
+                }
                 // The slice has no zone, so the result is read in local time and the offset is
                 // discarded.
                 return Convert.ToDateTime(temp.Substring(messageDateStartIndex, messageDateEndIndex - messageDateStartIndex));
@@ -207,6 +214,12 @@ namespace EDI.Message
                 return DateTime.Now;
             }
             catch (ArgumentException ex)
+            {
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
+                return DateTime.Now;
+            }
+            catch (FormatException ex)
             {
                 CommonUtilities.WriteErrorLog(ex.Message);
                 CommonUtilities.WriteErrorLog(ex.StackTrace);
@@ -289,8 +302,13 @@ namespace EDI.Message
                         {
                             // The search is case-sensitive and takes the first "name=", which can
                             // be the one in Content-Type rather than in filename=. If the part has
-                            // none, Substring throws and the whole list becomes null.
+                            // none, an empty name is added so the list stays aligned.
                             int contentnameIndex = m_splitMessage[splitCounter].IndexOf(EXPRESSION_TO_SEARCH);
+                            if (contentnameIndex < 0)
+                            {
+                                attachmentNames.Add(String.Empty);
+                                continue;
+                            }
                             // Everything up to the end of the line is taken, and quotes are turned
                             // into spaces that Trim then removes. For name="a.csv" the result is
                             // a.csv.
@@ -337,6 +355,7 @@ namespace EDI.Message
                     const string CONTENT_ATTACHMENT = "content-disposition: attachment";
                     const string CONTENT_INLINE = "content-disposition: inline";
                     const string ENCODE_TYPE = "content-transfer-encoding: base64";
+                    const string QP_ENCODE_TYPE = "content-transfer-encoding: quoted-printable";
                     List<string> attachments = new List<string>();
                     for (int splitCounter = 2; splitCounter < m_splitMessage.Length - 1; splitCounter++)
                     {
@@ -345,13 +364,17 @@ namespace EDI.Message
                         {
                             int isPadRemovalneeded = 0;
                             // These replacements undo quoted-printable soft line breaks and some
-                            // encoded characters. They write back into m_splitMessage, so a later
-                            // call on the same object sees the already-altered text.
-                            m_splitMessage[splitCounter] = m_splitMessage[splitCounter].Replace("=0A=\r\n", "\n");
-                            m_splitMessage[splitCounter] = m_splitMessage[splitCounter].Replace("=\r\n", string.Empty);
-                            m_splitMessage[splitCounter] = m_splitMessage[splitCounter].Replace("=0A=", string.Empty);
-                            // "=20" (an encoded space) is removed rather than turned into a space.
-                            m_splitMessage[splitCounter] = m_splitMessage[splitCounter].Replace("=20", string.Empty);
+                            // encoded characters in quoted-printable parts. They write back into
+                            // m_splitMessage, so a later call on the same object sees the
+                            // already-altered text.
+                            if (m_splitMessage[splitCounter].ToLower().Contains(QP_ENCODE_TYPE))
+                            {
+                                m_splitMessage[splitCounter] = m_splitMessage[splitCounter].Replace("=0A=\r\n", "\n");
+                                m_splitMessage[splitCounter] = m_splitMessage[splitCounter].Replace("=\r\n", string.Empty);
+                                m_splitMessage[splitCounter] = m_splitMessage[splitCounter].Replace("=0A=", string.Empty);
+                                // "=20" (an encoded space) is turned into a space.
+                                m_splitMessage[splitCounter] = m_splitMessage[splitCounter].Replace("=20", " ");
+                            }
                             try
                             {
                                 if (m_splitMessage[splitCounter].ToLower().Contains(ENCODE_TYPE))
@@ -381,11 +404,10 @@ namespace EDI.Message
                                         {
                                             temp = temp.Replace("=", string.Empty);
                                         }
-                                        // With '=' removed, one "A" completes a length that is one
-                                        // short of a multiple of four. For "TWE=" the attempt is
-                                        // "TWEA", which decodes to three bytes, the last being
-                                        // zero.
-                                        temp += "A";
+                                        // With '=' removed, one "=" completes a length that is one
+                                        // short of a multiple of four. For "TWE" the attempt is
+                                        // "TWE=", which decodes to two bytes.
+                                        temp += "=";
                                         attachments.Add(System.Text.Encoding.Default.GetString(Convert.FromBase64String(temp)));
                                     }
                                     catch
@@ -404,7 +426,7 @@ namespace EDI.Message
                                         // Two characters complete a length two short of a multiple
                                         // of four. A FormatException here is not caught locally
                                         // and nulls the whole result.
-                                        temp += "AA";
+                                        temp += "==";
                                         attachments.Add(System.Text.Encoding.Default.GetString(Convert.FromBase64String(temp)));
                                     }
                                 }
@@ -463,9 +485,9 @@ namespace EDI.Message
                     string boundaryValue = GetBoundaryValue(contentType, message);
                     if (message != null && boundaryValue != String.Empty)
                     {
-                        // The boundary is used as a regular expression pattern, so any regex
-                        // metacharacters in it are treated as pattern syntax, not as literal text.
-                        splitMessage = Regex.Split(message, "--" + boundaryValue);
+                        // The boundary is escaped so any regex metacharacters in it are matched
+                        // as literal text.
+                        splitMessage = Regex.Split(message, "--" + Regex.Escape(boundaryValue));
                     }
                 }
                 else
@@ -525,11 +547,11 @@ namespace EDI.Message
                 ContentTypeSplit(ContentType[0], m_message, ref m_splitMessage);
                 // The body section of a mixed message is m_splitMessage[1]. It is split again so
                 // that GetBody can read the text part at index 1 of m_splitMessage1.
-                if (m_splitMessage[1] != null && m_splitMessage[1].ToLower().Contains(ContentType[2])) //then body is multipart/alternative
+                if (m_splitMessage != null && m_splitMessage[1] != null && m_splitMessage[1].ToLower().Contains(ContentType[2])) //then body is multipart/alternative
                 {
                     ContentTypeSplit(ContentType[2], m_splitMessage[1], ref m_splitMessage1);
                 }
-                else if (m_splitMessage[1] != null && m_splitMessage[1].ToLower().Contains(ContentType[3]))
+                else if (m_splitMessage != null && m_splitMessage[1] != null && m_splitMessage[1].ToLower().Contains(ContentType[3]))
                 {
                     ContentTypeSplit(ContentType[3], m_splitMessage[1], ref m_splitMessage1);
                 }
@@ -539,7 +561,10 @@ namespace EDI.Message
                 ContentTypeSplit(ContentType[1], m_message, ref m_splitMessage);
                 // For multipart/related, the first part is always treated as
                 // multipart/alternative.
-                ContentTypeSplit(ContentType[2], m_splitMessage[1], ref m_splitMessage1);
+                if (m_splitMessage != null)
+                {
+                    ContentTypeSplit(ContentType[2], m_splitMessage[1], ref m_splitMessage1);
+                }
             }
             else if (m_message != null && m_message.ToLower().Contains(ContentType[2])) //then body is multipart/alternative
             {
