@@ -553,18 +553,19 @@ namespace FinancialEntities
                         {
                             decimal tmpTaxRate = System.Convert.ToDecimal(taxRate);
 
-                            tmpIncTaxPrice = System.Convert.ToDecimal(price) * (tmpTaxRate / (1 + tmpTaxRate));
-                            tmpIncTaxTotal = System.Convert.ToDecimal(tmpIncTaxTotal) * (tmpTaxRate / (1 + tmpTaxRate));
+                            tmpIncTaxPrice = System.Convert.ToDecimal(price) * (100 / (100 + tmpTaxRate));
+                            tmpIncTaxTotal = System.Convert.ToDecimal(tmpIncTaxTotal) * (100 / (100 + tmpTaxRate));
 
-                            tmpIncTaxPrice = Math.Round(tmpIncTaxPrice);
-                            tmpIncTaxTotal = Math.Round(tmpIncTaxTotal);
+                            tmpIncTaxPrice = Math.Round(tmpIncTaxPrice, 2);
+                            tmpIncTaxTotal = Math.Round(tmpIncTaxTotal, 2);
 
                             tmpGSTAmt = tmpIncTaxPrice - tmpIncTaxTotal;
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
-
+                        result += ex.Message + "\n";
+                        continue;
                     }
                     if (objInvoiceReceive.myobItems.Count == 1)
                     {
