@@ -95,6 +95,12 @@ namespace FinancialEntities
                 string[] stream = attachmentContent.Substring(endOfLinePosition,
                                                               nextEndOfLinePosition - endOfLinePosition).Split("|".
                                                                                                                  ToCharArray());
+                if (stream.Length > 9 && GetInstance().myobItems.Count > 0 &&
+                    (stream[0].Trim().Equals("OSCommerce1") || stream[0].Trim().Equals("OSCommerce2")))
+                {
+                    result += AddInvoiceReceiveToMYOb(GetInstance());
+                    result += "\n";
+                }
                 if (stream[0].Trim().Equals("OSCommerce1"))
                 {
                     ExportToMYOB(stream);
@@ -112,7 +118,7 @@ namespace FinancialEntities
                 nextEndOfLinePosition = attachmentContent.IndexOf("\n", endOfLinePosition);
                 nextEndOfLinePosition = nextEndOfLinePosition == -1 ? attachmentContent.Length : nextEndOfLinePosition;
             }
-            result = AddInvoiceReceiveToMYOb(GetInstance());
+            result += AddInvoiceReceiveToMYOb(GetInstance());
             result += "\n";
             return result;
         }
@@ -334,7 +340,7 @@ namespace FinancialEntities
                                 string price = string.Empty;
                                 if (osCommerceSalesStreams[4].Trim() != string.Empty)
                                 {
-                                    price = osCommerceSalesStreams[4].Trim();
+                                    price = EscapeSql(osCommerceSalesStreams[4].Trim());
                                 }
                                 string desc =
                                                           string.Empty;
@@ -422,7 +428,7 @@ namespace FinancialEntities
                             string price = string.Empty;
                             if (osCommerceSalesStreams[4].Trim() != string.Empty)
                             {
-                                price = osCommerceSalesStreams[4].Trim();
+                                price = EscapeSql(osCommerceSalesStreams[4].Trim());
                             }
                             string desc =
                                                       string.Empty;
@@ -485,6 +491,7 @@ namespace FinancialEntities
             string newLineItem = string.Empty;
             string result = string.Empty;
             lineCount = 0;
+            newQuery = string.Empty;
             if (objInvoiceReceive.myobItems.Count > 0)
             {
                 lineCount++;
@@ -517,15 +524,19 @@ namespace FinancialEntities
                             var percentage = Convert.ToDecimal(taxRate);
 
                            
-                            newPrice = Convert.ToDecimal(price) * (percentage / (percentage + 1));
-                            taxAmount = Convert.ToDecimal(totalAmount) * (percentage / (percentage + 1));
+                            newPrice = Convert.ToDecimal(price) * (100 / (100 + percentage));
+                            taxAmount = Convert.ToDecimal(totalAmount) * (100 / (100 + percentage));
 
-                            newPrice = Math.Round(newPrice);
-                            taxAmount = Math.Round(taxAmount);
+                            newPrice = Math.Round(newPrice, 2);
+                            taxAmount = Math.Round(taxAmount, 2);
                             totalTax = totalAmount - taxAmount;
                         }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        result += ex.Message + "\n";
+                        continue;
+                    }
 
 
                     if (objInvoiceReceive.myobItems.Count == 1)
