@@ -423,6 +423,7 @@ namespace FinancialEntities
         {
             session = null;
             bool status = false;
+            sshHostName = String.Empty;
             consignmentNote = "Shipped via Allied Express Consignment note " + consignmentNote + ".";
             DataSet oscDetails = DBConnection.MySqlDataAcess.ExecuteDataset(string.Format(SQLQueries.Queries.TPWithOSCommerce, tradingPartnerID));
             if (oscDetails != null)
@@ -467,6 +468,10 @@ namespace FinancialEntities
                     }
                 }
             }
+            if (session != null)
+            {
+                session.disconnect();
+            }
             return status;
         }
 
@@ -476,6 +481,7 @@ namespace FinancialEntities
         public bool UpdatePendingStatus(string orderID, string tradingPartnerID)
         {
             session = null;
+            sshHostName = String.Empty;
             bool status = false;
             DataSet oscDetails = DBConnection.MySqlDataAcess.ExecuteDataset(string.Format(SQLQueries.Queries.TPWithOSCommerce, tradingPartnerID));
             if (oscDetails != null)
@@ -513,6 +519,10 @@ namespace FinancialEntities
 
                 }
             }
+            if (session != null)
+            {
+                session.disconnect();
+            }
             return status;
         }
 
@@ -549,7 +559,7 @@ namespace FinancialEntities
                         MySqlCommand myCommand = new MySqlCommand();
                         
                         string oscConnectionString = string.Empty;
-                        oscConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                        oscConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
                         myConnection.ConnectionString = oscConnectionString;
                         myConnection.Open();
                         myCommand = new MySqlCommand();
@@ -636,7 +646,7 @@ namespace FinancialEntities
                         MySqlCommand myCommand = new MySqlCommand();
                         
                         string oscConnectionString = string.Empty;
-                        oscConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                        oscConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
                         myConnection.ConnectionString = oscConnectionString;
                         myConnection.Open();
                         myCommand = new MySqlCommand();
@@ -728,12 +738,12 @@ namespace FinancialEntities
                         }
                         
                         string oscConnectionString = string.Empty;
-                        oscConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                        oscConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
                         myConnection.ConnectionString = oscConnectionString;
                         myConnection.Open();
                         myCommand = new MySqlCommand();
                         myCommand.Connection = myConnection;
-                        myCommand.CommandText = string.Format(SQLQueries.Queries.UpdateStatus, dbPrefix.Trim(), ShippedTime.ToString("yyyy-MM-dd HH:mm:ss"),consignmentNote, orderID, "3");
+                        myCommand.CommandText = string.Format(SQLQueries.Queries.UpdateStatus, dbPrefix.Trim(), ShippedTime.ToString("yyyy-MM-dd HH:mm:ss"),MySqlHelper.EscapeString(consignmentNote), orderID, "3");
                         myCommand.ExecuteNonQuery();
                         myConnection.Close();
                         myCommand.Dispose();
@@ -769,7 +779,7 @@ namespace FinancialEntities
                     }
                     MySqlCommand myCommand = new MySqlCommand();
                     myCommand.Connection = myConnection;
-                    myCommand.CommandText = string.Format(SQLQueries.Queries.UpdateStatus, dbPrefix.Trim(), ShippedTime.ToString("yyyy-MM-dd HH:mm:ss"),consignmentNote, orderID, "3");
+                    myCommand.CommandText = string.Format(SQLQueries.Queries.UpdateStatus, dbPrefix.Trim(), ShippedTime.ToString("yyyy-MM-dd HH:mm:ss"),MySqlHelper.EscapeString(consignmentNote), orderID, "3");
                     myConnection.Open();
                     myCommand.ExecuteNonQuery();
                     myCommand.Dispose();
@@ -810,12 +820,12 @@ namespace FinancialEntities
                         }
                         
                         string oscConnectionString = string.Empty;
-                        oscConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                        oscConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
                         myConnection.ConnectionString = oscConnectionString;
                         myConnection.Open();
                         myCommand = new MySqlCommand();
                         myCommand.Connection = myConnection;
-                        myCommand.CommandText = string.Format(SQLQueries.Queries.UpdatePendingStatus, dbPrefix.Trim(), orderID, "3");
+                        myCommand.CommandText = string.Format(SQLQueries.Queries.UpdatePendingStatus, dbPrefix.Trim(), orderID, orderstatusID.ToString());
                         myCommand.ExecuteNonQuery();
                         myConnection.Close();
                         myCommand.Dispose();
@@ -849,7 +859,7 @@ namespace FinancialEntities
                     }
                     MySqlCommand myCommand = new MySqlCommand();
                     myCommand.Connection = myConnection;
-                    myCommand.CommandText = string.Format(SQLQueries.Queries.UpdatePendingStatus, dbPrefix.Trim(), orderID, "3");
+                    myCommand.CommandText = string.Format(SQLQueries.Queries.UpdatePendingStatus, dbPrefix.Trim(), orderID, orderstatusID.ToString());
                     myConnection.Open();
                     myCommand.ExecuteNonQuery();
                     myCommand.Dispose();
@@ -892,12 +902,12 @@ namespace FinancialEntities
                         }
                         
                         string oscConnectionString = string.Empty;
-                        oscConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                        oscConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
                         myConnection.ConnectionString = oscConnectionString;
                         myConnection.Open();
                         myCommand = new MySqlCommand();
                         myCommand.Connection = myConnection;
-                        myCommand.CommandText = string.Format(SQLQueries.Queries.InsertStatus, dbPrefix.Trim(), orderID, "3", ShippedTime.ToString("yyyy-MM-dd HH:mm:ss"),consignmentNote);
+                        myCommand.CommandText = string.Format(SQLQueries.Queries.InsertStatus, dbPrefix.Trim(), orderID, "3", ShippedTime.ToString("yyyy-MM-dd HH:mm:ss"),MySqlHelper.EscapeString(consignmentNote));
                         myCommand.ExecuteNonQuery();
                         myConnection.Close();
                         myCommand.Dispose();
@@ -933,7 +943,7 @@ namespace FinancialEntities
                     }
                     MySqlCommand myCommand = new MySqlCommand();
                     myCommand.Connection = myConnection;
-                    myCommand.CommandText = string.Format(SQLQueries.Queries.InsertStatus, dbPrefix.Trim(), orderID, "3", ShippedTime.ToString("yyyy-MM-dd HH:mm:ss"),consignmentNote);
+                    myCommand.CommandText = string.Format(SQLQueries.Queries.InsertStatus, dbPrefix.Trim(), orderID, "3", ShippedTime.ToString("yyyy-MM-dd HH:mm:ss"),MySqlHelper.EscapeString(consignmentNote));
                     myConnection.Open();
                     myCommand.ExecuteNonQuery();
                     myCommand.Dispose();
