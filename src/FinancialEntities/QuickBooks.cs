@@ -1331,7 +1331,7 @@ namespace FinancialEntities
             AddeBay2Shipping();
 
             //Export model object to Quickbooks
-            if (RefNumber == null)
+            if (string.IsNullOrEmpty(RefNumber))
             {
                 if (!ExportToQuickBooks(ref statusMessage, appName))
                     FailureCount++;
