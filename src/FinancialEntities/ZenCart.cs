@@ -125,6 +125,7 @@ namespace FinancialEntities
         public bool UpdatePendingStatus(string orderID, string tradingPartnerID)
         {
             session = null;
+            sshHostName = String.Empty;
             bool Status = false;
 
             string commandString = string.Empty;
@@ -178,13 +179,13 @@ namespace FinancialEntities
                             password = "'" + password + "'";
                         }
                         string serverString1 = string.Empty;
-                        serverString1 = "Server=" + dbHostName + ";User id=" + dbUserName
+                        serverString1 = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName
                            + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
                         conn.ConnectionString = serverString1;
                         conn.Open();
                         cmd = new MySqlCommand();
                         cmd.Connection = conn;
-                        cmd.CommandText = string.Format(SQLQueries.Queries.UpdatePendingStatus, "", orderID, "3");
+                        cmd.CommandText = string.Format(SQLQueries.Queries.UpdatePendingStatus, "", orderID, orderstatusID.ToString());
                         cmd.ExecuteNonQuery();
                         conn.Close();
                         cmd.Dispose();
@@ -227,7 +228,7 @@ namespace FinancialEntities
                     }
                     MySqlCommand cmd = new MySqlCommand();
                     cmd.Connection = conn;
-                    cmd.CommandText = string.Format(SQLQueries.Queries.UpdatePendingStatus, dbPrefix.Trim(), orderID, "3");
+                    cmd.CommandText = string.Format(SQLQueries.Queries.UpdatePendingStatus, dbPrefix.Trim(), orderID, orderstatusID.ToString());
                     conn.Open();
                     cmd.ExecuteNonQuery();
                     cmd.Dispose();
@@ -239,7 +240,8 @@ namespace FinancialEntities
             {
                 BriveVel.CommonUtilities.WriteErrorLog(e.Message);
                 BriveVel.CommonUtilities.WriteErrorLog(e.StackTrace);
-                session.disconnect();
+                if (session != null)
+                    session.disconnect();
                 return false;
             }
             catch (Exception e)
@@ -297,7 +299,8 @@ namespace FinancialEntities
             {
                 BriveVel.CommonUtilities.WriteErrorLog(e.Message);
                 BriveVel.CommonUtilities.WriteErrorLog(e.StackTrace);
-                session.disconnect();
+                if (session != null)
+                    session.disconnect();
                 return 0;
             }
             catch (Exception e)
