@@ -822,7 +822,7 @@ namespace FinancialEntities
                 "</ShipmentTrackingDetails>" +
                     "<ShippedTime>" + utcTime.ToString("yyyy-MM-ddTHH:mm:ss.fffZ") + "</ShippedTime>" +
                 "</Shipment>" +
-                "<Shipped>" + status + "</Shipped>" +
+                "<Shipped>" + (status ? "true" : "false") + "</Shipped>" +
                 "<TransactionID>" + TransactionID + "</TransactionID>" +
             "</CompleteSaleRequest>";
 
