@@ -175,37 +175,39 @@ namespace MYOBEntities
                 {
                     // Builds the output format from the local short date pattern, widening d and M
                     // to two digits; for example, M/d/yyyy gives MM/dd/yyyy.
-                    String[] datecountry = displayFormat.Split(Convert.ToChar("/"));
-                    // Parts other than d, dd, M, MM and yyyy are skipped, and a pattern without
-                    // "/" matches nothing and leaves the format empty.
+                    String[] datecountry = displayFormat.Split(new char[] { '/', '.', '-' });
+                    // Parts other than d, dd, M, MM, yy and yyyy are skipped; "/", "." and "-" are
+                    // accepted as separators in the local pattern.
                     for (int i = 0; i < datecountry.Length; i++)
                     {
-                        switch (datecountry[i])
+                        switch (datecountry[i].Trim())
                         {
                             case "d":
-                                placeholderDate = placeholderDate + datecountry[i] + "d/";
+                                placeholderDate = placeholderDate + datecountry[i].Trim() + "d/";
 
                                 break;
                             case "dd":
-                                placeholderDate = placeholderDate + datecountry[i] + "/";
+                                placeholderDate = placeholderDate + datecountry[i].Trim() + "/";
 
                                 break;
                             case "M":
-                                placeholderDate = placeholderDate + datecountry[i] + "M/";
+                                placeholderDate = placeholderDate + datecountry[i].Trim() + "M/";
 
                                 break;
                             case "MM":
-                                placeholderDate = placeholderDate + datecountry[i] + "/";
+                                placeholderDate = placeholderDate + datecountry[i].Trim() + "/";
 
                                 break;
+                            case "yy":
                             case "yyyy":
-                                placeholderDate = placeholderDate + datecountry[i];
+                                placeholderDate = placeholderDate + datecountry[i].Trim() + "/";
 
                                 break;
 
                         }
 
                     }
+                    placeholderDate = placeholderDate.TrimEnd('/');
                 }
                 catch
                 {
