@@ -391,7 +391,7 @@ namespace MYOBEntities
                            EscapeSql(objInvoiceReceive.ShipVia),EscapeSql(objInvoiceReceive.ItemNumber),
                            objInvoiceReceive.Quantity.ToString(), EscapeSql(objInvoiceReceive.Description),
                            EscapeSql(objInvoiceReceive.Comment), EscapeSql(objInvoiceReceive.ShippingDate), 
-                           EscapeSql(objInvoiceReceive.CardID),value.ToString(),lineTotal.ToString(),EscapeSql(taxCode),EscapeSql(discount),
+                           EscapeSql(objInvoiceReceive.CardID),Convert.ToString(value, CultureInfo.InvariantCulture),lineTotal.ToString(CultureInfo.InvariantCulture),EscapeSql(taxCode),EscapeSql(discount),
                            EscapeSql(salesPersonFirstName),EscapeSql(salesPersonLastName),objInvoiceReceive.FreightIncTaxAmount);
 
                     // Unlike strSQL, this statement opens VALUES with two parentheses. Later rows
@@ -407,7 +407,7 @@ namespace MYOBEntities
                              objInvoiceReceive.Quantity.ToString(), EscapeSql(objInvoiceReceive.Description),
                              EscapeSql(objInvoiceReceive.Comment), EscapeSql(objInvoiceReceive.ShippingDate),
                              EscapeSql(objInvoiceReceive.CardID),
-                             value.ToString(),lineTotal.ToString(),EscapeSql(taxCode),EscapeSql(discount),
+                             Convert.ToString(value, CultureInfo.InvariantCulture),lineTotal.ToString(CultureInfo.InvariantCulture),EscapeSql(taxCode),EscapeSql(discount),
                              EscapeSql(salesPersonFirstName),EscapeSql(salesPersonLastName),
                              objInvoiceReceive.FreightIncTaxAmount);
 
@@ -631,7 +631,7 @@ namespace MYOBEntities
                 {
                     
                     // Rebuilds the culture's short date pattern with two-digit day and month, for
-                    // example "M/d/yyyy" becomes "MM/dd/yyyy". Only parts named d, dd, M, MM or
+                    // example "M/d/yyyy" becomes "MM/dd/yyyy". Only parts named d, dd, M, MM, yy or
                     // yyyy are kept. A pattern not separated by "/" (such as "yyyy-MM-dd") matches
                     // no part and leaves the format empty.
                     string[] strFormat = dateTimeFormat.Split(Convert.ToChar("/"));
@@ -663,6 +663,7 @@ namespace MYOBEntities
                                     formattedShortDateTime = formattedShortDateTime  + strFormat[i] + "/";
                                     break;
                                 }
+                            case "yy":
                             case "yyyy":
                                 {
                                     
@@ -715,12 +716,13 @@ namespace MYOBEntities
                     try
                     {
                         // Dates must be exactly yyyyMMddHHmmss, for example 20240131143000. If
-                        // parsing fails, the previous value on the shared instance is kept.
+                        // parsing fails, the date is left empty.
                         DateTime datetime = DateTime.ParseExact(InvoiceReceiveStreams[3].Trim(), "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
                         GetInstance().ShippingDate = datetime.ToString(formattedShortDateTime);
                     }
                     catch
                     {
+                        GetInstance().ShippingDate = string.Empty;
                     }
 
                     try
@@ -730,6 +732,7 @@ namespace MYOBEntities
                     }
                     catch
                     {
+                        GetInstance().SaleDate = string.Empty;
                     }
 
                     GetInstance().AddressLine1 = InvoiceReceiveStreams[6].Trim();
@@ -740,19 +743,23 @@ namespace MYOBEntities
                     GetInstance().ShipVia = InvoiceReceiveStreams[13].Trim();
 
                     // Optional trailing fields 14 to 20 are set only when present and non-empty.
-                    // Otherwise freight, consignment reference, cartons and pallets keep the
-                    // values from an earlier order on the shared instance.
+                    // Otherwise freight, consignment reference, cartons and pallets stay cleared
+                    // for this order.
                     if (InvoiceReceiveStreams.Length > 14)
                     {
                         if (InvoiceReceiveStreams[14] != null && InvoiceReceiveStreams[14]!=string.Empty)
                         GetInstance().CustomersNumber = InvoiceReceiveStreams[14].Trim();
                     }
 
+                    GetInstance().FreightIncTaxAmount = 0;
                     if (InvoiceReceiveStreams.Length > 17)
                     {
                         if (InvoiceReceiveStreams[17] != null && InvoiceReceiveStreams[17] != string.Empty)
-                            GetInstance().FreightIncTaxAmount = Convert.ToDouble(InvoiceReceiveStreams[17].Trim());
+                            GetInstance().FreightIncTaxAmount = Convert.ToDouble(InvoiceReceiveStreams[17].Trim(), CultureInfo.InvariantCulture);
                     }
+                    GetInstance().ConsignmentRef = null;
+                    GetInstance().No_of_cartons = null;
+                    GetInstance().No_of_pallets = null;
                     if (InvoiceReceiveStreams.Length > 18)
                     {
                         if (InvoiceReceiveStreams[18] != null && InvoiceReceiveStreams[18] != string.Empty)
