@@ -88,10 +88,11 @@ namespace MYOBEntities
                             break;
                         // The year takes no trailing separator because it is expected last. If the
                         // year comes first, the result ends with "/" after the month or day part.
+                        case "yy":
                         case "yyyy":
                             strDateTime += strSplit[iItem];
                             break;
-                        // Parts such as "yy" or "MMM" match no case and are left out of the result
+                        // Parts such as "MMM" match no case and are left out of the result
                         // entirely.
                         default:
                             break;
@@ -746,9 +747,9 @@ strLastNameCard, strFirstNameCard, strCardId, strAddress1Line1, strAddress1Line2
         {
             try
             {
-                // Compares the row's CardID text against CARDRECORDID in CUSTOMERS.
+                // Compares the row's CardID text against CARDIDENTIFICATION in CUSTOMERS.
                 object objCount = MYOBConnection.GetInstance().GetSingleValues(
-                    FormatSql("SELECT Count(*) FROM CUSTOMERS WHERE CARDRECORDID ='{0}'",
+                    FormatSql("SELECT Count(*) FROM CUSTOMERS WHERE CARDIDENTIFICATION ='{0}'",
                     dr["CardID"].ToString()));
                 if (objCount != null)
                 {
@@ -766,8 +767,8 @@ strLastNameCard, strFirstNameCard, strCardId, strAddress1Line1, strAddress1Line2
                         string strAddress1Phone3 = string.Empty;
                         string strAddress1Fax = string.Empty;
                         string strAddress1Email = string.Empty;
-                        // Only the name and contact fields are read from the row. The card ID
-                        // column in the insert keeps its initial empty value.
+                        // The card ID, name and contact fields are read from the row.
+                        strCardId = dr["CardID"].ToString();
                         if (dr.Table.Columns.Contains("FirstName"))
                         {
                             if (dr["FirstName"] != null)
