@@ -11,10 +11,14 @@ namespace MYOBEntities
         private static MYOBImportMoneyReceived m_MYOBImportMoneyreceived = null;
 
         public bool isIgnoreAll = false;
+        /// <summary>
+        /// The last row handled by CreateCustomerByFirstNameLastName, so one row queues at most one card.
+        /// </summary>
+        private DataRow m_LastCustomerRow;
 
         /// <summary>
         /// Builds a date format from the current culture's short date pattern by splitting on "/",
-        /// widening day and month to two digits and keeping only a four-digit year. For example,
+        /// widening day and month to two digits and a two-digit year to four. For example,
         /// "d/M/yyyy" becomes "dd/MM/yyyy". A pattern with another separator, such as "yyyy-MM-dd",
         /// splits into one piece that matches no case, so the result is empty and callers fall back
         /// to their own fixed format.
@@ -41,6 +45,7 @@ namespace MYOBEntities
                             break;
                         // No "/" is appended after the year, so the result ends cleanly only when
                         // the year is the last part of the pattern.
+                        case "yy":
                         case "yyyy":strMYOBRegionalSetting = strMYOBRegionalSetting + "yyyy";
                             break;
                     }
@@ -92,6 +97,11 @@ namespace MYOBEntities
         {
             string firstName = string.Empty;
             string lastName = string.Empty;
+            if (dr == m_LastCustomerRow)
+            {
+                return;
+            }
+            m_LastCustomerRow = dr;
             if (dr.Table.Columns.Contains("CoLastName") && dr["CoLastName"] != null)
             {
                 lastName = dr["CoLastName"].ToString();
@@ -652,14 +662,14 @@ namespace MYOBEntities
         }       
 
         /// <summary>
-        /// Adds a card when no customer's CARDRECORDID equals the sheet's CardID. The sheet value
+        /// Adds a card when no customer's card identification equals the sheet's CardID. The sheet value
         /// is used as the new card id unchanged.
         /// </summary>
         public void CreateCustomerByCardId(DataRow dr)
         {
             try
             {
-                object objCount = MYOBConnection.GetInstance().GetSingleValues(string.Format("SELECT Count(*) FROM CUSTOMERS WHERE CARDRECORDID ='{0}'", EscapeSqlValues(dr["CardID"].ToString())));
+                object objCount = MYOBConnection.GetInstance().GetSingleValues(string.Format("SELECT Count(*) FROM CUSTOMERS WHERE CARDRECORDID IN (SELECT CARDRECORDID FROM CARDS WHERE CARDIDENTIFICATION ='{0}')", EscapeSqlValues(dr["CardID"].ToString())));
                 if (objCount != null)
                 {
                     if (objCount.ToString() == "0")
@@ -1030,10 +1040,8 @@ namespace MYOBEntities
                             }
                             else
                             {
-                                // A card may be created here and again in the FirstName block
-                                // below. The existence check inside
-                                // CreateCustomerByFirstNameLastName stops a second insert once the
-                                // first has landed in the customers table that it counts.
+                                // A card may be created here or in the FirstName block below;
+                                // CreateCustomerByFirstNameLastName queues one card a row at most.
                                 CreateCustomerByFirstNameLastName(dr);
                                 MYOBMoneyReceivedEntryData.CoLastName = dr["CoLastName"].ToString();
                             }
@@ -1453,10 +1461,9 @@ namespace MYOBEntities
                             }
                             else
                             {
-                                // ExchangeRate uses the same six-digit, two-decimal,
-                                // absolute-value format as amounts. For example, 0.7531 becomes
-                                // "000000.75", so only two decimals of the rate survive.
-                                MYOBMoneyReceivedEntryData.ExchangeRate = string.Format("{0:000000.00}", Math.Abs(Convert.ToDouble(dr["ExchangeRate"].ToString())));
+                                // ExchangeRate is padded like amounts but keeps its extra
+                                // decimals. For example, 0.7531 becomes "000000.7531".
+                                MYOBMoneyReceivedEntryData.ExchangeRate = string.Format("{0:000000.00##########}", Math.Abs(Convert.ToDouble(dr["ExchangeRate"].ToString())));
                             }
                         }
                         else
