@@ -32,6 +32,10 @@ namespace MYOBEntities
         /// Abort in a dialog sets it.
         /// </summary>
         public bool isIgnoreAll;
+        /// <summary>
+        /// The last row handled by CreateCustomerByFirstNameLastName, so one row queues at most one card.
+        /// </summary>
+        private DataRow m_LastCustomerRow;
         #endregion
 
         #region Constructor
@@ -113,8 +117,8 @@ namespace MYOBEntities
                             myDate = myDate + dformat[i] + "/";
                             break;
                         // The year gets no trailing slash, so the result only ends cleanly when
-                        // the year comes last. Parts that match no case, such as "yy", are
-                        // dropped.
+                        // the year comes last. Parts that match no case are dropped.
+                        case "yy":
                         case "yyyy":
                             myDate = myDate + dformat[i];
                             break;
@@ -136,6 +140,11 @@ namespace MYOBEntities
         public void CreateCustomerByFirstNameLastName(DataRow dr)
         {
             string firstName = string.Empty, coLastName = string.Empty;
+            if (dr == m_LastCustomerRow)
+            {
+                return;
+            }
+            m_LastCustomerRow = dr;
             // A DBNull cell's ToString gives an empty string, so an empty cell matches on an empty
             // name.
             if (dr.Table.Columns.Contains("CoLastName") && dr["CoLastName"] != null)
@@ -176,7 +185,7 @@ namespace MYOBEntities
                     }
                     if (dr.Table.Columns.Contains("CardId"))
                     {
-                        if (dr["CardId"] != null)
+                        if (dr["CardId"] != null && dr["CardId"].ToString() != string.Empty)
                         {
                             cardId1 = dr["CardId"].ToString();
                         }
@@ -279,7 +288,7 @@ namespace MYOBEntities
                         }
                         if (dr.Table.Columns.Contains("CardId"))
                         {
-                            if (dr["CardId"] != null)
+                            if (dr["CardId"] != null && dr["CardId"].ToString() != string.Empty)
                             {
                                 cardId = dr["CardId"].ToString();
                             }
@@ -456,7 +465,7 @@ namespace MYOBEntities
                             }
                             if (dr.Table.Columns.Contains("CardId"))
                             {
-                                if (dr["CardId"] != null)
+                                if (dr["CardId"] != null && dr["CardId"].ToString() != string.Empty)
                                 {
                                     cardId = dr["CardId"].ToString();
                                 }
@@ -635,7 +644,7 @@ namespace MYOBEntities
                         }
                         if (dr.Table.Columns.Contains("CardId"))
                         {
-                            if (dr["CardId"] != null)
+                            if (dr["CardId"] != null && dr["CardId"].ToString() != string.Empty)
                             {
                                 cardId = dr["CardId"].ToString();
                             }
@@ -776,7 +785,7 @@ namespace MYOBEntities
 
         #region CreateCustomerByCardId
         /// <summary>
-        /// Queues a customer card when CUSTOMERS has no row whose CARDRECORDID equals the CardID
+        /// Queues a customer card when CUSTOMERS has no row whose card identification equals the CardID
         /// cell.
         /// </summary>
         public void CreateCustomerByCardId(DataRow dr)
@@ -784,8 +793,8 @@ namespace MYOBEntities
             try
             {
                 object cmpCnt = null;
-                // The CardID text is compared with CARDRECORDID as a quoted literal.
-                cmpCnt = MYOBConnection.GetInstance().GetSingleValues(FormatSql("SELECT Count(*) FROM CUSTOMERS WHERE CARDRECORDID ='{0}'", dr["CardID"].ToString()));
+                // The CardID text is matched against the card identification in CARDS.
+                cmpCnt = MYOBConnection.GetInstance().GetSingleValues(FormatSql("SELECT Count(*) FROM CUSTOMERS WHERE CARDRECORDID IN (SELECT CARDRECORDID FROM CARDS WHERE CARDIDENTIFICATION ='{0}')", dr["CardID"].ToString()));
                 if (cmpCnt != null)
                 {
                     if (cmpCnt.ToString() == "0")
@@ -846,8 +855,8 @@ namespace MYOBEntities
                         {
                             email = dr["Email"].ToString();
                         }
-                        // The CardId column of the inserted row gets the empty cardId declared
-                        // above, not the row's CardID value.
+                        // The CardId column of the inserted row gets the row's CardID value.
+                        cardId = dr["CardID"].ToString();
                         string strSQl = FormatSql(@"INSERT INTO IMPORT_CUSTOMER_CARDS (CoLastName,FirstName,CardId,Address1AddressLine1,Address1AddressLine2,Address1AddressLine3,Address1AddressLine4,Address1Phone1,Address1Phone2,Address1Phone3,Address1Fax,Address1Email) VALUES ('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}')", lastName, firstName, cardId, payeeLine1, payeeLine2, payeeLine3, payeeLine4, phone1, phone2, phone3, fax, email);
                         MYOBConnection.GetInstance().MYOBExecuteNonQuery(strSQl);
                     }
@@ -1134,8 +1143,8 @@ namespace MYOBEntities
                                         // Customer cards are queued as a side effect of checking
                                         // name and payee fields, before the remaining fields are
                                         // checked. A row cancelled later in validation may
-                                        // therefore already have added a card. Each call checks
-                                        // CUSTOMERS again.
+                                        // therefore already have added a card. Only the first call
+                                        // for a row checks CUSTOMERS.
                                         CreateCustomerByFirstNameLastName(dr);
                                         myobMoneySpendEntry.CoLastName = dr["CoLastName"].ToString();
                                     }
@@ -1745,10 +1754,9 @@ namespace MYOBEntities
                             }
                             else
                             {
-                                // The exchange rate gets the same formatting as amounts, so it is
-                                // rounded to two decimals. For example, 0.6789 becomes
-                                // "000000.68".
-                                myobMoneySpendEntry.ExchangeRate = string.Format("{0:000000.00}", Math.Abs(Convert.ToDouble(dr["ExchangeRate"].ToString())));
+                                // The exchange rate is padded like amounts but keeps its extra
+                                // decimals. For example, 0.6789 becomes "000000.6789".
+                                myobMoneySpendEntry.ExchangeRate = string.Format("{0:000000.00##########}", Math.Abs(Convert.ToDouble(dr["ExchangeRate"].ToString())));
                             }
                         }
                         else
