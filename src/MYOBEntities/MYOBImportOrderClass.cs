@@ -76,7 +76,8 @@ namespace MYOBEntities
                             FinalmatchFormat = FinalmatchFormat + sElements[i] + "/";
                             break;
                         // The year is expected last, so no slash is appended after it. Any other
-                        // element, such as "yy", is dropped from the result.
+                        // element is dropped from the result.
+                        case "yy":
                         case "yyyy":
                             FinalmatchFormat = FinalmatchFormat + sElements[i];
                             break;
@@ -617,7 +618,7 @@ namespace MYOBEntities
         }
 
         /// <summary>
-        /// Matches on CARDRECORDID using the row's "CardID" column. DataTable column lookup ignores
+        /// Matches on CARDIDENTIFICATION using the row's "CardID" column. DataTable column lookup ignores
         /// case when no other column differs only by case, so this can match a column named
         /// "CardId".
         /// </summary>
@@ -627,7 +628,7 @@ namespace MYOBEntities
             {
                 // When the count is "0", the card is queued using the name, address, phone, fax
                 // and email fields read below.
-                object obj = MYOBConnection.GetInstance().GetSingleValues(string.Format("SELECT Count(*) FROM CUSTOMERS WHERE CARDRECORDID ='{0}'", EscapeSql(dr["CardID"].ToString())));
+                object obj = MYOBConnection.GetInstance().GetSingleValues(string.Format("SELECT Count(*) FROM CUSTOMERS WHERE CARDIDENTIFICATION ='{0}'", EscapeSql(dr["CardID"].ToString())));
                 if (obj != null && obj.ToString() == "0")
                 {
                     string FirstName = string.Empty;
@@ -652,8 +653,8 @@ namespace MYOBEntities
                         CoLastName = dr["CoLastName"].ToString();
                     }
                    
-                    // CardId is never assigned in this method, so the queued row's CardId value is
-                    // the empty string it started with.
+                    // CardId is copied from the row's CardID value that the lookup matched on.
+                    CardId = dr["CardID"].ToString();
                     if (dr.Table.Columns.Contains("AddressLine1") && dr["AddressLine1"] != null)
                     {
                         AddressLine1 = dr["AddressLine1"].ToString();
