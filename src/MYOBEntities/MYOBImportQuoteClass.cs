@@ -76,11 +76,11 @@ namespace MYOBEntities
                         // The year gets no trailing slash, so it must be the last part for the
                         // result to be well formed. A leading year gives something like
                         // "yyyyMM/dd/".
+                        case "yy":
                         case "yyyy":
                             regionalDateFormat = regionalDateFormat + strDatArr[i];
                             break;
-                        // Any other token, such as "yy", is dropped, so a pattern like "d/M/yy"
-                        // gives "dd/MM/" with no year.
+                        // Any other token is dropped.
                         default:
                             break;
                     }
@@ -147,12 +147,12 @@ namespace MYOBEntities
                         {
                             Colastname = dr["CoLastName"].ToString();
                         }
-                        // A present CardId column is copied as text, and a DBNull cell gives an
-                        // empty string through ToString. When the column is absent, the ID is last
+                        // A present, non-empty CardId cell is copied as text. When the column is
+                        // absent or the cell is blank, the ID is last
                         // name followed by first name, e.g. "Smith" and "John" give "SmithJohn".
                         if (dr.Table.Columns.Contains("CardId"))
                         {
-                            if (dr["CardId"] != null)
+                            if (dr["CardId"] != null && dr["CardId"].ToString() != string.Empty)
                             {
                                 Cardid = dr["CardId"].ToString();
                             }
@@ -268,7 +268,7 @@ namespace MYOBEntities
                         // follows the same numbering rule in every method here.
                         if (dr.Table.Columns.Contains("CardId"))
                         {
-                            if (dr["CardId"] != null)
+                            if (dr["CardId"] != null && dr["CardId"].ToString() != string.Empty)
                             {
                                 CardId = dr["CardId"].ToString();
                             }
@@ -472,7 +472,7 @@ namespace MYOBEntities
                                 }
                                 if (dr.Table.Columns.Contains("CardId"))
                                 {
-                                    if (dr["CardId"] != null)
+                                    if (dr["CardId"] != null && dr["CardId"].ToString() != string.Empty)
                                     {
                                         CardId = dr["CardId"].ToString();
                                     }
@@ -671,7 +671,7 @@ namespace MYOBEntities
                         }
                         if (dr.Table.Columns.Contains("CardId"))
                         {
-                            if (dr["CardId"] != null)
+                            if (dr["CardId"] != null && dr["CardId"].ToString() != string.Empty)
                             {
                                 CardId = dr["CardId"].ToString();
                             }
@@ -827,7 +827,7 @@ namespace MYOBEntities
         }
 
         /// <summary>
-        /// Checks existence by the row's CardID value against CARDRECORDID and stages a card when
+        /// Checks existence by the row's CardID value against CARDIDENTIFICATION and stages a card when
         /// nothing matches.
         /// </summary>
         public void CreateCustomerByCardId(DataRow dr)
@@ -836,7 +836,7 @@ namespace MYOBEntities
             {
                 // The row column is named "CardID" here. DataRow lookup by name ignores case when
                 // only one column matches, so a "CardId" column also resolves.
-                object returnValue = MYOBConnection.GetInstance().GetSingleValues(String.Format("SELECT Count(*) FROM CUSTOMERS WHERE CARDRECORDID ='{0}'", EscapeSqlValue(dr["CardID"].ToString())));
+                object returnValue = MYOBConnection.GetInstance().GetSingleValues(String.Format("SELECT Count(*) FROM CUSTOMERS WHERE CARDIDENTIFICATION ='{0}'", EscapeSqlValue(dr["CardID"].ToString())));
                 if (returnValue != null)
                 {
                     if (returnValue.ToString() == "0")
@@ -844,10 +844,9 @@ namespace MYOBEntities
                         //Need To Insert New Records in IMPORT_CUSTOMER_CARDS
                         string FirstName = string.Empty;
                         string CoLastName = string.Empty;
-                        // No ID is assigned in this method, so the staged CardId column always
-                        // receives an empty string. The row's value is used only for the existence
-                        // check.
-                        string CardId = string.Empty;
+                        // The row's CardID value is used for the existence check and is also
+                        // staged as the card ID.
+                        string CardId = dr["CardID"].ToString();
                         string AddressLine1 = string.Empty;
                         string AddressLine2 = string.Empty;
                         string AddressLine3 = string.Empty;
