@@ -4,9 +4,8 @@ namespace BriveVel
     {
         /// <summary>
         /// Registers the sales receipt field names in four parallel tables, each value starting
-        /// empty: column mappings, constant values, XML element names and per-field functions. The
-        /// key lists are not identical across tables, so code that walks one table and looks up the
-        /// same key in another must expect some keys to be missing.
+        /// empty: column mappings, constant values, XML element names and per-field functions. All
+        /// but the XML table hold the same keys in the same order.
         /// </summary>
         private void addSalesReceiptTag()
         {
@@ -185,9 +184,6 @@ namespace BriveVel
             this.m_ConstantMappingsXML.Add("Discount", string.Empty);
 
 
-            // The function table leaves out the line-item fields from ItemRefFullName through
-            // SalesTaxCodeRefFullName, so those fields have no entry here. It has 51 keys, while
-            // m_ConstantMappings has 62.
             this.m_FunctionMappings.Add("CustomerRefFullName", string.Empty);
             this.m_FunctionMappings.Add("ClassRefFullName", string.Empty);
             this.m_FunctionMappings.Add("TemplateRefFullName", string.Empty);
@@ -235,9 +231,15 @@ namespace BriveVel
             this.m_FunctionMappings.Add("ExchangeRate", string.Empty);
             this.m_FunctionMappings.Add("Other1", string.Empty);
             this.m_FunctionMappings.Add("Other2", string.Empty);
-            // Freight, Insurance and Discount come after Other1 and Other2 here. In the other
-            // tables the line-item keys sit between them, so the position of a key in this table
-            // does not match its position in the other tables.
+            this.m_FunctionMappings.Add("ItemRefFullName", string.Empty);
+            this.m_FunctionMappings.Add("Description", string.Empty);
+            this.m_FunctionMappings.Add("Quantity", string.Empty);
+            this.m_FunctionMappings.Add("Rate", string.Empty);
+            this.m_FunctionMappings.Add("SalesReceiptLineClassName", string.Empty);
+            this.m_FunctionMappings.Add("Amount", string.Empty);
+            this.m_FunctionMappings.Add("UnitOfMeasure", string.Empty);
+            this.m_FunctionMappings.Add("InventorySiteRefFullName", string.Empty);
+            this.m_FunctionMappings.Add("SalesTaxCodeRefFullName", string.Empty);
             this.m_FunctionMappings.Add("Freight", string.Empty);
             this.m_FunctionMappings.Add("Insurance", string.Empty);
             this.m_FunctionMappings.Add("Discount", string.Empty);
