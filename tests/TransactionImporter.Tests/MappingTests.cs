@@ -67,6 +67,9 @@ namespace TransactionImporter.Tests
 
                 Assert.Equal(3, EntriesNamed(m_Name));
                 Assert.Equal("Supplier", new UserMappingsCollection().GetUserMapping(m_Name).Mappings["VendorFullName"]);
+                XmlDocument doc = new XmlDocument();
+                doc.Load(Path.Combine(Application.StartupPath, "Settings.xml"));
+                Assert.Equal("QuickBooks", doc.SelectSingleNode("/Settings/ConstantMappings/mapping[name='" + m_Name + "']/MappingType").InnerText);
             }
             finally
             {
