@@ -132,5 +132,37 @@ namespace TransactionImporter.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        /// <summary>The mapping dialog reopens a saved mapping's functions by row position, as Mappings.cs does.</summary>
+        [Theory]
+        [InlineData("QuickBooks", "SalesReceipt", "Freight")]
+        [InlineData("QuickBooks", "Employee", "EmployeePayrollVacationHoursHoursAvailable")]
+        [InlineData("MYOB", "MYOBQuote", "AddressLine2")]
+        public void SavedFunctionsComeBackOnTheRowsOfTheirFields(string software, string importType, string field)
+        {
+            global::TransactionImporter.Mappings.GetInstance().ConnectedSoft = software;
+            if (software == "MYOB")
+                CommonUtilities.GetInstance().SelectedMYOBImportType = (MYOBImportType)Enum.Parse(typeof(MYOBImportType), importType);
+            else
+                CommonUtilities.GetInstance().SelectedImportType = (ImportType)Enum.Parse(typeof(ImportType), importType);
+            UserMappings mapping = new UserMappings();
+            mapping.Name = m_Name;
+            mapping.ImType = importType;
+            mapping.MappingType = software;
+            foreach (string key in mapping.Mappings.AllKeys)
+                mapping.FunctionMappings.Set(key, key == field ? "Upper" : string.Empty);
+            mapping.Save();
+            try
+            {
+                UserMappings read = new UserMappingsCollection().GetUserMapping(m_Name);
+
+                Assert.Equal("Upper", read.FunctionMappings.Get(Array.IndexOf(read.Mappings.AllKeys, field)));
+            }
+            finally
+            {
+                mapping.Remove();
+                global::TransactionImporter.Mappings.GetInstance().ConnectedSoft = "QuickBooks";
+            }
+        }
     }
 }
