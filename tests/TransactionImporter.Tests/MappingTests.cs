@@ -164,5 +164,16 @@ namespace TransactionImporter.Tests
                 global::TransactionImporter.Mappings.GetInstance().ConnectedSoft = "QuickBooks";
             }
         }
+
+        [Fact]
+        public void SelectListFindsAMappedColumnWhoseHeaderHasADash()
+        {
+            System.Data.DataTable sheet = new System.Data.DataTable();
+            sheet.Columns.Add();
+            sheet.Columns.Add();
+            sheet.Rows.Add("Ref", "Vendor-Name");
+
+            Assert.Equal("[Column2] As [VendorFullName]", BillMapping(m_Name, "Vendor-Name").GetSelectList(sheet));
+        }
     }
 }
