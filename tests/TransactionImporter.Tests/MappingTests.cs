@@ -175,5 +175,50 @@ namespace TransactionImporter.Tests
 
             Assert.Equal("[Column2] As [VendorFullName]", BillMapping(m_Name, "Vendor-Name").GetSelectList(sheet));
         }
+
+        /// <summary>
+        /// Editing a function in the Replace Function dialog rewrites the one of the mapping's import type and
+        /// leaves a function of the same name kept for another import type as it was.
+        /// </summary>
+        [Fact]
+        public void EditingAFunctionLeavesTheSameNameOfAnotherImportType()
+        {
+            string path = Path.Combine(Application.StartupPath, "Function.xml"), kept = path + "." + m_Name;
+            if (File.Exists(path))
+                File.Move(path, kept);
+            global::TransactionImporter.Mappings mappings = global::TransactionImporter.Mappings.GetInstance();
+            MappingMode mode = mappings.m_Mode;
+            mappings.ConnectedSoft = "QuickBooks";
+            mappings.m_Mode = MappingMode.Select;
+            mappings.Controls["textBoxImportType"].Text = "Invoice";
+            File.WriteAllText(path, "<Functions>"
+                + "<Function><Name>Tidy</Name><MappingType>QuickBooks</MappingType><ImportType>Bill</ImportType><string><search>a</search><replace>b</replace></string></Function>"
+                + "<Function><Name>Tidy</Name><MappingType>QuickBooks</MappingType><ImportType>Invoice</ImportType><string><search>a</search><replace>b</replace></string></Function>"
+                + "</Functions>");
+            try
+            {
+                ReplaceFunction dialog = ReplaceFunction.GetInstance();
+                ComboBox names = (ComboBox)dialog.Controls["comboBoxFunctionName"];
+                names.Items.Clear();
+                names.Items.Add("Tidy");
+                names.SelectedIndex = 0;
+                ((System.Data.DataTable)((DataGridView)dialog.Controls["dataGridViewFunction"]).DataSource).Rows[0][1] = "c";
+                dialog.flagNewEdit = 1;
+                using (new Fixtures.DialogCloser())
+                    typeof(ReplaceFunction).GetMethod("buttonOK_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+
+                XmlDocument doc = new XmlDocument();
+                doc.Load(path);
+                Assert.Equal(1, doc.SelectNodes("/Functions/Function[ImportType='Bill'][string/replace='b']").Count);
+                Assert.Equal(1, doc.SelectNodes("/Functions/Function[ImportType='Invoice'][string/replace='c']").Count);
+            }
+            finally
+            {
+                mappings.m_Mode = mode;
+                File.Delete(path);
+                if (File.Exists(kept))
+                    File.Move(kept, path);
+            }
+        }
     }
 }
