@@ -130,6 +130,8 @@ namespace BriveVel
                         // number builds the payment header. Each later row with the same number
                         // goes to the else branch and only adds one more application line.
                         billPaymentCheckQBEntry = billPaymentCheckQBEntryCollection.FindBillPaymentCheckQBEntry(dr["RefNumber"].ToString());
+                        if (billPaymentCheckQBEntry == null && dr["RefNumber"].ToString().Length > 11)
+                            billPaymentCheckQBEntry = billPaymentCheckQBEntryCollection.FindBillPaymentCheckQBEntry(dr["RefNumber"].ToString().Substring(0, 11));
                         if (billPaymentCheckQBEntry == null)
                         {
                             billPaymentCheckQBEntry = new BillPaymentCheckQBEntry();
