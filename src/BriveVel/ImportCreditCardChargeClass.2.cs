@@ -79,6 +79,8 @@ namespace BriveVel
                         // This replaces the entry made above, so the statement-feature default set
                         // on it is lost. A new entry is made again below when no match exists.
                         cccEntry = creditCardChargeEntryCollections.FindCreditCardChargeEntry(dr_CCC["RefNumber"].ToString());
+                        if (cccEntry == null && dr_CCC["RefNumber"].ToString().Length > 21)
+                            cccEntry = creditCardChargeEntryCollections.FindCreditCardChargeEntry(dr_CCC["RefNumber"].ToString().Substring(0, 21));
 
                         // The first row of a reference number fills the header fields and its
                         // lines. Later rows with the same number only add lines (the else branch).
