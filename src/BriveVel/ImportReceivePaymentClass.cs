@@ -115,6 +115,8 @@ namespace BriveVel
                         // dropped without any prompt.
                         receivePaymentEntry = coll.FindReceivePaymentEntry(dt.Rows
                             [rowIndex]["RefNumber"].ToString());
+                        if (receivePaymentEntry == null && dt.Rows[rowIndex]["RefNumber"].ToString().Length > 20)
+                            receivePaymentEntry = coll.FindReceivePaymentEntry(dt.Rows[rowIndex]["RefNumber"].ToString().Substring(0, 20));
 
                         // First row for this RefNumber: build the full header and one applied-to
                         // line, then add the entry to coll.
