@@ -190,6 +190,51 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void BillTakesItsBillDateFromTheTxnDateAndLaterRowsOfATruncatedRefNumberJoinIt()
+        {
+            string logs = string.Empty;
+            BillEntryCollection bills;
+            using (new Fixtures.DialogCloser(DialogResult.Ignore))
+            {
+                bills = ImportBillClass.GetInstance().ImportBillData(m_CompanyFile, Sheet(
+                    "VendorFullName|RefNumber|TxnDate|DueDate|AccountFullName|ExpenseAmount",
+                    "Parts Inc|BILL-0123456789-ABCDEF|2024-03-05|2024-04-04|Office Expense|10",
+                    "Parts Inc|BILL-0123456789-ABCDEF|2024-03-05|2024-04-04|Office Expense|20"), ref logs, m_Settings);
+            }
+
+            Assert.Equal(2, bills.Single().ExpenseLineAdd.Count);
+            Assert.Equal(new DateTime(2024, 3, 5), bills[0].BillDate);
+            Assert.Equal("2024-04-04", bills[0].DueDate);
+        }
+
+        [Fact]
+        public void ItemReceiptLineKeepsItsCostAndItsAmount()
+        {
+            string logs = string.Empty;
+            ItemReceiptQBEntryCollection receipts = ImportItemReceiptClass.GetInstance().ImportItemReceiptData(m_CompanyFile, Sheet(
+                "VendorFullName|RefNumber|ItemLineAddItemFullName|ItemLineAddQuantity|ItemLineAddCost|ItemLineAddAmount",
+                "Parts Inc|IR-1|Bolt|2|5|10",
+                "Parts Inc|IR-1|Nut|4|1|4"), ref logs, m_Settings);
+
+            Assert.Equal(new[] { "000005.00", "000001.00" }, receipts[0].ItemLineAdd.Select(l => l.Cost));
+            Assert.Equal(new[] { "000010.00", "000004.00" }, receipts[0].ItemLineAdd.Select(l => l.Amount));
+        }
+
+        [Fact]
+        public void ItemDiscountImportQuitOnAWarningAddsNoParentItem()
+        {
+            string logs = string.Empty;
+            using (new Fixtures.DialogCloser(DialogResult.No))
+            {
+                Assert.Null(ImportItemDiscountClass.GetInstance().ImportItemDiscountData(m_CompanyFile, Sheet(
+                    "Name|ParentFullName|DiscountRate",
+                    "A discount name longer than thirty-one characters|Discounts|5"), ref logs, m_Settings));
+            }
+
+            Assert.Null(Query("ItemQueryRq").SelectSingleNode("//ItemDiscountRet[Name='Discounts']"));
+        }
+
+        [Fact]
         public void TransferRowsOfOneRefNumberGoThroughTheWindowsImportAsOneTransferWithEachQuantity()
         {
             string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
