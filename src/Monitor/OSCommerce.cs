@@ -162,7 +162,7 @@ namespace Monitor
                                 myCmd = new MySqlCommand();
                                 //Set Connection String
 
-                                osCommerceConnection.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                                osCommerceConnection.ConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
 
                                 //Open Connection
                                 osCommerceConnection.Open();
@@ -307,7 +307,7 @@ namespace Monitor
                     {
                         try
                         {
-                            myCOnn.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                            myCOnn.ConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
 
                             //Open Connection
                             myCOnn.Open();
@@ -432,7 +432,7 @@ namespace Monitor
                         {
                             MySqlConnection osCommerceConnection = new MySqlConnection();
                             MySqlCommand myCmd = new MySqlCommand();
-                            osCommerceConnection.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                            osCommerceConnection.ConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
                             osCommerceConnection.Open();
                             myCmd = new MySqlCommand();
                             myCmd.Connection = osCommerceConnection;
@@ -550,7 +550,7 @@ namespace Monitor
                         {
                             MySqlConnection osCommerceConnection = new MySqlConnection();
                             MySqlCommand myCmd = new MySqlCommand();
-                            osCommerceConnection.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                            osCommerceConnection.ConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
                             osCommerceConnection.Open();
                             myCmd = new MySqlCommand();
                             myCmd.Connection = osCommerceConnection;
@@ -785,7 +785,7 @@ namespace Monitor
                                 myCmd = new MySqlCommand();
                                 //Set Connection String
 
-                                osCommerceConnection.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                                osCommerceConnection.ConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
 
                                 //Open Connection
                                 osCommerceConnection.Open();
@@ -811,7 +811,7 @@ namespace Monitor
 
                                 osCommerceConnection = new MySqlConnection();
                                 myCmd = new MySqlCommand();
-                                osCommerceConnection.ConnectionString = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                                osCommerceConnection.ConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
                                 osCommerceConnection.Open();
                                 myCmd = new MySqlCommand();
                                 myCmd.Connection = osCommerceConnection;
@@ -821,6 +821,7 @@ namespace Monitor
                                 myCmd.ExecuteNonQuery();
                                 myCmd.Dispose();
                                 osCommerceConnection.Close();
+                                session.disconnect();
                                 return true;
                             }
                             catch (SocketException socketEx)
