@@ -66,7 +66,7 @@ namespace Monitor
             string[] orderIds;
             try
             {
-                string storeConnection = "Server=" + dbHostName + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                string storeConnection = "Server=" + (string.IsNullOrEmpty(sshHostName) ? dbHostName : "localhost;Port=" + dbPort) + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
                 if (string.IsNullOrEmpty(sshHostName) && dbPort != string.Empty && dbPort != "3306")
                 {
                     storeConnection = "Server=" + dbHostName + ";Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
