@@ -228,6 +228,13 @@ namespace TransactionImporter.Tests
             using (System.Net.Mail.MailMessage mail = new System.Net.Mail.MailMessage("partner@edi.test", Address, "Invoice 7", "See attachment"))
             {
                 mail.Attachments.Add(new System.Net.Mail.Attachment(new MemoryStream(Encoding.ASCII.GetBytes("Customer,Amount\r\nAcme,10\r\n")), "invoice.csv", "text/plain"));
+                // A part without a name, and a plain attachment whose text holds "=20".
+                System.Net.Mail.Attachment logo = new System.Net.Mail.Attachment(new MemoryStream(new byte[] { 1, 2, 3 }), new System.Net.Mime.ContentType("image/png"));
+                logo.ContentDisposition.Inline = true;
+                mail.Attachments.Add(logo);
+                System.Net.Mail.Attachment sizes = new System.Net.Mail.Attachment(new MemoryStream(Encoding.ASCII.GetBytes("Item,Qty\r\nSize=20,3\r\n")), "sizes.csv", "text/plain");
+                sizes.TransferEncoding = System.Net.Mime.TransferEncoding.SevenBit;
+                mail.Attachments.Add(sizes);
                 new System.Net.Mail.SmtpClient(MailHost, 25).Send(mail);
             }
             Assert.Equal(1, WaitForMail(1));
@@ -242,6 +249,8 @@ namespace TransactionImporter.Tests
             DataRow attachment = MailSetup.GetAttchmentById(Convert.ToInt32(received["MessageID"])).Tables[0].Rows[0];
             Assert.Equal("invoice.csv", attachment["AttachName"]);
             Assert.StartsWith("Customer,Amount\r\nAcme,10", Encoding.ASCII.GetString((byte[])attachment["AttachFile"]));
+            DataRow second = MailSetup.GetAttchmentById(Convert.ToInt32(received["MessageID"])).Tables[0].Rows[1];
+            Assert.Equal(new object[] { "sizes.csv", "Item,Qty\r\nSize=20,3" }, new object[] { second["AttachName"], Encoding.ASCII.GetString((byte[])second["AttachFile"]) });
             // A received message is taken off the server.
             Assert.Equal(0, WaitForMail(0));
         }
