@@ -174,6 +174,9 @@ namespace TransactionImporter.Tests
                 FinancialEntities.MYOB.GetInstance().Parse(EBayOrder());
                 Assert.Equal(new[] { "110-1 WIDGET 2 I" },
                     myob.Rows("SELECT InvoiceNumber, ItemNumber, Quantity, SaleStatus FROM IMPORT_ITEM_SALES"));
+                // A tax-free item's price ex tax is its whole price.
+                FinancialEntities.MYOB.GetInstance().Parse(EBayOrder().Replace("WIDGET", "BOOK"));
+                Assert.Equal(30m, Convert.ToDecimal(myob.Rows("SELECT ExTaxPrice FROM IMPORT_ITEM_SALES WHERE ItemNumber = 'BOOK'")[0]));
             }
         }
     }
