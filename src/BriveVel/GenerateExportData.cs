@@ -521,25 +521,10 @@ namespace BriveVel
                                     dr["GroupLineSalesTaxCodeFullName"] = InvoiceObj.GroupLineSalesTaxCodeFullName[GroupLineTxnId];
                                 }
 
-                                if (InvoiceObj.Other1 == null)
-                                {
-                                    dr["Other1"] = string.Empty;
-                                }
-                                else
-                                {
-                                    // Other1 and Other2 are indexed by the group line position
-                                    // here but by the plain line position in the line loop above.
-                                    // The same array therefore feeds both kinds of row.
-                                    dr["Other1"] = InvoiceObj.Other1[GroupLineTxnId];
-                                }
-                                if (InvoiceObj.Other2 == null)
-                                {
-                                    dr["Other2"] = string.Empty;
-                                }
-                                else
-                                {
-                                    dr["Other2"] = InvoiceObj.Other2[GroupLineTxnId];
-                                }
+                                // Other1 and Other2 hold one value per plain line, so a group
+                                // row has no value of its own for them and stores them empty.
+                                dr["Other1"] = string.Empty;
+                                dr["Other2"] = string.Empty;
                                 ExportDataTable.Rows.Add(dr);
                             }
                             GroupLineTxnId = GroupLineTxnId + 1;
