@@ -308,6 +308,22 @@ namespace TransactionImporter.Tests
             Assert.Equal("Checking", receipt.SelectSingleNode("DepositToAccountRef/FullName").InnerText);
             Assert.Equal("Acme", receipt.SelectSingleNode("CustomerRef/FullName").InnerText);
             Assert.Equal("Consulting", receipt.SelectSingleNode("SalesReceiptLineRet/ItemRef/FullName").InnerText);
+
+            // A credit card statement as the card's bank writes it: its one charge is imported
+            // once, with its whole payee, slash and all, as the memo.
+            try
+            {
+                m_Settings.save();
+                Fixtures.Statement.Import(m_MainWindow, "Visa", "<OFX>\n<CCSTMTRS>\n<BANKTRANLIST>\n"
+                    + "<STMTTRN>\n<TRNTYPE>DEBIT\n<DTPOSTED>20240308\n<TRNAMT>-30.00\n<FITID>2024030800000004\n<NAME>PAYPAL/OFFICE DEPOT\n</STMTTRN>\n"
+                    + "</BANKTRANLIST>\n</CCSTMTRS>\n</OFX>\n", new[] { "OFFICE DEPOT", "Office Depot", "Office Expenses", null });
+            }
+            finally
+            {
+                File.WriteAllText(settingsPath, settings);
+            }
+            Assert.Equal(1, m_MainWindow.Successes);
+            Assert.Equal(new[] { "PAYPAL/OFFICE DEPOT" }, Query("CreditCardChargeQueryRq").SelectNodes("//CreditCardChargeRet[RefNumber='30800000004']/Memo").Cast<XmlNode>().Select(n => n.InnerText));
         }
     }
 }

@@ -16,12 +16,18 @@ namespace TransactionImporter.Tests.Fixtures
         /// <summary>Each rule: keyword, name, account/item, customer (or job).</summary>
         public static void Import(Form window, string account, params string[][] rules)
         {
-            string file = Path.Combine(Path.GetTempPath(), "statement-" + Guid.NewGuid().ToString("N") + ".ofx");
-            File.WriteAllText(file, "<OFX>\n<BANKTRANLIST>\n"
+            Import(window, account, "<OFX>\n<BANKTRANLIST>\n"
                 + "<STMTTRN>\n<TRNTYPE>DEBIT\n<DTPOSTED>20240305\n<TRNAMT>-45.00\n<FITID>2024030500000001\n<NAME>OFFICE DEPOT 12\n</STMTTRN>\n"
                 + "<STMTTRN>\n<TRNTYPE>DEBIT\n<DTPOSTED>20240306\n<TRNAMT>-20.00\n<FITID>2024030600000002\n<NAME>PARTS PLUS\n</STMTTRN>\n"
                 + "<STMTTRN>\n<TRNTYPE>CREDIT\n<DTPOSTED>20240307\n<TRNAMT>150.00\n<FITID>2024030700000003\n<NAME>ACME PAYMENT\n</STMTTRN>\n"
-                + "</BANKTRANLIST>\n</OFX>\n");
+                + "</BANKTRANLIST>\n</OFX>\n", rules);
+        }
+
+        /// <summary>The same with the .ofx file's text given.</summary>
+        public static void Import(Form window, string account, string statement, params string[][] rules)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "statement-" + Guid.NewGuid().ToString("N") + ".ofx");
+            File.WriteAllText(file, statement);
             try
             {
                 MainWindow.ShowTab(window, "tabPageFileImport");
