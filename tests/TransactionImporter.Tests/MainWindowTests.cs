@@ -184,6 +184,11 @@ namespace TransactionImporter.Tests
                 Assert.Equal(new[] { "Zed Axis MSG038" }, closer.Texts);
             }
             Assert.False(Window.IsDisposed);
+
+            // An IIF file gives a row for each split, so two checks of the same lines give two rows.
+            string check = "TRNS\tCHECK\t03/07/24\tChecking\t-10\r\nSPL\tCHECK\t03/07/24\tOffice\t10\r\nENDTRNS\r\n";
+            Browse(WriteFile("checks.iif", "!TRNS\tTRNSTYPE\tDATE\tACCNT\tAMOUNT\r\n!SPL\tTRNSTYPE\tDATE\tACCNT\tAMOUNT\r\n!ENDTRNS\r\n" + check + check));
+            Assert.Equal(3, Lines(preview).Length);
         }
 
         [Fact]
