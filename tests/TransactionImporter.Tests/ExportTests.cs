@@ -277,6 +277,11 @@ namespace TransactionImporter.Tests
                 Assert.Equal("Bolt Ltd", sheet.GetRow(2).GetCell(0).StringCellValue);
                 Assert.Equal("40.00", sheet.GetRow(2).GetCell(1).StringCellValue);
             }
+            // A collection of two reports gives the rows of each.
+            GeneralSummaryReportCollection reports = Fixtures.MainWindow.Field<GeneralSummaryReportCollection>(m_MainWindow, "QBGeneralSummary");
+            reports.Add(reports[0]);
+            Assert.Equal(new[] { "Acme Corp", "Bolt Ltd", "Supply Co", "Acme Corp", "Bolt Ltd", "Supply Co" },
+                GenerateExportData.GetInstance().CreateGeneralSummaryReportDataTable(reports).Rows.Cast<DataRow>().Select(row => row[0]));
         }
 
         /// <summary>
