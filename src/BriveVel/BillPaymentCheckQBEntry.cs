@@ -383,9 +383,13 @@ namespace BriveVel
             try
             {
 
-                // Unlike the export, a failure closing the previous session aborts the lookup and
-                // returns empty.
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                // As in the export, a failure closing the previous session is ignored.
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 responseStr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, doc.OuterXml);
             }
@@ -539,9 +543,14 @@ namespace BriveVel
             try
             {
                 // Here the request file is saved before the old session is ended, and an
-                // EndSession failure skips the send.
+                // EndSession failure is ignored.
                 reqFilePath = CommonUtilities.GetInstance().SaveRequestFile(doc);
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 responseStr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, doc.OuterXml);
             }
