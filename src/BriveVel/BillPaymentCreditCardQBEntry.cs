@@ -387,7 +387,12 @@ namespace BriveVel
             //Fetching Response by sending request to Quickbooks
             try
             {
-                ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 resp = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, requestXmlDoc.OuterXml);
             }
@@ -529,11 +534,15 @@ namespace BriveVel
             string XmlFileName = string.Empty;
             try
             {
-                // Here the request file is saved before the session is restarted. Unlike the add
-                // path, a failing EndSession is not swallowed, so it skips the send and leaves
-                // resp empty.
+                // Here the request file is saved before the session is restarted. As in the add
+                // path, a failing EndSession is swallowed.
                 XmlFileName = CommonUtilities.GetInstance().SaveRequestFile(itemDoc);
-                ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 resp = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, itemDoc.OuterXml);
 
