@@ -701,9 +701,13 @@ namespace BriveVel
             string output = string.Empty;
             try
             {
-                // Unlike in the export, a failure in EndSession here is not caught separately. It
-                // goes to the outer catch and the lookup returns empty.
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                // As in the export, a failure in EndSession here is ignored.
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 output = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, CreditMemoQueryRqXmlDoc.OuterXml);
             }
@@ -872,7 +876,12 @@ namespace BriveVel
             try
             {
                 requestXML = CommonUtilities.GetInstance().SaveRequestFile(CreditMemoRequestXMLDoc);
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 output = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, CreditMemoRequestXMLDoc.OuterXml);
             }
