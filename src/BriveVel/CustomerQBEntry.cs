@@ -459,7 +459,12 @@ namespace BriveVel
                 saveRequestTmp = CommonUtilities.GetInstance().SaveRequestFile(tempDoc);
 
                 //Close Any Previous tickets
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
 
                 //Start a new session with QuickBooks
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(
@@ -637,7 +642,12 @@ namespace BriveVel
                 saveRequestTmp = CommonUtilities.GetInstance().SaveRequestFile(tempDoc);
 
                 //Close Any Previous tickets
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
 
                 //Start a new session with QuickBooks
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(
