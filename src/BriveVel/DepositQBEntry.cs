@@ -191,7 +191,12 @@ namespace BriveVel
                 IRequestProcessor4 rp = (IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor;
                 // The current session is ended and a new one begun before each request, so every
                 // deposit is sent on a fresh session ticket stored back on the shared instance.
-                rp.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    rp.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = rp.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 responseXML = rp.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, inputDepositXMLDoc.OuterXml);
 
