@@ -633,7 +633,12 @@ namespace BriveVel
             try
             {
                 //Close the connection to QuickBooks
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
 
                 //Open the Connection to QuickBooks
 
@@ -855,13 +860,17 @@ namespace BriveVel
             string strResponse = string.Empty;
 
             // SaveRequestFile runs before the session calls, so the request is saved even if
-            // sending fails. An EndSession failure here skips BeginSession and ProcessRequest, and
-            // the error is only logged.
+            // sending fails. An EndSession failure here is ignored.
             try
             {
                 invoiceFile = CommonUtilities.GetInstance().SaveRequestFile(doc);
                 //Close the connection to QuickBooks
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
 
                 //Open the Connection to QuickBooks
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
