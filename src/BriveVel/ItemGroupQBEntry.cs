@@ -224,7 +224,12 @@ namespace BriveVel
                 Path = CommonUtilities.GetInstance().SaveRequestFile(doc);
                 // The current session is closed and a new one opened before each request.
                 // QBFileMode.qbFileOpenDoNotCare accepts whatever company file is already open.
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 // Despite its name, ResponsePath holds the response XML text returned by
                 // ProcessRequest, not a file path. It stays empty if any step above throws.
@@ -391,7 +396,12 @@ namespace BriveVel
             {
 
                 Path = CommonUtilities.GetInstance().SaveRequestFile(doc);
-                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, QBFileMode.qbFileOpenDoNotCare);
                 ResponsePath = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, doc.OuterXml);
             }
