@@ -224,7 +224,12 @@ namespace BriveVel
                     requestFilePath = CommonUtilities.GetInstance().SaveRequestFile(XMLreqDoc);
                     // The current session is ended and a new one begun before every request.
                     // qbFileOpenDoNotCare accepts whichever company file QuickBooks has open.
-                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                    try
+                    {
+                        CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                    }
+                    catch
+                    { }
                     CommonUtilities.GetInstance().QBSessionTicket=CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                     retResponse = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, XMLreqDoc.OuterXml);
                    
