@@ -253,14 +253,23 @@ namespace TransactionImporter.Tests
                     "RefNumber|TxnDate|FromInventorySiteRefFullName|ToInventorySiteRefFullName|ItemRefFullName|QuantityToTransfer",
                     "TI-1|2026-03-01|Main|Annex|Bolt|10",
                     "TI-1|2026-03-01|Main|Annex|Nut|5"));
+                Assert.Equal(1, m_MainWindow.Successes);
+                Assert.Equal(new[] { "10", "5" }, Query("TransferInventoryQueryRq").SelectNodes("//TransferInventoryLineRet/QuantityToTransfer").Cast<XmlNode>().Select(n => n.InnerText));
+                // The same RefNumber again with Overwrite modifies that transfer.
+                Fixtures.MainWindow.Find<RadioButton>(m_MainWindow, "radioButtonOverwrite").Checked = true;
+                m_MainWindow.ImportData(Sheet(
+                    "RefNumber|TxnDate|FromInventorySiteRefFullName|ToInventorySiteRefFullName|ItemRefFullName|QuantityToTransfer",
+                    "TI-1|2026-03-01|Main|Annex|Bolt|7"));
             }
             finally
             {
                 File.WriteAllText(settingsPath, settings);
+                // The import keeps the chosen option for the next start; Duplicate is the default.
+                DBConnection.MySqlDataAcess.StoreTransactionOptionStatus("QuickBooks", true, false, false);
             }
 
             Assert.Equal(1, m_MainWindow.Successes);
-            Assert.Equal(new[] { "10", "5" }, Query("TransferInventoryQueryRq").SelectNodes("//TransferInventoryLineRet/QuantityToTransfer").Cast<XmlNode>().Select(n => n.InnerText));
+            Assert.Equal(new[] { "7" }, Query("TransferInventoryQueryRq").SelectNodes("//TransferInventoryLineRet/QuantityToTransfer").Cast<XmlNode>().Select(n => n.InnerText));
         }
 
         [Fact]
@@ -298,7 +307,10 @@ namespace TransactionImporter.Tests
             }
 
             Assert.Equal(3, m_MainWindow.Successes);
-            Assert.Equal(new[] { "Visa", "Visa" }, Query("CreditCardChargeQueryRq").SelectNodes("//CreditCardChargeRet/AccountRef/FullName").Cast<XmlNode>().Select(n => n.InnerText));
+            XmlDocument charges = Query("CreditCardChargeQueryRq");
+            Assert.Equal(new[] { "Visa", "Visa" }, charges.SelectNodes("//CreditCardChargeRet/AccountRef/FullName").Cast<XmlNode>().Select(n => n.InnerText));
+            // qbXML order: the account before the lines.
+            Assert.Equal(2, charges.SelectNodes("//CreditCardChargeRet/AccountRef/following-sibling::*[self::ExpenseLineRet or self::ItemLineRet]").Count);
             Assert.Equal("Consulting", Query("CreditCardCreditQueryRq").SelectSingleNode("//CreditCardCreditRet[AccountRef/FullName='Visa']/ItemLineRet/ItemRef/FullName").InnerText);
             XmlDocument checks = Query("CheckQueryRq");
             Assert.Equal(new[] { "Checking", "Checking" }, checks.SelectNodes("//CheckRet/AccountRef/FullName").Cast<XmlNode>().Select(n => n.InnerText));
