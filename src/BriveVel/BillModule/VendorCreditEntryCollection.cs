@@ -248,7 +248,12 @@ namespace BriveVel.BillModule
             try
             {
                 inputfilename = CommonUtilities.GetInstance().SaveRequestFile(inputXmlDoc);
-                ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 strResp = ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, inputXmlDoc.OuterXml);
             }
@@ -346,7 +351,12 @@ namespace BriveVel.BillModule
             string strResp = string.Empty;
             try
             {
-                ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 strResp = ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, inputXmlDoc.OuterXml);
             }
@@ -505,7 +515,12 @@ namespace BriveVel.BillModule
             try
             {
                 inputfilename = CommonUtilities.GetInstance().SaveRequestFile(inputXmlDoc);
-                ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                try
+                {
+                    ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+                }
+                catch
+                { }
                 CommonUtilities.GetInstance().QBSessionTicket = ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 strResp = ((Interop.QBXMLRP2.IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, inputXmlDoc.OuterXml);
             }
