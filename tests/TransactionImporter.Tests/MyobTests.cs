@@ -111,6 +111,40 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void SaleRowsQueueTheCardOfANewCardIdOnlyUnderThatId()
+        {
+            DataTable sheet = Sheet("CardID|CoLastName|FirstName|InvoiceNumber|ItemNumber|Quantity",
+                "C001|Smith|John|S-1|WIDGET|2", "C009|Green|Anna|S-2|BOOK|1");
+            using (new Fixtures.MainWindow())
+            {
+                MYOBImportInvoiceClass.GetInstance().ImportMYOBInvoiceData(sheet, false);
+                MYOBImportOrderClass.GetInstance().ImportMYOBOrderData(sheet, false);
+                MYOBImportQuoteClass.GetInstance().ImportMYOBQuoteData(sheet, false);
+            }
+
+            Assert.Equal(new[] { "Green Anna C009", "Green Anna C009", "Green Anna C009" },
+                m_Company.Rows("SELECT CoLastName, FirstName, CardID FROM IMPORT_CUSTOMER_CARDS"));
+        }
+
+        [Fact]
+        public void MoneyRowsQueueOneCardForANewPayeeAndKeepTheWholeExchangeRate()
+        {
+            MYOBMoneySpendCollection spends;
+            MYOBMoneyReceivedCollection receipts;
+            using (new Fixtures.MainWindow())
+            {
+                spends = MYOBImportMoneySpend.GetInstance().ImportMYOBMoneySpendData(Sheet("ChequeAccount|CoLastName|FirstName|AllocationAccount|IncTaxAmount|ExchangeRate",
+                    "11110|Green|Anna|61000|45|0.6789"), false);
+                receipts = MYOBImportMoneyReceived.GetInstance().ImportMYOBMoneyReceivedData(Sheet("DepositAccount|CoLastName|FirstName|AllocationAccount|IncTaxAmount|ExchangeRate",
+                    "11110|White|Ivy|41000|150|0.6789"), false);
+            }
+
+            Assert.Equal("000000.6789", spends[0].ExchangeRate);
+            Assert.Equal("000000.6789", receipts[0].ExchangeRate);
+            Assert.Equal(new[] { "Green Anna", "White Ivy" }, m_Company.Rows("SELECT CoLastName, FirstName FROM IMPORT_CUSTOMER_CARDS"));
+        }
+
+        [Fact]
         public void AnOpenSalesOrderBecomesAnIsmOrderAndItsItemsAnIsmItemList()
         {
             string folder = Path.Combine(Path.GetTempPath(), "ism-" + Guid.NewGuid().ToString("N"));
