@@ -199,7 +199,7 @@ namespace MYOBEntities
             {
                 // Builds a two-digit format from the culture's short date pattern, padding "d" and
                 // "M". For example, "M/d/yyyy" becomes "MM/dd/yyyy". Parts that are not d, dd, M,
-                // MM or yyyy are dropped, and a pattern without "/" separators leaves the format
+                // MM, yy or yyyy are dropped, and a pattern without "/" separators leaves the format
                 // empty.
                 strDateFormat = strShortDateFormat.Split(Convert.ToChar("/"));
                 for (int i = 0; i < strDateFormat.Length; i++)
@@ -218,6 +218,7 @@ namespace MYOBEntities
                         case "MM":
                             strRetFormat = strRetFormat + strDateFormat[i] + "/";
                             break;
+                        case "yy":
                         case "yyyy":
                             strRetFormat = strRetFormat + strDateFormat[i];
                             break;
