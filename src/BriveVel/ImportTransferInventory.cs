@@ -140,6 +140,8 @@ namespace BriveVel
                         // later row with the same reference adds only one more item line to that
                         // entry.
                         transferInventoryQBEntry = TransferInventoryQBEntryCollections.FindTransferInventoryQBEntry(dr["RefNumber"].ToString());
+                        if (transferInventoryQBEntry == null && dr["RefNumber"].ToString().Length > 11)
+                            transferInventoryQBEntry = TransferInventoryQBEntryCollections.FindTransferInventoryQBEntry(dr["RefNumber"].ToString().Substring(0, 11));
                         if (transferInventoryQBEntry == null)
                         {
                             transferInventoryQBEntry = new TransferInventoryQBEntry();
