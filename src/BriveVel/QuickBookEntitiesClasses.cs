@@ -129,7 +129,12 @@ public class ItemOtherChargeQBEntry
 		{
 			filePath = CommonUtilities.GetInstance().SaveRequestFile(doc);
 			// if the Session is not ended then close the session 
-			CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket); // Begin new Session With QuickBook 
+			try
+			{
+				CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket); // Begin new Session With QuickBook 
+			}
+			catch
+			{ }
 			// qbFileOpenDoNotCare opens against whichever company file is currently open rather
 			// than a named one.
 			CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
@@ -294,7 +299,12 @@ public class ItemOtherChargeQBEntry
 		{
 			filePath = CommonUtilities.GetInstance().SaveRequestFile(doc);
 			// if the Session is not ended then close the session 
-			CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket); // Begin new Session With QuickBook 
+			try
+			{
+				CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket); // Begin new Session With QuickBook 
+			}
+			catch
+			{ }
 			CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
 			// send the request xml to QuickBooks
 			output = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, doc.OuterXml);
@@ -613,7 +623,12 @@ public class ItemFixedAssetQBEntry
 		{
 			filePath = CommonUtilities.GetInstance().SaveRequestFile(doc);
 			// if the Session is not ended then close the session 
-			CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket); // Begin new Session With QuickBook 
+			try
+			{
+				CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket); // Begin new Session With QuickBook 
+			}
+			catch
+			{ }
 			CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
 			// send the request xml to QuickBooks
 			output = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, doc.OuterXml);
@@ -744,7 +759,12 @@ public class ItemFixedAssetQBEntry
 		{
 			filePath = CommonUtilities.GetInstance().SaveRequestFile(doc);
 			// if the Session is not ended then close the session 
-			CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket); // Begin new Session With QuickBook 
+			try
+			{
+				CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket); // Begin new Session With QuickBook 
+			}
+			catch
+			{ }
 			CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(AppName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
 			// send the request xml to QuickBooks
 			output = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, doc.OuterXml);
