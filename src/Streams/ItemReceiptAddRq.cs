@@ -251,7 +251,12 @@ namespace Streams
       {
         requestFile = CommonUtilities.GetInstance().SaveRequestFile(xmldoc);
         // The session is ended and reopened on the company file before every request.
-        CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+        try
+        {
+          CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
+        }
+        catch
+        { }
         CommonUtilities.GetInstance().QBSessionTicket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(m_companyFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
         strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(CommonUtilities.GetInstance().QBSessionTicket, xmldoc.OuterXml);
       }
