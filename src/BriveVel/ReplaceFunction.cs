@@ -186,14 +186,7 @@ namespace BriveVel
                 XmlElement importTypeNode = xd.CreateElement("ImportType");
                 xd.GetElementsByTagName("Function")[i].AppendChild(importTypeNode);
 
-                if (Mappings.GetInstance().Mode.ToString().Equals("New"))
-                {
-                    importTypeNode.InnerText = ((ComboBox)Mappings.GetInstance().Controls["comboBoxTmportType"]).SelectedItem.ToString();
-                }
-                else if (Mappings.GetInstance().Mode.ToString().Equals("Select"))
-                {
-                    importTypeNode.InnerText = ((TextBox)Mappings.GetInstance().Controls["textBoxImportType"]).Text.ToString();
-                }
+                importTypeNode.InnerText = importType;
 
                 // Count - 1 leaves out the grid's trailing new-row placeholder.
                 for (int k = 0; k < dataGridViewFunction.Rows.Count - 1; k++)
