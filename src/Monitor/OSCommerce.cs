@@ -60,7 +60,7 @@ namespace Monitor
             {
                 System.Threading.TimerCallback timerDelegate = new System.Threading.TimerCallback(DoWork);
 
-                monitorTimer = new System.Threading.Timer(timerDelegate, null, 1000, 2000);
+                monitorTimer = new System.Threading.Timer(timerDelegate, null, 1000, System.Threading.Timeout.Infinite);
 
             }
             catch (Exception Ex)
@@ -127,6 +127,11 @@ namespace Monitor
                 sw.WriteLine("\n------------------------------------------------------------\n");
                 sw.Close();
             }
+            finally
+            {
+                if (monitorTimer != null)
+                    monitorTimer.Change(2000, System.Threading.Timeout.Infinite);
+            }
         }
         /// <summary>
         /// Checks whether the osCommerce orders table exists, opening an SSH session first when an SSH host is set.
@@ -146,6 +151,8 @@ namespace Monitor
                     {
 
                         // SSH create-session and connect 
+                        if (session != null && session.isConnected())
+                            session.disconnect();
                         session = jsch.getSession(sshUserName, sshHostName, port);
                         session.setHost(sshHostName);
                         session.setPassword(sshPassword);
@@ -591,12 +598,14 @@ namespace Monitor
                         }
                         catch
                         {
+                            throw;
                         }
                     }
 
                 }
                 catch
                 {
+                    throw;
                 }
             }
             else
@@ -696,7 +705,10 @@ namespace Monitor
                 conn.Open();
                 OdbcCommand oradbcCmd = new OdbcCommand();
                 oradbcCmd.Connection = conn;
-                oradbcCmd.CommandText = "SELECT MAX(MessageID) FROM message_schema";
+                oradbcCmd.CommandText = "SELECT MAX(MessageID) FROM message_schema WHERE MessageDate=? AND Subject=? AND TradingPartnerID=?";
+                oradbcCmd.Parameters.AddWithValue("@messageDate", date);
+                oradbcCmd.Parameters.AddWithValue("@subject", "Order " + orderId);
+                oradbcCmd.Parameters.AddWithValue("@tpID", tpID ?? string.Empty);
 
                 object obj = oradbcCmd.ExecuteScalar();
 
@@ -769,6 +781,8 @@ namespace Monitor
                     {
 
                         // SSH create-session and connect 
+                        if (session != null && session.isConnected())
+                            session.disconnect();
                         session = jsch.getSession(sshUserName, sshHostName, port);
                         session.setHost(sshHostName);
                         session.setPassword(sshPassword);
