@@ -10,6 +10,7 @@ namespace Monitor
     public partial class eBay : ServiceBase
     {
         private static System.Threading.Timer monitorTimer;
+        private static int polling = 0;
         string connectionString = String.Empty;
         string tpID = String.Empty;
         string mailID = String.Empty;
@@ -30,8 +31,8 @@ namespace Monitor
             {
                 TimerCallback callback = new TimerCallback(DoWork);
                 // Polls every two seconds after a one-second delay. The static field keeps the
-                // timer referenced while the service runs. Callbacks run on pool threads and can
-                // overlap when one poll takes longer than two seconds.
+                // timer referenced while the service runs. Callbacks run on pool threads; a tick
+                // that arrives while a poll is still running is skipped.
                 monitorTimer = new System.Threading.Timer(callback, null, 1000, 2000);
 
             }
@@ -54,6 +55,8 @@ namespace Monitor
         /// </summary>
         private void DoWork(Object state)
         {
+            if (Interlocked.CompareExchange(ref polling, 1, 0) != 0)
+                return;
             try
             {
                 OdbcConnection con;
@@ -86,6 +89,10 @@ namespace Monitor
                 m_streamWriter.WriteLine("\n------------------------------------------------------------\n");
                 //close the stream
                 m_streamWriter.Close();
+            }
+            finally
+            {
+                Interlocked.Exchange(ref polling, 0);
             }
         }
         /// <summary>
@@ -135,9 +142,13 @@ namespace Monitor
                 con.Open();
                 OdbcCommand cmd1 = new OdbcCommand();
                 cmd1.Connection = con;
-                // MAX(MessageID) is taken as the ID of the row just inserted. This holds only when
-                // no other insert lands between the two statements.
-                cmd1.CommandText = "SELECT MAX(MessageID) FROM message_schema";
+                // The highest MessageID with this row's date, subject and partner is taken as the
+                // ID of the row just inserted, so a message that another program inserts between
+                // the two statements is not picked.
+                cmd1.CommandText = "SELECT MAX(MessageID) FROM message_schema WHERE MessageDate=? AND Subject=? AND TradingPartnerID=?";
+                cmd1.Parameters.AddWithValue("MessageDate", date);
+                cmd1.Parameters.AddWithValue("Subject", "Order " + orderId);
+                cmd1.Parameters.AddWithValue("TradingPartnerID", tpID);
                 object obj = cmd1.ExecuteScalar();
                 cmd1.Dispose();
                 con.Close();
