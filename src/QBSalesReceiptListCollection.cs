@@ -217,6 +217,10 @@ using Outlook = Microsoft.Office.Interop.Outlook; namespace Streams
                              QBCommonUtilities.GenerateISISCustomerFormatNew( orderData , strCustLbyName, filepath, clientID);
                          }
                      }
+                     else
+                     {
+                         sinshipWriter.WriteLine(orderData);
+                     }
 
                     if (list.ItemFullName != null)
                     {
