@@ -224,7 +224,12 @@ namespace Streams
       {
         ObjectXMLSerializer<ItemReceiptAddRq>.Save(this, xmlOut);
       }
-      catch { return false; }
+      catch (Exception serializeException)
+      {
+        m_response += serializeException.Message + "\r\n";
+        m_failureCount++;
+        return false;
+      }
       XmlDocument xmldoc = new XmlDocument();
       xmldoc.Load(xmlOut);
       string invoiceLines = xmldoc.DocumentElement.InnerXml;
@@ -264,11 +269,13 @@ namespace Streams
       {
         CommonUtilities.WriteErrorLog(excecptionOccured.Message);
         CommonUtilities.WriteErrorLog(excecptionOccured.StackTrace);
+        m_response += excecptionOccured.Message + "\r\n";
+        m_failureCount++;
       }
       finally
       {
         // Parsing is in finally so responses are counted after a call that succeeded; if the call
-        // threw, strresp is still empty and nothing is counted.
+        // threw, strresp is still empty and the catch above has counted the failure.
         if (strresp != string.Empty)
         {
           XmlDocument outputXMLDoc = new XmlDocument();
