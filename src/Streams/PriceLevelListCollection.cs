@@ -149,10 +149,10 @@ namespace Streams
                                     }
                                     if (priceLevelPerItemRetNode.Name.Equals(QBPriceLevelList.CustomPrice.ToString()))
                                     {
-                                        // Convert.ToDecimal parses with the current thread culture
+                                        // Convert.ToDecimal parses with the invariant culture
                                         // and throws on empty or non-numeric text. A failure here
                                         // ends the whole import rather than just this entry.
-                                        priceLevelList.CustomPrice[itemRefCount] = Convert.ToDecimal(priceLevelPerItemRetNode.InnerText);
+                                        priceLevelList.CustomPrice[itemRefCount] = Convert.ToDecimal(priceLevelPerItemRetNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (priceLevelPerItemRetNode.Name.Equals(QBPriceLevelList.CustomPricePercent.ToString()))
                                     {
@@ -286,9 +286,9 @@ namespace Streams
                                     }
                                     if (priceLevelPerItemRetNode.Name.Equals(QBPriceLevelList.CustomPrice.ToString()))
                                     {
-                                        // This parse uses the current culture and throws on empty
+                                        // This parse uses the invariant culture and throws on empty
                                         // or non-numeric text, which stops the import.
-                                        priceLevelList.CustomPrice[itemRefCount] = Convert.ToDecimal(priceLevelPerItemRetNode.InnerText);
+                                        priceLevelList.CustomPrice[itemRefCount] = Convert.ToDecimal(priceLevelPerItemRetNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (priceLevelPerItemRetNode.Name.Equals(QBPriceLevelList.CustomPricePercent.ToString()))
                                     {
@@ -424,9 +424,9 @@ namespace Streams
                                     }
                                     if (priceLevelPerItemRetNode.Name.Equals(QBPriceLevelList.CustomPrice.ToString()))
                                     {
-                                        // This parse uses the current culture and throws on empty
+                                        // This parse uses the invariant culture and throws on empty
                                         // or non-numeric text, which ends the import.
-                                        priceLevelList.CustomPrice[itemRefCount] = Convert.ToDecimal(priceLevelPerItemRetNode.InnerText);
+                                        priceLevelList.CustomPrice[itemRefCount] = Convert.ToDecimal(priceLevelPerItemRetNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (priceLevelPerItemRetNode.Name.Equals(QBPriceLevelList.CustomPricePercent.ToString()))
                                     {
