@@ -58,12 +58,13 @@ namespace Streams
                         int expPos = 0;
                         int itemPos = 0;
                         int groupPos = 0;
+                        int GroupLine = 0;
                         objBillList = new BillList();
-                        // Every line array is sized to the number of child elements of the bill.
-                        // Each expense, item or group line is its own child element, so no line
-                        // counter can run past this size. For example, a bill with 12 child
-                        // elements, 3 of them ExpenseLineRet, gets arrays of length 12 with
-                        // entries 0 to 2 filled and the rest left null.
+                        // Every line array but the GroupLine ones is sized to the number of child
+                        // elements of the bill. Each expense, item or group line is its own child
+                        // element, so none of their counters can run past this size. For example,
+                        // a bill with 12 child elements, 3 of them ExpenseLineRet, gets arrays of
+                        // length 12 with entries 0 to 2 filled and the rest left null.
                         objBillList.TxnLineID = new string[objXMLNode.ChildNodes.Count];
                         objBillList.AccountRefFullName = new string[objXMLNode.ChildNodes.Count];
                         objBillList.ExpAmount = new decimal?[objXMLNode.ChildNodes.Count];
@@ -77,17 +78,20 @@ namespace Streams
                         objBillList.Desc = new string[objXMLNode.ChildNodes.Count];
                         objBillList.Cost = new decimal?[objXMLNode.ChildNodes.Count];
 
-                        objBillList.GroupLineAmount = new decimal?[objXMLNode.ChildNodes.Count];
-                        objBillList.GroupLineBillableStatus = new string[objXMLNode.ChildNodes.Count];
-                        objBillList.GroupLineClassRefFullName = new string[objXMLNode.ChildNodes.Count];
-                        objBillList.GroupLineCost = new decimal?[objXMLNode.ChildNodes.Count];
-                        objBillList.GroupLineCustomerRefFullName = new string[objXMLNode.ChildNodes.Count];
-                        objBillList.GroupLineDesc = new string[objXMLNode.ChildNodes.Count];
-                        objBillList.GroupLineItemRefFullName = new string[objXMLNode.ChildNodes.Count];
-                        objBillList.GroupLineQuantity = new decimal?[objXMLNode.ChildNodes.Count];
-                        objBillList.GroupLineSalesTaxFullName = new string[objXMLNode.ChildNodes.Count];
-                        objBillList.GroupLineTxnLineID = new string[objXMLNode.ChildNodes.Count];
-                        objBillList.GroupLineUOM = new string[objXMLNode.ChildNodes.Count];
+                        // Item lines nested inside groups are not direct children of the bill, so
+                        // their arrays are sized to hold every nested line across all groups.
+                        int groupLineCount = Math.Max(objXMLNode.ChildNodes.Count, objXMLNode.SelectNodes(Convert.ToString(QBBillList.ItemGroupLineRet) + "/" + Convert.ToString(QBBillList.ItemLineRet)).Count);
+                        objBillList.GroupLineAmount = new decimal?[groupLineCount];
+                        objBillList.GroupLineBillableStatus = new string[groupLineCount];
+                        objBillList.GroupLineClassRefFullName = new string[groupLineCount];
+                        objBillList.GroupLineCost = new decimal?[groupLineCount];
+                        objBillList.GroupLineCustomerRefFullName = new string[groupLineCount];
+                        objBillList.GroupLineDesc = new string[groupLineCount];
+                        objBillList.GroupLineItemRefFullName = new string[groupLineCount];
+                        objBillList.GroupLineQuantity = new decimal?[groupLineCount];
+                        objBillList.GroupLineSalesTaxFullName = new string[groupLineCount];
+                        objBillList.GroupLineTxnLineID = new string[groupLineCount];
+                        objBillList.GroupLineUOM = new string[groupLineCount];
                         objBillList.GroupTxnLineID = new string[objXMLNode.ChildNodes.Count];
 
                         objBillList.ItemAmount = new decimal?[objXMLNode.ChildNodes.Count];
@@ -179,10 +183,10 @@ namespace Streams
                             }
                             if (childNode.Name.Equals((QBBillList.AmountDue).ToString()))
                             {
-                                // Decimal fields use Convert.ToDecimal with the current culture
+                                // Decimal fields use Convert.ToDecimal with the invariant culture
                                 // and are not wrapped in a try. Text that does not parse throws
                                 // and ends the whole load.
-                                objBillList.AmountDue = Convert.ToDecimal(childNode.InnerText);
+                                objBillList.AmountDue = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (childNode.Name.Equals((QBBillList.CurrencyRef).ToString()))
@@ -197,11 +201,11 @@ namespace Streams
                             }
                             if (childNode.Name.Equals((QBBillList.ExchangeRate).ToString()))
                             {
-                                objBillList.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                objBillList.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals((QBBillList.AmountDueInHomeCurrency).ToString()))
                             {
-                                objBillList.AmountDueInHomecurrency = Convert.ToDecimal(childNode.InnerText);
+                                objBillList.AmountDueInHomecurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals((QBBillList.RefNumber).ToString()))
                             {
@@ -257,7 +261,7 @@ namespace Streams
                             }
                             if (childNode.Name.Equals((QBBillList.OpenAmount).ToString()))
                             {
-                                objBillList.OpenAmount = Convert.ToDecimal(childNode.InnerText);
+                                objBillList.OpenAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             //for Expense
                             if (childNode.Name.Equals((QBBillList.ExpenseLineRet).ToString()))
@@ -292,7 +296,7 @@ namespace Streams
                                     }
                                     if (grandChildNode.Name.Equals((QBBillList.Amount).ToString()))
                                     {
-                                        objBillList.ExpAmount[expPos] = Convert.ToDecimal(grandChildNode.InnerText);
+                                        objBillList.ExpAmount[expPos] = Convert.ToDecimal(grandChildNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (grandChildNode.Name.Equals((QBBillList.Memo).ToString()))
                                     {
@@ -372,7 +376,7 @@ namespace Streams
                                     }
                                     if (grandChildNode.Name.Equals((QBBillList.Quantity).ToString()))
                                     {
-                                        objBillList.Quantity[itemPos] = Convert.ToDecimal(grandChildNode.InnerText);
+                                        objBillList.Quantity[itemPos] = Convert.ToDecimal(grandChildNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (grandChildNode.Name.Equals((QBBillList.UnitOfMeasure).ToString()))
                                     {
@@ -380,11 +384,11 @@ namespace Streams
                                     }
                                     if (grandChildNode.Name.Equals((QBBillList.Cost).ToString()))
                                     {
-                                        objBillList.Cost[itemPos] = Convert.ToDecimal(grandChildNode.InnerText);
+                                        objBillList.Cost[itemPos] = Convert.ToDecimal(grandChildNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (grandChildNode.Name.Equals((QBBillList.Amount).ToString()))
                                     {
-                                        objBillList.ItemAmount[itemPos] = Convert.ToDecimal(grandChildNode.InnerText);
+                                        objBillList.ItemAmount[itemPos] = Convert.ToDecimal(grandChildNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (grandChildNode.Name.Equals((QBBillList.CustomerRef).ToString()))
                                     {
@@ -429,10 +433,9 @@ namespace Streams
                             //for GroupLine
                             if (childNode.Name.Equals((QBBillList.ItemGroupLineRet).ToString()))//ItemGroupLineRet
                             {
-                                // GroupLine counts the item lines inside the current group only.
-                                // It restarts at zero for each ItemGroupLineRet, so the GroupLine
-                                // arrays are indexed per group and not across the whole bill.
-                                int GroupLine = 0;
+                                // GroupLine counts the item lines inside all groups of the bill.
+                                // It carries on across each ItemGroupLineRet, so the GroupLine
+                                // arrays are indexed across the whole bill.
                                 foreach (XmlNode grandChildNode in childNode.ChildNodes)
                                 {
                                     if (grandChildNode.Name.Equals((QBBillList.TxnLineID).ToString()))
@@ -496,7 +499,7 @@ namespace Streams
                                             }
                                             if (greatGrandChildNode.Name.Equals((QBBillList.Quantity).ToString()))
                                             {
-                                                objBillList.GroupLineQuantity[GroupLine] = Convert.ToDecimal(greatGrandChildNode.InnerText);
+                                                objBillList.GroupLineQuantity[GroupLine] = Convert.ToDecimal(greatGrandChildNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (greatGrandChildNode.Name.Equals((QBBillList.UnitOfMeasure).ToString()))
                                             {
@@ -504,11 +507,11 @@ namespace Streams
                                             }
                                             if (greatGrandChildNode.Name.Equals((QBBillList.Cost).ToString()))
                                             {
-                                                objBillList.GroupLineCost[GroupLine] = Convert.ToDecimal(greatGrandChildNode.InnerText);
+                                                objBillList.GroupLineCost[GroupLine] = Convert.ToDecimal(greatGrandChildNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (greatGrandChildNode.Name.Equals((QBBillList.Amount).ToString()))
                                             {
-                                                objBillList.GroupLineAmount[GroupLine] = Convert.ToDecimal(greatGrandChildNode.InnerText);
+                                                objBillList.GroupLineAmount[GroupLine] = Convert.ToDecimal(greatGrandChildNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (greatGrandChildNode.Name.Equals((QBBillList.CustomerRef).ToString()))
                                             {
