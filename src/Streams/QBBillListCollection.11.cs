@@ -56,11 +56,15 @@ namespace Streams
                         // Separate running indexes for expense, item and group lines; each
                         // advances only after a line of its own kind is read, so line n of a kind
                         // lands at slot n of that kind's arrays.
-                        int iExpence = 0, iItem = 0, iGroup = 0;
+                        int iExpence = 0, iItem = 0, iGroup = 0, groupLineCount = 0;
+                        // Item lines nested in all group lines together can outnumber the bill's
+                        // child elements, so the GroupLine arrays are sized to hold them all.
+                        int groupLineSize = Math.Max(bill.ChildNodes.Count, bill.ChildNodes.Cast<XmlNode>().Where(n => n.Name.Equals(BriveVel.QBBillList.ItemGroupLineRet.ToString())).Sum(n => n.ChildNodes.Cast<XmlNode>().Count(c => c.Name.Equals(BriveVel.QBBillList.ItemLineRet.ToString()))));
                         billListItem = new BillList();
                         // Each per-line array is sized to the bill's child element count, which is
                         // an upper bound on how many expense, item or group lines the bill can
-                        // hold, so the running indexes below stay in range.
+                        // hold; the GroupLine arrays are at least as large as every nested item
+                        // line, so the running indexes below stay in range.
                         billListItem.TxnLineID = new string[bill.ChildNodes.Count];
                         billListItem.AccountRefFullName = new string[bill.ChildNodes.Count];
                         billListItem.ExpAmount = new decimal?[bill.ChildNodes.Count];
@@ -73,17 +77,17 @@ namespace Streams
                         billListItem.ItemRefFullName = new string[bill.ChildNodes.Count];
                         billListItem.Desc = new string[bill.ChildNodes.Count];
                         billListItem.Cost = new decimal?[bill.ChildNodes.Count];
-                        billListItem.GroupLineAmount = new decimal?[bill.ChildNodes.Count];
-                        billListItem.GroupLineBillableStatus = new string[bill.ChildNodes.Count];
-                        billListItem.GroupLineClassRefFullName = new string[bill.ChildNodes.Count];
-                        billListItem.GroupLineCost = new decimal?[bill.ChildNodes.Count];
-                        billListItem.GroupLineCustomerRefFullName = new string[bill.ChildNodes.Count];
-                        billListItem.GroupLineDesc = new string[bill.ChildNodes.Count];
-                        billListItem.GroupLineItemRefFullName = new string[bill.ChildNodes.Count];
-                        billListItem.GroupLineQuantity = new decimal?[bill.ChildNodes.Count];
-                        billListItem.GroupLineSalesTaxFullName = new string[bill.ChildNodes.Count];
-                        billListItem.GroupLineTxnLineID = new string[bill.ChildNodes.Count];
-                        billListItem.GroupLineUOM = new string[bill.ChildNodes.Count];
+                        billListItem.GroupLineAmount = new decimal?[groupLineSize];
+                        billListItem.GroupLineBillableStatus = new string[groupLineSize];
+                        billListItem.GroupLineClassRefFullName = new string[groupLineSize];
+                        billListItem.GroupLineCost = new decimal?[groupLineSize];
+                        billListItem.GroupLineCustomerRefFullName = new string[groupLineSize];
+                        billListItem.GroupLineDesc = new string[groupLineSize];
+                        billListItem.GroupLineItemRefFullName = new string[groupLineSize];
+                        billListItem.GroupLineQuantity = new decimal?[groupLineSize];
+                        billListItem.GroupLineSalesTaxFullName = new string[groupLineSize];
+                        billListItem.GroupLineTxnLineID = new string[groupLineSize];
+                        billListItem.GroupLineUOM = new string[groupLineSize];
                         billListItem.GroupTxnLineID = new string[bill.ChildNodes.Count];
                         billListItem.ItemAmount = new decimal?[bill.ChildNodes.Count];
                         billListItem.ItemBillableStatus = new string[bill.ChildNodes.Count];
@@ -151,11 +155,11 @@ namespace Streams
                                 }
                             }
 
-                            // Convert.ToDecimal parses with the current culture and throws on text
+                            // Convert.ToDecimal parses with the invariant culture and throws on text
                             // it cannot read, and nothing here catches it, so one such amount
                             // stops the whole load.
                             if (node.Name.Equals(BriveVel.QBBillList.AmountDue.ToString()))
-                                billListItem.AmountDue = Convert.ToDecimal(node.InnerText);
+                                billListItem.AmountDue = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             if (node.Name.Equals(BriveVel.QBBillList.CurrencyRef.ToString()))
                             {
                                 foreach (XmlNode child in node.ChildNodes)
@@ -166,9 +170,9 @@ namespace Streams
                                 }
                             }
                             if (node.Name.Equals(BriveVel.QBBillList.ExchangeRate.ToString()))
-                                billListItem.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                billListItem.ExchangeRate = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             if (node.Name.Equals(BriveVel.QBBillList.AmountDueInHomeCurrency.ToString()))
-                                billListItem.AmountDueInHomecurrency = Convert.ToDecimal(node.InnerText);
+                                billListItem.AmountDueInHomecurrency = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             if (node.Name.Equals(BriveVel.QBBillList.RefNumber.ToString()))
                                 billListItem.RefNumber = node.InnerText;
                             if (node.Name.Equals(BriveVel.QBBillList.TermsRef.ToString()))
@@ -208,7 +212,7 @@ namespace Streams
                                 }
                             }
                             if (node.Name.Equals(BriveVel.QBBillList.OpenAmount.ToString()))
-                                billListItem.OpenAmount = Convert.ToDecimal(node.InnerText);
+                                billListItem.OpenAmount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             if (node.Name.Equals(BriveVel.QBBillList.ExpenseLineRet.ToString()))
                             {
                                 foreach (XmlNode child in node.ChildNodes)
@@ -238,7 +242,7 @@ namespace Streams
                                         }
                                     }
                                     if (child.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
-                                        billListItem.ExpAmount[iExpence] = Convert.ToDecimal(child.InnerText);
+                                        billListItem.ExpAmount[iExpence] = Convert.ToDecimal(child.InnerText, CultureInfo.InvariantCulture);
                                     if (child.Name.Equals(BriveVel.QBBillList.Memo.ToString()))
                                         billListItem.ExpMemo[iExpence] = child.InnerText;
                                     if (child.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
@@ -298,13 +302,13 @@ namespace Streams
                                     if (child.Name.Equals(BriveVel.QBBillList.Desc.ToString()))
                                         billListItem.Desc[iItem] = child.InnerText;
                                     if (child.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
-                                        billListItem.Quantity[iItem] = Convert.ToDecimal(child.InnerText);
+                                        billListItem.Quantity[iItem] = Convert.ToDecimal(child.InnerText, CultureInfo.InvariantCulture);
                                     if (child.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                         billListItem.UOM[iItem] = child.InnerText;
                                     if (child.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
-                                        billListItem.Cost[iItem] = Convert.ToDecimal(child.InnerText);
+                                        billListItem.Cost[iItem] = Convert.ToDecimal(child.InnerText, CultureInfo.InvariantCulture);
                                     if (child.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
-                                        billListItem.ItemAmount[iItem] = Convert.ToDecimal(child.InnerText);
+                                        billListItem.ItemAmount[iItem] = Convert.ToDecimal(child.InnerText, CultureInfo.InvariantCulture);
                                     if (child.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                     {
                                         foreach (XmlNode grandChild in child.ChildNodes)
@@ -338,10 +342,8 @@ namespace Streams
                             }
                             if (node.Name.Equals(BriveVel.QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // Lines nested inside a group are counted from zero again for
-                                // every group, so they are written to the GroupLine arrays from
-                                // slot 0 each time.
-                                int groupLineCount = 0;
+                                // Lines nested inside groups are counted across all groups of the
+                                // bill, so each lands in its own slot of the GroupLine arrays.
                                 foreach (XmlNode child in node.ChildNodes)
                                 {
                                     if (child.Name.Equals(BriveVel.QBBillList.TxnLineID.ToString()))
@@ -392,13 +394,13 @@ namespace Streams
                                             if (grandChild.Name.Equals(BriveVel.QBBillList.Desc.ToString()))
                                                 billListItem.GroupLineDesc[groupLineCount] = grandChild.InnerText;
                                             if (grandChild.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
-                                                billListItem.GroupLineQuantity[groupLineCount] = Convert.ToDecimal(grandChild.InnerText);
+                                                billListItem.GroupLineQuantity[groupLineCount] = Convert.ToDecimal(grandChild.InnerText, CultureInfo.InvariantCulture);
                                             if (grandChild.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                                 billListItem.GroupLineUOM[groupLineCount] = grandChild.InnerText;
                                             if (grandChild.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
-                                                billListItem.GroupLineCost[groupLineCount] = Convert.ToDecimal(grandChild.InnerText);
+                                                billListItem.GroupLineCost[groupLineCount] = Convert.ToDecimal(grandChild.InnerText, CultureInfo.InvariantCulture);
                                             if (grandChild.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
-                                                billListItem.GroupLineAmount[groupLineCount] = Convert.ToDecimal(grandChild.InnerText);
+                                                billListItem.GroupLineAmount[groupLineCount] = Convert.ToDecimal(grandChild.InnerText, CultureInfo.InvariantCulture);
                                             if (grandChild.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                             {
                                                 foreach (XmlNode greatGrandChild in grandChild.ChildNodes)
