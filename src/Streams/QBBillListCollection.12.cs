@@ -71,8 +71,12 @@ namespace Streams
                         int countExp = 0;
                         int countItem = 0;
                         int countItemGrp = 0;
+                        int countInGrp = 0;
+                        // The GroupLine arrays also hold every item line nested inside the item
+                        // groups, so they are sized to cover all of those lines as well.
+                        int grpLineSize = Math.Max(billRetNode.ChildNodes.Count, billRetNode.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count);
                         bill = new BillList();
-                        // Every line array is sized to the number of direct children of this bill.
+                        // Every line array is sized to at least the number of direct children of this bill.
                         // Each expense, item or item-group line is one such child, so the per-kind
                         // counters below can never pass that size. Unused slots stay null, so a
                         // bill with 10 children and 2 expense lines leaves 8 null entries in each
@@ -89,17 +93,17 @@ namespace Streams
                         bill.ItemRefFullName = new string[billRetNode.ChildNodes.Count];
                         bill.Desc = new string[billRetNode.ChildNodes.Count];
                         bill.Cost = new decimal?[billRetNode.ChildNodes.Count];
-                        bill.GroupLineAmount = new decimal?[billRetNode.ChildNodes.Count];
-                        bill.GroupLineBillableStatus = new string[billRetNode.ChildNodes.Count];
-                        bill.GroupLineClassRefFullName = new string[billRetNode.ChildNodes.Count];
-                        bill.GroupLineCost = new decimal?[billRetNode.ChildNodes.Count];
-                        bill.GroupLineCustomerRefFullName = new string[billRetNode.ChildNodes.Count];
-                        bill.GroupLineDesc = new string[billRetNode.ChildNodes.Count];
-                        bill.GroupLineItemRefFullName = new string[billRetNode.ChildNodes.Count];
-                        bill.GroupLineQuantity = new decimal?[billRetNode.ChildNodes.Count];
-                        bill.GroupLineSalesTaxFullName = new string[billRetNode.ChildNodes.Count];
-                        bill.GroupLineTxnLineID = new string[billRetNode.ChildNodes.Count];
-                        bill.GroupLineUOM = new string[billRetNode.ChildNodes.Count];
+                        bill.GroupLineAmount = new decimal?[grpLineSize];
+                        bill.GroupLineBillableStatus = new string[grpLineSize];
+                        bill.GroupLineClassRefFullName = new string[grpLineSize];
+                        bill.GroupLineCost = new decimal?[grpLineSize];
+                        bill.GroupLineCustomerRefFullName = new string[grpLineSize];
+                        bill.GroupLineDesc = new string[grpLineSize];
+                        bill.GroupLineItemRefFullName = new string[grpLineSize];
+                        bill.GroupLineQuantity = new decimal?[grpLineSize];
+                        bill.GroupLineSalesTaxFullName = new string[grpLineSize];
+                        bill.GroupLineTxnLineID = new string[grpLineSize];
+                        bill.GroupLineUOM = new string[grpLineSize];
                         bill.GroupTxnLineID = new string[billRetNode.ChildNodes.Count];
                         bill.ItemAmount = new decimal?[billRetNode.ChildNodes.Count];
                         bill.ItemBillableStatus = new string[billRetNode.ChildNodes.Count];
@@ -196,10 +200,10 @@ namespace Streams
                             //To get the Amount
                             if (childNode.Name.Equals(QBBillList.AmountDue.ToString()))
                             {
-                                // Convert.ToDecimal parses with the current culture and throws on
+                                // Convert.ToDecimal parses with the invariant culture and throws on
                                 // text that is not numeric. Unlike the dates, amounts have no
                                 // fallback, so a bad value ends the whole call.
-                                bill.AmountDue = Convert.ToDecimal(childNode.InnerText);
+                                bill.AmountDue = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             //To get the CurrencyRef
                             if (childNode.Name.Equals(QBBillList.CurrencyRef.ToString()))
@@ -215,12 +219,12 @@ namespace Streams
                             //To get the ExchangeRate
                             if (childNode.Name.Equals(QBBillList.ExchangeRate.ToString()))
                             {
-                                bill.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                bill.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             //To get the Amount in Home Currency
                             if (childNode.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                bill.AmountDueInHomecurrency = Convert.ToDecimal(childNode.InnerText);
+                                bill.AmountDueInHomecurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             //To get the RefNumber
                             if (childNode.Name.Equals(QBBillList.RefNumber.ToString()))
@@ -284,7 +288,7 @@ namespace Streams
                             //To get the OPEN Amount
                             if (childNode.Name.Equals(QBBillList.OpenAmount.ToString()))
                             {
-                                bill.OpenAmount = Convert.ToDecimal(childNode.InnerText);
+                                bill.OpenAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             #region For ExpenseLineRet
@@ -326,7 +330,7 @@ namespace Streams
                                     //To get the Amount
                                     if (subNode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        bill.ExpAmount[countExp] = Convert.ToDecimal(subNode.InnerText);
+                                        bill.ExpAmount[countExp] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     //To get the memo
@@ -426,7 +430,7 @@ namespace Streams
                                     //To get the Quantity
                                     if (subNode.Name.Equals(QBBillList.Quantity.ToString()))
                                     {
-                                        bill.Quantity[countItem] = Convert.ToDecimal(subNode.InnerText);
+                                        bill.Quantity[countItem] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     //To get the UOM
@@ -438,13 +442,13 @@ namespace Streams
                                     //To get the Cost
                                     if (subNode.Name.Equals(QBBillList.Cost.ToString()))
                                     {
-                                        bill.Cost[countItem] = Convert.ToDecimal(subNode.InnerText);
+                                        bill.Cost[countItem] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     //To get the Amount
                                     if (subNode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        bill.ItemAmount[countItem] = Convert.ToDecimal(subNode.InnerText);
+                                        bill.ItemAmount[countItem] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     // For Customer Ref
@@ -501,9 +505,8 @@ namespace Streams
                             // lines that are read into the GroupLine arrays.
                             if (childNode.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // This counter restarts for every item-group line, so it numbers
-                                // the item lines within the current group starting from slot zero.
-                                int countInGrp = 0;
+                                // The nested item-line counter runs across all item-group lines of
+                                // the bill, so each nested item line gets its own slot.
                                 foreach (XmlNode subNode in childNode.ChildNodes)
                                 {
                                     if (subNode.Name.Equals(QBBillList.TxnLineID.ToString()))
@@ -570,7 +573,7 @@ namespace Streams
                                             //To get the Quantity
                                             if (subsubNode.Name.Equals(QBBillList.Quantity.ToString()))
                                             {
-                                                bill.GroupLineQuantity[countInGrp] = Convert.ToDecimal(subsubNode.InnerText);
+                                                bill.GroupLineQuantity[countInGrp] = Convert.ToDecimal(subsubNode.InnerText, CultureInfo.InvariantCulture);
                                             }
 
                                             //To get the UOM
@@ -582,13 +585,13 @@ namespace Streams
                                             //To get the Cost
                                             if (subsubNode.Name.Equals(QBBillList.Cost.ToString()))
                                             {
-                                                bill.GroupLineCost[countInGrp] = Convert.ToDecimal(subsubNode.InnerText);
+                                                bill.GroupLineCost[countInGrp] = Convert.ToDecimal(subsubNode.InnerText, CultureInfo.InvariantCulture);
                                             }
 
                                             //To get the Amount
                                             if (subsubNode.Name.Equals(QBBillList.Amount.ToString()))
                                             {
-                                                bill.GroupLineAmount[countInGrp] = Convert.ToDecimal(subsubNode.InnerText);
+                                                bill.GroupLineAmount[countInGrp] = Convert.ToDecimal(subsubNode.InnerText, CultureInfo.InvariantCulture);
                                             }
 
                                             // For Customer Ref
