@@ -70,12 +70,16 @@ namespace Streams
                     // effect at the next bill boundary and never leaves a half-read bill.
                     if (!worker.CancellationPending)
                     {
-                        // The three counters restart at zero for each bill. They give the next
-                        // free slot in the expense, item and group arrays, and each one advances
-                        // only when a line element of its own kind is read.
+                        // The four counters restart at zero for each bill. They give the next
+                        // free slot in the expense, item, group and group-line arrays, and each one
+                        // advances only when a line element of its own kind is read.
                         int billExpLine = 0;
                         int billItemLine = 0;
                         int billItemGroupLine = 0;
+                        int groupItemLine = 0;
+                        // Nested item lines of all groups share the GroupLine arrays, so those are
+                        // sized to hold every one of them.
+                        int groupItemLineSize = Math.Max(itemInventoryNodes.ChildNodes.Count, itemInventoryNodes.SelectNodes(Convert.ToString(QBBillList.ItemGroupLineRet) + "/" + Convert.ToString(QBBillList.ItemLineRet)).Count);
 
                         billListType = new BillList();
                         #region Bill Expense Line
@@ -97,24 +101,24 @@ namespace Streams
 
                         #region Bill Item Line
 
-                        // These item-line and group-line arrays use the same child-count sizing as
-                        // the expense arrays, so unused trailing slots are null for strings and
-                        // null for the nullable decimals.
+                        // These item-line and group arrays use the same child-count sizing as
+                        // the expense arrays, and the GroupLine arrays use the size above, so unused
+                        // trailing slots are null for strings and null for the nullable decimals.
                         billListType.ItemTxnLineID = new string[itemInventoryNodes.ChildNodes.Count];
                         billListType.ItemRefFullName = new string[itemInventoryNodes.ChildNodes.Count];
                         billListType.Desc = new string[itemInventoryNodes.ChildNodes.Count];
                         billListType.Cost = new decimal?[itemInventoryNodes.ChildNodes.Count];
-                        billListType.GroupLineAmount = new decimal?[itemInventoryNodes.ChildNodes.Count];
-                        billListType.GroupLineBillableStatus = new string[itemInventoryNodes.ChildNodes.Count];
-                        billListType.GroupLineClassRefFullName = new string[itemInventoryNodes.ChildNodes.Count];
-                        billListType.GroupLineCost = new decimal?[itemInventoryNodes.ChildNodes.Count];
-                        billListType.GroupLineCustomerRefFullName = new string[itemInventoryNodes.ChildNodes.Count];
-                        billListType.GroupLineDesc = new string[itemInventoryNodes.ChildNodes.Count];
-                        billListType.GroupLineItemRefFullName = new string[itemInventoryNodes.ChildNodes.Count];
-                        billListType.GroupLineQuantity = new decimal?[itemInventoryNodes.ChildNodes.Count];
-                        billListType.GroupLineSalesTaxFullName = new string[itemInventoryNodes.ChildNodes.Count];
-                        billListType.GroupLineTxnLineID = new string[itemInventoryNodes.ChildNodes.Count];
-                        billListType.GroupLineUOM = new string[itemInventoryNodes.ChildNodes.Count];
+                        billListType.GroupLineAmount = new decimal?[groupItemLineSize];
+                        billListType.GroupLineBillableStatus = new string[groupItemLineSize];
+                        billListType.GroupLineClassRefFullName = new string[groupItemLineSize];
+                        billListType.GroupLineCost = new decimal?[groupItemLineSize];
+                        billListType.GroupLineCustomerRefFullName = new string[groupItemLineSize];
+                        billListType.GroupLineDesc = new string[groupItemLineSize];
+                        billListType.GroupLineItemRefFullName = new string[groupItemLineSize];
+                        billListType.GroupLineQuantity = new decimal?[groupItemLineSize];
+                        billListType.GroupLineSalesTaxFullName = new string[groupItemLineSize];
+                        billListType.GroupLineTxnLineID = new string[groupItemLineSize];
+                        billListType.GroupLineUOM = new string[groupItemLineSize];
                         billListType.GroupTxnLineID = new string[itemInventoryNodes.ChildNodes.Count];
                         billListType.ItemAmount = new decimal?[itemInventoryNodes.ChildNodes.Count];
                         billListType.ItemBillableStatus = new string[itemInventoryNodes.ChildNodes.Count];
@@ -123,6 +127,7 @@ namespace Streams
                         billListType.ItemGroupRefFullName = new string[itemInventoryNodes.ChildNodes.Count];
                         billListType.ItemSalesTaxFullName = new string[itemInventoryNodes.ChildNodes.Count];
                         billListType.Quantity = new decimal?[itemInventoryNodes.ChildNodes.Count];
+                        billListType.UOM = new string[itemInventoryNodes.ChildNodes.Count];
                         #endregion
 
                         foreach (XmlNode itemNodes in itemInventoryNodes.ChildNodes)
@@ -206,10 +211,10 @@ namespace Streams
                             }
                             if (itemNodes.Name.Equals(Convert.ToString(QBBillList.AmountDue)))
                             {
-                                // Convert.ToDecimal uses the current culture and is not guarded
+                                // Convert.ToDecimal uses the invariant culture and is not guarded
                                 // here, so non-numeric text throws out of the whole method and
                                 // loses the bills already read in this call.
-                                billListType.AmountDue = Convert.ToDecimal(itemNodes.InnerText);
+                                billListType.AmountDue = Convert.ToDecimal(itemNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (itemNodes.Name.Equals(Convert.ToString(QBBillList.CurrencyRef)))
                             {
@@ -224,12 +229,12 @@ namespace Streams
                             if (itemNodes.Name.Equals(Convert.ToString(QBBillList.ExchangeRate)))
                             {
                                 // The exchange rate is parsed with the same unguarded
-                                // culture-dependent conversion as the amounts.
-                                billListType.ExchangeRate = Convert.ToDecimal(itemNodes.InnerText);
+                                // conversion as the amounts.
+                                billListType.ExchangeRate = Convert.ToDecimal(itemNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (itemNodes.Name.Equals(Convert.ToString(QBBillList.AmountDueInHomeCurrency)))
                             {
-                                billListType.AmountDueInHomecurrency = Convert.ToDecimal(itemNodes.InnerText);
+                                billListType.AmountDueInHomecurrency = Convert.ToDecimal(itemNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (itemNodes.Name.Equals(Convert.ToString(QBBillList.RefNumber)))
                             {
@@ -284,7 +289,7 @@ namespace Streams
                             }
                             if (itemNodes.Name.Equals(Convert.ToString(QBBillList.OpenAmount)))
                             {
-                                billListType.OpenAmount =Convert.ToDecimal( itemNodes.InnerText);
+                                billListType.OpenAmount =Convert.ToDecimal( itemNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             // Bill Expense Line
                             if (itemNodes.Name.Equals(Convert.ToString(QBBillList.ExpenseLineRet)))
@@ -323,7 +328,7 @@ namespace Streams
                                     {
                                         // An expense line with no Amount child leaves its slot
                                         // null, not zero.
-                                        billListType.ExpAmount[billExpLine] = Convert.ToDecimal(linkedTxnNodes.InnerText);
+                                        billListType.ExpAmount[billExpLine] = Convert.ToDecimal(linkedTxnNodes.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (linkedTxnNodes.Name.Equals(Convert.ToString(QBBillList.Memo)))
                                     {
@@ -408,7 +413,7 @@ namespace Streams
 
                                             // A missing quantity stays null in its slot, so null
                                             // means absent rather than zero.
-                                            billListType.Quantity[billItemLine] = Convert.ToDecimal(linkedtxnNodes.InnerText);
+                                            billListType.Quantity[billItemLine] = Convert.ToDecimal(linkedtxnNodes.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (linkedtxnNodes.Name.Equals(Convert.ToString(QBBillList.UnitOfMeasure)))
                                         {
@@ -416,11 +421,11 @@ namespace Streams
                                         }
                                         if (linkedtxnNodes.Name.Equals(Convert.ToString(QBBillList.Cost)))
                                         {
-                                            billListType.Cost[billItemLine] = Convert.ToDecimal(linkedtxnNodes.InnerText);
+                                            billListType.Cost[billItemLine] = Convert.ToDecimal(linkedtxnNodes.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (linkedtxnNodes.Name.Equals(Convert.ToString(QBBillList.Amount)))
                                         {
-                                            billListType.ItemAmount[billItemLine] = Convert.ToDecimal(linkedtxnNodes.InnerText);
+                                            billListType.ItemAmount[billItemLine] = Convert.ToDecimal(linkedtxnNodes.InnerText, CultureInfo.InvariantCulture);
 
                                         }
                                         if (linkedtxnNodes.Name.Equals(Convert.ToString(QBBillList.CustomerRef)))
@@ -467,11 +472,9 @@ namespace Streams
                                     // Bill Group Line 
                                     if (itemNodes.Name.Equals(Convert.ToString(QBBillList.ItemGroupLineRet)))
                                     {
-                                        // This counter restarts for each group line. Nested item
-                                        // lines are therefore written from slot 0 of the GroupLine
-                                        // arrays each time, and they are not offset by the lines
-                                        // of earlier groups on the same bill.
-                                        int groupItemLine = 0;
+                                        // The nested line counter is kept per bill, so the nested
+                                        // item lines of each group follow the lines of earlier
+                                        // groups on the same bill in the GroupLine arrays.
                                         foreach (XmlNode linkedtxnNodes in itemNodes.ChildNodes)
                                         {
 
@@ -534,7 +537,7 @@ namespace Streams
                                                     }
                                                     if (linkedTxnLines.Name.Equals(Convert.ToString(QBBillList.Quantity)))
                                                     {
-                                                        billListType.GroupLineQuantity[groupItemLine] = Convert.ToDecimal(linkedTxnLines.InnerText);
+                                                        billListType.GroupLineQuantity[groupItemLine] = Convert.ToDecimal(linkedTxnLines.InnerText, CultureInfo.InvariantCulture);
                                                     }
                                                     if (linkedTxnLines.Name.Equals(Convert.ToString(QBBillList.UnitOfMeasure)))
                                                     {
@@ -542,12 +545,12 @@ namespace Streams
                                                     }
                                                     if (linkedTxnLines.Name.Equals(Convert.ToString(QBBillList.Cost)))
                                                     {
-                                                        billListType.GroupLineCost[groupItemLine] = Convert.ToDecimal(linkedTxnLines.InnerText);
+                                                        billListType.GroupLineCost[groupItemLine] = Convert.ToDecimal(linkedTxnLines.InnerText, CultureInfo.InvariantCulture);
 
                                                     }
                                                     if (linkedTxnLines.Name.Equals(Convert.ToString(QBBillList.Amount)))
                                                     {
-                                                        billListType.GroupLineAmount[groupItemLine] = Convert.ToDecimal(linkedTxnLines.InnerText);
+                                                        billListType.GroupLineAmount[groupItemLine] = Convert.ToDecimal(linkedTxnLines.InnerText, CultureInfo.InvariantCulture);
                                                     }
                                                     if (linkedTxnLines.Name.Equals(Convert.ToString(QBBillList.CustomerRef)))
                                                     {
@@ -594,8 +597,8 @@ namespace Streams
                                         }
                                         // This advances once per group line. GroupTxnLineID and
                                         // ItemGroupRefFullName are indexed by group, while the
-                                        // GroupLine arrays are indexed by the nested line within a
-                                        // group.
+                                        // GroupLine arrays are indexed by the nested line across
+                                        // the bill.
                                         billItemGroupLine++;
                                     }
                                 }
