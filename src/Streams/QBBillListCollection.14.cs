@@ -53,8 +53,12 @@ namespace Streams
                         int expIndex = 0;
                         int itemIndex = 0;
                         int groupIndex = 0;
+                        int grpIndex = 0;
                         BillList billList = new BillList();
-                        // Every per-line array is sized to the number of direct children of this
+                        // Lines nested inside item groups are not direct children, so the GroupLine
+                        // arrays are sized to at least the number of such nested lines in this bill.
+                        int grpLineCount = Math.Max(_childNode.ChildNodes.Count, _childNode.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count);
+                        // Every other per-line array is sized to the number of direct children of this
                         // BillRet. Each expense, item or group line is one such child, so those
                         // line counts can never exceed the size. Example: a bill with 12 child
                         // elements, 3 of them ExpenseLineRet, gets arrays of 12 with entries 0 to
@@ -73,17 +77,17 @@ namespace Streams
                         billList.Desc = new string[_childNode.ChildNodes.Count];
                         billList.Cost = new decimal?[_childNode.ChildNodes.Count];
                         //For Item Group Line
-                        billList.GroupLineAmount = new decimal?[_childNode.ChildNodes.Count];
-                        billList.GroupLineBillableStatus = new string[_childNode.ChildNodes.Count];
-                        billList.GroupLineClassRefFullName = new string[_childNode.ChildNodes.Count];
-                        billList.GroupLineCost = new decimal?[_childNode.ChildNodes.Count];
-                        billList.GroupLineCustomerRefFullName = new string[_childNode.ChildNodes.Count];
-                        billList.GroupLineDesc = new string[_childNode.ChildNodes.Count];
-                        billList.GroupLineItemRefFullName = new string[_childNode.ChildNodes.Count];
-                        billList.GroupLineQuantity = new decimal?[_childNode.ChildNodes.Count];
-                        billList.GroupLineSalesTaxFullName = new string[_childNode.ChildNodes.Count];
-                        billList.GroupLineTxnLineID = new string[_childNode.ChildNodes.Count];
-                        billList.GroupLineUOM = new string[_childNode.ChildNodes.Count];
+                        billList.GroupLineAmount = new decimal?[grpLineCount];
+                        billList.GroupLineBillableStatus = new string[grpLineCount];
+                        billList.GroupLineClassRefFullName = new string[grpLineCount];
+                        billList.GroupLineCost = new decimal?[grpLineCount];
+                        billList.GroupLineCustomerRefFullName = new string[grpLineCount];
+                        billList.GroupLineDesc = new string[grpLineCount];
+                        billList.GroupLineItemRefFullName = new string[grpLineCount];
+                        billList.GroupLineQuantity = new decimal?[grpLineCount];
+                        billList.GroupLineSalesTaxFullName = new string[grpLineCount];
+                        billList.GroupLineTxnLineID = new string[grpLineCount];
+                        billList.GroupLineUOM = new string[grpLineCount];
                         billList.GroupTxnLineID = new string[_childNode.ChildNodes.Count];
                         billList.ItemAmount = new decimal?[_childNode.ChildNodes.Count];
                         billList.ItemBillableStatus = new string[_childNode.ChildNodes.Count];
@@ -92,6 +96,7 @@ namespace Streams
                         billList.ItemGroupRefFullName = new string[_childNode.ChildNodes.Count];
                         billList.ItemSalesTaxFullName = new string[_childNode.ChildNodes.Count];
                         billList.Quantity = new decimal?[_childNode.ChildNodes.Count];
+                        billList.UOM = new string[_childNode.ChildNodes.Count];
                         //ExpenseLine
                         foreach (XmlNode xNode in _childNode.ChildNodes)
                         {
@@ -166,7 +171,7 @@ namespace Streams
 
                             }
                             if (xNode.Name.Equals(QBBillList.AmountDue.ToString()))
-                                billList.AmountDue = Convert.ToDecimal(xNode.InnerText);
+                                billList.AmountDue = Convert.ToDecimal(xNode.InnerText, CultureInfo.InvariantCulture);
                             if (xNode.Name.Equals(QBBillList.CurrencyRef.ToString()))
                                 foreach (XmlNode xNode3 in xNode.ChildNodes)
                                 {
@@ -174,9 +179,9 @@ namespace Streams
                                         billList.CurrencyRefFullName = xNode3.InnerText;
                                 }
                             if (xNode.Name.Equals(QBBillList.ExchangeRate.ToString()))
-                                billList.ExchangeRate = Convert.ToDecimal(xNode.InnerText);
+                                billList.ExchangeRate = Convert.ToDecimal(xNode.InnerText, CultureInfo.InvariantCulture);
                             if (xNode.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
-                                billList.AmountDueInHomecurrency = Convert.ToDecimal(xNode.InnerText);
+                                billList.AmountDueInHomecurrency = Convert.ToDecimal(xNode.InnerText, CultureInfo.InvariantCulture);
                             if (xNode.Name.Equals(QBBillList.RefNumber.ToString()))
                                 billList.RefNumber = xNode.InnerText;
                             if (xNode.Name.Equals(QBBillList.TermsRef.ToString()))
@@ -210,7 +215,7 @@ namespace Streams
                             if (xNode.Name.Equals(QBBillList.OpenAmount.ToString()))
                                 if (xNode.InnerText.ToString() != null)
                                 {
-                                    billList.OpenAmount = Convert.ToDecimal(xNode.InnerText);
+                                    billList.OpenAmount = Convert.ToDecimal(xNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                             if (xNode.Name.Equals(QBBillList.ExpenseLineRet.ToString()))
                             {
@@ -237,7 +242,7 @@ namespace Streams
                                                 billList.AccountRefFullName[expIndex] = xNode2.InnerText;
                                         }
                                     if (xNode1.Name.Equals(QBBillList.Amount.ToString()))
-                                        billList.ExpAmount[expIndex] = Convert.ToDecimal(xNode1.InnerText);
+                                        billList.ExpAmount[expIndex] = Convert.ToDecimal(xNode1.InnerText, CultureInfo.InvariantCulture);
                                     if (xNode1.Name.Equals(QBBillList.Memo.ToString()))
                                         billList.ExpMemo[expIndex] = xNode1.InnerText;
                                     if (xNode1.Name.Equals(QBBillList.CustomerRef.ToString()))
@@ -292,13 +297,13 @@ namespace Streams
                                     if (xNode1.Name.Equals(QBBillList.Desc.ToString()))
                                         billList.Desc[itemIndex] = xNode1.InnerText;
                                     if (xNode1.Name.Equals(QBBillList.Quantity.ToString()))
-                                        billList.Quantity[itemIndex] = Convert.ToDecimal(xNode1.InnerText);
+                                        billList.Quantity[itemIndex] = Convert.ToDecimal(xNode1.InnerText, CultureInfo.InvariantCulture);
                                     if (xNode1.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                         billList.UOM[itemIndex] = xNode1.InnerText;
                                     if (xNode1.Name.Equals(QBBillList.Cost.ToString()))
-                                        billList.Cost[itemIndex] = Convert.ToDecimal(xNode1.InnerText);
+                                        billList.Cost[itemIndex] = Convert.ToDecimal(xNode1.InnerText, CultureInfo.InvariantCulture);
                                     if (xNode1.Name.Equals(QBBillList.Amount.ToString()))
-                                        billList.ItemAmount[itemIndex] = Convert.ToDecimal(xNode1.InnerText);
+                                        billList.ItemAmount[itemIndex] = Convert.ToDecimal(xNode1.InnerText, CultureInfo.InvariantCulture);
                                     if (xNode1.Name.Equals(QBBillList.CustomerRef.ToString()))
                                         foreach (XmlNode xNode3 in xNode1.ChildNodes)
                                         {
@@ -329,10 +334,9 @@ namespace Streams
                             //for Item Group line
                             if (xNode.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // This counter starts again at zero for every ItemGroupLineRet.
-                                // The GroupLine arrays are therefore indexed by position inside
-                                // the current group, not across the whole bill.
-                                int grpIndex = 0;
+                                // The grpIndex counter is kept across every ItemGroupLineRet of
+                                // the bill, so the GroupLine arrays are indexed across the whole
+                                // bill, not by position inside the current group.
                                 foreach (XmlNode xItemNodes in xNode.ChildNodes)
                                 {
                                     if (xItemNodes.Name.Equals(QBBillList.TxnLineID.ToString()))
@@ -377,13 +381,13 @@ namespace Streams
                                             if (xNode1.Name.Equals(QBBillList.Desc.ToString()))
                                                 billList.GroupLineDesc[grpIndex] = xNode1.InnerText;
                                             if (xNode1.Name.Equals(QBBillList.Quantity.ToString()))
-                                                billList.GroupLineQuantity[grpIndex] = Convert.ToDecimal(xNode1.InnerText);
+                                                billList.GroupLineQuantity[grpIndex] = Convert.ToDecimal(xNode1.InnerText, CultureInfo.InvariantCulture);
                                             if (xNode1.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                                 billList.GroupLineUOM[grpIndex] = xNode1.InnerText;
                                             if (xNode1.Name.Equals(QBBillList.Cost.ToString()))
-                                                billList.GroupLineCost[grpIndex] = Convert.ToDecimal(xNode1.InnerText);
+                                                billList.GroupLineCost[grpIndex] = Convert.ToDecimal(xNode1.InnerText, CultureInfo.InvariantCulture);
                                             if (xNode1.Name.Equals(QBBillList.Amount.ToString()))
-                                                billList.GroupLineAmount[grpIndex] = Convert.ToDecimal(xNode1.InnerText);
+                                                billList.GroupLineAmount[grpIndex] = Convert.ToDecimal(xNode1.InnerText, CultureInfo.InvariantCulture);
                                             if (xNode1.Name.Equals(QBBillList.CustomerRef.ToString()))
                                                 foreach (XmlNode xNode3 in xNode1.ChildNodes)
                                                 {
