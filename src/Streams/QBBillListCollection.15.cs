@@ -62,12 +62,16 @@ namespace Streams
                         int expLines = 0;
                         int itemLines = 0;
                         int GroupLines = 0;
+                        int GLine = 0;
                     objbilllist = new BillList();
 
                     // Every expense, item or group line is a direct child of the bill element, so
                     // the child count is an upper bound on the lines of any one kind. For example,
                     // a bill with 12 children can have at most 12 expense lines, so the counters
-                    // below cannot run past these arrays. Slots not filled stay null.
+                    // below cannot run past these arrays. Slots not filled stay null. Item lines
+                    // nested in groups are not direct children, so the GroupLine arrays are sized
+                    // to hold all of them as well.
+                    int GLineSize = Math.Max(objBill.ChildNodes.Count, objBill.SelectNodes(BriveVel.QBBillList.ItemGroupLineRet.ToString() + "/" + BriveVel.QBBillList.ItemLineRet.ToString()).Count);
                     objbilllist.TxnLineID = new string[objBill.ChildNodes.Count];
                     objbilllist.AccountRefFullName = new string[objBill.ChildNodes.Count];
                     objbilllist.ExpAmount = new decimal?[objBill.ChildNodes.Count];
@@ -80,17 +84,17 @@ namespace Streams
                     objbilllist.ItemRefFullName = new string[objBill.ChildNodes.Count];
                     objbilllist.Desc = new string[objBill.ChildNodes.Count];
                     objbilllist.Cost = new decimal?[objBill.ChildNodes.Count];
-                    objbilllist.GroupLineAmount = new decimal?[objBill.ChildNodes.Count];
-                    objbilllist.GroupLineBillableStatus = new string[objBill.ChildNodes.Count];
-                    objbilllist.GroupLineClassRefFullName = new string[objBill.ChildNodes.Count];
-                    objbilllist.GroupLineCost = new decimal?[objBill.ChildNodes.Count];
-                    objbilllist.GroupLineCustomerRefFullName = new string[objBill.ChildNodes.Count];
-                    objbilllist.GroupLineDesc = new string[objBill.ChildNodes.Count];
-                    objbilllist.GroupLineItemRefFullName = new string[objBill.ChildNodes.Count];
-                    objbilllist.GroupLineQuantity = new decimal?[objBill.ChildNodes.Count];
-                    objbilllist.GroupLineSalesTaxFullName = new string[objBill.ChildNodes.Count];
-                    objbilllist.GroupLineTxnLineID = new string[objBill.ChildNodes.Count];
-                    objbilllist.GroupLineUOM = new string[objBill.ChildNodes.Count];
+                    objbilllist.GroupLineAmount = new decimal?[GLineSize];
+                    objbilllist.GroupLineBillableStatus = new string[GLineSize];
+                    objbilllist.GroupLineClassRefFullName = new string[GLineSize];
+                    objbilllist.GroupLineCost = new decimal?[GLineSize];
+                    objbilllist.GroupLineCustomerRefFullName = new string[GLineSize];
+                    objbilllist.GroupLineDesc = new string[GLineSize];
+                    objbilllist.GroupLineItemRefFullName = new string[GLineSize];
+                    objbilllist.GroupLineQuantity = new decimal?[GLineSize];
+                    objbilllist.GroupLineSalesTaxFullName = new string[GLineSize];
+                    objbilllist.GroupLineTxnLineID = new string[GLineSize];
+                    objbilllist.GroupLineUOM = new string[GLineSize];
                     objbilllist.GroupTxnLineID = new string[objBill.ChildNodes.Count];
                     objbilllist.ItemAmount = new decimal?[objBill.ChildNodes.Count];
                     objbilllist.ItemBillableStatus = new string[objBill.ChildNodes.Count];
@@ -99,6 +103,7 @@ namespace Streams
                     objbilllist.ItemGroupRefFullName = new string[objBill.ChildNodes.Count];
                     objbilllist.ItemSalesTaxFullName = new string[objBill.ChildNodes.Count];
                     objbilllist.Quantity = new decimal?[objBill.ChildNodes.Count];
+                    objbilllist.UOM = new string[objBill.ChildNodes.Count];
 
                     // The same element name seen twice in one bill overwrites the earlier value.
                     // Only the line arrays keep one value per occurrence.
@@ -173,10 +178,10 @@ namespace Streams
                         }
                         if (objNode.Name.Equals(BriveVel.QBBillList.AmountDue.ToString()))
                         {
-                            // Convert.ToDecimal parses with the current culture and is not caught
+                            // Convert.ToDecimal parses with the invariant culture and is not caught
                             // here. A value it cannot read aborts the whole load, not just this
                             // bill.
-                            objbilllist.AmountDue  = Convert.ToDecimal(objNode.InnerText);
+                            objbilllist.AmountDue  = Convert.ToDecimal(objNode.InnerText, CultureInfo.InvariantCulture);
 
                         }
                         if (objNode.Name.Equals(BriveVel.QBBillList.CurrencyRef.ToString()))
@@ -191,11 +196,11 @@ namespace Streams
                         }
                         if (objNode.Name.Equals(BriveVel.QBBillList.ExchangeRate.ToString()))
                         {
-                            objbilllist.ExchangeRate = Convert.ToDecimal(objNode.InnerText);
+                            objbilllist.ExchangeRate = Convert.ToDecimal(objNode.InnerText, CultureInfo.InvariantCulture);
                         }
                         if (objNode.Name.Equals(BriveVel.QBBillList.AmountDueInHomeCurrency.ToString()))
                         {
-                            objbilllist.AmountDueInHomecurrency = Convert.ToDecimal(objNode.InnerText);
+                            objbilllist.AmountDueInHomecurrency = Convert.ToDecimal(objNode.InnerText, CultureInfo.InvariantCulture);
                         }
                         if (objNode.Name.Equals(BriveVel.QBBillList.RefNumber.ToString()))
                         {
@@ -247,7 +252,7 @@ namespace Streams
                         }
                         if (objNode.Name.Equals(BriveVel.QBBillList.OpenAmount.ToString()))
                         {
-                            objbilllist.OpenAmount = Convert.ToDecimal(objNode.InnerText);
+                            objbilllist.OpenAmount = Convert.ToDecimal(objNode.InnerText, CultureInfo.InvariantCulture);
                         }
                         if (objNode.Name.Equals(BriveVel.QBBillList.ExpenseLineRet.ToString()))
                         {
@@ -282,7 +287,7 @@ namespace Streams
                                 }
                                 if (objExpNode.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                 {
-                                    objbilllist.ExpAmount[expLines] = Convert.ToDecimal(objExpNode.InnerText);
+                                    objbilllist.ExpAmount[expLines] = Convert.ToDecimal(objExpNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (objExpNode.Name.Equals(BriveVel.QBBillList.Memo.ToString()))
                                 {
@@ -364,7 +369,7 @@ namespace Streams
                                 }
                                 if (objItemNode.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
                                 {
-                                    objbilllist.Quantity[itemLines] = Convert.ToDecimal(objItemNode.InnerText);
+                                    objbilllist.Quantity[itemLines] = Convert.ToDecimal(objItemNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (objItemNode.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                 {
@@ -372,11 +377,11 @@ namespace Streams
                                 }
                                 if (objItemNode.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                 {
-                                    objbilllist.Cost[itemLines] = Convert.ToDecimal(objItemNode.InnerText);
+                                    objbilllist.Cost[itemLines] = Convert.ToDecimal(objItemNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (objItemNode.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                 {
-                                    objbilllist.ItemAmount[itemLines] = Convert.ToDecimal(objItemNode.InnerText);
+                                    objbilllist.ItemAmount[itemLines] = Convert.ToDecimal(objItemNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (objItemNode.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                 {
@@ -423,10 +428,8 @@ namespace Streams
 
                         if (objNode.Name.Equals(BriveVel.QBBillList.ItemGroupLineRet.ToString()))
                         {
-                            // Counts item lines inside this one group and restarts at zero for
-                            // each group. The GroupLine arrays are therefore indexed by position
-                            // within the group, not across the bill.
-                            int GLine = 0;
+                            // GLine counts the item lines inside all groups of the bill, so the
+                            // GroupLine arrays are indexed across the bill.
                             foreach (XmlNode objItemNode in objNode.ChildNodes)
                             {
                                 if (objItemNode.Name.Equals(BriveVel.QBBillList.TxnLineID.ToString()))
@@ -489,7 +492,7 @@ namespace Streams
                                         }
                                         if (objchildItemNode.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
                                         {
-                                            objbilllist.GroupLineQuantity[GLine] = Convert.ToDecimal(objchildItemNode.InnerText);
+                                            objbilllist.GroupLineQuantity[GLine] = Convert.ToDecimal(objchildItemNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (objchildItemNode.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                         {
@@ -497,11 +500,11 @@ namespace Streams
                                         }
                                         if (objchildItemNode.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                         {
-                                            objbilllist.GroupLineCost[GLine] = Convert.ToDecimal(objchildItemNode.InnerText);
+                                            objbilllist.GroupLineCost[GLine] = Convert.ToDecimal(objchildItemNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (objchildItemNode.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                         {
-                                            objbilllist.GroupLineAmount[GLine] = Convert.ToDecimal(objchildItemNode.InnerText);
+                                            objbilllist.GroupLineAmount[GLine] = Convert.ToDecimal(objchildItemNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (objchildItemNode.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                         {
