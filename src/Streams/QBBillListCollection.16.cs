@@ -70,11 +70,14 @@ namespace Streams
                         int exp = 0;
                         int item = 0;
                         int group = 0;
+                        int lineitem = 0;
                         billlist = new BillList();
-                        // Every per-line array is sized to the number of child elements of this
-                        // bill, not to the number of lines. A bill can never have more lines of
+                        // Every per-line array is sized to at least the number of child elements of
+                        // this bill, and the GroupLine* arrays also fit every item line nested in
+                        // the bill's groups. A bill can never have more lines of
                         // one kind than it has child elements, so exp, item and group stay in
                         // range. Slots past the last line read stay null.
+                        int groupLineCount = Math.Max(BillRetNode.ChildNodes.Count, BillRetNode.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count);
                         billlist.TxnLineID = new String[BillRetNode.ChildNodes.Count];
                         billlist.AccountRefFullName = new String[BillRetNode.ChildNodes.Count];
                         billlist.ExpAmount = new Nullable<decimal>[BillRetNode.ChildNodes.Count];
@@ -87,17 +90,17 @@ namespace Streams
                         billlist.ItemRefFullName = new String[BillRetNode.ChildNodes.Count];
                         billlist.Desc = new String[BillRetNode.ChildNodes.Count];
                         billlist.Cost = new Nullable<decimal>[BillRetNode.ChildNodes.Count];
-                        billlist.GroupLineAmount = new Nullable<decimal>[BillRetNode.ChildNodes.Count];
-                        billlist.GroupLineBillableStatus = new String[BillRetNode.ChildNodes.Count];
-                        billlist.GroupLineClassRefFullName = new String[BillRetNode.ChildNodes.Count];
-                        billlist.GroupLineCost = new Nullable<decimal>[BillRetNode.ChildNodes.Count];
-                        billlist.GroupLineCustomerRefFullName = new String[BillRetNode.ChildNodes.Count];
-                        billlist.GroupLineDesc = new String[BillRetNode.ChildNodes.Count];
-                        billlist.GroupLineItemRefFullName = new String[BillRetNode.ChildNodes.Count];
-                        billlist.GroupLineQuantity = new Nullable<decimal>[BillRetNode.ChildNodes.Count];
-                        billlist.GroupLineSalesTaxFullName = new String[BillRetNode.ChildNodes.Count];
-                        billlist.GroupLineTxnLineID = new String[BillRetNode.ChildNodes.Count];
-                        billlist.GroupLineUOM = new String[BillRetNode.ChildNodes.Count];
+                        billlist.GroupLineAmount = new Nullable<decimal>[groupLineCount];
+                        billlist.GroupLineBillableStatus = new String[groupLineCount];
+                        billlist.GroupLineClassRefFullName = new String[groupLineCount];
+                        billlist.GroupLineCost = new Nullable<decimal>[groupLineCount];
+                        billlist.GroupLineCustomerRefFullName = new String[groupLineCount];
+                        billlist.GroupLineDesc = new String[groupLineCount];
+                        billlist.GroupLineItemRefFullName = new String[groupLineCount];
+                        billlist.GroupLineQuantity = new Nullable<decimal>[groupLineCount];
+                        billlist.GroupLineSalesTaxFullName = new String[groupLineCount];
+                        billlist.GroupLineTxnLineID = new String[groupLineCount];
+                        billlist.GroupLineUOM = new String[groupLineCount];
                         billlist.GroupTxnLineID = new String[BillRetNode.ChildNodes.Count];
                         billlist.ItemAmount = new Nullable<decimal>[BillRetNode.ChildNodes.Count];
                         billlist.ItemBillableStatus = new String[BillRetNode.ChildNodes.Count];
@@ -174,10 +177,10 @@ namespace Streams
                             }
                             if (BillRetChildNode.Name.Equals(QBBillList.AmountDue.ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture and throws on text it
+                                // Convert.ToDecimal uses the invariant culture and throws on text it
                                 // cannot read. No try block surrounds it, so one bad amount stops
                                 // the whole load.
-                                billlist.AmountDue = Convert.ToDecimal(BillRetChildNode.InnerText);
+                                billlist.AmountDue = Convert.ToDecimal(BillRetChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillRetChildNode.Name.Equals(QBBillList.CurrencyRef.ToString()))
                             {
@@ -191,11 +194,11 @@ namespace Streams
                             }
                             if (BillRetChildNode.Name.Equals(QBBillList.ExchangeRate.ToString()))
                             {
-                                billlist.ExchangeRate = Convert.ToDecimal(BillRetChildNode.InnerText);
+                                billlist.ExchangeRate = Convert.ToDecimal(BillRetChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillRetChildNode.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                billlist.AmountDueInHomecurrency = Convert.ToDecimal(BillRetChildNode.InnerText);
+                                billlist.AmountDueInHomecurrency = Convert.ToDecimal(BillRetChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillRetChildNode.Name.Equals(QBBillList.RefNumber.ToString()))
                             {
@@ -252,7 +255,7 @@ namespace Streams
                             {
                                 // As with AmountDue, a value that cannot be read as a decimal
                                 // throws out of the method.
-                                billlist.OpenAmount = Convert.ToDecimal(BillRetChildNode.InnerText);
+                                billlist.OpenAmount = Convert.ToDecimal(BillRetChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             // Each ExpenseLineRet element fills one index of the expense arrays.
                             // The fields inside the line can appear in any order.
@@ -287,7 +290,7 @@ namespace Streams
                                     }
                                     if (ExpenseLineRetChileNode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        billlist.ExpAmount[exp] = Convert.ToDecimal(ExpenseLineRetChileNode.InnerText);
+                                        billlist.ExpAmount[exp] = Convert.ToDecimal(ExpenseLineRetChileNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ExpenseLineRetChileNode.Name.Equals(QBBillList.Memo.ToString()))
                                     {
@@ -371,7 +374,7 @@ namespace Streams
                                     }
                                     if (ItemLineRetChileNode.Name.Equals(QBBillList.Quantity.ToString()))
                                     {
-                                        billlist.Quantity[item] = Convert.ToDecimal(ItemLineRetChileNode.InnerText);
+                                        billlist.Quantity[item] = Convert.ToDecimal(ItemLineRetChileNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLineRetChileNode.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                     {
@@ -379,11 +382,11 @@ namespace Streams
                                     }
                                     if (ItemLineRetChileNode.Name.Equals(QBBillList.Cost.ToString()))
                                     {
-                                        billlist.Cost[item] = Convert.ToDecimal(ItemLineRetChileNode.InnerText);
+                                        billlist.Cost[item] = Convert.ToDecimal(ItemLineRetChileNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLineRetChileNode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        billlist.ItemAmount[item] = Convert.ToDecimal(ItemLineRetChileNode.InnerText);
+                                        billlist.ItemAmount[item] = Convert.ToDecimal(ItemLineRetChileNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLineRetChileNode.Name.Equals(QBBillList.CustomerRef.ToString()))
                                     {
@@ -427,10 +430,9 @@ namespace Streams
                             }
                             if (BillRetChildNode.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // The group-line index restarts at zero for each ItemGroupLineRet.
-                                // Each item line inside the group goes to the next GroupLine*
-                                // slot, counting from the start.
-                                int lineitem = 0;
+                                // The group-line index carries on across every ItemGroupLineRet
+                                // of the bill. Each item line inside the group goes to the next
+                                // GroupLine* slot.
                                 foreach (XmlNode ItemGroupLineRetChileNode in BillRetChildNode.ChildNodes)
                                 {
                                     if (ItemGroupLineRetChileNode.Name.Equals(QBBillList.TxnLineID.ToString()))
@@ -492,7 +494,7 @@ namespace Streams
                                             }
                                             if (ItemLineRetChileNode.Name.Equals(QBBillList.Quantity.ToString()))
                                             {
-                                                billlist.GroupLineQuantity[lineitem] = Convert.ToDecimal(ItemLineRetChileNode.InnerText);
+                                                billlist.GroupLineQuantity[lineitem] = Convert.ToDecimal(ItemLineRetChileNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLineRetChileNode.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                             {
@@ -500,11 +502,11 @@ namespace Streams
                                             }
                                             if (ItemLineRetChileNode.Name.Equals(QBBillList.Cost.ToString()))
                                             {
-                                                billlist.GroupLineCost[lineitem] = Convert.ToDecimal(ItemLineRetChileNode.InnerText);
+                                                billlist.GroupLineCost[lineitem] = Convert.ToDecimal(ItemLineRetChileNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLineRetChileNode.Name.Equals(QBBillList.Amount.ToString()))
                                             {
-                                                billlist.GroupLineAmount[lineitem] = Convert.ToDecimal(ItemLineRetChileNode.InnerText);
+                                                billlist.GroupLineAmount[lineitem] = Convert.ToDecimal(ItemLineRetChileNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLineRetChileNode.Name.Equals(QBBillList.CustomerRef.ToString()))
                                             {
