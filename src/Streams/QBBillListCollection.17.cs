@@ -63,9 +63,12 @@ namespace Streams
                         int IntExpLineCount = 0;
                         int intItemLineCount = 0;
                         int intItemGroupLineCount = 0;
+                        int intChildItemLineCount = 0;
+                        int intGroupLineSize = Math.Max(nodeBillRetRet.ChildNodes.Count, nodeBillRetRet.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count);
                         streamBillList = new BillList();
-                        // Every per-line array is sized by the bill's total child count. Each
-                        // expense, item or group line is itself one child, so no line counter can
+                        // Every per-line array is sized by the bill's total child count, except the
+                        // nested group-line arrays, which also fit every item line inside the groups.
+                        // Each expense, item or group line is itself one child, so no line counter can
                         // exceed this length. For example, a bill with 12 children and 3 expense
                         // lines uses slots 0 to 2 and leaves the rest null.
                         streamBillList.TxnLineID = new string[nodeBillRetRet.ChildNodes.Count];
@@ -80,17 +83,17 @@ namespace Streams
                         streamBillList.ItemRefFullName = new string[nodeBillRetRet.ChildNodes.Count];
                         streamBillList.Desc = new string[nodeBillRetRet.ChildNodes.Count];
                         streamBillList.Cost = new decimal?[nodeBillRetRet.ChildNodes.Count];
-                        streamBillList.GroupLineAmount = new decimal?[nodeBillRetRet.ChildNodes.Count];
-                        streamBillList.GroupLineBillableStatus = new string[nodeBillRetRet.ChildNodes.Count];
-                        streamBillList.GroupLineClassRefFullName = new string[nodeBillRetRet.ChildNodes.Count];
-                        streamBillList.GroupLineCost = new decimal?[nodeBillRetRet.ChildNodes.Count];
-                        streamBillList.GroupLineCustomerRefFullName = new string[nodeBillRetRet.ChildNodes.Count];
-                        streamBillList.GroupLineDesc = new string[nodeBillRetRet.ChildNodes.Count];
-                        streamBillList.GroupLineItemRefFullName = new string[nodeBillRetRet.ChildNodes.Count];
-                        streamBillList.GroupLineQuantity = new decimal?[nodeBillRetRet.ChildNodes.Count];
-                        streamBillList.GroupLineSalesTaxFullName = new string[nodeBillRetRet.ChildNodes.Count];
-                        streamBillList.GroupLineTxnLineID = new string[nodeBillRetRet.ChildNodes.Count];
-                        streamBillList.GroupLineUOM = new string[nodeBillRetRet.ChildNodes.Count];
+                        streamBillList.GroupLineAmount = new decimal?[intGroupLineSize];
+                        streamBillList.GroupLineBillableStatus = new string[intGroupLineSize];
+                        streamBillList.GroupLineClassRefFullName = new string[intGroupLineSize];
+                        streamBillList.GroupLineCost = new decimal?[intGroupLineSize];
+                        streamBillList.GroupLineCustomerRefFullName = new string[intGroupLineSize];
+                        streamBillList.GroupLineDesc = new string[intGroupLineSize];
+                        streamBillList.GroupLineItemRefFullName = new string[intGroupLineSize];
+                        streamBillList.GroupLineQuantity = new decimal?[intGroupLineSize];
+                        streamBillList.GroupLineSalesTaxFullName = new string[intGroupLineSize];
+                        streamBillList.GroupLineTxnLineID = new string[intGroupLineSize];
+                        streamBillList.GroupLineUOM = new string[intGroupLineSize];
                         streamBillList.GroupTxnLineID = new string[nodeBillRetRet.ChildNodes.Count];
                         streamBillList.ItemAmount = new decimal?[nodeBillRetRet.ChildNodes.Count];
                         streamBillList.ItemBillableStatus = new string[nodeBillRetRet.ChildNodes.Count];
@@ -99,6 +102,7 @@ namespace Streams
                         streamBillList.ItemGroupRefFullName = new string[nodeBillRetRet.ChildNodes.Count];
                         streamBillList.ItemSalesTaxFullName = new string[nodeBillRetRet.ChildNodes.Count];
                         streamBillList.Quantity = new decimal?[nodeBillRetRet.ChildNodes.Count];
+                        streamBillList.UOM = new string[nodeBillRetRet.ChildNodes.Count];
 
                         // Each child is tested against every tag name. At most one branch matches,
                         // because a node has only one name.
@@ -170,10 +174,10 @@ namespace Streams
                             }
                             if (nodeChild.Name.Equals(QBBillList.AmountDue.ToString()))
                             {
-                                // Convert.ToDecimal parses with the current culture and throws on
+                                // Convert.ToDecimal parses with the invariant culture and throws on
                                 // non-numeric text. There is no catch here, so one bad amount
                                 // stops the whole call.
-                                streamBillList.AmountDue = Convert.ToDecimal(nodeChild.InnerText);
+                                streamBillList.AmountDue = Convert.ToDecimal(nodeChild.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (nodeChild.Name.Equals(QBBillList.CurrencyRef.ToString()))
                             {
@@ -187,11 +191,11 @@ namespace Streams
                             }
                             if (nodeChild.Name.Equals(QBBillList.ExchangeRate.ToString()))
                             {
-                                streamBillList.ExchangeRate = Convert.ToDecimal(nodeChild.InnerText);
+                                streamBillList.ExchangeRate = Convert.ToDecimal(nodeChild.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (nodeChild.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                streamBillList.AmountDueInHomecurrency = Convert.ToDecimal(nodeChild.InnerText);
+                                streamBillList.AmountDueInHomecurrency = Convert.ToDecimal(nodeChild.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (nodeChild.Name.Equals(QBBillList.RefNumber.ToString()))
                             {
@@ -244,7 +248,7 @@ namespace Streams
                             }
                             if (nodeChild.Name.Equals(QBBillList.OpenAmount.ToString()))
                             {
-                                streamBillList.OpenAmount = Convert.ToDecimal(nodeChild.InnerText);
+                                streamBillList.OpenAmount = Convert.ToDecimal(nodeChild.InnerText, CultureInfo.InvariantCulture);
                             }
                             // Each ExpenseLineRet fills slot IntExpLineCount in the expense
                             // arrays, which keeps field i of every expense array on the same line.
@@ -279,7 +283,7 @@ namespace Streams
                                     }
                                     if (Expense.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        streamBillList.ExpAmount[IntExpLineCount] = Convert.ToDecimal(Expense.InnerText);
+                                        streamBillList.ExpAmount[IntExpLineCount] = Convert.ToDecimal(Expense.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (Expense.Name.Equals(QBBillList.Memo.ToString()))
                                     {
@@ -360,7 +364,7 @@ namespace Streams
                                     }
                                     if (Expense.Name.Equals(QBBillList.Quantity.ToString()))
                                     {
-                                        streamBillList.Quantity[intItemLineCount] = Convert.ToDecimal(Expense.InnerText);
+                                        streamBillList.Quantity[intItemLineCount] = Convert.ToDecimal(Expense.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (Expense.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                     {
@@ -368,11 +372,11 @@ namespace Streams
                                     }
                                     if (Expense.Name.Equals(QBBillList.Cost.ToString()))
                                     {
-                                        streamBillList.Cost[intItemLineCount] = Convert.ToDecimal(Expense.InnerText);
+                                        streamBillList.Cost[intItemLineCount] = Convert.ToDecimal(Expense.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (Expense.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        streamBillList.ItemAmount[intItemLineCount] = Convert.ToDecimal(Expense.InnerText);
+                                        streamBillList.ItemAmount[intItemLineCount] = Convert.ToDecimal(Expense.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (Expense.Name.Equals(QBBillList.CustomerRef.ToString()))
                                     {
@@ -417,11 +421,9 @@ namespace Streams
                             }
                             // Group header fields are indexed by intItemGroupLineCount. The item
                             // lines nested inside a group are indexed by intChildItemLineCount,
-                            // which starts again at 0 for each group.
+                            // which continues across all groups of the bill.
                             if (nodeChild.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                int intChildItemLineCount = 0;
-
                                 foreach (XmlNode Expense in nodeChild.ChildNodes)
                                 {
                                     // The group's own line ID is matched by a literal tag name,
@@ -483,7 +485,7 @@ namespace Streams
                                             }
                                             if (ItemLineRet.Name.Equals(QBBillList.Quantity.ToString()))
                                             {
-                                                streamBillList.GroupLineQuantity[intChildItemLineCount] = Convert.ToDecimal(ItemLineRet.InnerText);
+                                                streamBillList.GroupLineQuantity[intChildItemLineCount] = Convert.ToDecimal(ItemLineRet.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLineRet.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                             {
@@ -491,11 +493,11 @@ namespace Streams
                                             }
                                             if (ItemLineRet.Name.Equals(QBBillList.Cost.ToString()))
                                             {
-                                                streamBillList.GroupLineCost[intChildItemLineCount] = Convert.ToDecimal(ItemLineRet.InnerText);
+                                                streamBillList.GroupLineCost[intChildItemLineCount] = Convert.ToDecimal(ItemLineRet.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLineRet.Name.Equals(QBBillList.Amount.ToString()))
                                             {
-                                                streamBillList.GroupLineAmount[intChildItemLineCount] = Convert.ToDecimal(ItemLineRet.InnerText);
+                                                streamBillList.GroupLineAmount[intChildItemLineCount] = Convert.ToDecimal(ItemLineRet.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLineRet.Name.Equals(QBBillList.CustomerRef.ToString()))
                                             {
@@ -534,7 +536,7 @@ namespace Streams
 
                                         }
                                         // The child counter advances once per nested item line and
-                                        // is bounded by the bill's child count, as the arrays are.
+                                        // is bounded by the group-line array size.
                                         intChildItemLineCount = intChildItemLineCount + 1;
                                     }
                                 }
