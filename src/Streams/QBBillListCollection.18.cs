@@ -58,12 +58,15 @@ namespace Streams
                         int expencelinecount = 0;
                         int itemlinecount = 0;
                         int groupitemlinecount = 0;
+                        int grpline = 0;
+                        int grouplinesize = Math.Max(BillList.ChildNodes.Count, BillList.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count);
                         // A fresh record for each bill. Header fields that the XML lacks stay at
                         // their defaults.
                         objBillList = new BillList();
 
-                        // Every per-line array is sized by the number of child elements of this
-                        // BillRet, because each expense, item or group line is itself one child.
+                        // Every per-line array except GroupLine* is sized by the number of child
+                        // elements of this BillRet, because each expense, item or group line is
+                        // itself one child. GroupLine* arrays also fit every item line nested in a group.
                         // The running line counters can therefore never pass this length. Slots
                         // for lines that never appear stay null.
                         objBillList.TxnLineID = new string[BillList.ChildNodes.Count];
@@ -78,17 +81,17 @@ namespace Streams
                         objBillList.ItemRefFullName = new string[BillList.ChildNodes.Count];
                         objBillList.Desc = new string[BillList.ChildNodes.Count];
                         objBillList.Cost = new decimal?[BillList.ChildNodes.Count];
-                        objBillList.GroupLineAmount = new decimal?[BillList.ChildNodes.Count];
-                        objBillList.GroupLineBillableStatus = new string[BillList.ChildNodes.Count];
-                        objBillList.GroupLineClassRefFullName = new string[BillList.ChildNodes.Count];
-                        objBillList.GroupLineCost = new decimal?[BillList.ChildNodes.Count];
-                        objBillList.GroupLineCustomerRefFullName = new string[BillList.ChildNodes.Count];
-                        objBillList.GroupLineDesc = new string[BillList.ChildNodes.Count];
-                        objBillList.GroupLineItemRefFullName = new string[BillList.ChildNodes.Count];
-                        objBillList.GroupLineQuantity = new decimal?[BillList.ChildNodes.Count];
-                        objBillList.GroupLineSalesTaxFullName = new string[BillList.ChildNodes.Count];
-                        objBillList.GroupLineTxnLineID = new string[BillList.ChildNodes.Count];
-                        objBillList.GroupLineUOM = new string[BillList.ChildNodes.Count];
+                        objBillList.GroupLineAmount = new decimal?[grouplinesize];
+                        objBillList.GroupLineBillableStatus = new string[grouplinesize];
+                        objBillList.GroupLineClassRefFullName = new string[grouplinesize];
+                        objBillList.GroupLineCost = new decimal?[grouplinesize];
+                        objBillList.GroupLineCustomerRefFullName = new string[grouplinesize];
+                        objBillList.GroupLineDesc = new string[grouplinesize];
+                        objBillList.GroupLineItemRefFullName = new string[grouplinesize];
+                        objBillList.GroupLineQuantity = new decimal?[grouplinesize];
+                        objBillList.GroupLineSalesTaxFullName = new string[grouplinesize];
+                        objBillList.GroupLineTxnLineID = new string[grouplinesize];
+                        objBillList.GroupLineUOM = new string[grouplinesize];
                         objBillList.GroupTxnLineID = new string[BillList.ChildNodes.Count];
                         objBillList.ItemAmount = new decimal?[BillList.ChildNodes.Count];
                         objBillList.ItemBillableStatus = new string[BillList.ChildNodes.Count];
@@ -142,7 +145,7 @@ namespace Streams
                                     // Dates are re-rendered as month-first only when the region
                                     // display name equals this exact string. Any other name gets
                                     // day-first. The comparison is ordinal and case-sensitive.
-                                    if (currentRegion == "Unites States")
+                                    if (currentRegion == "United States")
                                     {
                                         objBillList.TxnDate = _date.ToString("MM/dd/yyyy");
                                     }
@@ -163,7 +166,7 @@ namespace Streams
                                     // Same parsing and fallback as TxnDate: unparseable text is
                                     // kept as is.
                                     DateTime _date = Convert.ToDateTime(BillNode.InnerText);
-                                    if (currentRegion == "Unites States")
+                                    if (currentRegion == "United States")
                                     {
                                         objBillList.DueDate = _date.ToString("MM/dd/yyyy");
                                     }
@@ -182,8 +185,8 @@ namespace Streams
                             {
                                 // Convert.ToDecimal is not guarded here, so non-numeric text
                                 // throws out of the whole method, and bills already added stay in
-                                // the collection. It also parses with the current culture.
-                                objBillList.AmountDue = Convert.ToDecimal(BillNode.InnerText);
+                                // the collection. It parses with the invariant culture.
+                                objBillList.AmountDue = Convert.ToDecimal(BillNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillNode.Name.Equals(QBBillList.CurrencyRef.ToString()))
                             {
@@ -198,11 +201,11 @@ namespace Streams
                             if (BillNode.Name.Equals(QBBillList.ExchangeRate.ToString()))
                             {
                                 // Unguarded like AmountDue: a bad value aborts the whole load.
-                                objBillList.ExchangeRate = Convert.ToDecimal(BillNode.InnerText);
+                                objBillList.ExchangeRate = Convert.ToDecimal(BillNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillNode.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                objBillList.AmountDueInHomecurrency = Convert.ToDecimal(BillNode.InnerText);
+                                objBillList.AmountDueInHomecurrency = Convert.ToDecimal(BillNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillNode.Name.Equals(QBBillList.RefNumber.ToString()))
                             {
@@ -262,7 +265,7 @@ namespace Streams
                             if (BillNode.Name.Equals(QBBillList.OpenAmount.ToString()))
                             {
                                 // Unguarded conversion, like the other amounts.
-                                objBillList.OpenAmount = Convert.ToDecimal(BillNode.InnerText);
+                                objBillList.OpenAmount = Convert.ToDecimal(BillNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             // Each ExpenseLineRet fills slot expencelinecount across the Exp*
@@ -300,7 +303,7 @@ namespace Streams
                                     {
                                         // Unguarded conversion: a malformed amount on any line
                                         // aborts the whole load.
-                                        objBillList.ExpAmount[expencelinecount] = Convert.ToDecimal(expenseline.InnerText);
+                                        objBillList.ExpAmount[expencelinecount] = Convert.ToDecimal(expenseline.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (expenseline.Name.Equals(QBBillList.Memo.ToString()))
                                     {
@@ -382,7 +385,7 @@ namespace Streams
                                     {
                                         // Quantity and Cost are nullable, so a line without them
                                         // keeps null rather than zero.
-                                        objBillList.Quantity[itemlinecount] = Convert.ToDecimal(lineitemnode.InnerText);
+                                        objBillList.Quantity[itemlinecount] = Convert.ToDecimal(lineitemnode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (lineitemnode.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                     {
@@ -390,11 +393,11 @@ namespace Streams
                                     }
                                     if (lineitemnode.Name.Equals(QBBillList.Cost.ToString()))
                                     {
-                                        objBillList.Cost[itemlinecount] = Convert.ToDecimal(lineitemnode.InnerText);
+                                        objBillList.Cost[itemlinecount] = Convert.ToDecimal(lineitemnode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (lineitemnode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        objBillList.ItemAmount[itemlinecount] = Convert.ToDecimal(lineitemnode.InnerText);
+                                        objBillList.ItemAmount[itemlinecount] = Convert.ToDecimal(lineitemnode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (lineitemnode.Name.Equals(QBBillList.CustomerRef.ToString()))
                                     {
@@ -438,11 +441,8 @@ namespace Streams
 
                             if (BillNode.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // grpline restarts at zero for every ItemGroupLineRet. The
-                                // GroupLine* arrays are indexed by this per-group position, not by
-                                // groupitemlinecount, so lines of a later group are written to the
-                                // same slots as those of an earlier one.
-                                int grpline = 0;
+                                // grpline runs across every ItemGroupLineRet of the bill, so
+                                // lines of a later group follow those of an earlier one.
                                 foreach (XmlNode lineitemnode in BillNode.ChildNodes)
                                 {
                                     if (lineitemnode.Name.Equals(QBBillList.TxnLineID.ToString()))
@@ -503,7 +503,7 @@ namespace Streams
                                             {
                                                 // Unguarded conversion: a bad group line quantity
                                                 // aborts the load.
-                                                objBillList.GroupLineQuantity[grpline] = Convert.ToDecimal(itemlinenode.InnerText);
+                                                objBillList.GroupLineQuantity[grpline] = Convert.ToDecimal(itemlinenode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (itemlinenode.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                             {
@@ -511,11 +511,11 @@ namespace Streams
                                             }
                                             if (itemlinenode.Name.Equals(QBBillList.Cost.ToString()))
                                             {
-                                                objBillList.GroupLineCost[grpline] = Convert.ToDecimal(itemlinenode.InnerText);
+                                                objBillList.GroupLineCost[grpline] = Convert.ToDecimal(itemlinenode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (itemlinenode.Name.Equals(QBBillList.Amount.ToString()))
                                             {
-                                                objBillList.GroupLineAmount[grpline] = Convert.ToDecimal(itemlinenode.InnerText);
+                                                objBillList.GroupLineAmount[grpline] = Convert.ToDecimal(itemlinenode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (itemlinenode.Name.Equals(QBBillList.CustomerRef.ToString()))
                                             {
@@ -553,7 +553,7 @@ namespace Streams
                                             }
                                         }
                                         // Counts only ItemLineRet children of the group, so the
-                                        // GroupLine* arrays hold the group's item lines in
+                                        // GroupLine* arrays hold every group's item lines in
                                         // document order.
                                         grpline++;
 
