@@ -47,17 +47,20 @@ namespace Streams
                        // is skipped.
                        if (!worker.CancellationPending)
                     {
-                        // These three counters give the next free slot in the expense, item and
-                        // item-group arrays. They start at zero for each bill, so one bill's lines
-                        // never move another bill's indexes.
+                        // These counters give the next free slot in the expense, item, item-group
+                        // and group item-line arrays. They start at zero for each bill, so one
+                        // bill's lines never move another bill's indexes.
                         int TxnLineCnt = 0;
                         int ItemTxnLineCnt = 0;
                         int ItemGroupTxnLineCnt = 0;
+                        int GroupLineItemTotal = 0;
                         BilllistObj = new BillList();
                         // Every line array is sized to the bill's total child-node count, so a
                         // bill can never hold more expense, item or group lines than it has direct
-                        // children. Each line type then writes from index 0 upward with its own
-                        // counter.
+                        // children. The GroupLine arrays are also large enough for every item line
+                        // nested in the bill's groups. Each line type then writes from index 0
+                        // upward with its own counter.
+                        int GroupLineSize = Math.Max(BillRetNode.ChildNodes.Count, BillRetNode.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count);
                         BilllistObj.TxnLineID = new string[BillRetNode.ChildNodes.Count];
                         BilllistObj.AccountRefFullName = new string[BillRetNode.ChildNodes.Count];
                         BilllistObj.ExpAmount = new decimal?[BillRetNode.ChildNodes.Count];
@@ -72,17 +75,17 @@ namespace Streams
                         BilllistObj.ItemRefFullName = new string[BillRetNode.ChildNodes.Count];
                         BilllistObj.Desc = new string[BillRetNode.ChildNodes.Count];
                         BilllistObj.Cost = new decimal?[BillRetNode.ChildNodes.Count];
-                        BilllistObj.GroupLineAmount = new decimal?[BillRetNode.ChildNodes.Count];
-                        BilllistObj.GroupLineBillableStatus = new string[BillRetNode.ChildNodes.Count];
-                        BilllistObj.GroupLineClassRefFullName = new string[BillRetNode.ChildNodes.Count];
-                        BilllistObj.GroupLineCost = new decimal?[BillRetNode.ChildNodes.Count];
-                        BilllistObj.GroupLineCustomerRefFullName = new string[BillRetNode.ChildNodes.Count];
-                        BilllistObj.GroupLineDesc = new string[BillRetNode.ChildNodes.Count];
-                        BilllistObj.GroupLineItemRefFullName = new string[BillRetNode.ChildNodes.Count];
-                        BilllistObj.GroupLineQuantity = new decimal?[BillRetNode.ChildNodes.Count];
-                        BilllistObj.GroupLineSalesTaxFullName = new string[BillRetNode.ChildNodes.Count];
-                        BilllistObj.GroupLineTxnLineID = new string[BillRetNode.ChildNodes.Count];
-                        BilllistObj.GroupLineUOM = new string[BillRetNode.ChildNodes.Count];
+                        BilllistObj.GroupLineAmount = new decimal?[GroupLineSize];
+                        BilllistObj.GroupLineBillableStatus = new string[GroupLineSize];
+                        BilllistObj.GroupLineClassRefFullName = new string[GroupLineSize];
+                        BilllistObj.GroupLineCost = new decimal?[GroupLineSize];
+                        BilllistObj.GroupLineCustomerRefFullName = new string[GroupLineSize];
+                        BilllistObj.GroupLineDesc = new string[GroupLineSize];
+                        BilllistObj.GroupLineItemRefFullName = new string[GroupLineSize];
+                        BilllistObj.GroupLineQuantity = new decimal?[GroupLineSize];
+                        BilllistObj.GroupLineSalesTaxFullName = new string[GroupLineSize];
+                        BilllistObj.GroupLineTxnLineID = new string[GroupLineSize];
+                        BilllistObj.GroupLineUOM = new string[GroupLineSize];
                         BilllistObj.GroupTxnLineID = new string[BillRetNode.ChildNodes.Count];
                         BilllistObj.ItemAmount = new decimal?[BillRetNode.ChildNodes.Count];
                         BilllistObj.ItemBillableStatus = new string[BillRetNode.ChildNodes.Count];
@@ -162,10 +165,10 @@ namespace Streams
                             }
                             if (childnode.Name.Equals(QBBillList.AmountDue.ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture and throws on text it
-                                // cannot parse. A malformed amount ends the whole load, because
-                                // this conversion has no catch around it.
-                                BilllistObj.AmountDue = Convert.ToDecimal(childnode.InnerText);
+                                // Convert.ToDecimal uses the invariant culture here and throws on
+                                // text it cannot parse. A malformed amount ends the whole load,
+                                // because this conversion has no catch around it.
+                                BilllistObj.AmountDue = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childnode.Name.Equals(QBBillList.CurrencyRef.ToString()))
                             {
@@ -179,11 +182,11 @@ namespace Streams
                             }
                             if (childnode.Name.Equals(QBBillList.ExchangeRate.ToString()))
                             {
-                                BilllistObj.ExchangeRate = Convert.ToDecimal(childnode.InnerText);
+                                BilllistObj.ExchangeRate = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childnode.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                BilllistObj.AmountDueInHomecurrency = Convert.ToDecimal(childnode.InnerText);
+                                BilllistObj.AmountDueInHomecurrency = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childnode.Name.Equals(QBBillList.RefNumber.ToString()))
                             {
@@ -235,7 +238,7 @@ namespace Streams
                             }
                             if (childnode.Name.Equals(QBBillList.OpenAmount.ToString()))
                             {
-                                BilllistObj.OpenAmount = Convert.ToDecimal(childnode.InnerText);
+                                BilllistObj.OpenAmount = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture);
                             }
                             
 
@@ -275,7 +278,7 @@ namespace Streams
                                     // without an Amount element reads as null rather than zero.
                                     if (ExpLine.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        BilllistObj.ExpAmount[TxnLineCnt] = Convert.ToDecimal(ExpLine.InnerText);
+                                        BilllistObj.ExpAmount[TxnLineCnt] = Convert.ToDecimal(ExpLine.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ExpLine.Name.Equals(QBBillList.Memo.ToString()))
                                     {
@@ -357,7 +360,7 @@ namespace Streams
                                     // without them keeps null in its slot.
                                     if (ItemLine.Name.Equals(QBBillList.Quantity.ToString()))
                                     {
-                                        BilllistObj.Quantity[ItemTxnLineCnt] = Convert.ToDecimal(ItemLine.InnerText);
+                                        BilllistObj.Quantity[ItemTxnLineCnt] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLine.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                     {
@@ -365,11 +368,11 @@ namespace Streams
                                     }
                                     if (ItemLine.Name.Equals(QBBillList.Cost.ToString()))
                                     {
-                                        BilllistObj.Cost[ItemTxnLineCnt] = Convert.ToDecimal(ItemLine.InnerText);
+                                        BilllistObj.Cost[ItemTxnLineCnt] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLine.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        BilllistObj.ItemAmount[ItemTxnLineCnt] = Convert.ToDecimal(ItemLine.InnerText);
+                                        BilllistObj.ItemAmount[ItemTxnLineCnt] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLine.Name.Equals(QBBillList.CustomerRef.ToString()))
                                     {
@@ -414,10 +417,10 @@ namespace Streams
 
                             if (childnode.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // This counter restarts at zero for every ItemGroupLineRet. Each
-                                // group's nested item lines are written from index 0 of the
-                                // GroupLine arrays.
-                                int GroupLineItemCount = 0;
+                                // This counter continues from the previous ItemGroupLineRet of the
+                                // bill, so each group's nested item lines follow those of earlier
+                                // groups in the GroupLine arrays.
+                                int GroupLineItemCount = GroupLineItemTotal;
                                 foreach (XmlNode ItemGroupLine in childnode.ChildNodes)
                                 {
                                     // A group's own TxnLineID goes into GroupTxnLineID, which is
@@ -480,7 +483,7 @@ namespace Streams
                                             }
                                             if (ValueListChildNode.Name.Equals(QBBillList.Quantity.ToString()))
                                             {
-                                                BilllistObj.GroupLineQuantity[GroupLineItemCount] = Convert.ToDecimal(ValueListChildNode.InnerText);
+                                                BilllistObj.GroupLineQuantity[GroupLineItemCount] = Convert.ToDecimal(ValueListChildNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ValueListChildNode.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                             {
@@ -488,11 +491,11 @@ namespace Streams
                                             }
                                             if (ValueListChildNode.Name.Equals(QBBillList.Cost.ToString()))
                                             {
-                                                BilllistObj.GroupLineCost[GroupLineItemCount] = Convert.ToDecimal(ValueListChildNode.InnerText);
+                                                BilllistObj.GroupLineCost[GroupLineItemCount] = Convert.ToDecimal(ValueListChildNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ValueListChildNode.Name.Equals(QBBillList.Amount.ToString()))
                                             {
-                                                BilllistObj.GroupLineAmount[GroupLineItemCount] = Convert.ToDecimal(ValueListChildNode.InnerText);
+                                                BilllistObj.GroupLineAmount[GroupLineItemCount] = Convert.ToDecimal(ValueListChildNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ValueListChildNode.Name.Equals(QBBillList.CustomerRef.ToString()))
                                             {
@@ -536,6 +539,7 @@ namespace Streams
                                         GroupLineItemCount = GroupLineItemCount + 1;
                                     }
                                 }
+                                GroupLineItemTotal = GroupLineItemCount;
                                 // Group slots advance once per ItemGroupLineRet. GroupTxnLineID
                                 // and ItemGroupRefFullName share this index.
                                 ItemGroupTxnLineCnt = ItemGroupTxnLineCnt + 1;
