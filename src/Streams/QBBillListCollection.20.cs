@@ -71,11 +71,14 @@ int intExpIndex, intItemIndex, intGroupIndex;
                     intExpIndex = 0;
                     intItemIndex = 0;
                     intGroupIndex = 0;
+                    IgrpLineitemCounter = 0;
                     oBillList = new BillList();
 
                     // Every per-line array is sized to the number of child elements of this
                     // BillRet. Each expense, item or group line is itself one child element, so no
-                    // line index can reach that size. Unused slots stay null.
+                    // line index can reach that size. The GroupLine arrays also fit every item line
+                    // nested in the bill's groups. Unused slots stay null.
+                    int intGroupLineSize = Math.Max(xmlNode.ChildNodes.Count, xmlNode.SelectNodes(enBillList.ItemGroupLineRet.ToString() + "/" + enBillList.ItemLineRet.ToString()).Count);
                     oBillList.TxnLineID = new string[xmlNode.ChildNodes.Count];
                     oBillList.AccountRefFullName = new string[xmlNode.ChildNodes.Count];
                     oBillList.ExpAmount = new decimal?[xmlNode.ChildNodes.Count];
@@ -88,17 +91,18 @@ int intExpIndex, intItemIndex, intGroupIndex;
                     oBillList.ItemRefFullName = new string[xmlNode.ChildNodes.Count];
                     oBillList.Desc = new string[xmlNode.ChildNodes.Count];
                     oBillList.Cost = new decimal?[xmlNode.ChildNodes.Count];
-                    oBillList.GroupLineAmount = new decimal?[xmlNode.ChildNodes.Count];
-                    oBillList.GroupLineBillableStatus = new string[xmlNode.ChildNodes.Count];
-                    oBillList.GroupLineClassRefFullName = new string[xmlNode.ChildNodes.Count];
-                    oBillList.GroupLineCost = new decimal?[xmlNode.ChildNodes.Count];
-                    oBillList.GroupLineCustomerRefFullName = new string[xmlNode.ChildNodes.Count];
-                    oBillList.GroupLineDesc = new string[xmlNode.ChildNodes.Count];
-                    oBillList.GroupLineItemRefFullName = new string[xmlNode.ChildNodes.Count];
-                    oBillList.GroupLineQuantity = new decimal?[xmlNode.ChildNodes.Count];
-                    oBillList.GroupLineSalesTaxFullName = new string[xmlNode.ChildNodes.Count];
-                    oBillList.GroupLineTxnLineID = new string[xmlNode.ChildNodes.Count];
-                    oBillList.GroupLineUOM = new string[xmlNode.ChildNodes.Count];
+                    oBillList.GroupLineAmount = new decimal?[intGroupLineSize];
+                    oBillList.GroupLineBillableStatus = new string[intGroupLineSize];
+                    oBillList.GroupLineClassRefFullName = new string[intGroupLineSize];
+                    oBillList.GroupLineCost = new decimal?[intGroupLineSize];
+                    oBillList.GroupLineCustomerRefFullName = new string[intGroupLineSize];
+                    oBillList.GroupLineDesc = new string[intGroupLineSize];
+                    oBillList.GroupLineItemRefFullName = new string[intGroupLineSize];
+                    oBillList.GroupLineQuantity = new decimal?[intGroupLineSize];
+                    oBillList.GroupLineSalesTaxFullName = new string[intGroupLineSize];
+                    oBillList.GroupLineTxnLineID = new string[intGroupLineSize];
+                    oBillList.GroupLineUOM = new string[intGroupLineSize];
+                    oBillList.UOM = new string[xmlNode.ChildNodes.Count];
                     oBillList.GroupTxnLineID = new string[xmlNode.ChildNodes.Count];
                     oBillList.ItemAmount = new decimal?[xmlNode.ChildNodes.Count];
                     oBillList.ItemBillableStatus = new string[xmlNode.ChildNodes.Count];
@@ -173,7 +177,7 @@ int intExpIndex, intItemIndex, intGroupIndex;
                                 }
                         }
                         if (xmlchildNode.Name.Equals(enBillList.AmountDue.ToString()))
-                            oBillList.AmountDue = System.Convert.ToDecimal (xmlchildNode.InnerText);
+                            oBillList.AmountDue = System.Convert.ToDecimal (xmlchildNode.InnerText, CultureInfo.InvariantCulture);
                         if (xmlchildNode.Name.Equals(enBillList.CurrencyRef.ToString()))
                         {
                             foreach (XmlNode xmlchildnodeCurr in xmlchildNode.ChildNodes)
@@ -183,9 +187,9 @@ int intExpIndex, intItemIndex, intGroupIndex;
                             }
                         }
                         if (xmlchildNode.Name.Equals(enBillList.ExchangeRate.ToString()))
-                            oBillList.ExchangeRate = System.Convert.ToDecimal(xmlchildNode.InnerText);
+                            oBillList.ExchangeRate = System.Convert.ToDecimal(xmlchildNode.InnerText, CultureInfo.InvariantCulture);
                         if (xmlchildNode.Name.Equals(enBillList.AmountDueInHomeCurrency.ToString()))
-                            oBillList.AmountDueInHomecurrency = System.Convert.ToDecimal (xmlchildNode.InnerText);
+                            oBillList.AmountDueInHomecurrency = System.Convert.ToDecimal (xmlchildNode.InnerText, CultureInfo.InvariantCulture);
                         if (xmlchildNode.Name.Equals(enBillList.RefNumber.ToString()))
                             oBillList.RefNumber = (xmlchildNode.InnerText); 
                         if (xmlchildNode.Name.Equals(enBillList.TermsRef.ToString()))
@@ -225,7 +229,7 @@ int intExpIndex, intItemIndex, intGroupIndex;
                             }
                         }
                         if (xmlchildNode.Name.Equals(enBillList.OpenAmount.ToString()))
-                            oBillList.OpenAmount = System.Convert.ToDecimal(xmlchildNode.InnerText);
+                            oBillList.OpenAmount = System.Convert.ToDecimal(xmlchildNode.InnerText, CultureInfo.InvariantCulture);
                         if (xmlchildNode.Name.Equals(enBillList.ExpenseLineRet.ToString()))
                         {
                             foreach (XmlNode xmlgchildnodeExp in xmlchildNode.ChildNodes)
@@ -252,7 +256,7 @@ int intExpIndex, intItemIndex, intGroupIndex;
 
                                 }
                                 if (xmlgchildnodeExp.Name.Equals(enBillList.Amount.ToString()))
-                                    oBillList.ExpAmount[intExpIndex] = System.Convert.ToDecimal(xmlgchildnodeExp.InnerText);
+                                    oBillList.ExpAmount[intExpIndex] = System.Convert.ToDecimal(xmlgchildnodeExp.InnerText, CultureInfo.InvariantCulture);
                                 if (xmlgchildnodeExp.Name.Equals(enBillList.Memo.ToString()))
                                     oBillList.ExpMemo[intExpIndex] = xmlgchildnodeExp.InnerText;
                                 
@@ -319,13 +323,13 @@ int intExpIndex, intItemIndex, intGroupIndex;
                                 if (xmlgchildItm.Name.Equals(enBillList.Desc.ToString()))
                                     oBillList.Desc[intItemIndex] = xmlgchildItm.InnerText;
                                 if (xmlgchildItm.Name.Equals(enBillList.Quantity.ToString()))
-                                    oBillList.Quantity[intItemIndex] = System.Convert.ToDecimal (xmlgchildItm.InnerText);
+                                    oBillList.Quantity[intItemIndex] = System.Convert.ToDecimal (xmlgchildItm.InnerText, CultureInfo.InvariantCulture);
                                 if (xmlgchildItm.Name.Equals(enBillList.UnitOfMeasure.ToString()))
                                     oBillList.UOM[intItemIndex] = (xmlgchildItm.InnerText);
                                 if (xmlgchildItm.Name.Equals(enBillList.Cost.ToString()))
-                                    oBillList.Cost[intItemIndex] = System.Convert.ToDecimal (xmlgchildItm.InnerText);
+                                    oBillList.Cost[intItemIndex] = System.Convert.ToDecimal (xmlgchildItm.InnerText, CultureInfo.InvariantCulture);
                                 if (xmlgchildItm.Name.Equals(enBillList.Amount.ToString()))
-                                    oBillList.ItemAmount[intItemIndex] = System.Convert.ToDecimal(xmlgchildItm.InnerText);
+                                    oBillList.ItemAmount[intItemIndex] = System.Convert.ToDecimal(xmlgchildItm.InnerText, CultureInfo.InvariantCulture);
                                 if (xmlgchildItm.Name.Equals(enBillList.CustomerRef.ToString()))
                                 {
                                     foreach (XmlNode xmlICore in xmlgchildItm.ChildNodes)
@@ -362,10 +366,8 @@ int intExpIndex, intItemIndex, intGroupIndex;
                         }
                         if (xmlchildNode.Name.Equals(enBillList.ItemGroupLineRet.ToString()))
                         {
-                            // This counter restarts at zero for every ItemGroupLineRet. Lines of a
-                            // second group are written from slot zero of the GroupLine arrays,
-                            // into the same slots used by the first group.
-                            IgrpLineitemCounter = 0;
+                            // The group line counter is reset once per bill, so lines of a second
+                            // group follow the lines of the first group in the GroupLine arrays.
                             foreach (XmlNode xmlgchildIgrpQ in xmlchildNode.ChildNodes)
                             {
 
@@ -414,13 +416,13 @@ int intExpIndex, intItemIndex, intGroupIndex;
                                         if (xmlIgrpCore.Name.Equals(enBillList.Desc.ToString()))
                                             oBillList.GroupLineDesc[IgrpLineitemCounter] = xmlIgrpCore.InnerText;
                                         if (xmlIgrpCore.Name.Equals(enBillList.Quantity.ToString()))
-                                            oBillList.GroupLineQuantity[IgrpLineitemCounter] = System.Convert.ToDecimal (xmlIgrpCore.InnerText);
+                                            oBillList.GroupLineQuantity[IgrpLineitemCounter] = System.Convert.ToDecimal (xmlIgrpCore.InnerText, CultureInfo.InvariantCulture);
                                         if (xmlIgrpCore.Name.Equals(enBillList.UnitOfMeasure.ToString()))
                                             oBillList.GroupLineUOM[IgrpLineitemCounter] = xmlIgrpCore.InnerText;
                                         if (xmlIgrpCore.Name.Equals(enBillList.Cost.ToString()))
-                                            oBillList.GroupLineCost[IgrpLineitemCounter] = System.Convert.ToDecimal (xmlIgrpCore.InnerText);
+                                            oBillList.GroupLineCost[IgrpLineitemCounter] = System.Convert.ToDecimal (xmlIgrpCore.InnerText, CultureInfo.InvariantCulture);
                                         if (xmlIgrpCore.Name.Equals(enBillList.Amount.ToString()))
-                                            oBillList.GroupLineAmount[IgrpLineitemCounter] = System.Convert.ToDecimal(xmlIgrpCore.InnerText);
+                                            oBillList.GroupLineAmount[IgrpLineitemCounter] = System.Convert.ToDecimal(xmlIgrpCore.InnerText, CultureInfo.InvariantCulture);
                                         if (xmlIgrpCore.Name.Equals(enBillList.CustomerRef.ToString()))
                                         {
                                             foreach (XmlNode xmlgchildIgrpQ1 in xmlIgrpCore.ChildNodes)
