@@ -65,13 +65,16 @@ namespace Streams
                         int ItemCounter = 0;
                         int GroupCounter = 0;
                         int GroupLineCounter = 0;
+                        int GroupItemCounter = 0;
 
 
 
                         QBBillLst = new BillList();
+                        int GroupLineSize = Math.Max(parentNode.ChildNodes.Count, parentNode.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count);
                         // Every expense, item and group line is a direct child of the bill
                         // element, so the bill's child count is an upper bound on the number of
-                        // lines of any one kind. For example, a bill with 12 children, 3 of them
+                        // lines of any one kind; item lines nested in groups are counted
+                        // separately for the GroupLine arrays. For example, a bill with 12 children, 3 of them
                         // expense lines, fills indexes 0 to 2 of the expense arrays and leaves the
                         // rest null.
                         QBBillLst.TxnLineID = new string[parentNode.ChildNodes.Count];
@@ -86,17 +89,17 @@ namespace Streams
                         QBBillLst.ItemRefFullName = new string[parentNode.ChildNodes.Count];
                         QBBillLst.Desc = new string[parentNode.ChildNodes.Count];
                         QBBillLst.Cost = new decimal?[parentNode.ChildNodes.Count];
-                        QBBillLst.GroupLineAmount = new decimal?[parentNode.ChildNodes.Count];
-                        QBBillLst.GroupLineBillableStatus = new string[parentNode.ChildNodes.Count];
-                        QBBillLst.GroupLineClassRefFullName = new string[parentNode.ChildNodes.Count];
-                        QBBillLst.GroupLineCost = new decimal?[parentNode.ChildNodes.Count];
-                        QBBillLst.GroupLineCustomerRefFullName = new string[parentNode.ChildNodes.Count];
-                        QBBillLst.GroupLineDesc = new string[parentNode.ChildNodes.Count];
-                        QBBillLst.GroupLineItemRefFullName = new string[parentNode.ChildNodes.Count];
-                        QBBillLst.GroupLineQuantity = new decimal?[parentNode.ChildNodes.Count];
-                        QBBillLst.GroupLineSalesTaxFullName = new string[parentNode.ChildNodes.Count];
-                        QBBillLst.GroupLineTxnLineID = new string[parentNode.ChildNodes.Count];
-                        QBBillLst.GroupLineUOM = new string[parentNode.ChildNodes.Count];
+                        QBBillLst.GroupLineAmount = new decimal?[GroupLineSize];
+                        QBBillLst.GroupLineBillableStatus = new string[GroupLineSize];
+                        QBBillLst.GroupLineClassRefFullName = new string[GroupLineSize];
+                        QBBillLst.GroupLineCost = new decimal?[GroupLineSize];
+                        QBBillLst.GroupLineCustomerRefFullName = new string[GroupLineSize];
+                        QBBillLst.GroupLineDesc = new string[GroupLineSize];
+                        QBBillLst.GroupLineItemRefFullName = new string[GroupLineSize];
+                        QBBillLst.GroupLineQuantity = new decimal?[GroupLineSize];
+                        QBBillLst.GroupLineSalesTaxFullName = new string[GroupLineSize];
+                        QBBillLst.GroupLineTxnLineID = new string[GroupLineSize];
+                        QBBillLst.GroupLineUOM = new string[GroupLineSize];
                         QBBillLst.GroupTxnLineID = new string[parentNode.ChildNodes.Count];
                         QBBillLst.ItemAmount = new decimal?[parentNode.ChildNodes.Count];
                         QBBillLst.ItemBillableStatus = new string[parentNode.ChildNodes.Count];
@@ -180,10 +183,10 @@ namespace Streams
                             }
                             if (childNode.Name.Equals(QBBillList.AmountDue.ToString()))
                             {
-                                // Decimal fields are converted with the current culture and are
+                                // Decimal fields are converted with the invariant culture and are
                                 // not wrapped in a try block. Text that cannot be parsed throws
                                 // out of the method part way through the bills.
-                                QBBillLst.AmountDue = System.Convert.ToDecimal(childNode.InnerText);
+                                QBBillLst.AmountDue = System.Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBBillList.CurrencyRef.ToString()))
                             {
@@ -199,12 +202,12 @@ namespace Streams
 
                             if (childNode.Name.Equals(QBBillList.ExchangeRate.ToString()))
                             {
-                                QBBillLst.ExchangeRate = System.Convert.ToDecimal(childNode.InnerText);
+                                QBBillLst.ExchangeRate = System.Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (childNode.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                QBBillLst.AmountDueInHomecurrency = System.Convert.ToDecimal(childNode.InnerText);
+                                QBBillLst.AmountDueInHomecurrency = System.Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBBillList.RefNumber.ToString()))
                             {
@@ -260,7 +263,7 @@ namespace Streams
 
                             if (childNode.Name.Equals(QBBillList.OpenAmount.ToString()))
                             {
-                                QBBillLst.OpenAmount = System.Convert.ToDecimal(childNode.InnerText);
+                                QBBillLst.OpenAmount = System.Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             //Expense Section
@@ -298,7 +301,7 @@ namespace Streams
 
                                     if (childNodeinvoic.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        QBBillLst.ExpAmount[ItemCounter] = System.Convert.ToDecimal(childNodeinvoic.InnerText);
+                                        QBBillLst.ExpAmount[ItemCounter] = System.Convert.ToDecimal(childNodeinvoic.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     if (childNodeinvoic.Name.Equals(QBBillList.Memo.ToString()))
@@ -389,7 +392,7 @@ namespace Streams
 
                                     if (childNodeinvoic.Name.Equals(QBBillList.Quantity.ToString()))
                                     {
-                                        QBBillLst.Quantity[GroupCounter] = System.Convert.ToDecimal(childNodeinvoic.InnerText);
+                                        QBBillLst.Quantity[GroupCounter] = System.Convert.ToDecimal(childNodeinvoic.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     if (childNodeinvoic.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
@@ -399,11 +402,11 @@ namespace Streams
 
                                     if (childNodeinvoic.Name.Equals(QBBillList.Cost.ToString()))
                                     {
-                                        QBBillLst.Cost[GroupCounter] = System.Convert.ToDecimal(childNodeinvoic.InnerText);
+                                        QBBillLst.Cost[GroupCounter] = System.Convert.ToDecimal(childNodeinvoic.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childNodeinvoic.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        QBBillLst.ItemAmount[GroupCounter] = System.Convert.ToDecimal(childNodeinvoic.InnerText);
+                                        QBBillLst.ItemAmount[GroupCounter] = System.Convert.ToDecimal(childNodeinvoic.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     if (childNodeinvoic.Name.Equals(QBBillList.CustomerRef.ToString()))
@@ -455,9 +458,9 @@ namespace Streams
                             if (childNode.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
                                 // ItemCounter1 indexes the item lines nested inside this one
-                                // group. It starts again at zero for each group, so the GroupLine
-                                // arrays hold the lines of the group processed most recently.
-                                int ItemCounter1 = 0;
+                                // group. It carries on after the lines of earlier groups on this
+                                // bill, so the GroupLine arrays hold the nested lines of every group.
+                                int ItemCounter1 = GroupItemCounter;
                                 foreach (XmlNode childNodeinvoic in childNode.ChildNodes)
                                 {
                                     if (childNodeinvoic.Name.Equals(QBBillList.TxnLineID.ToString()))
@@ -517,7 +520,7 @@ namespace Streams
 
                                             if (childNodeinvoic1.Name.Equals(QBBillList.Quantity.ToString()))
                                             {
-                                                QBBillLst.GroupLineQuantity[ItemCounter1] = System.Convert.ToDecimal(childNodeinvoic1.InnerText);
+                                                QBBillLst.GroupLineQuantity[ItemCounter1] = System.Convert.ToDecimal(childNodeinvoic1.InnerText, CultureInfo.InvariantCulture);
                                             }
 
                                             if (childNodeinvoic1.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
@@ -527,12 +530,12 @@ namespace Streams
 
                                             if (childNodeinvoic1.Name.Equals(QBBillList.Cost.ToString()))
                                             {
-                                                QBBillLst.GroupLineCost[ItemCounter1] = System.Convert.ToDecimal(childNodeinvoic1.InnerText);
+                                                QBBillLst.GroupLineCost[ItemCounter1] = System.Convert.ToDecimal(childNodeinvoic1.InnerText, CultureInfo.InvariantCulture);
                                             }
 
                                             if (childNodeinvoic1.Name.Equals(QBBillList.Amount.ToString()))
                                             {
-                                                QBBillLst.GroupLineAmount[ItemCounter1] = System.Convert.ToDecimal(childNodeinvoic1.InnerText);
+                                                QBBillLst.GroupLineAmount[ItemCounter1] = System.Convert.ToDecimal(childNodeinvoic1.InnerText, CultureInfo.InvariantCulture);
                                             }
 
                                             if (childNodeinvoic1.Name.Equals(QBBillList.CustomerRef.ToString()))
@@ -582,6 +585,7 @@ namespace Streams
                                 }
                                 // The counter moves on once per group line element, after all its
                                 // nested item lines have been read.
+                                GroupItemCounter = ItemCounter1;
                                 GroupLineCounter = GroupLineCounter + 1;
                             }
                         }
