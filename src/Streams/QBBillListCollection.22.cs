@@ -57,11 +57,16 @@ namespace Streams
                         int intExpCounter = 0;
                         int intItemCounter = 0;
                         int intGroupCounter = 0;
+                        // Next free slot for item lines nested in groups, shared by all groups of
+                        // this bill so that later groups do not overwrite earlier ones.
+                        int _GroupCounter = 0;
+                        int intGroupLineCount = Math.Max(BillNodes.ChildNodes.Count, BillNodes.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count);
 
                         BillListObj = new BillList();
                         // Every line array is sized to the bill's total number of child nodes. A
-                        // bill cannot have more lines of one kind than it has children, so the
-                        // counters stay in range. Slots past the last line read stay null.
+                        // bill cannot have more direct lines of one kind than it has children, so the
+                        // counters stay in range. Nested group lines use arrays sized to fit them
+                        // all. Slots past the last line read stay null.
                         // Example: a bill with 12 children and 3 expense lines gives 12-slot
                         // arrays where only expense slots 0 to 2 are set.
                         BillListObj.TxnLineID = new string[BillNodes.ChildNodes.Count];
@@ -78,17 +83,17 @@ namespace Streams
                         BillListObj.Desc = new string[BillNodes.ChildNodes.Count];
                         BillListObj.Cost = new decimal?[BillNodes.ChildNodes.Count];
                         //ItemGroup
-                        BillListObj.GroupLineAmount = new decimal?[BillNodes.ChildNodes.Count];
-                        BillListObj.GroupLineBillableStatus = new string[BillNodes.ChildNodes.Count];
-                        BillListObj.GroupLineClassRefFullName = new string[BillNodes.ChildNodes.Count];
-                        BillListObj.GroupLineCost = new decimal?[BillNodes.ChildNodes.Count];
-                        BillListObj.GroupLineCustomerRefFullName = new string[BillNodes.ChildNodes.Count];
-                        BillListObj.GroupLineDesc = new string[BillNodes.ChildNodes.Count];
-                        BillListObj.GroupLineItemRefFullName = new string[BillNodes.ChildNodes.Count];
-                        BillListObj.GroupLineQuantity = new decimal?[BillNodes.ChildNodes.Count];
-                        BillListObj.GroupLineSalesTaxFullName = new string[BillNodes.ChildNodes.Count];
-                        BillListObj.GroupLineTxnLineID = new string[BillNodes.ChildNodes.Count];
-                        BillListObj.GroupLineUOM = new string[BillNodes.ChildNodes.Count];
+                        BillListObj.GroupLineAmount = new decimal?[intGroupLineCount];
+                        BillListObj.GroupLineBillableStatus = new string[intGroupLineCount];
+                        BillListObj.GroupLineClassRefFullName = new string[intGroupLineCount];
+                        BillListObj.GroupLineCost = new decimal?[intGroupLineCount];
+                        BillListObj.GroupLineCustomerRefFullName = new string[intGroupLineCount];
+                        BillListObj.GroupLineDesc = new string[intGroupLineCount];
+                        BillListObj.GroupLineItemRefFullName = new string[intGroupLineCount];
+                        BillListObj.GroupLineQuantity = new decimal?[intGroupLineCount];
+                        BillListObj.GroupLineSalesTaxFullName = new string[intGroupLineCount];
+                        BillListObj.GroupLineTxnLineID = new string[intGroupLineCount];
+                        BillListObj.GroupLineUOM = new string[intGroupLineCount];
                         BillListObj.GroupTxnLineID = new string[BillNodes.ChildNodes.Count];
                         BillListObj.ItemAmount = new decimal?[BillNodes.ChildNodes.Count];
                         BillListObj.ItemBillableStatus = new string[BillNodes.ChildNodes.Count];
@@ -182,10 +187,10 @@ namespace Streams
                             if (BillandNodes.Name.Equals(QBBillList.AmountDue.ToString()))
                             {
 
-                                // Convert.ToDecimal uses the current culture. A non-numeric value
+                                // Convert.ToDecimal uses the invariant culture. A non-numeric value
                                 // throws here and stops the whole load, because only the date
                                 // fields are wrapped in try/catch.
-                                BillListObj.AmountDue = Convert.ToDecimal(BillandNodes.InnerText);
+                                BillListObj.AmountDue = Convert.ToDecimal(BillandNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillandNodes.Name.Equals(QBBillList.CurrencyRef.ToString()))
                             {
@@ -200,14 +205,14 @@ namespace Streams
                             if (BillandNodes.Name.Equals(QBBillList.ExchangeRate.ToString()))
                             {
 
-                                // Same culture-dependent conversion as the other amounts. A bad
+                                // Same invariant-culture conversion as the other amounts. A bad
                                 // value is not caught.
-                                BillListObj.ExchangeRate = Convert.ToDecimal(BillandNodes.InnerText);
+                                BillListObj.ExchangeRate = Convert.ToDecimal(BillandNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillandNodes.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
 
-                                BillListObj.AmountDueInHomecurrency = Convert.ToDecimal(BillandNodes.InnerText);
+                                BillListObj.AmountDueInHomecurrency = Convert.ToDecimal(BillandNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillandNodes.Name.Equals(QBBillList.RefNumber.ToString()))
                             {
@@ -261,7 +266,7 @@ namespace Streams
                             }
                             if (BillandNodes.Name.Equals(QBBillList.OpenAmount.ToString()))
                             {
-                                BillListObj.OpenAmount =Convert.ToDecimal(BillandNodes.InnerText);
+                                BillListObj.OpenAmount =Convert.ToDecimal(BillandNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             //Expense
                             if (BillandNodes.Name.Equals(QBBillList.ExpenseLineRet.ToString()))
@@ -301,7 +306,7 @@ namespace Streams
                                     // distinct from an amount of zero.
                                     if (ExpNodes.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        BillListObj.ExpAmount[intExpCounter] = Convert.ToDecimal(ExpNodes.InnerText);
+                                        BillListObj.ExpAmount[intExpCounter] = Convert.ToDecimal(ExpNodes.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     if (ExpNodes.Name.Equals(QBBillList.Memo.ToString()))
@@ -393,9 +398,9 @@ namespace Streams
                                     }
                                     if (ItemNodes.Name.Equals(QBBillList.Quantity.ToString()))
                                     {
-                                        // Quantity, Cost and Amount are converted with the current
+                                        // Quantity, Cost and Amount are converted with the invariant
                                         // culture. A bad value throws and ends the load.
-                                        BillListObj.Quantity[intItemCounter] = Convert.ToDecimal(ItemNodes.InnerText);
+                                        BillListObj.Quantity[intItemCounter] = Convert.ToDecimal(ItemNodes.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemNodes.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                     {
@@ -403,11 +408,11 @@ namespace Streams
                                     }
                                     if (ItemNodes.Name.Equals(QBBillList.Cost.ToString()))
                                     {
-                                        BillListObj.Cost[intItemCounter] = Convert.ToDecimal(ItemNodes.InnerText);
+                                        BillListObj.Cost[intItemCounter] = Convert.ToDecimal(ItemNodes.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemNodes.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        BillListObj.ItemAmount[intItemCounter] = Convert.ToDecimal(ItemNodes.InnerText); 
+                                        BillListObj.ItemAmount[intItemCounter] = Convert.ToDecimal(ItemNodes.InnerText, CultureInfo.InvariantCulture); 
                                     }
                                      if (ItemNodes.Name.Equals(QBBillList.CustomerRef.ToString()))
                                     {
@@ -459,10 +464,8 @@ namespace Streams
                             if (BillandNodes.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
                                 
-                                // Counts the item lines nested inside this one group, starting
-                                // again at 0 for each group. The group's own header values use
-                                // intGroupCounter instead.
-                                int _GroupCounter = 0;
+                                // Nested item lines use _GroupCounter, which continues across
+                                // groups. The group's own header values use intGroupCounter instead.
                                 foreach (XmlNode ItemGroupNodes in BillandNodes.ChildNodes)
                                 {
                                     if (ItemGroupNodes.Name.Equals(QBBillList.TxnLineID.ToString()))
@@ -527,9 +530,9 @@ namespace Streams
                                             if (ItemGroupIDNodes.Name.Equals(QBBillList.Quantity.ToString()))
                                             {
                                                 // Nested quantities, costs and amounts go through
-                                                // the same culture-dependent conversion, and they
+                                                // the same invariant-culture conversion, and they
                                                 // are not caught either.
-                                                BillListObj.GroupLineQuantity[_GroupCounter] = Convert.ToDecimal(ItemGroupIDNodes.InnerText);
+                                                BillListObj.GroupLineQuantity[_GroupCounter] = Convert.ToDecimal(ItemGroupIDNodes.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ItemGroupIDNodes.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                             {
@@ -537,11 +540,11 @@ namespace Streams
                                             }
                                             if (ItemGroupIDNodes.Name.Equals(QBBillList.Cost.ToString()))
                                             {
-                                                BillListObj.GroupLineCost[_GroupCounter] = Convert.ToDecimal(ItemGroupIDNodes.InnerText);
+                                                BillListObj.GroupLineCost[_GroupCounter] = Convert.ToDecimal(ItemGroupIDNodes.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ItemGroupIDNodes.Name.Equals(QBBillList.Amount.ToString()))
                                             {
-                                                BillListObj.GroupLineAmount[_GroupCounter] = Convert.ToDecimal(ItemGroupIDNodes.InnerText);
+                                                BillListObj.GroupLineAmount[_GroupCounter] = Convert.ToDecimal(ItemGroupIDNodes.InnerText, CultureInfo.InvariantCulture);
                                             }
                                              if (ItemGroupIDNodes.Name.Equals(QBBillList.CustomerRef.ToString()))
                                             {
@@ -583,8 +586,8 @@ namespace Streams
                                             }
 
                                         }
-                                        // Advances once per nested item line within the current
-                                        // group.
+                                        // Advances once per nested item line across all groups of
+                                        // the bill.
                                         _GroupCounter++;
                                     }
 
