@@ -52,18 +52,22 @@ namespace Streams
                     if (bkWorker.CancellationPending)
                         return null;
                     #region Initialize Counters for Bill Notes
-                    // These three counters are separate, one each for expense lines, item lines
-                    // and item-group lines, and each restarts at zero for every bill.
+                    // These counters are separate, one each for expense lines, item lines,
+                    // item-group lines and the item lines nested in groups, and each restarts at
+                    // zero for every bill.
                     int index = 0;
                     int index1 = 0;
                     int index2 = 0;
+                    int index3 = 0;
                     #endregion
 
                     #region Initialize the BillList node
                     BillListRel = new BillList();
-                    // Every per-line array is sized to the number of direct children of BillRet.
+                    int groupLineSize = Math.Max(BillNode.ChildNodes.Count, ((XmlElement)BillNode).GetElementsByTagName(BriveVel.QBBillList.ItemLineRet.ToString()).Count);
+                    // Every per-line array is sized to at least the number of direct children of BillRet.
                     // Each expense, item or group line is one such child, so a counter never
-                    // exceeds this size. For example, a bill with 9 child elements, 3 of them
+                    // exceeds this size. The arrays for lines nested inside groups also cover every
+                    // nested item line. For example, a bill with 9 child elements, 3 of them
                     // ExpenseLineRet, gets 9 slots and uses slots 0 to 2. Unused slots stay null.
                     BillListRel.TxnLineID = new string[BillNode.ChildNodes.Count];
                     BillListRel.AccountRefFullName = new string[BillNode.ChildNodes.Count];
@@ -77,17 +81,17 @@ namespace Streams
                     BillListRel.ItemRefFullName = new string[BillNode.ChildNodes.Count];
                     BillListRel.Desc = new string[BillNode.ChildNodes.Count];
                     BillListRel.Cost = new decimal?[BillNode.ChildNodes.Count];
-                    BillListRel.GroupLineAmount = new decimal?[BillNode.ChildNodes.Count];
-                    BillListRel.GroupLineBillableStatus = new string[BillNode.ChildNodes.Count];
-                    BillListRel.GroupLineClassRefFullName = new string[BillNode.ChildNodes.Count];
-                    BillListRel.GroupLineCost = new decimal?[BillNode.ChildNodes.Count];
-                    BillListRel.GroupLineCustomerRefFullName = new string[BillNode.ChildNodes.Count];
-                    BillListRel.GroupLineDesc = new string[BillNode.ChildNodes.Count];
-                    BillListRel.GroupLineItemRefFullName = new string[BillNode.ChildNodes.Count];
-                    BillListRel.GroupLineQuantity = new decimal?[BillNode.ChildNodes.Count];
-                    BillListRel.GroupLineSalesTaxFullName = new string[BillNode.ChildNodes.Count];
-                    BillListRel.GroupLineTxnLineID = new string[BillNode.ChildNodes.Count];
-                    BillListRel.GroupLineUOM = new string[BillNode.ChildNodes.Count];
+                    BillListRel.GroupLineAmount = new decimal?[groupLineSize];
+                    BillListRel.GroupLineBillableStatus = new string[groupLineSize];
+                    BillListRel.GroupLineClassRefFullName = new string[groupLineSize];
+                    BillListRel.GroupLineCost = new decimal?[groupLineSize];
+                    BillListRel.GroupLineCustomerRefFullName = new string[groupLineSize];
+                    BillListRel.GroupLineDesc = new string[groupLineSize];
+                    BillListRel.GroupLineItemRefFullName = new string[groupLineSize];
+                    BillListRel.GroupLineQuantity = new decimal?[groupLineSize];
+                    BillListRel.GroupLineSalesTaxFullName = new string[groupLineSize];
+                    BillListRel.GroupLineTxnLineID = new string[groupLineSize];
+                    BillListRel.GroupLineUOM = new string[groupLineSize];
                     BillListRel.GroupTxnLineID = new string[BillNode.ChildNodes.Count];
                     BillListRel.ItemAmount = new decimal?[BillNode.ChildNodes.Count];
                     BillListRel.ItemBillableStatus = new string[BillNode.ChildNodes.Count];
@@ -179,7 +183,7 @@ namespace Streams
                             // Unlike dates, numeric fields are not guarded. Text that
                             // Convert.ToDecimal cannot parse throws out of this method and ends
                             // the whole load.
-                            BillListRel.AmountDue = Convert.ToDecimal(BillChildNode.InnerText);
+                            BillListRel.AmountDue = Convert.ToDecimal(BillChildNode.InnerText, CultureInfo.InvariantCulture);
                         }
                         if (BillChildNode.Name.Equals(BriveVel.QBBillList.CurrencyRef.ToString()))
                         {
@@ -193,11 +197,11 @@ namespace Streams
                         }
                         if (BillChildNode.Name.Equals(BriveVel.QBBillList.ExchangeRate.ToString()))
                         {
-                            BillListRel.ExchangeRate = Convert.ToDecimal(BillChildNode.InnerText);
+                            BillListRel.ExchangeRate = Convert.ToDecimal(BillChildNode.InnerText, CultureInfo.InvariantCulture);
                         }
                         if (BillChildNode.Name.Equals(BriveVel.QBBillList.AmountDueInHomeCurrency.ToString()))
                         {
-                            BillListRel.AmountDueInHomecurrency= Convert.ToDecimal(BillChildNode.InnerText);
+                            BillListRel.AmountDueInHomecurrency= Convert.ToDecimal(BillChildNode.InnerText, CultureInfo.InvariantCulture);
                         }
                         if (BillChildNode.Name.Equals(BriveVel.QBBillList.RefNumber.ToString()))
                         {
@@ -251,7 +255,7 @@ namespace Streams
                         }
                         if (BillChildNode.Name.Equals(BriveVel.QBBillList.OpenAmount.ToString()))
                         {
-                            BillListRel.OpenAmount = Convert.ToDecimal(BillChildNode.InnerText);
+                            BillListRel.OpenAmount = Convert.ToDecimal(BillChildNode.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         #region Get Expense Lines
@@ -288,7 +292,7 @@ namespace Streams
                                 }
                                 if (ExpenseLineChild.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                 {
-                                    BillListRel.ExpAmount[index] = Convert.ToDecimal(ExpenseLineChild.InnerText);
+                                    BillListRel.ExpAmount[index] = Convert.ToDecimal(ExpenseLineChild.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (ExpenseLineChild.Name.Equals(BriveVel.QBBillList.Memo.ToString()))
                                 {
@@ -371,7 +375,7 @@ namespace Streams
                                 }
                                 if (ItemLineChild.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
                                 {
-                                    BillListRel.Quantity[index1] = Convert.ToDecimal(ItemLineChild.InnerText);
+                                    BillListRel.Quantity[index1] = Convert.ToDecimal(ItemLineChild.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (ItemLineChild.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                 {
@@ -379,11 +383,11 @@ namespace Streams
                                 }
                                 if (ItemLineChild.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                 {
-                                    BillListRel.Cost[index1] = Convert.ToDecimal(ItemLineChild.InnerText);
+                                    BillListRel.Cost[index1] = Convert.ToDecimal(ItemLineChild.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (ItemLineChild.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                 {
-                                    BillListRel.ItemAmount[index1] = Convert.ToDecimal(ItemLineChild.InnerText);
+                                    BillListRel.ItemAmount[index1] = Convert.ToDecimal(ItemLineChild.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (ItemLineChild.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                 {
@@ -430,10 +434,8 @@ namespace Streams
                         #region Get ItemGroup Lines
                         if (BillChildNode.Name.Equals(BriveVel.QBBillList.ItemGroupLineRet.ToString()))
                         {
-                            // This counter restarts at zero for each item group, so the GroupLine
-                            // arrays are indexed by a line's position inside its own group,
-                            // starting again from 0 for every group.
-                            int index3 = 0;
+                            // index3 runs on across the bill's item groups, so a later group's
+                            // nested lines follow those of earlier groups in the GroupLine arrays.
                             foreach (XmlNode ItemGroupLineChild in BillChildNode.ChildNodes)
                             {
                                 if (ItemGroupLineChild.Name.Equals(BriveVel.QBBillList.TxnLineID.ToString()))
@@ -496,7 +498,7 @@ namespace Streams
                                         }
                                         if (BillLineChild.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
                                         {
-                                            BillListRel.GroupLineQuantity[index3] = Convert.ToDecimal(BillLineChild.InnerText);
+                                            BillListRel.GroupLineQuantity[index3] = Convert.ToDecimal(BillLineChild.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (BillLineChild.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                         {
@@ -504,11 +506,11 @@ namespace Streams
                                         }
                                         if (BillLineChild.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                         {
-                                            BillListRel.GroupLineCost[index3]= Convert.ToDecimal(BillLineChild.InnerText);
+                                            BillListRel.GroupLineCost[index3]= Convert.ToDecimal(BillLineChild.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (BillLineChild.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                         {
-                                            BillListRel.GroupLineAmount[index3]= Convert.ToDecimal(BillLineChild.InnerText);
+                                            BillListRel.GroupLineAmount[index3]= Convert.ToDecimal(BillLineChild.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (BillLineChild.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                         {
@@ -547,7 +549,7 @@ namespace Streams
                                         }
                                     }
                                     // Moves to the next slot for the next item line nested inside
-                                    // the current group.
+                                    // a group of this bill.
                                     index3++;
                                 }
                                 #endregion
