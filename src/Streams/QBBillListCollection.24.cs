@@ -64,13 +64,15 @@ namespace Streams
                         // first item line both go to slot 0 of their own arrays. Within one kind,
                         // the same index links the entries across all of that kind's parallel
                         // arrays.
-                        int iExpLine = 0; int iItemLine = 0;  int iItemGroupLine = 0;
+                        int iExpLine = 0; int iItemLine = 0;  int iItemGroupLine = 0; int iCounter = 0;
+                        int iGroupLineCount = Math.Max(itemNode.ChildNodes.Count, itemNode.SelectNodes(BriveVel.QBBillList.ItemGroupLineRet.ToString() + "/" + BriveVel.QBBillList.ItemLineRet.ToString()).Count);
                         _billList = new BillList();
                         // Every per-line array is sized to the number of child elements of the
                         // bill node, not to the number of lines. Each expense, item or group line
-                        // is itself one child, so no line index can pass the array end. Slots for
-                        // kinds of line the bill does not have stay null, which is why the element
-                        // types are nullable.
+                        // is itself one child, so no line index can pass the array end. The
+                        // GroupLine arrays are sized to at least the number of item lines nested in
+                        // the bill's group lines. Slots for kinds of line the bill does not have
+                        // stay null, which is why the element types are nullable.
                         _billList.TxnLineID = new string[itemNode.ChildNodes.Count];
                         _billList.AccountRefFullName = new string[itemNode.ChildNodes.Count];
                         _billList.ExpAmount = new decimal?[itemNode.ChildNodes.Count];
@@ -84,17 +86,17 @@ namespace Streams
                         _billList.ItemRefFullName = new string[itemNode.ChildNodes.Count];
                         _billList.Desc = new string[itemNode.ChildNodes.Count];
                         _billList.Cost = new decimal?[itemNode.ChildNodes.Count];
-                        _billList.GroupLineAmount = new decimal?[itemNode.ChildNodes.Count];
-                        _billList.GroupLineBillableStatus = new string[itemNode.ChildNodes.Count];
-                        _billList.GroupLineClassRefFullName = new string[itemNode.ChildNodes.Count];
-                        _billList.GroupLineCost = new decimal?[itemNode.ChildNodes.Count];
-                        _billList.GroupLineCustomerRefFullName = new string[itemNode.ChildNodes.Count];
-                        _billList.GroupLineDesc = new string[itemNode.ChildNodes.Count];
-                        _billList.GroupLineItemRefFullName = new string[itemNode.ChildNodes.Count];
-                        _billList.GroupLineQuantity = new decimal?[itemNode.ChildNodes.Count];
-                        _billList.GroupLineSalesTaxFullName = new string[itemNode.ChildNodes.Count];
-                        _billList.GroupLineTxnLineID = new string[itemNode.ChildNodes.Count];
-                        _billList.GroupLineUOM = new string[itemNode.ChildNodes.Count];
+                        _billList.GroupLineAmount = new decimal?[iGroupLineCount];
+                        _billList.GroupLineBillableStatus = new string[iGroupLineCount];
+                        _billList.GroupLineClassRefFullName = new string[iGroupLineCount];
+                        _billList.GroupLineCost = new decimal?[iGroupLineCount];
+                        _billList.GroupLineCustomerRefFullName = new string[iGroupLineCount];
+                        _billList.GroupLineDesc = new string[iGroupLineCount];
+                        _billList.GroupLineItemRefFullName = new string[iGroupLineCount];
+                        _billList.GroupLineQuantity = new decimal?[iGroupLineCount];
+                        _billList.GroupLineSalesTaxFullName = new string[iGroupLineCount];
+                        _billList.GroupLineTxnLineID = new string[iGroupLineCount];
+                        _billList.GroupLineUOM = new string[iGroupLineCount];
                         _billList.GroupTxnLineID = new string[itemNode.ChildNodes.Count];
  
                         _billList.ItemAmount = new decimal?[itemNode.ChildNodes.Count];
@@ -201,10 +203,10 @@ namespace Streams
                             }
                             if (childNode.Name.Equals(BriveVel.QBBillList.AmountDue.ToString()))
                             {
-                                // Convert.ToDecimal parses using the current culture and throws on
+                                // Convert.ToDecimal parses using the invariant culture and throws on
                                 // text that is not numeric. Nothing here catches that error, so it
                                 // ends the whole load.
-                                _billList.AmountDue = Convert.ToDecimal(childNode.InnerText);
+                                _billList.AmountDue = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(BriveVel.QBBillList.CurrencyRef.ToString()))
                             {
@@ -220,11 +222,11 @@ namespace Streams
                             {
                                 // A non-numeric exchange rate throws in the same way and is not
                                 // caught.
-                                _billList.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                _billList.ExchangeRate = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(BriveVel.QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                _billList.AmountDueInHomecurrency = Convert.ToDecimal(childNode.InnerText);
+                                _billList.AmountDueInHomecurrency = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(BriveVel.QBBillList.RefNumber.ToString()))
                             {
@@ -278,7 +280,7 @@ namespace Streams
                             if (childNode.Name.Equals(BriveVel.QBBillList.OpenAmount.ToString()))
                             {
                                 // A non-numeric open amount throws in the same way.
-                                _billList.OpenAmount = Convert.ToDecimal(childNode.InnerText);
+                                _billList.OpenAmount = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             // An expense line fills slot iExpLine of every Exp array and of
                             // TxnLineID and AccountRefFullName.
@@ -318,7 +320,7 @@ namespace Streams
                                     {
                                         // A non-numeric line amount throws and stops the whole
                                         // load, not only this line.
-                                        _billList.ExpAmount[iExpLine] = Convert.ToDecimal(grandChildNode.InnerText);
+                                        _billList.ExpAmount[iExpLine] = Convert.ToDecimal(grandChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (grandChildNode.Name.Equals(BriveVel.QBBillList.Memo.ToString()))
                                     {
@@ -405,7 +407,7 @@ namespace Streams
                                     if (grandChildNode.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
                                     {
                                         // A non-numeric quantity throws and stops the whole load.
-                                        _billList.Quantity[iItemLine] = Convert.ToDecimal(grandChildNode.InnerText);
+                                        _billList.Quantity[iItemLine] = Convert.ToDecimal(grandChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (grandChildNode.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                     {
@@ -413,11 +415,11 @@ namespace Streams
                                     }
                                     if (grandChildNode.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                     {
-                                        _billList.Cost[iItemLine] = Convert.ToDecimal(grandChildNode.InnerText);
+                                        _billList.Cost[iItemLine] = Convert.ToDecimal(grandChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (grandChildNode.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                     {
-                                        _billList.ItemAmount[iItemLine] = Convert.ToDecimal(grandChildNode.InnerText);
+                                        _billList.ItemAmount[iItemLine] = Convert.ToDecimal(grandChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (grandChildNode.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                     {
@@ -462,11 +464,10 @@ namespace Streams
                             // group's nested item lines go into the GroupLine arrays.
                             if (childNode.Name.Equals(BriveVel.QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // This counter runs over the item lines nested inside this one
-                                // group line and restarts at 0 for each group line. The GroupLine
-                                // arrays are indexed by it, while GroupTxnLineID and
+                                // The iCounter counter runs over the item lines nested inside all
+                                // group lines of this bill and does not restart for each group line.
+                                // The GroupLine arrays are indexed by it, while GroupTxnLineID and
                                 // ItemGroupRefFullName are indexed by iItemGroupLine.
-                                int iCounter = 0;
                                 foreach (XmlNode grandChildNode in childNode.ChildNodes)
                                 {
                                     if (grandChildNode.Name.Equals(BriveVel.QBBillList.TxnLineID.ToString()))
@@ -534,7 +535,7 @@ namespace Streams
                                             {
                                                 // A non-numeric nested quantity throws and stops the
                                                 // whole load.
-                                                _billList.GroupLineQuantity[iCounter] = Convert.ToDecimal(grandChildNodeItemLineRet.InnerText);
+                                                _billList.GroupLineQuantity[iCounter] = Convert.ToDecimal(grandChildNodeItemLineRet.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (grandChildNodeItemLineRet.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                             {
@@ -542,11 +543,11 @@ namespace Streams
                                             }
                                             if (grandChildNodeItemLineRet.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                             {
-                                                _billList.GroupLineCost[iCounter] = Convert.ToDecimal(grandChildNodeItemLineRet.InnerText);
+                                                _billList.GroupLineCost[iCounter] = Convert.ToDecimal(grandChildNodeItemLineRet.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (grandChildNodeItemLineRet.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                             {
-                                                _billList.GroupLineAmount[iCounter] = Convert.ToDecimal(grandChildNodeItemLineRet.InnerText);
+                                                _billList.GroupLineAmount[iCounter] = Convert.ToDecimal(grandChildNodeItemLineRet.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (grandChildNodeItemLineRet.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                             {
