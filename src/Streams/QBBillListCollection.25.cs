@@ -80,13 +80,16 @@ namespace Streams
                             int countLoop = 0;
                             int countItem = 0;
                             int countGroup = 0;
+                            int countGroupLine = 0;
 
                             newBillList = new BillList();
-                            // Every per-line array is sized to the number of direct children of
-                            // the bill element, not to the number of lines of each kind. Since
-                            // each expense, item or group line is itself one child of the bill, no
-                            // line counter can pass that size, so these arrays never need to grow;
-                            // the unused tail entries stay null.
+                            // Every per-line array is sized to at least the number of direct
+                            // children of the bill element, not to the number of lines of each
+                            // kind. Since each expense, item or group line is itself one child of
+                            // the bill, none of their counters can pass that size, and the
+                            // GroupLine arrays also fit every item line nested in the bill's
+                            // groups, so these arrays never need to grow; the unused tail entries
+                            // stay null.
                             newBillList.TxnLineID = new string[node.ChildNodes.Count];
                             newBillList.AccountRefFullName = new string[node.ChildNodes.Count];
                             newBillList.ExpAmount = new decimal?[node.ChildNodes.Count];
@@ -99,17 +102,18 @@ namespace Streams
                             newBillList.ItemRefFullName = new string[node.ChildNodes.Count];
                             newBillList.Desc = new string[node.ChildNodes.Count];
                             newBillList.Cost = new decimal?[node.ChildNodes.Count];
-                            newBillList.GroupLineAmount = new decimal?[node.ChildNodes.Count];
-                            newBillList.GroupLineBillableStatus = new string[node.ChildNodes.Count];
-                            newBillList.GroupLineClassRefFullName = new string[node.ChildNodes.Count];
-                            newBillList.GroupLineCost = new decimal?[node.ChildNodes.Count];
-                            newBillList.GroupLineCustomerRefFullName = new string[node.ChildNodes.Count];
-                            newBillList.GroupLineDesc = new string[node.ChildNodes.Count];
-                            newBillList.GroupLineItemRefFullName = new string[node.ChildNodes.Count];
-                            newBillList.GroupLineQuantity = new decimal?[node.ChildNodes.Count];
-                            newBillList.GroupLineSalesTaxFullName = new string[node.ChildNodes.Count];
-                            newBillList.GroupLineTxnLineID = new string[node.ChildNodes.Count];
-                            newBillList.GroupLineUOM = new string[node.ChildNodes.Count];
+                            int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(BriveVel.QBBillList.ItemGroupLineRet.ToString() + "/" + BriveVel.QBBillList.ItemLineRet.ToString()).Count);
+                            newBillList.GroupLineAmount = new decimal?[groupLineSize];
+                            newBillList.GroupLineBillableStatus = new string[groupLineSize];
+                            newBillList.GroupLineClassRefFullName = new string[groupLineSize];
+                            newBillList.GroupLineCost = new decimal?[groupLineSize];
+                            newBillList.GroupLineCustomerRefFullName = new string[groupLineSize];
+                            newBillList.GroupLineDesc = new string[groupLineSize];
+                            newBillList.GroupLineItemRefFullName = new string[groupLineSize];
+                            newBillList.GroupLineQuantity = new decimal?[groupLineSize];
+                            newBillList.GroupLineSalesTaxFullName = new string[groupLineSize];
+                            newBillList.GroupLineTxnLineID = new string[groupLineSize];
+                            newBillList.GroupLineUOM = new string[groupLineSize];
                             newBillList.GroupTxnLineID = new string[node.ChildNodes.Count];
                             newBillList.ItemAmount = new decimal?[node.ChildNodes.Count];
                             newBillList.ItemBillableStatus = new string[node.ChildNodes.Count];
@@ -216,12 +220,12 @@ namespace Streams
                                 }
                                 if (subNode1.Name.Equals(BriveVel.QBBillList.AmountDue.ToString()))
                                 {
-                                    // The conversion uses the current culture, so the decimal
-                                    // separator in the response has to match the separator of the
-                                    // user's region. Text that cannot be converted throws out of
-                                    // the whole load, because, unlike the dates, amounts have no
+                                    // The conversion uses the invariant culture, so the dot
+                                    // decimal separator of the response is read the same in every
+                                    // region. Text that cannot be converted throws out of the
+                                    // whole load, because, unlike the dates, amounts have no
                                     // fallback.
-                                    newBillList.AmountDue = Convert.ToDecimal(subNode1.InnerText);
+                                    newBillList.AmountDue = Convert.ToDecimal(subNode1.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (subNode1.Name.Equals(BriveVel.QBBillList.CurrencyRef.ToString()))
                                 {
@@ -236,13 +240,13 @@ namespace Streams
                                 if (subNode1.Name.Equals(BriveVel.QBBillList.ExchangeRate.ToString()))
                                 {
                                     // The exchange rate is converted the same way as the amounts,
-                                    // with the current culture and no fallback when the text
+                                    // with the invariant culture and no fallback when the text
                                     // cannot be read.
-                                    newBillList.ExchangeRate = Convert.ToDecimal(subNode1.InnerText);
+                                    newBillList.ExchangeRate = Convert.ToDecimal(subNode1.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (subNode1.Name.Equals(BriveVel.QBBillList.AmountDueInHomeCurrency.ToString()))
                                 {
-                                    newBillList.AmountDueInHomecurrency = Convert.ToDecimal(subNode1.InnerText);
+                                    newBillList.AmountDueInHomecurrency = Convert.ToDecimal(subNode1.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (subNode1.Name.Equals(BriveVel.QBBillList.RefNumber.ToString()))
                                 {
@@ -299,7 +303,7 @@ namespace Streams
                                 }
                                 if (subNode1.Name.Equals(BriveVel.QBBillList.OpenAmount.ToString()))
                                 {
-                                    newBillList.OpenAmount = Convert.ToDecimal(subNode1.InnerText);
+                                    newBillList.OpenAmount = Convert.ToDecimal(subNode1.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 // One expense line element fills exactly one slot in every expense
                                 // array. Sub-elements that are missing leave that slot as null, so
@@ -339,7 +343,7 @@ namespace Streams
                                         }
                                         if (subNode2.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                         {
-                                            newBillList.ExpAmount[countLoop] = Convert.ToDecimal(subNode2.InnerText);
+                                            newBillList.ExpAmount[countLoop] = Convert.ToDecimal(subNode2.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (subNode2.Name.Equals(BriveVel.QBBillList.Memo.ToString()))
                                         {
@@ -420,7 +424,7 @@ namespace Streams
                                         }
                                         if (subNode2.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
                                         {
-                                            newBillList.Quantity[countItem] = Convert.ToDecimal(subNode2.InnerText);
+                                            newBillList.Quantity[countItem] = Convert.ToDecimal(subNode2.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (subNode2.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                         {
@@ -430,11 +434,11 @@ namespace Streams
                                         }
                                         if (subNode2.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                         {
-                                            newBillList.Cost[countItem] = Convert.ToDecimal(subNode2.InnerText);
+                                            newBillList.Cost[countItem] = Convert.ToDecimal(subNode2.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (subNode2.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                         {
-                                            newBillList.ItemAmount[countItem] = Convert.ToDecimal(subNode2.InnerText);
+                                            newBillList.ItemAmount[countItem] = Convert.ToDecimal(subNode2.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (subNode2.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                         {
@@ -478,11 +482,9 @@ namespace Streams
                                 // arrays, indexed by countGroupLine.
                                 if (subNode1.Name.Equals(BriveVel.QBBillList.ItemGroupLineRet.ToString()))
                                 {
-                                    // This counter starts again at zero for every group element,
-                                    // so the nested item lines of each group are written from
-                                    // index zero of the GroupLine arrays. A later group writes
-                                    // over the entries left by an earlier group in the same bill.
-                                    int countGroupLine = 0;
+                                    // The nested line counter is shared by all groups of the
+                                    // bill, so a later group's nested item lines follow the
+                                    // entries left by an earlier group in the same bill.
                                     foreach (XmlNode subNode2 in subNode1.ChildNodes)
                                     {
                                         if (subNode2.Name.Equals(BriveVel.QBBillList.TxnLineID.ToString()))
@@ -543,7 +545,7 @@ namespace Streams
                                                 }
                                                 if (subNode3.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
                                                 {
-                                                    newBillList.GroupLineQuantity[countGroupLine] = Convert.ToDecimal(subNode3.InnerText);
+                                                    newBillList.GroupLineQuantity[countGroupLine] = Convert.ToDecimal(subNode3.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 if (subNode3.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                                 {
@@ -551,11 +553,11 @@ namespace Streams
                                                 }
                                                 if (subNode3.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                                 {
-                                                    newBillList.GroupLineCost[countGroupLine] = Convert.ToDecimal(subNode3.InnerText);
+                                                    newBillList.GroupLineCost[countGroupLine] = Convert.ToDecimal(subNode3.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 if (subNode3.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                                 {
-                                                    newBillList.GroupLineAmount[countGroupLine] = Convert.ToDecimal(subNode3.InnerText);
+                                                    newBillList.GroupLineAmount[countGroupLine] = Convert.ToDecimal(subNode3.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 if (subNode3.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                                 {
@@ -593,8 +595,8 @@ namespace Streams
                                                 }
                                             }
                                             // This moves forward once per nested item line, so
-                                            // GroupLine entries 0 to n-1 describe the n item lines
-                                            // of the current group.
+                                            // GroupLine entries 0 to n-1 describe the n nested item
+                                            // lines of the groups read so far.
                                             countGroupLine++;
                                         }
                                     }
