@@ -64,6 +64,8 @@ namespace Streams
                         int ItemLinecurNo = 0;
                         int ExpenseLinecurNo = 0;
                         int ItemGroupcurNo = 0;
+                        int lineNo = 0;
+                        int groupLineCount = Math.Max(node.ChildNodes.Count, node.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count);
                         // Every line array is sized to the bill's direct child count. Each
                         // expense, item or group line is itself a child, so a top-level line index
                         // can never exceed that size. For example, a bill with 12 children and 3
@@ -81,19 +83,19 @@ namespace Streams
                         objBillList.ItemRefFullName = new string[node.ChildNodes.Count];
                         objBillList.Desc = new string[node.ChildNodes.Count];
                         objBillList.Cost = new decimal?[node.ChildNodes.Count];
-                        // The GroupLine arrays use the same size, but they are indexed by lines
-                        // inside a group, not by children of the bill.
-                        objBillList.GroupLineAmount = new decimal?[node.ChildNodes.Count];
-                        objBillList.GroupLineBillableStatus = new string[node.ChildNodes.Count];
-                        objBillList.GroupLineClassRefFullName = new string[node.ChildNodes.Count];
-                        objBillList.GroupLineCost = new decimal?[node.ChildNodes.Count];
-                        objBillList.GroupLineCustomerRefFullName = new string[node.ChildNodes.Count];
-                        objBillList.GroupLineDesc = new string[node.ChildNodes.Count];
-                        objBillList.GroupLineItemRefFullName = new string[node.ChildNodes.Count];
-                        objBillList.GroupLineQuantity = new decimal?[node.ChildNodes.Count];
-                        objBillList.GroupLineSalesTaxFullName = new string[node.ChildNodes.Count];
-                        objBillList.GroupLineTxnLineID = new string[node.ChildNodes.Count];
-                        objBillList.GroupLineUOM = new string[node.ChildNodes.Count];
+                        // The GroupLine arrays are indexed by lines inside groups, not by children
+                        // of the bill, so they are sized to at least the number of those lines.
+                        objBillList.GroupLineAmount = new decimal?[groupLineCount];
+                        objBillList.GroupLineBillableStatus = new string[groupLineCount];
+                        objBillList.GroupLineClassRefFullName = new string[groupLineCount];
+                        objBillList.GroupLineCost = new decimal?[groupLineCount];
+                        objBillList.GroupLineCustomerRefFullName = new string[groupLineCount];
+                        objBillList.GroupLineDesc = new string[groupLineCount];
+                        objBillList.GroupLineItemRefFullName = new string[groupLineCount];
+                        objBillList.GroupLineQuantity = new decimal?[groupLineCount];
+                        objBillList.GroupLineSalesTaxFullName = new string[groupLineCount];
+                        objBillList.GroupLineTxnLineID = new string[groupLineCount];
+                        objBillList.GroupLineUOM = new string[groupLineCount];
                         objBillList.GroupTxnLineID = new string[node.ChildNodes.Count];
                         objBillList.ItemAmount = new decimal?[node.ChildNodes.Count];
                         objBillList.ItemBillableStatus = new string[node.ChildNodes.Count];
@@ -171,12 +173,11 @@ namespace Streams
                                 }
                             }
 
-                            // Amounts use Convert.ToDecimal with the current culture and no
-                            // try/catch. A value that does not parse throws out of the whole
-                            // method, unlike the dates above.
+                            // Amounts use Convert.ToDecimal with no try/catch. A value that does
+                            // not parse throws out of the whole method, unlike the dates above.
                             if (chileNode.Name.Equals(QBBillList.AmountDue.ToString()))
                             {
-                                objBillList.AmountDue = Convert.ToDecimal(chileNode.InnerText);
+                                objBillList.AmountDue = Convert.ToDecimal(chileNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (chileNode.Name.Equals(QBBillList.CurrencyRef.ToString()))
                             {
@@ -190,11 +191,11 @@ namespace Streams
                             }
                             if (chileNode.Name.Equals(QBBillList.ExchangeRate.ToString()))
                             {
-                                objBillList.ExchangeRate = Convert.ToDecimal(chileNode.InnerText);
+                                objBillList.ExchangeRate = Convert.ToDecimal(chileNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (chileNode.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                objBillList.AmountDueInHomecurrency = Convert.ToDecimal(chileNode.InnerText);
+                                objBillList.AmountDueInHomecurrency = Convert.ToDecimal(chileNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (chileNode.Name.Equals(QBBillList.RefNumber.ToString()))
                             {
@@ -246,7 +247,7 @@ namespace Streams
                             }
                             if (chileNode.Name.Equals(QBBillList.OpenAmount.ToString()))
                             {
-                                objBillList.OpenAmount = Convert.ToDecimal(chileNode.InnerText);
+                                objBillList.OpenAmount = Convert.ToDecimal(chileNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             // Each ExpenseLineRet takes the next slot in the Exp arrays. Fields
                             // missing from a line leave that slot null, so the index still lines
@@ -283,7 +284,7 @@ namespace Streams
                                     }
                                     if (subNode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        objBillList.ExpAmount[ExpenseLinecurNo] = Convert.ToDecimal(subNode.InnerText);
+                                        objBillList.ExpAmount[ExpenseLinecurNo] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (subNode.Name.Equals(QBBillList.Memo.ToString()))
                                     {
@@ -361,7 +362,7 @@ namespace Streams
                                     }
                                     if (subNode.Name.Equals(QBBillList.Quantity.ToString()))
                                     {
-                                        objBillList.Quantity[ItemLinecurNo] = Convert.ToDecimal(subNode.InnerText);
+                                        objBillList.Quantity[ItemLinecurNo] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (subNode.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                     {
@@ -369,11 +370,11 @@ namespace Streams
                                     }
                                     if (subNode.Name.Equals(QBBillList.Cost.ToString()))
                                     {
-                                        objBillList.Cost[ItemLinecurNo] = Convert.ToDecimal(subNode.InnerText);
+                                        objBillList.Cost[ItemLinecurNo] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (subNode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        objBillList.ItemAmount[ItemLinecurNo] = Convert.ToDecimal(subNode.InnerText);
+                                        objBillList.ItemAmount[ItemLinecurNo] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (subNode.Name.Equals(QBBillList.CustomerRef.ToString()))
                                     {
@@ -413,15 +414,11 @@ namespace Streams
                                 ItemLinecurNo++;
                             }
                             // Group lines fill the Group arrays at ItemGroupcurNo. The nested item
-                            // lines fill the GroupLine arrays from index 0 again for every group.
+                            // lines fill the GroupLine arrays in order across all groups.
                             if (chileNode.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // Because lineNo restarts at 0 for each group, a later group's
-                                // nested lines overwrite an earlier group's at the same index.
-                                // Nested lines are not tied to their group index either. A group
-                                // holding more item lines than the bill has children would overrun
-                                // the GroupLine arrays.
-                                int lineNo = 0;
+                                // lineNo continues across groups, so each nested line keeps its
+                                // own slot. Nested lines are not tied to their group index.
                                 foreach (XmlNode subNode in chileNode.ChildNodes)
                                 {
                                     if (subNode.Name.Equals(QBBillList.TxnLineID.ToString()))
@@ -476,7 +473,7 @@ namespace Streams
                                             }
                                             if (subNodefordata.Name.Equals(QBBillList.Quantity.ToString()))
                                             {
-                                                objBillList.GroupLineQuantity[lineNo] = Convert.ToDecimal(subNodefordata.InnerText);
+                                                objBillList.GroupLineQuantity[lineNo] = Convert.ToDecimal(subNodefordata.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (subNodefordata.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                             {
@@ -484,11 +481,11 @@ namespace Streams
                                             }
                                             if (subNodefordata.Name.Equals(QBBillList.Cost.ToString()))
                                             {
-                                                objBillList.GroupLineCost[lineNo] = Convert.ToDecimal(subNodefordata.InnerText);
+                                                objBillList.GroupLineCost[lineNo] = Convert.ToDecimal(subNodefordata.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (subNodefordata.Name.Equals(QBBillList.Amount.ToString()))
                                             {
-                                                objBillList.GroupLineAmount[lineNo] = Convert.ToDecimal(subNodefordata.InnerText);
+                                                objBillList.GroupLineAmount[lineNo] = Convert.ToDecimal(subNodefordata.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (subNodefordata.Name.Equals(QBBillList.CustomerRef.ToString()))
                                             {
