@@ -49,14 +49,16 @@ namespace Streams
                         // Expense, item and group lines each have their own counter. Index n in
                         // the expense arrays therefore means the n-th expense line, not the n-th
                         // child element. These counters restart at zero for every bill.
-                        int _expLineIndexCounter = 0, _itemLineIndexCounter = 0, _groupLineCounter = 0;
+                        int _expLineIndexCounter = 0, _itemLineIndexCounter = 0, _groupLineCounter = 0, _itemGrpInnerLineTxnCounter = 0;
                         // A new record is made for each bill, so no arrays are shared between
                         // bills.
                         coll = new Streams.BillList();
                         // Every per-line array is sized to the bill's number of child elements.
-                        // Each expense, item or group line is itself one child element, so no line
-                        // counter can go past this size. For example, a bill with 12 children
-                        // holds at most 12 lines of any kind. The unused slots stay null.
+                        // Each expense, item or group line is itself one child element, so none
+                        // of those counters can go past this size. For example, a bill with 12
+                        // children holds at most 12 top-level lines of any kind. Item lines nested
+                        // inside groups are counted across the whole bill, so their arrays also
+                        // cover that count. The unused slots stay null.
                         coll.TxnLineID = new string[node.ChildNodes.Count];
                         coll.AccountRefFullName = new string[node.ChildNodes.Count];
                         coll.ExpAmount = new decimal?[node.ChildNodes.Count];
@@ -69,17 +71,19 @@ namespace Streams
                         coll.ItemRefFullName = new string[node.ChildNodes.Count];
                         coll.Desc = new string[node.ChildNodes.Count];
                         coll.Cost = new decimal?[node.ChildNodes.Count];
-                        coll.GroupLineAmount = new decimal?[node.ChildNodes.Count];
-                        coll.GroupLineBillableStatus = new string[node.ChildNodes.Count];
-                        coll.GroupLineClassRefFullName = new string[node.ChildNodes.Count];
-                        coll.GroupLineCost = new decimal?[node.ChildNodes.Count];
-                        coll.GroupLineCustomerRefFullName = new string[node.ChildNodes.Count];
-                        coll.GroupLineDesc = new string[node.ChildNodes.Count];
-                        coll.GroupLineItemRefFullName = new string[node.ChildNodes.Count];
-                        coll.GroupLineQuantity = new decimal?[node.ChildNodes.Count];
-                        coll.GroupLineSalesTaxFullName = new string[node.ChildNodes.Count];
-                        coll.GroupLineTxnLineID = new string[node.ChildNodes.Count];
-                        coll.GroupLineUOM = new string[node.ChildNodes.Count];
+                        coll.UOM = new string[node.ChildNodes.Count];
+                        int _groupInnerLineCount = Math.Max(node.ChildNodes.Count, node.SelectNodes(Convert.ToString(QBBillList.ItemGroupLineRet) + "/" + Convert.ToString(QBBillList.ItemLineRet)).Count);
+                        coll.GroupLineAmount = new decimal?[_groupInnerLineCount];
+                        coll.GroupLineBillableStatus = new string[_groupInnerLineCount];
+                        coll.GroupLineClassRefFullName = new string[_groupInnerLineCount];
+                        coll.GroupLineCost = new decimal?[_groupInnerLineCount];
+                        coll.GroupLineCustomerRefFullName = new string[_groupInnerLineCount];
+                        coll.GroupLineDesc = new string[_groupInnerLineCount];
+                        coll.GroupLineItemRefFullName = new string[_groupInnerLineCount];
+                        coll.GroupLineQuantity = new decimal?[_groupInnerLineCount];
+                        coll.GroupLineSalesTaxFullName = new string[_groupInnerLineCount];
+                        coll.GroupLineTxnLineID = new string[_groupInnerLineCount];
+                        coll.GroupLineUOM = new string[_groupInnerLineCount];
                         coll.GroupTxnLineID = new string[node.ChildNodes.Count];
                         coll.ItemAmount = new decimal?[node.ChildNodes.Count];
                         coll.ItemBillableStatus = new string[node.ChildNodes.Count];
@@ -158,7 +162,7 @@ namespace Streams
                                 }
                             }
                             if (childNode.Name.Equals(Convert.ToString(QBBillList.AmountDue)))
-                                coll.AmountDue = Convert.ToDecimal(childNode.InnerText);
+                                coll.AmountDue = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             if (childNode.Name.Equals(Convert.ToString(QBBillList.CurrencyRef)))
                             {
                                 foreach (XmlNode CurrencyRefNode in childNode.ChildNodes)
@@ -169,9 +173,9 @@ namespace Streams
                                 }
                             }
                             if (childNode.Name.Equals(Convert.ToString(QBBillList.ExchangeRate)))
-                                coll.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                coll.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             if (childNode.Name.Equals(Convert.ToString(QBBillList.AmountDueInHomeCurrency)))
-                                coll.AmountDueInHomecurrency = Convert.ToDecimal(childNode.InnerText);
+                                coll.AmountDueInHomecurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             if (childNode.Name.Equals(Convert.ToString(QBBillList.RefNumber)))
                                 coll.RefNumber = childNode.InnerText;
                             if (childNode.Name.Equals(Convert.ToString(QBBillList.TermsRef)))
@@ -210,7 +214,7 @@ namespace Streams
                                 }
                             }
                             if (childNode.Name.Equals(Convert.ToString(QBBillList.OpenAmount)))
-                                coll.OpenAmount = Convert.ToDecimal(childNode.InnerText);
+                                coll.OpenAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(Convert.ToString(QBBillList.ExpenseLineRet)))
                             {
@@ -245,7 +249,7 @@ namespace Streams
                                         }
                                     }
                                     if (expListNode.Name.Equals(Convert.ToString(QBBillList.Amount)))
-                                        coll.ExpAmount[_expLineIndexCounter] = Convert.ToDecimal(expListNode.InnerText);
+                                        coll.ExpAmount[_expLineIndexCounter] = Convert.ToDecimal(expListNode.InnerText, CultureInfo.InvariantCulture);
                                     if (expListNode.Name.Equals(Convert.ToString(QBBillList.Memo)))
                                         coll.ExpMemo[_expLineIndexCounter] = expListNode.InnerText;
                                     if (expListNode.Name.Equals(Convert.ToString(QBBillList.CustomerRef)))
@@ -313,13 +317,13 @@ namespace Streams
                                     if (itemListNode.Name.Equals(Convert.ToString(QBBillList.Desc)))
                                         coll.Desc[_itemLineIndexCounter] = itemListNode.InnerText;
                                     if (itemListNode.Name.Equals(Convert.ToString(QBBillList.Quantity)))
-                                        coll.Quantity[_itemLineIndexCounter] = Convert.ToDecimal(itemListNode.InnerText);
+                                        coll.Quantity[_itemLineIndexCounter] = Convert.ToDecimal(itemListNode.InnerText, CultureInfo.InvariantCulture);
                                     if (itemListNode.Name.Equals(Convert.ToString(QBBillList.UnitOfMeasure)))
                                         coll.UOM[_itemLineIndexCounter] = itemListNode.InnerText;
                                     if (itemListNode.Name.Equals(Convert.ToString(QBBillList.Cost)))
-                                        coll.Cost[_itemLineIndexCounter] = Convert.ToDecimal(itemListNode.InnerText);
+                                        coll.Cost[_itemLineIndexCounter] = Convert.ToDecimal(itemListNode.InnerText, CultureInfo.InvariantCulture);
                                     if (itemListNode.Name.Equals(Convert.ToString(QBBillList.Amount)))
-                                        coll.ItemAmount[_itemLineIndexCounter] = Convert.ToDecimal(itemListNode.InnerText);
+                                        coll.ItemAmount[_itemLineIndexCounter] = Convert.ToDecimal(itemListNode.InnerText, CultureInfo.InvariantCulture);
                                     if (itemListNode.Name.Equals(Convert.ToString(QBBillList.CustomerRef)))
                                     {
                                         foreach (XmlNode CustomerRefNode in itemListNode.ChildNodes)
@@ -355,10 +359,9 @@ namespace Streams
 
                             if (childNode.Name.Equals(Convert.ToString(QBBillList.ItemGroupLineRet)))
                             {
-                                // This counter indexes the item lines inside the current group. It
-                                // starts again at zero for each group line, while the group-level
-                                // fields use _groupLineCounter.
-                                int _itemGrpInnerLineTxnCounter = 0;
+                                // _itemGrpInnerLineTxnCounter indexes the item lines inside groups.
+                                // It runs on across all group lines of the bill, while the
+                                // group-level fields use _groupLineCounter.
                                 foreach (XmlNode itemGroupListNode in childNode.ChildNodes)
                                 {
                                     // A group's own TxnLineID and ItemGroupRef are stored under
@@ -420,13 +423,13 @@ namespace Streams
                                             if (itemGroupLineListNode.Name.Equals(Convert.ToString(QBBillList.Desc)))
                                                 coll.GroupLineDesc[_itemGrpInnerLineTxnCounter] = itemGroupLineListNode.InnerText;
                                             if (itemGroupLineListNode.Name.Equals(Convert.ToString(QBBillList.Quantity)))
-                                                coll.GroupLineQuantity[_itemGrpInnerLineTxnCounter] = Convert.ToDecimal(itemGroupLineListNode.InnerText);
+                                                coll.GroupLineQuantity[_itemGrpInnerLineTxnCounter] = Convert.ToDecimal(itemGroupLineListNode.InnerText, CultureInfo.InvariantCulture);
                                             if (itemGroupLineListNode.Name.Equals(Convert.ToString(QBBillList.UnitOfMeasure)))
                                                 coll.GroupLineUOM[_itemGrpInnerLineTxnCounter] = itemGroupLineListNode.InnerText;
                                             if (itemGroupLineListNode.Name.Equals(Convert.ToString(QBBillList.Cost)))
-                                                coll.GroupLineCost[_itemGrpInnerLineTxnCounter] = Convert.ToDecimal(itemGroupLineListNode.InnerText);
+                                                coll.GroupLineCost[_itemGrpInnerLineTxnCounter] = Convert.ToDecimal(itemGroupLineListNode.InnerText, CultureInfo.InvariantCulture);
                                             if (itemGroupLineListNode.Name.Equals(Convert.ToString(QBBillList.Amount)))
-                                                coll.GroupLineAmount[_itemGrpInnerLineTxnCounter] = Convert.ToDecimal(itemGroupLineListNode.InnerText);
+                                                coll.GroupLineAmount[_itemGrpInnerLineTxnCounter] = Convert.ToDecimal(itemGroupLineListNode.InnerText, CultureInfo.InvariantCulture);
                                             if (itemGroupLineListNode.Name.Equals(Convert.ToString(QBBillList.CustomerRef)))
                                             {
                                                 foreach (XmlNode CustomerRefNode in itemGroupLineListNode.ChildNodes)
