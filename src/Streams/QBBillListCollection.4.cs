@@ -63,10 +63,12 @@ namespace Streams
                         int expueLinecount = 0;
                         int ItemLinecount = 0;
                         int GroupLineCount = 0;
+                        int GroupItemLineCount = 0;
+                        int GroupItemLineSize = Math.Max(bilRetNode.ChildNodes.Count, bilRetNode.SelectNodes(((object)BriveVel.QBBillList.ItemGroupLineRet).ToString() + "/" + ((object)BriveVel.QBBillList.ItemLineRet).ToString()).Count);
                         billList = new BillList();
-                        // Every line array is sized to the number of direct children of BillRet.
-                        // Each expense, item or group line is itself one such child, so the
-                        // per-type counters below can never pass this size. Example: a bill with 9
+                        // Every line array is sized to the number of direct children of BillRet,
+                        // and the GroupLine* arrays also to at least the number of item lines
+                        // nested in all groups, so the counters below can never pass these sizes. Example: a bill with 9
                         // children gets 9 slots per array, even if only 2 of them are expense
                         // lines. Unused slots stay null.
                         billList.TxnLineID = new string[bilRetNode.ChildNodes.Count];
@@ -81,17 +83,17 @@ namespace Streams
                         billList.ItemRefFullName = new string[bilRetNode.ChildNodes.Count];
                         billList.Desc = new string[bilRetNode.ChildNodes.Count];
                         billList.Cost = new decimal?[bilRetNode.ChildNodes.Count];
-                        billList.GroupLineAmount = new decimal?[bilRetNode.ChildNodes.Count];
-                        billList.GroupLineBillableStatus = new string[bilRetNode.ChildNodes.Count];
-                        billList.GroupLineClassRefFullName = new string[bilRetNode.ChildNodes.Count];
-                        billList.GroupLineCost = new decimal?[bilRetNode.ChildNodes.Count];
-                        billList.GroupLineCustomerRefFullName = new string[bilRetNode.ChildNodes.Count];
-                        billList.GroupLineDesc = new string[bilRetNode.ChildNodes.Count];
-                        billList.GroupLineItemRefFullName = new string[bilRetNode.ChildNodes.Count];
-                        billList.GroupLineQuantity = new decimal?[bilRetNode.ChildNodes.Count];
-                        billList.GroupLineSalesTaxFullName = new string[bilRetNode.ChildNodes.Count];
-                        billList.GroupLineTxnLineID = new string[bilRetNode.ChildNodes.Count];
-                        billList.GroupLineUOM = new string[bilRetNode.ChildNodes.Count];
+                        billList.GroupLineAmount = new decimal?[GroupItemLineSize];
+                        billList.GroupLineBillableStatus = new string[GroupItemLineSize];
+                        billList.GroupLineClassRefFullName = new string[GroupItemLineSize];
+                        billList.GroupLineCost = new decimal?[GroupItemLineSize];
+                        billList.GroupLineCustomerRefFullName = new string[GroupItemLineSize];
+                        billList.GroupLineDesc = new string[GroupItemLineSize];
+                        billList.GroupLineItemRefFullName = new string[GroupItemLineSize];
+                        billList.GroupLineQuantity = new decimal?[GroupItemLineSize];
+                        billList.GroupLineSalesTaxFullName = new string[GroupItemLineSize];
+                        billList.GroupLineTxnLineID = new string[GroupItemLineSize];
+                        billList.GroupLineUOM = new string[GroupItemLineSize];
                         billList.GroupTxnLineID = new string[bilRetNode.ChildNodes.Count];
                         billList.ItemAmount = new decimal?[bilRetNode.ChildNodes.Count];
                         billList.ItemBillableStatus = new string[bilRetNode.ChildNodes.Count];
@@ -189,10 +191,10 @@ namespace Streams
 
                             if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.AmountDue).ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture and has no catch
+                                // Convert.ToDecimal uses the invariant culture and has no catch
                                 // here. Text that is not a number throws out of the whole method,
                                 // and that stops the load partway.
-                                billList.AmountDue = Convert.ToDecimal(oBilRetNodeChild.InnerText);
+                                billList.AmountDue = Convert.ToDecimal(oBilRetNodeChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.CurrencyRef).ToString()))
                             {
@@ -206,11 +208,11 @@ namespace Streams
                             }
                             if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.ExchangeRate).ToString()))
                             {
-                                billList.ExchangeRate = Convert.ToDecimal(oBilRetNodeChild.InnerText);
+                                billList.ExchangeRate = Convert.ToDecimal(oBilRetNodeChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.AmountDueInHomeCurrency).ToString()))
                             {
-                                billList.AmountDueInHomecurrency = Convert.ToDecimal(oBilRetNodeChild.InnerText);
+                                billList.AmountDueInHomecurrency = Convert.ToDecimal(oBilRetNodeChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.RefNumber).ToString()))
@@ -271,7 +273,7 @@ namespace Streams
                             }
                             if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.OpenAmount).ToString()))
                             {
-                                billList.OpenAmount = Convert.ToDecimal(oBilRetNodeChild.InnerText);
+                                billList.OpenAmount = Convert.ToDecimal(oBilRetNodeChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             //BillRet-> ExpenseLineRet
@@ -309,7 +311,7 @@ namespace Streams
                                     }
                                     if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.Amount).ToString()))
                                     {
-                                        billList.ExpAmount[expueLinecount] = Convert.ToDecimal(LineRetChild.InnerText);
+                                        billList.ExpAmount[expueLinecount] = Convert.ToDecimal(LineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.Memo).ToString()))
                                     {
@@ -396,7 +398,7 @@ namespace Streams
 
                                     if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.Quantity).ToString()))
                                     {
-                                        billList.Quantity[ItemLinecount] = Convert.ToDecimal(LineRetChild.InnerText);
+                                        billList.Quantity[ItemLinecount] = Convert.ToDecimal(LineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.UnitOfMeasure).ToString()))
                                     {
@@ -404,11 +406,11 @@ namespace Streams
                                     }
                                     if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.Cost).ToString()))
                                     {
-                                        billList.Cost[ItemLinecount] = Convert.ToDecimal(LineRetChild.InnerText);
+                                        billList.Cost[ItemLinecount] = Convert.ToDecimal(LineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.Amount).ToString()))
                                     {
-                                        billList.ItemAmount[ItemLinecount] = Convert.ToDecimal(LineRetChild.InnerText);
+                                        billList.ItemAmount[ItemLinecount] = Convert.ToDecimal(LineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.CustomerRef).ToString()))
                                     {
@@ -458,10 +460,10 @@ namespace Streams
                             //BillRet-> ItemGroupLineRet
                             if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.ItemGroupLineRet).ToString()))
                             {
-                                // This index is local to each ItemGroupLineRet and starts at 0 for
-                                // every group. It indexes the GroupLine* arrays for the item lines
+                                // This index continues from the previous group's last item line.
+                                // It indexes the GroupLine* arrays for the item lines
                                 // nested in that group.
-                                int LineRetCount = 0;
+                                int LineRetCount = GroupItemLineCount;
                                 foreach (XmlNode LineRetChild in oBilRetNodeChild.ChildNodes)
                                 {
                                     if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.TxnLineID).ToString()))
@@ -522,7 +524,7 @@ namespace Streams
 
                                             if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.Quantity).ToString()))
                                             {
-                                                billList.GroupLineQuantity[LineRetCount] = Convert.ToDecimal(ItemLineRetChild.InnerText);
+                                                billList.GroupLineQuantity[LineRetCount] = Convert.ToDecimal(ItemLineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.UnitOfMeasure).ToString()))
                                             {
@@ -530,11 +532,11 @@ namespace Streams
                                             }
                                             if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.Cost).ToString()))
                                             {
-                                                billList.GroupLineCost[LineRetCount] = Convert.ToDecimal(ItemLineRetChild.InnerText);
+                                                billList.GroupLineCost[LineRetCount] = Convert.ToDecimal(ItemLineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.Amount).ToString()))
                                             {
-                                                billList.GroupLineAmount[LineRetCount] = Convert.ToDecimal(ItemLineRetChild.InnerText);
+                                                billList.GroupLineAmount[LineRetCount] = Convert.ToDecimal(ItemLineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.CustomerRef).ToString()))
                                             {
@@ -583,6 +585,7 @@ namespace Streams
                                 // One slot in GroupTxnLineID and ItemGroupRefFullName is used per
                                 // group line.
                                 GroupLineCount++;
+                                GroupItemLineCount = LineRetCount;
                             }
                         }
                         // The bill is added after all its children are read, so a parse exception
