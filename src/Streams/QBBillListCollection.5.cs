@@ -67,16 +67,19 @@ namespace Streams
                         if (!bgWorker.CancellationPending)
                         {
 
-                            // These three counters index the parallel line arrays. Slot i of every
+                            // These counters index the parallel line arrays. Slot i of every
                             // expense array describes the i-th ExpenseLineRet of this bill, and
                             // the item and group arrays follow the same rule.
                             int ExpIndex = 0;
                             int ItemIndex = 0;
                             int GroupIndex = 0;
+                            int GroupLineIndex = 0;
 
                             BillListObj = new BillList();
-                            // Every line array is sized to the number of child nodes of this
-                            // BillRet. Each line is one of those children, so that count is an
+                            int GroupLineCount = BillRetNodes.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count;
+                            // Every line array is sized to at least the number of child nodes of
+                            // this BillRet; the GroupLine arrays also fit every line of every group.
+                            // Each top-level line is one of those children, so that count is an
                             // upper bound on any line count. For example, a bill with 12 children,
                             // 3 of them expense lines, gets arrays of length 12 with only slots 0
                             // to 2 filled; the rest stay null.
@@ -92,17 +95,17 @@ namespace Streams
                             BillListObj.ItemRefFullName = new string[BillRetNodes.ChildNodes.Count];
                             BillListObj.Desc = new string[BillRetNodes.ChildNodes.Count];
                             BillListObj.Cost = new decimal?[BillRetNodes.ChildNodes.Count];
-                            BillListObj.GroupLineAmount = new decimal?[BillRetNodes.ChildNodes.Count];
-                            BillListObj.GroupLineBillableStatus = new string[BillRetNodes.ChildNodes.Count];
-                            BillListObj.GroupLineClassRefFullName = new string[BillRetNodes.ChildNodes.Count];
-                            BillListObj.GroupLineCost = new decimal?[BillRetNodes.ChildNodes.Count];
-                            BillListObj.GroupLineCustomerRefFullName = new string[BillRetNodes.ChildNodes.Count];
-                            BillListObj.GroupLineDesc = new string[BillRetNodes.ChildNodes.Count];
-                            BillListObj.GroupLineItemRefFullName = new string[BillRetNodes.ChildNodes.Count];
-                            BillListObj.GroupLineQuantity = new decimal?[BillRetNodes.ChildNodes.Count];
-                            BillListObj.GroupLineSalesTaxFullName = new string[BillRetNodes.ChildNodes.Count];
-                            BillListObj.GroupLineTxnLineID = new string[BillRetNodes.ChildNodes.Count];
-                            BillListObj.GroupLineUOM = new string[BillRetNodes.ChildNodes.Count];
+                            BillListObj.GroupLineAmount = new decimal?[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
+                            BillListObj.GroupLineBillableStatus = new string[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
+                            BillListObj.GroupLineClassRefFullName = new string[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
+                            BillListObj.GroupLineCost = new decimal?[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
+                            BillListObj.GroupLineCustomerRefFullName = new string[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
+                            BillListObj.GroupLineDesc = new string[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
+                            BillListObj.GroupLineItemRefFullName = new string[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
+                            BillListObj.GroupLineQuantity = new decimal?[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
+                            BillListObj.GroupLineSalesTaxFullName = new string[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
+                            BillListObj.GroupLineTxnLineID = new string[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
+                            BillListObj.GroupLineUOM = new string[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
                             BillListObj.GroupTxnLineID = new string[BillRetNodes.ChildNodes.Count];
                             BillListObj.ItemAmount = new decimal?[BillRetNodes.ChildNodes.Count];
                             BillListObj.ItemBillableStatus = new string[BillRetNodes.ChildNodes.Count];
@@ -194,10 +197,10 @@ namespace Streams
                                 if (BillRetSubNode.Name.Equals(QBBillList.AmountDue.ToString()))
                                 {
                                     // The amount fields use Convert.ToDecimal without a try block.
-                                    // Text that does not parse in the current culture throws out
+                                    // Text that does not parse in the invariant culture throws out
                                     // of the method, and bills already added stay in the
                                     // collection.
-                                    BillListObj.AmountDue = Convert.ToDecimal(BillRetSubNode.InnerText);
+                                    BillListObj.AmountDue = Convert.ToDecimal(BillRetSubNode.InnerText, CultureInfo.InvariantCulture);
                                 }
 
                                 if (BillRetSubNode.Name.Equals(QBBillList.CurrencyRef.ToString()))
@@ -213,12 +216,12 @@ namespace Streams
 
                                 if (BillRetSubNode.Name.Equals(QBBillList.ExchangeRate.ToString()))
                                 {
-                                    BillListObj.ExchangeRate = Convert.ToDecimal(BillRetSubNode.InnerText);
+                                    BillListObj.ExchangeRate = Convert.ToDecimal(BillRetSubNode.InnerText, CultureInfo.InvariantCulture);
                                 }
 
                                 if (BillRetSubNode.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                                 {
-                                    BillListObj.AmountDueInHomecurrency = Convert.ToDecimal(BillRetSubNode.InnerText);
+                                    BillListObj.AmountDueInHomecurrency = Convert.ToDecimal(BillRetSubNode.InnerText, CultureInfo.InvariantCulture);
                                 }
 
                                 if (BillRetSubNode.Name.Equals(QBBillList.RefNumber.ToString()))
@@ -281,7 +284,7 @@ namespace Streams
 
                                 if (BillRetSubNode.Name.Equals(QBBillList.OpenAmount.ToString()))
                                 {
-                                    BillListObj.OpenAmount = Convert.ToDecimal(BillRetSubNode.InnerText);
+                                    BillListObj.OpenAmount = Convert.ToDecimal(BillRetSubNode.InnerText, CultureInfo.InvariantCulture);
                                 }
 
                                 #region Populating Bill Expense Line
@@ -315,7 +318,7 @@ namespace Streams
 
                                         if (ExpSubNode.Name.Equals(QBBillList.Amount.ToString()))
                                         {
-                                            BillListObj.ExpAmount[ExpIndex] = Convert.ToDecimal(ExpSubNode.InnerText);
+                                            BillListObj.ExpAmount[ExpIndex] = Convert.ToDecimal(ExpSubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
 
                                         if (ExpSubNode.Name.Equals(QBBillList.Memo.ToString()))
@@ -401,7 +404,7 @@ namespace Streams
 
                                         if (ItemSubNode.Name.Equals(QBBillList.Quantity.ToString()))
                                         {
-                                            BillListObj.Quantity[ItemIndex] = Convert.ToDecimal(ItemSubNode.InnerText);
+                                            BillListObj.Quantity[ItemIndex] = Convert.ToDecimal(ItemSubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
 
 
@@ -412,12 +415,12 @@ namespace Streams
 
                                         if (ItemSubNode.Name.Equals(QBBillList.Cost.ToString()))
                                         {
-                                            BillListObj.Cost[ItemIndex] = Convert.ToDecimal(ItemSubNode.InnerText);
+                                            BillListObj.Cost[ItemIndex] = Convert.ToDecimal(ItemSubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
 
                                         if (ItemSubNode.Name.Equals(QBBillList.Amount.ToString()))
                                         {
-                                            BillListObj.ItemAmount[ItemIndex] = Convert.ToDecimal(ItemSubNode.InnerText);
+                                            BillListObj.ItemAmount[ItemIndex] = Convert.ToDecimal(ItemSubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
 
                                         if (ItemSubNode.Name.Equals(QBBillList.CustomerRef.ToString()))
@@ -467,11 +470,9 @@ namespace Streams
                                 #region Populating Bill ItemGroupLineRet
                                 if (BillRetSubNode.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                                 {
-                                    // GroupLineIndex starts at 0 for every ItemGroupLineRet and
-                                    // counts only the item lines inside that one group. The
-                                    // GroupLine arrays are therefore indexed within a group, not
-                                    // across the whole bill.
-                                    int GroupLineIndex = 0;
+                                    // GroupLineIndex counts the item lines of every group in this
+                                    // bill. The GroupLine arrays are therefore indexed across the
+                                    // whole bill, not within a group.
 
 
                                     foreach (XmlNode ItemGroupSubNode in BillRetSubNode.ChildNodes)
@@ -533,7 +534,7 @@ namespace Streams
 
                                                 if (GroupLineSubNode.Name.Equals(QBBillList.Quantity.ToString()))
                                                 {
-                                                    BillListObj.GroupLineQuantity[GroupLineIndex] = Convert.ToDecimal(GroupLineSubNode.InnerText);
+                                                    BillListObj.GroupLineQuantity[GroupLineIndex] = Convert.ToDecimal(GroupLineSubNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
 
                                                 if (GroupLineSubNode.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
@@ -543,12 +544,12 @@ namespace Streams
 
                                                 if (GroupLineSubNode.Name.Equals(QBBillList.Cost.ToString()))
                                                 {
-                                                    BillListObj.GroupLineCost[GroupLineIndex] = Convert.ToDecimal(GroupLineSubNode.InnerText);
+                                                    BillListObj.GroupLineCost[GroupLineIndex] = Convert.ToDecimal(GroupLineSubNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
 
                                                 if (GroupLineSubNode.Name.Equals(QBBillList.Amount.ToString()))
                                                 {
-                                                    BillListObj.GroupLineAmount[GroupLineIndex] = Convert.ToDecimal(GroupLineSubNode.InnerText);
+                                                    BillListObj.GroupLineAmount[GroupLineIndex] = Convert.ToDecimal(GroupLineSubNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
 
                                                 if (GroupLineSubNode.Name.Equals(QBBillList.CustomerRef.ToString()))
@@ -589,8 +590,8 @@ namespace Streams
                                                     BillListObj.GroupLineBillableStatus[GroupLineIndex] = GroupLineSubNode.InnerText;
                                                 }
                                             }
-                                            // The per-group line counter advances once per nested
-                                            // ItemLineRet.
+                                            // The bill-wide group line counter advances once per
+                                            // nested ItemLineRet.
                                             GroupLineIndex++;
                                         }
                                     }
