@@ -52,11 +52,14 @@ namespace Streams
                         int ExpIndex = 0;
                         int ItemIndex = 0;
                         int GroupIndex = 0;
+                        int GroupLineIndex = 0;
                         QBBillListObj = new BillList();
+                        int GroupLineCount = Math.Max(BillRetNode.ChildNodes.Count, ((XmlElement)BillRetNode).GetElementsByTagName(QBBillList.ItemLineRet.ToString()).Count);
 
-                        // Each line array is sized to the bill's direct child count. Every
-                        // expense, item or group line is one of those children, so the count can
-                        // never be smaller than the number of lines. For example, a bill with 14
+                        // Each expense, item and group line array is sized to the bill's direct
+                        // child count. Every such line is one of those children, so the count can
+                        // never be smaller than the number of lines. GroupLine* arrays are sized to
+                        // also cover every nested item line. For example, a bill with 14
                         // children and 3 expense lines gets arrays of 14 with slots 0..2 filled
                         // and the rest left null.
                         QBBillListObj.TxnLineID = new string[BillRetNode.ChildNodes.Count];
@@ -72,17 +75,17 @@ namespace Streams
                         QBBillListObj.ItemRefFullName = new string[BillRetNode.ChildNodes.Count];
                         QBBillListObj.Desc = new string[BillRetNode.ChildNodes.Count];
                         QBBillListObj.Cost = new decimal?[BillRetNode.ChildNodes.Count];
-                        QBBillListObj.GroupLineAmount = new decimal?[BillRetNode.ChildNodes.Count];
-                        QBBillListObj.GroupLineBillableStatus = new string[BillRetNode.ChildNodes.Count];
-                        QBBillListObj.GroupLineClassRefFullName = new string[BillRetNode.ChildNodes.Count];
-                        QBBillListObj.GroupLineCost = new decimal?[BillRetNode.ChildNodes.Count];
-                        QBBillListObj.GroupLineCustomerRefFullName = new string[BillRetNode.ChildNodes.Count];
-                        QBBillListObj.GroupLineDesc = new string[BillRetNode.ChildNodes.Count];
-                        QBBillListObj.GroupLineItemRefFullName = new string[BillRetNode.ChildNodes.Count];
-                        QBBillListObj.GroupLineQuantity = new decimal?[BillRetNode.ChildNodes.Count];
-                        QBBillListObj.GroupLineSalesTaxFullName = new string[BillRetNode.ChildNodes.Count];
-                        QBBillListObj.GroupLineTxnLineID = new string[BillRetNode.ChildNodes.Count];
-                        QBBillListObj.GroupLineUOM = new string[BillRetNode.ChildNodes.Count];
+                        QBBillListObj.GroupLineAmount = new decimal?[GroupLineCount];
+                        QBBillListObj.GroupLineBillableStatus = new string[GroupLineCount];
+                        QBBillListObj.GroupLineClassRefFullName = new string[GroupLineCount];
+                        QBBillListObj.GroupLineCost = new decimal?[GroupLineCount];
+                        QBBillListObj.GroupLineCustomerRefFullName = new string[GroupLineCount];
+                        QBBillListObj.GroupLineDesc = new string[GroupLineCount];
+                        QBBillListObj.GroupLineItemRefFullName = new string[GroupLineCount];
+                        QBBillListObj.GroupLineQuantity = new decimal?[GroupLineCount];
+                        QBBillListObj.GroupLineSalesTaxFullName = new string[GroupLineCount];
+                        QBBillListObj.GroupLineTxnLineID = new string[GroupLineCount];
+                        QBBillListObj.GroupLineUOM = new string[GroupLineCount];
                         QBBillListObj.GroupTxnLineID = new string[BillRetNode.ChildNodes.Count];
                         QBBillListObj.ItemAmount = new decimal?[BillRetNode.ChildNodes.Count];
                         QBBillListObj.ItemBillableStatus = new string[BillRetNode.ChildNodes.Count];
@@ -171,10 +174,10 @@ namespace Streams
                             }
                             if (BillRetChildNode.Name.Equals(QBBillList.AmountDue.ToString()))
                             {
-                                // Amounts go through Convert.ToDecimal with the current culture.
+                                // Amounts go through Convert.ToDecimal with the invariant culture.
                                 // Unlike the dates, a value that cannot be parsed throws out of
                                 // this method.
-                                QBBillListObj.AmountDue = Convert.ToDecimal(BillRetChildNode.InnerText);
+                                QBBillListObj.AmountDue = Convert.ToDecimal(BillRetChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (BillRetChildNode.Name.Equals(QBBillList.CurrencyRef.ToString()))
                             {
@@ -190,11 +193,11 @@ namespace Streams
                             {
                                 // ExchangeRate is parsed the same way and throws on text that
                                 // cannot be parsed.
-                                QBBillListObj.ExchangeRate = Convert.ToDecimal(BillRetChildNode.InnerText);
+                                QBBillListObj.ExchangeRate = Convert.ToDecimal(BillRetChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (BillRetChildNode.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                QBBillListObj.AmountDueInHomecurrency = Convert.ToDecimal(BillRetChildNode.InnerText);
+                                QBBillListObj.AmountDueInHomecurrency = Convert.ToDecimal(BillRetChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (BillRetChildNode.Name.Equals(QBBillList.RefNumber.ToString()))
                             {
@@ -246,7 +249,7 @@ namespace Streams
                             }
                             if (BillRetChildNode.Name.Equals(QBBillList.OpenAmount.ToString()))
                             {
-                                QBBillListObj.OpenAmount = Convert.ToDecimal(BillRetChildNode.InnerText);
+                                QBBillListObj.OpenAmount = Convert.ToDecimal(BillRetChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             //Platform requirement and recommendations:
@@ -281,7 +284,7 @@ namespace Streams
                                     }
                                     if (ExpenseLineRetnode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        QBBillListObj.ExpAmount[ExpIndex] = Convert.ToDecimal(ExpenseLineRetnode.InnerText);
+                                        QBBillListObj.ExpAmount[ExpIndex] = Convert.ToDecimal(ExpenseLineRetnode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (ExpenseLineRetnode.Name.Equals(QBBillList.Memo.ToString()))
                                     {
@@ -361,7 +364,7 @@ namespace Streams
                                     }
                                     if (ItemLineRetnode.Name.Equals(QBBillList.Quantity.ToString()))
                                     {
-                                        QBBillListObj.Quantity[ItemIndex] = Convert.ToDecimal(ItemLineRetnode.InnerText);
+                                        QBBillListObj.Quantity[ItemIndex] = Convert.ToDecimal(ItemLineRetnode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLineRetnode.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                     {
@@ -369,11 +372,11 @@ namespace Streams
                                     }
                                     if (ItemLineRetnode.Name.Equals(QBBillList.Cost.ToString()))
                                     {
-                                        QBBillListObj.Cost[ItemIndex] = Convert.ToDecimal(ItemLineRetnode.InnerText);
+                                        QBBillListObj.Cost[ItemIndex] = Convert.ToDecimal(ItemLineRetnode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLineRetnode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        QBBillListObj.ItemAmount[ItemIndex] = Convert.ToDecimal(ItemLineRetnode.InnerText);
+                                        QBBillListObj.ItemAmount[ItemIndex] = Convert.ToDecimal(ItemLineRetnode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLineRetnode.Name.Equals(QBBillList.CustomerRef.ToString()))
                                     {
@@ -418,10 +421,9 @@ namespace Streams
                             }
                             if (BillRetChildNode.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // This counter starts at zero for each ItemGroupLineRet.
-                                // GroupLine* slots are therefore numbered by position inside the
-                                // current group, not across the whole bill.
-                                int GroupLineIndex = 0;
+                                // GroupLineIndex continues from the previous ItemGroupLineRet.
+                                // GroupLine* slots are therefore numbered across the whole bill,
+                                // not by position inside the current group.
                                 foreach (XmlNode ItemGroupLineRetnode in BillRetChildNode.ChildNodes)
                                 {
                                     if (ItemGroupLineRetnode.Name.Equals(QBBillList.TxnLineID.ToString()))
@@ -478,7 +480,7 @@ namespace Streams
                                             }
                                             if (ItemLineRetnode.Name.Equals(QBBillList.Quantity.ToString()))
                                             {
-                                                QBBillListObj.GroupLineQuantity[GroupLineIndex] = Convert.ToDecimal(ItemLineRetnode.InnerText);
+                                                QBBillListObj.GroupLineQuantity[GroupLineIndex] = Convert.ToDecimal(ItemLineRetnode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLineRetnode.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                             {
@@ -486,11 +488,11 @@ namespace Streams
                                             }
                                             if (ItemLineRetnode.Name.Equals(QBBillList.Cost.ToString()))
                                             {
-                                                QBBillListObj.GroupLineCost[GroupLineIndex] = Convert.ToDecimal(ItemLineRetnode.InnerText);
+                                                QBBillListObj.GroupLineCost[GroupLineIndex] = Convert.ToDecimal(ItemLineRetnode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLineRetnode.Name.Equals(QBBillList.Amount.ToString()))
                                             {
-                                                QBBillListObj.GroupLineAmount[GroupLineIndex] = Convert.ToDecimal(ItemLineRetnode.InnerText);
+                                                QBBillListObj.GroupLineAmount[GroupLineIndex] = Convert.ToDecimal(ItemLineRetnode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLineRetnode.Name.Equals(QBBillList.CustomerRef.ToString()))
                                             {
