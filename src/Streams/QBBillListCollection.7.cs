@@ -68,9 +68,12 @@ namespace Streams
                         int expCount = 0;
                         int itemCount = 0;
                         int grpCount = 0;
+                        int InvoiceLineCount = 0;
+                        int groupLineSize = Math.Max(objXmlNode.ChildNodes.Count, objXmlNode.SelectNodes(".//" + BriveVel.QBBillList.ItemLineRet.ToString()).Count);
                         objBillList = new BillList();
 
-                        // Every line array is sized to the number of direct children of BillRet.
+                        // Every line array is sized to at least the number of direct children of
+                        // BillRet, and the GroupLine arrays also fit every nested ItemLineRet.
                         // Each ExpenseLineRet, ItemLineRet or ItemGroupLineRet is itself one of
                         // those children, so expCount, itemCount and grpCount cannot pass this
                         // length. For example, a bill with 12 child elements, 3 of them expense
@@ -87,17 +90,17 @@ namespace Streams
                         objBillList.ItemRefFullName = new string[objXmlNode.ChildNodes.Count];
                         objBillList.Desc = new string[objXmlNode.ChildNodes.Count];
                         objBillList.Cost = new decimal?[objXmlNode.ChildNodes.Count];
-                        objBillList.GroupLineAmount = new decimal?[objXmlNode.ChildNodes.Count];
-                        objBillList.GroupLineBillableStatus = new string[objXmlNode.ChildNodes.Count];
-                        objBillList.GroupLineClassRefFullName = new string[objXmlNode.ChildNodes.Count];
-                        objBillList.GroupLineCost = new decimal?[objXmlNode.ChildNodes.Count];
-                        objBillList.GroupLineCustomerRefFullName = new string[objXmlNode.ChildNodes.Count];
-                        objBillList.GroupLineDesc = new string[objXmlNode.ChildNodes.Count];
-                        objBillList.GroupLineItemRefFullName = new string[objXmlNode.ChildNodes.Count];
-                        objBillList.GroupLineQuantity = new decimal?[objXmlNode.ChildNodes.Count];
-                        objBillList.GroupLineSalesTaxFullName = new string[objXmlNode.ChildNodes.Count];
-                        objBillList.GroupLineTxnLineID = new string[objXmlNode.ChildNodes.Count];
-                        objBillList.GroupLineUOM = new string[objXmlNode.ChildNodes.Count];
+                        objBillList.GroupLineAmount = new decimal?[groupLineSize];
+                        objBillList.GroupLineBillableStatus = new string[groupLineSize];
+                        objBillList.GroupLineClassRefFullName = new string[groupLineSize];
+                        objBillList.GroupLineCost = new decimal?[groupLineSize];
+                        objBillList.GroupLineCustomerRefFullName = new string[groupLineSize];
+                        objBillList.GroupLineDesc = new string[groupLineSize];
+                        objBillList.GroupLineItemRefFullName = new string[groupLineSize];
+                        objBillList.GroupLineQuantity = new decimal?[groupLineSize];
+                        objBillList.GroupLineSalesTaxFullName = new string[groupLineSize];
+                        objBillList.GroupLineTxnLineID = new string[groupLineSize];
+                        objBillList.GroupLineUOM = new string[groupLineSize];
                         objBillList.GroupTxnLineID = new string[objXmlNode.ChildNodes.Count];
                         objBillList.ItemAmount = new decimal?[objXmlNode.ChildNodes.Count];
                         objBillList.ItemBillableStatus = new string[objXmlNode.ChildNodes.Count];
@@ -192,7 +195,7 @@ namespace Streams
                                 // Amounts go through Convert.ToDecimal without a try block, so
                                 // non-numeric text throws out of the method and ends the whole
                                 // load. Any bills already added stay in the collection.
-                                objBillList.AmountDue = Convert.ToDecimal(objCurrentNode.InnerText);
+                                objBillList.AmountDue = Convert.ToDecimal(objCurrentNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (objCurrentNode.Name.Equals(BriveVel.QBBillList.CurrencyRef.ToString()))
                             {
@@ -206,11 +209,11 @@ namespace Streams
                             }
                             if (objCurrentNode.Name.Equals(BriveVel.QBBillList.ExchangeRate.ToString()))
                             {
-                                objBillList.ExchangeRate = Convert.ToDecimal(objCurrentNode.InnerText);
+                                objBillList.ExchangeRate = Convert.ToDecimal(objCurrentNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (objCurrentNode.Name.Equals(BriveVel.QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                objBillList.AmountDueInHomecurrency = Convert.ToDecimal(objCurrentNode.InnerText);
+                                objBillList.AmountDueInHomecurrency = Convert.ToDecimal(objCurrentNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (objCurrentNode.Name.Equals(BriveVel.QBBillList.RefNumber.ToString()))
                             {
@@ -262,7 +265,7 @@ namespace Streams
                             }
                             if (objCurrentNode.Name.Equals(BriveVel.QBBillList.OpenAmount.ToString()))
                             {
-                                objBillList.OpenAmount = Convert.ToDecimal(objCurrentNode.InnerText);
+                                objBillList.OpenAmount = Convert.ToDecimal(objCurrentNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (objCurrentNode.Name.Equals(BriveVel.QBBillList.ExpenseLineRet.ToString()))
                             {
@@ -298,7 +301,7 @@ namespace Streams
                                     }
                                     if (childNode.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                     {
-                                        objBillList.ExpAmount[expCount] = Convert.ToDecimal(childNode.InnerText);
+                                        objBillList.ExpAmount[expCount] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childNode.Name.Equals(BriveVel.QBBillList.Memo.ToString()))
                                     {
@@ -383,7 +386,7 @@ namespace Streams
                                     }
                                     if (childNode.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
                                     {
-                                        objBillList.Quantity[itemCount] = Convert.ToDecimal(childNode.InnerText);
+                                        objBillList.Quantity[itemCount] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childNode.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                     {
@@ -394,11 +397,11 @@ namespace Streams
                                     // the load.
                                     if (childNode.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                     {
-                                        objBillList.Cost[itemCount] = Convert.ToDecimal(childNode.InnerText);
+                                        objBillList.Cost[itemCount] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childNode.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                     {
-                                        objBillList.ItemAmount[itemCount] = Convert.ToDecimal(childNode.InnerText);
+                                        objBillList.ItemAmount[itemCount] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childNode.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                     {
@@ -444,11 +447,9 @@ namespace Streams
                             if (objCurrentNode.Name.Equals(BriveVel.QBBillList.ItemGroupLineRet.ToString()))
                             {
 
-                                // The index for lines nested in a group restarts at 0 for every
-                                // ItemGroupLineRet. Nested lines are numbered within their group,
-                                // not across the whole bill. A later group writes its lines
-                                // starting again from index 0 of the GroupLine arrays.
-                                int InvoiceLineCount = 0;
+                                // The index for lines nested in a group continues across every
+                                // ItemGroupLineRet of the bill, so a later group's lines follow
+                                // the earlier groups' lines in the GroupLine arrays.
                                 foreach (XmlNode childNode in objCurrentNode.ChildNodes)
                                 {
                                     if (childNode.Name.Equals(BriveVel.QBBillList.TxnLineID.ToString()))
@@ -510,7 +511,7 @@ namespace Streams
                                             }
                                             if (_childNode.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
                                             {
-                                                objBillList.GroupLineQuantity[InvoiceLineCount] = Convert.ToDecimal(_childNode.InnerText);
+                                                objBillList.GroupLineQuantity[InvoiceLineCount] = Convert.ToDecimal(_childNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (_childNode.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                             {
@@ -518,11 +519,11 @@ namespace Streams
                                             }
                                             if (_childNode.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                             {
-                                                objBillList.GroupLineCost[InvoiceLineCount] = Convert.ToDecimal(_childNode.InnerText);
+                                                objBillList.GroupLineCost[InvoiceLineCount] = Convert.ToDecimal(_childNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (_childNode.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                             {
-                                                objBillList.GroupLineAmount[InvoiceLineCount] = Convert.ToDecimal(_childNode.InnerText);
+                                                objBillList.GroupLineAmount[InvoiceLineCount] = Convert.ToDecimal(_childNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (_childNode.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                             {
