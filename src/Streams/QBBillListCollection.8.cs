@@ -69,11 +69,13 @@ namespace Streams
                         count = 0;
                         count1 = 0;
                         count2 = 0;
+                        int groupcount = 0;
                         objList = new BillList();
-                        // Every per-line array is sized to the number of direct child elements of
+                        // Every per-line array is sized to at least the number of direct child elements of
                         // the bill, so no bill can carry more expense, item or group lines than it
                         // has children. Header fields take up some of those slots as well, so the
                         // arrays always have at least as many slots as any one kind of line needs.
+                        // The nested group-line arrays also cover every item line inside the groups.
                         objList.TxnLineID = new string[BillRetNode.ChildNodes.Count];
                         objList.AccountRefFullName = new string[BillRetNode.ChildNodes.Count];
                         objList.ExpAmount = new decimal?[BillRetNode.ChildNodes.Count];
@@ -86,17 +88,18 @@ namespace Streams
                         objList.ItemRefFullName = new string[BillRetNode.ChildNodes.Count];
                         objList.Desc = new string[BillRetNode.ChildNodes.Count];
                         objList.Cost = new decimal?[BillRetNode.ChildNodes.Count];
-                        objList.GroupLineAmount = new decimal?[BillRetNode.ChildNodes.Count];
-                        objList.GroupLineBillableStatus = new string[BillRetNode.ChildNodes.Count];
-                        objList.GroupLineClassRefFullName = new string[BillRetNode.ChildNodes.Count];
-                        objList.GroupLineCost = new decimal?[BillRetNode.ChildNodes.Count];
-                        objList.GroupLineCustomerRefFullName = new string[BillRetNode.ChildNodes.Count];
-                        objList.GroupLineDesc = new string[BillRetNode.ChildNodes.Count];
-                        objList.GroupLineItemRefFullName = new string[BillRetNode.ChildNodes.Count];
-                        objList.GroupLineQuantity = new decimal?[BillRetNode.ChildNodes.Count];
-                        objList.GroupLineSalesTaxFullName = new string[BillRetNode.ChildNodes.Count];
-                        objList.GroupLineTxnLineID = new string[BillRetNode.ChildNodes.Count];
-                        objList.GroupLineUOM = new string[BillRetNode.ChildNodes.Count];
+                        int groupLineSize = Math.Max(BillRetNode.ChildNodes.Count, BillRetNode.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count);
+                        objList.GroupLineAmount = new decimal?[groupLineSize];
+                        objList.GroupLineBillableStatus = new string[groupLineSize];
+                        objList.GroupLineClassRefFullName = new string[groupLineSize];
+                        objList.GroupLineCost = new decimal?[groupLineSize];
+                        objList.GroupLineCustomerRefFullName = new string[groupLineSize];
+                        objList.GroupLineDesc = new string[groupLineSize];
+                        objList.GroupLineItemRefFullName = new string[groupLineSize];
+                        objList.GroupLineQuantity = new decimal?[groupLineSize];
+                        objList.GroupLineSalesTaxFullName = new string[groupLineSize];
+                        objList.GroupLineTxnLineID = new string[groupLineSize];
+                        objList.GroupLineUOM = new string[groupLineSize];
                         objList.GroupTxnLineID = new string[BillRetNode.ChildNodes.Count];
                         objList.ItemAmount = new decimal?[BillRetNode.ChildNodes.Count];
                         objList.ItemBillableStatus = new string[BillRetNode.ChildNodes.Count];
@@ -189,10 +192,10 @@ namespace Streams
                             }
                             if (BillRetValueNode.Name.Equals(QBBillList.AmountDue.ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture and has no catch. A
-                                // value the culture cannot read throws and ends the whole load.
+                                // Convert.ToDecimal uses the invariant culture and has no catch. A
+                                // value that culture cannot read throws and ends the whole load.
                                 // This applies to every amount, rate, quantity and cost below.
-                                objList.AmountDue = Convert.ToDecimal(BillRetValueNode.InnerText);
+                                objList.AmountDue = Convert.ToDecimal(BillRetValueNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillRetValueNode.Name.Equals(QBBillList.CurrencyRef.ToString()))
                             {
@@ -206,11 +209,11 @@ namespace Streams
                             }
                             if (BillRetValueNode.Name.Equals(QBBillList.ExchangeRate.ToString()))
                             {
-                                objList.ExchangeRate = Convert.ToDecimal(BillRetValueNode.InnerText);
+                                objList.ExchangeRate = Convert.ToDecimal(BillRetValueNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillRetValueNode.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                objList.AmountDueInHomecurrency = Convert.ToDecimal(BillRetValueNode.InnerText);
+                                objList.AmountDueInHomecurrency = Convert.ToDecimal(BillRetValueNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillRetValueNode.Name.Equals(QBBillList.RefNumber.ToString()))
                             {
@@ -264,7 +267,7 @@ namespace Streams
                             }
                             if (BillRetValueNode.Name.Equals(QBBillList.OpenAmount.ToString()))
                             {
-                                objList.OpenAmount = Convert.ToDecimal(BillRetValueNode.InnerText);
+                                objList.OpenAmount = Convert.ToDecimal(BillRetValueNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             // Expense lines, item lines and group lines are matched by separate
@@ -304,7 +307,7 @@ namespace Streams
                                     }
                                     if (ExpenseLineRetNode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        objList.ExpAmount[count] = Convert.ToDecimal(ExpenseLineRetNode.InnerText);
+                                        objList.ExpAmount[count] = Convert.ToDecimal(ExpenseLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ExpenseLineRetNode.Name.Equals(QBBillList.Memo.ToString()))
                                     {
@@ -387,7 +390,7 @@ namespace Streams
                                     }
                                     if (ItemDetailNode.Name.Equals(QBBillList.Quantity.ToString()))
                                     {
-                                        objList.Quantity[count1] = Convert.ToDecimal(ItemDetailNode.InnerText);
+                                        objList.Quantity[count1] = Convert.ToDecimal(ItemDetailNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemDetailNode.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                     {
@@ -397,11 +400,11 @@ namespace Streams
                                     }
                                     if (ItemDetailNode.Name.Equals(QBBillList.Cost.ToString()))
                                     {
-                                        objList.Cost[count1] = Convert.ToDecimal(ItemDetailNode.InnerText);
+                                        objList.Cost[count1] = Convert.ToDecimal(ItemDetailNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemDetailNode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        objList.ItemAmount[count1] = Convert.ToDecimal(ItemDetailNode.InnerText);
+                                        objList.ItemAmount[count1] = Convert.ToDecimal(ItemDetailNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemDetailNode.Name.Equals(QBBillList.CustomerRef.ToString()))
                                     {
@@ -445,10 +448,9 @@ namespace Streams
                             }
                             if (BillRetValueNode.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // The group's own lines are numbered from 0 again for each group
-                                // element. Their fields are written into the group-line arrays
+                                // The group's own lines continue the numbering of earlier group
+                                // elements of the same bill. Their fields are written into the group-line arrays
                                 // that belong to the whole bill.
-                                int groupcount = 0;
                                 foreach (XmlNode GroupLinenode in BillRetValueNode.ChildNodes)
                                 {
                                     if (GroupLinenode.Name.Equals(QBBillList.TxnLineID.ToString()))
@@ -509,7 +511,7 @@ namespace Streams
                                             }
                                             if (GroupLineRetnode.Name.Equals(QBBillList.Quantity.ToString()))
                                             {
-                                                objList.GroupLineQuantity[groupcount] = Convert.ToDecimal(GroupLineRetnode.InnerText);
+                                                objList.GroupLineQuantity[groupcount] = Convert.ToDecimal(GroupLineRetnode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (GroupLineRetnode.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                             {
@@ -517,11 +519,11 @@ namespace Streams
                                             }
                                             if (GroupLineRetnode.Name.Equals(QBBillList.Cost.ToString()))
                                             {
-                                                objList.GroupLineCost[groupcount] = Convert.ToDecimal(GroupLineRetnode.InnerText);
+                                                objList.GroupLineCost[groupcount] = Convert.ToDecimal(GroupLineRetnode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (GroupLineRetnode.Name.Equals(QBBillList.Amount.ToString()))
                                             {
-                                                objList.GroupLineAmount[groupcount] = Convert.ToDecimal(GroupLineRetnode.InnerText);
+                                                objList.GroupLineAmount[groupcount] = Convert.ToDecimal(GroupLineRetnode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (GroupLineRetnode.Name.Equals(QBBillList.CustomerRef.ToString()))
                                             {
