@@ -70,9 +70,11 @@ namespace Streams
                         int indexExp = 0;
                         int indexItem = 0;
                         int indexGroup = 0;
+                        int indexGroupline = 0;
                         entBilllist = new BillList();
 
-                        // Every line array is sized to the number of child elements of this bill.
+                        // Every line array is sized to the number of child elements of this bill,
+                        // and the GroupLine arrays also to the item lines nested in its groups.
                         // Each expense, item or group line is itself one such child, so a line
                         // index can never go past the array length. For example, a bill with 12
                         // child elements and 3 expense lines gets 12-slot arrays: slots 0 to 2 are
@@ -90,17 +92,18 @@ namespace Streams
                         entBilllist.ItemRefFullName = new string[BillNode.ChildNodes.Count];
                         entBilllist.Desc = new string[BillNode.ChildNodes.Count];
                         entBilllist.Cost = new decimal?[BillNode.ChildNodes.Count];
-                        entBilllist.GroupLineAmount = new decimal?[BillNode.ChildNodes.Count];
-                        entBilllist.GroupLineBillableStatus = new string[BillNode.ChildNodes.Count];
-                        entBilllist.GroupLineClassRefFullName = new string[BillNode.ChildNodes.Count];
-                        entBilllist.GroupLineCost = new decimal?[BillNode.ChildNodes.Count];
-                        entBilllist.GroupLineCustomerRefFullName = new string[BillNode.ChildNodes.Count];
-                        entBilllist.GroupLineDesc = new string[BillNode.ChildNodes.Count];
-                        entBilllist.GroupLineItemRefFullName = new string[BillNode.ChildNodes.Count];
-                        entBilllist.GroupLineQuantity = new decimal?[BillNode.ChildNodes.Count];
-                        entBilllist.GroupLineSalesTaxFullName = new string[BillNode.ChildNodes.Count];
-                        entBilllist.GroupLineTxnLineID = new string[BillNode.ChildNodes.Count];
-                        entBilllist.GroupLineUOM = new string[BillNode.ChildNodes.Count];
+                        int groupLineSize = Math.Max(BillNode.ChildNodes.Count, BillNode.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count);
+                        entBilllist.GroupLineAmount = new decimal?[groupLineSize];
+                        entBilllist.GroupLineBillableStatus = new string[groupLineSize];
+                        entBilllist.GroupLineClassRefFullName = new string[groupLineSize];
+                        entBilllist.GroupLineCost = new decimal?[groupLineSize];
+                        entBilllist.GroupLineCustomerRefFullName = new string[groupLineSize];
+                        entBilllist.GroupLineDesc = new string[groupLineSize];
+                        entBilllist.GroupLineItemRefFullName = new string[groupLineSize];
+                        entBilllist.GroupLineQuantity = new decimal?[groupLineSize];
+                        entBilllist.GroupLineSalesTaxFullName = new string[groupLineSize];
+                        entBilllist.GroupLineTxnLineID = new string[groupLineSize];
+                        entBilllist.GroupLineUOM = new string[groupLineSize];
                         entBilllist.GroupTxnLineID = new string[BillNode.ChildNodes.Count];
                         entBilllist.ItemAmount = new decimal?[BillNode.ChildNodes.Count];
                         entBilllist.ItemBillableStatus = new string[BillNode.ChildNodes.Count];
@@ -194,9 +197,9 @@ namespace Streams
                             }
                             if (BillValues.Name.Equals(QBBillList.AmountDue.ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture and is not wrapped in
+                                // Convert.ToDecimal uses the invariant culture and is not wrapped in
                                 // a try. Text that is not numeric throws and ends the whole load.
-                                entBilllist.AmountDue = Convert.ToDecimal(BillValues.InnerText);
+                                entBilllist.AmountDue = Convert.ToDecimal(BillValues.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillValues.Name.Equals(QBBillList.CurrencyRef.ToString()))
                             {
@@ -210,13 +213,13 @@ namespace Streams
                             }
                             if (BillValues.Name.Equals(QBBillList.ExchangeRate.ToString()))
                             {
-                                // Same conversion rule as AmountDue. A non-numeric rate throws out
+                                // Like AmountDue, a non-numeric rate throws out
                                 // of the method.
-                                entBilllist.ExchangeRate = Convert.ToDecimal(BillValues.InnerText);
+                                entBilllist.ExchangeRate = Convert.ToDecimal(BillValues.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillValues.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                entBilllist.AmountDueInHomecurrency = Convert.ToDecimal(BillValues.InnerText);
+                                entBilllist.AmountDueInHomecurrency = Convert.ToDecimal(BillValues.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (BillValues.Name.Equals(QBBillList.RefNumber.ToString()))
                             {
@@ -269,7 +272,7 @@ namespace Streams
                             }
                             if (BillValues.Name.Equals(QBBillList.OpenAmount.ToString()))
                             {
-                                entBilllist.OpenAmount = Convert.ToDecimal(BillValues.InnerText);
+                                entBilllist.OpenAmount = Convert.ToDecimal(BillValues.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             #region Expense Lines
@@ -310,7 +313,7 @@ namespace Streams
                                     {
                                         // Unlike the dates, amounts have no fallback. A malformed
                                         // value throws rather than being stored as text.
-                                        entBilllist.ExpAmount[indexExp] = Convert.ToDecimal(Childval.InnerText);
+                                        entBilllist.ExpAmount[indexExp] = Convert.ToDecimal(Childval.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (Childval.Name.Equals(QBBillList.Memo.ToString()))
                                     {
@@ -396,7 +399,7 @@ namespace Streams
                                     }
                                     if (Childval.Name.Equals(QBBillList.Quantity.ToString()))
                                     {
-                                        entBilllist.Quantity[indexItem] = Convert.ToDecimal(Childval.InnerText);
+                                        entBilllist.Quantity[indexItem] = Convert.ToDecimal(Childval.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (Childval.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
                                     {
@@ -404,11 +407,11 @@ namespace Streams
                                     }
                                     if (Childval.Name.Equals(QBBillList.Cost.ToString()))
                                     {
-                                        entBilllist.Cost[indexItem] = Convert.ToDecimal(Childval.InnerText);
+                                        entBilllist.Cost[indexItem] = Convert.ToDecimal(Childval.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (Childval.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        entBilllist.ItemAmount[indexItem] = Convert.ToDecimal(Childval.InnerText);
+                                        entBilllist.ItemAmount[indexItem] = Convert.ToDecimal(Childval.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (Childval.Name.Equals(QBBillList.CustomerRef.ToString()))
                                     {
@@ -459,9 +462,8 @@ namespace Streams
                             // nested ItemLineRet elements.
                             if (BillValues.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // Counts the item lines inside this one group, starting from zero
-                                // for each group.
-                                int indexGroupline = 0;
+                                // Nested item lines use indexGroupline, which keeps counting
+                                // across all groups of this bill.
                                 foreach (XmlNode Childval in BillValues.ChildNodes)
                                 {
                                     if (Childval.Name.Equals(QBBillList.TxnLineID.ToString()))
@@ -524,7 +526,7 @@ namespace Streams
                                             }
                                             if (ChildVal2.Name.Equals(QBBillList.Quantity.ToString()))
                                             {
-                                                entBilllist.GroupLineQuantity[indexGroupline] = Convert.ToDecimal(ChildVal2.InnerText);
+                                                entBilllist.GroupLineQuantity[indexGroupline] = Convert.ToDecimal(ChildVal2.InnerText, CultureInfo.InvariantCulture);
 
                                             }
                                             if (ChildVal2.Name.Equals(QBBillList.UnitOfMeasure.ToString()))
@@ -534,12 +536,12 @@ namespace Streams
                                             }
                                             if (ChildVal2.Name.Equals(QBBillList.Cost.ToString()))
                                             {
-                                                entBilllist.GroupLineCost[indexGroupline] = Convert.ToDecimal(ChildVal2.InnerText);
+                                                entBilllist.GroupLineCost[indexGroupline] = Convert.ToDecimal(ChildVal2.InnerText, CultureInfo.InvariantCulture);
 
                                             }
                                             if (ChildVal2.Name.Equals(QBBillList.Amount.ToString()))
                                             {
-                                                entBilllist.GroupLineAmount[indexGroupline] = Convert.ToDecimal(ChildVal2.InnerText);
+                                                entBilllist.GroupLineAmount[indexGroupline] = Convert.ToDecimal(ChildVal2.InnerText, CultureInfo.InvariantCulture);
 
                                             }
                                             if (ChildVal2.Name.Equals(QBBillList.CustomerRef.ToString()))
