@@ -58,14 +58,15 @@ namespace Streams
                     // already being parsed always finishes first.
                     if (!bw.CancellationPending)
                     {
-                        // The three counters restart for each bill. Expense, item and group lines
+                        // The counters restart for each bill. Expense, item and group lines
                         // each advance their own counter, so index 0 in ExpAmount and index 0 in
                         // ItemAmount belong to different lines.
                         int i = 0;
                         int itemCount = 0;
                         int grpCount = 0;
+                        int lineCount = 0;
                         ObjBillList = new BillList();
-                        // Every line array is sized to the bill's total child element count. Each
+                        // Every line array except the GroupLine* ones is sized to the bill's total child element count. Each
                         // line is one child element, so no line index can pass that bound. For
                         // example, a bill with 14 children and 3 expense lines fills
                         // TxnLineID[0..2] and leaves slots 3..13 null.
@@ -83,17 +84,19 @@ namespace Streams
                         ObjBillList.Cost = new Nullable<decimal>[CustNode.ChildNodes.Count];
 
 
-                        ObjBillList.GroupLineAmount = new Nullable<decimal>[CustNode.ChildNodes.Count];
-                        ObjBillList.GroupLineBillableStatus = new string[CustNode.ChildNodes.Count];
-                        ObjBillList.GroupLineClassRefFullName = new string[CustNode.ChildNodes.Count];
-                        ObjBillList.GroupLineCost = new Nullable<decimal>[CustNode.ChildNodes.Count];
-                        ObjBillList.GroupLineCustomerRefFullName = new string[CustNode.ChildNodes.Count];
-                        ObjBillList.GroupLineDesc = new string[CustNode.ChildNodes.Count];
-                        ObjBillList.GroupLineItemRefFullName = new string[CustNode.ChildNodes.Count];
-                        ObjBillList.GroupLineQuantity = new Nullable<decimal>[CustNode.ChildNodes.Count];
-                        ObjBillList.GroupLineSalesTaxFullName = new string[CustNode.ChildNodes.Count];
-                        ObjBillList.GroupLineTxnLineID = new string[CustNode.ChildNodes.Count];
-                        ObjBillList.GroupLineUOM = new string[CustNode.ChildNodes.Count];
+                        // GroupLine* arrays hold nested lines, so they are sized to the bill's descendant element count.
+                        int groupLineSize = CustNode.SelectNodes("descendant::*").Count;
+                        ObjBillList.GroupLineAmount = new Nullable<decimal>[groupLineSize];
+                        ObjBillList.GroupLineBillableStatus = new string[groupLineSize];
+                        ObjBillList.GroupLineClassRefFullName = new string[groupLineSize];
+                        ObjBillList.GroupLineCost = new Nullable<decimal>[groupLineSize];
+                        ObjBillList.GroupLineCustomerRefFullName = new string[groupLineSize];
+                        ObjBillList.GroupLineDesc = new string[groupLineSize];
+                        ObjBillList.GroupLineItemRefFullName = new string[groupLineSize];
+                        ObjBillList.GroupLineQuantity = new Nullable<decimal>[groupLineSize];
+                        ObjBillList.GroupLineSalesTaxFullName = new string[groupLineSize];
+                        ObjBillList.GroupLineTxnLineID = new string[groupLineSize];
+                        ObjBillList.GroupLineUOM = new string[groupLineSize];
                         ObjBillList.GroupTxnLineID = new string[CustNode.ChildNodes.Count];
 
                         ObjBillList.ItemAmount = new Nullable<decimal>[CustNode.ChildNodes.Count];
@@ -201,10 +204,10 @@ namespace Streams
                             //element "AmountDue"
                             if (Node.Name.Equals(BriveVel.QBBillList.AmountDue.ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture and is not inside a
+                                // Convert.ToDecimal uses the invariant culture and is not inside a
                                 // try. Text it cannot parse throws out of the whole method, and
                                 // bills added before that point stay in the collection.
-                                ObjBillList.AmountDue = Convert.ToDecimal(Node.InnerText);
+                                ObjBillList.AmountDue = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             }
                             //element "CurrencyRef"
                             if (Node.Name.Equals(BriveVel.QBBillList.CurrencyRef.ToString()))
@@ -222,14 +225,14 @@ namespace Streams
                             //element "ExchangeRate"
                             if (Node.Name.Equals(BriveVel.QBBillList.ExchangeRate.ToString()))
                             {
-                                // ExchangeRate is parsed with the same uncaught culture-dependent
-                                // conversion as the amounts.
-                                ObjBillList.ExchangeRate = Convert.ToDecimal(Node.InnerText);
+                                // ExchangeRate is parsed with the same uncaught conversion as the
+                                // amounts.
+                                ObjBillList.ExchangeRate = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             }
                             //element "AmountDueInHomeCurrency"
                             if (Node.Name.Equals(BriveVel.QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                ObjBillList.AmountDueInHomecurrency = Convert.ToDecimal(Node.InnerText);
+                                ObjBillList.AmountDueInHomecurrency = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             }
                             //element "RefNumber"
                             if (Node.Name.Equals(BriveVel.QBBillList.RefNumber.ToString()))
@@ -292,7 +295,7 @@ namespace Streams
                             //element "OpenAmount"
                             if (Node.Name.Equals(BriveVel.QBBillList.OpenAmount.ToString()))
                             {
-                                ObjBillList.OpenAmount = Convert.ToDecimal(Node.InnerText);
+                                ObjBillList.OpenAmount = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             }
                             //element "ExpenseLineRet"
                             if (Node.Name.Equals(BriveVel.QBBillList.ExpenseLineRet.ToString()))
@@ -336,7 +339,7 @@ namespace Streams
                                     {
                                         // Amount parsing here is not caught either. One bad value
                                         // ends the load for every remaining bill.
-                                        ObjBillList.ExpAmount[i] = Convert.ToDecimal(SubNode.InnerText);
+                                        ObjBillList.ExpAmount[i] = Convert.ToDecimal(SubNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     //element "Memo"
                                     if (SubNode.Name.Equals(BriveVel.QBBillList.Memo.ToString()))
@@ -429,7 +432,7 @@ namespace Streams
                                     {
                                         // Quantity parsing is not caught; a non-numeric value
                                         // throws out of the load.
-                                        ObjBillList.Quantity[itemCount] = Convert.ToDecimal(SubNode.InnerText);
+                                        ObjBillList.Quantity[itemCount] = Convert.ToDecimal(SubNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     //element "UnitOfMeasure"
                                     if (SubNode.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
@@ -439,12 +442,12 @@ namespace Streams
                                     //element "Cost"
                                     if (SubNode.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                     {
-                                        ObjBillList.Cost[itemCount] = Convert.ToDecimal(SubNode.InnerText);
+                                        ObjBillList.Cost[itemCount] = Convert.ToDecimal(SubNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     //element "Amount"
                                     if (SubNode.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                     {
-                                        ObjBillList.ItemAmount[itemCount] = Convert.ToDecimal(SubNode.InnerText);
+                                        ObjBillList.ItemAmount[itemCount] = Convert.ToDecimal(SubNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     //element "CustomerRef"
                                     if (SubNode.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
@@ -493,10 +496,9 @@ namespace Streams
                             //element "ItemGroupLineRet"
                             if (Node.Name.Equals(BriveVel.QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // lineCount restarts at 0 for every ItemGroupLineRet. The
-                                // GroupLine* arrays are indexed only by the position of a line
-                                // within its own group.
-                                int lineCount = 0;
+                                // lineCount runs on across every ItemGroupLineRet of the bill,
+                                // so a later group's lines follow those of earlier groups in the
+                                // GroupLine* arrays.
                                 foreach (XmlNode SubNode in Node.ChildNodes)
                                 {
                                     //element "TxnLineID"
@@ -567,7 +569,7 @@ namespace Streams
                                                 // Group line quantity, cost and amount go through
                                                 // the same uncaught decimal conversion as the
                                                 // top-level lines.
-                                                ObjBillList.GroupLineQuantity[lineCount] = Convert.ToDecimal(SubChildNode.InnerText);
+                                                ObjBillList.GroupLineQuantity[lineCount] = Convert.ToDecimal(SubChildNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             //element "UnitOfMeasure"
                                             if (SubChildNode.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
@@ -577,12 +579,12 @@ namespace Streams
                                             //element "Cost"
                                             if (SubChildNode.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                             {
-                                                ObjBillList.GroupLineCost[lineCount] = Convert.ToDecimal(SubChildNode.InnerText);
+                                                ObjBillList.GroupLineCost[lineCount] = Convert.ToDecimal(SubChildNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             //element "Amount"
                                             if (SubChildNode.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                             {
-                                                ObjBillList.GroupLineAmount[lineCount] = Convert.ToDecimal(SubChildNode.InnerText);
+                                                ObjBillList.GroupLineAmount[lineCount] = Convert.ToDecimal(SubChildNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             //element "CustomerRef"
                                             if (SubChildNode.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
