@@ -52,28 +52,31 @@ namespace Streams
                     // has already started is always finished before the flag is seen again.
                     if (_AsyncWorkerCheckItemLoader.CancellationPending == false)
                     {
-                        // These three counters are separate cursors into the parallel arrays.
+                        // These counters are separate cursors into the parallel arrays.
                         // Index N in every Exp* array describes the same expense line, and the
                         // same holds for the Item* and Group* arrays, so a counter must advance
                         // only once per line.
-                        int indexExp = 0; int indexItem = 0; int indexGroup = 0;
+                        int indexExp = 0; int indexItem = 0; int indexGroup = 0; int indexGroupLine = 0;
                         objCheckList = new CheckList();
+                        int groupLineCount = Math.Max(CheckRet.ChildNodes.Count, CheckRet.SelectNodes(".//" + QBCheckList.ItemLineRet.ToString()).Count);
                         #region Initialize Arrays
                         // Every per-line array is sized by the number of child nodes of this
                         // check. Each expense, item or group line is one child, so no line count
-                        // can exceed this length. Slots past the last real line stay null.
+                        // can exceed this length. The GroupLine* arrays hold nested item lines,
+                        // so they are also at least as long as the check's ItemLineRet count.
+                        // Slots past the last real line stay null.
                         objCheckList.Cost = new decimal?[CheckRet.ChildNodes.Count];
                         objCheckList.Desc = new string[CheckRet.ChildNodes.Count];
                         objCheckList.ExpAmount = new decimal?[CheckRet.ChildNodes.Count];
                         objCheckList.ExpBillableStatus = new string[CheckRet.ChildNodes.Count];
                         objCheckList.ExpMemo = new string[CheckRet.ChildNodes.Count];
-                        objCheckList.GroupLineAmount = new decimal?[CheckRet.ChildNodes.Count];
-                        objCheckList.GroupLineBillableStatus = new string[CheckRet.ChildNodes.Count];
-                        objCheckList.GroupLineCost = new decimal?[CheckRet.ChildNodes.Count];
-                        objCheckList.GroupLineDesc = new string[CheckRet.ChildNodes.Count];
-                        objCheckList.GroupLineQuantity = new decimal?[CheckRet.ChildNodes.Count];
-                        objCheckList.GroupLineTxnLineID = new string[CheckRet.ChildNodes.Count];
-                        objCheckList.GroupLineUOM = new string[CheckRet.ChildNodes.Count];
+                        objCheckList.GroupLineAmount = new decimal?[groupLineCount];
+                        objCheckList.GroupLineBillableStatus = new string[groupLineCount];
+                        objCheckList.GroupLineCost = new decimal?[groupLineCount];
+                        objCheckList.GroupLineDesc = new string[groupLineCount];
+                        objCheckList.GroupLineQuantity = new decimal?[groupLineCount];
+                        objCheckList.GroupLineTxnLineID = new string[groupLineCount];
+                        objCheckList.GroupLineUOM = new string[groupLineCount];
                         objCheckList.GroupTxnLineID = new string[CheckRet.ChildNodes.Count];
                         objCheckList.ItemAmount = new decimal?[CheckRet.ChildNodes.Count];
                         objCheckList.ItemBillableStatus = new string[CheckRet.ChildNodes.Count];
@@ -84,10 +87,10 @@ namespace Streams
                         objCheckList.ExpCustomerFullName = new string[CheckRet.ChildNodes.Count];
                         objCheckList.ExpSalesTaxCodefullName = new string[CheckRet.ChildNodes.Count];
                         objCheckList.ExpTxnLineID = new string[CheckRet.ChildNodes.Count];
-                        objCheckList.GroupLineClassFullName = new string[CheckRet.ChildNodes.Count];
-                        objCheckList.GroupLineCustomerFullName = new string[CheckRet.ChildNodes.Count];
-                        objCheckList.GroupLineItemFullName = new string[CheckRet.ChildNodes.Count];
-                        objCheckList.GroupLineSalesTaxCodeFullName = new string[CheckRet.ChildNodes.Count];
+                        objCheckList.GroupLineClassFullName = new string[groupLineCount];
+                        objCheckList.GroupLineCustomerFullName = new string[groupLineCount];
+                        objCheckList.GroupLineItemFullName = new string[groupLineCount];
+                        objCheckList.GroupLineSalesTaxCodeFullName = new string[groupLineCount];
                         objCheckList.ItemClassFullName = new string[CheckRet.ChildNodes.Count];
                         objCheckList.ItemCustomerFullName = new string[CheckRet.ChildNodes.Count];
                         objCheckList.ItemFullName = new string[CheckRet.ChildNodes.Count];
@@ -158,9 +161,9 @@ namespace Streams
                             }
                             if (CheckRetChildNode.Name.Equals(QBCheckList.Amount.ToString()))
                             {
-                                // The amount is parsed with the current culture's number format,
+                                // The amount is parsed with the invariant number format,
                                 // and text that isn't a number throws here.
-                                objCheckList.Amount = Convert.ToDecimal(CheckRetChildNode.InnerText);
+                                objCheckList.Amount = Convert.ToDecimal(CheckRetChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (CheckRetChildNode.Name.Equals(QBCheckList.CurrencyRef.ToString()))
                             {
@@ -174,12 +177,12 @@ namespace Streams
                             }
                             if (CheckRetChildNode.Name.Equals(QBCheckList.ExchangeRate.ToString()))
                             {
-                                // Parsed like Amount, with the current culture's number rules.
-                                objCheckList.ExchangeRate = Convert.ToDecimal(CheckRetChildNode.InnerText);
+                                // Parsed like Amount, with the invariant number rules.
+                                objCheckList.ExchangeRate = Convert.ToDecimal(CheckRetChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (CheckRetChildNode.Name.Equals(QBCheckList.AmountInHomeCurrency.ToString()))
                             {
-                                objCheckList.AmountInHomeCurrency = Convert.ToDecimal(CheckRetChildNode.InnerText);
+                                objCheckList.AmountInHomeCurrency = Convert.ToDecimal(CheckRetChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (CheckRetChildNode.Name.Equals(QBCheckList.Memo.ToString()))
                             {
@@ -275,7 +278,7 @@ namespace Streams
                                     }
                                     if (ExpLine.Name.Equals(QBCheckList.Amount.ToString()))
                                     {
-                                        objCheckList.ExpAmount[indexExp] = Convert.ToDecimal(ExpLine.InnerText);
+                                        objCheckList.ExpAmount[indexExp] = Convert.ToDecimal(ExpLine.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ExpLine.Name.Equals(QBCheckList.Memo.ToString()))
                                     {
@@ -357,7 +360,7 @@ namespace Streams
                                     }
                                     if (ItemLine.Name.Equals(QBCheckList.Quantity.ToString()))
                                     {
-                                        objCheckList.Quantity[indexItem] = Convert.ToDecimal(ItemLine.InnerText);
+                                        objCheckList.Quantity[indexItem] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLine.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                     {
@@ -365,11 +368,11 @@ namespace Streams
                                     }
                                     if (ItemLine.Name.Equals(QBCheckList.Cost.ToString()))
                                     {
-                                        objCheckList.Cost[indexItem] = Convert.ToDecimal(ItemLine.InnerText);
+                                        objCheckList.Cost[indexItem] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLine.Name.Equals(QBCheckList.Amount.ToString()))
                                     {
-                                        objCheckList.ItemAmount[indexItem] = Convert.ToDecimal(ItemLine.InnerText);
+                                        objCheckList.ItemAmount[indexItem] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     if (ItemLine.Name.Equals(QBCheckList.CustomerRef.ToString()))
@@ -415,10 +418,9 @@ namespace Streams
                             #region ItemGroupLineRet Iteration
                             if (CheckRetChildNode.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
                             {
-                                // This counts the item lines inside the current group. It restarts
-                                // at zero for every group, so the GroupLine* arrays are filled
-                                // from slot 0 each time a group is read.
-                                int indexGroupLine = 0;
+                                // The item lines inside each group are counted across all groups
+                                // of this check, so each group's lines follow the previous ones
+                                // in the GroupLine* arrays.
                                 foreach (XmlNode ItemGroupLine in CheckRetChildNode.ChildNodes)
                                 {
                                     if (ItemGroupLine.Name.Equals(QBCheckList.TxnLineID.ToString()))
@@ -476,7 +478,7 @@ namespace Streams
                                             }
                                             if (ItemLine.Name.Equals(QBCheckList.Quantity.ToString()))
                                             {
-                                                objCheckList.GroupLineQuantity[indexGroupLine] = Convert.ToDecimal(ItemLine.InnerText);
+                                                objCheckList.GroupLineQuantity[indexGroupLine] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLine.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                             {
@@ -484,11 +486,11 @@ namespace Streams
                                             }
                                             if (ItemLine.Name.Equals(QBCheckList.Cost.ToString()))
                                             {
-                                                objCheckList.GroupLineCost[indexGroupLine] = Convert.ToDecimal(ItemLine.InnerText);
+                                                objCheckList.GroupLineCost[indexGroupLine] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLine.Name.Equals(QBCheckList.Amount.ToString()))
                                             {
-                                                objCheckList.GroupLineAmount[indexGroupLine] = Convert.ToDecimal(ItemLine.InnerText);
+                                                objCheckList.GroupLineAmount[indexGroupLine] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (ItemLine.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                             {
