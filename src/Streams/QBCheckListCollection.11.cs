@@ -54,31 +54,34 @@ namespace Streams
                     if (BGWorker.CancellationPending == false)
                     {
                         // These are per-check cursors into the line arrays. DrCount is the next
-                        // expense slot, CrCount the next item slot and GroupLn the next group
-                        // slot. They start again at zero for every check, so index 0 is always
-                        // that check's first line of each kind.
+                        // expense slot, CrCount the next item slot, GroupLn the next group
+                        // slot and GpCount the next nested group line slot. They start again at
+                        // zero for every check, so index 0 is always that check's first line of
+                        // each kind.
                         int DrCount = 0;
                         int CrCount = 0;
                         int GroupLn = 0;
+                        int GpCount = 0;
                         // A new record is created for each check, so no field carries over from
                         // the previous check.
                         CheckItems = new CheckList();
-                        // Every line array is sized to the number of child elements of this check.
-                        // Each expense, item or group line is one of those children, so a check
-                        // can never have more top-level lines than the array has slots. Unused
-                        // slots stay null.
+                        // Every line array is sized to at least the number of child elements of
+                        // this check. Each expense, item or group line is one of those children, so
+                        // a check can never have more top-level lines than the array has slots. The
+                        // GroupLine arrays also hold every nested group line. Unused slots stay null.
+                        int groupLineSize = Math.Max(nodeCheck.ChildNodes.Count, CountGroupLines(nodeCheck));
                         CheckItems.Cost = new decimal?[nodeCheck.ChildNodes.Count];
                         CheckItems.Desc = new string[nodeCheck.ChildNodes.Count];
                         CheckItems.ExpAmount = new decimal?[nodeCheck.ChildNodes.Count];
                         CheckItems.ExpBillableStatus = new string[nodeCheck.ChildNodes.Count];
                         CheckItems.ExpMemo = new string[nodeCheck.ChildNodes.Count];
-                        CheckItems.GroupLineAmount = new decimal?[nodeCheck.ChildNodes.Count];
-                        CheckItems.GroupLineBillableStatus = new string[nodeCheck.ChildNodes.Count];
-                        CheckItems.GroupLineCost = new decimal?[nodeCheck.ChildNodes.Count];
-                        CheckItems.GroupLineDesc = new string[nodeCheck.ChildNodes.Count];
-                        CheckItems.GroupLineQuantity = new decimal?[nodeCheck.ChildNodes.Count];
-                        CheckItems.GroupLineTxnLineID = new string[nodeCheck.ChildNodes.Count];
-                        CheckItems.GroupLineUOM = new string[nodeCheck.ChildNodes.Count];
+                        CheckItems.GroupLineAmount = new decimal?[groupLineSize];
+                        CheckItems.GroupLineBillableStatus = new string[groupLineSize];
+                        CheckItems.GroupLineCost = new decimal?[groupLineSize];
+                        CheckItems.GroupLineDesc = new string[groupLineSize];
+                        CheckItems.GroupLineQuantity = new decimal?[groupLineSize];
+                        CheckItems.GroupLineTxnLineID = new string[groupLineSize];
+                        CheckItems.GroupLineUOM = new string[groupLineSize];
                         CheckItems.GroupTxnLineID = new string[nodeCheck.ChildNodes.Count];
                         CheckItems.ItemAmount = new decimal?[nodeCheck.ChildNodes.Count];
                         CheckItems.ItemBillableStatus = new string[nodeCheck.ChildNodes.Count];
@@ -89,10 +92,10 @@ namespace Streams
                         CheckItems.ExpCustomerFullName = new string[nodeCheck.ChildNodes.Count];
                         CheckItems.ExpSalesTaxCodefullName = new string[nodeCheck.ChildNodes.Count];
                         CheckItems.ExpTxnLineID = new string[nodeCheck.ChildNodes.Count];
-                        CheckItems.GroupLineClassFullName = new string[nodeCheck.ChildNodes.Count];
-                        CheckItems.GroupLineCustomerFullName = new string[nodeCheck.ChildNodes.Count];
-                        CheckItems.GroupLineItemFullName = new string[nodeCheck.ChildNodes.Count];
-                        CheckItems.GroupLineSalesTaxCodeFullName = new string[nodeCheck.ChildNodes.Count];
+                        CheckItems.GroupLineClassFullName = new string[groupLineSize];
+                        CheckItems.GroupLineCustomerFullName = new string[groupLineSize];
+                        CheckItems.GroupLineItemFullName = new string[groupLineSize];
+                        CheckItems.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         CheckItems.ItemClassFullName = new string[nodeCheck.ChildNodes.Count];
                         CheckItems.ItemCustomerFullName = new string[nodeCheck.ChildNodes.Count];
                         CheckItems.ItemFullName = new string[nodeCheck.ChildNodes.Count];
@@ -171,7 +174,7 @@ namespace Streams
                                 // empty text. That exception is not caught, so one bad amount
                                 // stops the whole load. The same holds for every decimal field
                                 // below.
-                                CheckItems.Amount = Convert.ToDecimal(childDrNode.InnerText);
+                                CheckItems.Amount = Convert.ToDecimal(childDrNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             // Only the currency's full name is kept, and it stays unset when there
                             // is no currency element.
@@ -189,11 +192,11 @@ namespace Streams
                             {
                                 // ExchangeRate and AmountInHomeCurrency stay unset when the
                                 // response leaves those elements out.
-                                CheckItems.ExchangeRate = Convert.ToDecimal(childDrNode.InnerText);
+                                CheckItems.ExchangeRate = Convert.ToDecimal(childDrNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (childDrNode.Name.Equals(QBCheckList.AmountInHomeCurrency.ToString()))
                             {
-                                CheckItems.AmountInHomeCurrency = Convert.ToDecimal(childDrNode.InnerText);
+                                CheckItems.AmountInHomeCurrency = Convert.ToDecimal(childDrNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (childDrNode.Name.Equals(QBCheckList.Memo.ToString()))
                             {
@@ -287,7 +290,7 @@ namespace Streams
                                     }
                                     if (childName.Name.Equals(QBCheckList.Amount.ToString()))
                                     {
-                                        CheckItems.ExpAmount[DrCount] = Convert.ToDecimal(childName.InnerText);
+                                        CheckItems.ExpAmount[DrCount] = Convert.ToDecimal(childName.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (childName.Name.Equals(QBCheckList.Memo.ToString()))
                                     {
@@ -369,7 +372,7 @@ namespace Streams
                                     {
                                         // Quantity and Cost stay null for item lines that leave
                                         // them out, because the arrays hold nullable decimals.
-                                        CheckItems.Quantity[CrCount] = Convert.ToDecimal(childName.InnerText);
+                                        CheckItems.Quantity[CrCount] = Convert.ToDecimal(childName.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (childName.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                     {
@@ -377,11 +380,11 @@ namespace Streams
                                     }
                                     if (childName.Name.Equals(QBCheckList.Cost.ToString()))
                                     {
-                                        CheckItems.Cost[CrCount] = Convert.ToDecimal(childName.InnerText);
+                                        CheckItems.Cost[CrCount] = Convert.ToDecimal(childName.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (childName.Name.Equals(QBCheckList.Amount.ToString()))
                                     {
-                                        CheckItems.ItemAmount[CrCount] = Convert.ToDecimal(childName.InnerText);
+                                        CheckItems.ItemAmount[CrCount] = Convert.ToDecimal(childName.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (childName.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                     {
@@ -426,10 +429,9 @@ namespace Streams
                            
                             if (childDrNode.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
                             {
-                                // GpCount counts the item lines nested inside this one group,
-                                // starting again at zero for each group. The GroupLine arrays are
-                                // indexed by this count, not by GroupLn.
-                                int GpCount = 0;
+                                // GpCount counts the nested item lines across all groups of this
+                                // check, so each group's lines follow the previous group's. The
+                                // GroupLine arrays are indexed by this count, not by GroupLn.
                                 foreach (XmlNode childName in childDrNode.ChildNodes)
                                 {
                                     if (childName.Name.Equals(QBCheckList.TxnLineID.ToString()))
@@ -489,7 +491,7 @@ namespace Streams
                                             }
                                             if (childNode.Name.Equals(QBCheckList.Quantity.ToString()))
                                             {
-                                                CheckItems.GroupLineQuantity[GpCount] = Convert.ToDecimal(childNode.InnerText);
+                                                CheckItems.GroupLineQuantity[GpCount] = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (childNode.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                             {
@@ -497,11 +499,11 @@ namespace Streams
                                             }
                                             if (childNode.Name.Equals(QBCheckList.Cost.ToString()))
                                             {
-                                                CheckItems.GroupLineCost[GpCount] = Convert.ToDecimal(childNode.InnerText);
+                                                CheckItems.GroupLineCost[GpCount] = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (childNode.Name.Equals(QBCheckList.Amount.ToString()))
                                             {
-                                                CheckItems.GroupLineAmount[GpCount] = Convert.ToDecimal(childNode.InnerText);
+                                                CheckItems.GroupLineAmount[GpCount] = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (childNode.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                             {
@@ -573,6 +575,25 @@ namespace Streams
             // The collection itself is returned, so repeated calls keep adding to the same records
             // rather than starting fresh.
             return this;
+        }
+
+        private static int CountGroupLines(XmlNode nodeCheck)
+        {
+            int count = 0;
+            foreach (XmlNode child in nodeCheck.ChildNodes)
+            {
+                if (child.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
+                {
+                    foreach (XmlNode line in child.ChildNodes)
+                    {
+                        if (line.Name.Equals(QBCheckList.ItemLineRet.ToString()))
+                        {
+                            count++;
+                        }
+                    }
+                }
+            }
+            return count;
         }
     }
 }
