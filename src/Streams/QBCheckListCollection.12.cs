@@ -56,33 +56,37 @@ namespace Streams
                 {
                     if (backgroundWorkerQBCheckLoader.CancellationPending == false)
                     {
-                        // The three counters are reset for each cheque. Expense, item and group
-                        // lines each fill their own arrays from index 0 in document order, so
-                        // index n in ExpAmount, ExpMemo and the other Exp arrays all describe the
-                        // same nth expense line.
+                        // The four counters are reset for each cheque. Expense, item, group and
+                        // nested group lines each fill their own arrays from index 0 in document
+                        // order, so index n in ExpAmount, ExpMemo and the other Exp arrays all
+                        // describe the same nth expense line.
                         int itemLineCounter = 0;
                         int expLineCounter = 0;
                         int itemGroupLineCounter = 0;
+                        int itemGroupLine = 0;
 
                         newCheckList = new CheckList();
                         // Every per-line array is sized by the number of direct child elements of
                         // the cheque, not by the number of lines. Each expense, item or group line
-                        // is itself one child, so no line counter can pass this bound. For
+                        // is itself one child, so no line counter can pass this bound. The
+                        // GroupLine arrays grow to hold all nested group item lines when those
+                        // outnumber the children. For
                         // example, a cheque with 9 header elements, 2 expense lines and 3 item
                         // lines gets arrays of length 14. Indexes 0-1 of the expense arrays and
                         // 0-2 of the item arrays are filled, and the remaining slots stay null.
+                        int groupLineSize = Math.Max(CheckNdXml.ChildNodes.Count, CheckNdXml.SelectNodes(QBCheckList.ItemGroupLineRet.ToString() + "/" + QBCheckList.ItemLineRet.ToString()).Count);
                         newCheckList.Cost = new decimal?[CheckNdXml.ChildNodes.Count];
                         newCheckList.Desc = new string[CheckNdXml.ChildNodes.Count];
                         newCheckList.ExpAmount = new decimal?[CheckNdXml.ChildNodes.Count];
                         newCheckList.ExpBillableStatus = new string[CheckNdXml.ChildNodes.Count];
                         newCheckList.ExpMemo = new string[CheckNdXml.ChildNodes.Count];
-                        newCheckList.GroupLineAmount = new decimal?[CheckNdXml.ChildNodes.Count];
-                        newCheckList.GroupLineBillableStatus = new string[CheckNdXml.ChildNodes.Count];
-                        newCheckList.GroupLineCost = new decimal?[CheckNdXml.ChildNodes.Count];
-                        newCheckList.GroupLineDesc = new string[CheckNdXml.ChildNodes.Count];
-                        newCheckList.GroupLineQuantity = new decimal?[CheckNdXml.ChildNodes.Count];
-                        newCheckList.GroupLineTxnLineID = new string[CheckNdXml.ChildNodes.Count];
-                        newCheckList.GroupLineUOM = new string[CheckNdXml.ChildNodes.Count];
+                        newCheckList.GroupLineAmount = new decimal?[groupLineSize];
+                        newCheckList.GroupLineBillableStatus = new string[groupLineSize];
+                        newCheckList.GroupLineCost = new decimal?[groupLineSize];
+                        newCheckList.GroupLineDesc = new string[groupLineSize];
+                        newCheckList.GroupLineQuantity = new decimal?[groupLineSize];
+                        newCheckList.GroupLineTxnLineID = new string[groupLineSize];
+                        newCheckList.GroupLineUOM = new string[groupLineSize];
                         newCheckList.GroupTxnLineID = new string[CheckNdXml.ChildNodes.Count];
                         newCheckList.ItemAmount = new decimal?[CheckNdXml.ChildNodes.Count];
                         newCheckList.ItemBillableStatus = new string[CheckNdXml.ChildNodes.Count];
@@ -93,10 +97,10 @@ namespace Streams
                         newCheckList.ExpCustomerFullName = new string[CheckNdXml.ChildNodes.Count];
                         newCheckList.ExpSalesTaxCodefullName = new string[CheckNdXml.ChildNodes.Count];
                         newCheckList.ExpTxnLineID = new string[CheckNdXml.ChildNodes.Count];
-                        newCheckList.GroupLineClassFullName = new string[CheckNdXml.ChildNodes.Count];
-                        newCheckList.GroupLineCustomerFullName = new string[CheckNdXml.ChildNodes.Count];
-                        newCheckList.GroupLineItemFullName = new string[CheckNdXml.ChildNodes.Count];
-                        newCheckList.GroupLineSalesTaxCodeFullName = new string[CheckNdXml.ChildNodes.Count];
+                        newCheckList.GroupLineClassFullName = new string[groupLineSize];
+                        newCheckList.GroupLineCustomerFullName = new string[groupLineSize];
+                        newCheckList.GroupLineItemFullName = new string[groupLineSize];
+                        newCheckList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         newCheckList.ItemClassFullName = new string[CheckNdXml.ChildNodes.Count];
                         newCheckList.ItemCustomerFullName = new string[CheckNdXml.ChildNodes.Count];
                         newCheckList.ItemFullName = new string[CheckNdXml.ChildNodes.Count];
@@ -168,10 +172,10 @@ namespace Streams
                             }
                             if (childCheckNode.Name.Equals(QBCheckList.Amount.ToString()))
                             {
-                                // Convert.ToDecimal parses with the current culture. Text it
+                                // Convert.ToDecimal parses with the invariant culture. Text it
                                 // cannot read raises an exception, which ends the whole load,
                                 // because only the date parse is guarded.
-                                newCheckList.Amount = Convert.ToDecimal(childCheckNode.InnerText);
+                                newCheckList.Amount = Convert.ToDecimal(childCheckNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childCheckNode.Name.Equals(QBCheckList.CurrencyRef.ToString()))
                             {
@@ -185,11 +189,11 @@ namespace Streams
                             }
                             if (childCheckNode.Name.Equals(QBCheckList.ExchangeRate.ToString()))
                             {
-                                newCheckList.ExchangeRate = Convert.ToDecimal(childCheckNode.InnerText);
+                                newCheckList.ExchangeRate = Convert.ToDecimal(childCheckNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childCheckNode.Name.Equals(QBCheckList.AmountInHomeCurrency.ToString()))
                             {
-                                newCheckList.AmountInHomeCurrency = Convert.ToDecimal(childCheckNode.InnerText);
+                                newCheckList.AmountInHomeCurrency = Convert.ToDecimal(childCheckNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childCheckNode.Name.Equals(QBCheckList.Memo.ToString()))
                             {
@@ -281,7 +285,7 @@ namespace Streams
                                     }
                                     if (childchildnode.Name.Equals(QBCheckList.Amount.ToString()))
                                     {
-                                        newCheckList.ExpAmount[expLineCounter] = Convert.ToDecimal(childchildnode.InnerText);
+                                        newCheckList.ExpAmount[expLineCounter] = Convert.ToDecimal(childchildnode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childchildnode.Name.Equals(QBCheckList.Memo.ToString()))
                                     {
@@ -361,7 +365,7 @@ namespace Streams
                                     }
                                     if (childchildnode.Name.Equals(QBCheckList.Quantity.ToString()))
                                     {
-                                        newCheckList.Quantity[itemLineCounter] = Convert.ToDecimal(childchildnode.InnerText);
+                                        newCheckList.Quantity[itemLineCounter] = Convert.ToDecimal(childchildnode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childchildnode.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                     {
@@ -369,11 +373,11 @@ namespace Streams
                                     }
                                     if (childchildnode.Name.Equals(QBCheckList.Cost.ToString()))
                                     {
-                                        newCheckList.Cost[itemLineCounter] = Convert.ToDecimal(childchildnode.InnerText);
+                                        newCheckList.Cost[itemLineCounter] = Convert.ToDecimal(childchildnode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childchildnode.Name.Equals(QBCheckList.Amount.ToString()))
                                     {
-                                        newCheckList.ItemAmount[itemLineCounter] = Convert.ToDecimal(childchildnode.InnerText);
+                                        newCheckList.ItemAmount[itemLineCounter] = Convert.ToDecimal(childchildnode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childchildnode.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                     {
@@ -417,10 +421,9 @@ namespace Streams
 
                             if (childCheckNode.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
                             {
-                                // The index for lines nested inside a group starts at 0 for every
-                                // group line on the cheque. The GroupLine arrays are therefore
-                                // filled from slot 0 each time a group is read.
-                                int itemGroupLine = 0;
+                                // The index for lines nested inside a group carries on across all
+                                // group lines on the cheque, so each group's nested lines follow
+                                // those of the previous group in the GroupLine arrays.
                                 foreach (XmlNode childchildnode in childCheckNode.ChildNodes)
                                 {
 
@@ -484,7 +487,7 @@ namespace Streams
                                             }
                                             if (childchildnode1.Name.Equals(QBCheckList.Quantity.ToString()))
                                             {
-                                                newCheckList.GroupLineQuantity[itemGroupLine] = Convert.ToDecimal(childchildnode1.InnerText);
+                                                newCheckList.GroupLineQuantity[itemGroupLine] = Convert.ToDecimal(childchildnode1.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (childchildnode1.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                             {
@@ -492,11 +495,11 @@ namespace Streams
                                             }
                                             if (childchildnode1.Name.Equals(QBCheckList.Cost.ToString()))
                                             {
-                                                newCheckList.GroupLineCost[itemGroupLine] = Convert.ToDecimal(childchildnode1.InnerText);
+                                                newCheckList.GroupLineCost[itemGroupLine] = Convert.ToDecimal(childchildnode1.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (childchildnode1.Name.Equals(QBCheckList.Amount.ToString()))
                                             {
-                                                newCheckList.GroupLineAmount[itemGroupLine] = Convert.ToDecimal(childchildnode1.InnerText);
+                                                newCheckList.GroupLineAmount[itemGroupLine] = Convert.ToDecimal(childchildnode1.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (childchildnode1.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                             {
