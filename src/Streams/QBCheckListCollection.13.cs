@@ -60,11 +60,13 @@ namespace Streams
                     {
                         // These counters are separate cursors into the line arrays below. Each
                         // cheque starts them at zero.
-                        int ExpCount = 0, ItemCount = 0, GrpLineCount = 0;
+                        int ExpCount = 0, ItemCount = 0, GrpLineCount = 0, GrpLnCount = 0;
                         objCheckList = new CheckList();
-                        // Every line array has as many slots as the CheckRet has direct children.
-                        // Each expense, item or group line is itself one child, so no counter can
-                        // go past the array length. For example, a cheque with 12 children where 3
+                        int GrpLnSize = Math.Max(IteratorNode.ChildNodes.Count, ((XmlElement)IteratorNode).GetElementsByTagName(QBCheckList.ItemLineRet.ToString()).Count);
+                        // Every line array has at least as many slots as the CheckRet has direct
+                        // children. Each expense, item or group line is itself one child, and the
+                        // GroupLine* arrays also have one slot per ItemLineRet at any depth, so no
+                        // counter can go past the array length. For example, a cheque with 12 children where 3
                         // are ExpenseLineRet gets 12 slots, and only indexes 0 to 2 are filled.
                         // The unused slots stay null.
                         objCheckList.Cost = new decimal?[IteratorNode.ChildNodes.Count];
@@ -72,13 +74,13 @@ namespace Streams
                         objCheckList.ExpAmount = new decimal?[IteratorNode.ChildNodes.Count];
                         objCheckList.ExpBillableStatus = new string[IteratorNode.ChildNodes.Count];
                         objCheckList.ExpMemo = new string[IteratorNode.ChildNodes.Count];
-                        objCheckList.GroupLineAmount = new decimal?[IteratorNode.ChildNodes.Count];
-                        objCheckList.GroupLineBillableStatus = new string[IteratorNode.ChildNodes.Count];
-                        objCheckList.GroupLineCost = new decimal?[IteratorNode.ChildNodes.Count];
-                        objCheckList.GroupLineDesc = new string[IteratorNode.ChildNodes.Count];
-                        objCheckList.GroupLineQuantity = new decimal?[IteratorNode.ChildNodes.Count];
-                        objCheckList.GroupLineTxnLineID = new string[IteratorNode.ChildNodes.Count];
-                        objCheckList.GroupLineUOM = new string[IteratorNode.ChildNodes.Count];
+                        objCheckList.GroupLineAmount = new decimal?[GrpLnSize];
+                        objCheckList.GroupLineBillableStatus = new string[GrpLnSize];
+                        objCheckList.GroupLineCost = new decimal?[GrpLnSize];
+                        objCheckList.GroupLineDesc = new string[GrpLnSize];
+                        objCheckList.GroupLineQuantity = new decimal?[GrpLnSize];
+                        objCheckList.GroupLineTxnLineID = new string[GrpLnSize];
+                        objCheckList.GroupLineUOM = new string[GrpLnSize];
                         objCheckList.GroupTxnLineID = new string[IteratorNode.ChildNodes.Count];
                         objCheckList.ItemAmount = new decimal?[IteratorNode.ChildNodes.Count];
                         objCheckList.ItemBillableStatus = new string[IteratorNode.ChildNodes.Count];
@@ -89,10 +91,10 @@ namespace Streams
                         objCheckList.ExpCustomerFullName = new string[IteratorNode.ChildNodes.Count];
                         objCheckList.ExpSalesTaxCodefullName = new string[IteratorNode.ChildNodes.Count];
                         objCheckList.ExpTxnLineID = new string[IteratorNode.ChildNodes.Count];
-                        objCheckList.GroupLineClassFullName = new string[IteratorNode.ChildNodes.Count];
-                        objCheckList.GroupLineCustomerFullName = new string[IteratorNode.ChildNodes.Count];
-                        objCheckList.GroupLineItemFullName = new string[IteratorNode.ChildNodes.Count];
-                        objCheckList.GroupLineSalesTaxCodeFullName = new string[IteratorNode.ChildNodes.Count];
+                        objCheckList.GroupLineClassFullName = new string[GrpLnSize];
+                        objCheckList.GroupLineCustomerFullName = new string[GrpLnSize];
+                        objCheckList.GroupLineItemFullName = new string[GrpLnSize];
+                        objCheckList.GroupLineSalesTaxCodeFullName = new string[GrpLnSize];
                         objCheckList.ItemClassFullName = new string[IteratorNode.ChildNodes.Count];
                         objCheckList.ItemCustomerFullName = new string[IteratorNode.ChildNodes.Count];
                         objCheckList.ItemFullName = new string[IteratorNode.ChildNodes.Count];
@@ -156,9 +158,9 @@ namespace Streams
                             }
                             if (ChildNode.Name.Equals(QBCheckList.Amount.ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture and is not guarded.
+                                // Convert.ToDecimal uses the invariant culture and is not guarded.
                                 // Text it cannot parse throws out of the whole method.
-                                objCheckList.Amount = Convert.ToDecimal(ChildNode.InnerText);
+                                objCheckList.Amount = Convert.ToDecimal(ChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (ChildNode.Name.Equals(QBCheckList.CurrencyRef.ToString()))
                             {
@@ -174,11 +176,11 @@ namespace Streams
                             // contains them, so they keep their defaults otherwise.
                             if (ChildNode.Name.Equals(QBCheckList.ExchangeRate.ToString()))
                             {
-                                objCheckList.ExchangeRate = Convert.ToDecimal(ChildNode.InnerText);
+                                objCheckList.ExchangeRate = Convert.ToDecimal(ChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (ChildNode.Name.Equals(QBCheckList.AmountInHomeCurrency.ToString()))
                             {
-                                objCheckList.AmountInHomeCurrency = Convert.ToDecimal(ChildNode.InnerText);
+                                objCheckList.AmountInHomeCurrency = Convert.ToDecimal(ChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (ChildNode.Name.Equals(QBCheckList.Memo.ToString()))
                             {
@@ -269,7 +271,7 @@ namespace Streams
                                     }
                                     if (ExpLnRetChild.Name.Equals(QBCheckList.Amount.ToString()))
                                     {
-                                        objCheckList.ExpAmount[ExpCount] = Convert.ToDecimal(ExpLnRetChild.InnerText);
+                                        objCheckList.ExpAmount[ExpCount] = Convert.ToDecimal(ExpLnRetChild.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ExpLnRetChild.Name.Equals(QBCheckList.Memo.ToString()))
                                     {
@@ -349,7 +351,7 @@ namespace Streams
                                     }
                                     if (ItemLnRetChild.Name.Equals(QBCheckList.Quantity.ToString()))
                                     {
-                                        objCheckList.Quantity[ItemCount] = Convert.ToDecimal(ItemLnRetChild.InnerText);
+                                        objCheckList.Quantity[ItemCount] = Convert.ToDecimal(ItemLnRetChild.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLnRetChild.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                     {
@@ -357,11 +359,11 @@ namespace Streams
                                     }
                                     if (ItemLnRetChild.Name.Equals(QBCheckList.Cost.ToString()))
                                     {
-                                        objCheckList.Cost[ItemCount] = Convert.ToDecimal(ItemLnRetChild.InnerText);
+                                        objCheckList.Cost[ItemCount] = Convert.ToDecimal(ItemLnRetChild.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (ItemLnRetChild.Name.Equals(QBCheckList.Amount.ToString()))
                                     {
-                                        objCheckList.ItemAmount[ItemCount] = Convert.ToDecimal(ItemLnRetChild.InnerText);
+                                        objCheckList.ItemAmount[ItemCount] = Convert.ToDecimal(ItemLnRetChild.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     if (ItemLnRetChild.Name.Equals(QBCheckList.CustomerRef.ToString()))
@@ -406,10 +408,9 @@ namespace Streams
                             //Code to get the Item Group line details for each Check
                             if (ChildNode.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
                             {
-                                // This counter indexes the GroupLine* arrays and starts again at
-                                // zero for every ItemGroupLineRet. Item lines of a later group are
-                                // written from index 0 again.
-                                int GrpLnCount = 0;
+                                // GrpLnCount indexes the GroupLine* arrays and runs on across every
+                                // ItemGroupLineRet of the cheque. Item lines of a later group follow
+                                // those of earlier groups.
                                 foreach (XmlNode GrpLnRetChild in ChildNode.ChildNodes)
                                 {
                                     if (GrpLnRetChild.Name.Equals(QBCheckList.TxnLineID.ToString()))
@@ -467,7 +468,7 @@ namespace Streams
                                             }
                                             if (GrpItemRetChild.Name.Equals(QBCheckList.Quantity.ToString()))
                                             {
-                                                objCheckList.GroupLineQuantity[GrpLnCount] = Convert.ToDecimal(GrpItemRetChild.InnerText);
+                                                objCheckList.GroupLineQuantity[GrpLnCount] = Convert.ToDecimal(GrpItemRetChild.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (GrpItemRetChild.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                             {
@@ -475,11 +476,11 @@ namespace Streams
                                             }
                                             if (GrpItemRetChild.Name.Equals(QBCheckList.Cost.ToString()))
                                             {
-                                                objCheckList.GroupLineCost[GrpLnCount] = Convert.ToDecimal(GrpItemRetChild.InnerText);
+                                                objCheckList.GroupLineCost[GrpLnCount] = Convert.ToDecimal(GrpItemRetChild.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (GrpItemRetChild.Name.Equals(QBCheckList.Amount.ToString()))
                                             {
-                                                objCheckList.GroupLineAmount[GrpLnCount] = Convert.ToDecimal(GrpItemRetChild.InnerText);
+                                                objCheckList.GroupLineAmount[GrpLnCount] = Convert.ToDecimal(GrpItemRetChild.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (GrpItemRetChild.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                             {
