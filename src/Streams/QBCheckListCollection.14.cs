@@ -70,11 +70,15 @@ namespace Streams
                             int intCounterExp = 0;
                             int intCounterItem = 0;
                             int intCounterGroup = 0;
+                            int intCounterGroupLine = 0;
 
 
                             objCheckList = new CheckList();
-                            // Every per-line array is sized to the number of direct children of
-                            // the cheque. A cheque can never have more expense, item or group
+                            int intGroupLineSize = Math.Max(CheckListNode.ChildNodes.Count, CheckListNode.SelectNodes(".//" + QBCheckList.ItemLineRet.ToString()).Count);
+                            // Every per-line array except the GroupLine arrays is sized to the
+                            // number of direct children of the cheque. The GroupLine arrays are
+                            // sized to the larger of that and the number of item lines at any
+                            // depth. A cheque can never have more expense, item or group
                             // lines than that, so the counters stay in range. Unused slots keep
                             // null. For example, a cheque with 12 children and 2 expense lines has
                             // ExpAmount[0..1] filled and [2..11] null.
@@ -83,13 +87,13 @@ namespace Streams
                             objCheckList.ExpAmount = new decimal?[CheckListNode.ChildNodes.Count];
                             objCheckList.ExpBillableStatus = new string[CheckListNode.ChildNodes.Count];
                             objCheckList.ExpMemo = new string[CheckListNode.ChildNodes.Count];
-                            objCheckList.GroupLineAmount = new decimal?[CheckListNode.ChildNodes.Count];
-                            objCheckList.GroupLineBillableStatus = new string[CheckListNode.ChildNodes.Count];
-                            objCheckList.GroupLineCost = new decimal?[CheckListNode.ChildNodes.Count];
-                            objCheckList.GroupLineDesc = new string[CheckListNode.ChildNodes.Count];
-                            objCheckList.GroupLineQuantity = new decimal?[CheckListNode.ChildNodes.Count];
-                            objCheckList.GroupLineTxnLineID = new string[CheckListNode.ChildNodes.Count];
-                            objCheckList.GroupLineUOM = new string[CheckListNode.ChildNodes.Count];
+                            objCheckList.GroupLineAmount = new decimal?[intGroupLineSize];
+                            objCheckList.GroupLineBillableStatus = new string[intGroupLineSize];
+                            objCheckList.GroupLineCost = new decimal?[intGroupLineSize];
+                            objCheckList.GroupLineDesc = new string[intGroupLineSize];
+                            objCheckList.GroupLineQuantity = new decimal?[intGroupLineSize];
+                            objCheckList.GroupLineTxnLineID = new string[intGroupLineSize];
+                            objCheckList.GroupLineUOM = new string[intGroupLineSize];
                             objCheckList.GroupTxnLineID = new string[CheckListNode.ChildNodes.Count];
                             objCheckList.ItemAmount = new decimal?[CheckListNode.ChildNodes.Count];
                             objCheckList.ItemBillableStatus = new string[CheckListNode.ChildNodes.Count];
@@ -100,10 +104,10 @@ namespace Streams
                             objCheckList.ExpCustomerFullName = new string[CheckListNode.ChildNodes.Count];
                             objCheckList.ExpSalesTaxCodefullName = new string[CheckListNode.ChildNodes.Count];
                             objCheckList.ExpTxnLineID = new string[CheckListNode.ChildNodes.Count];
-                            objCheckList.GroupLineClassFullName = new string[CheckListNode.ChildNodes.Count];
-                            objCheckList.GroupLineCustomerFullName = new string[CheckListNode.ChildNodes.Count];
-                            objCheckList.GroupLineItemFullName = new string[CheckListNode.ChildNodes.Count];
-                            objCheckList.GroupLineSalesTaxCodeFullName = new string[CheckListNode.ChildNodes.Count];
+                            objCheckList.GroupLineClassFullName = new string[intGroupLineSize];
+                            objCheckList.GroupLineCustomerFullName = new string[intGroupLineSize];
+                            objCheckList.GroupLineItemFullName = new string[intGroupLineSize];
+                            objCheckList.GroupLineSalesTaxCodeFullName = new string[intGroupLineSize];
                             objCheckList.ItemClassFullName = new string[CheckListNode.ChildNodes.Count];
                             objCheckList.ItemCustomerFullName = new string[CheckListNode.ChildNodes.Count];
                             objCheckList.ItemFullName = new string[CheckListNode.ChildNodes.Count];
@@ -168,10 +172,10 @@ namespace Streams
                                 }
                                 if (InfoNode.Name.Equals(QBCheckList.Amount.ToString()))
                                 {
-                                    // Convert.ToDecimal uses the current culture here as well.
+                                    // Convert.ToDecimal uses the invariant culture here.
                                     // Unlike the date, a malformed amount is not caught and ends
                                     // the whole load with an exception.
-                                    objCheckList.Amount = Convert.ToDecimal(InfoNode.InnerText);
+                                    objCheckList.Amount = Convert.ToDecimal(InfoNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (InfoNode.Name.Equals(QBCheckList.CurrencyRef.ToString()))
                                 {
@@ -185,11 +189,11 @@ namespace Streams
                                 }
                                 if (InfoNode.Name.Equals(QBCheckList.ExchangeRate.ToString()))
                                 {
-                                    objCheckList.ExchangeRate = Convert.ToDecimal(InfoNode.InnerText);
+                                    objCheckList.ExchangeRate = Convert.ToDecimal(InfoNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (InfoNode.Name.Equals(QBCheckList.AmountInHomeCurrency.ToString()))
                                 {
-                                    objCheckList.AmountInHomeCurrency = Convert.ToDecimal(InfoNode.InnerText);
+                                    objCheckList.AmountInHomeCurrency = Convert.ToDecimal(InfoNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (InfoNode.Name.Equals(QBCheckList.Memo.ToString()))
                                 {
@@ -283,7 +287,7 @@ namespace Streams
                                         }
                                         if (ExpenseLine.Name.Equals(QBCheckList.Amount.ToString()))
                                         {
-                                            objCheckList.ExpAmount[intCounterExp] = Convert.ToDecimal(ExpenseLine.InnerText);
+                                            objCheckList.ExpAmount[intCounterExp] = Convert.ToDecimal(ExpenseLine.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (ExpenseLine.Name.Equals(QBCheckList.Memo.ToString()))
                                         {
@@ -363,7 +367,7 @@ namespace Streams
                                         }
                                         if (ItemLine.Name.Equals(QBCheckList.Quantity.ToString()))
                                         {
-                                            objCheckList.Quantity[intCounterItem] = Convert.ToDecimal(ItemLine.InnerText);
+                                            objCheckList.Quantity[intCounterItem] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (ItemLine.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                         {
@@ -371,11 +375,11 @@ namespace Streams
                                         }
                                         if (ItemLine.Name.Equals(QBCheckList.Cost.ToString()))
                                         {
-                                            objCheckList.Cost[intCounterItem] = Convert.ToDecimal(ItemLine.InnerText);
+                                            objCheckList.Cost[intCounterItem] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (ItemLine.Name.Equals(QBCheckList.Amount.ToString()))
                                         {
-                                            objCheckList.ItemAmount[intCounterItem] = Convert.ToDecimal(ItemLine.InnerText);
+                                            objCheckList.ItemAmount[intCounterItem] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (ItemLine.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                         {
@@ -420,10 +424,8 @@ namespace Streams
 
                                 if (InfoNode.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
                                 {
-                                    // Resets to zero for each group. Item lines from a later group
-                                    // therefore write over slot 0 onward of the GroupLine arrays,
+                                    // The group-line counter runs across all groups of the cheque,
                                     // and the GroupLine values do not carry the group's index.
-                                    int intCounterGroupLine = 0;
                                     foreach (XmlNode val in InfoNode.ChildNodes)
                                     {
                                         if (val.Name.Equals(QBCheckList.TxnLineID.ToString()))
@@ -481,7 +483,7 @@ namespace Streams
                                                 }
                                                 if (assm.Name.Equals(QBCheckList.Quantity.ToString()))
                                                 {
-                                                    objCheckList.GroupLineQuantity[intCounterGroupLine] = Convert.ToDecimal(assm.InnerText);
+                                                    objCheckList.GroupLineQuantity[intCounterGroupLine] = Convert.ToDecimal(assm.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 if (assm.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                                 {
@@ -489,11 +491,11 @@ namespace Streams
                                                 }
                                                 if (assm.Name.Equals(QBCheckList.Cost.ToString()))
                                                 {
-                                                    objCheckList.GroupLineCost[intCounterGroupLine] = Convert.ToDecimal(assm.InnerText);
+                                                    objCheckList.GroupLineCost[intCounterGroupLine] = Convert.ToDecimal(assm.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 if (assm.Name.Equals(QBCheckList.Amount.ToString()))
                                                 {
-                                                    objCheckList.GroupLineAmount[intCounterGroupLine] = Convert.ToDecimal(assm.InnerText);
+                                                    objCheckList.GroupLineAmount[intCounterGroupLine] = Convert.ToDecimal(assm.InnerText, CultureInfo.InvariantCulture);
                                                 }
 
                                                 if (assm.Name.Equals(QBCheckList.CustomerRef.ToString()))
