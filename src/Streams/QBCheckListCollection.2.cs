@@ -54,22 +54,26 @@ namespace Streams
                         int iExpRow = 0;
                         int iItemRow = 0;
                         int iItemGroupRow = 0;
+                        int iLineRow = 0;
+                        int iGroupLineSlots = Math.Max(xNode.ChildNodes.Count, ((XmlElement)xNode).GetElementsByTagName(BriveVel.QBCheckList.ItemLineRet.ToString()).Count);
                         objCheckList = new CheckList();
                         // Every line array gets one slot per direct child of the CheckRet.
                         // Expense, item and group lines are all direct children, so each of those
-                        // counters stays below this size. Slots that no line fills stay null.
+                        // counters stays below this size. The GroupLine* arrays also get at least
+                        // one slot per ItemLineRet anywhere in the cheque. Slots that no line
+                        // fills stay null.
                         objCheckList.Cost = new decimal?[xNode.ChildNodes.Count];
                         objCheckList.Desc = new string[xNode.ChildNodes.Count];
                         objCheckList.ExpAmount = new decimal?[xNode.ChildNodes.Count];
                         objCheckList.ExpBillableStatus = new string[xNode.ChildNodes.Count];
                         objCheckList.ExpMemo = new string[xNode.ChildNodes.Count];
-                        objCheckList.GroupLineAmount = new decimal?[xNode.ChildNodes.Count];
-                        objCheckList.GroupLineBillableStatus = new string[xNode.ChildNodes.Count];
-                        objCheckList.GroupLineCost = new decimal?[xNode.ChildNodes.Count];
-                        objCheckList.GroupLineDesc = new string[xNode.ChildNodes.Count];
-                        objCheckList.GroupLineQuantity = new decimal?[xNode.ChildNodes.Count];
-                        objCheckList.GroupLineTxnLineID = new string[xNode.ChildNodes.Count];
-                        objCheckList.GroupLineUOM = new string[xNode.ChildNodes.Count];
+                        objCheckList.GroupLineAmount = new decimal?[iGroupLineSlots];
+                        objCheckList.GroupLineBillableStatus = new string[iGroupLineSlots];
+                        objCheckList.GroupLineCost = new decimal?[iGroupLineSlots];
+                        objCheckList.GroupLineDesc = new string[iGroupLineSlots];
+                        objCheckList.GroupLineQuantity = new decimal?[iGroupLineSlots];
+                        objCheckList.GroupLineTxnLineID = new string[iGroupLineSlots];
+                        objCheckList.GroupLineUOM = new string[iGroupLineSlots];
                         objCheckList.GroupTxnLineID = new string[xNode.ChildNodes.Count];
                         objCheckList.ItemAmount = new decimal?[xNode.ChildNodes.Count];
                         objCheckList.ItemBillableStatus = new string[xNode.ChildNodes.Count];
@@ -80,10 +84,10 @@ namespace Streams
                         objCheckList.ExpCustomerFullName = new string[xNode.ChildNodes.Count];
                         objCheckList.ExpSalesTaxCodefullName = new string[xNode.ChildNodes.Count];
                         objCheckList.ExpTxnLineID = new string[xNode.ChildNodes.Count];
-                        objCheckList.GroupLineClassFullName = new string[xNode.ChildNodes.Count];
-                        objCheckList.GroupLineCustomerFullName = new string[xNode.ChildNodes.Count];
-                        objCheckList.GroupLineItemFullName = new string[xNode.ChildNodes.Count];
-                        objCheckList.GroupLineSalesTaxCodeFullName = new string[xNode.ChildNodes.Count];
+                        objCheckList.GroupLineClassFullName = new string[iGroupLineSlots];
+                        objCheckList.GroupLineCustomerFullName = new string[iGroupLineSlots];
+                        objCheckList.GroupLineItemFullName = new string[iGroupLineSlots];
+                        objCheckList.GroupLineSalesTaxCodeFullName = new string[iGroupLineSlots];
                         objCheckList.ItemClassFullName = new string[xNode.ChildNodes.Count];
                         objCheckList.ItemCustomerFullName = new string[xNode.ChildNodes.Count];
                         objCheckList.ItemFullName = new string[xNode.ChildNodes.Count];
@@ -156,7 +160,7 @@ namespace Streams
                                 // Convert.ToDecimal is not guarded here or for the other amounts.
                                 // Malformed text throws out of the whole method, and no partial
                                 // collection is returned.
-                                objCheckList.Amount = Convert.ToDecimal(cNode.InnerText);
+                                objCheckList.Amount = Convert.ToDecimal(cNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (cNode.Name.Equals(BriveVel.QBCheckList.CurrencyRef.ToString()))
                             {
@@ -170,11 +174,11 @@ namespace Streams
                             }
                             if (cNode.Name.Equals(BriveVel.QBCheckList.ExchangeRate.ToString()))
                             {
-                                objCheckList.ExchangeRate = Convert.ToDecimal(cNode.InnerText);
+                                objCheckList.ExchangeRate = Convert.ToDecimal(cNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (cNode.Name.Equals(BriveVel.QBCheckList.AmountInHomeCurrency.ToString()))
                             {
-                                objCheckList.AmountInHomeCurrency = Convert.ToDecimal(cNode.InnerText);
+                                objCheckList.AmountInHomeCurrency = Convert.ToDecimal(cNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (cNode.Name.Equals(BriveVel.QBCheckList.Memo.ToString()))
                             {
@@ -266,7 +270,7 @@ namespace Streams
 
                                     if (cxNode.Name.Equals(BriveVel.QBCheckList.Amount.ToString()))
                                     {
-                                        objCheckList.ExpAmount[iExpRow] = Convert.ToDecimal(cxNode.InnerText);
+                                        objCheckList.ExpAmount[iExpRow] = Convert.ToDecimal(cxNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (cxNode.Name.Equals(BriveVel.QBCheckList.Memo.ToString()))
                                     {
@@ -347,7 +351,7 @@ namespace Streams
                                     }
                                     if (cxNode.Name.Equals(BriveVel.QBCheckList.Quantity.ToString()))
                                     {
-                                        objCheckList.Quantity[iItemRow] = Convert.ToDecimal(cxNode.InnerText);
+                                        objCheckList.Quantity[iItemRow] = Convert.ToDecimal(cxNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (cxNode.Name.Equals(BriveVel.QBCheckList.UnitOfMeasure.ToString()))
                                     {
@@ -355,11 +359,11 @@ namespace Streams
                                     }
                                     if (cxNode.Name.Equals(BriveVel.QBCheckList.Cost.ToString()))
                                     {
-                                        objCheckList.Cost[iItemRow] = Convert.ToDecimal(cxNode.InnerText);
+                                        objCheckList.Cost[iItemRow] = Convert.ToDecimal(cxNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (cxNode.Name.Equals(BriveVel.QBCheckList.Amount.ToString()))
                                     {
-                                        objCheckList.ItemAmount[iItemRow] = Convert.ToDecimal(cxNode.InnerText);
+                                        objCheckList.ItemAmount[iItemRow] = Convert.ToDecimal(cxNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (cxNode.Name.Equals(BriveVel.QBCheckList.CustomerRef.ToString()))
                                     {
@@ -405,9 +409,8 @@ namespace Streams
                             //------- ItemGroup
                             if (cNode.Name.Equals(BriveVel.QBCheckList.ItemGroupLineRet.ToString()))
                             {
-                                // Nested line positions restart at zero for every ItemGroupLineRet
-                                // element.
-                                int iLineRow = 0;
+                                // Nested line positions continue across every ItemGroupLineRet
+                                // element of this cheque.
                                 foreach (XmlNode cxNode in cNode.ChildNodes)
                                 {
                                     if (cxNode.Name.Equals(BriveVel.QBCheckList.TxnLineID.ToString()))
@@ -467,7 +470,7 @@ namespace Streams
                                             }
                                             if (cyNode.Name.Equals(BriveVel.QBCheckList.Quantity.ToString()))
                                             {
-                                                objCheckList.GroupLineQuantity[iLineRow] = Convert.ToDecimal(cyNode.InnerText);
+                                                objCheckList.GroupLineQuantity[iLineRow] = Convert.ToDecimal(cyNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (cyNode.Name.Equals(BriveVel.QBCheckList.UnitOfMeasure.ToString()))
                                             {
@@ -475,11 +478,11 @@ namespace Streams
                                             }
                                             if (cyNode.Name.Equals(BriveVel.QBCheckList.Cost.ToString()))
                                             {
-                                                objCheckList.GroupLineCost[iLineRow] = Convert.ToDecimal(cyNode.InnerText);
+                                                objCheckList.GroupLineCost[iLineRow] = Convert.ToDecimal(cyNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (cyNode.Name.Equals(BriveVel.QBCheckList.Amount.ToString()))
                                             {
-                                                objCheckList.GroupLineAmount[iLineRow] = Convert.ToDecimal(cyNode.InnerText);
+                                                objCheckList.GroupLineAmount[iLineRow] = Convert.ToDecimal(cyNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (cyNode.Name.Equals(BriveVel.QBCheckList.CustomerRef.ToString()))
                                             {
