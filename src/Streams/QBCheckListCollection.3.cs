@@ -82,12 +82,13 @@ namespace Streams
                         int indexCost = 0;
                         int indexDesc = 0;
                         int index = 0;
+                        int innerIndex = 0;
                         // A new record per cheque; fields whose elements are absent keep their
                         // default values.
                         CheckType = new CheckList();
 
                         // Each line array gets one slot per direct child of CheckRet, which is
-                        // always enough because every line of any kind is itself a direct child.
+                        // enough for expense, item and group lines because each is a direct child.
                         // For example, a cheque with 10 children of which 3 are ExpenseLineRet
                         // uses ExpTxnLineID[0..2] and leaves slots 3 to 9 null.
                         CheckType.Cost = new decimal?[rXmlNode.ChildNodes.Count];
@@ -95,15 +96,16 @@ namespace Streams
                         CheckType.ExpAmount = new decimal?[rXmlNode.ChildNodes.Count];
                         CheckType.ExpBillableStatus = new string[rXmlNode.ChildNodes.Count];
                         CheckType.ExpMemo = new string[rXmlNode.ChildNodes.Count];
-                        // Group-line arrays are sized by the cheque's direct children, not by the
-                        // lines inside a group.
-                        CheckType.GroupLineAmount = new decimal?[rXmlNode.ChildNodes.Count];
-                        CheckType.GroupLineBillableStatus = new string[rXmlNode.ChildNodes.Count];
-                        CheckType.GroupLineCost = new decimal?[rXmlNode.ChildNodes.Count];
-                        CheckType.GroupLineDesc = new string[rXmlNode.ChildNodes.Count];
-                        CheckType.GroupLineQuantity = new decimal?[rXmlNode.ChildNodes.Count];
-                        CheckType.GroupLineTxnLineID = new string[rXmlNode.ChildNodes.Count];
-                        CheckType.GroupLineUOM = new string[rXmlNode.ChildNodes.Count];
+                        // Group-line arrays are sized by the cheque's direct children or by the
+                        // total lines inside all groups, whichever is larger.
+                        int groupLineSlots = Math.Max(rXmlNode.ChildNodes.Count, rXmlNode.SelectNodes(QBCheckList.ItemGroupLineRet.ToString() + "/" + QBCheckList.ItemLineRet.ToString()).Count);
+                        CheckType.GroupLineAmount = new decimal?[groupLineSlots];
+                        CheckType.GroupLineBillableStatus = new string[groupLineSlots];
+                        CheckType.GroupLineCost = new decimal?[groupLineSlots];
+                        CheckType.GroupLineDesc = new string[groupLineSlots];
+                        CheckType.GroupLineQuantity = new decimal?[groupLineSlots];
+                        CheckType.GroupLineTxnLineID = new string[groupLineSlots];
+                        CheckType.GroupLineUOM = new string[groupLineSlots];
                         CheckType.GroupTxnLineID = new string[rXmlNode.ChildNodes.Count];
                         CheckType.ItemAmount = new decimal?[rXmlNode.ChildNodes.Count];
                         CheckType.ItemBillableStatus = new string[rXmlNode.ChildNodes.Count];
@@ -114,10 +116,10 @@ namespace Streams
                         CheckType.ExpCustomerFullName = new string[rXmlNode.ChildNodes.Count];
                         CheckType.ExpSalesTaxCodefullName = new string[rXmlNode.ChildNodes.Count];
                         CheckType.ExpTxnLineID = new string[rXmlNode.ChildNodes.Count];
-                        CheckType.GroupLineClassFullName = new string[rXmlNode.ChildNodes.Count];
-                        CheckType.GroupLineCustomerFullName = new string[rXmlNode.ChildNodes.Count];
-                        CheckType.GroupLineItemFullName = new string[rXmlNode.ChildNodes.Count];
-                        CheckType.GroupLineSalesTaxCodeFullName = new string[rXmlNode.ChildNodes.Count];
+                        CheckType.GroupLineClassFullName = new string[groupLineSlots];
+                        CheckType.GroupLineCustomerFullName = new string[groupLineSlots];
+                        CheckType.GroupLineItemFullName = new string[groupLineSlots];
+                        CheckType.GroupLineSalesTaxCodeFullName = new string[groupLineSlots];
                         CheckType.ItemClassFullName = new string[rXmlNode.ChildNodes.Count];
                         CheckType.ItemCustomerFullName = new string[rXmlNode.ChildNodes.Count];
                         CheckType.ItemFullName = new string[rXmlNode.ChildNodes.Count];
@@ -197,10 +199,10 @@ namespace Streams
 
                             if (childNode.Name.Equals(QBCheckList.Amount.ToString()))
                             {
-                                // Convert.ToDecimal parses with the current culture and has no
+                                // Convert.ToDecimal parses with the invariant culture and has no
                                 // catch here, so an amount it cannot read throws and ends the
                                 // whole load.
-                                CheckType.Amount = Convert.ToDecimal(childNode.InnerText);
+                                CheckType.Amount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (childNode.Name.Equals(QBCheckList.CurrencyRef.ToString()))
@@ -217,11 +219,11 @@ namespace Streams
                             // includes them.
                             if (childNode.Name.Equals(QBCheckList.ExchangeRate.ToString()))
                             {
-                                CheckType.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                CheckType.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBCheckList.AmountInHomeCurrency.ToString()))
                             {
-                                CheckType.AmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                CheckType.AmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBCheckList.Memo.ToString()))
                             {
@@ -316,7 +318,7 @@ namespace Streams
 
                                     if (childItemNode.Name.Equals(QBCheckList.Amount.ToString()))
                                     {
-                                        CheckType.ExpAmount[indexCost] = Convert.ToDecimal(childItemNode.InnerText);
+                                        CheckType.ExpAmount[indexCost] = Convert.ToDecimal(childItemNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childItemNode.Name.Equals(QBCheckList.Memo.ToString()))
                                     {
@@ -398,7 +400,7 @@ namespace Streams
                                     }
                                     if (childItemNode.Name.Equals(QBCheckList.Quantity.ToString()))
                                     {
-                                        CheckType.Quantity[index] = Convert.ToDecimal(childItemNode.InnerText);
+                                        CheckType.Quantity[index] = Convert.ToDecimal(childItemNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childItemNode.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                     {
@@ -406,11 +408,11 @@ namespace Streams
                                     }
                                     if (childItemNode.Name.Equals(QBCheckList.Cost.ToString()))
                                     {
-                                        CheckType.Cost[index] = Convert.ToDecimal(childItemNode.InnerText);
+                                        CheckType.Cost[index] = Convert.ToDecimal(childItemNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childItemNode.Name.Equals(QBCheckList.Amount.ToString()))
                                     {
-                                        CheckType.ItemAmount[index] = Convert.ToDecimal(childItemNode.InnerText);
+                                        CheckType.ItemAmount[index] = Convert.ToDecimal(childItemNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childItemNode.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                     {
@@ -454,10 +456,8 @@ namespace Streams
 
                             if (childNode.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
                             {
-                                // Restarts at zero for each item group, so every group writes its
-                                // inner lines from slot 0 of the shared GroupLine arrays and
-                                // overwrites the lines of any earlier group on the same cheque.
-                                int innerIndex = 0;
+                                // innerIndex continues across item groups, so each group writes its
+                                // inner lines after those of any earlier group on the same cheque.
 
                                 foreach (XmlNode childItemNode in childNode.ChildNodes)
                                 {
@@ -517,7 +517,7 @@ namespace Streams
                                             }
                                             if (childItemRefNode.Name.Equals(QBCheckList.Quantity.ToString()))
                                             {
-                                                CheckType.GroupLineQuantity[innerIndex] = Convert.ToDecimal(childItemRefNode.InnerText);
+                                                CheckType.GroupLineQuantity[innerIndex] = Convert.ToDecimal(childItemRefNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (childItemRefNode.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                             {
@@ -525,11 +525,11 @@ namespace Streams
                                             }
                                             if (childItemRefNode.Name.Equals(QBCheckList.Cost.ToString()))
                                             {
-                                                CheckType.GroupLineCost[innerIndex] = Convert.ToDecimal(childItemRefNode.InnerText);
+                                                CheckType.GroupLineCost[innerIndex] = Convert.ToDecimal(childItemRefNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (childItemRefNode.Name.Equals(QBCheckList.Amount.ToString()))
                                             {
-                                                CheckType.GroupLineAmount[innerIndex] = Convert.ToDecimal(childItemRefNode.InnerText);
+                                                CheckType.GroupLineAmount[innerIndex] = Convert.ToDecimal(childItemRefNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (childItemRefNode.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                             {
@@ -569,10 +569,8 @@ namespace Streams
                                                 CheckType.GroupLineBillableStatus[innerIndex] = childItemRefNode.InnerText;
                                             }
                                         }
-                                        // Advances once per inner ItemLineRet. An index past the
-                                        // array length throws IndexOutOfRangeException, because
-                                        // the arrays are sized by the cheque's direct children and
-                                        // not by the lines inside a group.
+                                        // Advances once per inner ItemLineRet; the arrays have at
+                                        // least one slot per inner line across all groups.
                                         innerIndex = innerIndex + 1;
                                     }
                                 }
