@@ -49,31 +49,35 @@ namespace Streams
                     // added stay in this collection, but the caller gets null.
                     if (!bgWorker.CancellationPending)
                     {
-                        // These three counters are the next free slot for expense lines, item
-                        // lines and item-group lines. They restart at zero for every check, so
-                        // slot 0 always holds that check's first line of each kind.
+                        // These four counters are the next free slot for expense lines, item
+                        // lines, item-group lines and item lines nested in groups. They restart at
+                        // zero for every check, so slot 0 always holds that check's first line of
+                        // each kind.
                         int outerCount = 0;
                         int innerCount = 0;
                         int innerCountGroup = 0;
+                        int groupInnerCount = 0;
+                        int groupLineCount = Math.Max(aNode.ChildNodes.Count, aNode.SelectNodes(QBCheckList.ItemGroupLineRet.ToString() + "/" + QBCheckList.ItemLineRet.ToString()).Count);
                         chkLst = new CheckList();
                         // Every line array is sized to the number of direct children of this
                         // CheckRet. Each line element is itself one of those children, so no line
                         // kind can have more entries than the array length. For example, a check
                         // with 6 header elements and 3 expense lines has 9 children, so each array
                         // has 9 slots and only slots 0 to 2 of the expense arrays get filled.
-                        // Unused slots stay null.
+                        // Unused slots stay null. The arrays for item lines nested in groups are
+                        // sized to hold every nested line of all groups, if that is larger.
                         chkLst.Cost = new Nullable<decimal>[aNode.ChildNodes.Count];
                         chkLst.Desc = new string[aNode.ChildNodes.Count];
                         chkLst.ExpAmount = new Nullable<decimal>[aNode.ChildNodes.Count];
                         chkLst.ExpBillableStatus = new string[aNode.ChildNodes.Count];
                         chkLst.ExpMemo = new string[aNode.ChildNodes.Count];
-                        chkLst.GroupLineAmount = new Nullable<decimal>[aNode.ChildNodes.Count];
-                        chkLst.GroupLineBillableStatus = new string[aNode.ChildNodes.Count];
-                        chkLst.GroupLineCost = new Nullable<decimal>[aNode.ChildNodes.Count];
-                        chkLst.GroupLineDesc = new string[aNode.ChildNodes.Count];
-                        chkLst.GroupLineQuantity = new Nullable<decimal>[aNode.ChildNodes.Count];
-                        chkLst.GroupLineTxnLineID = new string[aNode.ChildNodes.Count];
-                        chkLst.GroupLineUOM = new string[aNode.ChildNodes.Count];
+                        chkLst.GroupLineAmount = new Nullable<decimal>[groupLineCount];
+                        chkLst.GroupLineBillableStatus = new string[groupLineCount];
+                        chkLst.GroupLineCost = new Nullable<decimal>[groupLineCount];
+                        chkLst.GroupLineDesc = new string[groupLineCount];
+                        chkLst.GroupLineQuantity = new Nullable<decimal>[groupLineCount];
+                        chkLst.GroupLineTxnLineID = new string[groupLineCount];
+                        chkLst.GroupLineUOM = new string[groupLineCount];
                         chkLst.GroupTxnLineID = new string[aNode.ChildNodes.Count];
                         chkLst.ItemAmount = new Nullable<decimal>[aNode.ChildNodes.Count];
                         chkLst.ItemBillableStatus = new string[aNode.ChildNodes.Count];
@@ -84,10 +88,10 @@ namespace Streams
                         chkLst.ExpCustomerFullName = new string[aNode.ChildNodes.Count];
                         chkLst.ExpSalesTaxCodefullName = new string[aNode.ChildNodes.Count];
                         chkLst.ExpTxnLineID = new string[aNode.ChildNodes.Count];
-                        chkLst.GroupLineClassFullName = new string[aNode.ChildNodes.Count];
-                        chkLst.GroupLineCustomerFullName = new string[aNode.ChildNodes.Count];
-                        chkLst.GroupLineItemFullName = new string[aNode.ChildNodes.Count];
-                        chkLst.GroupLineSalesTaxCodeFullName = new string[aNode.ChildNodes.Count];
+                        chkLst.GroupLineClassFullName = new string[groupLineCount];
+                        chkLst.GroupLineCustomerFullName = new string[groupLineCount];
+                        chkLst.GroupLineItemFullName = new string[groupLineCount];
+                        chkLst.GroupLineSalesTaxCodeFullName = new string[groupLineCount];
                         chkLst.ItemClassFullName = new string[aNode.ChildNodes.Count];
                         chkLst.ItemCustomerFullName = new string[aNode.ChildNodes.Count];
                         chkLst.ItemFullName = new string[aNode.ChildNodes.Count];
@@ -150,11 +154,11 @@ namespace Streams
                                     chkLst.TxnDate = node.InnerText;
                                 }
                             }
-                            // Convert.ToDecimal parses using the current culture. Text it cannot
+                            // Convert.ToDecimal parses using the invariant culture. Text it cannot
                             // parse throws, and unlike the date, nothing here catches it, so the
                             // whole load stops. This applies to every amount, rate, quantity and
                             // cost below.
-                            if (node.Name.Equals(QBCheckList.Amount.ToString())) chkLst.Amount = Convert.ToDecimal(node.InnerText);
+                            if (node.Name.Equals(QBCheckList.Amount.ToString())) chkLst.Amount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             
                             if (node.Name.Equals(QBCheckList.CurrencyRef.ToString()))
                             {
@@ -166,8 +170,8 @@ namespace Streams
                                     }
                                 }
                             }
-                            if (node.Name.Equals(QBCheckList.ExchangeRate.ToString())) chkLst.ExchangeRate = Convert.ToDecimal(node.InnerText);
-                            if (node.Name.Equals(QBCheckList.AmountInHomeCurrency.ToString())) chkLst.AmountInHomeCurrency = Convert.ToDecimal(node.InnerText);
+                            if (node.Name.Equals(QBCheckList.ExchangeRate.ToString())) chkLst.ExchangeRate = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
+                            if (node.Name.Equals(QBCheckList.AmountInHomeCurrency.ToString())) chkLst.AmountInHomeCurrency = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             if (node.Name.Equals(QBCheckList.Memo.ToString())) chkLst.Memo = node.InnerText;
                            
                             //Address
@@ -232,7 +236,7 @@ namespace Streams
                                     }
                                     if (curNode.Name.Equals(QBCheckList.Amount.ToString()))
                                     {
-                                        chkLst.ExpAmount[outerCount] = Convert.ToDecimal(curNode.InnerText);
+                                        chkLst.ExpAmount[outerCount] = Convert.ToDecimal(curNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (curNode.Name.Equals(QBCheckList.Memo.ToString()))
                                     {
@@ -311,7 +315,7 @@ namespace Streams
                                     }
                                     if (curNode.Name.Equals(QBCheckList.Quantity.ToString()))
                                     {
-                                        chkLst.Quantity[innerCount] = Convert.ToDecimal(curNode.InnerText);
+                                        chkLst.Quantity[innerCount] = Convert.ToDecimal(curNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (curNode.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                     {
@@ -319,11 +323,11 @@ namespace Streams
                                     }
                                     if (curNode.Name.Equals(QBCheckList.Cost.ToString()))
                                     {
-                                        chkLst.Cost[innerCount] = Convert.ToDecimal(curNode.InnerText);
+                                        chkLst.Cost[innerCount] = Convert.ToDecimal(curNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (curNode.Name.Equals(QBCheckList.Amount.ToString()))
                                     {
-                                        chkLst.ItemAmount[innerCount] = Convert.ToDecimal(curNode.InnerText);
+                                        chkLst.ItemAmount[innerCount] = Convert.ToDecimal(curNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (curNode.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                     {
@@ -369,9 +373,8 @@ namespace Streams
                             // arrays at groupInnerCount.
                             if (node.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
                             {
-                                // The nested-line index restarts at zero for each group line, so
-                                // every group's first nested line is written at slot 0.
-                                int groupInnerCount = 0;
+                                // The nested-line index carries on across group lines, so each
+                                // group's nested lines follow those of the earlier groups.
 
                                 foreach (XmlNode curNode in node.ChildNodes)
                                 {
@@ -428,7 +431,7 @@ namespace Streams
                                             }
                                             if (chldNode.Name.Equals(QBCheckList.Quantity.ToString()))
                                             {
-                                                chkLst.GroupLineQuantity[groupInnerCount] = Convert.ToDecimal(chldNode.InnerText);
+                                                chkLst.GroupLineQuantity[groupInnerCount] = Convert.ToDecimal(chldNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (chldNode.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                             {
@@ -436,11 +439,11 @@ namespace Streams
                                             }
                                             if (chldNode.Name.Equals(QBCheckList.Cost.ToString()))
                                             {
-                                                chkLst.GroupLineCost[groupInnerCount] = Convert.ToDecimal(chldNode.InnerText);
+                                                chkLst.GroupLineCost[groupInnerCount] = Convert.ToDecimal(chldNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (chldNode.Name.Equals(QBCheckList.Amount.ToString()))
                                             {
-                                                chkLst.GroupLineAmount[groupInnerCount] = Convert.ToDecimal(chldNode.InnerText);
+                                                chkLst.GroupLineAmount[groupInnerCount] = Convert.ToDecimal(chldNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (chldNode.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                             {
