@@ -67,11 +67,15 @@ namespace Streams
                         int CheckExpLnID = 0;
                         int CheckItemLnID = 0;
                         int CheckItemGroupLnID = 0;
+                        int CheckGroupLineLnID = 0;
+                        int GroupLineCount = Math.Max(XNode.ChildNodes.Count, ((XmlElement)XNode).GetElementsByTagName(QBCheckList.ItemLineRet.ToString()).Count);
                        
                         CheckLit = new CheckList();
                         // Every per-line array is sized to the number of direct children of this
-                        // CheckRet node. The expense, item and group counters each advance at most
-                        // once per child, so none of them can pass that length. For example, a
+                        // CheckRet node, except the nested GroupLine* arrays, which are sized to
+                        // at least the number of item lines anywhere in the check. The expense,
+                        // item and group counters each advance at most once per child, so none
+                        // of them can pass that length. For example, a
                         // check with 12 child elements gets arrays of length 12, even if only 3 of
                         // them are expense lines. Slots past the last real line stay null.
                         CheckLit.Cost = new decimal?[XNode.ChildNodes.Count];
@@ -79,13 +83,13 @@ namespace Streams
                         CheckLit.ExpAmount = new decimal?[XNode.ChildNodes.Count];
                         CheckLit.ExpBillableStatus = new string[XNode.ChildNodes.Count];
                         CheckLit.ExpMemo = new string[XNode.ChildNodes.Count];
-                        CheckLit.GroupLineAmount = new decimal?[XNode.ChildNodes.Count];
-                        CheckLit.GroupLineBillableStatus = new string[XNode.ChildNodes.Count];
-                        CheckLit.GroupLineCost = new decimal?[XNode.ChildNodes.Count];
-                        CheckLit.GroupLineDesc = new string[XNode.ChildNodes.Count];
-                        CheckLit.GroupLineQuantity = new decimal?[XNode.ChildNodes.Count];
-                        CheckLit.GroupLineTxnLineID = new string[XNode.ChildNodes.Count];
-                        CheckLit.GroupLineUOM = new string[XNode.ChildNodes.Count];
+                        CheckLit.GroupLineAmount = new decimal?[GroupLineCount];
+                        CheckLit.GroupLineBillableStatus = new string[GroupLineCount];
+                        CheckLit.GroupLineCost = new decimal?[GroupLineCount];
+                        CheckLit.GroupLineDesc = new string[GroupLineCount];
+                        CheckLit.GroupLineQuantity = new decimal?[GroupLineCount];
+                        CheckLit.GroupLineTxnLineID = new string[GroupLineCount];
+                        CheckLit.GroupLineUOM = new string[GroupLineCount];
                         CheckLit.GroupTxnLineID = new string[XNode.ChildNodes.Count];
                         CheckLit.ItemAmount = new decimal?[XNode.ChildNodes.Count];
                         CheckLit.ItemBillableStatus = new string[XNode.ChildNodes.Count];
@@ -96,10 +100,10 @@ namespace Streams
                         CheckLit.ExpCustomerFullName = new string[XNode.ChildNodes.Count];
                         CheckLit.ExpSalesTaxCodefullName = new string[XNode.ChildNodes.Count];
                         CheckLit.ExpTxnLineID = new string[XNode.ChildNodes.Count];
-                        CheckLit.GroupLineClassFullName = new string[XNode.ChildNodes.Count];
-                        CheckLit.GroupLineCustomerFullName = new string[XNode.ChildNodes.Count];
-                        CheckLit.GroupLineItemFullName = new string[XNode.ChildNodes.Count];
-                        CheckLit.GroupLineSalesTaxCodeFullName = new string[XNode.ChildNodes.Count];
+                        CheckLit.GroupLineClassFullName = new string[GroupLineCount];
+                        CheckLit.GroupLineCustomerFullName = new string[GroupLineCount];
+                        CheckLit.GroupLineItemFullName = new string[GroupLineCount];
+                        CheckLit.GroupLineSalesTaxCodeFullName = new string[GroupLineCount];
                         CheckLit.ItemClassFullName = new string[XNode.ChildNodes.Count];
                         CheckLit.ItemCustomerFullName = new string[XNode.ChildNodes.Count];
                         CheckLit.ItemFullName = new string[XNode.ChildNodes.Count];
@@ -165,7 +169,7 @@ namespace Streams
                             }
 
                             if (node.Name.Equals(QBCheckList.Amount.ToString()))
-                                CheckLit.Amount = Convert.ToDecimal(node.InnerText);
+                                CheckLit.Amount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
 
                             if (node.Name.Equals(QBCheckList.CurrencyRef.ToString()))
                             {
@@ -175,10 +179,10 @@ namespace Streams
                             }
 
                             if (node.Name.Equals(QBCheckList.ExchangeRate.ToString()))
-                                CheckLit.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                CheckLit.ExchangeRate = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
 
                             if (node.Name.Equals(QBCheckList.AmountInHomeCurrency.ToString()))
-                                CheckLit.AmountInHomeCurrency = Convert.ToDecimal(node.InnerText);
+                                CheckLit.AmountInHomeCurrency = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
 
                             if (node.Name.Equals(QBCheckList.Memo.ToString()))
                                 CheckLit.Memo = node.InnerText;
@@ -268,7 +272,7 @@ namespace Streams
                                     // The expense amount goes into ExpAmount, separate from the
                                     // check total in Amount, even though both use the Amount tag.
                                     if (node2.Name.Equals(QBCheckList.Amount.ToString()))
-                                        CheckLit.ExpAmount[CheckExpLnID] = Convert.ToDecimal(node2.InnerText);
+                                        CheckLit.ExpAmount[CheckExpLnID] = Convert.ToDecimal(node2.InnerText, CultureInfo.InvariantCulture);
 
                                     if (node2.Name.Equals(QBCheckList.Memo.ToString()))
                                         CheckLit.ExpMemo[CheckExpLnID] = node2.InnerText;
@@ -346,18 +350,18 @@ namespace Streams
 
 
                                     if (node2.Name.Equals(QBCheckList.Quantity.ToString()))
-                                        CheckLit.Quantity[CheckItemLnID] = Convert.ToDecimal(node2.InnerText);
+                                        CheckLit.Quantity[CheckItemLnID] = Convert.ToDecimal(node2.InnerText, CultureInfo.InvariantCulture);
 
                                     if (node2.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                         CheckLit.UOM[CheckItemLnID] = Convert.ToString(node2.InnerText);
 
                                     if (node2.Name.Equals(QBCheckList.Cost.ToString()))
-                                        CheckLit.Cost[CheckItemLnID] = Convert.ToDecimal(node2.InnerText);
+                                        CheckLit.Cost[CheckItemLnID] = Convert.ToDecimal(node2.InnerText, CultureInfo.InvariantCulture);
 
                                     // The item line amount goes into ItemAmount, separate from the
                                     // check total and the expense amounts.
                                     if (node2.Name.Equals(QBCheckList.Amount.ToString()))
-                                        CheckLit.ItemAmount[CheckItemLnID] = Convert.ToDecimal(node2.InnerText);
+                                        CheckLit.ItemAmount[CheckItemLnID] = Convert.ToDecimal(node2.InnerText, CultureInfo.InvariantCulture);
 
                                     if (node2.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                     {
@@ -399,11 +403,11 @@ namespace Streams
 
                             if (node.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
                             {
-                                // This index restarts at zero for each ItemGroupLineRet. The
-                                // GroupLine* arrays are therefore indexed per group, not across
-                                // the whole check, unlike CheckItemGroupLnID, which runs across
-                                // all groups in the check.
-                                int GroupLineLnID = 0;
+                                // This index continues from where the previous ItemGroupLineRet
+                                // of this check stopped. The GroupLine* arrays are therefore
+                                // indexed across the whole check, like CheckItemGroupLnID, which
+                                // runs across all groups in the check.
+                                int GroupLineLnID = CheckGroupLineLnID;
                                 foreach (XmlNode node2 in node.ChildNodes)
                                 {
                                     if (node2.Name.Equals(QBCheckList.TxnLineID.ToString()))
@@ -458,16 +462,16 @@ namespace Streams
                                                 CheckLit.GroupLineDesc[GroupLineLnID] = node21.InnerText;
 
                                             if (node21.Name.Equals(QBCheckList.Quantity.ToString()))
-                                                CheckLit.GroupLineQuantity[GroupLineLnID] = Convert.ToDecimal(node21.InnerText);
+                                                CheckLit.GroupLineQuantity[GroupLineLnID] = Convert.ToDecimal(node21.InnerText, CultureInfo.InvariantCulture);
 
                                             if (node21.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                                 CheckLit.GroupLineUOM[GroupLineLnID] = node21.InnerText;
 
                                             if (node21.Name.Equals(QBCheckList.Cost.ToString()))
-                                                CheckLit.GroupLineCost[GroupLineLnID] = Convert.ToDecimal(node21.InnerText);
+                                                CheckLit.GroupLineCost[GroupLineLnID] = Convert.ToDecimal(node21.InnerText, CultureInfo.InvariantCulture);
 
                                             if (node21.Name.Equals(QBCheckList.Amount.ToString()))
-                                                CheckLit.GroupLineAmount[GroupLineLnID] = Convert.ToDecimal(node21.InnerText);
+                                                CheckLit.GroupLineAmount[GroupLineLnID] = Convert.ToDecimal(node21.InnerText, CultureInfo.InvariantCulture);
 
                                             if (node21.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                             {
@@ -508,6 +512,7 @@ namespace Streams
                                 // The group counter moves once per ItemGroupLineRet, after the
                                 // whole group, including its nested lines, is read.
                                 CheckItemGroupLnID++;
+                                CheckGroupLineLnID = GroupLineLnID;
                             }
                             #endregion
                         }
