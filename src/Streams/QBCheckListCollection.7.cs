@@ -64,13 +64,15 @@ namespace Streams
                         // even though the checks read so far stay in the collection.
                         if (!bkWorker.CancellationPending)
                         {
-                            // j, k and m count expense lines, item lines and item-group lines
-                            // separately. Slot n of every Exp* array describes the same expense
-                            // line, and the Item* and Group* arrays pair up the same way. They
-                            // start at zero for each check.
+                            // j, k, m and l count expense lines, item lines, item-group lines and
+                            // item lines nested in groups separately. Slot n of every Exp* array
+                            // describes the same expense line, and the Item* and Group* arrays pair
+                            // up the same way. They start at zero for each check.
                             int j = 0;
                             int k = 0;
                             int m = 0;
+                            int l = 0;
+                            int groupLineSize = Math.Max(CheckLineNodes.ChildNodes.Count, CheckLineNodes.SelectNodes(QBCheckList.ItemGroupLineRet.ToString() + "/" + QBCheckList.ItemLineRet.ToString()).Count);
                             //CheckList Declaration.
                             newCheck = new CheckList();
                             // Every line array is sized to the number of direct children of the
@@ -78,19 +80,20 @@ namespace Streams
                             // children, so no line counter can pass this bound. For example, a
                             // check with 9 children of which 3 are ExpenseLineRet gets arrays of
                             // length 9, and only slots 0 to 2 of ExpTxnLineID are filled. The
-                            // slots that are never used stay null.
+                            // GroupLine* arrays also hold every item line nested in the groups, if
+                            // those are more. The slots that are never used stay null.
                             newCheck.Cost = new decimal?[CheckLineNodes.ChildNodes.Count];
                             newCheck.Desc = new string[CheckLineNodes.ChildNodes.Count];
                             newCheck.ExpAmount = new decimal?[CheckLineNodes.ChildNodes.Count];
                             newCheck.ExpBillableStatus = new string[CheckLineNodes.ChildNodes.Count];
                             newCheck.ExpMemo = new string[CheckLineNodes.ChildNodes.Count];
-                            newCheck.GroupLineAmount = new decimal?[CheckLineNodes.ChildNodes.Count];
-                            newCheck.GroupLineBillableStatus = new string[CheckLineNodes.ChildNodes.Count];
-                            newCheck.GroupLineCost = new decimal?[CheckLineNodes.ChildNodes.Count];
-                            newCheck.GroupLineDesc = new string[CheckLineNodes.ChildNodes.Count];
-                            newCheck.GroupLineQuantity = new decimal?[CheckLineNodes.ChildNodes.Count];
-                            newCheck.GroupLineTxnLineID = new string[CheckLineNodes.ChildNodes.Count];
-                            newCheck.GroupLineUOM = new string[CheckLineNodes.ChildNodes.Count];
+                            newCheck.GroupLineAmount = new decimal?[groupLineSize];
+                            newCheck.GroupLineBillableStatus = new string[groupLineSize];
+                            newCheck.GroupLineCost = new decimal?[groupLineSize];
+                            newCheck.GroupLineDesc = new string[groupLineSize];
+                            newCheck.GroupLineQuantity = new decimal?[groupLineSize];
+                            newCheck.GroupLineTxnLineID = new string[groupLineSize];
+                            newCheck.GroupLineUOM = new string[groupLineSize];
                             newCheck.GroupTxnLineID = new string[CheckLineNodes.ChildNodes.Count];
                             newCheck.ItemAmount = new decimal?[CheckLineNodes.ChildNodes.Count];
                             newCheck.ItemBillableStatus = new string[CheckLineNodes.ChildNodes.Count];
@@ -101,10 +104,10 @@ namespace Streams
                             newCheck.ExpCustomerFullName = new string[CheckLineNodes.ChildNodes.Count];
                             newCheck.ExpSalesTaxCodefullName = new string[CheckLineNodes.ChildNodes.Count];
                             newCheck.ExpTxnLineID = new string[CheckLineNodes.ChildNodes.Count];
-                            newCheck.GroupLineClassFullName = new string[CheckLineNodes.ChildNodes.Count];
-                            newCheck.GroupLineCustomerFullName = new string[CheckLineNodes.ChildNodes.Count];
-                            newCheck.GroupLineItemFullName = new string[CheckLineNodes.ChildNodes.Count];
-                            newCheck.GroupLineSalesTaxCodeFullName = new string[CheckLineNodes.ChildNodes.Count];
+                            newCheck.GroupLineClassFullName = new string[groupLineSize];
+                            newCheck.GroupLineCustomerFullName = new string[groupLineSize];
+                            newCheck.GroupLineItemFullName = new string[groupLineSize];
+                            newCheck.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                             newCheck.ItemClassFullName = new string[CheckLineNodes.ChildNodes.Count];
                             newCheck.ItemCustomerFullName = new string[CheckLineNodes.ChildNodes.Count];
                             newCheck.ItemFullName = new string[CheckLineNodes.ChildNodes.Count];
@@ -178,9 +181,9 @@ namespace Streams
                                 if (CheckLineNode.Name.Equals(QBCheckList.Amount.ToString()))
                                 {
                                     // Decimal conversions like this one are not wrapped in a try.
-                                    // Text that cannot be parsed in the current culture throws out
+                                    // Text that cannot be parsed in the invariant culture throws out
                                     // of the method and stops the whole read.
-                                    newCheck.Amount = Convert.ToDecimal(CheckLineNode.InnerText);
+                                    newCheck.Amount = Convert.ToDecimal(CheckLineNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (CheckLineNode.Name.Equals(QBCheckList.CurrencyRef.ToString()))
                                 {
@@ -197,11 +200,11 @@ namespace Streams
                                 // defaults.
                                 if (CheckLineNode.Name.Equals(QBCheckList.ExchangeRate.ToString()))
                                 {
-                                    newCheck.ExchangeRate = Convert.ToDecimal(CheckLineNode.InnerText);
+                                    newCheck.ExchangeRate = Convert.ToDecimal(CheckLineNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (CheckLineNode.Name.Equals(QBCheckList.AmountInHomeCurrency.ToString()))
                                 {
-                                    newCheck.AmountInHomeCurrency = Convert.ToDecimal(CheckLineNode.InnerText);
+                                    newCheck.AmountInHomeCurrency = Convert.ToDecimal(CheckLineNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (CheckLineNode.Name.Equals(QBCheckList.Memo.ToString()))
                                 {
@@ -297,7 +300,7 @@ namespace Streams
                                         }
                                         if (ExpenseLineRet.Name.Equals(QBCheckList.Amount.ToString()))
                                         {
-                                            newCheck.ExpAmount[j] = Convert.ToDecimal(ExpenseLineRet.InnerText);
+                                            newCheck.ExpAmount[j] = Convert.ToDecimal(ExpenseLineRet.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (ExpenseLineRet.Name.Equals(QBCheckList.Memo.ToString()))
                                         {
@@ -378,7 +381,7 @@ namespace Streams
                                         }
                                         if (ItemLineRet.Name.Equals(QBCheckList.Quantity.ToString()))
                                         {
-                                            newCheck.Quantity[k] = Convert.ToDecimal(ItemLineRet.InnerText);
+                                            newCheck.Quantity[k] = Convert.ToDecimal(ItemLineRet.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (ItemLineRet.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                         {
@@ -386,11 +389,11 @@ namespace Streams
                                         }
                                         if (ItemLineRet.Name.Equals(QBCheckList.Cost.ToString()))
                                         {
-                                            newCheck.Cost[k] = Convert.ToDecimal(ItemLineRet.InnerText);
+                                            newCheck.Cost[k] = Convert.ToDecimal(ItemLineRet.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (ItemLineRet.Name.Equals(QBCheckList.Amount.ToString()))
                                         {
-                                            newCheck.ItemAmount[k] = Convert.ToDecimal(ItemLineRet.InnerText);
+                                            newCheck.ItemAmount[k] = Convert.ToDecimal(ItemLineRet.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         if (ItemLineRet.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                         {
@@ -434,10 +437,9 @@ namespace Streams
                                 }
                                 if (CheckLineNode.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
                                 {
-                                    // l counts the item lines nested inside this one group. It
-                                    // starts again at zero for every ItemGroupLineRet, while m
+                                    // l counts the item lines nested in the groups of this check
+                                    // and carries on from the previous ItemGroupLineRet, while m
                                     // counts the groups themselves.
-                                    int l = 0;
                                     foreach (XmlNode ItemLineRet in CheckLineNode.ChildNodes)
                                     {
                                         if (ItemLineRet.Name.Equals(QBCheckList.TxnLineID.ToString()))
@@ -503,7 +505,7 @@ namespace Streams
                                                 }
                                                 if (ItemLine.Name.Equals(QBCheckList.Quantity.ToString()))
                                                 {
-                                                    newCheck.GroupLineQuantity[l] = Convert.ToDecimal(ItemLine.InnerText);
+                                                    newCheck.GroupLineQuantity[l] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 if (ItemLine.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                                 {
@@ -511,11 +513,11 @@ namespace Streams
                                                 }
                                                 if (ItemLine.Name.Equals(QBCheckList.Cost.ToString()))
                                                 {
-                                                    newCheck.GroupLineCost[l] = Convert.ToDecimal(ItemLine.InnerText);
+                                                    newCheck.GroupLineCost[l] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 if (ItemLine.Name.Equals(QBCheckList.Amount.ToString()))
                                                 {
-                                                    newCheck.GroupLineAmount[l] = Convert.ToDecimal(ItemLine.InnerText);
+                                                    newCheck.GroupLineAmount[l] = Convert.ToDecimal(ItemLine.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 if (ItemLine.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                                 {
