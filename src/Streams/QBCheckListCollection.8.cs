@@ -65,10 +65,14 @@ namespace Streams
                         int expCount = 0;
                         int itemCount = 0;
                         int itemGroupCount = 0;
+                        int groupLineCount = 0;
                         item = new CheckList();
+                        int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(BriveVel.QBCheckList.ItemGroupLineRet.ToString() + "/" + BriveVel.QBCheckList.ItemLineRet.ToString()).Count);
                         // Every per-line array is sized to the number of direct children of the
                         // check. Each expense, item or group line is itself one of those children,
-                        // so no line counter can exceed this length. For example, a check with 12
+                        // so those counters cannot exceed this length. Lines nested in groups may
+                        // outnumber the children, so the GroupLine arrays are made long enough to
+                        // hold all of them. For example, a check with 12
                         // children, 3 of them ExpenseLineRet, gets arrays of length 12, and only
                         // slots 0 to 2 of the expense arrays are filled.
                         item.Cost = new Decimal?[node.ChildNodes.Count];
@@ -76,13 +80,13 @@ namespace Streams
                         item.ExpAmount = new Decimal?[node.ChildNodes.Count];
                         item.ExpBillableStatus = new string[node.ChildNodes.Count];
                         item.ExpMemo = new string[node.ChildNodes.Count];
-                        item.GroupLineAmount = new decimal?[node.ChildNodes.Count];
-                        item.GroupLineBillableStatus = new string[node.ChildNodes.Count];
-                        item.GroupLineCost = new decimal?[node.ChildNodes.Count];
-                        item.GroupLineDesc = new string[node.ChildNodes.Count];
-                        item.GroupLineQuantity = new decimal?[node.ChildNodes.Count];
-                        item.GroupLineTxnLineID = new string[node.ChildNodes.Count];
-                        item.GroupLineUOM = new string[node.ChildNodes.Count];
+                        item.GroupLineAmount = new decimal?[groupLineSize];
+                        item.GroupLineBillableStatus = new string[groupLineSize];
+                        item.GroupLineCost = new decimal?[groupLineSize];
+                        item.GroupLineDesc = new string[groupLineSize];
+                        item.GroupLineQuantity = new decimal?[groupLineSize];
+                        item.GroupLineTxnLineID = new string[groupLineSize];
+                        item.GroupLineUOM = new string[groupLineSize];
                         item.GroupTxnLineID = new string[node.ChildNodes.Count];
                         item.ItemAmount = new decimal?[node.ChildNodes.Count];
                         item.ItemBillableStatus = new string[node.ChildNodes.Count];
@@ -93,10 +97,10 @@ namespace Streams
                         item.ExpCustomerFullName = new string[node.ChildNodes.Count];
                         item.ExpSalesTaxCodefullName = new string[node.ChildNodes.Count];
                         item.ExpTxnLineID = new string[node.ChildNodes.Count];
-                        item.GroupLineClassFullName = new string[node.ChildNodes.Count];
-                        item.GroupLineCustomerFullName = new string[node.ChildNodes.Count];
-                        item.GroupLineItemFullName = new string[node.ChildNodes.Count];
-                        item.GroupLineSalesTaxCodeFullName = new string[node.ChildNodes.Count];
+                        item.GroupLineClassFullName = new string[groupLineSize];
+                        item.GroupLineCustomerFullName = new string[groupLineSize];
+                        item.GroupLineItemFullName = new string[groupLineSize];
+                        item.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         item.ItemClassFullName = new string[node.ChildNodes.Count];
                         item.ItemCustomerFullName = new string[node.ChildNodes.Count];
                         item.ItemFullName = new string[node.ChildNodes.Count];
@@ -170,7 +174,7 @@ namespace Streams
                             {
                                 // Convert.ToDecimal is not wrapped here. Text that does not parse
                                 // as a number throws a FormatException, which ends the whole load.
-                                item.Amount = Convert.ToDecimal(node1.InnerText);
+                                item.Amount = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node1.Name.Equals(BriveVel.QBCheckList.CurrencyRef.ToString()))
                             {
@@ -184,11 +188,11 @@ namespace Streams
                             }
                             if (node1.Name.Equals(BriveVel.QBCheckList.ExchangeRate.ToString()))
                             {
-                                item.ExchangeRate = Convert.ToDecimal(node1.InnerText);
+                                item.ExchangeRate = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node1.Name.Equals(BriveVel.QBCheckList.AmountInHomeCurrency.ToString()))
                             {
-                                item.AmountInHomeCurrency = Convert.ToDecimal(node1.InnerText);
+                                item.AmountInHomeCurrency = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node1.Name.Equals(BriveVel.QBCheckList.Memo.ToString()))
                             {
@@ -283,7 +287,7 @@ namespace Streams
                                     {
                                         // A non-numeric amount on an expense line throws here in
                                         // the same way, ending the load for every check.
-                                        item.ExpAmount[expCount] = Convert.ToDecimal(node2.InnerText);
+                                        item.ExpAmount[expCount] = Convert.ToDecimal(node2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (node2.Name.Equals(BriveVel.QBCheckList.Memo.ToString()))
                                     {
@@ -366,7 +370,7 @@ namespace Streams
                                     {
                                         // A quantity, cost or amount on an item line that cannot
                                         // be converted throws here.
-                                        item.Quantity[itemCount] = Convert.ToDecimal(node2.InnerText);
+                                        item.Quantity[itemCount] = Convert.ToDecimal(node2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (node2.Name.Equals(BriveVel.QBCheckList.UnitOfMeasure.ToString()))
                                     {
@@ -374,11 +378,11 @@ namespace Streams
                                     }
                                     if (node2.Name.Equals(BriveVel.QBCheckList.Cost.ToString()))
                                     {
-                                        item.Cost[itemCount] = Convert.ToDecimal(node2.InnerText);
+                                        item.Cost[itemCount] = Convert.ToDecimal(node2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (node2.Name.Equals(BriveVel.QBCheckList.Amount.ToString()))
                                     {
-                                        item.ItemAmount[itemCount] = Convert.ToDecimal(node2.InnerText);
+                                        item.ItemAmount[itemCount] = Convert.ToDecimal(node2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (node2.Name.Equals(BriveVel.QBCheckList.CustomerRef.ToString()))
                                     {
@@ -421,9 +425,9 @@ namespace Streams
                             }
                             if (node1.Name.Equals(BriveVel.QBCheckList.ItemGroupLineRet.ToString()))
                             {
-                                // This index counts the ItemLineRet children inside the current
-                                // group, and it starts again at zero for every group.
-                                int i = 0;
+                                // This index counts the ItemLineRet children inside the groups
+                                // of this check, and it continues from the previous group.
+                                int i = groupLineCount;
                                 foreach (XmlNode node2 in node1.ChildNodes)
                                 {
 
@@ -489,7 +493,7 @@ namespace Streams
                                             {
                                                 // A numeric field on a line nested in a group throws
                                                 // here if its text is not a valid number.
-                                                item.GroupLineQuantity[i] = Convert.ToDecimal(node3.InnerText);
+                                                item.GroupLineQuantity[i] = Convert.ToDecimal(node3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (node3.Name.Equals(BriveVel.QBCheckList.UnitOfMeasure.ToString()))
                                             {
@@ -497,12 +501,12 @@ namespace Streams
                                             }
                                             if (node3.Name.Equals(BriveVel.QBCheckList.Cost.ToString()))
                                             {
-                                                item.GroupLineCost[i] = Convert.ToDecimal(node3.InnerText);
+                                                item.GroupLineCost[i] = Convert.ToDecimal(node3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                             }
                                             if (node3.Name.Equals(BriveVel.QBCheckList.Amount.ToString()))
                                             {
-                                                item.GroupLineAmount[i] = Convert.ToDecimal(node3.InnerText);
+                                                item.GroupLineAmount[i] = Convert.ToDecimal(node3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (node3.Name.Equals(BriveVel.QBCheckList.CustomerRef.ToString()))
                                             {
@@ -545,6 +549,7 @@ namespace Streams
                                         i++;
                                     }
                                 }
+                                groupLineCount = i;
                                 // The counter advances once per ItemGroupLineRet, so index n
                                 // matches across the group-level arrays such as GroupTxnLineID and
                                 // ItemGroupFullName.
