@@ -184,7 +184,12 @@ namespace Streams
       {
         ObjectXMLSerializer<InvoiceAddRq>.Save(this, xmlOut);
       }
-      catch { return false; }
+      catch (Exception serializeException)
+      {
+        m_response += serializeException.Message + "\r\n";
+        m_failureCount++;
+        return false;
+      }
       XmlDocument xmldoc = new XmlDocument();
       xmldoc.Load(xmlOut);
       string invoiceXml = xmldoc.DocumentElement.InnerXml;
@@ -223,6 +228,8 @@ namespace Streams
       {
         CommonUtilities.WriteErrorLog(excecptionOccured.Message);
         CommonUtilities.WriteErrorLog(excecptionOccured.StackTrace);
+        m_response += excecptionOccured.Message + "\r\n";
+        m_failureCount++;
       }
       if (strresp != string.Empty)
       {
