@@ -152,6 +152,19 @@ namespace TransactionImporter.Tests
             Assert.Contains("OR2|A|7001||WIDGET|2", receiptLines);
         }
 
+        [Fact]
+        public void AReceiptWithoutACustomerKeepsItsOrderLineInItsIsmFile()
+        {
+            string file = Path.Combine(m_Folder, "receipt.qbw");
+            File.Copy(m_File, file);
+            ExportCompany.Send(file, "<SalesReceiptAddRq><SalesReceiptAdd><RefNumber>7002</RefNumber><SalesReceiptLineAdd><ItemRef><FullName>WIDGET</FullName></ItemRef><Quantity>1</Quantity></SalesReceiptLineAdd></SalesReceiptAdd></SalesReceiptAddRq>");
+            QBSalesReceiptListCollection receipts = new QBSalesReceiptListCollection();
+            receipts.PopulateSalesReceiptList(file);
+
+            string[] lines = receipts.GenerateISISFileFormat("0101", m_Folder, file).Select(path => File.ReadAllLines(path)).Single(order => order.Contains("OR2|7002||WIDGET|1"));
+            Assert.StartsWith("OR1|7002||", lines[1]);
+        }
+
         /// <summary>The other data types of the Export tab: the collection and table its handler makes, and a value of the record.</summary>
         public static IEnumerable<object[]> OtherTypes()
         {
@@ -189,6 +202,39 @@ namespace TransactionImporter.Tests
         {
             DataTable table = get(m_File);
             Assert.True(table.Rows.Cast<DataRow>().Any(row => row.ItemArray.Contains(value)), "data type " + type + " lacks " + value);
+        }
+
+        [Fact]
+        public void ABillsAndAChecksItemGroupsKeepEveryLineAndTheirDotAmountsUnderACommaCulture()
+        {
+            // A transaction with two item groups, each with its own item lines, in a copy of the company.
+            string file = Path.Combine(m_Folder, "groups.qbw");
+            File.Copy(m_File, file);
+            Func<string, string, string, string> group = (name, item, amount) => "<ItemGroupLineAdd><ItemGroupRef><FullName>" + name + "</FullName></ItemGroupRef>"
+                + "<ItemLineAdd><ItemRef><FullName>" + item + "</FullName></ItemRef><Quantity>1</Quantity><Amount>" + amount + "</Amount></ItemLineAdd></ItemGroupLineAdd>";
+            string groups = group("Kit A", "WIDGET", "12.50") + group("Kit B", "Labour", "7.25");
+            ExportCompany.Send(file, "<BillAddRq><BillAdd><VendorRef><FullName>Supply Co</FullName></VendorRef><RefNumber>B-9</RefNumber>" + groups + "</BillAdd></BillAddRq>"
+                + "<CheckAddRq><CheckAdd><AccountRef><FullName>Checking</FullName></AccountRef><RefNumber>609</RefNumber>" + groups + "</CheckAdd></CheckAddRq>");
+
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                QBBillListCollection bills = new QBBillListCollection();
+                bills.PopulateBillList(file);
+                QBCheckListCollection checks = new QBCheckListCollection();
+                checks.PopulateCheckList(file);
+                foreach (DataTable table in new[] { GenerateExportData.GetInstance().CreateBillDataTable(bills), GenerateExportData.GetInstance().CreateCheckDataTable(checks) })
+                {
+                    List<DataRow> rows = table.Rows.Cast<DataRow>().Where(row => Convert.ToString(row["GroupLineItemFullName"]) != string.Empty).ToList();
+                    Assert.Equal(new[] { "Labour", "WIDGET" }, rows.Select(row => Convert.ToString(row["GroupLineItemFullName"])).Distinct().OrderBy(item => item));
+                    Assert.Equal(12.50m, rows.Where(row => Convert.ToString(row["GroupLineItemFullName"]) == "WIDGET").Select(row => Convert.ToDecimal(row["GroupLineAmount"], table.Locale)).Distinct().Single());
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
