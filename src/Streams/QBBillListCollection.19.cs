@@ -71,11 +71,14 @@ namespace Streams
                         int ExpAccNameCounter = 0;
                         int ItemAccNameCounter = 0;
                         int GroupCounter = 0;
+                        int GroupLineCounter = 0;
 
                         objBill = new BillList();
                         // Every per-line array is sized to the bill's total child count. A bill
                         // cannot hold more expense, item or group lines than it has child
-                        // elements, so the line counters stay inside these bounds.
+                        // elements, so the line counters stay inside these bounds. The GroupLine
+                        // arrays also fit every item line nested in the bill's groups.
+                        int GroupLineSize = Math.Max(BillNode.ChildNodes.Count, BillNode.SelectNodes(QBBillList.ItemGroupLineRet.ToString() + "/" + QBBillList.ItemLineRet.ToString()).Count);
                         objBill.TxnLineID = new String[BillNode.ChildNodes.Count];
                         objBill.AccountRefFullName = new String[BillNode.ChildNodes.Count];
                         objBill.ExpAmount = new Decimal?[BillNode.ChildNodes.Count];
@@ -88,17 +91,17 @@ namespace Streams
                         objBill.ItemRefFullName = new String[BillNode.ChildNodes.Count];
                         objBill.Desc = new String[BillNode.ChildNodes.Count];
                         objBill.Cost = new Decimal?[BillNode.ChildNodes.Count];
-                        objBill.GroupLineAmount = new Decimal?[BillNode.ChildNodes.Count];
-                        objBill.GroupLineBillableStatus = new String[BillNode.ChildNodes.Count];
-                        objBill.GroupLineClassRefFullName = new String[BillNode.ChildNodes.Count];
-                        objBill.GroupLineCost = new Decimal?[BillNode.ChildNodes.Count];
-                        objBill.GroupLineCustomerRefFullName = new String[BillNode.ChildNodes.Count];
-                        objBill.GroupLineDesc = new String[BillNode.ChildNodes.Count];
-                        objBill.GroupLineItemRefFullName = new String[BillNode.ChildNodes.Count];
-                        objBill.GroupLineQuantity = new Decimal?[BillNode.ChildNodes.Count];
-                        objBill.GroupLineSalesTaxFullName = new String[BillNode.ChildNodes.Count];
-                        objBill.GroupLineTxnLineID = new String[BillNode.ChildNodes.Count];
-                        objBill.GroupLineUOM = new String[BillNode.ChildNodes.Count];
+                        objBill.GroupLineAmount = new Decimal?[GroupLineSize];
+                        objBill.GroupLineBillableStatus = new String[GroupLineSize];
+                        objBill.GroupLineClassRefFullName = new String[GroupLineSize];
+                        objBill.GroupLineCost = new Decimal?[GroupLineSize];
+                        objBill.GroupLineCustomerRefFullName = new String[GroupLineSize];
+                        objBill.GroupLineDesc = new String[GroupLineSize];
+                        objBill.GroupLineItemRefFullName = new String[GroupLineSize];
+                        objBill.GroupLineQuantity = new Decimal?[GroupLineSize];
+                        objBill.GroupLineSalesTaxFullName = new String[GroupLineSize];
+                        objBill.GroupLineTxnLineID = new String[GroupLineSize];
+                        objBill.GroupLineUOM = new String[GroupLineSize];
                         objBill.GroupTxnLineID = new String[BillNode.ChildNodes.Count];
                         objBill.ItemAmount = new Decimal?[BillNode.ChildNodes.Count];
                         objBill.ItemBillableStatus = new String[BillNode.ChildNodes.Count];
@@ -195,7 +198,7 @@ namespace Streams
                                 // There is no try block around this conversion. Non-numeric text
                                 // throws and aborts the whole load, and the same holds for every
                                 // Convert.ToDecimal below.
-                                objBill.AmountDue = Convert.ToDecimal(childNode.InnerText);
+                                objBill.AmountDue = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (childNode.Name.Equals(QBBillList.CurrencyRef.ToString()))
@@ -211,12 +214,12 @@ namespace Streams
 
                             if (childNode.Name.Equals(QBBillList.ExchangeRate.ToString()))
                             {
-                                objBill.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                objBill.ExchangeRate = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (childNode.Name.Equals(QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
-                                objBill.AmountDueInHomecurrency = Convert.ToDecimal(childNode.InnerText);
+                                objBill.AmountDueInHomecurrency = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
 
@@ -280,7 +283,7 @@ namespace Streams
 
                             if (childNode.Name.Equals(QBBillList.OpenAmount.ToString()))
                             {
-                                objBill.OpenAmount = Convert.ToDecimal(childNode.InnerText);
+                                objBill.OpenAmount = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             // Each ExpenseLineRet element is one expense line and fills one index
@@ -318,7 +321,7 @@ namespace Streams
 
                                     if (ExpNode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        objBill.ExpAmount[ExpAccNameCounter] = Convert.ToDecimal(ExpNode.InnerText);
+                                        objBill.ExpAmount[ExpAccNameCounter] = Convert.ToDecimal(ExpNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
 
 
@@ -417,7 +420,7 @@ namespace Streams
 
                                     if (ItemNode.Name.Equals(QBBillList.Quantity.ToString()))
                                     {
-                                        objBill.Quantity[ItemAccNameCounter] = Convert.ToDecimal(ItemNode.InnerText);
+                                        objBill.Quantity[ItemAccNameCounter] = Convert.ToDecimal(ItemNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
 
 
@@ -429,12 +432,12 @@ namespace Streams
 
                                     if (ItemNode.Name.Equals(QBBillList.Cost.ToString()))
                                     {
-                                        objBill.Cost[ItemAccNameCounter] = Convert.ToDecimal(ItemNode.InnerText);
+                                        objBill.Cost[ItemAccNameCounter] = Convert.ToDecimal(ItemNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
 
                                     if (ItemNode.Name.Equals(QBBillList.Amount.ToString()))
                                     {
-                                        objBill.ItemAmount[ItemAccNameCounter] = Convert.ToDecimal(ItemNode.InnerText);
+                                        objBill.ItemAmount[ItemAccNameCounter] = Convert.ToDecimal(ItemNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
 
                                     if (ItemNode.Name.Equals(QBBillList.CustomerRef.ToString()))
@@ -491,9 +494,8 @@ namespace Streams
                             // item lines.
                             if (childNode.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
-                                // Restarts at zero for each item group, so group line indexes
-                                // count within their own group rather than across the whole bill.
-                                int GroupLineCounter = 0;
+                                // Runs on across every item group, so group line indexes
+                                // count across the whole bill.
                                 foreach (XmlNode ItemGroupNode in childNode.ChildNodes)
                                 {
                                     if (ItemGroupNode.Name.Equals(QBBillList.TxnLineID.ToString()))
@@ -558,7 +560,7 @@ namespace Streams
 
                                             if (ItemLineNode.Name.Equals(QBBillList.Quantity.ToString()))
                                             {
-                                                objBill.GroupLineQuantity[GroupLineCounter] = Convert.ToDecimal(ItemLineNode.InnerText);
+                                                objBill.GroupLineQuantity[GroupLineCounter] = Convert.ToDecimal(ItemLineNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
 
 
@@ -569,12 +571,12 @@ namespace Streams
 
                                             if (ItemLineNode.Name.Equals(QBBillList.Cost.ToString()))
                                             {
-                                                objBill.GroupLineCost[GroupLineCounter] = Convert.ToDecimal(ItemLineNode.InnerText);
+                                                objBill.GroupLineCost[GroupLineCounter] = Convert.ToDecimal(ItemLineNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
 
                                             if (ItemLineNode.Name.Equals(QBBillList.Amount.ToString()))
                                             {
-                                                objBill.GroupLineAmount[GroupLineCounter] = Convert.ToDecimal(ItemLineNode.InnerText);
+                                                objBill.GroupLineAmount[GroupLineCounter] = Convert.ToDecimal(ItemLineNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
 
                                             if (ItemLineNode.Name.Equals(QBBillList.CustomerRef.ToString()))
