@@ -435,6 +435,28 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void AnIsmItemReceiptThatQuickBooksCannotOpenLeavesItsMessageFailed()
+        {
+            int id = StoreReceived("Shop", "Receipt R-1", "receipt.ism", "HD|0101|TP");
+            string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
+            bool inbound = CommonUtilities.GetInstance().IsInboundFlag;
+            // A company file in a folder that does not exist: the session cannot begin.
+            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "company.qbw"));
+            CommonUtilities.GetInstance().IsInboundFlag = true;
+            try
+            {
+                CommonUtilities.GetInstance().QBRequestProcessor.OpenConnection2(string.Empty, "tests", Interop.QBXMLRP2.QBXMLRPConnectionType.localQBD);
+                new Streams.ItemReceiptAddRq(id).Parse("HD|0101|TP\nTP|R-1||V-1|2024-03-01|WIDGET|2");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", openFile);
+                CommonUtilities.GetInstance().IsInboundFlag = inbound;
+            }
+            Assert.Equal("7", Convert.ToString(DBConnection.MySqlDataAcess.ExecuteScaler("SELECT Status FROM message_schema WHERE MessageID = " + id)));
+        }
+
+        [Fact]
         public void OutboxAndSentItemsListTheirMessagesAndRefreshKeepsTheFolder()
         {
             SaveMailSetup();
