@@ -69,6 +69,7 @@ namespace Streams
                         // lines and groups each have their own counter, so slot 0 of ExpAmount and
                         // slot 0 of ItemAmount belong to different lines.
                         int itrfExp = 0, itrfItem = 0, itrfGroup = 0, itrfGroupLine = 0;
+                        int itrfGroupLineSize = Math.Max(resultNode.ChildNodes.Count, resultNode.SelectNodes(BriveVel.QBCheckList.ItemGroupLineRet.ToString() + "/" + BriveVel.QBCheckList.ItemLineRet.ToString()).Count);
                         iItemNonInventory = new CheckList();
 
                         #region initiate arrays
@@ -76,6 +77,8 @@ namespace Streams
                         // is always at least the number of line elements of any one kind. For
                         // example, a cheque with 12 children gets arrays of length 12 even if it
                         // has only 2 expense lines, and the slots past the last line stay null.
+                        // The GroupLine arrays also hold every item line nested in the groups, if
+                        // those are more.
                         iItemNonInventory.Cost = new decimal?[resultNode.ChildNodes.Count];
                         iItemNonInventory.Desc = new string[resultNode.ChildNodes.Count];
 
@@ -88,17 +91,17 @@ namespace Streams
                         iItemNonInventory.ExpSalesTaxCodefullName = new string[resultNode.ChildNodes.Count];
                         iItemNonInventory.ExpTxnLineID = new string[resultNode.ChildNodes.Count];
 
-                        iItemNonInventory.GroupLineAmount = new decimal?[resultNode.ChildNodes.Count];
-                        iItemNonInventory.GroupLineBillableStatus = new string[resultNode.ChildNodes.Count];
-                        iItemNonInventory.GroupLineClassFullName = new string[resultNode.ChildNodes.Count];
-                        iItemNonInventory.GroupLineCost = new decimal?[resultNode.ChildNodes.Count];
-                        iItemNonInventory.GroupLineCustomerFullName = new string[resultNode.ChildNodes.Count];
-                        iItemNonInventory.GroupLineDesc = new string[resultNode.ChildNodes.Count];
-                        iItemNonInventory.GroupLineItemFullName = new string[resultNode.ChildNodes.Count];
-                        iItemNonInventory.GroupLineQuantity = new decimal?[resultNode.ChildNodes.Count];
-                        iItemNonInventory.GroupLineSalesTaxCodeFullName = new string[resultNode.ChildNodes.Count];
-                        iItemNonInventory.GroupLineTxnLineID = new string[resultNode.ChildNodes.Count];
-                        iItemNonInventory.GroupLineUOM = new string[resultNode.ChildNodes.Count];
+                        iItemNonInventory.GroupLineAmount = new decimal?[itrfGroupLineSize];
+                        iItemNonInventory.GroupLineBillableStatus = new string[itrfGroupLineSize];
+                        iItemNonInventory.GroupLineClassFullName = new string[itrfGroupLineSize];
+                        iItemNonInventory.GroupLineCost = new decimal?[itrfGroupLineSize];
+                        iItemNonInventory.GroupLineCustomerFullName = new string[itrfGroupLineSize];
+                        iItemNonInventory.GroupLineDesc = new string[itrfGroupLineSize];
+                        iItemNonInventory.GroupLineItemFullName = new string[itrfGroupLineSize];
+                        iItemNonInventory.GroupLineQuantity = new decimal?[itrfGroupLineSize];
+                        iItemNonInventory.GroupLineSalesTaxCodeFullName = new string[itrfGroupLineSize];
+                        iItemNonInventory.GroupLineTxnLineID = new string[itrfGroupLineSize];
+                        iItemNonInventory.GroupLineUOM = new string[itrfGroupLineSize];
                         iItemNonInventory.GroupTxnLineID = new string[resultNode.ChildNodes.Count];
 
                         iItemNonInventory.ItemAmount = new decimal?[resultNode.ChildNodes.Count];
@@ -181,7 +184,7 @@ namespace Streams
                                 // Unlike TxnDate, the amount fields have no fallback. Text that
                                 // Convert.ToDecimal rejects throws out of the whole load, and the
                                 // cheque being parsed is never added.
-                                iItemNonInventory.Amount = Convert.ToDecimal(childNode.InnerText);
+                                iItemNonInventory.Amount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.CurrencyRef)).ToString()))
                             {
@@ -195,11 +198,11 @@ namespace Streams
                             }
                             if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.ExchangeRate)).ToString()))
                             {
-                                iItemNonInventory.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                iItemNonInventory.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.AmountInHomeCurrency)).ToString()))
                             {
-                                iItemNonInventory.AmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                iItemNonInventory.AmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.Memo)).ToString()))
                             {
@@ -289,7 +292,7 @@ namespace Streams
                                     }
                                     if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Amount).ToString()))
                                     {
-                                        iItemNonInventory.ExpAmount[itrfExp] = Convert.ToDecimal(node.InnerText);
+                                        iItemNonInventory.ExpAmount[itrfExp] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Memo).ToString()))
                                     {
@@ -370,7 +373,7 @@ namespace Streams
                                     }
                                     if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Quantity).ToString()))
                                     {
-                                        iItemNonInventory.Quantity[itrfItem] = Convert.ToDecimal(node.InnerText);
+                                        iItemNonInventory.Quantity[itrfItem] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.UnitOfMeasure).ToString()))
                                     {
@@ -378,11 +381,11 @@ namespace Streams
                                     }
                                     if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Cost).ToString()))
                                     {
-                                        iItemNonInventory.Cost[itrfItem] = Convert.ToDecimal(node.InnerText);
+                                        iItemNonInventory.Cost[itrfItem] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Amount).ToString()))
                                     {
-                                        iItemNonInventory.ItemAmount[itrfItem] = Convert.ToDecimal(node.InnerText);
+                                        iItemNonInventory.ItemAmount[itrfItem] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.CustomerRef).ToString()))
                                     {
@@ -426,11 +429,8 @@ namespace Streams
                             //Item Group Line
                             if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.ItemGroupLineRet)).ToString()))
                             {
-                                // The group-line counter restarts at zero for every group, so the
-                                // lines of a second group overwrite the slots that the first
-                                // group's lines used. Only the last group's lines remain in the
-                                // GroupLine arrays.
-                                itrfGroupLine = 0;
+                                // The group-line counter runs on across the groups of the cheque,
+                                // so the lines of a second group follow those of the first.
                                 foreach (XmlNode node in childNode.ChildNodes)
                                 {
                                     if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.TxnLineID).ToString()))
@@ -489,7 +489,7 @@ namespace Streams
                                             }
                                             if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Quantity).ToString()))
                                             {
-                                                iItemNonInventory.GroupLineQuantity[itrfGroupLine] = Convert.ToDecimal(cnode.InnerText);
+                                                iItemNonInventory.GroupLineQuantity[itrfGroupLine] = Convert.ToDecimal(cnode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.UnitOfMeasure).ToString()))
                                             {
@@ -497,11 +497,11 @@ namespace Streams
                                             }
                                             if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Cost).ToString()))
                                             {
-                                                iItemNonInventory.GroupLineCost[itrfGroupLine] = Convert.ToDecimal(cnode.InnerText);
+                                                iItemNonInventory.GroupLineCost[itrfGroupLine] = Convert.ToDecimal(cnode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Amount).ToString()))
                                             {
-                                                iItemNonInventory.GroupLineAmount[itrfGroupLine] = Convert.ToDecimal(cnode.InnerText);
+                                                iItemNonInventory.GroupLineAmount[itrfGroupLine] = Convert.ToDecimal(cnode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.CustomerRef).ToString()))
                                             {
@@ -541,10 +541,8 @@ namespace Streams
                                                 iItemNonInventory.GroupLineBillableStatus[itrfGroupLine] = cnode.InnerText;
                                             }
                                         }
-                                        // The slot advances once per nested item line, and the
-                                        // array is sized to the cheque's child count, not the
-                                        // group's. A group with more nested lines than the cheque
-                                        // has children would throw an IndexOutOfRangeException.
+                                        // The slot advances once per nested item line. The
+                                        // arrays have a slot for every nested line of the cheque.
                                         itrfGroupLine++;
                                     }
                                 }

@@ -64,25 +64,29 @@ namespace Streams
                        int expCount = 0;
                        int ItemCount = 0;
                        int groupcount = 0;
+                       int regCount = 0;
+                       int regSize = Math.Max(CheckRetNodes.ChildNodes.Count, CheckRetNodes.SelectNodes(QBCheckList.ItemGroupLineRet.ToString() + "/" + QBCheckList.ItemLineRet.ToString()).Count);
                        objCheckList = new CheckList();
                        // Every line array is sized to the number of direct children of this
                        // CheckRet. Each expense, item or group line is itself one of those
                        // children, so the line indexes can never pass that size. For example, a
                        // check with 4 header elements and 3 ItemLineRet elements gets arrays of 7
                        // slots, and only slots 0 to 2 of the item arrays are filled. The remaining
-                       // slots stay null, so readers must treat a null entry as "no line".
+                       // slots stay null, so readers must treat a null entry as "no line". The
+                       // GroupLine arrays also hold every item line nested in the groups, if those
+                       // are more.
                        objCheckList.Cost = new decimal?[CheckRetNodes.ChildNodes.Count];
                        objCheckList.Desc = new string[CheckRetNodes.ChildNodes.Count];
                        objCheckList.ExpAmount = new decimal?[CheckRetNodes.ChildNodes.Count];
                        objCheckList.ExpBillableStatus = new string[CheckRetNodes.ChildNodes.Count];
                        objCheckList.ExpMemo = new string[CheckRetNodes.ChildNodes.Count];
-                       objCheckList.GroupLineAmount = new decimal?[CheckRetNodes.ChildNodes.Count];
-                       objCheckList.GroupLineBillableStatus = new string[CheckRetNodes.ChildNodes.Count];
-                       objCheckList.GroupLineCost = new decimal?[CheckRetNodes.ChildNodes.Count];
-                       objCheckList.GroupLineDesc = new string[CheckRetNodes.ChildNodes.Count];
-                       objCheckList.GroupLineQuantity = new decimal?[CheckRetNodes.ChildNodes.Count];
-                       objCheckList.GroupLineTxnLineID = new string[CheckRetNodes.ChildNodes.Count];
-                       objCheckList.GroupLineUOM = new string[CheckRetNodes.ChildNodes.Count];
+                       objCheckList.GroupLineAmount = new decimal?[regSize];
+                       objCheckList.GroupLineBillableStatus = new string[regSize];
+                       objCheckList.GroupLineCost = new decimal?[regSize];
+                       objCheckList.GroupLineDesc = new string[regSize];
+                       objCheckList.GroupLineQuantity = new decimal?[regSize];
+                       objCheckList.GroupLineTxnLineID = new string[regSize];
+                       objCheckList.GroupLineUOM = new string[regSize];
                        objCheckList.GroupTxnLineID = new string[CheckRetNodes.ChildNodes.Count];
                        objCheckList.ItemAmount = new decimal?[CheckRetNodes.ChildNodes.Count];
                        objCheckList.ItemBillableStatus = new string[CheckRetNodes.ChildNodes.Count];
@@ -93,10 +97,10 @@ namespace Streams
                        objCheckList.ExpCustomerFullName = new string[CheckRetNodes.ChildNodes.Count];
                        objCheckList.ExpSalesTaxCodefullName = new string[CheckRetNodes.ChildNodes.Count];
                        objCheckList.ExpTxnLineID = new string[CheckRetNodes.ChildNodes.Count];
-                       objCheckList.GroupLineClassFullName = new string[CheckRetNodes.ChildNodes.Count];
-                       objCheckList.GroupLineCustomerFullName = new string[CheckRetNodes.ChildNodes.Count];
-                       objCheckList.GroupLineItemFullName = new string[CheckRetNodes.ChildNodes.Count];
-                       objCheckList.GroupLineSalesTaxCodeFullName = new string[CheckRetNodes.ChildNodes.Count];
+                       objCheckList.GroupLineClassFullName = new string[regSize];
+                       objCheckList.GroupLineCustomerFullName = new string[regSize];
+                       objCheckList.GroupLineItemFullName = new string[regSize];
+                       objCheckList.GroupLineSalesTaxCodeFullName = new string[regSize];
                        objCheckList.ItemClassFullName = new string[CheckRetNodes.ChildNodes.Count];
                        objCheckList.ItemCustomerFullName = new string[CheckRetNodes.ChildNodes.Count];
                        objCheckList.ItemFullName = new string[CheckRetNodes.ChildNodes.Count];
@@ -168,10 +172,10 @@ namespace Streams
                            }
                            if (CheckRetNode.Name.Equals(QBCheckList.Amount.ToString()))
                            {
-                               // Convert.ToDecimal parses using the current culture. Text it
+                               // Convert.ToDecimal parses using the invariant culture. Text it
                                // cannot parse throws, and that exception leaves the method,
                                // because only the date step is guarded.
-                               objCheckList.Amount = Convert.ToDecimal(CheckRetNode.InnerText);
+                               objCheckList.Amount = Convert.ToDecimal(CheckRetNode.InnerText, CultureInfo.InvariantCulture);
                            }
                            if (CheckRetNode.Name.Equals(QBCheckList.CurrencyRef.ToString()))
                            {
@@ -187,11 +191,11 @@ namespace Streams
 
                            if (CheckRetNode.Name.Equals(QBCheckList.ExchangeRate.ToString()))
                            {
-                               objCheckList.ExchangeRate = Convert.ToDecimal(CheckRetNode.InnerText);
+                               objCheckList.ExchangeRate = Convert.ToDecimal(CheckRetNode.InnerText, CultureInfo.InvariantCulture);
                            }
                            if (CheckRetNode.Name.Equals(QBCheckList.AmountInHomeCurrency.ToString()))
                            {
-                               objCheckList.AmountInHomeCurrency = Convert.ToDecimal(CheckRetNode.InnerText);
+                               objCheckList.AmountInHomeCurrency = Convert.ToDecimal(CheckRetNode.InnerText, CultureInfo.InvariantCulture);
                            }
                            if (CheckRetNode.Name.Equals(QBCheckList.Memo.ToString()))
                            {
@@ -278,7 +282,7 @@ namespace Streams
                                    }
                                    if (ExpenseLineRetNode.Name.Equals(QBCheckList.Amount.ToString()))
                                    {
-                                       objCheckList.ExpAmount[expCount] = Convert.ToDecimal(ExpenseLineRetNode.InnerText);
+                                       objCheckList.ExpAmount[expCount] = Convert.ToDecimal(ExpenseLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                    }
                                    if (ExpenseLineRetNode.Name.Equals(QBCheckList.Memo.ToString()))
                                    {
@@ -356,7 +360,7 @@ namespace Streams
                                    }
                                    if (ItemLineRetNode.Name.Equals(QBCheckList.Quantity.ToString()))
                                    {
-                                       objCheckList.Quantity[ItemCount] = Convert.ToDecimal(ItemLineRetNode.InnerText);
+                                       objCheckList.Quantity[ItemCount] = Convert.ToDecimal(ItemLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                    }
                                    if (ItemLineRetNode.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                    {
@@ -364,11 +368,11 @@ namespace Streams
                                    }
                                    if (ItemLineRetNode.Name.Equals(QBCheckList.Cost.ToString()))
                                    {
-                                       objCheckList.Cost[ItemCount] = Convert.ToDecimal(ItemLineRetNode.InnerText);
+                                       objCheckList.Cost[ItemCount] = Convert.ToDecimal(ItemLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                    }
                                    if (ItemLineRetNode.Name.Equals(QBCheckList.Amount.ToString()))
                                    {
-                                       objCheckList.ItemAmount[ItemCount] = Convert.ToDecimal(ItemLineRetNode.InnerText);
+                                       objCheckList.ItemAmount[ItemCount] = Convert.ToDecimal(ItemLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                    }
                                    if (ItemLineRetNode.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                    {
@@ -414,10 +418,9 @@ namespace Streams
                            // regCount.
                            if (CheckRetNode.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
                            {
-                               // regCount restarts at 0 for every ItemGroupLineRet, so the nested
-                               // lines of each group are written into the GroupLine arrays
-                               // starting from index 0.
-                               var regCount = 0;
+                               // regCount carries on across the ItemGroupLineRet elements, so the
+                               // nested lines of each group follow those of the previous group in
+                               // the GroupLine arrays.
                                foreach (XmlNode ItemGroupRetNode in CheckRetNode.ChildNodes)
                                {
                                    if (ItemGroupRetNode.Name.Equals(QBCheckList.TxnLineID.ToString()))
@@ -466,7 +469,7 @@ namespace Streams
                                            }
                                            if (GroupItemRetNode.Name.Equals(QBCheckList.Quantity.ToString()))
                                            {
-                                               objCheckList.GroupLineQuantity[regCount] = Convert.ToDecimal(GroupItemRetNode.InnerText);
+                                               objCheckList.GroupLineQuantity[regCount] = Convert.ToDecimal(GroupItemRetNode.InnerText, CultureInfo.InvariantCulture);
                                            }
                                            if (GroupItemRetNode.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                            {
@@ -474,11 +477,11 @@ namespace Streams
                                            }
                                            if (GroupItemRetNode.Name.Equals(QBCheckList.Cost.ToString()))
                                            {
-                                               objCheckList.GroupLineCost[regCount] = Convert.ToDecimal(GroupItemRetNode.InnerText);
+                                               objCheckList.GroupLineCost[regCount] = Convert.ToDecimal(GroupItemRetNode.InnerText, CultureInfo.InvariantCulture);
                                            }
                                            if (GroupItemRetNode.Name.Equals(QBCheckList.Amount.ToString()))
                                            {
-                                               objCheckList.GroupLineAmount[regCount] = Convert.ToDecimal(GroupItemRetNode.InnerText);
+                                               objCheckList.GroupLineAmount[regCount] = Convert.ToDecimal(GroupItemRetNode.InnerText, CultureInfo.InvariantCulture);
                                            }
                                            if (GroupItemRetNode.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                            {

@@ -60,28 +60,30 @@ public partial class QBCheckListCollection : Collection<CheckList>
                 // already being parsed is finished first.
                 if (!backgroundWorkerBillList.CancellationPending)
                 {
-                    // Separate counters for expense lines (e), item lines (f) and item groups (g)
-                    // let each kind of line fill its own arrays from slot zero, whatever order the
-                    // lines come in within the check.
-                    int e = 0; int f = 0; int g = 0;
+                    // Separate counters for expense lines (e), item lines (f), item groups (g)
+                    // and item lines nested in groups (i) let each kind of line fill its own
+                    // arrays from slot zero, whatever order the lines come in within the check.
+                    int e = 0; int f = 0; int g = 0; int i = 0;
+                    int groupLineSize = Math.Max(CheckNode.ChildNodes.Count, CheckNode.SelectNodes(QBCheckList.ItemGroupLineRet.ToString() + "/" + QBCheckList.ItemLineRet.ToString()).Count);
 
                     CheckEntityInstance = new CheckList();
                     // Every per-line array is sized to the number of direct children of CheckRet.
                     // That count is at least the number of expense, item or group lines, because
                     // each such line is a single direct child, so e, f and g stay within bounds.
-                    // Slots past the last real line stay null.
+                    // The GroupLine arrays also hold every item line nested in the groups, if
+                    // those are more. Slots past the last real line stay null.
                     CheckEntityInstance.Cost = new decimal?[CheckNode.ChildNodes.Count];
                     CheckEntityInstance.Desc = new string[CheckNode.ChildNodes.Count];
                     CheckEntityInstance.ExpAmount = new decimal?[CheckNode.ChildNodes.Count];
                     CheckEntityInstance.ExpBillableStatus = new string[CheckNode.ChildNodes.Count];
                     CheckEntityInstance.ExpMemo = new string[CheckNode.ChildNodes.Count];
-                    CheckEntityInstance.GroupLineAmount = new decimal?[CheckNode.ChildNodes.Count];
-                    CheckEntityInstance.GroupLineBillableStatus = new string[CheckNode.ChildNodes.Count];
-                    CheckEntityInstance.GroupLineCost = new decimal?[CheckNode.ChildNodes.Count];
-                    CheckEntityInstance.GroupLineDesc = new string[CheckNode.ChildNodes.Count];
-                    CheckEntityInstance.GroupLineQuantity = new decimal?[CheckNode.ChildNodes.Count];
-                    CheckEntityInstance.GroupLineTxnLineID = new string[CheckNode.ChildNodes.Count];
-                    CheckEntityInstance.GroupLineUOM = new string[CheckNode.ChildNodes.Count];
+                    CheckEntityInstance.GroupLineAmount = new decimal?[groupLineSize];
+                    CheckEntityInstance.GroupLineBillableStatus = new string[groupLineSize];
+                    CheckEntityInstance.GroupLineCost = new decimal?[groupLineSize];
+                    CheckEntityInstance.GroupLineDesc = new string[groupLineSize];
+                    CheckEntityInstance.GroupLineQuantity = new decimal?[groupLineSize];
+                    CheckEntityInstance.GroupLineTxnLineID = new string[groupLineSize];
+                    CheckEntityInstance.GroupLineUOM = new string[groupLineSize];
                     CheckEntityInstance.GroupTxnLineID = new string[CheckNode.ChildNodes.Count];
                     CheckEntityInstance.ItemAmount = new decimal?[CheckNode.ChildNodes.Count];
                     CheckEntityInstance.ItemBillableStatus = new string[CheckNode.ChildNodes.Count];
@@ -92,10 +94,10 @@ public partial class QBCheckListCollection : Collection<CheckList>
                     CheckEntityInstance.ExpCustomerFullName = new string[CheckNode.ChildNodes.Count];
                     CheckEntityInstance.ExpSalesTaxCodefullName = new string[CheckNode.ChildNodes.Count];
                     CheckEntityInstance.ExpTxnLineID = new string[CheckNode.ChildNodes.Count];
-                    CheckEntityInstance.GroupLineClassFullName = new string[CheckNode.ChildNodes.Count];
-                    CheckEntityInstance.GroupLineCustomerFullName = new string[CheckNode.ChildNodes.Count];
-                    CheckEntityInstance.GroupLineItemFullName = new string[CheckNode.ChildNodes.Count];
-                    CheckEntityInstance.GroupLineSalesTaxCodeFullName = new string[CheckNode.ChildNodes.Count];
+                    CheckEntityInstance.GroupLineClassFullName = new string[groupLineSize];
+                    CheckEntityInstance.GroupLineCustomerFullName = new string[groupLineSize];
+                    CheckEntityInstance.GroupLineItemFullName = new string[groupLineSize];
+                    CheckEntityInstance.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                     CheckEntityInstance.ItemClassFullName = new string[CheckNode.ChildNodes.Count];
                     CheckEntityInstance.ItemCustomerFullName = new string[CheckNode.ChildNodes.Count];
                     CheckEntityInstance.ItemFullName = new string[CheckNode.ChildNodes.Count];
@@ -166,10 +168,10 @@ public partial class QBCheckListCollection : Collection<CheckList>
 
                         if (childNode.Name.Equals(QBCheckList.Amount.ToString()))
                         {
-                            // Convert.ToDecimal uses the current culture and throws on malformed
+                            // Convert.ToDecimal uses the invariant culture and throws on malformed
                             // text. Nothing here catches that, so one bad amount aborts the whole
                             // load.
-                            CheckEntityInstance.Amount = System.Convert.ToDecimal(childNode.InnerText);
+                            CheckEntityInstance.Amount = System.Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                         }
 
                         // Only FullName is kept from CurrencyRef.
@@ -187,11 +189,11 @@ public partial class QBCheckListCollection : Collection<CheckList>
                         {
                             // The exchange rate is parsed the same way as Amount and is not caught
                             // if malformed.
-                            CheckEntityInstance.ExchangeRate = System.Convert.ToDecimal(childNode.InnerText);
+                            CheckEntityInstance.ExchangeRate = System.Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                         }
                         if (childNode.Name.Equals(QBCheckList.AmountInHomeCurrency.ToString()))
                         {
-                            CheckEntityInstance.AmountInHomeCurrency = System.Convert.ToDecimal(childNode.InnerText);
+                            CheckEntityInstance.AmountInHomeCurrency = System.Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                         }
                         if (childNode.Name.Equals(QBCheckList.Memo.ToString()))
                         {
@@ -285,7 +287,7 @@ public partial class QBCheckListCollection : Collection<CheckList>
                                 }
                                 if (ChildChildNode.Name.Equals(QBCheckList.Amount.ToString()))
                                 {
-                                    CheckEntityInstance.ExpAmount[e] = System.Convert.ToDecimal(ChildChildNode.InnerText);
+                                    CheckEntityInstance.ExpAmount[e] = System.Convert.ToDecimal(ChildChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 if (ChildChildNode.Name.Equals(QBCheckList.Memo.ToString()))
                                 {
@@ -367,7 +369,7 @@ public partial class QBCheckListCollection : Collection<CheckList>
                                 // malformed text, just like the header amounts.
                                 if (ChildChildNode.Name.Equals(QBCheckList.Quantity.ToString()))
                                 {
-                                    CheckEntityInstance.Quantity[f] = System.Convert.ToDecimal(ChildChildNode.InnerText);
+                                    CheckEntityInstance.Quantity[f] = System.Convert.ToDecimal(ChildChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 if (ChildChildNode.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                 {
@@ -375,11 +377,11 @@ public partial class QBCheckListCollection : Collection<CheckList>
                                 }
                                 if (ChildChildNode.Name.Equals(QBCheckList.Cost.ToString()))
                                 {
-                                    CheckEntityInstance.Cost[f] = System.Convert.ToDecimal(ChildChildNode.InnerText);
+                                    CheckEntityInstance.Cost[f] = System.Convert.ToDecimal(ChildChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 if (ChildChildNode.Name.Equals(QBCheckList.Amount.ToString()))
                                 {
-                                    CheckEntityInstance.ItemAmount[f] = System.Convert.ToDecimal(ChildChildNode.InnerText);
+                                    CheckEntityInstance.ItemAmount[f] = System.Convert.ToDecimal(ChildChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 if (ChildChildNode.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                 {
@@ -424,10 +426,8 @@ public partial class QBCheckListCollection : Collection<CheckList>
                             {
                                 if (childNode.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
                                 {
-                                    // The index for lines nested inside a group starts at zero for
-                                    // every ItemGroupLineRet, while the group index g keeps
-                                    // counting across groups within the same check.
-                                    int i = 0;
+                                    // The index for lines nested inside a group, like the group
+                                    // index g, keeps counting across groups within the same check.
                                     foreach (XmlNode ChildChildNode in childNode.ChildNodes)
                                     {
                                         if (ChildChildNode.Name.Equals(QBCheckList.TxnLineID.ToString()))
@@ -487,7 +487,7 @@ public partial class QBCheckListCollection : Collection<CheckList>
                                                 {
                                                     // Quantity, Cost and Amount inside a group are
                                                     // parsed the same way as on ordinary item lines.
-                                                    CheckEntityInstance.GroupLineQuantity[i] = System.Convert.ToDecimal(ChildChildNodeI.InnerText);
+                                                    CheckEntityInstance.GroupLineQuantity[i] = System.Convert.ToDecimal(ChildChildNodeI.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 if (ChildChildNodeI.Name.Equals(QBCheckList.UnitOfMeasure.ToString()))
                                                 {
@@ -495,11 +495,11 @@ public partial class QBCheckListCollection : Collection<CheckList>
                                                 }
                                                 if (ChildChildNodeI.Name.Equals(QBCheckList.Cost.ToString()))
                                                 {
-                                                    CheckEntityInstance.GroupLineCost[i] = System.Convert.ToDecimal(ChildChildNodeI.InnerText);
+                                                    CheckEntityInstance.GroupLineCost[i] = System.Convert.ToDecimal(ChildChildNodeI.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 if (ChildChildNodeI.Name.Equals(QBCheckList.Amount.ToString()))
                                                 {
-                                                    CheckEntityInstance.GroupLineAmount[i] = System.Convert.ToDecimal(ChildChildNodeI.InnerText);
+                                                    CheckEntityInstance.GroupLineAmount[i] = System.Convert.ToDecimal(ChildChildNodeI.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 if (ChildChildNodeI.Name.Equals(QBCheckList.CustomerRef.ToString()))
                                                 {
