@@ -197,18 +197,18 @@ namespace Streams
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.ExchangeRate)))
                         {
                             // Unlike TxnDate, this conversion has no fallback. Text that does not
-                            // parse under the current culture throws out of the whole method;
+                            // parse under the invariant culture throws out of the whole method;
                             // payments already added stay in this collection, but nothing is
                             // returned. When the element is absent, the property keeps whatever
                             // the new object set.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
                             // Same rule as ExchangeRate: no fallback, and a value that fails to
                             // parse ends the call.
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -465,12 +465,12 @@ namespace Streams
                         {
                             // No fallback here: text that does not parse as a decimal throws out
                             // of the method, and nothing is returned.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -707,13 +707,13 @@ namespace Streams
                         {
                             // A value that fails to parse throws out of the method and ends the
                             // load.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
                             // Same as ExchangeRate: no fallback.
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -952,13 +952,13 @@ namespace Streams
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.ExchangeRate)))
                         {
                             // No fallback: a bad decimal throws out of the whole method.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
                             // Also unguarded; a bad value ends the call.
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -1192,13 +1192,13 @@ namespace Streams
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.ExchangeRate)))
                         {
                             // A parse failure here throws out of the method, unlike TxnDate.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
                             // Same: unparseable text ends the call.
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -1432,12 +1432,12 @@ namespace Streams
                         {
                             // Throws out of the method on text that does not parse; there is no
                             // fallback.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -1668,13 +1668,13 @@ namespace Streams
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.ExchangeRate)))
                         {
                             // No fallback: a bad value throws out of the method.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
                             // Same unguarded conversion as ExchangeRate.
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -1906,12 +1906,12 @@ namespace Streams
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.ExchangeRate)))
                         {
                             // A bad decimal throws out of the method and ends the load.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -2142,12 +2142,12 @@ namespace Streams
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.ExchangeRate)))
                         {
                             // Throws out of the method on an unparseable value.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -2377,12 +2377,12 @@ namespace Streams
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.ExchangeRate)))
                         {
                             // No fallback: an unparseable value ends the whole call.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -2618,13 +2618,13 @@ namespace Streams
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.ExchangeRate)))
                         {
                             // No fallback: a bad decimal throws out of the method.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
                             // Same rule as ExchangeRate.
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -2858,13 +2858,13 @@ namespace Streams
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.ExchangeRate)))
                         {
                             // Unguarded: a bad value throws out of the method.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
                             // Unguarded as well.
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -3097,12 +3097,12 @@ namespace Streams
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.ExchangeRate)))
                         {
                             // A bad value throws out of the method; there is no fallback.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))
@@ -3333,13 +3333,13 @@ namespace Streams
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.ExchangeRate)))
                         {
                             // Throws out of the method when the text does not parse.
-                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.ExchangeRate = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.AmountInHomeCurrency)))
                         {
                             // Same unguarded conversion.
-                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText);
+                            objBillPayCheckList.AmountHomeCurrency = Convert.ToDecimal(nodeBillPayCheckRetChildNodes.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.RefNumber)))

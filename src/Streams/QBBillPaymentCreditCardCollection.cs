@@ -129,7 +129,7 @@ namespace Streams
                             }
                             // Amount is stored as raw text without number parsing, unlike
                             // ExchangeRate and AmountInHomeCurrency below, which go through the
-                            // culture-dependent decimal conversion.
+                            // invariant-culture decimal conversion.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Amount.ToString()))
                             { bpCredit.Amount = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.CurrencyRef.ToString()))
@@ -137,14 +137,14 @@ namespace Streams
                                 foreach (XmlNode childChildNode in childNode.ChildNodes)
                                 { if (childChildNode.Name.Equals(BriveVel.BillPayCheck.FullName.ToString())) { bpCredit.CurrencyRefFullName = childChildNode.InnerText; } }
                             }
-                            // Convert.ToDecimal reads the text with the current culture's number
+                            // Convert.ToDecimal reads the text with the invariant culture's number
                             // format, and nothing here catches its exceptions. Text that does not
                             // parse throws out of the method, and no collection is returned for
                             // the call.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             // Only a RefNumber that is a direct child of the record lands here.
                             // The RefNumber inside AppliedToTxnRet is checked in the inner loop,
                             // so it never overwrites this value.
@@ -295,12 +295,12 @@ namespace Streams
                                 foreach (XmlNode childChildNode in childNode.ChildNodes)
                                 { if (childChildNode.Name.Equals(BriveVel.BillPayCheck.FullName.ToString())) { bpCredit.CurrencyRefFullName = childChildNode.InnerText; } }
                             }
-                            // Text that does not parse as a decimal under the current culture
+                            // Text that does not parse as a decimal under the invariant culture
                             // throws out of the method.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))
@@ -431,9 +431,9 @@ namespace Streams
                                 { if (childChildNode.Name.Equals(BriveVel.BillPayCheck.FullName.ToString())) { bpCredit.CurrencyRefFullName = childChildNode.InnerText; } }
                             }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))
@@ -563,12 +563,12 @@ namespace Streams
                                 foreach (XmlNode childChildNode in childNode.ChildNodes)
                                 { if (childChildNode.Name.Equals(BriveVel.BillPayCheck.FullName.ToString())) { bpCredit.CurrencyRefFullName = childChildNode.InnerText; } }
                             }
-                            // ExchangeRate is parsed with the current culture; a failure
+                            // ExchangeRate is parsed with the invariant culture; a failure
                             // propagates and ends the call.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))
@@ -697,11 +697,11 @@ namespace Streams
                                 { if (childChildNode.Name.Equals(BriveVel.BillPayCheck.FullName.ToString())) { bpCredit.CurrencyRefFullName = childChildNode.InnerText; } }
                             }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
-                            // AmountInHomeCurrency is parsed with the current culture; unparseable
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
+                            // AmountInHomeCurrency is parsed with the invariant culture; unparseable
                             // text throws out of the method.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))
@@ -831,9 +831,9 @@ namespace Streams
                             }
                             // A non-numeric ExchangeRate throws FormatException out of the call.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))
@@ -960,9 +960,9 @@ namespace Streams
                             }
                             // Conversion failures are not caught and end the call.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))
@@ -1088,11 +1088,11 @@ namespace Streams
                                 foreach (XmlNode childChildNode in childNode.ChildNodes)
                                 { if (childChildNode.Name.Equals(BriveVel.BillPayCheck.FullName.ToString())) { bpCredit.CurrencyRefFullName = childChildNode.InnerText; } }
                             }
-                            // Culture-dependent decimal parsing; unparseable text throws.
+                            // Invariant-culture decimal parsing; unparseable text throws.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))
@@ -1219,11 +1219,11 @@ namespace Streams
                                 foreach (XmlNode childChildNode in childNode.ChildNodes)
                                 { if (childChildNode.Name.Equals(BriveVel.BillPayCheck.FullName.ToString())) { bpCredit.CurrencyRefFullName = childChildNode.InnerText; } }
                             }
-                            // Parsing uses the current culture and is not guarded.
+                            // Parsing uses the invariant culture and is not guarded.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))
@@ -1352,9 +1352,9 @@ namespace Streams
                             }
                             // A non-numeric rate throws out of the method.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))
@@ -1480,11 +1480,11 @@ namespace Streams
                                 foreach (XmlNode childChildNode in childNode.ChildNodes)
                                 { if (childChildNode.Name.Equals(BriveVel.BillPayCheck.FullName.ToString())) { bpCredit.CurrencyRefFullName = childChildNode.InnerText; } }
                             }
-                            // The decimal parse follows the current culture and throws on failure.
+                            // The decimal parse uses the invariant culture and throws on failure.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))
@@ -1610,9 +1610,9 @@ namespace Streams
                             }
                             // Unparseable rate text throws.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))
@@ -1735,11 +1735,11 @@ namespace Streams
                                 foreach (XmlNode childChildNode in childNode.ChildNodes)
                                 { if (childChildNode.Name.Equals(BriveVel.BillPayCheck.FullName.ToString())) { bpCredit.CurrencyRefFullName = childChildNode.InnerText; } }
                             }
-                            // Culture-dependent parse that is not guarded.
+                            // Invariant-culture parse that is not guarded.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))
@@ -1865,9 +1865,9 @@ namespace Streams
                             }
                             // Throws on text that is not a decimal.
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.ExchangeRate.ToString()))
-                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.AmountInHomeCurrency.ToString()))
-                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText); }
+                            { bpCredit.AmountHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture); }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.RefNumber.ToString()))
                             { bpCredit.RefNumber = childNode.InnerText; }
                             if (childNode.Name.Equals(BriveVel.BillPayCreditCardList.Memo.ToString()))

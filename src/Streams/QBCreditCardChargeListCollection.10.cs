@@ -157,7 +157,7 @@ namespace Streams
                                 }
                             }
                             if (CCChargeParseNode.Name.Equals(BriveVel.QBCreditCardChargeList.Amount.ToString()))
-                                creditCardChargeListCollection.Amount = Convert.ToDecimal(CCChargeParseNode.InnerText);
+                                creditCardChargeListCollection.Amount = Convert.ToDecimal(CCChargeParseNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                             if (CCChargeParseNode.Name.Equals(BriveVel.QBCreditCardChargeList.CurrencyRef.ToString()))
                             {
@@ -168,10 +168,10 @@ namespace Streams
                                 }
                             }
                             if (CCChargeParseNode.Name.Equals(BriveVel.QBCreditCardChargeList.ExchangeRate.ToString()))
-                                creditCardChargeListCollection.ExchangeRate = Convert.ToDecimal(CCChargeParseNode.InnerText);
+                                creditCardChargeListCollection.ExchangeRate = Convert.ToDecimal(CCChargeParseNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                             if (CCChargeParseNode.Name.Equals(BriveVel.QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
-                                creditCardChargeListCollection.AmountInHomeCurrency = Convert.ToDecimal(CCChargeParseNode.InnerText);
+                                creditCardChargeListCollection.AmountInHomeCurrency = Convert.ToDecimal(CCChargeParseNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                             if (CCChargeParseNode.Name.Equals(BriveVel.QBCreditCardChargeList.RefNumber.ToString()))
                                 creditCardChargeListCollection.RefNumber = CCChargeParseNode.InnerText;
@@ -225,7 +225,7 @@ namespace Streams
                                         }
                                     }
                                     if (item.Name.Equals(BriveVel.QBCreditCardChargeList.Amount.ToString()))
-                                        creditCardChargeListCollection.ExpAmount[ExpCount] = Convert.ToDecimal(item.InnerText);
+                                        creditCardChargeListCollection.ExpAmount[ExpCount] = Convert.ToDecimal(item.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                     if (item.Name.Equals(BriveVel.QBCreditCardChargeList.Memo.ToString()))
                                         creditCardChargeListCollection.ExpMemo[ExpCount] = item.InnerText;
@@ -299,16 +299,16 @@ namespace Streams
                                         creditCardChargeListCollection.Desc[ItemCount] = item.InnerText;
 
                                     if (item.Name.Equals(BriveVel.QBCreditCardChargeList.Quantity.ToString()))
-                                        creditCardChargeListCollection.Quantity[ItemCount] = Convert.ToDecimal(item.InnerText);
+                                        creditCardChargeListCollection.Quantity[ItemCount] = Convert.ToDecimal(item.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                     if (item.Name.Equals(BriveVel.QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                         creditCardChargeListCollection.UOM[ItemCount] = item.InnerText;
 
                                     if (item.Name.Equals(BriveVel.QBCreditCardChargeList.Cost.ToString()))
-                                        creditCardChargeListCollection.Cost[ItemCount] = Convert.ToDecimal(item.InnerText);
+                                        creditCardChargeListCollection.Cost[ItemCount] = Convert.ToDecimal(item.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                     if (item.Name.Equals(BriveVel.QBCreditCardChargeList.Amount.ToString()))
-                                        creditCardChargeListCollection.ItemAmount[ItemCount] = Convert.ToDecimal(item.InnerText);
+                                        creditCardChargeListCollection.ItemAmount[ItemCount] = Convert.ToDecimal(item.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                     if (item.Name.Equals(BriveVel.QBCreditCardChargeList.CustomerRef.ToString()))
                                     {
@@ -408,16 +408,16 @@ namespace Streams
                                                 creditCardChargeListCollection.GroupLineDesc[index] = item1.InnerText;
 
                                             if (item1.Name.Equals(BriveVel.QBCreditCardChargeList.Quantity.ToString()))
-                                                creditCardChargeListCollection.GroupLineQuantity[index] = Convert.ToDecimal(item1.InnerText);
+                                                creditCardChargeListCollection.GroupLineQuantity[index] = Convert.ToDecimal(item1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                             if (item1.Name.Equals(BriveVel.QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                                 creditCardChargeListCollection.GroupLineUOM[index] = item1.InnerText;
 
                                             if (item1.Name.Equals(BriveVel.QBCreditCardChargeList.Cost.ToString()))
-                                                creditCardChargeListCollection.GroupLineCost[index] = Convert.ToDecimal(item1.InnerText);
+                                                creditCardChargeListCollection.GroupLineCost[index] = Convert.ToDecimal(item1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                             if (item1.Name.Equals(BriveVel.QBCreditCardChargeList.Amount.ToString()))
-                                                creditCardChargeListCollection.GroupLineAmount[index] = Convert.ToDecimal(item1.InnerText);
+                                                creditCardChargeListCollection.GroupLineAmount[index] = Convert.ToDecimal(item1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                             if (item1.Name.Equals(BriveVel.QBCreditCardChargeList.CustomerRef.ToString()))
                                             {

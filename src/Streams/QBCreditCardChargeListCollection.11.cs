@@ -152,9 +152,9 @@ namespace Streams
                             }
                             if (childNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture and throws on text it
+                                // Convert.ToDecimal uses the invariant culture and throws on text it
                                 // cannot parse. Unlike the date, a bad amount is not caught here.
-                                CreditCardChargeListStream.Amount = Convert.ToDecimal(childNode.InnerText);
+                                CreditCardChargeListStream.Amount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBCreditCardChargeList.CurrencyRef.ToString()))
                             {
@@ -168,13 +168,13 @@ namespace Streams
                             }
                             if (childNode.Name.Equals(QBCreditCardChargeList.ExchangeRate.ToString()))
                             {
-                                // The exchange rate is parsed with the current culture, like the
+                                // The exchange rate is parsed with the invariant culture, like the
                                 // amount.
-                                CreditCardChargeListStream.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                CreditCardChargeListStream.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
                             {
-                                CreditCardChargeListStream.AmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                CreditCardChargeListStream.AmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBCreditCardChargeList.RefNumber.ToString()))
                             {
@@ -235,7 +235,7 @@ namespace Streams
                                     {
                                         // An expense amount that cannot be parsed throws out of
                                         // the whole load, because only the date has its own catch.
-                                        CreditCardChargeListStream.ExpAmount[j] = Convert.ToDecimal(childNodeName.InnerText);
+                                        CreditCardChargeListStream.ExpAmount[j] = Convert.ToDecimal(childNodeName.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childNodeName.Name.Equals(QBCreditCardChargeList.Memo.ToString()))
                                     {
@@ -319,9 +319,9 @@ namespace Streams
                                     if (childNodeName.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                     {
                                         // Quantity, cost and amount on item lines are parsed with
-                                        // the current culture. Any of them that cannot be parsed
+                                        // the invariant culture. Any of them that cannot be parsed
                                         // ends the load with an exception.
-                                        CreditCardChargeListStream.Quantity[k] = Convert.ToDecimal(childNodeName.InnerText);
+                                        CreditCardChargeListStream.Quantity[k] = Convert.ToDecimal(childNodeName.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childNodeName.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                     {
@@ -329,11 +329,11 @@ namespace Streams
                                     }
                                     if (childNodeName.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                     {
-                                        CreditCardChargeListStream.Cost[k] = Convert.ToDecimal(childNodeName.InnerText);
+                                        CreditCardChargeListStream.Cost[k] = Convert.ToDecimal(childNodeName.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childNodeName.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        CreditCardChargeListStream.ItemAmount[k] = Convert.ToDecimal(childNodeName.InnerText);
+                                        CreditCardChargeListStream.ItemAmount[k] = Convert.ToDecimal(childNodeName.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (childNodeName.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                     {
@@ -445,9 +445,9 @@ namespace Streams
                                             if (childNodeGroupName.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                             {
                                                 // Numeric fields on group item lines are parsed with
-                                                // the current culture, like those on ordinary item
+                                                // the invariant culture, like those on ordinary item
                                                 // lines.
-                                                CreditCardChargeListStream.GroupLineQuantity[m] = Convert.ToDecimal(childNodeGroupName.InnerText);
+                                                CreditCardChargeListStream.GroupLineQuantity[m] = Convert.ToDecimal(childNodeGroupName.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (childNodeGroupName.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                             {
@@ -455,11 +455,11 @@ namespace Streams
                                             }
                                             if (childNodeGroupName.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                             {
-                                                CreditCardChargeListStream.GroupLineCost[m] = Convert.ToDecimal(childNodeGroupName.InnerText);
+                                                CreditCardChargeListStream.GroupLineCost[m] = Convert.ToDecimal(childNodeGroupName.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (childNodeGroupName.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                             {
-                                                CreditCardChargeListStream.GroupLineAmount[m] = Convert.ToDecimal(childNodeGroupName.InnerText);
+                                                CreditCardChargeListStream.GroupLineAmount[m] = Convert.ToDecimal(childNodeGroupName.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (childNodeGroupName.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                             {

@@ -189,11 +189,11 @@ namespace Streams
 
                             if (cNodes.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                             {
-                                // Convert.ToDecimal parses with the current culture, so in a
-                                // comma-decimal culture "12.50" is not read as twelve and a half.
+                                // Convert.ToDecimal parses with the invariant culture, so "12.50" is
+                                // read as twelve and a half in any culture.
                                 // Unparsable text throws and aborts the whole load; unlike
                                 // TxnDate, there is no catch here.
-                                CreditCardChargeList.Amount = Convert.ToDecimal(cNodes.InnerText);
+                                CreditCardChargeList.Amount = Convert.ToDecimal(cNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             #endregion
@@ -218,8 +218,8 @@ namespace Streams
 
                             if (cNodes.Name.Equals(QBCreditCardChargeList.ExchangeRate.ToString()))
                             {
-                                // Uses the same culture-dependent, non-caught parsing as Amount.
-                                CreditCardChargeList.ExchangeRate = Convert.ToDecimal(cNodes.InnerText);
+                                // Uses the same invariant-culture, non-caught parsing as Amount.
+                                CreditCardChargeList.ExchangeRate = Convert.ToDecimal(cNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             #endregion
@@ -228,7 +228,7 @@ namespace Streams
 
                             if (cNodes.Name.Equals(QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
                             {
-                                CreditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(cNodes.InnerText);
+                                CreditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(cNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             #endregion
@@ -320,7 +320,7 @@ namespace Streams
                                     if (expenseLineRetChildNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
                                         CreditCardChargeList.ExpAmount[expenseIndex] =
-                                            Convert.ToDecimal(expenseLineRetChildNode.InnerText);
+                                            Convert.ToDecimal(expenseLineRetChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
 
                                     if (expenseLineRetChildNode.Name.Equals(QBCreditCardChargeList.Memo.ToString()))
@@ -415,7 +415,7 @@ namespace Streams
                                     }
                                     if (itemLineRetChildNode.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                     {
-                                        CreditCardChargeList.Quantity[itemIndex] = Convert.ToDecimal(itemLineRetChildNode.InnerText);
+                                        CreditCardChargeList.Quantity[itemIndex] = Convert.ToDecimal(itemLineRetChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (itemLineRetChildNode.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                     {
@@ -424,12 +424,12 @@ namespace Streams
 
                                     if (itemLineRetChildNode.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                     {
-                                        CreditCardChargeList.Cost[itemIndex] = Convert.ToDecimal(itemLineRetChildNode.InnerText);
+                                        CreditCardChargeList.Cost[itemIndex] = Convert.ToDecimal(itemLineRetChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
 
                                     if (itemLineRetChildNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        CreditCardChargeList.ItemAmount[itemIndex] = Convert.ToDecimal(itemLineRetChildNode.InnerText);
+                                        CreditCardChargeList.ItemAmount[itemIndex] = Convert.ToDecimal(itemLineRetChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
 
                                     if (itemLineRetChildNode.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
@@ -565,9 +565,9 @@ namespace Streams
 
                                              if (itemGroupItemLineChild.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                             {
-                                                 // Uses the same culture-dependent, non-caught
+                                                 // Uses the same invariant-culture, non-caught
                                                  // decimal parsing as the header amounts.
-                                                 CreditCardChargeList.GroupLineQuantity[groupItemIndex] = Convert.ToDecimal(itemGroupItemLineChild.InnerText);
+                                                 CreditCardChargeList.GroupLineQuantity[groupItemIndex] = Convert.ToDecimal(itemGroupItemLineChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
 
                                              if (itemGroupItemLineChild.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
@@ -577,11 +577,11 @@ namespace Streams
 
                                             if (itemGroupItemLineChild.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                             {
-                                                CreditCardChargeList.GroupLineCost[groupItemIndex] = Convert.ToDecimal(itemGroupItemLineChild.InnerText);
+                                                CreditCardChargeList.GroupLineCost[groupItemIndex] = Convert.ToDecimal(itemGroupItemLineChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (itemGroupItemLineChild.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                             {
-                                                CreditCardChargeList.GroupLineAmount[groupItemIndex] = Convert.ToDecimal(itemGroupItemLineChild.InnerText);
+                                                CreditCardChargeList.GroupLineAmount[groupItemIndex] = Convert.ToDecimal(itemGroupItemLineChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
 
                                             if (itemGroupItemLineChild.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))

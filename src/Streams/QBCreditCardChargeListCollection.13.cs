@@ -170,10 +170,10 @@ namespace Streams
 
                             if (Node.Name.Equals((QBCreditCardChargeList.Amount).ToString()))
                             {
-                                // Convert.ToDecimal parses with the current culture and throws on
+                                // Convert.ToDecimal parses with the invariant culture and throws on
                                 // text it cannot read. That exception is not caught here, so it
                                 // ends the whole load.
-                                objCreditCardChargeList.Amount = Convert.ToDecimal(Node.InnerText);
+                                objCreditCardChargeList.Amount = Convert.ToDecimal(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (Node.Name.Equals((QBCreditCardChargeList.CurrencyRef).ToString()))
@@ -190,12 +190,12 @@ namespace Streams
                             {
                                 // The same parsing rule applies to ExchangeRate and
                                 // AmountInHomeCurrency. Bad text throws out of the method.
-                                objCreditCardChargeList.ExchangeRate = Convert.ToDecimal(Node.InnerText);
+                                objCreditCardChargeList.ExchangeRate = Convert.ToDecimal(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (Node.Name.Equals((QBCreditCardChargeList.AmountInHomeCurrency).ToString()))
                             {
-                                objCreditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(Node.InnerText);
+                                objCreditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
 
@@ -248,7 +248,7 @@ namespace Streams
                                     {
                                         // A bad amount on any line throws out of the method as
                                         // well, and charges already added stay in this collection.
-                                        objCreditCardChargeList.ExpAmount[expenseLineCtr] = Convert.ToDecimal(childeNode.InnerText);
+                                        objCreditCardChargeList.ExpAmount[expenseLineCtr] = Convert.ToDecimal(childeNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (childeNode.Name.Equals((QBCreditCardChargeList.Memo).ToString()))
                                     {
@@ -318,7 +318,7 @@ namespace Streams
                                     }
                                     if (childeNode.Name.Equals((QBCreditCardChargeList.Quantity).ToString()))
                                     {
-                                        objCreditCardChargeList.Quantity[itemLineCtr] = Convert.ToDecimal(childeNode.InnerText);
+                                        objCreditCardChargeList.Quantity[itemLineCtr] = Convert.ToDecimal(childeNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (childeNode.Name.Equals((QBCreditCardChargeList.UnitOfMeasure).ToString()))
                                     {
@@ -326,11 +326,11 @@ namespace Streams
                                     }
                                     if (childeNode.Name.Equals((QBCreditCardChargeList.Cost).ToString()))
                                     {
-                                        objCreditCardChargeList.Cost[itemLineCtr] = Convert.ToDecimal(childeNode.InnerText);
+                                        objCreditCardChargeList.Cost[itemLineCtr] = Convert.ToDecimal(childeNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (childeNode.Name.Equals((QBCreditCardChargeList.Amount).ToString()))
                                     {
-                                        objCreditCardChargeList.ItemAmount[itemLineCtr] = Convert.ToDecimal(childeNode.InnerText);
+                                        objCreditCardChargeList.ItemAmount[itemLineCtr] = Convert.ToDecimal(childeNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (childeNode.Name.Equals((QBCreditCardChargeList.CustomerRef).ToString()))
                                     {
@@ -427,7 +427,7 @@ namespace Streams
                                             }
                                             if (ChildNodes.Name.Equals((QBCreditCardChargeList.Quantity).ToString()))
                                             {
-                                                objCreditCardChargeList.GroupLineQuantity[lineCtr] = Convert.ToDecimal(ChildNodes.InnerText);
+                                                objCreditCardChargeList.GroupLineQuantity[lineCtr] = Convert.ToDecimal(ChildNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (ChildNodes.Name.Equals((QBCreditCardChargeList.UnitOfMeasure).ToString()))
                                             {
@@ -435,11 +435,11 @@ namespace Streams
                                             }
                                             if (ChildNodes.Name.Equals((QBCreditCardChargeList.Cost).ToString()))
                                             {
-                                                objCreditCardChargeList.GroupLineCost[lineCtr] = Convert.ToDecimal(ChildNodes.InnerText);
+                                                objCreditCardChargeList.GroupLineCost[lineCtr] = Convert.ToDecimal(ChildNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (ChildNodes.Name.Equals((QBCreditCardChargeList.Amount).ToString()))
                                             {
-                                                objCreditCardChargeList.GroupLineAmount[lineCtr] = Convert.ToDecimal(ChildNodes.InnerText);
+                                                objCreditCardChargeList.GroupLineAmount[lineCtr] = Convert.ToDecimal(ChildNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (ChildNodes.Name.Equals((QBCreditCardChargeList.CustomerRef).ToString()))
                                             {

@@ -163,11 +163,11 @@ namespace Streams
                             }
                             if (creditCardChargeChildNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                             {
-                                // Numeric fields use Convert.ToDecimal with the current culture
+                                // Numeric fields use Convert.ToDecimal with the invariant culture
                                 // and are not guarded. Text that does not parse throws out of this
                                 // method, and the charge being built is not added. Charges already
                                 // added stay in the collection.
-                                creditCardChargeList.Amount = Convert.ToDecimal(creditCardChargeChildNode.InnerText);
+                                creditCardChargeList.Amount = Convert.ToDecimal(creditCardChargeChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (creditCardChargeChildNode.Name.Equals(QBCreditCardChargeList.CurrencyRef.ToString()))
                             {
@@ -181,11 +181,11 @@ namespace Streams
                             }
                             if (creditCardChargeChildNode.Name.Equals(QBCreditCardChargeList.ExchangeRate.ToString()))
                             {
-                                creditCardChargeList.ExchangeRate = Convert.ToDecimal(creditCardChargeChildNode.InnerText);
+                                creditCardChargeList.ExchangeRate = Convert.ToDecimal(creditCardChargeChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (creditCardChargeChildNode.Name.Equals(QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
                             {
-                                creditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(creditCardChargeChildNode.InnerText);
+                                creditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(creditCardChargeChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (creditCardChargeChildNode.Name.Equals(QBCreditCardChargeList.RefNumber.ToString()))
                             {
@@ -244,7 +244,7 @@ namespace Streams
                                     }
                                     if (creditCardChargeLineChildNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        creditCardChargeList.ExpAmount[Expindex] = Convert.ToDecimal(creditCardChargeLineChildNode.InnerText);
+                                        creditCardChargeList.ExpAmount[Expindex] = Convert.ToDecimal(creditCardChargeLineChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (creditCardChargeLineChildNode.Name.Equals(QBCreditCardChargeList.Memo.ToString()))
                                     {
@@ -321,7 +321,7 @@ namespace Streams
                                     }
                                     if (creditCardChargeLineChildNode.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                     {
-                                        creditCardChargeList.Quantity[Itemindex] = Convert.ToDecimal(creditCardChargeLineChildNode.InnerText);
+                                        creditCardChargeList.Quantity[Itemindex] = Convert.ToDecimal(creditCardChargeLineChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (creditCardChargeLineChildNode.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                     {
@@ -332,11 +332,11 @@ namespace Streams
                                         // Cost is the per-unit figure and Amount is the line
                                         // total. The two go to separate arrays: Cost and
                                         // ItemAmount.
-                                        creditCardChargeList.Cost[Itemindex] = Convert.ToDecimal(creditCardChargeLineChildNode.InnerText);
+                                        creditCardChargeList.Cost[Itemindex] = Convert.ToDecimal(creditCardChargeLineChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (creditCardChargeLineChildNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        creditCardChargeList.ItemAmount[Itemindex] = Convert.ToDecimal(creditCardChargeLineChildNode.InnerText);
+                                        creditCardChargeList.ItemAmount[Itemindex] = Convert.ToDecimal(creditCardChargeLineChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (creditCardChargeLineChildNode.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                     {
@@ -449,7 +449,7 @@ namespace Streams
                                             }
                                             if (creditCardChargeItemLineChildNode.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                             {
-                                                creditCardChargeList.GroupLineQuantity[itemGroupLineIndex] = Convert.ToDecimal(creditCardChargeItemLineChildNode.InnerText);
+                                                creditCardChargeList.GroupLineQuantity[itemGroupLineIndex] = Convert.ToDecimal(creditCardChargeItemLineChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (creditCardChargeItemLineChildNode.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                             {
@@ -457,11 +457,11 @@ namespace Streams
                                             }
                                             if (creditCardChargeItemLineChildNode.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                             {
-                                                creditCardChargeList.GroupLineCost[itemGroupLineIndex] = Convert.ToDecimal(creditCardChargeItemLineChildNode.InnerText);
+                                                creditCardChargeList.GroupLineCost[itemGroupLineIndex] = Convert.ToDecimal(creditCardChargeItemLineChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (creditCardChargeItemLineChildNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                             {
-                                                creditCardChargeList.GroupLineAmount[itemGroupLineIndex] = Convert.ToDecimal(creditCardChargeItemLineChildNode.InnerText);
+                                                creditCardChargeList.GroupLineAmount[itemGroupLineIndex] = Convert.ToDecimal(creditCardChargeItemLineChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             if (creditCardChargeItemLineChildNode.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                             {

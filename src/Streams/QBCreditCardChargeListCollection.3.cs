@@ -160,10 +160,10 @@ namespace Streams
 
                             if (creditCardChargeChildNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture and has no fallback,
-                                // so an amount written with a different decimal separator throws
+                                // Convert.ToDecimal uses the invariant culture and has no fallback,
+                                // so an amount that does not parse throws
                                 // and stops the whole load.
-                                creditCardChargeList.Amount = Convert.ToDecimal(creditCardChargeChildNode.InnerText);
+                                creditCardChargeList.Amount = Convert.ToDecimal(creditCardChargeChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (creditCardChargeChildNode.Name.Equals(QBCreditCardChargeList.CurrencyRef.ToString()))
@@ -176,10 +176,10 @@ namespace Streams
                             }
 
                             if (creditCardChargeChildNode.Name.Equals(QBCreditCardChargeList.ExchangeRate.ToString()))
-                                creditCardChargeList.ExchangeRate = Convert.ToDecimal(creditCardChargeChildNode.InnerText);
+                                creditCardChargeList.ExchangeRate = Convert.ToDecimal(creditCardChargeChildNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (creditCardChargeChildNode.Name.Equals(QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
-                                creditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(creditCardChargeChildNode.InnerText);
+                                creditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(creditCardChargeChildNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (creditCardChargeChildNode.Name.Equals(QBCreditCardChargeList.RefNumber.ToString()))
                                 creditCardChargeList.RefNumber = creditCardChargeChildNode.InnerText;
@@ -239,7 +239,7 @@ namespace Streams
                                     // not overwrite the charge's total.
                                     if (creditCardChargeExpenseNodes.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        creditCardChargeList.ExpAmount[expIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText);
+                                        creditCardChargeList.ExpAmount[expIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (creditCardChargeExpenseNodes.Name.Equals(QBCreditCardChargeList.Memo.ToString()))
                                     {
@@ -320,7 +320,7 @@ namespace Streams
                                     {
                                         // Quantity and Cost are nullable, so an item line without
                                         // them keeps null in that slot rather than zero.
-                                        creditCardChargeList.Quantity[itemIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText);
+                                        creditCardChargeList.Quantity[itemIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (creditCardChargeExpenseNodes.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                     {
@@ -328,11 +328,11 @@ namespace Streams
                                     }
                                     if (creditCardChargeExpenseNodes.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                     {
-                                        creditCardChargeList.Cost[itemIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText);
+                                        creditCardChargeList.Cost[itemIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (creditCardChargeExpenseNodes.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        creditCardChargeList.ItemAmount[itemIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText);
+                                        creditCardChargeList.ItemAmount[itemIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (creditCardChargeExpenseNodes.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                     {
@@ -440,7 +440,7 @@ namespace Streams
                                             }
                                             if (creditCardChargeExpenseNodes.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                             {
-                                                creditCardChargeList.GroupLineQuantity[groupLineIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText);
+                                                creditCardChargeList.GroupLineQuantity[groupLineIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (creditCardChargeExpenseNodes.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                             {
@@ -448,11 +448,11 @@ namespace Streams
                                             }
                                             if (creditCardChargeExpenseNodes.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                             {
-                                                creditCardChargeList.GroupLineCost[groupLineIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText);
+                                                creditCardChargeList.GroupLineCost[groupLineIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (creditCardChargeExpenseNodes.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                             {
-                                                creditCardChargeList.GroupLineAmount[groupLineIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText);
+                                                creditCardChargeList.GroupLineAmount[groupLineIndex] = Convert.ToDecimal(creditCardChargeExpenseNodes.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (creditCardChargeExpenseNodes.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                             {

@@ -173,10 +173,10 @@ namespace Streams
 
                             if (innerChildNodes.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                             {
-                                // Header amounts are parsed with Convert.ToDecimal and the current
+                                // Header amounts are parsed with Convert.ToDecimal and the invariant
                                 // culture, and nothing here catches a failure. Text that does not
                                 // parse as a number throws and ends the whole load.
-                                objListCreditCardChargeList.Amount = Convert.ToDecimal(innerChildNodes.InnerText);
+                                objListCreditCardChargeList.Amount = Convert.ToDecimal(innerChildNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (innerChildNodes.Name.Equals(QBCreditCardChargeList.CurrencyRef.ToString()))
                             {
@@ -190,11 +190,11 @@ namespace Streams
                             }
                             if (innerChildNodes.Name.Equals(QBCreditCardChargeList.ExchangeRate.ToString()))
                             {
-                                objListCreditCardChargeList.ExchangeRate = Convert.ToDecimal(innerChildNodes.InnerText);
+                                objListCreditCardChargeList.ExchangeRate = Convert.ToDecimal(innerChildNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (innerChildNodes.Name.Equals(QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
                             {
-                                objListCreditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(innerChildNodes.InnerText);
+                                objListCreditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(innerChildNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (innerChildNodes.Name.Equals(QBCreditCardChargeList.RefNumber.ToString()))
                             {
@@ -258,7 +258,7 @@ namespace Streams
                                     }
                                     if (expencseLineRetNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        objListCreditCardChargeList.ExpAmount[iExpCounter] = Convert.ToDecimal(expencseLineRetNode.InnerText);
+                                        objListCreditCardChargeList.ExpAmount[iExpCounter] = Convert.ToDecimal(expencseLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (expencseLineRetNode.Name.Equals(QBCreditCardChargeList.Memo.ToString()))
                                     {
@@ -343,7 +343,7 @@ namespace Streams
                                         // Quantity, Cost and Amount on item lines use the same
                                         // uncaught Convert.ToDecimal parsing as the header. A
                                         // missing element leaves the slot null rather than zero.
-                                        objListCreditCardChargeList.Quantity[iItemCounter] = Convert.ToDecimal(itemLineRetNode.InnerText);
+                                        objListCreditCardChargeList.Quantity[iItemCounter] = Convert.ToDecimal(itemLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (itemLineRetNode.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                     {
@@ -352,11 +352,11 @@ namespace Streams
 
                                     if (itemLineRetNode.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                     {
-                                        objListCreditCardChargeList.Cost[iItemCounter] = Convert.ToDecimal(itemLineRetNode.InnerText);
+                                        objListCreditCardChargeList.Cost[iItemCounter] = Convert.ToDecimal(itemLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (itemLineRetNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        objListCreditCardChargeList.ItemAmount[iItemCounter] = Convert.ToDecimal(itemLineRetNode.InnerText);
+                                        objListCreditCardChargeList.ItemAmount[iItemCounter] = Convert.ToDecimal(itemLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     if (itemLineRetNode.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
@@ -464,7 +464,7 @@ namespace Streams
                                             }
                                             if (itemLineRetGroupNode.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                             {
-                                                objListCreditCardChargeList.GroupLineQuantity[iGroupLineCounter] = Convert.ToDecimal(itemLineRetGroupNode.InnerText);
+                                                objListCreditCardChargeList.GroupLineQuantity[iGroupLineCounter] = Convert.ToDecimal(itemLineRetGroupNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (itemLineRetGroupNode.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                             {
@@ -473,11 +473,11 @@ namespace Streams
 
                                             if (itemLineRetGroupNode.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                             {
-                                                objListCreditCardChargeList.GroupLineCost[iGroupLineCounter] = Convert.ToDecimal(itemLineRetGroupNode.InnerText);
+                                                objListCreditCardChargeList.GroupLineCost[iGroupLineCounter] = Convert.ToDecimal(itemLineRetGroupNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (itemLineRetGroupNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                             {
-                                                objListCreditCardChargeList.GroupLineAmount[iGroupLineCounter] = Convert.ToDecimal(itemLineRetGroupNode.InnerText);
+                                                objListCreditCardChargeList.GroupLineAmount[iGroupLineCounter] = Convert.ToDecimal(itemLineRetGroupNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (itemLineRetGroupNode.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                             {

@@ -170,9 +170,9 @@ namespace Streams
                             // branches below.
                             if (CreditCardChargelogparams.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture and has no catch
+                                // Convert.ToDecimal uses the invariant culture and has no catch
                                 // here. Text it cannot parse throws out of the whole method.
-                                CreditCardChargeLogListObject.Amount = Convert.ToDecimal(CreditCardChargelogparams.InnerText);
+                                CreditCardChargeLogListObject.Amount = Convert.ToDecimal(CreditCardChargelogparams.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (CreditCardChargelogparams.Name.Equals(QBCreditCardChargeList.CurrencyRef.ToString()))
                             {
@@ -186,11 +186,11 @@ namespace Streams
                             }
                             if (CreditCardChargelogparams.Name.Equals(QBCreditCardChargeList.ExchangeRate.ToString()))
                             {
-                                CreditCardChargeLogListObject.ExchangeRate = Convert.ToDecimal(CreditCardChargelogparams.InnerText);
+                                CreditCardChargeLogListObject.ExchangeRate = Convert.ToDecimal(CreditCardChargelogparams.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (CreditCardChargelogparams.Name.Equals(QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
                             {
-                                CreditCardChargeLogListObject.AmountInHomeCurrency = Convert.ToDecimal(CreditCardChargelogparams.InnerText);
+                                CreditCardChargeLogListObject.AmountInHomeCurrency = Convert.ToDecimal(CreditCardChargelogparams.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (CreditCardChargelogparams.Name.Equals(QBCreditCardChargeList.RefNumber.ToString()))
                             {
@@ -252,7 +252,7 @@ namespace Streams
 
                                     if (CreditCardChargeExpLogParam.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        CreditCardChargeLogListObject.ExpAmount[countExp] = Convert.ToDecimal(CreditCardChargeExpLogParam.InnerText);
+                                        CreditCardChargeLogListObject.ExpAmount[countExp] = Convert.ToDecimal(CreditCardChargeExpLogParam.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (CreditCardChargeExpLogParam.Name.Equals(QBCreditCardChargeList.Memo.ToString()))
                                     {
@@ -336,7 +336,7 @@ namespace Streams
                                     }
                                     if (CCParam.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                     {
-                                        CreditCardChargeLogListObject.Quantity[countItemLine] = Convert.ToDecimal(CCParam.InnerText);
+                                        CreditCardChargeLogListObject.Quantity[countItemLine] = Convert.ToDecimal(CCParam.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (CCParam.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                     {
@@ -344,12 +344,12 @@ namespace Streams
                                     }
                                     if (CCParam.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                     {
-                                        CreditCardChargeLogListObject.Cost[countItemLine] = Convert.ToDecimal(CCParam.InnerText);
+                                        CreditCardChargeLogListObject.Cost[countItemLine] = Convert.ToDecimal(CCParam.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     if (CCParam.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        CreditCardChargeLogListObject.ItemAmount[countItemLine] = Convert.ToDecimal(CCParam.InnerText);
+                                        CreditCardChargeLogListObject.ItemAmount[countItemLine] = Convert.ToDecimal(CCParam.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (CCParam.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                     {
@@ -461,7 +461,7 @@ namespace Streams
                                             }
                                             if (Params.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                             {
-                                                CreditCardChargeLogListObject.GroupLineQuantity[countGroupLineGroupLine] = Convert.ToDecimal(Params.InnerText);
+                                                CreditCardChargeLogListObject.GroupLineQuantity[countGroupLineGroupLine] = Convert.ToDecimal(Params.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (Params.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                             {
@@ -469,11 +469,11 @@ namespace Streams
                                             }
                                             if (Params.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                             {
-                                                CreditCardChargeLogListObject.GroupLineCost[countGroupLineGroupLine] = Convert.ToDecimal(Params.InnerText);
+                                                CreditCardChargeLogListObject.GroupLineCost[countGroupLineGroupLine] = Convert.ToDecimal(Params.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (Params.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                             {
-                                                CreditCardChargeLogListObject.GroupLineAmount[countGroupLineGroupLine] = Convert.ToDecimal(Params.InnerText);
+                                                CreditCardChargeLogListObject.GroupLineAmount[countGroupLineGroupLine] = Convert.ToDecimal(Params.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (Params.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                             {

@@ -183,10 +183,10 @@ namespace Streams
                             //To get Amount
                             if (childNodes.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                             {
-                                // Convert.ToDecimal parses with the current culture and throws on
+                                // Convert.ToDecimal parses with the invariant culture and throws on
                                 // text it cannot read; unlike the date, there is no fallback, so
                                 // one bad amount stops the whole load.
-                                CreditCardChargeListObj.Amount = Convert.ToDecimal(childNodes.InnerText);
+                                CreditCardChargeListObj.Amount = Convert.ToDecimal(childNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             //To get CurrencyFullName
                             if (childNodes.Name.Equals(QBCreditCardChargeList.CurrencyRef.ToString()))
@@ -204,13 +204,13 @@ namespace Streams
                             if (childNodes.Name.Equals(QBCreditCardChargeList.ExchangeRate.ToString()))
                             {
                                 // Parsed like Amount, with the same culture rule and no fallback.
-                                CreditCardChargeListObj.ExchangeRate = Convert.ToDecimal(childNodes.InnerText);
+                                CreditCardChargeListObj.ExchangeRate = Convert.ToDecimal(childNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             //To get AmountInHomeCurrency
                             if (childNodes.Name.Equals(QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
                             {
                                 // Parsed like Amount, with the same culture rule and no fallback.
-                                CreditCardChargeListObj.AmountInHomeCurrency = Convert.ToDecimal(childNodes.InnerText);
+                                CreditCardChargeListObj.AmountInHomeCurrency = Convert.ToDecimal(childNodes.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             //To get RefNumber
@@ -281,7 +281,7 @@ namespace Streams
                                     {
                                         // Sets the line amount in the expense slot; the charge
                                         // total is in Amount and is set separately.
-                                        CreditCardChargeListObj.ExpAmount[ExpTxnLineId] = Convert.ToDecimal(node.InnerText);
+                                        CreditCardChargeListObj.ExpAmount[ExpTxnLineId] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     //To get Exp.Line Memo
                                     if (node.Name.Equals(QBCreditCardChargeList.Memo.ToString()))
@@ -373,8 +373,8 @@ namespace Streams
                                     if (node.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                     {
                                         // Quantity, Cost and Amount on an item line all use the
-                                        // same culture-based decimal parse and throw on bad text.
-                                        CreditCardChargeListObj.Quantity[ItemTxnLineId] = Convert.ToDecimal(node.InnerText);
+                                        // same invariant-culture decimal parse and throw on bad text.
+                                        CreditCardChargeListObj.Quantity[ItemTxnLineId] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     //To get UnitOfMeasure
                                     if (node.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
@@ -384,12 +384,12 @@ namespace Streams
                                     //To get Item Cost
                                     if (node.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                     {
-                                        CreditCardChargeListObj.Cost[ItemTxnLineId] = Convert.ToDecimal(node.InnerText);
+                                        CreditCardChargeListObj.Cost[ItemTxnLineId] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     //To get Item Amount
                                     if (node.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        CreditCardChargeListObj.ItemAmount[ItemTxnLineId] = Convert.ToDecimal(node.InnerText);
+                                        CreditCardChargeListObj.ItemAmount[ItemTxnLineId] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                     }
 
 
@@ -513,8 +513,8 @@ namespace Streams
                                             if (node1.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                             {
                                                 // Nested quantity, cost and amount use the same
-                                                // culture-based parse and throw on bad text.
-                                                CreditCardChargeListObj.GroupLineQuantity[grpItemCnt] = Convert.ToDecimal(node1.InnerText);
+                                                // invariant-culture parse and throw on bad text.
+                                                CreditCardChargeListObj.GroupLineQuantity[grpItemCnt] = Convert.ToDecimal(node1.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             //To get ItemGroupLine UnitOfMeasure
                                             if (node1.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
@@ -525,12 +525,12 @@ namespace Streams
                                             //To get ItemGroupLine Cost
                                             if (node1.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                             {
-                                                CreditCardChargeListObj.GroupLineCost[grpItemCnt] = Convert.ToDecimal(node1.InnerText);
+                                                CreditCardChargeListObj.GroupLineCost[grpItemCnt] = Convert.ToDecimal(node1.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             //To get ItemGroupLine Amount
                                             if (node1.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                             {
-                                                CreditCardChargeListObj.GroupLineAmount[grpItemCnt] = Convert.ToDecimal(node1.InnerText);
+                                                CreditCardChargeListObj.GroupLineAmount[grpItemCnt] = Convert.ToDecimal(node1.InnerText, CultureInfo.InvariantCulture);
                                             }
 
                                             //To get ItemGroup CustomerFullName

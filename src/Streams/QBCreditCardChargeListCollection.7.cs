@@ -174,10 +174,10 @@ namespace  Streams {
 
                             if (CreditCardChargeRetNodechild.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                             {
-                                // Convert.ToDecimal parses with the current culture and throws on
+                                // Convert.ToDecimal parses with the invariant culture and throws on
                                 // text it cannot read. Unlike the date, no fallback exists here,
                                 // so a bad amount stops the whole load.
-                                creditCardChargeList.Amount = Convert.ToDecimal(CreditCardChargeRetNodechild.InnerText);
+                                creditCardChargeList.Amount = Convert.ToDecimal(CreditCardChargeRetNodechild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (CreditCardChargeRetNodechild.Name.Equals(QBCreditCardChargeList.CurrencyRef.ToString()))
                             {
@@ -191,15 +191,15 @@ namespace  Streams {
                             }
                             if (CreditCardChargeRetNodechild.Name.Equals(QBCreditCardChargeList.ExchangeRate.ToString()))
                             {
-                                // Same culture-dependent decimal parse as Amount, with no fallback
+                                // Same invariant-culture decimal parse as Amount, with no fallback
                                 // if it fails.
-                                creditCardChargeList.ExchangeRate = Convert.ToDecimal(CreditCardChargeRetNodechild.InnerText);
+                                creditCardChargeList.ExchangeRate = Convert.ToDecimal(CreditCardChargeRetNodechild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (CreditCardChargeRetNodechild.Name.Equals(QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
                             {
-                                // Same culture-dependent decimal parse as Amount, with no fallback
+                                // Same invariant-culture decimal parse as Amount, with no fallback
                                 // if it fails.
-                                creditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(CreditCardChargeRetNodechild.InnerText);
+                                creditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(CreditCardChargeRetNodechild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (CreditCardChargeRetNodechild.Name.Equals(QBCreditCardChargeList.RefNumber.ToString()))
                             {
@@ -253,7 +253,7 @@ namespace  Streams {
                                     {
                                         // An expense amount that cannot be parsed throws and ends
                                         // the load; a missing Amount leaves this slot null.
-                                        creditCardChargeList.ExpAmount[expLineCounter] = Convert.ToDecimal(InvoiceLineRetNodechild.InnerText);
+                                        creditCardChargeList.ExpAmount[expLineCounter] = Convert.ToDecimal(InvoiceLineRetNodechild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (InvoiceLineRetNodechild.Name.Equals(QBCreditCardChargeList.Memo.ToString()))
                                     {
@@ -337,7 +337,7 @@ namespace  Streams {
                                         // Quantity, Cost and Amount on an item line are parsed as
                                         // decimals; a missing element leaves the slot null, and
                                         // unreadable text throws.
-                                        creditCardChargeList.Quantity[itemLineCounter] = Convert.ToDecimal(InvoiceLineRetNodechild.InnerText);
+                                        creditCardChargeList.Quantity[itemLineCounter] = Convert.ToDecimal(InvoiceLineRetNodechild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }                                   
                                     if (InvoiceLineRetNodechild.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                     {
@@ -345,11 +345,11 @@ namespace  Streams {
                                     }                                    
                                     if (InvoiceLineRetNodechild.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                     {
-                                        creditCardChargeList.Cost[itemLineCounter] = Convert.ToDecimal(InvoiceLineRetNodechild.InnerText);
+                                        creditCardChargeList.Cost[itemLineCounter] = Convert.ToDecimal(InvoiceLineRetNodechild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }                                    
                                     if (InvoiceLineRetNodechild.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        creditCardChargeList.ItemAmount[itemLineCounter] = Convert.ToDecimal(InvoiceLineRetNodechild.InnerText);
+                                        creditCardChargeList.ItemAmount[itemLineCounter] = Convert.ToDecimal(InvoiceLineRetNodechild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }                      
                                     if (InvoiceLineRetNodechild.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                     {
@@ -454,7 +454,7 @@ namespace  Streams {
                                                 // Nested quantities, costs and amounts parse like
                                                 // top-level ones; an absent element leaves null, and
                                                 // unreadable text throws.
-                                                creditCardChargeList.GroupLineQuantity[grouplineCounter] = Convert.ToDecimal(InvoiceLineRetNodechildEntity.InnerText);
+                                                creditCardChargeList.GroupLineQuantity[grouplineCounter] = Convert.ToDecimal(InvoiceLineRetNodechildEntity.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }                                           
                                             if (InvoiceLineRetNodechildEntity.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                             {
@@ -462,11 +462,11 @@ namespace  Streams {
                                             }                                          
                                             if (InvoiceLineRetNodechildEntity.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                             {
-                                                creditCardChargeList.GroupLineCost[grouplineCounter] = Convert.ToDecimal(InvoiceLineRetNodechildEntity.InnerText);
+                                                creditCardChargeList.GroupLineCost[grouplineCounter] = Convert.ToDecimal(InvoiceLineRetNodechildEntity.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }                                            
                                             if (InvoiceLineRetNodechildEntity.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                             {
-                                                creditCardChargeList.GroupLineAmount[grouplineCounter] = Convert.ToDecimal(InvoiceLineRetNodechildEntity.InnerText);
+                                                creditCardChargeList.GroupLineAmount[grouplineCounter] = Convert.ToDecimal(InvoiceLineRetNodechildEntity.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }                    
                                             if (InvoiceLineRetNodechildEntity.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                             {

@@ -170,9 +170,9 @@ namespace Streams
 
                             if (childNode.Name.Equals(BriveVel.QBCreditCardChargeList.Amount.ToString()))
                             {
-                                // Amounts are parsed with the current culture and are not guarded;
+                                // Amounts are parsed with the invariant culture and are not guarded;
                                 // a value that fails to parse throws out of this method.
-                                QBCreditCardChargeListsObj.Amount = Convert.ToDecimal(childNode.InnerText);
+                                QBCreditCardChargeListsObj.Amount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (childNode.Name.Equals(BriveVel.QBCreditCardChargeList.CurrencyRef.ToString()))
@@ -188,12 +188,12 @@ namespace Streams
 
                             if (childNode.Name.Equals(BriveVel.QBCreditCardChargeList.ExchangeRate.ToString()))
                             {
-                                QBCreditCardChargeListsObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                QBCreditCardChargeListsObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (childNode.Name.Equals(BriveVel.QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
                             {
-                                QBCreditCardChargeListsObj.AmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                QBCreditCardChargeListsObj.AmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (childNode.Name.Equals(BriveVel.QBCreditCardChargeList.RefNumber.ToString()))
@@ -264,7 +264,7 @@ namespace Streams
 
                                     if (ExpenseLineRet.Name.Equals(BriveVel.QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        QBCreditCardChargeListsObj.ExpAmount[ExpenseLineRECount] = Convert.ToDecimal(ExpenseLineRet.InnerText);
+                                        QBCreditCardChargeListsObj.ExpAmount[ExpenseLineRECount] = Convert.ToDecimal(ExpenseLineRet.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     if (ExpenseLineRet.Name.Equals(BriveVel.QBCreditCardChargeList.Memo.ToString()))
@@ -355,7 +355,7 @@ namespace Streams
 
                                     if (ItemLineRet.Name.Equals(BriveVel.QBCreditCardChargeList.Quantity.ToString()))
                                     {
-                                        QBCreditCardChargeListsObj.Quantity[ItemLineRECount] = Convert.ToDecimal(ItemLineRet.InnerText);
+                                        QBCreditCardChargeListsObj.Quantity[ItemLineRECount] = Convert.ToDecimal(ItemLineRet.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     if (ItemLineRet.Name.Equals(BriveVel.QBCreditCardChargeList.UnitOfMeasure.ToString()))
@@ -365,12 +365,12 @@ namespace Streams
 
                                     if (ItemLineRet.Name.Equals(BriveVel.QBCreditCardChargeList.Cost.ToString()))
                                     {
-                                        QBCreditCardChargeListsObj.Cost[ItemLineRECount] = Convert.ToDecimal(ItemLineRet.InnerText);
+                                        QBCreditCardChargeListsObj.Cost[ItemLineRECount] = Convert.ToDecimal(ItemLineRet.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     if (ItemLineRet.Name.Equals(BriveVel.QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        QBCreditCardChargeListsObj.ItemAmount[ItemLineRECount] = Convert.ToDecimal(ItemLineRet.InnerText);
+                                        QBCreditCardChargeListsObj.ItemAmount[ItemLineRECount] = Convert.ToDecimal(ItemLineRet.InnerText, CultureInfo.InvariantCulture);
                                     }
 
                                     if (ItemLineRet.Name.Equals(BriveVel.QBCreditCardChargeList.CustomerRef.ToString()))
@@ -488,7 +488,7 @@ namespace Streams
 
                                             if (ItemLineRet.Name.Equals(BriveVel.QBCreditCardChargeList.Quantity.ToString()))
                                             {
-                                                QBCreditCardChargeListsObj.GroupLineQuantity[groupcount] = Convert.ToDecimal(ItemLineRet.InnerText);
+                                                QBCreditCardChargeListsObj.GroupLineQuantity[groupcount] = Convert.ToDecimal(ItemLineRet.InnerText, CultureInfo.InvariantCulture);
                                             }
 
                                             if (ItemLineRet.Name.Equals(BriveVel.QBCreditCardChargeList.UnitOfMeasure.ToString()))
@@ -498,12 +498,12 @@ namespace Streams
 
                                             if (ItemLineRet.Name.Equals(BriveVel.QBCreditCardChargeList.Cost.ToString()))
                                             {
-                                                QBCreditCardChargeListsObj.GroupLineCost[groupcount] = Convert.ToDecimal(ItemLineRet.InnerText);
+                                                QBCreditCardChargeListsObj.GroupLineCost[groupcount] = Convert.ToDecimal(ItemLineRet.InnerText, CultureInfo.InvariantCulture);
                                             }
 
                                             if (ItemLineRet.Name.Equals(BriveVel.QBCreditCardChargeList.Amount.ToString()))
                                             {
-                                                QBCreditCardChargeListsObj.GroupLineAmount[groupcount] = Convert.ToDecimal(ItemLineRet.InnerText);
+                                                QBCreditCardChargeListsObj.GroupLineAmount[groupcount] = Convert.ToDecimal(ItemLineRet.InnerText, CultureInfo.InvariantCulture);
                                             }
 
                                             if (ItemLineRet.Name.Equals(BriveVel.QBCreditCardChargeList.CustomerRef.ToString()))

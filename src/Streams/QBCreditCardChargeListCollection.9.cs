@@ -150,9 +150,9 @@ namespace Streams
 
                             if (CreditCardChargeRetNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture. Amounts that fail to
+                                // Convert.ToDecimal uses the invariant culture. Amounts that fail to
                                 // convert throw, and the exception leaves this method.
-                                objCreditCardChargeList.Amount = new Nullable<decimal>(Convert.ToDecimal(CreditCardChargeRetNode.InnerText));
+                                objCreditCardChargeList.Amount = new Nullable<decimal>(Convert.ToDecimal(CreditCardChargeRetNode.InnerText, CultureInfo.InvariantCulture));
                             }
                             
                             if (CreditCardChargeRetNode.Name.Equals(QBCreditCardChargeList.CurrencyRef.ToString()))
@@ -167,11 +167,11 @@ namespace Streams
                             }
                             if (CreditCardChargeRetNode.Name.Equals(QBCreditCardChargeList.ExchangeRate.ToString()))
                             {
-                                objCreditCardChargeList.ExchangeRate = new Nullable<decimal>(Convert.ToDecimal(CreditCardChargeRetNode.InnerText));
+                                objCreditCardChargeList.ExchangeRate = new Nullable<decimal>(Convert.ToDecimal(CreditCardChargeRetNode.InnerText, CultureInfo.InvariantCulture));
                             }
                             if (CreditCardChargeRetNode.Name.Equals(QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
                             {
-                                objCreditCardChargeList.AmountInHomeCurrency = new Nullable<decimal>(Convert.ToDecimal(CreditCardChargeRetNode.InnerText));
+                                objCreditCardChargeList.AmountInHomeCurrency = new Nullable<decimal>(Convert.ToDecimal(CreditCardChargeRetNode.InnerText, CultureInfo.InvariantCulture));
                             }
                             if (CreditCardChargeRetNode.Name.Equals(QBCreditCardChargeList.RefNumber.ToString()))
                             {
@@ -231,7 +231,7 @@ namespace Streams
                                     }
                                     if (ExpenseLineRetNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        objCreditCardChargeList.ExpAmount[Expindex] = new Nullable<decimal>(Convert.ToDecimal(ExpenseLineRetNode.InnerText));
+                                        objCreditCardChargeList.ExpAmount[Expindex] = new Nullable<decimal>(Convert.ToDecimal(ExpenseLineRetNode.InnerText, CultureInfo.InvariantCulture));
                                     }
                                     if (ExpenseLineRetNode.Name.Equals(QBCreditCardChargeList.Memo.ToString()))
                                     {
@@ -311,7 +311,7 @@ namespace Streams
                                     }
                                     if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                     {
-                                        objCreditCardChargeList.Quantity[Itemindex] = new Nullable<decimal>(Convert.ToDecimal(ItemLineRetNode.InnerText));
+                                        objCreditCardChargeList.Quantity[Itemindex] = new Nullable<decimal>(Convert.ToDecimal(ItemLineRetNode.InnerText, CultureInfo.InvariantCulture));
                                     }
                                     if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                     {
@@ -319,11 +319,11 @@ namespace Streams
                                     }
                                     if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                     {
-                                        objCreditCardChargeList.Cost[Itemindex] = new Nullable<decimal>(Convert.ToDecimal(ItemLineRetNode.InnerText));
+                                        objCreditCardChargeList.Cost[Itemindex] = new Nullable<decimal>(Convert.ToDecimal(ItemLineRetNode.InnerText, CultureInfo.InvariantCulture));
                                     }
                                     if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        objCreditCardChargeList.ItemAmount[Itemindex] = new Nullable<decimal>(Convert.ToDecimal(ItemLineRetNode.InnerText));
+                                        objCreditCardChargeList.ItemAmount[Itemindex] = new Nullable<decimal>(Convert.ToDecimal(ItemLineRetNode.InnerText, CultureInfo.InvariantCulture));
                                     }
                                     if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                     {
@@ -432,7 +432,7 @@ namespace Streams
                                             }
                                             if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
                                             {
-                                                objCreditCardChargeList.GroupLineQuantity[ItemGrpLineID] = new Nullable<decimal>(Convert.ToDecimal(ItemLineRetNode.InnerText));
+                                                objCreditCardChargeList.GroupLineQuantity[ItemGrpLineID] = new Nullable<decimal>(Convert.ToDecimal(ItemLineRetNode.InnerText, CultureInfo.InvariantCulture));
                                             }
                                             if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                             {
@@ -440,11 +440,11 @@ namespace Streams
                                             }
                                             if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
                                             {
-                                                objCreditCardChargeList.GroupLineCost[ItemGrpLineID] = new Nullable<decimal>(Convert.ToDecimal(ItemLineRetNode.InnerText));
+                                                objCreditCardChargeList.GroupLineCost[ItemGrpLineID] = new Nullable<decimal>(Convert.ToDecimal(ItemLineRetNode.InnerText, CultureInfo.InvariantCulture));
                                             }
                                             if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
                                             {
-                                                objCreditCardChargeList.GroupLineAmount[ItemGrpLineID] = new Nullable<decimal>(Convert.ToDecimal(ItemLineRetNode.InnerText));
+                                                objCreditCardChargeList.GroupLineAmount[ItemGrpLineID] = new Nullable<decimal>(Convert.ToDecimal(ItemLineRetNode.InnerText, CultureInfo.InvariantCulture));
                                             }
                                             if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                             {

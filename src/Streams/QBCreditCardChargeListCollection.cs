@@ -155,10 +155,10 @@ namespace Streams
                             }
                             if (childNode.Name.Equals(BriveVel.QBCreditCardChargeList.Amount.ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture, and it throws on
+                                // Convert.ToDecimal uses the invariant culture, and it throws on
                                 // text it cannot parse. Unlike the date, amounts have no fallback,
                                 // so one bad value ends the whole load with an exception.
-                                creditCardChargeList.Amount = Convert.ToDecimal(childNode.InnerText);
+                                creditCardChargeList.Amount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(BriveVel.QBCreditCardChargeList.CurrencyRef.ToString()))
                             {
@@ -172,11 +172,11 @@ namespace Streams
                             }
                             if (childNode.Name.Equals(BriveVel.QBCreditCardChargeList.ExchangeRate.ToString()))
                             {
-                                creditCardChargeList.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                creditCardChargeList.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(BriveVel.QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
                             {
-                                creditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                creditCardChargeList.AmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(BriveVel.QBCreditCardChargeList.RefNumber.ToString()))
                             {
@@ -243,7 +243,7 @@ namespace Streams
 
                                     if (exp.Name.Equals(BriveVel.QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        creditCardChargeList.ExpAmount[ExpCount] = Convert.ToDecimal(exp.InnerText);
+                                        creditCardChargeList.ExpAmount[ExpCount] = Convert.ToDecimal(exp.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (exp.Name.Equals(BriveVel.QBCreditCardChargeList.Memo.ToString()))
                                     {
@@ -323,7 +323,7 @@ namespace Streams
                                     }
                                     if (item.Name.Equals(BriveVel.QBCreditCardChargeList.Quantity.ToString()))
                                     {
-                                        creditCardChargeList.Quantity[ItemCount] = Convert.ToDecimal(item.InnerText);
+                                        creditCardChargeList.Quantity[ItemCount] = Convert.ToDecimal(item.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (item.Name.Equals(BriveVel.QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                     {
@@ -331,11 +331,11 @@ namespace Streams
                                     }
                                     if (item.Name.Equals(BriveVel.QBCreditCardChargeList.Cost.ToString()))
                                     {
-                                        creditCardChargeList.Cost[ItemCount] = Convert.ToDecimal(item.InnerText);
+                                        creditCardChargeList.Cost[ItemCount] = Convert.ToDecimal(item.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (item.Name.Equals(BriveVel.QBCreditCardChargeList.Amount.ToString()))
                                     {
-                                        creditCardChargeList.ItemAmount[ItemCount] = Convert.ToDecimal(item.InnerText);
+                                        creditCardChargeList.ItemAmount[ItemCount] = Convert.ToDecimal(item.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     if (item.Name.Equals(BriveVel.QBCreditCardChargeList.CustomerRef.ToString()))
                                     {
@@ -442,7 +442,7 @@ namespace Streams
                                             }
                                             if (groupLine.Name.Equals(BriveVel.QBCreditCardChargeList.Quantity.ToString()))
                                             {
-                                                creditCardChargeList.GroupLineQuantity[GroupLineCount] = Convert.ToDecimal(groupLine.InnerText);
+                                                creditCardChargeList.GroupLineQuantity[GroupLineCount] = Convert.ToDecimal(groupLine.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (groupLine.Name.Equals(BriveVel.QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                             {
@@ -450,11 +450,11 @@ namespace Streams
                                             }
                                             if (groupLine.Name.Equals(BriveVel.QBCreditCardChargeList.Cost.ToString()))
                                             {
-                                                creditCardChargeList.GroupLineCost[GroupLineCount] = Convert.ToDecimal(groupLine.InnerText);
+                                                creditCardChargeList.GroupLineCost[GroupLineCount] = Convert.ToDecimal(groupLine.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (groupLine.Name.Equals(BriveVel.QBCreditCardChargeList.Amount.ToString()))
                                             {
-                                                creditCardChargeList.GroupLineAmount[GroupLineCount] = Convert.ToDecimal(groupLine.InnerText);
+                                                creditCardChargeList.GroupLineAmount[GroupLineCount] = Convert.ToDecimal(groupLine.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             if (groupLine.Name.Equals(BriveVel.QBCreditCardChargeList.CustomerRef.ToString()))
                                             {

@@ -147,7 +147,7 @@ namespace Streams
                                 }
                             }
                             if (ChargeDetailNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
-                                QBCCChargeListObj.Amount = Convert.ToDecimal(ChargeDetailNode.InnerText);
+                                QBCCChargeListObj.Amount = Convert.ToDecimal(ChargeDetailNode.InnerText, CultureInfo.InvariantCulture);
 
 
                             if (ChargeDetailNode.Name.Equals(QBCreditCardChargeList.CurrencyRef.ToString()))
@@ -159,10 +159,10 @@ namespace Streams
 
                             }
                             if (ChargeDetailNode.Name.Equals(QBCreditCardChargeList.ExchangeRate.ToString()))
-                                QBCCChargeListObj.ExchangeRate = Convert.ToDecimal(ChargeDetailNode.InnerText);
+                                QBCCChargeListObj.ExchangeRate = Convert.ToDecimal(ChargeDetailNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (ChargeDetailNode.Name.Equals(QBCreditCardChargeList.AmountInHomeCurrency.ToString()))
-                                QBCCChargeListObj.AmountInHomeCurrency = Convert.ToDecimal(ChargeDetailNode.InnerText);
+                                QBCCChargeListObj.AmountInHomeCurrency = Convert.ToDecimal(ChargeDetailNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (ChargeDetailNode.Name.Equals(QBCreditCardChargeList.RefNumber.ToString()))
                                 QBCCChargeListObj.RefNumber = ChargeDetailNode.InnerText;
@@ -214,7 +214,7 @@ namespace Streams
                                         }
                                     }
                                     if (CCExpChargeLineRetNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
-                                        QBCCChargeListObj.ExpAmount[ExpCount] = Convert.ToDecimal(CCExpChargeLineRetNode.InnerText);
+                                        QBCCChargeListObj.ExpAmount[ExpCount] = Convert.ToDecimal(CCExpChargeLineRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (CCExpChargeLineRetNode.Name.Equals(QBCreditCardChargeList.Memo.ToString()))
                                         QBCCChargeListObj.ExpMemo[ExpCount] = CCExpChargeLineRetNode.InnerText;
@@ -295,14 +295,14 @@ namespace Streams
                                         QBCCChargeListObj.Desc[ItemCount] = ItemLineRetNode.InnerText;
 
                                     if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
-                                        QBCCChargeListObj.Quantity[ItemCount] = Convert.ToDecimal(ItemLineRetNode.InnerText);
+                                        QBCCChargeListObj.Quantity[ItemCount] = Convert.ToDecimal(ItemLineRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                         QBCCChargeListObj.UOM[ItemCount] = ItemLineRetNode.InnerText;
                                     if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
-                                        QBCCChargeListObj.Cost[ItemCount] = Convert.ToDecimal(ItemLineRetNode.InnerText);
+                                        QBCCChargeListObj.Cost[ItemCount] = Convert.ToDecimal(ItemLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                     if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
-                                        QBCCChargeListObj.ItemAmount[ItemCount] = Convert.ToDecimal(ItemLineRetNode.InnerText);
+                                        QBCCChargeListObj.ItemAmount[ItemCount] = Convert.ToDecimal(ItemLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                     if (ItemLineRetNode.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                     {
                                         foreach (XmlNode ItemCusRefNode in ItemLineRetNode.ChildNodes)
@@ -412,16 +412,16 @@ namespace Streams
                                                 QBCCChargeListObj.GroupLineDesc[grpLineCount] = GroupItemLineRetNode.InnerText;
 
                                             if (GroupItemLineRetNode.Name.Equals(QBCreditCardChargeList.Quantity.ToString()))
-                                                QBCCChargeListObj.GroupLineQuantity[grpLineCount] = Convert.ToDecimal(GroupItemLineRetNode.InnerText);
+                                                QBCCChargeListObj.GroupLineQuantity[grpLineCount] = Convert.ToDecimal(GroupItemLineRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                             if (GroupItemLineRetNode.Name.Equals(QBCreditCardChargeList.UnitOfMeasure.ToString()))
                                                 QBCCChargeListObj.GroupLineUOM[grpLineCount] = GroupItemLineRetNode.InnerText;
 
                                             if (GroupItemLineRetNode.Name.Equals(QBCreditCardChargeList.Cost.ToString()))
-                                                QBCCChargeListObj.GroupLineCost[grpLineCount] = Convert.ToDecimal(GroupItemLineRetNode.InnerText);
+                                                QBCCChargeListObj.GroupLineCost[grpLineCount] = Convert.ToDecimal(GroupItemLineRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                             if (GroupItemLineRetNode.Name.Equals(QBCreditCardChargeList.Amount.ToString()))
-                                                QBCCChargeListObj.GroupLineAmount[grpLineCount] = Convert.ToDecimal(GroupItemLineRetNode.InnerText);
+                                                QBCCChargeListObj.GroupLineAmount[grpLineCount] = Convert.ToDecimal(GroupItemLineRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                             if (GroupItemLineRetNode.Name.Equals(QBCreditCardChargeList.CustomerRef.ToString()))
                                             {

@@ -294,9 +294,9 @@ namespace Streams
                             // not a number throws out of this method and no collection is
                             // returned.
                             if (childNode.Name.Equals(QBCreditMemoList.TotalAmount.ToString()))
-                                ObjQBCreditMemoListCollection.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                ObjQBCreditMemoListCollection.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             if (childNode.Name.Equals(QBCreditMemoList.CreditRemaining.ToString()))
-                                ObjQBCreditMemoListCollection.CreditRemaining = Convert.ToDecimal(childNode.InnerText);
+                                ObjQBCreditMemoListCollection.CreditRemaining = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             if (childNode.Name.Equals(QBCreditMemoList.CurrencyRef.ToString()))
                             {
                                 foreach (XmlNode FullNameNode in childNode.ChildNodes)
@@ -310,9 +310,9 @@ namespace Streams
                             // The exchange rate is converted like the totals, without a fallback
                             // for unreadable text.
                             if (childNode.Name.Equals(QBCreditMemoList.ExchangeRate.ToString()))
-                                ObjQBCreditMemoListCollection.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                ObjQBCreditMemoListCollection.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             if (childNode.Name.Equals(QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
-                                ObjQBCreditMemoListCollection.CreditRemainingInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                ObjQBCreditMemoListCollection.CreditRemainingInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             if (childNode.Name.Equals(QBCreditMemoList.Memo.ToString()))
                                 ObjQBCreditMemoListCollection.Memo = childNode.InnerText;
                             if (childNode.Name.Equals(QBCreditMemoList.CustomerMsgRef.ToString()))
@@ -401,7 +401,7 @@ namespace Streams
                                         // from being read.
                                         try
                                         {
-                                            ObjQBCreditMemoListCollection.Quantity[I] = Convert.ToDecimal(LineRetNode.InnerText);
+                                            ObjQBCreditMemoListCollection.Quantity[I] = Convert.ToDecimal(LineRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -413,7 +413,7 @@ namespace Streams
                                         // stopping the read.
                                         try
                                         {
-                                            ObjQBCreditMemoListCollection.Rate[I] = Convert.ToDecimal(LineRetNode.InnerText);
+                                            ObjQBCreditMemoListCollection.Rate[I] = Convert.ToDecimal(LineRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -423,7 +423,7 @@ namespace Streams
                                         // stopping the read.
                                         try
                                         {
-                                            ObjQBCreditMemoListCollection.Amount[I] = Convert.ToDecimal(LineRetNode.InnerText);
+                                            ObjQBCreditMemoListCollection.Amount[I] = Convert.ToDecimal(LineRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -539,7 +539,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    ObjQBCreditMemoListCollection.GroupLineQuantity[K] = Convert.ToDecimal(GroupLineRetNode.InnerText);
+                                                    ObjQBCreditMemoListCollection.GroupLineQuantity[K] = Convert.ToDecimal(GroupLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -549,7 +549,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    ObjQBCreditMemoListCollection.GroupLineRate[K] = Convert.ToDecimal(GroupLineRetNode.InnerText);
+                                                    ObjQBCreditMemoListCollection.GroupLineRate[K] = Convert.ToDecimal(GroupLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -557,7 +557,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    ObjQBCreditMemoListCollection.GroupLineAmount[K] = Convert.ToDecimal(GroupLineRetNode.InnerText);
+                                                    ObjQBCreditMemoListCollection.GroupLineAmount[K] = Convert.ToDecimal(GroupLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

@@ -301,12 +301,12 @@ namespace Streams
                             // This conversion has no catch, so a total that does not parse throws
                             // out of the whole method. The same holds for CreditRemaining,
                             // ExchangeRate and CreditRemainingInHomeCurrency.
-                            creditMemo.TotalAmount = Convert.ToDecimal(node.InnerText);
+                            creditMemo.TotalAmount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (node.Name.Equals(BriveVel.QBCreditMemoList.CreditRemaining.ToString()))
                         {
-                            creditMemo.CreditRemaining = Convert.ToDecimal(node.InnerText);
+                            creditMemo.CreditRemaining = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (node.Name.Equals(BriveVel.QBCreditMemoList.CurrencyRef.ToString()))
@@ -320,12 +320,12 @@ namespace Streams
 
                         if (node.Name.Equals(BriveVel.QBCreditMemoList.ExchangeRate.ToString()))
                         {
-                            creditMemo.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                            creditMemo.ExchangeRate = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (node.Name.Equals(BriveVel.QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
                         {
-                            creditMemo.CreditRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText);
+                            creditMemo.CreditRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                         }
 
                         if (node.Name.Equals(BriveVel.QBCreditMemoList.Memo.ToString()))
@@ -422,11 +422,11 @@ namespace Streams
                                 if (lineNode.Name.Equals(BriveVel.QBCreditMemoList.Quantity.ToString()))
                                 {
                                     // A quantity that Convert.ToDecimal cannot parse under the
-                                    // current culture is ignored, and the slot stays null. The
+                                    // invariant culture is ignored, and the slot stays null. The
                                     // line is still kept.
                                     try
                                     {
-                                        creditMemo.Quantity[lineIndex] = Convert.ToDecimal(lineNode.InnerText);
+                                        creditMemo.Quantity[lineIndex] = Convert.ToDecimal(lineNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     catch
                                     {
@@ -444,7 +444,7 @@ namespace Streams
                                     // the whole load.
                                     try
                                     {
-                                        creditMemo.Rate[lineIndex] = Convert.ToDecimal(lineNode.InnerText);
+                                        creditMemo.Rate[lineIndex] = Convert.ToDecimal(lineNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     catch
                                     {
@@ -457,7 +457,7 @@ namespace Streams
                                     // of the line are unaffected.
                                     try
                                     {
-                                        creditMemo.Amount[lineIndex] = Convert.ToDecimal(lineNode.InnerText);
+                                        creditMemo.Amount[lineIndex] = Convert.ToDecimal(lineNode.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     catch
                                     {
@@ -565,7 +565,7 @@ namespace Streams
                                         {
                                             try
                                             {
-                                                creditMemo.GroupLineQuantity[groupLineIndex] = Convert.ToDecimal(groupLineNode.InnerText);
+                                                creditMemo.GroupLineQuantity[groupLineIndex] = Convert.ToDecimal(groupLineNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {
@@ -581,7 +581,7 @@ namespace Streams
                                         {
                                             try
                                             {
-                                                creditMemo.GroupLineRate[groupLineIndex] = Convert.ToDecimal(groupLineNode.InnerText);
+                                                creditMemo.GroupLineRate[groupLineIndex] = Convert.ToDecimal(groupLineNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {
@@ -592,7 +592,7 @@ namespace Streams
                                         {
                                             try
                                             {
-                                                creditMemo.GroupLineAmount[groupLineIndex] = Convert.ToDecimal(groupLineNode.InnerText);
+                                                creditMemo.GroupLineAmount[groupLineIndex] = Convert.ToDecimal(groupLineNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {

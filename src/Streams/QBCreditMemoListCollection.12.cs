@@ -324,11 +324,11 @@ namespace Streams
                                 // Unlike the line amounts, header amounts are converted without a
                                 // try. Text that is not a number throws out of the whole call, and
                                 // the memos already added stay in the collection.
-                                creditMemoList.TotalAmount = Convert.ToDecimal(creditMemoDetail.InnerText);
+                                creditMemoList.TotalAmount = Convert.ToDecimal(creditMemoDetail.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (creditMemoDetail.Name.Equals(BriveVel.QBCreditMemoList.CreditRemaining.ToString()))
                             {
-                                creditMemoList.CreditRemaining = Convert.ToDecimal(creditMemoDetail.InnerText);
+                                creditMemoList.CreditRemaining = Convert.ToDecimal(creditMemoDetail.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (creditMemoDetail.Name.Equals(BriveVel.QBCreditMemoList.CurrencyRef.ToString()))
                             {
@@ -342,11 +342,11 @@ namespace Streams
                             }
                             if (creditMemoDetail.Name.Equals(BriveVel.QBCreditMemoList.ExchangeRate.ToString()))
                             {
-                                creditMemoList.ExchangeRate = Convert.ToDecimal(creditMemoDetail.InnerText);
+                                creditMemoList.ExchangeRate = Convert.ToDecimal(creditMemoDetail.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (creditMemoDetail.Name.Equals(BriveVel.QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
                             {
-                                creditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(creditMemoDetail.InnerText);
+                                creditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(creditMemoDetail.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (creditMemoDetail.Name.Equals(BriveVel.QBCreditMemoList.Memo.ToString()))
                             {
@@ -450,7 +450,7 @@ namespace Streams
                                         // amount.
                                         try
                                         {
-                                            creditMemoList.Quantity[creditMemoLineCount] = Convert.ToDecimal(refChild.InnerText);
+                                            creditMemoList.Quantity[creditMemoLineCount] = Convert.ToDecimal(refChild.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -465,7 +465,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            creditMemoList.Rate[creditMemoLineCount] = Convert.ToDecimal(refChild.InnerText);
+                                            creditMemoList.Rate[creditMemoLineCount] = Convert.ToDecimal(refChild.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -476,7 +476,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            creditMemoList.Amount[creditMemoLineCount] = Convert.ToDecimal(refChild.InnerText);
+                                            creditMemoList.Amount[creditMemoLineCount] = Convert.ToDecimal(refChild.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -600,7 +600,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    creditMemoList.GroupLineQuantity[creditMemoGroupLineCount] = Convert.ToDecimal(childNode.InnerText);
+                                                    creditMemoList.GroupLineQuantity[creditMemoGroupLineCount] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -615,7 +615,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    creditMemoList.GroupLineRate[creditMemoGroupLineCount] = Convert.ToDecimal(childNode.InnerText);
+                                                    creditMemoList.GroupLineRate[creditMemoGroupLineCount] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -626,7 +626,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    creditMemoList.GroupLineAmount[creditMemoGroupLineCount] = Convert.ToDecimal(childNode.InnerText);
+                                                    creditMemoList.GroupLineAmount[creditMemoGroupLineCount] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

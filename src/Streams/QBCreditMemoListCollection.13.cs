@@ -349,12 +349,12 @@ namespace Streams
                             {
                                 // Header amounts have no try/catch. Text that Convert.ToDecimal
                                 // cannot parse throws out of the whole method and ends the read.
-                                creditMemoList.TotalAmount = Convert.ToDecimal(creditMemoNode.ChildNodes[count].InnerText);
+                                creditMemoList.TotalAmount = Convert.ToDecimal(creditMemoNode.ChildNodes[count].InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (creditMemoNode.ChildNodes[count].Name.Equals(BriveVel.QBCreditMemoList.CreditRemaining.ToString()))
                             {
-                                creditMemoList.CreditRemaining = Convert.ToDecimal(creditMemoNode.ChildNodes[count].InnerText);
+                                creditMemoList.CreditRemaining = Convert.ToDecimal(creditMemoNode.ChildNodes[count].InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (creditMemoNode.ChildNodes[count].Name.Equals(BriveVel.QBCreditMemoList.CurrencyRef.ToString()))
@@ -371,12 +371,12 @@ namespace Streams
                             if (creditMemoNode.ChildNodes[count].Name.Equals(BriveVel.QBCreditMemoList.ExchangeRate.ToString()))
                             {
                                 // Parsed without a fallback, like the other header amounts.
-                                creditMemoList.ExchangeRate = Convert.ToDecimal(creditMemoNode.ChildNodes[count].InnerText);
+                                creditMemoList.ExchangeRate = Convert.ToDecimal(creditMemoNode.ChildNodes[count].InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (creditMemoNode.ChildNodes[count].Name.Equals(BriveVel.QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
                             {
-                                creditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(creditMemoNode.ChildNodes[count].InnerText);
+                                creditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(creditMemoNode.ChildNodes[count].InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (creditMemoNode.ChildNodes[count].Name.Equals(BriveVel.QBCreditMemoList.Memo.ToString()))
@@ -478,7 +478,7 @@ namespace Streams
                                         {
                                             // A quantity that fails to parse is skipped, and its
                                             // slot stays null.
-                                            creditMemoList.Quantity[childCount] = Convert.ToDecimal(CreditMemoLineRetXmlNode.InnerText);
+                                            creditMemoList.Quantity[childCount] = Convert.ToDecimal(CreditMemoLineRetXmlNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -495,7 +495,7 @@ namespace Streams
                                         try
                                         {
                                             // A rate that does not parse leaves a null slot.
-                                            creditMemoList.Rate[childCount] = Convert.ToDecimal(CreditMemoLineRetXmlNode.InnerText);
+                                            creditMemoList.Rate[childCount] = Convert.ToDecimal(CreditMemoLineRetXmlNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -507,7 +507,7 @@ namespace Streams
                                         try
                                         {
                                             // An amount that does not parse leaves a null slot.
-                                            creditMemoList.Amount[childCount] = Convert.ToDecimal(CreditMemoLineRetXmlNode.InnerText);
+                                            creditMemoList.Amount[childCount] = Convert.ToDecimal(CreditMemoLineRetXmlNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -638,7 +638,7 @@ namespace Streams
                                                 try
                                                 {
                                                     // An unparsable grouped quantity leaves a null slot.
-                                                    creditMemoList.GroupLineQuantity[childCnt] = Convert.ToDecimal(CreditMemoLineRetXmlNode.InnerText);
+                                                    creditMemoList.GroupLineQuantity[childCnt] = Convert.ToDecimal(CreditMemoLineRetXmlNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -655,7 +655,7 @@ namespace Streams
                                                 try
                                                 {
                                                     // An unparsable grouped rate leaves a null slot.
-                                                    creditMemoList.GroupLineRate[childCnt] = Convert.ToDecimal(CreditMemoLineRetXmlNode.InnerText);
+                                                    creditMemoList.GroupLineRate[childCnt] = Convert.ToDecimal(CreditMemoLineRetXmlNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -667,7 +667,7 @@ namespace Streams
                                                 try
                                                 {
                                                     // An unparsable grouped amount leaves a null slot.
-                                                    creditMemoList.GroupLineAmount[childCnt] = Convert.ToDecimal(CreditMemoLineRetXmlNode.InnerText);
+                                                    creditMemoList.GroupLineAmount[childCnt] = Convert.ToDecimal(CreditMemoLineRetXmlNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

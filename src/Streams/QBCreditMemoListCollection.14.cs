@@ -239,17 +239,17 @@ namespace Streams
                             // These amounts have no try block, so a value that does not parse
                             // throws and ends the whole method.
                             if (xmlNodeofCreditMemo.Name.Equals(BriveVel.QBCreditMemoList.TotalAmount.ToString()))
-                                creditMemoList.TotalAmount = Convert.ToDecimal(xmlNodeofCreditMemo.InnerText);
+                                creditMemoList.TotalAmount = Convert.ToDecimal(xmlNodeofCreditMemo.InnerText, CultureInfo.InvariantCulture);
                             if (xmlNodeofCreditMemo.Name.Equals(BriveVel.QBCreditMemoList.CreditRemaining.ToString()))
-                                creditMemoList.CreditRemaining = Convert.ToDecimal(xmlNodeofCreditMemo.InnerText);
+                                creditMemoList.CreditRemaining = Convert.ToDecimal(xmlNodeofCreditMemo.InnerText, CultureInfo.InvariantCulture);
                             if (xmlNodeofCreditMemo.Name.Equals(BriveVel.QBCreditMemoList.CurrencyRef.ToString()))
                                 foreach (XmlNode xmlNodeOfCurrencyRef in xmlNodeofCreditMemo.ChildNodes)
                                     if (xmlNodeOfCurrencyRef.Name.Equals(BriveVel.QBCreditMemoList.FullName.ToString()))
                                         creditMemoList.CurrencyRefFullName = xmlNodeOfCurrencyRef.InnerText;
                             if (xmlNodeofCreditMemo.Name.Equals(BriveVel.QBCreditMemoList.ExchangeRate.ToString()))
-                                creditMemoList.ExchangeRate = Convert.ToDecimal(xmlNodeofCreditMemo.InnerText);
+                                creditMemoList.ExchangeRate = Convert.ToDecimal(xmlNodeofCreditMemo.InnerText, CultureInfo.InvariantCulture);
                             if (xmlNodeofCreditMemo.Name.Equals(BriveVel.QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
-                                creditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(xmlNodeofCreditMemo.InnerText);
+                                creditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(xmlNodeofCreditMemo.InnerText, CultureInfo.InvariantCulture);
                             if (xmlNodeofCreditMemo.Name.Equals(BriveVel.QBCreditMemoList.Memo.ToString()))
                                 creditMemoList.Memo = xmlNodeofCreditMemo.InnerText;
                             if (xmlNodeofCreditMemo.Name.Equals(BriveVel.QBCreditMemoList.CustomerMsgRef.ToString()))
@@ -303,7 +303,7 @@ namespace Streams
                                         if (xmlNodeOfInvoiceLineRet.Name.Equals(BriveVel.QBCreditMemoList.Quantity.ToString()))
                                             try
                                             {
-                                                creditMemoList.Quantity[CrMemoCount] = Convert.ToDecimal(xmlNodeOfInvoiceLineRet.InnerText);
+                                                creditMemoList.Quantity[CrMemoCount] = Convert.ToDecimal(xmlNodeOfInvoiceLineRet.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch { }
 
@@ -312,13 +312,13 @@ namespace Streams
                                         if(xmlNodeOfInvoiceLineRet.Name.Equals(BriveVel.QBCreditMemoList.Rate.ToString()))
                                             try
                                             {
-                                                creditMemoList.Rate[CrMemoCount] = Convert.ToDecimal(xmlNodeOfInvoiceLineRet.InnerText);
+                                                creditMemoList.Rate[CrMemoCount] = Convert.ToDecimal(xmlNodeOfInvoiceLineRet.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         if(xmlNodeOfInvoiceLineRet.Name.Equals(BriveVel.QBCreditMemoList.Amount.ToString()))
                                             try
                                             {
-                                                creditMemoList.Amount[CrMemoCount] = Convert.ToDecimal(xmlNodeOfInvoiceLineRet.InnerText);
+                                                creditMemoList.Amount[CrMemoCount] = Convert.ToDecimal(xmlNodeOfInvoiceLineRet.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch { }
 
@@ -393,7 +393,7 @@ namespace Streams
                                              if (xmlNodeoflineRet.Name.Equals(BriveVel.QBCreditMemoList.Quantity.ToString()))
                                                  try
                                                  {
-                                                     creditMemoList.GroupLineQuantity[CRCount] = Convert.ToDecimal(xmlNodeoflineRet.InnerText);
+                                                     creditMemoList.GroupLineQuantity[CRCount] = Convert.ToDecimal(xmlNodeoflineRet.InnerText, CultureInfo.InvariantCulture);
                                                  }
                                                  catch { }
                                              if (xmlNodeoflineRet.Name.Equals(BriveVel.QBCreditMemoList.UnitOfMeasure.ToString()))
@@ -401,13 +401,13 @@ namespace Streams
                                              if (xmlNodeoflineRet.Name.Equals(BriveVel.QBCreditMemoList.Rate.ToString()))
                                                  try
                                                  {
-                                                     creditMemoList.GroupLineRate[CRCount] = Convert.ToDecimal(xmlNodeoflineRet.InnerText);
+                                                     creditMemoList.GroupLineRate[CRCount] = Convert.ToDecimal(xmlNodeoflineRet.InnerText, CultureInfo.InvariantCulture);
                                                  }
                                                  catch { }
                                              if (xmlNodeoflineRet.Name.Equals(BriveVel.QBCreditMemoList.Amount.ToString()))
                                                  try
                                                  {
-                                                     creditMemoList.GroupLineAmount[CRCount] = Convert.ToDecimal(xmlNodeoflineRet.InnerText);
+                                                     creditMemoList.GroupLineAmount[CRCount] = Convert.ToDecimal(xmlNodeoflineRet.InnerText, CultureInfo.InvariantCulture);
                                                  }
                                                  catch { }
 

@@ -298,9 +298,9 @@ namespace Streams
                             if (innerNode.Name.Equals(BriveVel.QBCreditMemoList.SalesTaxPercentage.ToString()))
                                 QBCreditMemoList.SalesTaxPercentage = innerNode.InnerText;
                             if (innerNode.Name.Equals(BriveVel.QBCreditMemoList.TotalAmount.ToString()))
-                                QBCreditMemoList.TotalAmount = Convert.ToDecimal(innerNode.InnerText);
+                                QBCreditMemoList.TotalAmount = Convert.ToDecimal(innerNode.InnerText, CultureInfo.InvariantCulture);
                             if (innerNode.Name.Equals(BriveVel.QBCreditMemoList.CreditRemaining.ToString()))
-                                QBCreditMemoList.CreditRemaining = Convert.ToDecimal(innerNode.InnerText);
+                                QBCreditMemoList.CreditRemaining = Convert.ToDecimal(innerNode.InnerText, CultureInfo.InvariantCulture);
                             if (innerNode.Name.Equals(BriveVel.QBCreditMemoList.CurrencyRef.ToString()))
                             {
                                 foreach (XmlNode innerNodeOfInnerNode in innerNode.ChildNodes)
@@ -311,9 +311,9 @@ namespace Streams
 
                             }
                             if (innerNode.Name.Equals(BriveVel.QBCreditMemoList.ExchangeRate.ToString()))
-                                QBCreditMemoList.ExchangeRate = Convert.ToDecimal(innerNode.InnerText);
+                                QBCreditMemoList.ExchangeRate = Convert.ToDecimal(innerNode.InnerText, CultureInfo.InvariantCulture);
                             if (innerNode.Name.Equals(BriveVel.QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
-                                QBCreditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(innerNode.InnerText);
+                                QBCreditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(innerNode.InnerText, CultureInfo.InvariantCulture);
                             if (innerNode.Name.Equals(BriveVel.QBCreditMemoList.Memo.ToString()))
                                 QBCreditMemoList.Memo = innerNode.InnerText;
                             if (innerNode.Name.Equals(BriveVel.QBCreditMemoList.CustomerMsgRef.ToString()))
@@ -408,7 +408,7 @@ namespace Streams
                                         {
                                             // A quantity that cannot be converted is silently
                                             // skipped, and its slot stays null rather than zero.
-                                            QBCreditMemoList.Quantity[itemLine] = Convert.ToDecimal(innerNodeOfInnerNode.InnerText);
+                                            QBCreditMemoList.Quantity[itemLine] = Convert.ToDecimal(innerNodeOfInnerNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -418,7 +418,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            QBCreditMemoList.Rate[itemLine] = Convert.ToDecimal(innerNodeOfInnerNode.InnerText);
+                                            QBCreditMemoList.Rate[itemLine] = Convert.ToDecimal(innerNodeOfInnerNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -426,7 +426,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            QBCreditMemoList.Amount[itemLine] = Convert.ToDecimal(innerNodeOfInnerNode.InnerText);
+                                            QBCreditMemoList.Amount[itemLine] = Convert.ToDecimal(innerNodeOfInnerNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -558,7 +558,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBCreditMemoList.GroupLineQuantity[GroupItemLine] = Convert.ToDecimal(innerNodeOfInnerNodeoflovel2.InnerText);
+                                                    QBCreditMemoList.GroupLineQuantity[GroupItemLine] = Convert.ToDecimal(innerNodeOfInnerNodeoflovel2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -569,7 +569,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBCreditMemoList.GroupLineRate[GroupItemLine] = Convert.ToDecimal(innerNodeOfInnerNodeoflovel2.InnerText);
+                                                    QBCreditMemoList.GroupLineRate[GroupItemLine] = Convert.ToDecimal(innerNodeOfInnerNodeoflovel2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -578,7 +578,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBCreditMemoList.GroupLineAmount[GroupItemLine] = Convert.ToDecimal(innerNodeOfInnerNodeoflovel2.InnerText);
+                                                    QBCreditMemoList.GroupLineAmount[GroupItemLine] = Convert.ToDecimal(innerNodeOfInnerNodeoflovel2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

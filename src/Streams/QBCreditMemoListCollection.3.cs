@@ -341,17 +341,17 @@ namespace Streams
                                 QBEstimate.SalesTaxPercentage = childNode.InnerText;
                             }
                             // This conversion has no try/catch, unlike the line amounts. A value
-                            // that cannot be parsed in the current culture throws out of the
+                            // that cannot be parsed in the invariant culture throws out of the
                             // method, and the memo being built is never added.
                             if (childNode.Name.Equals(QBCreditMemoList.TotalAmount.ToString()))
                             {
-                                QBEstimate.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                QBEstimate.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             // CreditRemaining converts without a guard, so a parse failure
                             // propagates to the caller just as for TotalAmount.
                             if (childNode.Name.Equals(QBCreditMemoList.CreditRemaining.ToString()))
                             {
-                                QBEstimate.CreditRemaining = Convert.ToDecimal(childNode.InnerText);
+                                QBEstimate.CreditRemaining = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBCreditMemoList.CurrencyRef.ToString()))
                             {
@@ -368,14 +368,14 @@ namespace Streams
                             // whole load with an exception.
                             if (childNode.Name.Equals(QBCreditMemoList.ExchangeRate.ToString()))
                             {
-                                QBEstimate.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                QBEstimate.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             // CreditRemainingInHomeCurrency converts unguarded, with the same
                             // effect as the other header amounts.
                             if (childNode.Name.Equals(QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
                             {
-                                QBEstimate.CreditRemainingInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                QBEstimate.CreditRemainingInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBCreditMemoList.Memo.ToString()))
                             {
@@ -478,7 +478,7 @@ namespace Streams
                                         // still counts as a line.
                                         try
                                         {
-                                            QBEstimate.Quantity[linecount] = Convert.ToDecimal(subChildNode.InnerText);
+                                            QBEstimate.Quantity[linecount] = Convert.ToDecimal(subChildNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch 
                                         { 
@@ -494,7 +494,7 @@ namespace Streams
                                         // line is still read.
                                         try
                                         {
-                                            QBEstimate.Rate[linecount] = Convert.ToDecimal(subChildNode.InnerText);
+                                            QBEstimate.Rate[linecount] = Convert.ToDecimal(subChildNode.InnerText, CultureInfo.InvariantCulture);
                                         } catch 
                                         { 
                                         }
@@ -505,7 +505,7 @@ namespace Streams
                                         // stopping the record.
                                         try
                                         {
-                                            QBEstimate.Amount[linecount] = Convert.ToDecimal(subChildNode.InnerText);
+                                            QBEstimate.Amount[linecount] = Convert.ToDecimal(subChildNode.InnerText, CultureInfo.InvariantCulture);
                                         } catch 
                                         { 
                                         }
@@ -641,7 +641,7 @@ namespace Streams
                                                 // ones: a conversion failure leaves the slot null.
                                                 try
                                                 {
-                                                    QBEstimate.GroupLineQuantity[grplinecount] = Convert.ToDecimal(subItemNode.InnerText);
+                                                    QBEstimate.GroupLineQuantity[grplinecount] = Convert.ToDecimal(subItemNode.InnerText, CultureInfo.InvariantCulture);
                                                 } catch 
                                                 { 
                                                 }
@@ -654,7 +654,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBEstimate.GroupLineRate[grplinecount] = Convert.ToDecimal(subItemNode.InnerText);
+                                                    QBEstimate.GroupLineRate[grplinecount] = Convert.ToDecimal(subItemNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -662,7 +662,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBEstimate.GroupLineAmount[grplinecount] = Convert.ToDecimal(subItemNode.InnerText);
+                                                    QBEstimate.GroupLineAmount[grplinecount] = Convert.ToDecimal(subItemNode.InnerText, CultureInfo.InvariantCulture);
                                                 } catch 
                                                 { 
                                                 }

@@ -329,11 +329,11 @@ namespace Streams
                                 // No try block here, unlike the line amounts. A value that is not
                                 // a decimal raises an exception out of the whole method, and no
                                 // further memos are read.
-                                qbCMLObj.TotalAmount = Convert.ToDecimal(qbCreditMemoChildNode.InnerText);
+                                qbCMLObj.TotalAmount = Convert.ToDecimal(qbCreditMemoChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (qbCreditMemoChildNode.Name.Equals(QBCreditMemoList.CreditRemaining.ToString()))
                             {
-                                qbCMLObj.CreditRemaining = Convert.ToDecimal(qbCreditMemoChildNode.InnerText);
+                                qbCMLObj.CreditRemaining = Convert.ToDecimal(qbCreditMemoChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (qbCreditMemoChildNode.Name.Equals(QBCreditMemoList.CurrencyRef.ToString()))
                             {
@@ -349,11 +349,11 @@ namespace Streams
                             {
                                 // Same as the totals: a bad value raises an exception out of the
                                 // method instead of leaving the field empty.
-                                qbCMLObj.ExchangeRate = Convert.ToDecimal(qbCreditMemoChildNode.InnerText);
+                                qbCMLObj.ExchangeRate = Convert.ToDecimal(qbCreditMemoChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (qbCreditMemoChildNode.Name.Equals(QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
                             {
-                                qbCMLObj.CreditRemainingInHomeCurrency = Convert.ToDecimal(qbCreditMemoChildNode.InnerText);
+                                qbCMLObj.CreditRemainingInHomeCurrency = Convert.ToDecimal(qbCreditMemoChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (qbCreditMemoChildNode.Name.Equals(QBCreditMemoList.Memo.ToString()))
                             {
@@ -461,7 +461,7 @@ namespace Streams
                                             // If the quantity is not a decimal, the exception is
                                             // swallowed and the slot stays null. The rest of the
                                             // line still loads.
-                                            qbCMLObj.Quantity[itemLinkCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText); //Bug 520
+                                            qbCMLObj.Quantity[itemLinkCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture); //Bug 520
                                         }
                                         catch
                                         {
@@ -478,7 +478,7 @@ namespace Streams
                                         {
                                             // Same as quantity: an unparsable rate leaves the slot
                                             // null.
-                                            qbCMLObj.Rate[itemLinkCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText); //Bug 520
+                                            qbCMLObj.Rate[itemLinkCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture); //Bug 520
                                         }
                                         catch
                                         {
@@ -491,7 +491,7 @@ namespace Streams
                                         {
                                             // Same as quantity: an unparsable amount leaves the
                                             // slot null.
-                                            qbCMLObj.Amount[itemLinkCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText); //Bug 520
+                                            qbCMLObj.Amount[itemLinkCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture); //Bug 520
                                         }
                                         catch
                                         {
@@ -621,7 +621,7 @@ namespace Streams
                                                 {
                                                     // An unparsable quantity leaves the slot null,
                                                     // matching the top-level lines.
-                                                    qbCMLObj.GroupLineQuantity[grouplineCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText); //Bug 520
+                                                    qbCMLObj.GroupLineQuantity[grouplineCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture); //Bug 520
                                                 }
                                                 catch
                                                 {
@@ -636,7 +636,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    qbCMLObj.GroupLineRate[grouplineCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText); //Bug 520
+                                                    qbCMLObj.GroupLineRate[grouplineCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture); //Bug 520
                                                 }
                                                 catch
                                                 {
@@ -647,7 +647,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    qbCMLObj.GroupLineAmount[grouplineCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText); //Bug 520
+                                                    qbCMLObj.GroupLineAmount[grouplineCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture); //Bug 520
                                                 }
                                                 catch
                                                 {

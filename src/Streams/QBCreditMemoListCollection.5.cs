@@ -323,15 +323,15 @@ namespace Streams
                             }
                             // No try here, unlike the line amounts. Text that Convert.ToDecimal
                             // cannot parse throws out of the whole method, and no further memos
-                            // are read. Parsing uses the current culture's decimal separator.
+                            // are read. Parsing uses the invariant culture's decimal separator.
                             if (SalesReceiptNodeObj.Name.Equals(QBCreditMemoList.TotalAmount.ToString()))
                             {
-                                InfoCreditMemo.TotalAmount = Convert.ToDecimal(SalesReceiptNodeObj.InnerText);
+                                InfoCreditMemo.TotalAmount = Convert.ToDecimal(SalesReceiptNodeObj.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (SalesReceiptNodeObj.Name.Equals(QBCreditMemoList.CreditRemaining.ToString()))
                             {
                                 // Throws on unparsable text, in the same way as TotalAmount.
-                                InfoCreditMemo.CreditRemaining = Convert.ToDecimal(SalesReceiptNodeObj.InnerText);
+                                InfoCreditMemo.CreditRemaining = Convert.ToDecimal(SalesReceiptNodeObj.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (SalesReceiptNodeObj.Name.Equals(QBCreditMemoList.CurrencyRef.ToString()))
                             {
@@ -346,12 +346,12 @@ namespace Streams
                             if (SalesReceiptNodeObj.Name.Equals(QBCreditMemoList.ExchangeRate.ToString()))
                             {
                                 // Throws on unparsable text, in the same way as TotalAmount.
-                                InfoCreditMemo.ExchangeRate = Convert.ToDecimal(SalesReceiptNodeObj.InnerText);
+                                InfoCreditMemo.ExchangeRate = Convert.ToDecimal(SalesReceiptNodeObj.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (SalesReceiptNodeObj.Name.Equals(QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
                             {
                                 // Throws on unparsable text, in the same way as TotalAmount.
-                                InfoCreditMemo.CreditRemainingInHomeCurrency = Convert.ToDecimal(SalesReceiptNodeObj.InnerText);
+                                InfoCreditMemo.CreditRemainingInHomeCurrency = Convert.ToDecimal(SalesReceiptNodeObj.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (SalesReceiptNodeObj.Name.Equals(QBCreditMemoList.Memo.ToString()))
                             {
@@ -457,7 +457,7 @@ namespace Streams
                                         // null and the line is still recorded.
                                         try
                                         {
-                                            InfoCreditMemo.Quantity[i] = Convert.ToDecimal(SalesReceiptLineRetNodeObj.InnerText);
+                                            InfoCreditMemo.Quantity[i] = Convert.ToDecimal(SalesReceiptLineRetNodeObj.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -470,7 +470,7 @@ namespace Streams
                                         // Same rule as Quantity: a bad value leaves the slot null.
                                         try
                                         {
-                                            InfoCreditMemo.Rate[i] = Convert.ToDecimal(SalesReceiptLineRetNodeObj.InnerText);
+                                            InfoCreditMemo.Rate[i] = Convert.ToDecimal(SalesReceiptLineRetNodeObj.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -479,7 +479,7 @@ namespace Streams
                                         // Same rule as Quantity: a bad value leaves the slot null.
                                         try
                                         {
-                                            InfoCreditMemo.Amount[i] = Convert.ToDecimal(SalesReceiptLineRetNodeObj.InnerText);
+                                            InfoCreditMemo.Amount[i] = Convert.ToDecimal(SalesReceiptLineRetNodeObj.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -591,7 +591,7 @@ namespace Streams
                                             {
                                                 // Bad numeric text in a group line leaves its slot
                                                 // null, as for plain lines.
-                                                try { InfoCreditMemo.GroupLineQuantity[k] = Convert.ToDecimal(innerTextGroupLineObject.InnerText); }
+                                                try { InfoCreditMemo.GroupLineQuantity[k] = Convert.ToDecimal(innerTextGroupLineObject.InnerText, CultureInfo.InvariantCulture); }
                                                 catch { }
                                             }
                                             if (innerTextGroupLineObject.Name.Equals(QBCreditMemoList.UnitOfMeasure.ToString()))
@@ -600,12 +600,12 @@ namespace Streams
                                             }
                                             if (innerTextGroupLineObject.Name.Equals(QBCreditMemoList.Rate.ToString()))
                                             {
-                                                try { InfoCreditMemo.GroupLineRate[k] = Convert.ToDecimal(innerTextGroupLineObject.InnerText); }
+                                                try { InfoCreditMemo.GroupLineRate[k] = Convert.ToDecimal(innerTextGroupLineObject.InnerText, CultureInfo.InvariantCulture); }
                                                 catch { }
                                             }
                                             if (innerTextGroupLineObject.Name.Equals(QBCreditMemoList.Amount.ToString()))
                                             {
-                                                try { InfoCreditMemo.GroupLineAmount[k] = Convert.ToDecimal(innerTextGroupLineObject.InnerText); }
+                                                try { InfoCreditMemo.GroupLineAmount[k] = Convert.ToDecimal(innerTextGroupLineObject.InnerText, CultureInfo.InvariantCulture); }
                                                 catch { }
                                             }
                                             if (innerTextGroupLineObject.Name.Equals(QBCreditMemoList.ServiceDate.ToString()))

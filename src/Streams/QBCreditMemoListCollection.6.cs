@@ -325,13 +325,13 @@ namespace Streams
                             {
                                 // This conversion has no try block. Text that does not parse as a
                                 // decimal throws out of the method and ends the whole load.
-                                objCreditMemoList.TotalAmount = Convert.ToDecimal(creditMemoChildNode.InnerText);
+                                objCreditMemoList.TotalAmount = Convert.ToDecimal(creditMemoChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (creditMemoChildNode.Name.Equals(BriveVel.QBCreditMemoList.CreditRemaining.ToString()))
                             {
                                 // This conversion has no try block, so a non-numeric value here
                                 // throws out of the method.
-                                objCreditMemoList.CreditRemaining = Convert.ToDecimal(creditMemoChildNode.InnerText);
+                                objCreditMemoList.CreditRemaining = Convert.ToDecimal(creditMemoChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (creditMemoChildNode.Name.Equals(BriveVel.QBCreditMemoList.CurrencyRef.ToString()))
                             {
@@ -347,13 +347,13 @@ namespace Streams
                             {
                                 // This conversion has no try block, so a non-numeric exchange rate
                                 // throws out of the method.
-                                objCreditMemoList.ExchangeRate = Convert.ToDecimal(creditMemoChildNode.InnerText);
+                                objCreditMemoList.ExchangeRate = Convert.ToDecimal(creditMemoChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (creditMemoChildNode.Name.Equals(BriveVel.QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
                             {
                                 // This conversion has no try block, so a non-numeric value throws
                                 // out of the method.
-                                objCreditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(creditMemoChildNode.InnerText);
+                                objCreditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(creditMemoChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (creditMemoChildNode.Name.Equals(BriveVel.QBCreditMemoList.Memo.ToString()))
                             {
@@ -462,7 +462,7 @@ namespace Streams
                                         // kept.
                                         try
                                         {
-                                            objCreditMemoList.Quantity[i] = Convert.ToDecimal(CreditMemoLineChildNode.InnerText);
+                                            objCreditMemoList.Quantity[i] = Convert.ToDecimal(CreditMemoLineChildNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -477,7 +477,7 @@ namespace Streams
                                         // If the rate does not parse, the slot stays null.
                                         try
                                         {
-                                            objCreditMemoList.Rate[i] = Convert.ToDecimal(CreditMemoLineChildNode.InnerText);
+                                            objCreditMemoList.Rate[i] = Convert.ToDecimal(CreditMemoLineChildNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -487,7 +487,7 @@ namespace Streams
                                         // If the amount does not parse, the slot stays null.
                                         try
                                         {
-                                            objCreditMemoList.Amount[i] = Convert.ToDecimal(CreditMemoLineChildNode.InnerText);
+                                            objCreditMemoList.Amount[i] = Convert.ToDecimal(CreditMemoLineChildNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -607,7 +607,7 @@ namespace Streams
                                                 // stays null.
                                                 try
                                                 {
-                                                    objCreditMemoList.GroupLineQuantity[j] = Convert.ToDecimal(CreditMemoGroupLineChild.InnerText);
+                                                    objCreditMemoList.GroupLineQuantity[j] = Convert.ToDecimal(CreditMemoGroupLineChild.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -621,7 +621,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objCreditMemoList.GroupLineRate[j] = Convert.ToDecimal(CreditMemoGroupLineChild.InnerText);
+                                                    objCreditMemoList.GroupLineRate[j] = Convert.ToDecimal(CreditMemoGroupLineChild.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -630,7 +630,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objCreditMemoList.GroupLineAmount[j] = Convert.ToDecimal(CreditMemoGroupLineChild.InnerText);
+                                                    objCreditMemoList.GroupLineAmount[j] = Convert.ToDecimal(CreditMemoGroupLineChild.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }

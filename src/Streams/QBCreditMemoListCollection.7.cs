@@ -328,11 +328,11 @@ namespace Streams
                             // is not added.
                             if (_xmanode.Name.Equals(BriveVel.QBCreditMemoList.TotalAmount.ToString()))
                             {
-                                CreditMemoListItem.TotalAmount = Convert.ToDecimal(_xmanode.InnerText);
+                                CreditMemoListItem.TotalAmount = Convert.ToDecimal(_xmanode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (_xmanode.Name.Equals(BriveVel.QBCreditMemoList.CreditRemaining.ToString()))
                             {
-                                CreditMemoListItem.CreditRemaining = Convert.ToDecimal(_xmanode.InnerText);
+                                CreditMemoListItem.CreditRemaining = Convert.ToDecimal(_xmanode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (_xmanode.Name.Equals(BriveVel.QBCreditMemoList.CurrencyRef.ToString()))
                             {
@@ -347,11 +347,11 @@ namespace Streams
                             // Uses the same unguarded conversion as TotalAmount.
                             if (_xmanode.Name.Equals(BriveVel.QBCreditMemoList.ExchangeRate.ToString()))
                             {
-                                CreditMemoListItem.ExchangeRate = Convert.ToDecimal(_xmanode.InnerText);
+                                CreditMemoListItem.ExchangeRate = Convert.ToDecimal(_xmanode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (_xmanode.Name.Equals(BriveVel.QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
                             {
-                                CreditMemoListItem.CreditRemainingInHomeCurrency = Convert.ToDecimal(_xmanode.InnerText);
+                                CreditMemoListItem.CreditRemainingInHomeCurrency = Convert.ToDecimal(_xmanode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (_xmanode.Name.Equals(BriveVel.QBCreditMemoList.Memo.ToString()))
                             {
@@ -455,7 +455,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            CreditMemoListItem.Quantity[GroupLineIndex] = Convert.ToDecimal(_CreditMemoLineRet.InnerText);
+                                            CreditMemoListItem.Quantity[GroupLineIndex] = Convert.ToDecimal(_CreditMemoLineRet.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -472,7 +472,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            CreditMemoListItem.Rate[GroupLineIndex] = Convert.ToDecimal(_CreditMemoLineRet.InnerText);
+                                            CreditMemoListItem.Rate[GroupLineIndex] = Convert.ToDecimal(_CreditMemoLineRet.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -484,7 +484,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            CreditMemoListItem.Amount[GroupLineIndex] = Convert.ToDecimal(_CreditMemoLineRet.InnerText);
+                                            CreditMemoListItem.Amount[GroupLineIndex] = Convert.ToDecimal(_CreditMemoLineRet.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -606,7 +606,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    CreditMemoListItem.GroupLineQuantity[GroupLine] = Convert.ToDecimal(_CreditMemoLineRet.InnerText);
+                                                    CreditMemoListItem.GroupLineQuantity[GroupLine] = Convert.ToDecimal(_CreditMemoLineRet.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -623,7 +623,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    CreditMemoListItem.GroupLineRate[GroupLine] = Convert.ToDecimal(_CreditMemoLineRet.InnerText);
+                                                    CreditMemoListItem.GroupLineRate[GroupLine] = Convert.ToDecimal(_CreditMemoLineRet.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -635,7 +635,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    CreditMemoListItem.GroupLineAmount[GroupLine] = Convert.ToDecimal(_CreditMemoLineRet.InnerText);
+                                                    CreditMemoListItem.GroupLineAmount[GroupLine] = Convert.ToDecimal(_CreditMemoLineRet.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

@@ -320,14 +320,14 @@ namespace Streams
                             }
                             if (childNode.Name.Equals(QBCreditMemoList.TotalAmount.ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture with no try block
+                                // Convert.ToDecimal uses the invariant culture with no try block
                                 // here, so a total that will not parse throws out of the whole
                                 // call.
-                                lst.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                lst.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBCreditMemoList.CreditRemaining.ToString()))
                             {
-                                lst.CreditRemaining = Convert.ToDecimal(childNode.InnerText);
+                                lst.CreditRemaining = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBCreditMemoList.CurrencyRef.ToString()))
                             {
@@ -341,11 +341,11 @@ namespace Streams
                             }
                             if (childNode.Name.Equals(QBCreditMemoList.ExchangeRate.ToString()))
                             {
-                                lst.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                lst.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
                             {
-                                lst.CreditRemainingInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                lst.CreditRemainingInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBCreditMemoList.Memo.ToString()))
                             {
@@ -448,7 +448,7 @@ namespace Streams
                                         // below do the same.
                                         try
                                         {
-                                            lst.Quantity[XmlLineCount] = Convert.ToDecimal(childNode1.InnerText);
+                                            lst.Quantity[XmlLineCount] = Convert.ToDecimal(childNode1.InnerText, CultureInfo.InvariantCulture);
 
                                         }
                                         catch
@@ -463,7 +463,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            lst.Rate[XmlLineCount] = Convert.ToDecimal(childNode1.InnerText);
+                                            lst.Rate[XmlLineCount] = Convert.ToDecimal(childNode1.InnerText, CultureInfo.InvariantCulture);
 
                                         }
                                         catch
@@ -475,7 +475,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            lst.Amount[XmlLineCount] = Convert.ToDecimal(childNode1.InnerText);
+                                            lst.Amount[XmlLineCount] = Convert.ToDecimal(childNode1.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -600,7 +600,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    lst.GroupLineQuantity[linecount] = Convert.ToDecimal(childNode2.InnerText);
+                                                    lst.GroupLineQuantity[linecount] = Convert.ToDecimal(childNode2.InnerText, CultureInfo.InvariantCulture);
 
                                                 }
                                                 catch
@@ -615,7 +615,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    lst.GroupLineRate[linecount] = Convert.ToDecimal(childNode2.InnerText);
+                                                    lst.GroupLineRate[linecount] = Convert.ToDecimal(childNode2.InnerText, CultureInfo.InvariantCulture);
 
                                                 }
                                                 catch
@@ -626,7 +626,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    lst.GroupLineAmount[linecount] = Convert.ToDecimal(childNode2.InnerText);
+                                                    lst.GroupLineAmount[linecount] = Convert.ToDecimal(childNode2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

@@ -333,12 +333,12 @@ namespace Streams
                                 // Unlike the line amounts, the header amounts below are not
                                 // wrapped in try blocks. Text that Convert.ToDecimal cannot parse
                                 // throws out of this method and stops the whole load.
-                                QBCreditMemoList.TotalAmount = Convert.ToDecimal(ItemNode.InnerText);
+                                QBCreditMemoList.TotalAmount = Convert.ToDecimal(ItemNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (ItemNode.Name.Equals(BriveVel.QBCreditMemoList.CreditRemaining.ToString()))
                             {
-                                QBCreditMemoList.CreditRemaining = Convert.ToDecimal(ItemNode.InnerText);
+                                QBCreditMemoList.CreditRemaining = Convert.ToDecimal(ItemNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (ItemNode.Name.Equals(BriveVel.QBCreditMemoList.CurrencyRef.ToString()))
@@ -353,11 +353,11 @@ namespace Streams
                             }
                             if (ItemNode.Name.Equals(BriveVel.QBCreditMemoList.ExchangeRate.ToString()))
                             {
-                                QBCreditMemoList.ExchangeRate = Convert.ToDecimal(ItemNode.InnerText);
+                                QBCreditMemoList.ExchangeRate = Convert.ToDecimal(ItemNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (ItemNode.Name.Equals(BriveVel.QBCreditMemoList.CreditRemainingInHomeCurrency.ToString()))
                             {
-                                QBCreditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(ItemNode.InnerText);
+                                QBCreditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(ItemNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (ItemNode.Name.Equals(BriveVel.QBCreditMemoList.Memo.ToString()))
                             {
@@ -465,7 +465,7 @@ namespace Streams
                                         // not drop the whole line.
                                         try
                                         {
-                                            QBCreditMemoList.Quantity[rc] = Convert.ToDecimal(LinkedTxnNode.InnerText);
+                                            QBCreditMemoList.Quantity[rc] = Convert.ToDecimal(LinkedTxnNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -477,7 +477,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            QBCreditMemoList.Rate[rc] = Convert.ToDecimal(LinkedTxnNode.InnerText);
+                                            QBCreditMemoList.Rate[rc] = Convert.ToDecimal(LinkedTxnNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -485,7 +485,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            QBCreditMemoList.Amount[rc] = Convert.ToDecimal(LinkedTxnNode.InnerText);
+                                            QBCreditMemoList.Amount[rc] = Convert.ToDecimal(LinkedTxnNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -598,7 +598,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBCreditMemoList.GroupLineQuantity[gi] = Convert.ToDecimal(GrouplinedNode.InnerText);
+                                                    QBCreditMemoList.GroupLineQuantity[gi] = Convert.ToDecimal(GrouplinedNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -610,7 +610,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBCreditMemoList.GroupLineRate[gi] = Convert.ToDecimal(GrouplinedNode.InnerText);
+                                                    QBCreditMemoList.GroupLineRate[gi] = Convert.ToDecimal(GrouplinedNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -618,7 +618,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBCreditMemoList.GroupLineAmount[gi] = Convert.ToDecimal(GrouplinedNode.InnerText);
+                                                    QBCreditMemoList.GroupLineAmount[gi] = Convert.ToDecimal(GrouplinedNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

@@ -392,17 +392,17 @@ namespace Streams
                             // To Stroe TotalAmount into object.
                             if (XmlNodeChild.Name.Equals(QBCreditMemoList.TotalAmount.ToString()))
                             {
-                                // Header amounts are converted with the current culture and have
+                                // Header amounts are converted with the invariant culture and have
                                 // no try/catch. Text that doesn't convert throws out of the whole
                                 // method, and no memo after it is added.
-                                creditMemoList.TotalAmount = Convert.ToDecimal(XmlNodeChild.InnerText);
+                                creditMemoList.TotalAmount = Convert.ToDecimal(XmlNodeChild.InnerText, CultureInfo.InvariantCulture);
                             }
                             // To Stroe CreditRemaining into object.
                             if (XmlNodeChild.Name.Equals(QBCreditMemoList.CreditRemaining.ToString()))
                             {
                                 // Same conversion as TotalAmount. It throws the same way on text
                                 // that doesn't convert.
-                                creditMemoList.CreditRemaining = Convert.ToDecimal(XmlNodeChild.InnerText);
+                                creditMemoList.CreditRemaining = Convert.ToDecimal(XmlNodeChild.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             // To Stroe CurrencyRef FullName into object.
@@ -422,7 +422,7 @@ namespace Streams
                             {
                                 // Same conversion as TotalAmount. It throws the same way on text
                                 // that doesn't convert.
-                                creditMemoList.ExchangeRate = Convert.ToDecimal(XmlNodeChild.InnerText);
+                                creditMemoList.ExchangeRate = Convert.ToDecimal(XmlNodeChild.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             // To Stroe CreditRemainingInHomeCurrency into object.
@@ -430,7 +430,7 @@ namespace Streams
                             {
                                 // Same conversion as TotalAmount. It throws the same way on text
                                 // that doesn't convert.
-                                creditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(XmlNodeChild.InnerText);
+                                creditMemoList.CreditRemainingInHomeCurrency = Convert.ToDecimal(XmlNodeChild.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             // To Stroe Memo into object.
@@ -557,7 +557,7 @@ namespace Streams
                                             // A quantity that fails to convert is skipped
                                             // silently, leaving the slot null rather than stopping
                                             // the load.
-                                            creditMemoList.Quantity[indexAssignCM] = Convert.ToDecimal(XmlNodeChildItems.InnerText);
+                                            creditMemoList.Quantity[indexAssignCM] = Convert.ToDecimal(XmlNodeChildItems.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -574,7 +574,7 @@ namespace Streams
                                         {
                                             // A rate that fails to convert is skipped silently,
                                             // leaving the slot null.
-                                            creditMemoList.Rate[indexAssignCM] = Convert.ToDecimal(XmlNodeChildItems.InnerText);
+                                            creditMemoList.Rate[indexAssignCM] = Convert.ToDecimal(XmlNodeChildItems.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -587,7 +587,7 @@ namespace Streams
                                         {
                                             // An amount that fails to convert is skipped silently,
                                             // leaving the slot null.
-                                            creditMemoList.Amount[indexAssignCM] = Convert.ToDecimal(XmlNodeChildItems.InnerText);
+                                            creditMemoList.Amount[indexAssignCM] = Convert.ToDecimal(XmlNodeChildItems.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -737,7 +737,7 @@ namespace Streams
                                                 {
                                                     // A quantity that fails to convert leaves the slot
                                                     // null, as for plain lines.
-                                                    creditMemoList.GroupLineQuantity[CreditMemoLineRetCnt_3] = Convert.ToDecimal(XmlNodeChildItemsInItemGroup.InnerText);
+                                                    creditMemoList.GroupLineQuantity[CreditMemoLineRetCnt_3] = Convert.ToDecimal(XmlNodeChildItemsInItemGroup.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -753,7 +753,7 @@ namespace Streams
                                                 try
                                                 {
                                                     // A rate that fails to convert leaves the slot null.
-                                                    creditMemoList.GroupLineRate[CreditMemoLineRetCnt_3] = Convert.ToDecimal(XmlNodeChildItemsInItemGroup.InnerText);
+                                                    creditMemoList.GroupLineRate[CreditMemoLineRetCnt_3] = Convert.ToDecimal(XmlNodeChildItemsInItemGroup.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -766,7 +766,7 @@ namespace Streams
                                                 {
                                                     // An amount that fails to convert leaves the slot
                                                     // null.
-                                                    creditMemoList.GroupLineAmount[CreditMemoLineRetCnt_3] = Convert.ToDecimal(XmlNodeChildItemsInItemGroup.InnerText);
+                                                    creditMemoList.GroupLineAmount[CreditMemoLineRetCnt_3] = Convert.ToDecimal(XmlNodeChildItemsInItemGroup.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }

@@ -318,10 +318,10 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            // Converted with the current culture's number format.
+                                            // Converted with the invariant culture's number format.
                                             // If conversion fails, Rate keeps its previous value
                                             // and the record is still added.
-                                            EmpList.Rate = System.Convert.ToDecimal(xchildNode1.InnerText);
+                                            EmpList.Rate = System.Convert.ToDecimal(xchildNode1.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -640,7 +640,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            EmpList.Rate = System.Convert.ToDecimal(xchildNode1.InnerText);
+                                            EmpList.Rate = System.Convert.ToDecimal(xchildNode1.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -932,7 +932,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            EmpList.Rate = System.Convert.ToDecimal(xchildNode1.InnerText);
+                                            EmpList.Rate = System.Convert.ToDecimal(xchildNode1.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {

@@ -149,9 +149,9 @@ namespace Streams
                             {
                                 // The exchange rate is parsed without a guard. A value
                                 // Convert.ToDecimal rejects throws out of the method, and entries
-                                // added before it stay in the collection. Parsing uses the current
+                                // added before it stay in the collection. Parsing uses the invariant
                                 // culture.
-                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(BriveVel.QBJournalEntry.JournalDebitLine.ToString()))
                             {
@@ -195,7 +195,7 @@ namespace Streams
                                             // skipped, leaving null in that slot. The line still
                                             // counts toward debitLine, so later lines keep their
                                             // positions.
-                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText);
+                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -281,7 +281,7 @@ namespace Streams
                                             // A credit amount that does not parse leaves null in
                                             // its slot. creditLine still advances, so positions
                                             // stay aligned.
-                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText);
+                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -466,7 +466,7 @@ namespace Streams
                             {
                                 // Unguarded parse: text Convert.ToDecimal rejects throws out of
                                 // this method.
-                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(BriveVel.QBJournalEntry.JournalDebitLine.ToString()))
                             {
@@ -501,7 +501,7 @@ namespace Streams
                                         {
                                             // A parse failure leaves the slot null while the line
                                             // counter still advances.
-                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText);
+                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -581,7 +581,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText);
+                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -757,7 +757,7 @@ namespace Streams
                             {
                                 // An exchange rate that fails Convert.ToDecimal throws out of the
                                 // method, unlike line amounts.
-                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(BriveVel.QBJournalEntry.JournalDebitLine.ToString()))
                             {
@@ -790,7 +790,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText);
+                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -869,7 +869,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText);
+                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -1042,7 +1042,7 @@ namespace Streams
                             if (node.Name.Equals(BriveVel.QBJournalEntry.ExchangeRate.ToString()))
                             {
                                 // Unguarded decimal parse: bad text throws out of the method.
-                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(BriveVel.QBJournalEntry.JournalDebitLine.ToString()))
                             {
@@ -1077,7 +1077,7 @@ namespace Streams
                                         {
                                             // Failure leaves null and does not stop the line from
                                             // being counted.
-                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText);
+                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -1155,7 +1155,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText);
+                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -1325,7 +1325,7 @@ namespace Streams
                             if (node.Name.Equals(BriveVel.QBJournalEntry.ExchangeRate.ToString()))
                             {
                                 // Throws on exchange-rate text that Convert.ToDecimal rejects.
-                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(BriveVel.QBJournalEntry.JournalDebitLine.ToString()))
                             {
@@ -1359,7 +1359,7 @@ namespace Streams
                                         try
                                         {
                                             // A null slot marks an amount that failed to parse.
-                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText);
+                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -1437,7 +1437,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText);
+                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -1604,7 +1604,7 @@ namespace Streams
                             if (node.Name.Equals(BriveVel.QBJournalEntry.ExchangeRate.ToString()))
                             {
                                 // An unparseable exchange rate throws out of the method.
-                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(BriveVel.QBJournalEntry.JournalDebitLine.ToString()))
                             {
@@ -1636,7 +1636,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText);
+                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -1714,7 +1714,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText);
+                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -1882,7 +1882,7 @@ namespace Streams
                             {
                                 // An exchange rate Convert.ToDecimal rejects throws out of the
                                 // method.
-                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                ObjListJournalEntry.ExchangeRate = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(BriveVel.QBJournalEntry.JournalDebitLine.ToString()))
                             {
@@ -1914,7 +1914,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText);
+                                            ObjListJournalEntry.DLineAmount[debitLine] = Convert.ToDecimal(dNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -1992,7 +1992,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText);
+                                            ObjListJournalEntry.CLineAmount[creditLine] = Convert.ToDecimal(cNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }

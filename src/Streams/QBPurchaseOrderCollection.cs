@@ -391,7 +391,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            obj_QBItemDetails.Quantity[Count] = Convert.ToDecimal(itemChildNodes.InnerText);
+                                            obj_QBItemDetails.Quantity[Count] = Convert.ToDecimal(itemChildNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -427,7 +427,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            obj_QBItemDetails.Rate[Count] = Convert.ToDecimal(itemChildNodes.InnerText);
+                                            obj_QBItemDetails.Rate[Count] = Convert.ToDecimal(itemChildNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -440,7 +440,7 @@ namespace Streams
 
                                         try
                                         {
-                                            obj_QBItemDetails.Amount[Count] = Convert.ToDecimal(itemChildNodes.InnerText);
+                                            obj_QBItemDetails.Amount[Count] = Convert.ToDecimal(itemChildNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -539,7 +539,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            obj_QBItemDetails.GroupLineQuantity[CountSO] = Convert.ToDecimal(ItemGroupChildNodes.InnerText);
+                                            obj_QBItemDetails.GroupLineQuantity[CountSO] = Convert.ToDecimal(ItemGroupChildNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -576,7 +576,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            obj_QBItemDetails.GroupLineAmount[CountSO] = Convert.ToDecimal(ItemGroupChildNodes.InnerText);
+                                            obj_QBItemDetails.GroupLineAmount[CountSO] = Convert.ToDecimal(ItemGroupChildNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -605,7 +605,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    obj_QBItemDetails.Quantity[GLineIndex] = Convert.ToDecimal(SOLineDetailChildNodes.InnerText);
+                                                    obj_QBItemDetails.Quantity[GLineIndex] = Convert.ToDecimal(SOLineDetailChildNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -639,7 +639,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    obj_QBItemDetails.Rate[GLineIndex] = Convert.ToDecimal(SOLineDetailChildNodes.InnerText);
+                                                    obj_QBItemDetails.Rate[GLineIndex] = Convert.ToDecimal(SOLineDetailChildNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -650,7 +650,7 @@ namespace Streams
 
                                                 try
                                                 {
-                                                    obj_QBItemDetails.Amount[GLineIndex] = Convert.ToDecimal(SOLineDetailChildNodes.InnerText);
+                                                    obj_QBItemDetails.Amount[GLineIndex] = Convert.ToDecimal(SOLineDetailChildNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

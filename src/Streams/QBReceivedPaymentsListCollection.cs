@@ -156,12 +156,12 @@ namespace Streams
                             if (childNode.Name.Equals(QBReceivePayments.RefNumber.ToString()))
                                 receivePaymentsListObj.RefNumber = childNode.InnerText;
 
-                            // Convert.ToDecimal uses the current culture's separators and is not
+                            // Convert.ToDecimal uses the invariant culture's separators and is not
                             // guarded. Empty or unparsable text throws FormatException, which ends
                             // the whole call. Payments added earlier stay in the collection, and
                             // this payment is not added.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -176,12 +176,12 @@ namespace Streams
                             // effect. If the element is absent, the property keeps its initial
                             // value.
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
-                            // Same unguarded, culture-dependent parse as TotalAmount. If absent,
+                            // Same unguarded, invariant-culture parse as TotalAmount. If absent,
                             // it is left unset.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -244,11 +244,11 @@ namespace Streams
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.RefNumber.ToString()))
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
-                                    // Same unguarded, culture-dependent parse as TotalAmount. A
+                                    // Same unguarded, invariant-culture parse as TotalAmount. A
                                     // bad Amount throws out of the whole call, and this payment is
                                     // not added.
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     // Only a FullName child of the DiscountAmount element is read,
                                     // into ATRDiscountAmountName at slot i.
@@ -393,10 +393,10 @@ namespace Streams
                             if (childNode.Name.Equals(QBReceivePayments.RefNumber.ToString()))
                                 receivePaymentsListObj.RefNumber = childNode.InnerText;
 
-                            // Unguarded culture-dependent parse. Bad or empty text throws
+                            // Unguarded invariant-culture parse. Bad or empty text throws
                             // FormatException out of the call, and this payment is not added.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -408,10 +408,10 @@ namespace Streams
                             }
 
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -465,7 +465,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
@@ -602,7 +602,7 @@ namespace Streams
                             // Throws FormatException for empty or unparsable text, ending the call
                             // without adding this payment.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -616,10 +616,10 @@ namespace Streams
                             // Exchange rate and home-currency total use the same unguarded parse.
                             // If absent, they keep their initial values.
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -671,7 +671,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
@@ -800,10 +800,10 @@ namespace Streams
                             if (childNode.Name.Equals(QBReceivePayments.RefNumber.ToString()))
                                 receivePaymentsListObj.RefNumber = childNode.InnerText;
 
-                            // An unguarded decimal parse using the current culture. A failure
+                            // An unguarded decimal parse using the invariant culture. A failure
                             // aborts the call and drops this payment.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -815,10 +815,10 @@ namespace Streams
                             }
 
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -870,7 +870,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
@@ -1001,7 +1001,7 @@ namespace Streams
                             // FormatException on empty or unparsable text ends the call, and this
                             // payment is not added.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -1013,10 +1013,10 @@ namespace Streams
                             }
 
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -1068,7 +1068,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
@@ -1194,9 +1194,9 @@ namespace Streams
                             if (childNode.Name.Equals(QBReceivePayments.RefNumber.ToString()))
                                 receivePaymentsListObj.RefNumber = childNode.InnerText;
 
-                            // Unguarded culture-dependent parse. Bad input aborts the whole call.
+                            // Unguarded invariant-culture parse. Bad input aborts the whole call.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -1208,10 +1208,10 @@ namespace Streams
                             }
 
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -1264,7 +1264,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
@@ -1391,7 +1391,7 @@ namespace Streams
                             // Empty or unparsable amounts throw out of the call. This payment is
                             // not added.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -1403,10 +1403,10 @@ namespace Streams
                             }
 
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -1458,7 +1458,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
@@ -1584,7 +1584,7 @@ namespace Streams
                             // Throws on empty or unparsable text, ending the call and dropping
                             // this payment.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -1596,10 +1596,10 @@ namespace Streams
                             }
 
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -1651,7 +1651,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
@@ -1774,9 +1774,9 @@ namespace Streams
                             if (childNode.Name.Equals(QBReceivePayments.RefNumber.ToString()))
                                 receivePaymentsListObj.RefNumber = childNode.InnerText;
 
-                            // Unguarded, culture-dependent parse. A failure aborts the call.
+                            // Unguarded, invariant-culture parse. A failure aborts the call.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -1788,10 +1788,10 @@ namespace Streams
                             }
 
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -1843,7 +1843,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
@@ -1968,7 +1968,7 @@ namespace Streams
 
                             // Bad or empty text throws FormatException out of the whole call.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -1980,10 +1980,10 @@ namespace Streams
                             }
 
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -2035,7 +2035,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
@@ -2160,7 +2160,7 @@ namespace Streams
 
                             // Unguarded parse. An empty or unparsable amount ends the call.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -2172,10 +2172,10 @@ namespace Streams
                             }
 
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -2227,7 +2227,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
@@ -2353,7 +2353,7 @@ namespace Streams
                             // Throws on bad or empty text, aborting the call and dropping this
                             // payment.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -2365,10 +2365,10 @@ namespace Streams
                             }
 
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -2420,7 +2420,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
@@ -2544,9 +2544,9 @@ namespace Streams
                             if (childNode.Name.Equals(QBReceivePayments.RefNumber.ToString()))
                                 receivePaymentsListObj.RefNumber = childNode.InnerText;
 
-                            // Unguarded culture-dependent parse. A failure aborts the whole call.
+                            // Unguarded invariant-culture parse. A failure aborts the whole call.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -2558,10 +2558,10 @@ namespace Streams
                             }
 
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -2613,7 +2613,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
@@ -2739,7 +2739,7 @@ namespace Streams
 
                             // Empty or unparsable text throws FormatException out of the call.
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmount.ToString()))
-                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.CurrencyRef.ToString()))
                             {
@@ -2751,10 +2751,10 @@ namespace Streams
                             }
 
                             if (childNode.Name.Equals(QBReceivePayments.ExchangeRate.ToString()))
-                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.TotalAmountInHomeCurrency.ToString()))
-                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                receivePaymentsListObj.TotalAmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
 
                             if (childNode.Name.Equals(QBReceivePayments.PaymentMethodRef.ToString()))
                             {
@@ -2806,7 +2806,7 @@ namespace Streams
                                         receivePaymentsListObj.ATRRefNumber[i] = AppliedToTxnRetNode.InnerText;
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
-                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText);
+                                        receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {

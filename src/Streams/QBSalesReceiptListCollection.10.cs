@@ -330,7 +330,7 @@ namespace Streams
                             {
                                 // This conversion has no try block, so a total that does not parse
                                 // throws out of the method and ends the whole load.
-                                SalesReceiptListDataObj.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                SalesReceiptListDataObj.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBSalesReceiptList.CurrencyRef.ToString()))
                             {
@@ -448,7 +448,7 @@ namespace Streams
                                             // A quantity that does not parse as a decimal is
                                             // skipped silently, and its slot stays null. The same
                                             // rule holds for rate and amount below.
-                                            SalesReceiptListDataObj.Quantity[noOfSalesReceiptloops] = Convert.ToDecimal(tempNode.InnerText);
+                                            SalesReceiptListDataObj.Quantity[noOfSalesReceiptloops] = Convert.ToDecimal(tempNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -473,7 +473,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SalesReceiptListDataObj.Rate[noOfSalesReceiptloops] = Convert.ToDecimal(tempNode.InnerText);
+                                            SalesReceiptListDataObj.Rate[noOfSalesReceiptloops] = Convert.ToDecimal(tempNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -494,7 +494,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SalesReceiptListDataObj.Amount[noOfSalesReceiptloops] = Convert.ToDecimal(tempNode.InnerText);
+                                            SalesReceiptListDataObj.Amount[noOfSalesReceiptloops] = Convert.ToDecimal(tempNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -592,7 +592,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SalesReceiptListDataObj.GroupQuantity[noOfSalesReceiptGrouploops] = Convert.ToDecimal(groupChildChildNode.InnerText);
+                                            SalesReceiptListDataObj.GroupQuantity[noOfSalesReceiptGrouploops] = Convert.ToDecimal(groupChildChildNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -647,7 +647,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SalesReceiptListDataObj.GroupLineQuantity[noOfSprLineloops] = Convert.ToDecimal(grouplineChildChildNode.InnerText);
+                                                    SalesReceiptListDataObj.GroupLineQuantity[noOfSprLineloops] = Convert.ToDecimal(grouplineChildChildNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -672,7 +672,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SalesReceiptListDataObj.GroupLineRate[noOfSprLineloops] = Convert.ToDecimal(grouplineChildChildNode.InnerText);
+                                                    SalesReceiptListDataObj.GroupLineRate[noOfSprLineloops] = Convert.ToDecimal(grouplineChildChildNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -683,7 +683,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SalesReceiptListDataObj.GroupLineAmount[noOfSprLineloops] = Convert.ToDecimal(grouplineChildChildNode.InnerText);
+                                                    SalesReceiptListDataObj.GroupLineAmount[noOfSprLineloops] = Convert.ToDecimal(grouplineChildChildNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

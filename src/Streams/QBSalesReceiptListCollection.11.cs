@@ -324,7 +324,7 @@ namespace Streams
                             {
                                 // This conversion has no try block, so a total that cannot be
                                 // parsed stops the whole load with an exception.
-                                salesReceiptList.TotalAmount = Convert.ToDecimal(result.InnerText);
+                                salesReceiptList.TotalAmount = Convert.ToDecimal(result.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (result.Name.Equals(BriveVel.QBSalesReceiptList.CurrencyRef.ToString()))
                             {
@@ -437,7 +437,7 @@ namespace Streams
                                         {
                                             // If the quantity cannot be parsed, the slot is left
                                             // null and the line is still kept.
-                                            salesReceiptList.Quantity[z] = Convert.ToDecimal(childNode.InnerText);
+                                            salesReceiptList.Quantity[z] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -462,7 +462,7 @@ namespace Streams
                                         try
                                         {
                                             // An unparsable rate leaves the slot null.
-                                            salesReceiptList.Rate[z] = Convert.ToDecimal(childNode.InnerText);
+                                            salesReceiptList.Rate[z] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -483,7 +483,7 @@ namespace Streams
                                         try
                                         {
                                             // An unparsable amount leaves the slot null.
-                                            salesReceiptList.Amount[z] = Convert.ToDecimal(childNode.InnerText);
+                                            salesReceiptList.Amount[z] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -585,7 +585,7 @@ namespace Streams
                                         try
                                         {
                                             // An unparsable group quantity leaves the slot null.
-                                            salesReceiptList.GroupQuantity[g] = Convert.ToDecimal(childNode.InnerText);
+                                            salesReceiptList.GroupQuantity[g] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -645,7 +645,7 @@ namespace Streams
                                                 try
                                                 {
                                                     salesReceiptList.GroupLineQuantity[nm] =
-                                                        Convert.ToDecimal(childData.InnerText);
+                                                        Convert.ToDecimal(childData.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -670,7 +670,7 @@ namespace Streams
                                                 try
                                                 {
                                                     salesReceiptList.GroupLineRate[nm] =
-                                                        Convert.ToDecimal(childData.InnerText);
+                                                        Convert.ToDecimal(childData.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -682,7 +682,7 @@ namespace Streams
                                                 try
                                                 {
                                                     salesReceiptList.GroupLineAmount[nm] =
-                                                        Convert.ToDecimal(childData.InnerText);
+                                                        Convert.ToDecimal(childData.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

@@ -351,7 +351,7 @@ namespace Streams
                             // collection.
                             if(oSalesReceiptListChild.Name.Equals(BriveVel.QBSalesReceiptList.TotalAmount.ToString()))
                             {
-                                oSalesReceiptList.TotalAmount = Convert.ToDecimal(oSalesReceiptListChild.InnerText);
+                                oSalesReceiptList.TotalAmount = Convert.ToDecimal(oSalesReceiptListChild.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (oSalesReceiptListChild.Name.Equals(BriveVel.QBSalesReceiptList.CurrencyRef.ToString()))
@@ -471,7 +471,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            oSalesReceiptList.Quantity[TxnLineCnt] = Convert.ToDecimal(oSalesReceiptLineRet.InnerText);
+                                            oSalesReceiptList.Quantity[TxnLineCnt] = Convert.ToDecimal(oSalesReceiptLineRet.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -498,7 +498,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            oSalesReceiptList.Rate[TxnLineCnt] = Convert.ToDecimal(oSalesReceiptLineRet.InnerText);
+                                            oSalesReceiptList.Rate[TxnLineCnt] = Convert.ToDecimal(oSalesReceiptLineRet.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -521,7 +521,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            oSalesReceiptList.Amount[TxnLineCnt] = Convert.ToDecimal(oSalesReceiptLineRet.InnerText);
+                                            oSalesReceiptList.Amount[TxnLineCnt] = Convert.ToDecimal(oSalesReceiptLineRet.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -627,7 +627,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            oSalesReceiptList.GroupQuantity[GroupCnt] = Convert.ToDecimal(oSalesReceiptLineGroupRet.InnerText);
+                                            oSalesReceiptList.GroupQuantity[GroupCnt] = Convert.ToDecimal(oSalesReceiptLineGroupRet.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -684,7 +684,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    oSalesReceiptList.GroupLineQuantity[GroupLineCnt] = Convert.ToDecimal(oLineRet.InnerText);
+                                                    oSalesReceiptList.GroupLineQuantity[GroupLineCnt] = Convert.ToDecimal(oLineRet.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -710,7 +710,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    oSalesReceiptList.GroupLineRate[GroupLineCnt] = Convert.ToDecimal(oLineRet.InnerText);
+                                                    oSalesReceiptList.GroupLineRate[GroupLineCnt] = Convert.ToDecimal(oLineRet.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -721,7 +721,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    oSalesReceiptList.GroupLineAmount[GroupLineCnt] = Convert.ToDecimal(oLineRet.InnerText);
+                                                    oSalesReceiptList.GroupLineAmount[GroupLineCnt] = Convert.ToDecimal(oLineRet.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

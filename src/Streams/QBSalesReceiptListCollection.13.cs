@@ -355,7 +355,7 @@ namespace Streams
                                 // Unlike the line amounts, the total is converted with no
                                 // try/catch. Text that is not a decimal throws out of the whole
                                 // method, and the receipts added so far stay in the collection.
-                                othSalesReceiptList.TotalAmount = Convert.ToDecimal(getallNodeInformation.InnerText);
+                                othSalesReceiptList.TotalAmount = Convert.ToDecimal(getallNodeInformation.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (getallNodeInformation.Name.Equals(QBSalesReceiptList.CurrencyRef.ToString()))
                             {
@@ -471,7 +471,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            othSalesReceiptList.Quantity[salesReceiptLine] = Convert.ToDecimal(getAllchildInformation.InnerText);
+                                            othSalesReceiptList.Quantity[salesReceiptLine] = Convert.ToDecimal(getAllchildInformation.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -498,7 +498,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            othSalesReceiptList.Rate[salesReceiptLine] = Convert.ToDecimal(getAllchildInformation.InnerText);
+                                            othSalesReceiptList.Rate[salesReceiptLine] = Convert.ToDecimal(getAllchildInformation.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -521,7 +521,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            othSalesReceiptList.Amount[salesReceiptLine] = Convert.ToDecimal(getAllchildInformation.InnerText);
+                                            othSalesReceiptList.Amount[salesReceiptLine] = Convert.ToDecimal(getAllchildInformation.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -625,7 +625,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            othSalesReceiptList.GroupQuantity[salesReceiptLineGroup] = Convert.ToDecimal(getAllchildInformation.InnerText);
+                                            othSalesReceiptList.GroupQuantity[salesReceiptLineGroup] = Convert.ToDecimal(getAllchildInformation.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -685,7 +685,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    othSalesReceiptList.GroupLineQuantity[salesReceiptLineRet] = Convert.ToDecimal(getChildchildInformation.InnerText);
+                                                    othSalesReceiptList.GroupLineQuantity[salesReceiptLineRet] = Convert.ToDecimal(getChildchildInformation.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -710,7 +710,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    othSalesReceiptList.GroupLineRate[salesReceiptLineRet] = Convert.ToDecimal(getChildchildInformation.InnerText);
+                                                    othSalesReceiptList.GroupLineRate[salesReceiptLineRet] = Convert.ToDecimal(getChildchildInformation.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -722,7 +722,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    othSalesReceiptList.GroupLineAmount[salesReceiptLineRet] = Convert.ToDecimal(getChildchildInformation.InnerText);
+                                                    othSalesReceiptList.GroupLineAmount[salesReceiptLineRet] = Convert.ToDecimal(getChildchildInformation.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

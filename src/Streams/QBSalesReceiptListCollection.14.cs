@@ -355,7 +355,7 @@ namespace Streams
                                 // TotalAmount text that does not parse as a decimal throws out of
                                 // the whole method, and the receipts already added stay in this
                                 // collection.
-                                SalesReceiptListInfo.TotalAmount = Convert.ToDecimal(myValue.InnerText);
+                                SalesReceiptListInfo.TotalAmount = Convert.ToDecimal(myValue.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (myValue.Name.Equals(BriveVel.QBSalesReceiptList.CurrencyRef.ToString()))
                             {
@@ -478,7 +478,7 @@ namespace Streams
                                             // A quantity that Convert.ToDecimal cannot parse is
                                             // swallowed. The slot stays null, so the line is still
                                             // kept without a quantity.
-                                            SalesReceiptListInfo.Quantity[LineCtr] = Convert.ToDecimal(node.InnerText);
+                                            SalesReceiptListInfo.Quantity[LineCtr] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -503,7 +503,7 @@ namespace Streams
                                         {
                                             // An unparseable rate leaves the slot null, and
                                             // parsing continues with the other fields of the line.
-                                            SalesReceiptListInfo.Rate[LineCtr] = Convert.ToDecimal(node.InnerText);
+                                            SalesReceiptListInfo.Rate[LineCtr] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -524,7 +524,7 @@ namespace Streams
                                         {
                                             // An unparseable amount leaves the slot null, and
                                             // parsing continues.
-                                            SalesReceiptListInfo.Amount[LineCtr] = Convert.ToDecimal(node.InnerText);
+                                            SalesReceiptListInfo.Amount[LineCtr] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -630,7 +630,7 @@ namespace Streams
                                         try
                                         {
                                             // An unparseable group quantity leaves the slot null.
-                                            SalesReceiptListInfo.GroupQuantity[GroupLineCtr] = Convert.ToDecimal(node.InnerText);
+                                            SalesReceiptListInfo.GroupQuantity[GroupLineCtr] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -685,7 +685,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SalesReceiptListInfo.GroupLineQuantity[GroupLineCtr1] = Convert.ToDecimal(node1.InnerText);
+                                                    SalesReceiptListInfo.GroupLineQuantity[GroupLineCtr1] = Convert.ToDecimal(node1.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -709,7 +709,7 @@ namespace Streams
                                                 try
                                                 {
                                                     // An unparseable nested rate leaves the slot null.
-                                                    SalesReceiptListInfo.GroupLineRate[GroupLineCtr1] = Convert.ToDecimal(node1.InnerText);
+                                                    SalesReceiptListInfo.GroupLineRate[GroupLineCtr1] = Convert.ToDecimal(node1.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -718,7 +718,7 @@ namespace Streams
                                                 try
                                                 {
                                                     // An unparseable nested amount leaves the slot null.
-                                                    SalesReceiptListInfo.GroupLineAmount[GroupLineCtr1] = Convert.ToDecimal(node1.InnerText);
+                                                    SalesReceiptListInfo.GroupLineAmount[GroupLineCtr1] = Convert.ToDecimal(node1.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

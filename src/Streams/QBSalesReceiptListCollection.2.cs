@@ -425,7 +425,7 @@ namespace Streams
                                 // This conversion has no try block, unlike the line amounts. A
                                 // non-numeric TotalAmount throws out of the whole method and ends
                                 // the load.
-                                S.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                S.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
 
@@ -580,7 +580,7 @@ namespace Streams
                                             // An empty or non-numeric quantity is swallowed here
                                             // and leaves the slot null, so one bad value does not
                                             // stop the receipt from loading.
-                                            S.Quantity[linecount] = Convert.ToDecimal(subNode.InnerText);
+                                            S.Quantity[linecount] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                                         }
 
                                         catch
@@ -615,7 +615,7 @@ namespace Streams
                                         try
                                         {
                                             // An unparsable rate leaves this line's slot null.
-                                            S.Rate[linecount] = Convert.ToDecimal(subNode.InnerText);
+                                            S.Rate[linecount] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                                         }
 
                                         catch
@@ -643,7 +643,7 @@ namespace Streams
                                         try
                                         {
                                             // An unparsable amount leaves this line's slot null.
-                                            S.Amount[linecount] = Convert.ToDecimal(subNode.InnerText);
+                                            S.Amount[linecount] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                                         }
 
                                         catch
@@ -775,7 +775,7 @@ namespace Streams
                                         {
                                             // An unparsable group quantity leaves the group's slot
                                             // null.
-                                            S.GroupQuantity[grplinecount] = Convert.ToDecimal(subNode.InnerText);
+                                            S.GroupQuantity[grplinecount] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                                         }
 
                                         catch
@@ -847,7 +847,7 @@ namespace Streams
                                                 {
                                                     // An unparsable quantity on a nested line leaves its
                                                     // slot null.
-                                                    S.GroupLineQuantity[grpLineCount] = Convert.ToDecimal(nd.InnerText);
+                                                    S.GroupLineQuantity[grpLineCount] = Convert.ToDecimal(nd.InnerText, CultureInfo.InvariantCulture);
                                                 }
 
                                                 catch
@@ -880,7 +880,7 @@ namespace Streams
                                                 {
                                                     // An unparsable rate on a nested line leaves its
                                                     // slot null.
-                                                    S.GroupLineRate[grpLineCount] = Convert.ToDecimal(nd.InnerText);
+                                                    S.GroupLineRate[grpLineCount] = Convert.ToDecimal(nd.InnerText, CultureInfo.InvariantCulture);
                                                 }
 
                                                 catch
@@ -895,7 +895,7 @@ namespace Streams
                                                 {
                                                     // An unparsable amount on a nested line leaves its
                                                     // slot null.
-                                                    S.GroupLineAmount[grpLineCount] = Convert.ToDecimal(nd.InnerText);
+                                                    S.GroupLineAmount[grpLineCount] = Convert.ToDecimal(nd.InnerText, CultureInfo.InvariantCulture);
                                                 }
 
                                                 catch

@@ -360,7 +360,7 @@ namespace Streams
                                 // Unlike the line amounts, this conversion has no try/catch. Text
                                 // that cannot be converted throws out of the whole method and ends
                                 // the load.
-                                _SalesReceiptList.TotalAmount = Convert.ToDecimal( SalesReceptListsNodes.InnerText);
+                                _SalesReceiptList.TotalAmount = Convert.ToDecimal( SalesReceptListsNodes.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (SalesReceptListsNodes.Name.Equals(BriveVel.QBSalesReceiptList.CurrencyRef.ToString()))
@@ -482,7 +482,7 @@ namespace Streams
                                         // catch leaves that slot null. The line is still kept.
                                         try
                                         {
-                                            _SalesReceiptList.Quantity[itxncount] =Convert.ToDecimal(ans.InnerText);
+                                            _SalesReceiptList.Quantity[itxncount] =Convert.ToDecimal(ans.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -506,7 +506,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            _SalesReceiptList.Rate[itxncount] = Convert.ToDecimal(ans.InnerText);
+                                            _SalesReceiptList.Rate[itxncount] = Convert.ToDecimal(ans.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -526,7 +526,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            _SalesReceiptList.Amount[itxncount] = Convert.ToDecimal(ans.InnerText);
+                                            _SalesReceiptList.Amount[itxncount] = Convert.ToDecimal(ans.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -631,7 +631,7 @@ namespace Streams
 
                                         try
                                         {
-                                            _SalesReceiptList.GroupQuantity[igroupcount] = Convert.ToDecimal( ans.InnerText);
+                                            _SalesReceiptList.GroupQuantity[igroupcount] = Convert.ToDecimal( ans.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -691,7 +691,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    _SalesReceiptList.GroupLineQuantity[sc] = Convert.ToDecimal(ans1.InnerText);
+                                                    _SalesReceiptList.GroupLineQuantity[sc] = Convert.ToDecimal(ans1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -716,7 +716,7 @@ namespace Streams
 
                                                 try
                                                 {
-                                                    _SalesReceiptList.GroupLineRate[sc] = Convert.ToDecimal(ans1.InnerText);
+                                                    _SalesReceiptList.GroupLineRate[sc] = Convert.ToDecimal(ans1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -730,7 +730,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    _SalesReceiptList.GroupLineAmount[sc] = Convert.ToDecimal(ans1.InnerText);
+                                                    _SalesReceiptList.GroupLineAmount[sc] = Convert.ToDecimal(ans1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

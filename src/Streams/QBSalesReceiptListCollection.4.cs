@@ -362,7 +362,7 @@ namespace Streams
                                 // This conversion has no try block, unlike the line amounts below.
                                 // Text that is not a number throws out of the whole method, so the
                                 // receipt being parsed and any later receipts are not added.
-                                item.TotalAmount = Convert.ToDecimal(childNode.InnerText);
+                                item.TotalAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(QBSalesReceiptList.CurrencyRef.ToString()))
                             {
@@ -478,7 +478,7 @@ namespace Streams
                                         // null, and parsing of the line continues.
                                         try
                                         {
-                                            item.Quantity[iOLineCnt] = Convert.ToDecimal(childNode1.InnerText);
+                                            item.Quantity[iOLineCnt] = Convert.ToDecimal(childNode1.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -505,7 +505,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            item.Rate[iOLineCnt] = Convert.ToDecimal(childNode1.InnerText);
+                                            item.Rate[iOLineCnt] = Convert.ToDecimal(childNode1.InnerText, CultureInfo.InvariantCulture);
 
                                         }
                                         catch
@@ -528,7 +528,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            item.Amount[iOLineCnt] = Convert.ToDecimal(childNode1.InnerText);
+                                            item.Amount[iOLineCnt] = Convert.ToDecimal(childNode1.InnerText, CultureInfo.InvariantCulture);
 
                                         }
                                         catch
@@ -643,7 +643,7 @@ namespace Streams
                                         // slot null.
                                         try
                                         {
-                                            item.GroupQuantity[iSGLineCnt] = Convert.ToDecimal(childNode1.InnerText);
+                                            item.GroupQuantity[iSGLineCnt] = Convert.ToDecimal(childNode1.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -701,7 +701,7 @@ namespace Streams
                                                 // leaves its slot null.
                                                 try
                                                 {
-                                                    item.GroupLineQuantity[iGORCnt] = Convert.ToDecimal(childNode2.InnerText);
+                                                    item.GroupLineQuantity[iGORCnt] = Convert.ToDecimal(childNode2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -727,7 +727,7 @@ namespace Streams
                                                 // converted leaves its slot null.
                                                 try
                                                 {
-                                                    item.GroupLineRate[iGORCnt] = Convert.ToDecimal(childNode2.InnerText);
+                                                    item.GroupLineRate[iGORCnt] = Convert.ToDecimal(childNode2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -737,7 +737,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    item.GroupLineAmount[iGORCnt] = Convert.ToDecimal(childNode2.InnerText);
+                                                    item.GroupLineAmount[iGORCnt] = Convert.ToDecimal(childNode2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

@@ -347,7 +347,7 @@ namespace Streams
                                 // This conversion has no try/catch, unlike the line amounts. A
                                 // TotalAmount that cannot be converted throws out of the whole
                                 // method, and no further receipts are parsed.
-                                SalesReceiptListCollection.TotalAmount = Convert.ToDecimal(ChildNode.InnerText);
+                                SalesReceiptListCollection.TotalAmount = Convert.ToDecimal(ChildNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (ChildNode.Name.Equals(BriveVel.QBSalesReceiptList.CurrencyRef.ToString()))
                             {
@@ -471,7 +471,7 @@ namespace Streams
                                         // unreadable.
                                         try
                                         {
-                                            SalesReceiptListCollection.Quantity[lnIndex] = Convert.ToDecimal(childNode.InnerText);
+                                            SalesReceiptListCollection.Quantity[lnIndex] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -499,7 +499,7 @@ namespace Streams
                                             // This follows the same rule as Quantity: an
                                             // unreadable rate leaves the slot null and raises no
                                             // error.
-                                            SalesReceiptListCollection.Rate[lnIndex] = Convert.ToDecimal(childNode.InnerText);
+                                            SalesReceiptListCollection.Rate[lnIndex] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -525,7 +525,7 @@ namespace Streams
                                             // This follows the same rule as Quantity: an
                                             // unreadable amount leaves the slot null and raises no
                                             // error.
-                                            SalesReceiptListCollection.Amount[lnIndex] = Convert.ToDecimal(childNode.InnerText);
+                                            SalesReceiptListCollection.Amount[lnIndex] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -635,7 +635,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SalesReceiptListCollection.GroupQuantity[GroupLnIndex] = Convert.ToDecimal(childNode.InnerText);
+                                            SalesReceiptListCollection.GroupQuantity[GroupLnIndex] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -697,7 +697,7 @@ namespace Streams
                                                     // Unreadable quantity, rate and amount values inside
                                                     // a group line are skipped, and their slots stay
                                                     // null.
-                                                    SalesReceiptListCollection.GroupLineQuantity[GroupLineIndex] = Convert.ToDecimal(invadChildNode.InnerText);
+                                                    SalesReceiptListCollection.GroupLineQuantity[GroupLineIndex] = Convert.ToDecimal(invadChildNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -722,7 +722,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SalesReceiptListCollection.GroupLineRate[GroupLineIndex] = Convert.ToDecimal(invadChildNode.InnerText);
+                                                    SalesReceiptListCollection.GroupLineRate[GroupLineIndex] = Convert.ToDecimal(invadChildNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -731,7 +731,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SalesReceiptListCollection.GroupLineAmount[GroupLineIndex] = Convert.ToDecimal(invadChildNode.InnerText);
+                                                    SalesReceiptListCollection.GroupLineAmount[GroupLineIndex] = Convert.ToDecimal(invadChildNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

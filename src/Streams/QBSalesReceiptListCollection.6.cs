@@ -306,7 +306,7 @@ namespace Streams
                             // TotalAmount is converted without a try block, so a non-numeric total
                             // throws and ends the whole load.
                             if (ChildNode.Name.Equals(Convert.ToString(QBSalesReceiptList.TotalAmount)))
-                                objSalesReceiptList.TotalAmount = Convert.ToDecimal(ChildNode.InnerText);
+                                objSalesReceiptList.TotalAmount = Convert.ToDecimal(ChildNode.InnerText, CultureInfo.InvariantCulture);
 
                             #region CurrencyRef
                             if (ChildNode.Name.Equals(Convert.ToString(QBSalesReceiptList.CurrencyRef)))
@@ -411,7 +411,7 @@ namespace Streams
                                             // A quantity that is not a valid decimal is ignored
                                             // and the slot stays null, so null means either
                                             // "absent" or "unparsable".
-                                            objSalesReceiptList.Quantity[Counter] = Convert.ToDecimal(TempNode.InnerText);
+                                            objSalesReceiptList.Quantity[Counter] = Convert.ToDecimal(TempNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -437,7 +437,7 @@ namespace Streams
                                         {
                                             // Unparsable rates are dropped silently, leaving the
                                             // slot null.
-                                            objSalesReceiptList.Rate[Counter] = Convert.ToDecimal(TempNode.InnerText);
+                                            objSalesReceiptList.Rate[Counter] = Convert.ToDecimal(TempNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -459,7 +459,7 @@ namespace Streams
                                         {
                                             // Unparsable amounts are dropped silently, leaving the
                                             // slot null.
-                                            objSalesReceiptList.Amount[Counter] = Convert.ToDecimal(TempNode.InnerText);
+                                            objSalesReceiptList.Amount[Counter] = Convert.ToDecimal(TempNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -555,7 +555,7 @@ namespace Streams
                                         try
                                         {
                                             // An unparsable group quantity leaves the slot null.
-                                            objSalesReceiptList.GroupQuantity[GroupCounter] = Convert.ToDecimal(TempNode.InnerText);
+                                            objSalesReceiptList.GroupQuantity[GroupCounter] = Convert.ToDecimal(TempNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -603,7 +603,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objSalesReceiptList.GroupLineQuantity[LineCounter] = Convert.ToDecimal(TempNode1.InnerText);
+                                                    objSalesReceiptList.GroupLineQuantity[LineCounter] = Convert.ToDecimal(TempNode1.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -627,7 +627,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objSalesReceiptList.GroupLineRate[LineCounter] = Convert.ToDecimal(TempNode1.InnerText);
+                                                    objSalesReceiptList.GroupLineRate[LineCounter] = Convert.ToDecimal(TempNode1.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -636,7 +636,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objSalesReceiptList.GroupLineAmount[LineCounter] = Convert.ToDecimal(TempNode1.InnerText);
+                                                    objSalesReceiptList.GroupLineAmount[LineCounter] = Convert.ToDecimal(TempNode1.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

@@ -364,7 +364,7 @@ namespace Streams
                             {
                                 // TotalAmount is converted outside any try block, so text that is
                                 // not a number raises an exception out of this method.
-                                objSalesReceiptList.TotalAmount = Convert.ToDecimal(nodeSalesReceipt.InnerText);
+                                objSalesReceiptList.TotalAmount = Convert.ToDecimal(nodeSalesReceipt.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
 
@@ -495,7 +495,7 @@ namespace Streams
                                         // remaining fields continues.
                                         try
                                         {
-                                            objSalesReceiptList.Quantity[j] = Convert.ToDecimal(salesReceiptLineRet.InnerText);
+                                            objSalesReceiptList.Quantity[j] = Convert.ToDecimal(salesReceiptLineRet.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                         }
                                         catch
@@ -522,7 +522,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            objSalesReceiptList.Rate[j] = Convert.ToDecimal(salesReceiptLineRet.InnerText);
+                                            objSalesReceiptList.Rate[j] = Convert.ToDecimal(salesReceiptLineRet.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                         }
                                         catch
@@ -549,7 +549,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            objSalesReceiptList.Amount[j] = Convert.ToDecimal(salesReceiptLineRet.InnerText);
+                                            objSalesReceiptList.Amount[j] = Convert.ToDecimal(salesReceiptLineRet.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                         }
                                         catch
@@ -657,7 +657,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            objSalesReceiptList.GroupQuantity[i] = Convert.ToDecimal(salesReceiptLineGroupRet.InnerText);
+                                            objSalesReceiptList.GroupQuantity[i] = Convert.ToDecimal(salesReceiptLineGroupRet.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                         }
                                         catch
@@ -716,7 +716,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objSalesReceiptList.GroupLineQuantity[k] = Convert.ToDecimal(salesReceiptLineGroupRet1.InnerText);
+                                                    objSalesReceiptList.GroupLineQuantity[k] = Convert.ToDecimal(salesReceiptLineGroupRet1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                                 }
                                                 catch
@@ -743,7 +743,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objSalesReceiptList.GroupLineRate[k] = Convert.ToDecimal(salesReceiptLineGroupRet1.InnerText);
+                                                    objSalesReceiptList.GroupLineRate[k] = Convert.ToDecimal(salesReceiptLineGroupRet1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                                 }
                                                 catch
@@ -754,7 +754,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objSalesReceiptList.GroupLineAmount[k] = Convert.ToDecimal(salesReceiptLineGroupRet1.InnerText);
+                                                    objSalesReceiptList.GroupLineAmount[k] = Convert.ToDecimal(salesReceiptLineGroupRet1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
                                                 }
                                                 catch

@@ -344,11 +344,11 @@ namespace Streams
                                 SalesReceiptList.SalesTaxPercentage = QBSalesReceiptListNode.InnerText;
                             }
                             // Unlike the line amounts, this conversion has no try block. A total
-                            // that does not parse as a decimal in the current culture throws out
+                            // that does not parse as a decimal in the invariant culture throws out
                             // of the method, and the rest of the load is lost.
                             if (QBSalesReceiptListNode.Name.Equals(BriveVel.QBSalesReceiptList.TotalAmount.ToString()))
                             {
-                                SalesReceiptList.TotalAmount = Convert.ToDecimal(QBSalesReceiptListNode.InnerText);
+                                SalesReceiptList.TotalAmount = Convert.ToDecimal(QBSalesReceiptListNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (QBSalesReceiptListNode.Name.Equals(BriveVel.QBSalesReceiptList.CurrencyRef.ToString()))
                             {
@@ -466,7 +466,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SalesReceiptList.Quantity[i] = Convert.ToDecimal(SalesReceiptLineRetNode.InnerText);
+                                            SalesReceiptList.Quantity[i] = Convert.ToDecimal(SalesReceiptLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -488,7 +488,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SalesReceiptList.Rate[i] = Convert.ToDecimal(SalesReceiptLineRetNode.InnerText);
+                                            SalesReceiptList.Rate[i] = Convert.ToDecimal(SalesReceiptLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -506,7 +506,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SalesReceiptList.Amount[i] = Convert.ToDecimal(SalesReceiptLineRetNode.InnerText);
+                                            SalesReceiptList.Amount[i] = Convert.ToDecimal(SalesReceiptLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -611,7 +611,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SalesReceiptList.GroupQuantity[k] = Convert.ToDecimal(SalesReceiptLineGroupRetNode.InnerText);
+                                            SalesReceiptList.GroupQuantity[k] = Convert.ToDecimal(SalesReceiptLineGroupRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -668,7 +668,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SalesReceiptList.GroupLineQuantity[j] = Convert.ToDecimal(QBSalesReceiptListInGroupLineNode.InnerText);
+                                                    SalesReceiptList.GroupLineQuantity[j] = Convert.ToDecimal(QBSalesReceiptListInGroupLineNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -690,7 +690,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SalesReceiptList.GroupLineRate[j] = Convert.ToDecimal(QBSalesReceiptListInGroupLineNode.InnerText);
+                                                    SalesReceiptList.GroupLineRate[j] = Convert.ToDecimal(QBSalesReceiptListInGroupLineNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -699,7 +699,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SalesReceiptList.GroupLineAmount[j] = Convert.ToDecimal(QBSalesReceiptListInGroupLineNode.InnerText);
+                                                    SalesReceiptList.GroupLineAmount[j] = Convert.ToDecimal(QBSalesReceiptListInGroupLineNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

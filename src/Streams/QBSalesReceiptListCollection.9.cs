@@ -337,9 +337,9 @@ namespace Streams
                             if (childNodes.Name.Equals(QBSalesReceiptList.TotalAmount.ToString()))
                             {
                                 // Unlike the line amounts, this conversion has no try/catch. Text
-                                // that cannot be read as a decimal in the current culture throws
+                                // that cannot be read as a decimal in the invariant culture throws
                                 // out of the whole method, and no further receipts are read.
-                                salesReceiptList.TotalAmount = Convert.ToDecimal(childNodes.InnerText);
+                                salesReceiptList.TotalAmount = Convert.ToDecimal(childNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNodes.Name.Equals(QBSalesReceiptList.CurrencyRef.ToString()))
                             {
@@ -460,7 +460,7 @@ namespace Streams
                                         // which leaves this line's slot null rather than zero.
                                         try
                                         {
-                                            salesReceiptList.Quantity[linecounter] = Convert.ToDecimal(SalesReceiptLineRet_childNodes.InnerText);
+                                            salesReceiptList.Quantity[linecounter] = Convert.ToDecimal(SalesReceiptLineRet_childNodes.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -486,7 +486,7 @@ namespace Streams
                                         // null.
                                         try
                                         {
-                                            salesReceiptList.Rate[linecounter] = Convert.ToDecimal(SalesReceiptLineRet_childNodes.InnerText);
+                                            salesReceiptList.Rate[linecounter] = Convert.ToDecimal(SalesReceiptLineRet_childNodes.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -509,7 +509,7 @@ namespace Streams
                                         // null.
                                         try
                                         {
-                                            salesReceiptList.Amount[linecounter] = Convert.ToDecimal(SalesReceiptLineRet_childNodes.InnerText);
+                                            salesReceiptList.Amount[linecounter] = Convert.ToDecimal(SalesReceiptLineRet_childNodes.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -617,7 +617,7 @@ namespace Streams
                                         // group's slot null.
                                         try
                                         {
-                                            salesReceiptList.GroupQuantity[grouplinecounter] = Convert.ToDecimal(SalesReceiptLineGroupRet_childNodes.InnerText);
+                                            salesReceiptList.GroupQuantity[grouplinecounter] = Convert.ToDecimal(SalesReceiptLineGroupRet_childNodes.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -678,7 +678,7 @@ namespace Streams
                                                 // leaves its slot null.
                                                 try
                                                 {
-                                                    salesReceiptList.GroupLineQuantity[grouplineitemcounter] = Convert.ToDecimal(SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.InnerText);
+                                                    salesReceiptList.GroupLineQuantity[grouplineitemcounter] = Convert.ToDecimal(SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -704,7 +704,7 @@ namespace Streams
                                                 // its slot null.
                                                 try
                                                 {
-                                                    salesReceiptList.GroupLineRate[grouplineitemcounter] = Convert.ToDecimal(SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.InnerText);
+                                                    salesReceiptList.GroupLineRate[grouplineitemcounter] = Convert.ToDecimal(SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -716,7 +716,7 @@ namespace Streams
                                                 // its slot null.
                                                 try
                                                 {
-                                                    salesReceiptList.GroupLineAmount[grouplineitemcounter] = Convert.ToDecimal(SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.InnerText);
+                                                    salesReceiptList.GroupLineAmount[grouplineitemcounter] = Convert.ToDecimal(SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

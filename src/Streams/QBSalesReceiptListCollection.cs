@@ -356,9 +356,9 @@ namespace Streams
                             {
                                 // Unlike the line amounts, this conversion is not wrapped in
                                 // try/catch. Text that does not parse as a decimal under the
-                                // current culture throws out of the method, and the receipt is not
+                                // invariant culture throws out of the method, and the receipt is not
                                 // added.
-                                oSalesReceiptList.TotalAmount = Convert.ToDecimal(myNodes.InnerText);
+                                oSalesReceiptList.TotalAmount = Convert.ToDecimal(myNodes.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (myNodes.Name.Equals(EnumQBSalesReceiptList.CurrencyRef.ToString()))
                             {
@@ -475,7 +475,7 @@ namespace Streams
                                         // stays null. The same holds for Rate and Amount below.
                                         try
                                         {
-                                            oSalesReceiptList.Quantity[count] = Convert.ToDecimal(myNodeCol.InnerText);
+                                            oSalesReceiptList.Quantity[count] = Convert.ToDecimal(myNodeCol.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -498,7 +498,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            oSalesReceiptList.Rate[count] = Convert.ToDecimal(myNodeCol.InnerText);
+                                            oSalesReceiptList.Rate[count] = Convert.ToDecimal(myNodeCol.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -518,7 +518,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            oSalesReceiptList.Amount[count] = Convert.ToDecimal(myNodeCol.InnerText);
+                                            oSalesReceiptList.Amount[count] = Convert.ToDecimal(myNodeCol.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -625,7 +625,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            oSalesReceiptList.GroupQuantity[groupCount] = Convert.ToDecimal(myNodeCol.InnerText);
+                                            oSalesReceiptList.GroupQuantity[groupCount] = Convert.ToDecimal(myNodeCol.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -677,7 +677,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    oSalesReceiptList.GroupLineQuantity[count1] = Convert.ToDecimal(myNodeCols.InnerText);
+                                                    oSalesReceiptList.GroupLineQuantity[count1] = Convert.ToDecimal(myNodeCols.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -701,7 +701,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    oSalesReceiptList.GroupLineRate[count1] = Convert.ToDecimal(myNodeCols.InnerText);
+                                                    oSalesReceiptList.GroupLineRate[count1] = Convert.ToDecimal(myNodeCols.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -710,7 +710,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    oSalesReceiptList.GroupLineAmount[count1] = Convert.ToDecimal(myNodeCols.InnerText);
+                                                    oSalesReceiptList.GroupLineAmount[count1] = Convert.ToDecimal(myNodeCols.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
