@@ -54,6 +54,8 @@ namespace Streams
                     {
                         int noOfSalesReceiptloops = 0;
                         int noOfSalesReceiptGrouploops = 0;
+                        int noOfSprLineloops = 0;
+                        int groupLineSize = Math.Max(outerNode.ChildNodes.Count, outerNode.SelectNodes(QBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + QBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         // Each receipt gets a fresh object, so values from one receipt never carry
                         // over to the next.
                         SalesReceiptListDataObj = new SalesReceiptList();
@@ -64,22 +66,23 @@ namespace Streams
                         // the count is always at least the number of lines or groups, and the
                         // running indexes cannot run past the end. For example, a receipt with 12
                         // header fields and 3 lines yields arrays of length 15, of which only
-                        // slots 0 to 2 are filled.
+                        // slots 0 to 2 are filled. The group-line arrays get groupLineSize slots,
+                        // enough for every line nested in the receipt's groups.
                         SalesReceiptListDataObj.Amount = new decimal?[outerNode.ChildNodes.Count];
                         SalesReceiptListDataObj.Desc = new string[outerNode.ChildNodes.Count];
                         SalesReceiptListDataObj.GroupDesc = new string[outerNode.ChildNodes.Count];
-                        SalesReceiptListDataObj.GroupLineAmount = new decimal?[outerNode.ChildNodes.Count];
-                        SalesReceiptListDataObj.GroupLineDesc = new string[outerNode.ChildNodes.Count];
-                        SalesReceiptListDataObj.GroupLineQuantity = new decimal?[outerNode.ChildNodes.Count];
-                        SalesReceiptListDataObj.GroupLineTxnLineID = new string[outerNode.ChildNodes.Count];
-                        SalesReceiptListDataObj.GroupLineUOM = new string[outerNode.ChildNodes.Count];
+                        SalesReceiptListDataObj.GroupLineAmount = new decimal?[groupLineSize];
+                        SalesReceiptListDataObj.GroupLineDesc = new string[groupLineSize];
+                        SalesReceiptListDataObj.GroupLineQuantity = new decimal?[groupLineSize];
+                        SalesReceiptListDataObj.GroupLineTxnLineID = new string[groupLineSize];
+                        SalesReceiptListDataObj.GroupLineUOM = new string[groupLineSize];
                         SalesReceiptListDataObj.GroupTxnLineID = new string[outerNode.ChildNodes.Count];
-                        SalesReceiptListDataObj.GroupLineItemFullName = new string[outerNode.ChildNodes.Count];
-                        SalesReceiptListDataObj.GroupLineSalesTaxCodeFullName = new string[outerNode.ChildNodes.Count];
-                        SalesReceiptListDataObj.GroupLineOverrideUOM = new string[outerNode.ChildNodes.Count];
-                        SalesReceiptListDataObj.GroupLineRate = new decimal?[outerNode.ChildNodes.Count];
-                        SalesReceiptListDataObj.GroupLineServiceDate = new string[outerNode.ChildNodes.Count];
-                        SalesReceiptListDataObj.GroupLineTxnLineID = new string[outerNode.ChildNodes.Count];
+                        SalesReceiptListDataObj.GroupLineItemFullName = new string[groupLineSize];
+                        SalesReceiptListDataObj.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        SalesReceiptListDataObj.GroupLineOverrideUOM = new string[groupLineSize];
+                        SalesReceiptListDataObj.GroupLineRate = new decimal?[groupLineSize];
+                        SalesReceiptListDataObj.GroupLineServiceDate = new string[groupLineSize];
+                        SalesReceiptListDataObj.GroupLineTxnLineID = new string[groupLineSize];
                         SalesReceiptListDataObj.GroupQuantity = new decimal?[outerNode.ChildNodes.Count];
                         SalesReceiptListDataObj.IsPrintItemsInGroup = new string[outerNode.ChildNodes.Count];
                         SalesReceiptListDataObj.Other1 = new string[outerNode.ChildNodes.Count];
@@ -557,10 +560,9 @@ namespace Streams
                             // the plain line arrays.
                             if (childNode.Name.Equals(QBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // The index for lines inside a group restarts at zero for each
+                                // The index for lines inside a group carries on from the previous
                                 // group. The group-line arrays are therefore indexed by a line's
-                                // position within its own group.
-                                int noOfSprLineloops = 0;
+                                // position across all the groups of the receipt.
                                 foreach (XmlNode groupChildChildNode in childNode.ChildNodes)
                                 {
                                     if (groupChildChildNode.Name.Equals(QBSalesReceiptList.TxnLineID.ToString()))

@@ -46,26 +46,29 @@ namespace Streams
                         // at 0 for every receipt.
                         var z = 0;
                         var g = 0;
+                        var nm = 0;
+                        int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + BriveVel.QBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         salesReceiptList = new SalesReceiptList();
                         // Every per-line array has one slot for each child element of the receipt.
                         // Each line or group is itself one child, so this count is an upper bound
                         // on z and g. For example, a receipt with 20 header fields and 3 lines
-                        // gets 23 slots, and only slots 0 to 2 are filled.
+                        // gets 23 slots, and only slots 0 to 2 are filled. The GroupLine* arrays
+                        // get groupLineSize slots, enough for every line nested in the groups.
                         salesReceiptList.Amount = new decimal?[node.ChildNodes.Count];
                         salesReceiptList.Desc = new string[node.ChildNodes.Count];
                         salesReceiptList.GroupDesc = new string[node.ChildNodes.Count];
-                        salesReceiptList.GroupLineAmount = new decimal?[node.ChildNodes.Count];
-                        salesReceiptList.GroupLineDesc = new string[node.ChildNodes.Count];
-                        salesReceiptList.GroupLineQuantity = new decimal?[node.ChildNodes.Count];
-                        salesReceiptList.GroupLineTxnLineID = new string[node.ChildNodes.Count];
-                        salesReceiptList.GroupLineUOM = new string[node.ChildNodes.Count];
+                        salesReceiptList.GroupLineAmount = new decimal?[groupLineSize];
+                        salesReceiptList.GroupLineDesc = new string[groupLineSize];
+                        salesReceiptList.GroupLineQuantity = new decimal?[groupLineSize];
+                        salesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
+                        salesReceiptList.GroupLineUOM = new string[groupLineSize];
                         salesReceiptList.GroupTxnLineID = new string[node.ChildNodes.Count];
-                        salesReceiptList.GroupLineItemFullName = new string[node.ChildNodes.Count];
-                        salesReceiptList.GroupLineSalesTaxCodeFullName = new string[node.ChildNodes.Count];
-                        salesReceiptList.GroupLineOverrideUOM = new string[node.ChildNodes.Count];
-                        salesReceiptList.GroupLineRate = new decimal?[node.ChildNodes.Count];
-                        salesReceiptList.GroupLineServiceDate = new string[node.ChildNodes.Count];
-                        salesReceiptList.GroupLineTxnLineID = new string[node.ChildNodes.Count];
+                        salesReceiptList.GroupLineItemFullName = new string[groupLineSize];
+                        salesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        salesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
+                        salesReceiptList.GroupLineRate = new decimal?[groupLineSize];
+                        salesReceiptList.GroupLineServiceDate = new string[groupLineSize];
+                        salesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
                         salesReceiptList.GroupQuantity = new decimal?[node.ChildNodes.Count];
                         salesReceiptList.IsPrintItemsInGroup = new string[node.ChildNodes.Count];
                         salesReceiptList.Other1 = new string[node.ChildNodes.Count];
@@ -547,9 +550,8 @@ namespace Streams
                             }
                             if (result.Name.Equals(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // nm starts again at 0 for each group, so the lines inside a group
-                                // are numbered from slot 0 within that group.
-                                var nm = 0;
+                                // nm carries on from the previous group, so the lines inside a
+                                // group follow those of the earlier groups.
                                 foreach (XmlNode childNode in result.ChildNodes)
                                 {
                                     if (childNode.Name.Equals(BriveVel.QBSalesReceiptList.TxnLineID.ToString()))

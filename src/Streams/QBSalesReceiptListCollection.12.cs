@@ -54,27 +54,30 @@ namespace Streams
                     {
                         int TxnLineCnt = 0;
                         int GroupCnt = 0;
+                        int GroupLineCnt = 0;
+                        int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + BriveVel.QBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         oSalesReceiptList = new SalesReceiptList();
                         // Every per-line array is sized to the receipt's total child count. Each
                         // line and each group is one direct child, so their count can never exceed
                         // this. For example, 18 header elements plus 4 lines gives 22 slots, of
                         // which indexes 0 to 3 are used. Slots for lines that are absent stay
-                        // null.
+                        // null. The GroupLine arrays get groupLineSize slots, enough for every
+                        // line nested in the receipt's groups.
                         oSalesReceiptList.Amount = new Decimal?[node.ChildNodes.Count];
                         oSalesReceiptList.Desc = new string[node.ChildNodes.Count];
                         oSalesReceiptList.GroupDesc = new string[node.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineAmount = new Decimal?[node.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineDesc = new string[node.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineQuantity = new Decimal?[node.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineTxnLineID = new string[node.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineUOM = new string[node.ChildNodes.Count];
+                        oSalesReceiptList.GroupLineAmount = new Decimal?[groupLineSize];
+                        oSalesReceiptList.GroupLineDesc = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineQuantity = new Decimal?[groupLineSize];
+                        oSalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineUOM = new string[groupLineSize];
                         oSalesReceiptList.GroupTxnLineID = new string[node.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineItemFullName = new string[node.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[node.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineOverrideUOM = new string[node.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineRate = new Decimal?[node.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineServiceDate = new string[node.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineTxnLineID = new string[node.ChildNodes.Count];
+                        oSalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineRate = new Decimal?[groupLineSize];
+                        oSalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
                         oSalesReceiptList.GroupQuantity = new Decimal?[node.ChildNodes.Count];
                         oSalesReceiptList.IsPrintItemsInGroup = new string[node.ChildNodes.Count];
                         oSalesReceiptList.Other1 = new string[node.ChildNodes.Count];
@@ -591,9 +594,8 @@ namespace Streams
                             // arrays. Lines inside a group go to the GroupLine arrays instead.
                             if (oSalesReceiptListChild.Name.Equals(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // This counter is reset for every group, so the sub-lines of each
-                                // group are written starting from index 0.
-                                int GroupLineCnt = 0;
+                                // This counter carries on from the previous group, so the
+                                // sub-lines of each group follow those of the earlier groups.
                                 foreach (System.Xml.XmlNode oSalesReceiptLineGroupRet in oSalesReceiptListChild.ChildNodes)
                                 {
                                     if (oSalesReceiptLineGroupRet.Name.Equals(BriveVel.QBSalesReceiptList.TxnLineID.ToString()))

@@ -57,35 +57,37 @@ namespace Streams
                     // receipt already being parsed is always finished first.
                     if (!backgroundWorkerQBItemLoader.CancellationPending)
                     {
-                        // There are two separate counters: one for plain item lines and one for
-                        // item groups. Each is a slot index into its own set of arrays and starts
-                        // at zero for every receipt.
-                        int salesReceiptLine = 0, salesReceiptLineGroup = 0;
+                        // There are three separate counters: one for plain item lines, one for
+                        // item groups and one for the lines nested in groups. Each is a slot
+                        // index into its own set of arrays and starts at zero for every receipt.
+                        int salesReceiptLine = 0, salesReceiptLineGroup = 0, salesReceiptLineRet = 0;
+                        int groupLineSize = Math.Max(getAllReports.ChildNodes.Count, getAllReports.SelectNodes(QBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + QBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         othSalesReceiptList = new SalesReceiptList();
                         // Every per-line array is sized by the number of direct children of the
                         // receipt element. Each line or group is one child, so the count is an
                         // upper bound on how many lines or groups one receipt can hold. For
                         // example, a receipt with 20 children, 3 of them lines, gets 20-slot
                         // arrays with slots 0 to 2 filled and the rest left null. Null in a slot
-                        // means "no value", not zero.
+                        // means "no value", not zero. The GroupLine arrays get groupLineSize
+                        // slots, enough for every line nested in the receipt's groups.
                         othSalesReceiptList.Amount = new decimal?[getAllReports.ChildNodes.Count];
                         othSalesReceiptList.Desc = new string[getAllReports.ChildNodes.Count];
                         othSalesReceiptList.GroupDesc = new string[getAllReports.ChildNodes.Count];
-                        othSalesReceiptList.GroupLineAmount = new decimal?[getAllReports.ChildNodes.Count];
-                        othSalesReceiptList.GroupLineDesc = new string[getAllReports.ChildNodes.Count];
-                        othSalesReceiptList.GroupLineQuantity = new decimal?[getAllReports.ChildNodes.Count];
-                        othSalesReceiptList.GroupLineTxnLineID = new string[getAllReports.ChildNodes.Count];
-                        othSalesReceiptList.GroupLineUOM = new string[getAllReports.ChildNodes.Count];
+                        othSalesReceiptList.GroupLineAmount = new decimal?[groupLineSize];
+                        othSalesReceiptList.GroupLineDesc = new string[groupLineSize];
+                        othSalesReceiptList.GroupLineQuantity = new decimal?[groupLineSize];
+                        othSalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
+                        othSalesReceiptList.GroupLineUOM = new string[groupLineSize];
                         othSalesReceiptList.GroupTxnLineID = new string[getAllReports.ChildNodes.Count];
-                        othSalesReceiptList.GroupLineItemFullName = new string[getAllReports.ChildNodes.Count];
-                        othSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[getAllReports.ChildNodes.Count];
-                        othSalesReceiptList.GroupLineOverrideUOM = new string[getAllReports.ChildNodes.Count];
-                        othSalesReceiptList.GroupLineRate = new decimal?[getAllReports.ChildNodes.Count];
+                        othSalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
+                        othSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        othSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
+                        othSalesReceiptList.GroupLineRate = new decimal?[groupLineSize];
 
-                        // These arrays are sized the same way, from the receipt's child count, so
+                        // These arrays are sized the same way as the others of their kind, so
                         // the same slot index can be used across all of them.
-                        othSalesReceiptList.GroupLineServiceDate = new string[getAllReports.ChildNodes.Count];
-                        othSalesReceiptList.GroupLineTxnLineID = new string[getAllReports.ChildNodes.Count];
+                        othSalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
+                        othSalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
                         othSalesReceiptList.GroupQuantity = new decimal?[getAllReports.ChildNodes.Count];
                         othSalesReceiptList.IsPrintItemsInGroup = new string[getAllReports.ChildNodes.Count];
                         othSalesReceiptList.Other1 = new string[getAllReports.ChildNodes.Count];
@@ -589,9 +591,8 @@ namespace Streams
                             // counter.
                             if (getallNodeInformation.Name.Equals(QBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // This counter numbers the member lines inside the current group
-                                // and restarts at zero for each group element.
-                                int salesReceiptLineRet = 0;
+                                // This counter numbers the member lines of all the groups and
+                                // carries on from the previous group element.
                                 foreach (XmlNode getAllchildInformation in getallNodeInformation.ChildNodes)
                                 {
                                     // A group's own line ID follows the same 36-character

@@ -59,6 +59,8 @@ namespace Streams
                         // relative to that receipt's arrays.
                         int LineCtr = 0;
                         int GroupLineCtr = 0;
+                        int GroupLineCtr1 = 0;
+                        int groupLineSize = Math.Max(myNode.ChildNodes.Count, myNode.SelectNodes(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + BriveVel.QBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         // A fresh record is made for each receipt, so scalar fields that are
                         // absent from a receipt stay at their defaults instead of carrying over
                         // from the previous one.
@@ -67,22 +69,23 @@ namespace Streams
                         // Every per-line array gets one slot for each direct child of the receipt
                         // element. Each line or group line is itself one of those children, so the
                         // line and group counters can never pass the array length. Slots with no
-                        // matching line stay null.
+                        // matching line stay null. The GroupLine arrays get groupLineSize slots,
+                        // enough for every line nested in the receipt's groups.
                         SalesReceiptListInfo.Amount = new decimal?[myNode.ChildNodes.Count];
                         SalesReceiptListInfo.Desc = new string[myNode.ChildNodes.Count];
                         SalesReceiptListInfo.GroupDesc = new string[myNode.ChildNodes.Count];
-                        SalesReceiptListInfo.GroupLineAmount = new decimal?[myNode.ChildNodes.Count];
-                        SalesReceiptListInfo.GroupLineDesc = new string[myNode.ChildNodes.Count];
-                        SalesReceiptListInfo.GroupLineQuantity = new decimal?[myNode.ChildNodes.Count];
-                        SalesReceiptListInfo.GroupLineTxnLineID = new string[myNode.ChildNodes.Count];
-                        SalesReceiptListInfo.GroupLineUOM = new string[myNode.ChildNodes.Count];
+                        SalesReceiptListInfo.GroupLineAmount = new decimal?[groupLineSize];
+                        SalesReceiptListInfo.GroupLineDesc = new string[groupLineSize];
+                        SalesReceiptListInfo.GroupLineQuantity = new decimal?[groupLineSize];
+                        SalesReceiptListInfo.GroupLineTxnLineID = new string[groupLineSize];
+                        SalesReceiptListInfo.GroupLineUOM = new string[groupLineSize];
                         SalesReceiptListInfo.GroupTxnLineID = new string[myNode.ChildNodes.Count];
-                        SalesReceiptListInfo.GroupLineItemFullName = new string[myNode.ChildNodes.Count];
-                        SalesReceiptListInfo.GroupLineSalesTaxCodeFullName = new string[myNode.ChildNodes.Count];
-                        SalesReceiptListInfo.GroupLineOverrideUOM = new string[myNode.ChildNodes.Count];
-                        SalesReceiptListInfo.GroupLineRate = new decimal?[myNode.ChildNodes.Count];
-                        SalesReceiptListInfo.GroupLineServiceDate = new string[myNode.ChildNodes.Count];
-                        SalesReceiptListInfo.GroupLineTxnLineID = new string[myNode.ChildNodes.Count];
+                        SalesReceiptListInfo.GroupLineItemFullName = new string[groupLineSize];
+                        SalesReceiptListInfo.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        SalesReceiptListInfo.GroupLineOverrideUOM = new string[groupLineSize];
+                        SalesReceiptListInfo.GroupLineRate = new decimal?[groupLineSize];
+                        SalesReceiptListInfo.GroupLineServiceDate = new string[groupLineSize];
+                        SalesReceiptListInfo.GroupLineTxnLineID = new string[groupLineSize];
                         SalesReceiptListInfo.GroupQuantity = new decimal?[myNode.ChildNodes.Count];
                         SalesReceiptListInfo.IsPrintItemsInGroup = new string[myNode.ChildNodes.Count];
                         SalesReceiptListInfo.Other1 = new string[myNode.ChildNodes.Count];
@@ -586,14 +589,13 @@ namespace Streams
                                 LineCtr++;
                             }
                             // A group line fills slot GroupLineCtr in the group arrays. Its nested
-                            // item lines are indexed by GroupLineCtr1, which restarts at zero for
-                            // each group.
+                            // item lines are indexed by GroupLineCtr1, which carries on across the
+                            // groups.
                             if (myValue.Name.Equals(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // Because this counter starts at zero for every group, the nested
-                                // item lines of each group write from the first slot of the
-                                // GroupLine arrays.
-                                int GroupLineCtr1 = 0;
+                                // Because this counter carries on from the previous group, the
+                                // nested item lines of each group write after those of the earlier
+                                // groups in the GroupLine arrays.
                                 foreach (XmlNode node in myValue.ChildNodes)
                                 {
                                     if (node.Name.Equals(BriveVel.QBSalesReceiptList.TxnLineID.ToString()))

@@ -62,29 +62,33 @@ namespace Streams
                         // therefore share one index across all the per-line arrays of this record.
                         int linecount = 0;
                         int grplinecount = 0;
+                        int grpLineCount = 0;
+                        int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(QBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + QBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         S = new SalesReceiptList();
 
                         // Every per-line array is sized to the number of direct children of the
                         // receipt element. Each line and each group is itself one of those
                         // children, so linecount and grplinecount can never go past this length.
                         // For example, a receipt with 20 children and 3 lines gets arrays of
-                        // length 20, uses slots 0 to 2, and leaves slots 3 to 19 null.
+                        // length 20, uses slots 0 to 2, and leaves slots 3 to 19 null. The
+                        // GroupLine arrays get groupLineSize slots, enough for every line nested
+                        // in the receipt's groups.
                         S.Amount = new decimal?[node.ChildNodes.Count];
                         S.Desc = new string[node.ChildNodes.Count];
                         S.GroupDesc = new string[node.ChildNodes.Count];
-                        S.GroupLineAmount = new decimal?[node.ChildNodes.Count];
-                        S.GroupLineDesc =  new string[node.ChildNodes.Count];
-                        S.GroupLineQuantity = new decimal?[node.ChildNodes.Count];
-                        S.GroupLineTxnLineID =  new string[node.ChildNodes.Count];
-                        S.GroupLineUOM = new string[node.ChildNodes.Count];
+                        S.GroupLineAmount = new decimal?[groupLineSize];
+                        S.GroupLineDesc =  new string[groupLineSize];
+                        S.GroupLineQuantity = new decimal?[groupLineSize];
+                        S.GroupLineTxnLineID =  new string[groupLineSize];
+                        S.GroupLineUOM = new string[groupLineSize];
                         S.GroupTxnLineID = new string[node.ChildNodes.Count];
                         // v8.0
-                        S.GroupLineItemFullName = new string[node.ChildNodes.Count];
-                        S.GroupLineSalesTaxCodeFullName = new string[node.ChildNodes.Count];
-                        S.GroupLineOverrideUOM = new string[node.ChildNodes.Count];
-                        S.GroupLineRate = new decimal?[node.ChildNodes.Count];
-                        S.GroupLineServiceDate =  new string[node.ChildNodes.Count];
-                        S.GroupLineTxnLineID = new string[node.ChildNodes.Count];
+                        S.GroupLineItemFullName = new string[groupLineSize];
+                        S.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        S.GroupLineOverrideUOM = new string[groupLineSize];
+                        S.GroupLineRate = new decimal?[groupLineSize];
+                        S.GroupLineServiceDate =  new string[groupLineSize];
+                        S.GroupLineTxnLineID = new string[groupLineSize];
 
                         S.GroupQuantity = new decimal?[node.ChildNodes.Count];
                         S.IsPrintItemsInGroup = new string[node.ChildNodes.Count];
@@ -730,9 +734,8 @@ namespace Streams
                             // nested lines go into the GroupLine arrays.
                             if (childNode.Name.Equals(QBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // This counts the lines nested inside this group and starts again
-                                // at zero for every group element.
-                                int grpLineCount = 0;
+                                // This counts the lines nested in the groups of this receipt and
+                                // carries on from the previous group element.
                                 foreach (XmlNode subNode in childNode.ChildNodes)
                                 {
                                     if (subNode.Name.Equals(QBSalesReceiptList.TxnLineID.ToString()))

@@ -56,25 +56,29 @@ namespace Streams
                         // They restart at zero for every receipt.
                         int itxncount = 0;
                         int igroupcount = 0;
+                        int sc = 0;
+                        int groupLineSize = Math.Max(SalesReceptListNodes.ChildNodes.Count, SalesReceptListNodes.SelectNodes(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + BriveVel.QBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         _SalesReceiptList = new SalesReceiptList();
                         // Every per-line and per-group array is sized to the receipt's total child
                         // count. Each line or group is one of those children, so the counters
                         // cannot pass the array length. Slots that are never filled stay null.
+                        // The GroupLine arrays get groupLineSize slots, enough for every line
+                        // nested in the receipt's groups.
                         _SalesReceiptList.Amount = new decimal?[SalesReceptListNodes.ChildNodes.Count];
                         _SalesReceiptList.Desc = new string[SalesReceptListNodes.ChildNodes.Count];
                         _SalesReceiptList.GroupDesc = new string[SalesReceptListNodes.ChildNodes.Count];
-                        _SalesReceiptList.GroupLineAmount = new decimal?[SalesReceptListNodes.ChildNodes.Count];
-                        _SalesReceiptList.GroupLineDesc = new string[SalesReceptListNodes.ChildNodes.Count];
-                        _SalesReceiptList.GroupLineQuantity = new decimal?[SalesReceptListNodes.ChildNodes.Count];
-                        _SalesReceiptList.GroupLineTxnLineID = new string[SalesReceptListNodes.ChildNodes.Count];
-                        _SalesReceiptList.GroupLineUOM = new string[SalesReceptListNodes.ChildNodes.Count];
+                        _SalesReceiptList.GroupLineAmount = new decimal?[groupLineSize];
+                        _SalesReceiptList.GroupLineDesc = new string[groupLineSize];
+                        _SalesReceiptList.GroupLineQuantity = new decimal?[groupLineSize];
+                        _SalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
+                        _SalesReceiptList.GroupLineUOM = new string[groupLineSize];
                         _SalesReceiptList.GroupTxnLineID = new string[SalesReceptListNodes.ChildNodes.Count];
-                        _SalesReceiptList.GroupLineItemFullName = new string[SalesReceptListNodes.ChildNodes.Count];
-                        _SalesReceiptList.GroupLineSalesTaxCodeFullName = new string[SalesReceptListNodes.ChildNodes.Count];
-                        _SalesReceiptList.GroupLineOverrideUOM=new string[SalesReceptListNodes.ChildNodes.Count];
-                        _SalesReceiptList.GroupLineRate = new decimal?[SalesReceptListNodes.ChildNodes.Count];
-                        _SalesReceiptList.GroupLineServiceDate = new string[SalesReceptListNodes.ChildNodes.Count];
-                        _SalesReceiptList.GroupLineTxnLineID = new string[SalesReceptListNodes.ChildNodes.Count];
+                        _SalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
+                        _SalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        _SalesReceiptList.GroupLineOverrideUOM=new string[groupLineSize];
+                        _SalesReceiptList.GroupLineRate = new decimal?[groupLineSize];
+                        _SalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
+                        _SalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
                         _SalesReceiptList.GroupQuantity = new decimal?[SalesReceptListNodes.ChildNodes.Count];
                         _SalesReceiptList.IsPrintItemsInGroup = new string[SalesReceptListNodes.ChildNodes.Count];
                         _SalesReceiptList.Other1 = new string[SalesReceptListNodes.ChildNodes.Count];
@@ -593,9 +597,8 @@ namespace Streams
                             // arrays, indexed by sc.
                             if (SalesReceptListsNodes.Name.Equals(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // sc restarts at zero for every group element, so nested lines are
-                                // numbered from the first slot in each group.
-                                int sc = 0;
+                                // sc carries on from the previous group element, so nested lines
+                                // are numbered across all the groups of the receipt.
                                 foreach (XmlNode ans in SalesReceptListsNodes.ChildNodes)
                                 {
                                     if (ans.Name.Equals(BriveVel.QBSalesReceiptList.TxnLineID.ToString()))

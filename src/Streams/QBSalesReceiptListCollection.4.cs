@@ -71,27 +71,30 @@ namespace Streams
                         // filling at index 0.
                         int iOLineCnt = 0;
                         int iSGLineCnt = 0;
+                        int iGORCnt = 0;
+                        int groupLineSize = Math.Max(oNode.ChildNodes.Count, oNode.SelectNodes(QBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + QBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         item = new SalesReceiptList();
                         // Every per-line array gets one slot for each direct child of the receipt.
                         // Each plain line and each group is one such child, so the line counters
                         // can never pass this length. For example, a receipt with 12 children, 3
                         // of them lines, gets 12 slots with only indexes 0 to 2 filled. Slots that
-                        // no line fills stay null.
+                        // no line fills stay null. The GroupLine arrays get groupLineSize slots,
+                        // enough for every line nested in the receipt's groups.
                         item.Amount = new decimal?[oNode.ChildNodes.Count];
                         item.Desc = new string[oNode.ChildNodes.Count];
                         item.GroupDesc = new string[oNode.ChildNodes.Count];
-                        item.GroupLineAmount = new decimal?[oNode.ChildNodes.Count];
-                        item.GroupLineDesc = new string[oNode.ChildNodes.Count];
-                        item.GroupLineQuantity = new decimal?[oNode.ChildNodes.Count];
-                        item.GroupLineTxnLineID = new string[oNode.ChildNodes.Count];
-                        item.GroupLineUOM = new string[oNode.ChildNodes.Count];
+                        item.GroupLineAmount = new decimal?[groupLineSize];
+                        item.GroupLineDesc = new string[groupLineSize];
+                        item.GroupLineQuantity = new decimal?[groupLineSize];
+                        item.GroupLineTxnLineID = new string[groupLineSize];
+                        item.GroupLineUOM = new string[groupLineSize];
                         item.GroupTxnLineID = new string[oNode.ChildNodes.Count];
-                        item.GroupLineItemFullName = new string[oNode.ChildNodes.Count];
-                        item.GroupLineSalesTaxCodeFullName = new string[oNode.ChildNodes.Count];
-                        item.GroupLineOverrideUOM = new string[oNode.ChildNodes.Count];
-                        item.GroupLineRate = new decimal?[oNode.ChildNodes.Count];
-                        item.GroupLineServiceDate = new string[oNode.ChildNodes.Count];
-                        item.GroupLineTxnLineID = new string[oNode.ChildNodes.Count];
+                        item.GroupLineItemFullName = new string[groupLineSize];
+                        item.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        item.GroupLineOverrideUOM = new string[groupLineSize];
+                        item.GroupLineRate = new decimal?[groupLineSize];
+                        item.GroupLineServiceDate = new string[groupLineSize];
+                        item.GroupLineTxnLineID = new string[groupLineSize];
                         item.GroupQuantity = new decimal?[oNode.ChildNodes.Count];
                         item.IsPrintItemsInGroup = new string[oNode.ChildNodes.Count];
                         item.Other1 = new string[oNode.ChildNodes.Count];
@@ -604,9 +607,8 @@ namespace Streams
                             // arrays.
                             if (childNode.Name.Equals(QBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // iGORCnt starts again at 0 for every group. The indexes of lines
-                                // inside a group therefore count from the start of that group.
-                                int iGORCnt = 0;
+                                // iGORCnt carries on from the previous group. The indexes of lines
+                                // inside a group therefore follow those of the earlier groups.
 
                                 foreach (XmlNode childNode1 in childNode.ChildNodes)
                                 {

@@ -53,28 +53,32 @@ namespace Streams
                         // first line or first group.
                         int lnIndex = 0;
                         int GroupLnIndex = 0;
+                        int GroupLineIndex = 0;
+                        int groupLineSize = Math.Max(ReceiptNodes.ChildNodes.Count, ReceiptNodes.SelectNodes(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + BriveVel.QBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         SalesReceiptListCollection = new SalesReceiptList();
                         // Each per-line array gets one slot for every direct child of the receipt
                         // element, whether it is a header field, a line or a group. Each line or
                         // group element is itself one of those children, so the count is always at
                         // least the number of lines or groups. For example, 12 header children
                         // plus 3 lines gives 15 slots, of which 3 are filled. Unused slots stay
-                        // null, so readers of these arrays must expect trailing nulls.
+                        // null, so readers of these arrays must expect trailing nulls. The
+                        // GroupLine arrays get groupLineSize slots, enough for every line nested
+                        // in the receipt's groups.
                         SalesReceiptListCollection.Amount = new decimal?[ReceiptNodes.ChildNodes.Count];
                         SalesReceiptListCollection.Desc = new string[ReceiptNodes.ChildNodes.Count];
                         SalesReceiptListCollection.GroupDesc = new string[ReceiptNodes.ChildNodes.Count];
-                        SalesReceiptListCollection.GroupLineAmount = new decimal?[ReceiptNodes.ChildNodes.Count];
-                        SalesReceiptListCollection.GroupLineDesc = new string[ReceiptNodes.ChildNodes.Count];
-                        SalesReceiptListCollection.GroupLineQuantity = new decimal?[ReceiptNodes.ChildNodes.Count];
-                        SalesReceiptListCollection.GroupLineTxnLineID = new string[ReceiptNodes.ChildNodes.Count];
-                        SalesReceiptListCollection.GroupLineUOM = new string[ReceiptNodes.ChildNodes.Count];
+                        SalesReceiptListCollection.GroupLineAmount = new decimal?[groupLineSize];
+                        SalesReceiptListCollection.GroupLineDesc = new string[groupLineSize];
+                        SalesReceiptListCollection.GroupLineQuantity = new decimal?[groupLineSize];
+                        SalesReceiptListCollection.GroupLineTxnLineID = new string[groupLineSize];
+                        SalesReceiptListCollection.GroupLineUOM = new string[groupLineSize];
                         SalesReceiptListCollection.GroupTxnLineID = new string[ReceiptNodes.ChildNodes.Count];
-                        SalesReceiptListCollection.GroupLineItemFullName = new string[ReceiptNodes.ChildNodes.Count];
-                        SalesReceiptListCollection.GroupLineSalesTaxCodeFullName = new string[ReceiptNodes.ChildNodes.Count];
-                        SalesReceiptListCollection.GroupLineOverrideUOM = new string[ReceiptNodes.ChildNodes.Count];
-                        SalesReceiptListCollection.GroupLineRate = new decimal?[ReceiptNodes.ChildNodes.Count];
-                        SalesReceiptListCollection.GroupLineServiceDate = new string[ReceiptNodes.ChildNodes.Count];
-                        SalesReceiptListCollection.GroupLineTxnLineID = new string[ReceiptNodes.ChildNodes.Count];
+                        SalesReceiptListCollection.GroupLineItemFullName = new string[groupLineSize];
+                        SalesReceiptListCollection.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        SalesReceiptListCollection.GroupLineOverrideUOM = new string[groupLineSize];
+                        SalesReceiptListCollection.GroupLineRate = new decimal?[groupLineSize];
+                        SalesReceiptListCollection.GroupLineServiceDate = new string[groupLineSize];
+                        SalesReceiptListCollection.GroupLineTxnLineID = new string[groupLineSize];
                         SalesReceiptListCollection.GroupQuantity = new decimal?[ReceiptNodes.ChildNodes.Count];
                         SalesReceiptListCollection.IsPrintItemsInGroup = new string[ReceiptNodes.ChildNodes.Count];
                         SalesReceiptListCollection.Other1 = new string[ReceiptNodes.ChildNodes.Count];
@@ -592,10 +596,9 @@ namespace Streams
                             // indexed by GroupLineIndex.
                             if (ChildNode.Name.Equals(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // GroupLineIndex restarts at zero for every group element. Each
-                                // group's nested lines are therefore written starting from slot 0
-                                // of the GroupLine arrays.
-                                int GroupLineIndex = 0;
+                                // GroupLineIndex carries on from the previous group element. Each
+                                // group's nested lines are therefore written after those of the
+                                // earlier groups in the GroupLine arrays.
                                 foreach (XmlNode childNode in ChildNode.ChildNodes)
                                 {
                                     if (childNode.Name.Equals(BriveVel.QBSalesReceiptList.TxnLineID.ToString()))

@@ -52,28 +52,31 @@ namespace Streams
                         // receipt.
                         int Counter = 0;
                         int GroupCounter = 0;
+                        int LineCounter = 0;
+                        int groupLineSize = Math.Max(QBItemNode.ChildNodes.Count, QBItemNode.SelectNodes(Convert.ToString(QBSalesReceiptList.SalesReceiptLineGroupRet) + "/" + Convert.ToString(QBSalesReceiptList.SalesReceiptLineRet)).Count);
                         objSalesReceiptList = new SalesReceiptList();
                         // Every per-line array is sized to the receipt's direct child count. Each
                         // line or group is itself one direct child, so the number of lines or
                         // groups can never exceed this length. Three lines plus twenty header
                         // fields give 23 slots, of which only slots 0 to 2 are filled and the rest
-                        // stay null.
+                        // stay null. The GroupLine arrays get groupLineSize slots, enough for
+                        // every line nested in the receipt's groups.
                         objSalesReceiptList.Amount = new Nullable<decimal>[QBItemNode.ChildNodes.Count];
                         objSalesReceiptList.Desc = new string[QBItemNode.ChildNodes.Count];
                         objSalesReceiptList.GroupDesc = new string[QBItemNode.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineAmount = new Nullable<decimal>[QBItemNode.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineDesc = new string[QBItemNode.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineQuantity = new Nullable<decimal>[QBItemNode.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineTxnLineID = new string[QBItemNode.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineUOM = new string[QBItemNode.ChildNodes.Count];
+                        objSalesReceiptList.GroupLineAmount = new Nullable<decimal>[groupLineSize];
+                        objSalesReceiptList.GroupLineDesc = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineQuantity = new Nullable<decimal>[groupLineSize];
+                        objSalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineUOM = new string[groupLineSize];
                         objSalesReceiptList.GroupTxnLineID = new string[QBItemNode.ChildNodes.Count];
 
-                        objSalesReceiptList.GroupLineItemFullName = new string[QBItemNode.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[QBItemNode.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineOverrideUOM = new string[QBItemNode.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineRate = new Nullable<decimal>[QBItemNode.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineServiceDate = new string[QBItemNode.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineTxnLineID = new string[QBItemNode.ChildNodes.Count];
+                        objSalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineRate = new Nullable<decimal>[groupLineSize];
+                        objSalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
 
                         objSalesReceiptList.GroupQuantity = new Nullable<decimal>[QBItemNode.ChildNodes.Count];
                         objSalesReceiptList.IsPrintItemsInGroup = new string[QBItemNode.ChildNodes.Count];
@@ -523,10 +526,9 @@ namespace Streams
                             // nested lines fill the GroupLine arrays.
                             if (ChildNode.Name.Equals(Convert.ToString(QBSalesReceiptList.SalesReceiptLineGroupRet)))
                             {
-                                // LineCounter restarts at zero for each group, so the lines of
-                                // every group are written from index 0 of the shared GroupLine
-                                // arrays.
-                                int LineCounter = 0;
+                                // LineCounter carries on from the previous group, so the lines of
+                                // every group follow those of the earlier groups in the shared
+                                // GroupLine arrays.
                                 foreach (XmlNode TempNode in ChildNode.ChildNodes)
                                 {
                                     if (TempNode.Name.Equals(Convert.ToString(QBSalesReceiptList.TxnLineID)))

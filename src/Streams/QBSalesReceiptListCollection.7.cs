@@ -56,30 +56,34 @@ namespace Streams
                     if (!worker.CancellationPending)
                     {
 
-                        // i counts line groups and j counts plain lines within this receipt. Both
-                        // start at zero for each receipt, because every receipt gets fresh arrays.
-                        int i = 0, j = 0;
+                        // i counts line groups, j counts plain lines and k counts the lines
+                        // nested in groups within this receipt. All start at zero for each
+                        // receipt, because every receipt gets fresh arrays.
+                        int i = 0, j = 0, k = 0;
+                        int groupLineSize = Math.Max(nodeListSalesReceiptItem.ChildNodes.Count, nodeListSalesReceiptItem.SelectNodes(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + BriveVel.QBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         objSalesReceiptList = new SalesReceiptList();
                         // Each per-line array is sized by the receipt's direct child count. Lines
                         // and groups are direct children, so their count can never exceed this
                         // size. For example, a receipt with 20 child elements, 3 of them lines,
-                        // gets arrays of length 20, and only slots 0 to 2 are filled.
+                        // gets arrays of length 20, and only slots 0 to 2 are filled. The
+                        // GroupLine* arrays get groupLineSize slots, enough for every line
+                        // nested in the receipt's groups.
                         objSalesReceiptList.Amount = new decimal?[nodeListSalesReceiptItem.ChildNodes.Count];
                         objSalesReceiptList.Desc = new string[nodeListSalesReceiptItem.ChildNodes.Count];
                         objSalesReceiptList.GroupDesc = new string[nodeListSalesReceiptItem.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineAmount = new decimal?[nodeListSalesReceiptItem.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineDesc = new string[nodeListSalesReceiptItem.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineQuantity = new decimal?[nodeListSalesReceiptItem.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineTxnLineID = new string[nodeListSalesReceiptItem.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineUOM = new string[nodeListSalesReceiptItem.ChildNodes.Count];
+                        objSalesReceiptList.GroupLineAmount = new decimal?[groupLineSize];
+                        objSalesReceiptList.GroupLineDesc = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineQuantity = new decimal?[groupLineSize];
+                        objSalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineUOM = new string[groupLineSize];
                         objSalesReceiptList.GroupTxnLineID = new string[nodeListSalesReceiptItem.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineItemFullName = new string[nodeListSalesReceiptItem.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[nodeListSalesReceiptItem.ChildNodes.Count];
+                        objSalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
 
-                        objSalesReceiptList.GroupLineOverrideUOM = new string[nodeListSalesReceiptItem.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineRate = new decimal?[nodeListSalesReceiptItem.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineServiceDate = new string[nodeListSalesReceiptItem.ChildNodes.Count];
-                        objSalesReceiptList.GroupLineTxnLineID = new string[nodeListSalesReceiptItem.ChildNodes.Count];
+                        objSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineRate = new decimal?[groupLineSize];
+                        objSalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
                         objSalesReceiptList.GroupQuantity = new decimal?[nodeListSalesReceiptItem.ChildNodes.Count];
                         objSalesReceiptList.IsPrintItemsInGroup = new string[nodeListSalesReceiptItem.ChildNodes.Count];
                         objSalesReceiptList.Other1 = new string[nodeListSalesReceiptItem.ChildNodes.Count];
@@ -620,10 +624,9 @@ namespace Streams
                             //Sales Receipt Line Group Ret
                             if (nodeSalesReceipt.Name.Equals(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // k restarts at zero for every group, so the group-line arrays are
-                                // indexed by position inside the current group rather than across
-                                // the whole receipt.
-                                int k = 0;
+                                // k carries on from the previous group, so the group-line arrays
+                                // are indexed by position across the whole receipt rather than
+                                // inside the current group.
                                 foreach (XmlNode salesReceiptLineGroupRet in nodeSalesReceipt.ChildNodes)
                                 {
                                     if (salesReceiptLineGroupRet.Name.Equals(BriveVel.QBSalesReceiptList.TxnLineID.ToString()))

@@ -64,27 +64,31 @@ namespace Streams
                         // receipt's arrays are indexed from 0.
                         int i = 0;
                         int k = 0;
+                        int j = 0;
+                        int groupLineSize = Math.Max(QBSalesReceiptListNodes.ChildNodes.Count, QBSalesReceiptListNodes.SelectNodes(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + BriveVel.QBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         SalesReceiptList = new SalesReceiptList();
                         // Every per-line and per-group array is sized to the receipt's number of
                         // direct children. Each line or group element is one of those children, so
                         // their count can never exceed the array length. For example, a receipt
                         // with 14 child elements gets arrays of length 14, even if only 3 of those
-                        // children are lines. Slots that no line fills stay null.
+                        // children are lines. Slots that no line fills stay null. The GroupLine
+                        // arrays get groupLineSize slots, enough for every line nested in the
+                        // receipt's groups.
                         SalesReceiptList.Amount = new decimal?[QBSalesReceiptListNodes.ChildNodes.Count];
                         SalesReceiptList.Desc = new string[QBSalesReceiptListNodes.ChildNodes.Count];
                         SalesReceiptList.GroupDesc = new string[QBSalesReceiptListNodes.ChildNodes.Count];
-                        SalesReceiptList.GroupLineAmount = new decimal?[QBSalesReceiptListNodes.ChildNodes.Count];
-                        SalesReceiptList.GroupLineDesc = new string[QBSalesReceiptListNodes.ChildNodes.Count];
-                        SalesReceiptList.GroupLineQuantity = new decimal?[QBSalesReceiptListNodes.ChildNodes.Count];
-                        SalesReceiptList.GroupLineTxnLineID = new string[QBSalesReceiptListNodes.ChildNodes.Count];
-                        SalesReceiptList.GroupLineUOM = new string[QBSalesReceiptListNodes.ChildNodes.Count];
+                        SalesReceiptList.GroupLineAmount = new decimal?[groupLineSize];
+                        SalesReceiptList.GroupLineDesc = new string[groupLineSize];
+                        SalesReceiptList.GroupLineQuantity = new decimal?[groupLineSize];
+                        SalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
+                        SalesReceiptList.GroupLineUOM = new string[groupLineSize];
                         SalesReceiptList.GroupTxnLineID = new string[QBSalesReceiptListNodes.ChildNodes.Count];
-                        SalesReceiptList.GroupLineItemFullName = new string[QBSalesReceiptListNodes.ChildNodes.Count];
-                        SalesReceiptList.GroupLineSalesTaxCodeFullName = new string[QBSalesReceiptListNodes.ChildNodes.Count];
-                        SalesReceiptList.GroupLineOverrideUOM = new string[QBSalesReceiptListNodes.ChildNodes.Count];
-                        SalesReceiptList.GroupLineRate = new decimal?[QBSalesReceiptListNodes.ChildNodes.Count];                        
-                        SalesReceiptList.GroupLineServiceDate = new string[QBSalesReceiptListNodes.ChildNodes.Count];
-                        SalesReceiptList.GroupLineTxnLineID = new string[QBSalesReceiptListNodes.ChildNodes.Count];
+                        SalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
+                        SalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        SalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
+                        SalesReceiptList.GroupLineRate = new decimal?[groupLineSize];                        
+                        SalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
+                        SalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
                         SalesReceiptList.GroupQuantity = new decimal?[QBSalesReceiptListNodes.ChildNodes.Count];
                         SalesReceiptList.IsPrintItemsInGroup = new string[QBSalesReceiptListNodes.ChildNodes.Count];
                         SalesReceiptList.Other1 = new string[QBSalesReceiptListNodes.ChildNodes.Count];
@@ -572,10 +576,9 @@ namespace Streams
                             // to separate GroupLine arrays.
                             if (QBSalesReceiptListNode.Name.Equals(BriveVel.QBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // j numbers the lines inside the current group. It starts again at
-                                // 0 for each group, so the GroupLine arrays give the line's
-                                // position within its group, not across the receipt.
-                                int j = 0;
+                                // j numbers the lines inside the groups. It carries on from the
+                                // previous group, so the GroupLine arrays give the line's
+                                // position across the receipt, not within its group.
                                 foreach (XmlNode SalesReceiptLineGroupRetNode in QBSalesReceiptListNode.ChildNodes)
                                 {
                                     if (SalesReceiptLineGroupRetNode.Name.Equals(BriveVel.QBSalesReceiptList.TxnLineID.ToString()))

@@ -56,6 +56,8 @@ namespace Streams
                         // so index 0 is always the first line of the current receipt.
                         int linecounter = 0; ;
                         int grouplinecounter = 0;
+                        int grouplineitemcounter = 0;
+                        int groupLineSize = Math.Max(SalesReceiptNode.ChildNodes.Count, SalesReceiptNode.SelectNodes(QBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + QBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         salesReceiptList = new SalesReceiptList();
                         // Every per-line array is sized by the number of direct child elements of
                         // the receipt, not by the number of lines. Each line or group element is
@@ -64,23 +66,24 @@ namespace Streams
                         // 20 header fields and 3 SalesReceiptLineRet children gets arrays of
                         // length 23, and only slots 0 to 2 are filled. The remaining slots stay
                         // null, so readers must stop at the first unused index or skip null
-                        // entries.
+                        // entries. The GroupLine* arrays get groupLineSize slots, enough for every
+                        // line nested in the receipt's groups.
                         salesReceiptList.Amount = new decimal?[SalesReceiptNode.ChildNodes.Count];
                         salesReceiptList.Desc = new string[SalesReceiptNode.ChildNodes.Count];
                         salesReceiptList.GroupDesc = new string[SalesReceiptNode.ChildNodes.Count];
-                        salesReceiptList.GroupLineAmount = new decimal?[SalesReceiptNode.ChildNodes.Count];
-                        salesReceiptList.GroupLineDesc = new string[SalesReceiptNode.ChildNodes.Count];
-                        salesReceiptList.GroupLineQuantity = new decimal?[SalesReceiptNode.ChildNodes.Count];
-                        salesReceiptList.GroupLineTxnLineID = new string[SalesReceiptNode.ChildNodes.Count];
-                        salesReceiptList.GroupLineUOM = new string[SalesReceiptNode.ChildNodes.Count];
+                        salesReceiptList.GroupLineAmount = new decimal?[groupLineSize];
+                        salesReceiptList.GroupLineDesc = new string[groupLineSize];
+                        salesReceiptList.GroupLineQuantity = new decimal?[groupLineSize];
+                        salesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
+                        salesReceiptList.GroupLineUOM = new string[groupLineSize];
                         salesReceiptList.GroupTxnLineID = new string[SalesReceiptNode.ChildNodes.Count];
-                        salesReceiptList.GroupLineItemFullName = new string[SalesReceiptNode.ChildNodes.Count];
-                        salesReceiptList.GroupLineSalesTaxCodeFullName = new string[SalesReceiptNode.ChildNodes.Count];
+                        salesReceiptList.GroupLineItemFullName = new string[groupLineSize];
+                        salesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
 
-                        salesReceiptList.GroupLineOverrideUOM = new string[SalesReceiptNode.ChildNodes.Count];
-                        salesReceiptList.GroupLineRate = new decimal?[SalesReceiptNode.ChildNodes.Count];
-                        salesReceiptList.GroupLineServiceDate = new string[SalesReceiptNode.ChildNodes.Count];
-                        salesReceiptList.GroupLineTxnLineID = new string[SalesReceiptNode.ChildNodes.Count];
+                        salesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
+                        salesReceiptList.GroupLineRate = new decimal?[groupLineSize];
+                        salesReceiptList.GroupLineServiceDate = new string[groupLineSize];
+                        salesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
                         salesReceiptList.GroupQuantity = new decimal?[SalesReceiptNode.ChildNodes.Count];
                         salesReceiptList.IsPrintItemsInGroup = new string[SalesReceiptNode.ChildNodes.Count];
                         salesReceiptList.Other1 = new string[SalesReceiptNode.ChildNodes.Count];
@@ -572,11 +575,9 @@ namespace Streams
 
                             if (childNodes.Name.Equals(QBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // Counts the item lines nested inside the current group. It
-                                // restarts at zero for every group element, so the GroupLine*
-                                // arrays index lines within a group rather than across the whole
-                                // receipt.
-                                int grouplineitemcounter = 0;
+                                // Counts the item lines nested inside the groups. It carries on
+                                // from the previous group element, so the GroupLine* arrays index
+                                // lines across the whole receipt rather than within a group.
 
 
                                 foreach (XmlNode SalesReceiptLineGroupRet_childNodes in childNodes.ChildNodes)

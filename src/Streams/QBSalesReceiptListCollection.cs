@@ -60,28 +60,31 @@ namespace Streams
                         // first line or group.
                         int count = 0;
                         int groupCount = 0;
+                        int count1 = 0;
+                        int groupLineSize = Math.Max(myNode.ChildNodes.Count, myNode.SelectNodes(EnumQBSalesReceiptList.SalesReceiptLineGroupRet.ToString() + "/" + EnumQBSalesReceiptList.SalesReceiptLineRet.ToString()).Count);
                         oSalesReceiptList = new SalesReceiptList();
 
                         // Every per-line array is sized to the receipt's direct child count. Each
                         // line or group is itself a direct child, so the count cannot exceed the
                         // array length. For example, a receipt with 14 children, 3 of them lines,
                         // gets arrays of length 14 with entries 0..2 filled and the rest left
-                        // null.
+                        // null. The GroupLine* arrays get groupLineSize slots instead, enough for
+                        // every line nested in the receipt's groups.
                         oSalesReceiptList.Amount = new decimal?[myNode.ChildNodes.Count];
                         oSalesReceiptList.Desc = new string[myNode.ChildNodes.Count];
                         oSalesReceiptList.GroupDesc = new string[myNode.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineAmount = new decimal?[myNode.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineDesc = new string[myNode.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineQuantity = new decimal?[myNode.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineTxnLineID = new string[myNode.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineUOM = new string[myNode.ChildNodes.Count];
+                        oSalesReceiptList.GroupLineAmount = new decimal?[groupLineSize];
+                        oSalesReceiptList.GroupLineDesc = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineQuantity = new decimal?[groupLineSize];
+                        oSalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineUOM = new string[groupLineSize];
                         oSalesReceiptList.GroupTxnLineID = new string[myNode.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineItemFullName = new string[myNode.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[myNode.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineOverrideUOM = new string[myNode.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineRate = new decimal?[myNode.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineServiceDate = new string[myNode.ChildNodes.Count];
-                        oSalesReceiptList.GroupLineTxnLineID = new string[myNode.ChildNodes.Count];
+                        oSalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineRate = new decimal?[groupLineSize];
+                        oSalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineTxnLineID = new string[groupLineSize];
                         oSalesReceiptList.GroupQuantity = new decimal?[myNode.ChildNodes.Count];
                         oSalesReceiptList.IsPrintItemsInGroup = new string[myNode.ChildNodes.Count];
                         oSalesReceiptList.Other1 = new string[myNode.ChildNodes.Count];
@@ -586,11 +589,9 @@ namespace Streams
                             // unrelated.
                             if (myNodes.Name.Equals(EnumQBSalesReceiptList.SalesReceiptLineGroupRet.ToString()))
                             {
-                                // count1 indexes the lines nested inside this group and restarts
-                                // at zero for every group. The GroupLine* arrays therefore hold
-                                // only positions within a group, and a later group writes over an
-                                // earlier group's entries at the same positions.
-                                int count1 = 0;
+                                // count1 indexes the lines nested in the groups and carries on
+                                // from the previous group, so a later group's lines follow an
+                                // earlier group's entries in the GroupLine* arrays.
                                 foreach (XmlNode myNodeCol in myNodes.ChildNodes)
                                 {
                                     if (myNodeCol.Name.Equals(EnumQBSalesReceiptList.TxnLineID.ToString()))
