@@ -51,22 +51,26 @@ namespace Streams
                     {
                         int I = 0;
                         int J=0;
+                        int K = 0;
+                        int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
                         ObjQBCreditMemoListCollection = new CreditMemoList();
                         // Every per-line array is sized to the number of child elements of this
                         // memo. Each line or group is itself one of those children, so there is
-                        // always at least one slot for every line; unused slots stay null.
+                        // always at least one slot for every line; unused slots stay null. The
+                        // GroupLine arrays get groupLineSize slots, enough for every line nested
+                        // in the memo's groups.
                         ObjQBCreditMemoListCollection.Amount = new decimal?[node.ChildNodes.Count];
                         ObjQBCreditMemoListCollection.Desc = new string[node.ChildNodes.Count];
                         ObjQBCreditMemoListCollection.GroupItemRefFullName = new string[node.ChildNodes.Count];
-                        ObjQBCreditMemoListCollection.GroupLineRate = new decimal?[node.ChildNodes.Count];
-                        ObjQBCreditMemoListCollection.GroupLineSalesTaxCodeRefFullName = new string[node.ChildNodes.Count];
-                        ObjQBCreditMemoListCollection.GroupLineServiceDate = new string[node.ChildNodes.Count];
-                        ObjQBCreditMemoListCollection.GroupLineAmount = new decimal?[node.ChildNodes.Count];
-                        ObjQBCreditMemoListCollection.GroupLineDesc = new string[node.ChildNodes.Count];
-                        ObjQBCreditMemoListCollection.GroupLineItemRefFullName = new string[node.ChildNodes.Count];
-                        ObjQBCreditMemoListCollection.GroupLineQuantity = new decimal?[node.ChildNodes.Count];
-                        ObjQBCreditMemoListCollection.GroupLineTxnLineID = new string[node.ChildNodes.Count];
-                        ObjQBCreditMemoListCollection.GroupLineUOM = new string[node.ChildNodes.Count];
+                        ObjQBCreditMemoListCollection.GroupLineRate = new decimal?[groupLineSize];
+                        ObjQBCreditMemoListCollection.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                        ObjQBCreditMemoListCollection.GroupLineServiceDate = new string[groupLineSize];
+                        ObjQBCreditMemoListCollection.GroupLineAmount = new decimal?[groupLineSize];
+                        ObjQBCreditMemoListCollection.GroupLineDesc = new string[groupLineSize];
+                        ObjQBCreditMemoListCollection.GroupLineItemRefFullName = new string[groupLineSize];
+                        ObjQBCreditMemoListCollection.GroupLineQuantity = new decimal?[groupLineSize];
+                        ObjQBCreditMemoListCollection.GroupLineTxnLineID = new string[groupLineSize];
+                        ObjQBCreditMemoListCollection.GroupLineUOM = new string[groupLineSize];
                         ObjQBCreditMemoListCollection.GroupTxnLineID = new string[node.ChildNodes.Count];
                         ObjQBCreditMemoListCollection.ItemRefFullName = new string[node.ChildNodes.Count];
                         ObjQBCreditMemoListCollection.Rate = new decimal?[node.ChildNodes.Count];
@@ -472,14 +476,12 @@ namespace Streams
                                 I++;
                             }
                             // A group line writes its own header into slot J, and its nested lines
-                            // into the GroupLine arrays at slot K. K starts at zero for every
-                            // group, so nested lines are indexed from the start of their own
-                            // group.
+                            // into the GroupLine arrays at slot K. K carries on from the previous
+                            // group, so nested lines follow those of the earlier groups.
                             if (childNode.Name.Equals(QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                // K is local to one group, while J counts groups across the whole
-                                // memo.
-                                int K = 0;
+                                // K runs across the groups, like J, which counts groups across the
+                                // whole memo.
                                 foreach (XmlNode LineRetNode in childNode.ChildNodes)
                                 {
                                     if (LineRetNode.Name.Equals(QBCreditMemoList.TxnLineID.ToString()))

@@ -56,12 +56,15 @@ namespace Streams
 
                     int lineIndex = 0;
                     int groupIndex = 0;
+                    int groupLineIndex = 0;
                     // Every line and group element is a direct child of the credit memo node. That
                     // means the number of lines or groups can never exceed the child count, so
                     // sizing each per-line array to it keeps lineIndex and groupIndex in range.
                     // For example, a memo with 12 children (header fields plus 3 lines) gets
-                    // arrays of length 12, and only slots 0 to 2 are filled.
+                    // arrays of length 12, and only slots 0 to 2 are filled. The GroupLine arrays
+                    // get groupLineSize slots, enough for every line nested in the memo's groups.
                     int childCount = creditMemoNode.ChildNodes.Count;
+                    int groupLineSize = Math.Max(childCount, creditMemoNode.SelectNodes(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + BriveVel.QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
 
                     // Per-line values are held in parallel arrays that share one index. Slot i of
                     // TxnLineID, ItemRefFullName, Quantity, Rate, Amount and the others all
@@ -70,15 +73,15 @@ namespace Streams
                     creditMemo.Amount = new decimal?[childCount];
                     creditMemo.Desc = new string[childCount];
                     creditMemo.GroupItemRefFullName = new string[childCount];
-                    creditMemo.GroupLineRate = new decimal?[childCount];
-                    creditMemo.GroupLineSalesTaxCodeRefFullName = new string[childCount];
-                    creditMemo.GroupLineServiceDate = new string[childCount];
-                    creditMemo.GroupLineAmount = new decimal?[childCount];
-                    creditMemo.GroupLineDesc = new string[childCount];
-                    creditMemo.GroupLineItemRefFullName = new string[childCount];
-                    creditMemo.GroupLineQuantity = new decimal?[childCount];
-                    creditMemo.GroupLineTxnLineID = new string[childCount];
-                    creditMemo.GroupLineUOM = new string[childCount];
+                    creditMemo.GroupLineRate = new decimal?[groupLineSize];
+                    creditMemo.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                    creditMemo.GroupLineServiceDate = new string[groupLineSize];
+                    creditMemo.GroupLineAmount = new decimal?[groupLineSize];
+                    creditMemo.GroupLineDesc = new string[groupLineSize];
+                    creditMemo.GroupLineItemRefFullName = new string[groupLineSize];
+                    creditMemo.GroupLineQuantity = new decimal?[groupLineSize];
+                    creditMemo.GroupLineTxnLineID = new string[groupLineSize];
+                    creditMemo.GroupLineUOM = new string[groupLineSize];
                     creditMemo.GroupTxnLineID = new string[childCount];
                     creditMemo.ItemRefFullName = new string[childCount];
                     creditMemo.Rate = new decimal?[childCount];
@@ -509,9 +512,8 @@ namespace Streams
 
                         if (node.Name.Equals(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                         {
-                            // groupLineIndex starts at zero for every CreditMemoLineGroupRet. It
-                            // counts only the lines nested inside this group.
-                            int groupLineIndex = 0;
+                            // groupLineIndex carries on from the previous CreditMemoLineGroupRet.
+                            // It counts only the lines nested inside groups.
                             foreach (XmlNode groupNode in node.ChildNodes)
                             {
                                 if (groupNode.Name.Equals(BriveVel.QBCreditMemoList.TxnLineID.ToString()))

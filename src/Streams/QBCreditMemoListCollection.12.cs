@@ -59,6 +59,8 @@ namespace Streams
                     {
                         int creditMemoLineCount = 0;
                         int creditMemoGroupCount = 0;
+                        int creditMemoGroupLineCount = 0;
+                        int groupLineSize = Math.Max(CreditMemoNode.ChildNodes.Count, CreditMemoNode.SelectNodes(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + BriveVel.QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
                         creditMemoList = new CreditMemoList();
                         // Every per-line array is sized to the memo's child-node count. This is an
                         // upper bound on the number of line and group elements, because each line
@@ -66,18 +68,18 @@ namespace Streams
                         // slots even if only 4 are lines. Slots that are not filled stay null.
                         creditMemoList.Amount = new decimal?[CreditMemoNode.ChildNodes.Count];
                         creditMemoList.Desc = new string[CreditMemoNode.ChildNodes.Count];
-                        // Group headers and group sub-lines share this same per-memo size. See the
-                        // group loop for how their indexes differ.
+                        // Group headers use this same per-memo size; the GroupLine* arrays get
+                        // groupLineSize slots, enough for every sub-line of the memo's groups.
                         creditMemoList.GroupItemRefFullName = new string[CreditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineRate = new decimal?[CreditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineSalesTaxCodeRefFullName = new string[CreditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineServiceDate = new string[CreditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineAmount = new decimal?[CreditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineDesc = new string[CreditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineItemRefFullName = new string[CreditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineQuantity = new decimal?[CreditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineTxnLineID = new string[CreditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineUOM = new string[CreditMemoNode.ChildNodes.Count];
+                        creditMemoList.GroupLineRate = new decimal?[groupLineSize];
+                        creditMemoList.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                        creditMemoList.GroupLineServiceDate = new string[groupLineSize];
+                        creditMemoList.GroupLineAmount = new decimal?[groupLineSize];
+                        creditMemoList.GroupLineDesc = new string[groupLineSize];
+                        creditMemoList.GroupLineItemRefFullName = new string[groupLineSize];
+                        creditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
+                        creditMemoList.GroupLineTxnLineID = new string[groupLineSize];
+                        creditMemoList.GroupLineUOM = new string[groupLineSize];
                         creditMemoList.GroupTxnLineID = new string[CreditMemoNode.ChildNodes.Count];
                         creditMemoList.ItemRefFullName = new string[CreditMemoNode.ChildNodes.Count];
                         creditMemoList.Rate = new decimal?[CreditMemoNode.ChildNodes.Count];
@@ -532,13 +534,9 @@ namespace Streams
                             // Each group's sub-lines go into the GroupLine* arrays.
                             if (creditMemoDetail.Name.Equals(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                // The sub-line index restarts at 0 for every group. When a memo
-                                // has more than one group, a later group's sub-lines overwrite the
-                                // earlier group's entries at the same indexes. For example, the
-                                // second group's first sub-line goes into slot 0 again. So the
-                                // GroupLine* arrays only reliably hold the sub-lines of the last
-                                // group.
-                                int creditMemoGroupLineCount = 0;
+                                // The sub-line index carries on from the previous group. When a
+                                // memo has more than one group, a later group's sub-lines follow
+                                // the earlier group's entries.
                                 foreach (XmlNode refChild in creditMemoDetail.ChildNodes)
                                 {
                                     if (refChild.Name.Equals(BriveVel.QBCreditMemoList.TxnLineID.ToString()))

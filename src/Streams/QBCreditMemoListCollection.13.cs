@@ -64,24 +64,27 @@ namespace Streams
                     {
                         int groupChildCount = 0;
                         int childCount = 0;
+                        int childCnt = 0;
+                        int groupLineSize = Math.Max(creditMemoNode.ChildNodes.Count, creditMemoNode.SelectNodes(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + BriveVel.QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
                         creditMemoList = new CreditMemoList();
                         // Each per-line array has one slot per child element of the memo. Every
                         // line or group is itself one of those children, so childCount and
                         // groupChildCount can never go past the array length. A memo with 12
                         // children gets 12-slot arrays, even when only 3 of them are lines. Slots
-                        // that no line fills stay null.
+                        // that no line fills stay null. The GroupLine arrays get groupLineSize
+                        // slots, enough for every line nested in the memo's groups.
                         creditMemoList.Amount = new decimal?[creditMemoNode.ChildNodes.Count];
                         creditMemoList.Desc = new string[creditMemoNode.ChildNodes.Count];
                         creditMemoList.GroupItemRefFullName = new string[creditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineRate = new decimal?[creditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineSalesTaxCodeRefFullName = new string[creditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineServiceDate = new string[creditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineAmount = new decimal?[creditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineDesc = new string[creditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineItemRefFullName = new string[creditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineQuantity = new decimal?[creditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineTxnLineID = new string[creditMemoNode.ChildNodes.Count];
-                        creditMemoList.GroupLineUOM = new string[creditMemoNode.ChildNodes.Count];
+                        creditMemoList.GroupLineRate = new decimal?[groupLineSize];
+                        creditMemoList.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                        creditMemoList.GroupLineServiceDate = new string[groupLineSize];
+                        creditMemoList.GroupLineAmount = new decimal?[groupLineSize];
+                        creditMemoList.GroupLineDesc = new string[groupLineSize];
+                        creditMemoList.GroupLineItemRefFullName = new string[groupLineSize];
+                        creditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
+                        creditMemoList.GroupLineTxnLineID = new string[groupLineSize];
+                        creditMemoList.GroupLineUOM = new string[groupLineSize];
                         creditMemoList.GroupTxnLineID = new string[creditMemoNode.ChildNodes.Count];
                         creditMemoList.ItemRefFullName = new string[creditMemoNode.ChildNodes.Count];
                         creditMemoList.Rate = new decimal?[creditMemoNode.ChildNodes.Count];
@@ -571,10 +574,9 @@ namespace Streams
                             //For line group
                             if (creditMemoNode.ChildNodes[count].Name.Equals(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                // childCnt starts again at zero for every line group. The lines
-                                // inside a group are therefore indexed from slot 0 of the
-                                // GroupLine arrays, counting within that group.
-                                int childCnt = 0;
+                                // childCnt carries on from the previous line group. The lines
+                                // inside a group are therefore indexed after those of the earlier
+                                // groups in the GroupLine arrays.
                                 foreach (XmlNode CreditMemoLineGroupRetXmlNode in creditMemoNode.ChildNodes[count].ChildNodes)
                                 {
                                     if (CreditMemoLineGroupRetXmlNode.Name.Equals(BriveVel.QBCreditMemoList.TxnLineID.ToString()))
@@ -704,8 +706,8 @@ namespace Streams
                                             }
                                         }
                                         // This advances once per CreditMemoLineRet inside the
-                                        // group, so slot i of the GroupLine arrays is the i-th
-                                        // line of the group.
+                                        // group, so the next nested line goes to the next slot
+                                        // of the GroupLine arrays.
                                         childCnt++;
                                     }
                                 }

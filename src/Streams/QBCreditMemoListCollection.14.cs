@@ -79,6 +79,8 @@ namespace Streams
                         // Position of the next group in the group arrays; it resets for every
                         // memo.
                         int CrMemoGroupCount = 0;
+                        int CRCount = 0;
+                        int groupLineSize = Math.Max(xmlnodeCreditMemo.ChildNodes.Count, xmlnodeCreditMemo.SelectNodes(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + BriveVel.QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
                         // Each per-line array has one slot per direct child of the memo, which
                         // covers every line and group at that level, since each of them is one
                         // child.
@@ -86,19 +88,18 @@ namespace Streams
                         creditMemoList.Amount = new decimal?[xmlnodeCreditMemo.ChildNodes.Count];
                         creditMemoList.Desc = new string[xmlnodeCreditMemo.ChildNodes.Count];
                         creditMemoList.GroupItemRefFullName = new string[xmlnodeCreditMemo.ChildNodes.Count];
-                        // The group-line arrays use the same size, but lines nested inside groups
-                        // are not children of the memo. If the nested lines outnumber the memo's
-                        // children, the write goes past the end and throws
-                        // IndexOutOfRangeException.
-                        creditMemoList.GroupLineRate = new decimal?[xmlnodeCreditMemo.ChildNodes.Count];
-                        creditMemoList.GroupLineSalesTaxCodeRefFullName = new string[xmlnodeCreditMemo.ChildNodes.Count];
-                        creditMemoList.GroupLineServiceDate = new string[xmlnodeCreditMemo.ChildNodes.Count];
-                        creditMemoList.GroupLineAmount = new decimal?[xmlnodeCreditMemo.ChildNodes.Count];
-                        creditMemoList.GroupLineDesc = new string[xmlnodeCreditMemo.ChildNodes.Count];
-                        creditMemoList.GroupLineItemRefFullName = new string[xmlnodeCreditMemo.ChildNodes.Count];
-                        creditMemoList.GroupLineQuantity = new decimal?[xmlnodeCreditMemo.ChildNodes.Count];
-                        creditMemoList.GroupLineTxnLineID = new string[xmlnodeCreditMemo.ChildNodes.Count];
-                        creditMemoList.GroupLineUOM = new string[xmlnodeCreditMemo.ChildNodes.Count];
+                        // The group-line arrays get groupLineSize slots, because lines nested
+                        // inside groups are not children of the memo; the size covers every
+                        // nested line.
+                        creditMemoList.GroupLineRate = new decimal?[groupLineSize];
+                        creditMemoList.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                        creditMemoList.GroupLineServiceDate = new string[groupLineSize];
+                        creditMemoList.GroupLineAmount = new decimal?[groupLineSize];
+                        creditMemoList.GroupLineDesc = new string[groupLineSize];
+                        creditMemoList.GroupLineItemRefFullName = new string[groupLineSize];
+                        creditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
+                        creditMemoList.GroupLineTxnLineID = new string[groupLineSize];
+                        creditMemoList.GroupLineUOM = new string[groupLineSize];
                         creditMemoList.GroupTxnLineID = new string[xmlnodeCreditMemo.ChildNodes.Count];
                         creditMemoList.ItemRefFullName = new string[xmlnodeCreditMemo.ChildNodes.Count];
                         creditMemoList.Rate = new decimal?[xmlnodeCreditMemo.ChildNodes.Count];
@@ -354,10 +355,8 @@ namespace Streams
                             // lines at CRCount.
                             if (xmlNodeofCreditMemo.Name.Equals(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                 // CRCount restarts at 0 for every group, so lines in a later
-                                 // group overwrite the same slots used by an earlier group's
-                                 // lines.
-                                 int CRCount = 0;
+                                 // CRCount carries on from the previous group, so lines in a later
+                                 // group follow the slots used by an earlier group's lines.
                                  foreach (XmlNode xmlNodeOfGroup in xmlNodeofCreditMemo.ChildNodes)
                                  {
                                      if (xmlNodeOfGroup.Name.Equals(BriveVel.QBCreditMemoList.TxnLineID.ToString()))

@@ -61,24 +61,28 @@ namespace Streams
                         // arrays, and both restart at zero for every credit memo.
                         int itemLine = 0;
                         int groupLine = 0;
+                        int GroupItemLine = 0;
+                        int groupLineSize = Math.Max(outerNode.ChildNodes.Count, outerNode.SelectNodes(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + BriveVel.QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
                         QBCreditMemoList = new CreditMemoList();
 
 
                         QBCreditMemoList.Amount = new decimal?[outerNode.ChildNodes.Count];
                         QBCreditMemoList.Desc = new string[outerNode.ChildNodes.Count];
                         QBCreditMemoList.GroupItemRefFullName = new string[outerNode.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineRate = new decimal?[outerNode.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineSalesTaxCodeRefFullName = new string[outerNode.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineServiceDate = new string[outerNode.ChildNodes.Count];
+                        QBCreditMemoList.GroupLineRate = new decimal?[groupLineSize];
+                        QBCreditMemoList.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                        QBCreditMemoList.GroupLineServiceDate = new string[groupLineSize];
                         // Every per-line array is sized to the number of direct children of this
                         // CreditMemoRet. Each line or group element is one of those children, so
-                        // itemLine and groupLine can never exceed the array length.
-                        QBCreditMemoList.GroupLineAmount = new decimal?[outerNode.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineDesc = new string[outerNode.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineItemRefFullName = new string[outerNode.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineQuantity = new decimal?[outerNode.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineTxnLineID = new string[outerNode.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineUOM = new string[outerNode.ChildNodes.Count];
+                        // itemLine and groupLine can never exceed the array length. The GroupLine*
+                        // arrays get groupLineSize slots, enough for every line nested in the
+                        // memo's groups.
+                        QBCreditMemoList.GroupLineAmount = new decimal?[groupLineSize];
+                        QBCreditMemoList.GroupLineDesc = new string[groupLineSize];
+                        QBCreditMemoList.GroupLineItemRefFullName = new string[groupLineSize];
+                        QBCreditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
+                        QBCreditMemoList.GroupLineTxnLineID = new string[groupLineSize];
+                        QBCreditMemoList.GroupLineUOM = new string[groupLineSize];
                         QBCreditMemoList.GroupTxnLineID = new string[outerNode.ChildNodes.Count];
                         QBCreditMemoList.ItemRefFullName = new string[outerNode.ChildNodes.Count];
                         QBCreditMemoList.Rate = new decimal?[outerNode.ChildNodes.Count];
@@ -489,10 +493,8 @@ namespace Streams
                             // CreditMemoLineGroupRet
                             if (innerNode.Name.Equals(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                // This index restarts at zero for each group, so lines of the
-                                // second group write into the same GroupLine* slots as lines of
-                                // the first.
-                                int GroupItemLine = 0;
+                                // This index carries on from the previous group, so lines of the
+                                // second group follow the GroupLine* slots of the first.
 
                                 foreach (XmlNode innerNodeOfInnerNode in innerNode.ChildNodes)
                                 {

@@ -62,24 +62,27 @@ namespace Streams
                         // arrays. Both restart at zero for every credit memo, so index 0 always
                         // refers to the first line or group of the current record.
                         int linecount = 0; int grpLnCount = 0;
+                        int grplinecount = 0;
+                        int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
                         QBEstimate = new CreditMemoList();
                         // Every per-line array gets one slot for each direct child of the record.
                         // Each CreditMemoLineRet or CreditMemoLineGroupRet is itself such a child,
                         // so the number of lines or groups can never exceed this size. For
                         // example, a record with 20 children, 3 of them lines, gets 20 slots and
-                        // uses slots 0 to 2. Unused slots stay null.
+                        // uses slots 0 to 2. Unused slots stay null. The GroupLine arrays get
+                        // groupLineSize slots, enough for every line nested in the memo's groups.
                         QBEstimate.Amount = new decimal?[node.ChildNodes.Count];
                         QBEstimate.Desc = new string[node.ChildNodes.Count];
                         QBEstimate.GroupItemRefFullName = new string[node.ChildNodes.Count];
-                        QBEstimate.GroupLineRate = new decimal?[node.ChildNodes.Count];
-                        QBEstimate.GroupLineSalesTaxCodeRefFullName = new string[node.ChildNodes.Count];
-                        QBEstimate.GroupLineServiceDate = new string[node.ChildNodes.Count];
-                        QBEstimate.GroupLineAmount = new decimal?[node.ChildNodes.Count];
-                        QBEstimate.GroupLineDesc = new string[node.ChildNodes.Count];
-                        QBEstimate.GroupLineItemRefFullName = new string[node.ChildNodes.Count];
-                        QBEstimate.GroupLineQuantity = new decimal?[node.ChildNodes.Count];
-                        QBEstimate.GroupLineTxnLineID = new string[node.ChildNodes.Count];
-                        QBEstimate.GroupLineUOM = new string[node.ChildNodes.Count];
+                        QBEstimate.GroupLineRate = new decimal?[groupLineSize];
+                        QBEstimate.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                        QBEstimate.GroupLineServiceDate = new string[groupLineSize];
+                        QBEstimate.GroupLineAmount = new decimal?[groupLineSize];
+                        QBEstimate.GroupLineDesc = new string[groupLineSize];
+                        QBEstimate.GroupLineItemRefFullName = new string[groupLineSize];
+                        QBEstimate.GroupLineQuantity = new decimal?[groupLineSize];
+                        QBEstimate.GroupLineTxnLineID = new string[groupLineSize];
+                        QBEstimate.GroupLineUOM = new string[groupLineSize];
                         QBEstimate.GroupTxnLineID = new string[node.ChildNodes.Count];
                         QBEstimate.ItemRefFullName = new string[node.ChildNodes.Count];
                         QBEstimate.Rate = new decimal?[node.ChildNodes.Count];
@@ -564,11 +567,10 @@ namespace Streams
                             }
                             if (childNode.Name.Equals(QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                // Lines inside a group are counted separately and restart at zero
-                                // for each group. The GroupLine arrays therefore hold the lines of
-                                // one group starting from index 0, while grpLnCount keeps counting
-                                // groups across the whole record.
-                                int grplinecount = 0;
+                                // Lines inside a group are counted separately and carry on from
+                                // the previous group. The GroupLine arrays therefore hold the
+                                // lines of all groups one after another, while grpLnCount keeps
+                                // counting groups across the whole record.
                                 foreach (XmlNode subChildNode in childNode.ChildNodes)
                                 {
 

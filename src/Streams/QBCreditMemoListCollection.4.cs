@@ -58,25 +58,28 @@ namespace Streams
                         // restart at zero for every memo, so line data never crosses memos.
                         int itemLinkCount = 0;
                         int itemGroupLinkCount = 0;
+                        int grouplineCount = 0;
+                        int groupLineSize = Math.Max(qbCreditMemoNode.ChildNodes.Count, qbCreditMemoNode.SelectNodes(QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
                         qbCMLObj = new CreditMemoList();
                         // Line arrays are sized by the memo's direct child count. Each
                         // CreditMemoLineRet or CreditMemoLineGroupRet is one direct child, so that
                         // count always leaves room for every line; unused slots stay null. For
                         // example, 20 header children plus 3 lines give 23 slots, of which 3 are
-                        // filled.
+                        // filled. The GroupLine arrays get groupLineSize slots, enough for every
+                        // line nested in the memo's groups.
                         qbCMLObj.Amount = new decimal?[qbCreditMemoNode.ChildNodes.Count];
                         qbCMLObj.Desc = new string[qbCreditMemoNode.ChildNodes.Count];
                         //Bug 486
                         qbCMLObj.GroupItemRefFullName = new string[qbCreditMemoNode.ChildNodes.Count];
-                        qbCMLObj.GroupLineRate = new decimal?[qbCreditMemoNode.ChildNodes.Count];
-                        qbCMLObj.GroupLineSalesTaxCodeRefFullName = new string[qbCreditMemoNode.ChildNodes.Count];
-                        qbCMLObj.GroupLineServiceDate = new string[qbCreditMemoNode.ChildNodes.Count];
-                        qbCMLObj.GroupLineAmount = new decimal?[qbCreditMemoNode.ChildNodes.Count];
-                        qbCMLObj.GroupLineDesc = new string[qbCreditMemoNode.ChildNodes.Count];
-                        qbCMLObj.GroupLineItemRefFullName = new string[qbCreditMemoNode.ChildNodes.Count];
-                        qbCMLObj.GroupLineQuantity = new decimal?[qbCreditMemoNode.ChildNodes.Count];
-                        qbCMLObj.GroupLineTxnLineID = new string[qbCreditMemoNode.ChildNodes.Count];
-                        qbCMLObj.GroupLineUOM = new string[qbCreditMemoNode.ChildNodes.Count];
+                        qbCMLObj.GroupLineRate = new decimal?[groupLineSize];
+                        qbCMLObj.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                        qbCMLObj.GroupLineServiceDate = new string[groupLineSize];
+                        qbCMLObj.GroupLineAmount = new decimal?[groupLineSize];
+                        qbCMLObj.GroupLineDesc = new string[groupLineSize];
+                        qbCMLObj.GroupLineItemRefFullName = new string[groupLineSize];
+                        qbCMLObj.GroupLineQuantity = new decimal?[groupLineSize];
+                        qbCMLObj.GroupLineTxnLineID = new string[groupLineSize];
+                        qbCMLObj.GroupLineUOM = new string[groupLineSize];
                         qbCMLObj.GroupTxnLineID = new string[qbCreditMemoNode.ChildNodes.Count];
 
                         qbCMLObj.ItemRefFullName = new string[qbCreditMemoNode.ChildNodes.Count];
@@ -548,10 +551,9 @@ namespace Streams
                             //Get value for CreditMemoLineGroup
                             if (qbCreditMemoChildNode.Name.Equals(QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                // Group line slots are counted from zero inside each group, not
-                                // across groups. Group line slot i is the i-th line of the group
-                                // being read.
-                                int grouplineCount = 0;
+                                // Group line slots are counted across groups, not from zero inside
+                                // each group. Each group's lines follow those of the earlier
+                                // groups.
                                 foreach (XmlNode qbCreditMemoLineGroupRetNode in qbCreditMemoChildNode.ChildNodes)
                                 {
                                     if (qbCreditMemoLineGroupRetNode.Name.Equals(QBCreditMemoList.TxnLineID.ToString()))

@@ -64,23 +64,27 @@ namespace Streams
                         // line arrays are indexed from 0 within one record.
                         int i = 0;
                         int j = 0;
+                        int k = 0;
+                        int groupLineSize = Math.Max(CreditMemoRetNodeListObj.ChildNodes.Count, CreditMemoRetNodeListObj.SelectNodes(QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
                         // Every per-line array is sized to the memo's direct child count. Each
                         // line or group is itself one direct child, so neither i nor j can exceed
                         // this size. For example, a memo with 20 children, 3 of them lines, fills
-                        // slots 0 to 2 of Quantity and leaves the other 17 null.
+                        // slots 0 to 2 of Quantity and leaves the other 17 null. The GroupLine
+                        // arrays get groupLineSize slots, enough for every line nested in the
+                        // memo's groups.
                         InfoCreditMemo = new CreditMemoList();
                         InfoCreditMemo.Amount = new Decimal?[CreditMemoRetNodeListObj.ChildNodes.Count];
                         InfoCreditMemo.Desc = new String[CreditMemoRetNodeListObj.ChildNodes.Count];
                         InfoCreditMemo.GroupItemRefFullName = new String[CreditMemoRetNodeListObj.ChildNodes.Count];
-                        InfoCreditMemo.GroupLineRate = new Decimal?[CreditMemoRetNodeListObj.ChildNodes.Count];
-                        InfoCreditMemo.GroupLineSalesTaxCodeRefFullName = new String[CreditMemoRetNodeListObj.ChildNodes.Count];
-                        InfoCreditMemo.GroupLineServiceDate = new String[CreditMemoRetNodeListObj.ChildNodes.Count];
-                        InfoCreditMemo.GroupLineAmount = new Decimal?[CreditMemoRetNodeListObj.ChildNodes.Count];
-                        InfoCreditMemo.GroupLineDesc = new String[CreditMemoRetNodeListObj.ChildNodes.Count];
-                        InfoCreditMemo.GroupLineItemRefFullName = new String[CreditMemoRetNodeListObj.ChildNodes.Count];
-                        InfoCreditMemo.GroupLineQuantity = new Decimal?[CreditMemoRetNodeListObj.ChildNodes.Count];
-                        InfoCreditMemo.GroupLineTxnLineID = new String[CreditMemoRetNodeListObj.ChildNodes.Count];
-                        InfoCreditMemo.GroupLineUOM = new String[CreditMemoRetNodeListObj.ChildNodes.Count];
+                        InfoCreditMemo.GroupLineRate = new Decimal?[groupLineSize];
+                        InfoCreditMemo.GroupLineSalesTaxCodeRefFullName = new String[groupLineSize];
+                        InfoCreditMemo.GroupLineServiceDate = new String[groupLineSize];
+                        InfoCreditMemo.GroupLineAmount = new Decimal?[groupLineSize];
+                        InfoCreditMemo.GroupLineDesc = new String[groupLineSize];
+                        InfoCreditMemo.GroupLineItemRefFullName = new String[groupLineSize];
+                        InfoCreditMemo.GroupLineQuantity = new Decimal?[groupLineSize];
+                        InfoCreditMemo.GroupLineTxnLineID = new String[groupLineSize];
+                        InfoCreditMemo.GroupLineUOM = new String[groupLineSize];
                         InfoCreditMemo.GroupTxnLineID = new String[CreditMemoRetNodeListObj.ChildNodes.Count];
                         InfoCreditMemo.ItemRefFullName = new String[CreditMemoRetNodeListObj.ChildNodes.Count];
                         InfoCreditMemo.Rate = new Decimal?[CreditMemoRetNodeListObj.ChildNodes.Count];
@@ -529,13 +533,11 @@ namespace Streams
 
                             #region QBParsing Credit Memo Group
                             // Each group fills slot j of the Group arrays. The lines inside the
-                            // group fill slot k of the GroupLine arrays, and k restarts at 0 for
-                            // each group. With two groups of two lines each, both groups write
-                            // GroupLine slots 0 and 1, and the second group's values are the ones
-                            // left.
+                            // group fill slot k of the GroupLine arrays, and k carries on from the
+                            // previous group. With two groups of two lines each, the first group
+                            // writes GroupLine slots 0 and 1 and the second group slots 2 and 3.
                             if (SalesReceiptNodeObj.Name.Equals(QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                int k = 0;
                                 foreach (XmlNode innerTextGroupObject in SalesReceiptNodeObj.ChildNodes)
                                 {
 

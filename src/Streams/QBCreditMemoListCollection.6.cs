@@ -64,25 +64,27 @@ namespace Streams
                     if (!backGroundWorker.CancellationPending)
                     {
                         int i = 0, groupIndex = 0, j = 0;
+                        int groupLineSize = Math.Max(creditMemoNode.ChildNodes.Count, creditMemoNode.SelectNodes(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + BriveVel.QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
                         
                         objCreditMemoList = new CreditMemoList();
                         // Every parallel array is sized by the number of direct children of this
                         // CreditMemoRet. Each detail line and each group takes up one of those
                         // children, so i and groupIndex can never pass that count. For example, a
                         // memo with 12 child elements, 3 of them lines, gets arrays of 12 slots,
-                        // and only slots 0 to 2 are filled.
+                        // and only slots 0 to 2 are filled. The GroupLine arrays get groupLineSize
+                        // slots, enough for every line nested in the memo's groups.
                         objCreditMemoList.Amount = new decimal?[creditMemoNode.ChildNodes.Count];
                         objCreditMemoList.Desc = new string[creditMemoNode.ChildNodes.Count];
                         objCreditMemoList.GroupItemRefFullName = new string[creditMemoNode.ChildNodes.Count];
-                        objCreditMemoList.GroupLineRate = new decimal?[creditMemoNode.ChildNodes.Count];
-                        objCreditMemoList.GroupLineSalesTaxCodeRefFullName = new string[creditMemoNode.ChildNodes.Count];
-                        objCreditMemoList.GroupLineServiceDate = new string[creditMemoNode.ChildNodes.Count];
-                        objCreditMemoList.GroupLineAmount = new decimal?[creditMemoNode.ChildNodes.Count];
-                        objCreditMemoList.GroupLineDesc = new string[creditMemoNode.ChildNodes.Count];
-                        objCreditMemoList.GroupLineItemRefFullName = new string[creditMemoNode.ChildNodes.Count];
-                        objCreditMemoList.GroupLineQuantity = new decimal?[creditMemoNode.ChildNodes.Count];
-                        objCreditMemoList.GroupLineTxnLineID = new string[creditMemoNode.ChildNodes.Count];
-                        objCreditMemoList.GroupLineUOM = new string[creditMemoNode.ChildNodes.Count];
+                        objCreditMemoList.GroupLineRate = new decimal?[groupLineSize];
+                        objCreditMemoList.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                        objCreditMemoList.GroupLineServiceDate = new string[groupLineSize];
+                        objCreditMemoList.GroupLineAmount = new decimal?[groupLineSize];
+                        objCreditMemoList.GroupLineDesc = new string[groupLineSize];
+                        objCreditMemoList.GroupLineItemRefFullName = new string[groupLineSize];
+                        objCreditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
+                        objCreditMemoList.GroupLineTxnLineID = new string[groupLineSize];
+                        objCreditMemoList.GroupLineUOM = new string[groupLineSize];
                         objCreditMemoList.GroupTxnLineID = new string[creditMemoNode.ChildNodes.Count];
                         objCreditMemoList.ItemRefFullName = new string[creditMemoNode.ChildNodes.Count];
                         objCreditMemoList.Rate = new decimal?[creditMemoNode.ChildNodes.Count];
@@ -537,10 +539,9 @@ namespace Streams
                             }
                             if (creditMemoChildNode.Name.Equals(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                // j starts again at 0 for each group, so group-line slots are
-                                // numbered within the current group only. groupIndex, by contrast,
-                                // counts groups across the whole memo.
-                                j = 0;
+                                // j carries on from the previous group, so group-line slots are
+                                // numbered across the whole memo, just as groupIndex counts groups
+                                // across the whole memo.
                                 foreach (XmlNode CreditMemoGroupLineChildNode in creditMemoChildNode.ChildNodes)
                                 {
                                     if (CreditMemoGroupLineChildNode.Name.Equals(BriveVel.QBCreditMemoList.TxnLineID.ToString()))

@@ -59,24 +59,27 @@ namespace Streams
                         // Counts CreditMemoLineGroupRet elements in this memo. It indexes
                         // GroupTxnLineID and GroupItemRefFullName.
                         int GroupLineIndexWithinGroup = 0;
+                        int GroupLine = 0;
+                        int groupLineSize = Math.Max(_xmlNode.ChildNodes.Count, _xmlNode.SelectNodes(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + BriveVel.QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
                         CreditMemoListItem = new CreditMemoList();
                         // Every line array is sized to the memo's direct child count. Each line or
                         // group element is itself a direct child, so the top-level line index and
                         // the group index stay below this size. Example: a memo with 20 child
                         // elements, 3 of them lines, gets arrays of 20 with slots 0 to 2 filled
-                        // and the rest null.
+                        // and the rest null. The GroupLine arrays get groupLineSize slots, enough
+                        // for every line nested in the memo's groups.
                         CreditMemoListItem.Amount = new decimal?[_xmlNode.ChildNodes.Count];
                         CreditMemoListItem.Desc = new string[_xmlNode.ChildNodes.Count];
                         CreditMemoListItem.GroupItemRefFullName = new string[_xmlNode.ChildNodes.Count];
-                        CreditMemoListItem.GroupLineRate = new decimal?[_xmlNode.ChildNodes.Count];
-                        CreditMemoListItem.GroupLineSalesTaxCodeRefFullName = new string[_xmlNode.ChildNodes.Count];
-                        CreditMemoListItem.GroupLineServiceDate = new string[_xmlNode.ChildNodes.Count];
-                        CreditMemoListItem.GroupLineAmount = new decimal?[_xmlNode.ChildNodes.Count];
-                        CreditMemoListItem.GroupLineDesc = new string[_xmlNode.ChildNodes.Count];
-                        CreditMemoListItem.GroupLineItemRefFullName = new string[_xmlNode.ChildNodes.Count];
-                        CreditMemoListItem.GroupLineQuantity = new decimal?[_xmlNode.ChildNodes.Count];
-                        CreditMemoListItem.GroupLineTxnLineID = new string[_xmlNode.ChildNodes.Count];
-                        CreditMemoListItem.GroupLineUOM = new string[_xmlNode.ChildNodes.Count];
+                        CreditMemoListItem.GroupLineRate = new decimal?[groupLineSize];
+                        CreditMemoListItem.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                        CreditMemoListItem.GroupLineServiceDate = new string[groupLineSize];
+                        CreditMemoListItem.GroupLineAmount = new decimal?[groupLineSize];
+                        CreditMemoListItem.GroupLineDesc = new string[groupLineSize];
+                        CreditMemoListItem.GroupLineItemRefFullName = new string[groupLineSize];
+                        CreditMemoListItem.GroupLineQuantity = new decimal?[groupLineSize];
+                        CreditMemoListItem.GroupLineTxnLineID = new string[groupLineSize];
+                        CreditMemoListItem.GroupLineUOM = new string[groupLineSize];
                         CreditMemoListItem.GroupTxnLineID = new string[_xmlNode.ChildNodes.Count];
                         CreditMemoListItem.ItemRefFullName = new string[_xmlNode.ChildNodes.Count];
                         CreditMemoListItem.Rate = new decimal?[_xmlNode.ChildNodes.Count];
@@ -539,9 +542,8 @@ namespace Streams
                             }
                             if (_xmanode.Name.Equals(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                // Counts the line elements nested inside this group, starting at 0
-                                // for every group. It indexes the GroupLine arrays.
-                                int GroupLine = 0;
+                                // Counts the line elements nested inside the groups, carrying on
+                                // from the previous group. It indexes the GroupLine arrays.
                                 foreach (XmlNode _CreditMemoLineGroupRet in _xmanode.ChildNodes)
                                 {
                                     // Uses the same 36-character cut as the top-level line IDs.

@@ -59,24 +59,28 @@ namespace Streams
                         // arrays allocated below.
                         int XmlLineCount = 0;
                         int XmlGroupLineCount = 0;
+                        int linecount = 0;
+                        int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
                         lst = new CreditMemoList();
                         // Each line array is sized to the memo's number of direct children; every
                         // line or group element is itself a direct child, so the count of lines
                         // plus groups can never exceed that size and the indexes stay in range.
                         // For example, a memo with 20 child elements, 3 of them lines, gets arrays
-                        // of 20 with slots 0 to 2 filled and the rest null.
+                        // of 20 with slots 0 to 2 filled and the rest null. The GroupLine arrays
+                        // get groupLineSize slots, enough for every line nested in the memo's
+                        // groups.
                         lst.Amount = new Decimal?[node.ChildNodes.Count];
                         lst.Desc = new string[node.ChildNodes.Count];
                         lst.GroupItemRefFullName = new string[node.ChildNodes.Count];
-                        lst.GroupLineRate = new Decimal?[node.ChildNodes.Count];
-                        lst.GroupLineSalesTaxCodeRefFullName = new string[node.ChildNodes.Count];
-                        lst.GroupLineServiceDate = new string[node.ChildNodes.Count];
-                        lst.GroupLineAmount = new Decimal?[node.ChildNodes.Count];
-                        lst.GroupLineDesc = new string[node.ChildNodes.Count];
-                        lst.GroupLineItemRefFullName = new string[node.ChildNodes.Count];
-                        lst.GroupLineQuantity = new Decimal?[node.ChildNodes.Count];
-                        lst.GroupLineTxnLineID = new string[node.ChildNodes.Count];
-                        lst.GroupLineUOM = new string[node.ChildNodes.Count];
+                        lst.GroupLineRate = new Decimal?[groupLineSize];
+                        lst.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                        lst.GroupLineServiceDate = new string[groupLineSize];
+                        lst.GroupLineAmount = new Decimal?[groupLineSize];
+                        lst.GroupLineDesc = new string[groupLineSize];
+                        lst.GroupLineItemRefFullName = new string[groupLineSize];
+                        lst.GroupLineQuantity = new Decimal?[groupLineSize];
+                        lst.GroupLineTxnLineID = new string[groupLineSize];
+                        lst.GroupLineUOM = new string[groupLineSize];
                         lst.GroupTxnLineID = new string[node.ChildNodes.Count];
                         lst.ItemRefFullName = new string[node.ChildNodes.Count];
                         lst.Rate = new Decimal?[node.ChildNodes.Count];
@@ -531,12 +535,9 @@ namespace Streams
                             // arrays instead.
                             if (childNode.Name.Equals(QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                // The index for lines inside a group restarts at zero for every
-                                // group, so a later group's lines overwrite slots written by an
-                                // earlier group; after the memo, the GroupLine arrays hold the
-                                // last group's lines plus any longer leftovers from earlier
-                                // groups.
-                                int linecount = 0;
+                                // The index for lines inside a group carries on from the previous
+                                // group, so a later group's lines follow the slots written by an
+                                // earlier group.
                                 foreach (XmlNode childNode1 in childNode.ChildNodes)
                                 {
                                     if (childNode1.Name.Equals(QBCreditMemoList.TxnLineID.ToString()))
@@ -664,8 +665,8 @@ namespace Streams
                                             }
 
                                         }
-                                        // Advances once per nested line, so GroupLine slot n holds
-                                        // the n-th line of the group being read.
+                                        // Advances once per nested line, so the next nested line
+                                        // goes to the next GroupLine slot.
                                         linecount = linecount + 1;
                                     }
                                 }

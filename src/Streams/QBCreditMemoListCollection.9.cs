@@ -59,24 +59,27 @@ namespace Streams
                         // each memo, so slot n of a plain-line array always means the nth plain
                         // line of the same memo.
                         int rc = 0; int gc = 0;
+                        int gi = 0;
+                        int groupLineSize = Math.Max(ItemNodeChild.ChildNodes.Count, ItemNodeChild.SelectNodes(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + BriveVel.QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
                         QBCreditMemoList = new CreditMemoList();
                         // Every per-line array is sized to the number of direct child elements of
                         // this CreditMemoRet, not to the number of lines. Each line or group
                         // element is itself one of those children, so the count is always at least
                         // the number of line or group entries. That keeps the rc and gc indexes
-                        // inside the arrays. Unused slots stay null.
+                        // inside the arrays. Unused slots stay null. The GroupLine arrays get
+                        // groupLineSize slots, enough for every line nested in the memo's groups.
                         QBCreditMemoList.Amount = new decimal?[ItemNodeChild.ChildNodes.Count];
                         QBCreditMemoList.Desc = new string[ItemNodeChild.ChildNodes.Count];
                         QBCreditMemoList.GroupItemRefFullName = new string[ItemNodeChild.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineRate = new decimal?[ItemNodeChild.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineSalesTaxCodeRefFullName = new string[ItemNodeChild.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineServiceDate = new string[ItemNodeChild.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineAmount = new decimal?[ItemNodeChild.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineDesc = new string[ItemNodeChild.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineItemRefFullName = new string[ItemNodeChild.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineQuantity = new decimal?[ItemNodeChild.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineTxnLineID = new string[ItemNodeChild.ChildNodes.Count];
-                        QBCreditMemoList.GroupLineUOM = new string[ItemNodeChild.ChildNodes.Count];
+                        QBCreditMemoList.GroupLineRate = new decimal?[groupLineSize];
+                        QBCreditMemoList.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                        QBCreditMemoList.GroupLineServiceDate = new string[groupLineSize];
+                        QBCreditMemoList.GroupLineAmount = new decimal?[groupLineSize];
+                        QBCreditMemoList.GroupLineDesc = new string[groupLineSize];
+                        QBCreditMemoList.GroupLineItemRefFullName = new string[groupLineSize];
+                        QBCreditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
+                        QBCreditMemoList.GroupLineTxnLineID = new string[groupLineSize];
+                        QBCreditMemoList.GroupLineUOM = new string[groupLineSize];
                         QBCreditMemoList.GroupTxnLineID = new string[ItemNodeChild.ChildNodes.Count];
                         QBCreditMemoList.ItemRefFullName = new string[ItemNodeChild.ChildNodes.Count];
                         QBCreditMemoList.Rate = new decimal?[ItemNodeChild.ChildNodes.Count];
@@ -535,10 +538,9 @@ namespace Streams
                             //To get CreditMemoLineGroupRet
                             if (ItemNode.Name.Equals(BriveVel.QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                // gi indexes the lines inside one group and restarts at zero for
-                                // every group element. The group-line arrays are filled from slot
-                                // zero for each group, while gc tracks which group is being read.
-                                int gi = 0;
+                                // gi indexes the lines inside the groups and carries on from the
+                                // previous group element. The group-line arrays are filled across
+                                // all groups, while gc tracks which group is being read.
                                 foreach (XmlNode SubInventoryNode in ItemNode.ChildNodes)
                                 {
                                     if (SubInventoryNode.Name.Equals(BriveVel.QBCreditMemoList.TxnLineID.ToString()))

@@ -73,6 +73,8 @@ namespace Streams
                         // Position of the next line group in this memo's group arrays. It restarts
                         // at zero for every memo.
                         int indexAssignCMLG = 0;
+                        int CreditMemoLineRetCnt_3 = 0;
+                        int groupLineSize = Math.Max(CreditMemoRetNodeItem.ChildNodes.Count, CreditMemoRetNodeItem.SelectNodes(QBCreditMemoList.CreditMemoLineGroupRet.ToString() + "/" + QBCreditMemoList.CreditMemoLineRet.ToString()).Count);
 
                         //Create a new instance of Class CreditmemoList
                         creditMemoList = new CreditMemoList();
@@ -82,18 +84,19 @@ namespace Streams
                         // Every line array gets one slot per direct child of the memo. Each line
                         // or line group is itself a direct child, so the count always covers them.
                         // For example, a memo with 30 children gets 30 slots even if only 3 are
-                        // lines. Unused slots stay null.
+                        // lines. Unused slots stay null. The GroupLine* arrays get groupLineSize
+                        // slots, enough for every line nested in the memo's groups.
                         creditMemoList.Desc = new string[CreditMemoRetNodeItem.ChildNodes.Count];
                         creditMemoList.GroupItemRefFullName = new string[CreditMemoRetNodeItem.ChildNodes.Count];
-                        creditMemoList.GroupLineRate = new decimal?[CreditMemoRetNodeItem.ChildNodes.Count];
-                        creditMemoList.GroupLineSalesTaxCodeRefFullName = new string[CreditMemoRetNodeItem.ChildNodes.Count];
-                        creditMemoList.GroupLineServiceDate = new string[CreditMemoRetNodeItem.ChildNodes.Count];
-                        creditMemoList.GroupLineAmount = new decimal?[CreditMemoRetNodeItem.ChildNodes.Count];
-                        creditMemoList.GroupLineDesc = new string[CreditMemoRetNodeItem.ChildNodes.Count];
-                        creditMemoList.GroupLineItemRefFullName = new string[CreditMemoRetNodeItem.ChildNodes.Count];
-                        creditMemoList.GroupLineQuantity = new decimal?[CreditMemoRetNodeItem.ChildNodes.Count];
-                        creditMemoList.GroupLineTxnLineID = new string[CreditMemoRetNodeItem.ChildNodes.Count];
-                        creditMemoList.GroupLineUOM = new string[CreditMemoRetNodeItem.ChildNodes.Count];
+                        creditMemoList.GroupLineRate = new decimal?[groupLineSize];
+                        creditMemoList.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
+                        creditMemoList.GroupLineServiceDate = new string[groupLineSize];
+                        creditMemoList.GroupLineAmount = new decimal?[groupLineSize];
+                        creditMemoList.GroupLineDesc = new string[groupLineSize];
+                        creditMemoList.GroupLineItemRefFullName = new string[groupLineSize];
+                        creditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
+                        creditMemoList.GroupLineTxnLineID = new string[groupLineSize];
+                        creditMemoList.GroupLineUOM = new string[groupLineSize];
                         creditMemoList.GroupTxnLineID = new string[CreditMemoRetNodeItem.ChildNodes.Count];
                         creditMemoList.ItemRefFullName = new string[CreditMemoRetNodeItem.ChildNodes.Count];
                         creditMemoList.Rate = new decimal?[CreditMemoRetNodeItem.ChildNodes.Count];
@@ -653,9 +656,8 @@ namespace Streams
                             // indexAssignCMLG. Its inner lines go into the GroupLine* arrays.
                             if (XmlNodeChild.Name.Equals(QBCreditMemoList.CreditMemoLineGroupRet.ToString()))
                             {
-                                // Counter for lines inside this group. It starts at zero for each
-                                // group element.
-                                int CreditMemoLineRetCnt_3 = 0;
+                                // Counter for lines inside the groups. It carries on from the
+                                // previous group element.
                                 foreach (XmlNode XmlNodeChildItems in XmlNodeChild.ChildNodes)
                                 {
                                     // To Stroe TxnLineID into object.
