@@ -59,25 +59,28 @@ namespace Streams
                         int ExpCount = 0;
                         int ItemCount = 0;
                         int GroupCount = 0;
+                        int index = 0;
+                        int groupLineSize = Math.Max(CCChargeNode.ChildNodes.Count, CCChargeNode.SelectNodes(BriveVel.QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + BriveVel.QBCreditCardChargeList.ItemLineRet.ToString()).Count);
                         creditCardChargeListCollection = new CreditCardChargeList();
                         // Each line array is sized by the charge's total child count. Every
                         // expense, item or group line is one of those children, so ExpCount,
                         // ItemCount and GroupCount can never pass that size. For example, a charge
                         // with 9 children and 3 expense lines gets 9 slots, and only slots 0 to 2
                         // are filled. Unused slots stay null, so readers must treat null as "no
-                        // line".
+                        // line". The GroupLine arrays get groupLineSize slots, enough for every
+                        // item line nested in the charge's groups.
                         creditCardChargeListCollection.Cost = new decimal?[CCChargeNode.ChildNodes.Count];
                         creditCardChargeListCollection.Desc = new string[CCChargeNode.ChildNodes.Count];
                         creditCardChargeListCollection.ExpAmount = new decimal?[CCChargeNode.ChildNodes.Count];
                         creditCardChargeListCollection.ExpBillableStatus = new string[CCChargeNode.ChildNodes.Count];
                         creditCardChargeListCollection.ExpMemo = new string[CCChargeNode.ChildNodes.Count];
-                        creditCardChargeListCollection.GroupLineAmount = new decimal?[CCChargeNode.ChildNodes.Count];
-                        creditCardChargeListCollection.GroupLineBillableStatus = new string[CCChargeNode.ChildNodes.Count];
-                        creditCardChargeListCollection.GroupLineCost = new decimal?[CCChargeNode.ChildNodes.Count];
-                        creditCardChargeListCollection.GroupLineDesc = new string[CCChargeNode.ChildNodes.Count];
-                        creditCardChargeListCollection.GroupLineQuantity = new decimal?[CCChargeNode.ChildNodes.Count];
-                        creditCardChargeListCollection.GroupLineTxnLineID = new string[CCChargeNode.ChildNodes.Count];
-                        creditCardChargeListCollection.GroupLineUOM = new string[CCChargeNode.ChildNodes.Count];
+                        creditCardChargeListCollection.GroupLineAmount = new decimal?[groupLineSize];
+                        creditCardChargeListCollection.GroupLineBillableStatus = new string[groupLineSize];
+                        creditCardChargeListCollection.GroupLineCost = new decimal?[groupLineSize];
+                        creditCardChargeListCollection.GroupLineDesc = new string[groupLineSize];
+                        creditCardChargeListCollection.GroupLineQuantity = new decimal?[groupLineSize];
+                        creditCardChargeListCollection.GroupLineTxnLineID = new string[groupLineSize];
+                        creditCardChargeListCollection.GroupLineUOM = new string[groupLineSize];
                         creditCardChargeListCollection.GroupTxnLineID = new string[CCChargeNode.ChildNodes.Count];
                         creditCardChargeListCollection.ItemAmount = new decimal?[CCChargeNode.ChildNodes.Count];
                         creditCardChargeListCollection.ItemBillableStatus = new string[CCChargeNode.ChildNodes.Count];
@@ -88,10 +91,10 @@ namespace Streams
                         creditCardChargeListCollection.ExpCustomerFullName = new string[CCChargeNode.ChildNodes.Count];
                         creditCardChargeListCollection.ExpSalesTaxCodefullName = new string[CCChargeNode.ChildNodes.Count];
                         creditCardChargeListCollection.ExpTxnLineID = new string[CCChargeNode.ChildNodes.Count];
-                        creditCardChargeListCollection.GroupLineClassFullName = new string[CCChargeNode.ChildNodes.Count];
-                        creditCardChargeListCollection.GroupLineCustomerFullName = new string[CCChargeNode.ChildNodes.Count];
-                        creditCardChargeListCollection.GroupLineItemFullName = new string[CCChargeNode.ChildNodes.Count];
-                        creditCardChargeListCollection.GroupLineSalesTaxCodeFullName = new string[CCChargeNode.ChildNodes.Count];
+                        creditCardChargeListCollection.GroupLineClassFullName = new string[groupLineSize];
+                        creditCardChargeListCollection.GroupLineCustomerFullName = new string[groupLineSize];
+                        creditCardChargeListCollection.GroupLineItemFullName = new string[groupLineSize];
+                        creditCardChargeListCollection.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         creditCardChargeListCollection.ItemClassFullName = new string[CCChargeNode.ChildNodes.Count];
                         creditCardChargeListCollection.ItemCustomerFullName = new string[CCChargeNode.ChildNodes.Count];
                         creditCardChargeListCollection.ItemFullName = new string[CCChargeNode.ChildNodes.Count];
@@ -345,10 +348,9 @@ namespace Streams
                             // ID and name. Its nested item lines go into the GroupLine arrays.
                             if (CCChargeParseNode.Name.Equals(BriveVel.QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
-                                // Index counts the ItemLineRet children of this one group and
-                                // starts again at 0 for every group. The GroupLine arrays are
-                                // filled by this index, not by GroupCount.
-                                int index = 0;
+                                // Index counts the ItemLineRet children of the groups and carries
+                                // on from the previous group. The GroupLine arrays are filled by
+                                // this index, not by GroupCount.
                                 foreach (System.Xml.XmlNode item in CCChargeParseNode.ChildNodes)
                                 {
                                     // Group line IDs follow the same 36-character rule as expense
@@ -449,8 +451,7 @@ namespace Streams
                                                 creditCardChargeListCollection.GroupLineBillableStatus[index] = item1.InnerText;
                                         }
                                         // Index advances once per ItemLineRet inside the group, so
-                                        // GroupLine slot n matches the n-th item line within the
-                                        // group.
+                                        // the next item line goes to the next GroupLine slot.
                                         index++;
                                     }
                                 }

@@ -56,25 +56,29 @@ namespace Streams
                         int j = 0;
                         int k = 0;
                         int l = 0;
+                        int m = 0;
+                        int groupLineSize = Math.Max(Node.ChildNodes.Count, Node.SelectNodes(QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + QBCreditCardChargeList.ItemLineRet.ToString()).Count);
                         // A new record is built for each charge, so no values carry over from the
                         // previous charge.
                         CreditCardChargeListStream = new CreditCardChargeList();
                         // Every per-line array is sized to the number of child elements of this
                         // charge, because the charge header's own fields also count as children. A
                         // charge with 10 child elements gets 10 slots in each array, which is
-                        // always enough for its expense, item and group lines together.
+                        // always enough for its expense, item and group lines together. The
+                        // GroupLine arrays get groupLineSize slots, enough for every item line
+                        // nested in the charge's groups.
                         CreditCardChargeListStream.Cost = new decimal?[Node.ChildNodes.Count];
                         CreditCardChargeListStream.Desc = new string[Node.ChildNodes.Count];
                         CreditCardChargeListStream.ExpAmount = new decimal?[Node.ChildNodes.Count];
                         CreditCardChargeListStream.ExpBillableStatus = new string[Node.ChildNodes.Count];
                         CreditCardChargeListStream.ExpMemo = new string[Node.ChildNodes.Count];
-                        CreditCardChargeListStream.GroupLineAmount = new decimal?[Node.ChildNodes.Count];
-                        CreditCardChargeListStream.GroupLineBillableStatus = new string[Node.ChildNodes.Count];
-                        CreditCardChargeListStream.GroupLineCost = new decimal?[Node.ChildNodes.Count];
-                        CreditCardChargeListStream.GroupLineDesc = new string[Node.ChildNodes.Count];
-                        CreditCardChargeListStream.GroupLineQuantity = new decimal?[Node.ChildNodes.Count];
-                        CreditCardChargeListStream.GroupLineTxnLineID = new string[Node.ChildNodes.Count];
-                        CreditCardChargeListStream.GroupLineUOM = new string[Node.ChildNodes.Count];
+                        CreditCardChargeListStream.GroupLineAmount = new decimal?[groupLineSize];
+                        CreditCardChargeListStream.GroupLineBillableStatus = new string[groupLineSize];
+                        CreditCardChargeListStream.GroupLineCost = new decimal?[groupLineSize];
+                        CreditCardChargeListStream.GroupLineDesc = new string[groupLineSize];
+                        CreditCardChargeListStream.GroupLineQuantity = new decimal?[groupLineSize];
+                        CreditCardChargeListStream.GroupLineTxnLineID = new string[groupLineSize];
+                        CreditCardChargeListStream.GroupLineUOM = new string[groupLineSize];
                         CreditCardChargeListStream.GroupTxnLineID = new string[Node.ChildNodes.Count];
                         CreditCardChargeListStream.ItemAmount = new decimal?[Node.ChildNodes.Count];
                         CreditCardChargeListStream.ItemBillableStatus = new string[Node.ChildNodes.Count];
@@ -85,10 +89,10 @@ namespace Streams
                         CreditCardChargeListStream.ExpCustomerFullName = new string[Node.ChildNodes.Count];
                         CreditCardChargeListStream.ExpSalesTaxCodefullName = new string[Node.ChildNodes.Count];
                         CreditCardChargeListStream.ExpTxnLineID = new string[Node.ChildNodes.Count];
-                        CreditCardChargeListStream.GroupLineClassFullName = new string[Node.ChildNodes.Count];
-                        CreditCardChargeListStream.GroupLineCustomerFullName = new string[Node.ChildNodes.Count];
-                        CreditCardChargeListStream.GroupLineItemFullName = new string[Node.ChildNodes.Count];
-                        CreditCardChargeListStream.GroupLineSalesTaxCodeFullName = new string[Node.ChildNodes.Count];
+                        CreditCardChargeListStream.GroupLineClassFullName = new string[groupLineSize];
+                        CreditCardChargeListStream.GroupLineCustomerFullName = new string[groupLineSize];
+                        CreditCardChargeListStream.GroupLineItemFullName = new string[groupLineSize];
+                        CreditCardChargeListStream.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         CreditCardChargeListStream.ItemClassFullName = new string[Node.ChildNodes.Count];
                         CreditCardChargeListStream.ItemCustomerFullName = new string[Node.ChildNodes.Count];
                         CreditCardChargeListStream.ItemFullName = new string[Node.ChildNodes.Count];
@@ -379,10 +383,9 @@ namespace Streams
                             // and its nested item lines fill the GroupLine arrays.
                             if (childNode.Name.Equals(QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
-                                // m indexes the item lines nested inside an item group. It
-                                // restarts at zero for every group line, so the GroupLine arrays
-                                // are filled from slot 0 again for each group.
-                                int m = 0;
+                                // m indexes the item lines nested inside the item groups. It
+                                // carries on from the previous group line, so the GroupLine arrays
+                                // are filled across all groups of the charge.
                                 foreach (XmlNode childNodeName in childNode.ChildNodes)
                                 {
                                     if (childNodeName.Name.Equals(QBCreditCardChargeList.TxnLineID.ToString()))

@@ -66,23 +66,26 @@ namespace Streams
                         int expenseIndex = 0;
                         int itemIndex = 0;
                         int groupIndex = 0;
+                        int groupItemIndex = 0;
+                        int groupLineSize = Math.Max(cNode.ChildNodes.Count, cNode.SelectNodes(QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + QBCreditCardChargeList.ItemLineRet.ToString()).Count);
                         CreditCardChargeList = new CreditCardChargeList();
                         // Every per-line array is sized to the charge's total child count. That
                         // count includes header elements, so it is always at least the number of
                         // lines of any one kind, and no index can run past the end. Slots past the
-                        // last real line stay null.
+                        // last real line stay null. The GroupLine arrays get groupLineSize slots,
+                        // enough for every item line nested in the charge's groups.
                         CreditCardChargeList.Cost = new decimal?[cNode.ChildNodes.Count];
                         CreditCardChargeList.Desc = new string[cNode.ChildNodes.Count];
                         CreditCardChargeList.ExpAmount = new decimal?[cNode.ChildNodes.Count];
                         CreditCardChargeList.ExpBillableStatus = new string[cNode.ChildNodes.Count];
                         CreditCardChargeList.ExpMemo = new string[cNode.ChildNodes.Count];
-                        CreditCardChargeList.GroupLineAmount = new decimal?[cNode.ChildNodes.Count];
-                        CreditCardChargeList.GroupLineBillableStatus = new string[cNode.ChildNodes.Count];
-                        CreditCardChargeList.GroupLineCost = new decimal?[cNode.ChildNodes.Count];
-                        CreditCardChargeList.GroupLineDesc = new string[cNode.ChildNodes.Count];
-                        CreditCardChargeList.GroupLineQuantity = new decimal?[cNode.ChildNodes.Count];
-                        CreditCardChargeList.GroupLineTxnLineID = new string[cNode.ChildNodes.Count];
-                        CreditCardChargeList.GroupLineUOM = new string[cNode.ChildNodes.Count];
+                        CreditCardChargeList.GroupLineAmount = new decimal?[groupLineSize];
+                        CreditCardChargeList.GroupLineBillableStatus = new string[groupLineSize];
+                        CreditCardChargeList.GroupLineCost = new decimal?[groupLineSize];
+                        CreditCardChargeList.GroupLineDesc = new string[groupLineSize];
+                        CreditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
+                        CreditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        CreditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         CreditCardChargeList.GroupTxnLineID = new string[cNode.ChildNodes.Count];
                         CreditCardChargeList.ItemAmount = new decimal?[cNode.ChildNodes.Count];
                         CreditCardChargeList.ItemBillableStatus = new string[cNode.ChildNodes.Count];
@@ -93,10 +96,10 @@ namespace Streams
                         CreditCardChargeList.ExpCustomerFullName = new string[cNode.ChildNodes.Count];
                         CreditCardChargeList.ExpSalesTaxCodefullName = new string[cNode.ChildNodes.Count];
                         CreditCardChargeList.ExpTxnLineID = new string[cNode.ChildNodes.Count];
-                        CreditCardChargeList.GroupLineClassFullName = new string[cNode.ChildNodes.Count];
-                        CreditCardChargeList.GroupLineCustomerFullName = new string[cNode.ChildNodes.Count];
-                        CreditCardChargeList.GroupLineItemFullName = new string[cNode.ChildNodes.Count];
-                        CreditCardChargeList.GroupLineSalesTaxCodeFullName = new string[cNode.ChildNodes.Count];
+                        CreditCardChargeList.GroupLineClassFullName = new string[groupLineSize];
+                        CreditCardChargeList.GroupLineCustomerFullName = new string[groupLineSize];
+                        CreditCardChargeList.GroupLineItemFullName = new string[groupLineSize];
+                        CreditCardChargeList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         CreditCardChargeList.ItemClassFullName = new string[cNode.ChildNodes.Count];
                         CreditCardChargeList.ItemCustomerFullName = new string[cNode.ChildNodes.Count];
                         CreditCardChargeList.ItemFullName = new string[cNode.ChildNodes.Count];
@@ -483,16 +486,13 @@ namespace Streams
                             #region CreditCardChargeList.ItemGroupLineRet
 
                             // Group header fields go to slot groupIndex. The group's nested item
-                            // lines go to the GroupLine* arrays at groupItemIndex, which restarts
-                            // at 0 for every group.
+                            // lines go to the GroupLine* arrays at groupItemIndex, which carries
+                            // on from the previous group.
                             if (cNodes.Name.Equals(QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
-                                // Because the counter restarts, the nested lines of a second group
-                                // overwrite slots 0, 1 and so on written by the first group. When
-                                // a charge has several groups, the GroupLine* arrays hold the last
-                                // written value in each slot, and nothing in them records which
-                                // group a line came from.
-                                int groupItemIndex = 0;
+                                // Because the counter carries on, the nested lines of a second
+                                // group follow the slots written by the first group. Nothing in
+                                // the GroupLine* arrays records which group a line came from.
                                 foreach (XmlNode itemGroupLineRetChildNode in cNodes.ChildNodes)
                                 {
 

@@ -65,28 +65,31 @@ namespace Streams
                     // it will break here with out adding data to collection list.
                     if (!bgWorkerQBData.CancellationPending)
                     {
-                        // The three counters give the slot for the next expense, item and item
-                        // group line. Each one only moves after a whole line element has been
+                        // The four counters give the slot for the next expense, item, item
+                        // group and nested group item line. Each one only moves after a whole
                         // read, so all fields of one line share the same index.
-                        int expenseLineCtr = 0, itemLineCtr = 0, groupLineCtr = 0;
+                        int expenseLineCtr = 0, itemLineCtr = 0, groupLineCtr = 0, lineCtr = 0;
+                        int groupLineSize = Math.Max(childrenNode.ChildNodes.Count, childrenNode.SelectNodes((QBCreditCardChargeList.ItemGroupLineRet).ToString() + "/" + (QBCreditCardChargeList.ItemLineRet).ToString()).Count);
                         objCreditCardChargeList = new CreditCardChargeList();
 
                         // Every per-line array is sized to the number of child elements of this
                         // charge, not to the number of lines. Each line element is one child, so
                         // the count of any one kind of line can never exceed this size, and the
-                        // counters below cannot run past the end.
+                        // counters below cannot run past the end. The GroupLine arrays get
+                        // groupLineSize slots, enough for every item line nested in the charge's
+                        // groups.
                         objCreditCardChargeList.Cost = new decimal?[childrenNode.ChildNodes.Count];
                         objCreditCardChargeList.Desc = new string[childrenNode.ChildNodes.Count];
                         objCreditCardChargeList.ExpAmount = new decimal?[childrenNode.ChildNodes.Count];
                         objCreditCardChargeList.ExpBillableStatus = new string[childrenNode.ChildNodes.Count];
                         objCreditCardChargeList.ExpMemo = new string[childrenNode.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineAmount = new decimal?[childrenNode.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineBillableStatus = new string[childrenNode.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineCost = new decimal?[childrenNode.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineDesc = new string[childrenNode.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineQuantity = new decimal?[childrenNode.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineTxnLineID = new string[childrenNode.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineUOM = new string[childrenNode.ChildNodes.Count];
+                        objCreditCardChargeList.GroupLineAmount = new decimal?[groupLineSize];
+                        objCreditCardChargeList.GroupLineBillableStatus = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineCost = new decimal?[groupLineSize];
+                        objCreditCardChargeList.GroupLineDesc = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
+                        objCreditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         objCreditCardChargeList.GroupTxnLineID = new string[childrenNode.ChildNodes.Count];
                         objCreditCardChargeList.ItemAmount = new decimal?[childrenNode.ChildNodes.Count];
                         objCreditCardChargeList.ItemBillableStatus = new string[childrenNode.ChildNodes.Count];
@@ -98,10 +101,10 @@ namespace Streams
                         objCreditCardChargeList.ExpCustomerFullName = new string[childrenNode.ChildNodes.Count];
                         objCreditCardChargeList.ExpSalesTaxCodefullName = new string[childrenNode.ChildNodes.Count];
                         objCreditCardChargeList.ExpTxnLineID = new string[childrenNode.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineClassFullName = new string[childrenNode.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineCustomerFullName = new string[childrenNode.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineItemFullName = new string[childrenNode.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineSalesTaxCodeFullName = new string[childrenNode.ChildNodes.Count];
+                        objCreditCardChargeList.GroupLineClassFullName = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineCustomerFullName = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineItemFullName = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         objCreditCardChargeList.ItemClassFullName = new string[childrenNode.ChildNodes.Count];
                         objCreditCardChargeList.ItemCustomerFullName = new string[childrenNode.ChildNodes.Count];
                         objCreditCardChargeList.ItemFullName = new string[childrenNode.ChildNodes.Count];
@@ -370,12 +373,9 @@ namespace Streams
                             }
                             if (Node.Name.Equals((QBCreditCardChargeList.ItemGroupLineRet).ToString()))
                             {
-                                // lineCtr restarts at zero for every item group line, so the
-                                // Group-line arrays are indexed per group and a second group
-                                // line's item lines write into the same slots as the first
-                                // group's. Only the last group's values survive where indexes
-                                // overlap.
-                                int lineCtr = 0;
+                                // lineCtr carries on from the previous item group line, so the
+                                // Group-line arrays are indexed across the charge and a second
+                                // group line's item lines follow those of the first group.
                                 foreach (XmlNode childeNode in Node.ChildNodes)
                                 {
                                     if (childeNode.Name.Equals((QBCreditCardChargeList.TxnLineID).ToString()))

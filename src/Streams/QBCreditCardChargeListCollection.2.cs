@@ -56,10 +56,11 @@ namespace Streams
                     // charge that has started parsing is always finished and added.
                     if (!worker.CancellationPending)
                     {
-                        // These three counters restart for every charge. Expense, item and group
+                        // These counters restart for every charge. Expense, item and group
                         // lines are stored by their position within the current charge only, so
                         // index 0 is the first line of that kind on this charge.
-                        int Expindex = 0, Itemindex = 0, ItemGrouplineindex = 0;
+                        int Expindex = 0, Itemindex = 0, ItemGrouplineindex = 0, itemGroupLineIndex = 0;
+                        int groupLineSize = Math.Max(creditCardChargeNode.ChildNodes.Count, creditCardChargeNode.SelectNodes(QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + QBCreditCardChargeList.ItemLineRet.ToString()).Count);
 
                         // A new record per charge keeps the per-line arrays from sharing state
                         // between charges.
@@ -69,19 +70,21 @@ namespace Streams
                         // children, so no kind of line can outnumber it. For example, a charge
                         // with 6 header fields and 3 expense lines gets arrays of length 9, and
                         // only slots 0 to 2 of the expense arrays are filled. Unused slots stay
-                        // null, and readers must expect trailing nulls.
+                        // null, and readers must expect trailing nulls. The GroupLine arrays get
+                        // groupLineSize slots, enough for every item line nested in the charge's
+                        // groups.
                         creditCardChargeList.Cost = new decimal?[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.Desc = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ExpAmount = new decimal?[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ExpBillableStatus = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ExpMemo = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineAmount = new decimal?[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineBillableStatus = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineCost = new decimal?[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineDesc = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineQuantity = new decimal?[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineTxnLineID = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineUOM = new string[creditCardChargeNode.ChildNodes.Count];
+                        creditCardChargeList.GroupLineAmount = new decimal?[groupLineSize];
+                        creditCardChargeList.GroupLineBillableStatus = new string[groupLineSize];
+                        creditCardChargeList.GroupLineCost = new decimal?[groupLineSize];
+                        creditCardChargeList.GroupLineDesc = new string[groupLineSize];
+                        creditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
+                        creditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        creditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         creditCardChargeList.GroupTxnLineID = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ItemAmount = new decimal?[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ItemBillableStatus = new string[creditCardChargeNode.ChildNodes.Count];
@@ -92,10 +95,10 @@ namespace Streams
                         creditCardChargeList.ExpCustomerFullName = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ExpSalesTaxCodefullName = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ExpTxnLineID = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineClassFullName = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineCustomerFullName = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineItemFullName = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineSalesTaxCodeFullName = new string[creditCardChargeNode.ChildNodes.Count];
+                        creditCardChargeList.GroupLineClassFullName = new string[groupLineSize];
+                        creditCardChargeList.GroupLineCustomerFullName = new string[groupLineSize];
+                        creditCardChargeList.GroupLineItemFullName = new string[groupLineSize];
+                        creditCardChargeList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         creditCardChargeList.ItemClassFullName = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ItemCustomerFullName = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ItemFullName = new string[creditCardChargeNode.ChildNodes.Count];
@@ -385,10 +388,8 @@ namespace Streams
                             if (creditCardChargeChildNode.Name.Equals(QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
 
-                                // This nested-line counter starts at 0 for each group. Lines of a
-                                // later group write to the same low slots as those of an earlier
-                                // group.
-                                int itemGroupLineIndex = 0;
+                                // This nested-line counter carries on from the previous group.
+                                // Lines of a later group follow the slots of an earlier group.
                                 foreach (XmlNode creditCardChargeLineChildNode in creditCardChargeChildNode.ChildNodes)
                                 {
 

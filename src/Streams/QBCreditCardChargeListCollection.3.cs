@@ -60,6 +60,8 @@ namespace Streams
                         int expIndex = 0;
                         int itemIndex = 0;
                         int groupIndex = 0;
+                        int groupLineIndex = 0;
+                        int groupLineSize = Math.Max(creditCardChargeNode.ChildNodes.Count, creditCardChargeNode.SelectNodes(QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + QBCreditCardChargeList.ItemLineRet.ToString()).Count);
 
                         creditCardChargeList = new CreditCardChargeList();
                         // Every per-line array is sized to the number of direct children of this
@@ -72,17 +74,16 @@ namespace Streams
                         creditCardChargeList.ExpAmount = new decimal?[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ExpBillableStatus = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ExpMemo = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineAmount = new decimal?[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineBillableStatus = new string[creditCardChargeNode.ChildNodes.Count];
-                        // Nested item lines inside a group are also stored in arrays of the
-                        // charge's child count, so a single group with more item lines than the
-                        // charge has direct children would index past the end and throw
-                        // IndexOutOfRangeException.
-                        creditCardChargeList.GroupLineCost = new decimal?[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineDesc = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineQuantity = new decimal?[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineTxnLineID = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineUOM = new string[creditCardChargeNode.ChildNodes.Count];
+                        creditCardChargeList.GroupLineAmount = new decimal?[groupLineSize];
+                        creditCardChargeList.GroupLineBillableStatus = new string[groupLineSize];
+                        // Nested item lines inside a group are stored in arrays of
+                        // groupLineSize slots, so a single group with more item lines than the
+                        // charge has direct children still fits.
+                        creditCardChargeList.GroupLineCost = new decimal?[groupLineSize];
+                        creditCardChargeList.GroupLineDesc = new string[groupLineSize];
+                        creditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
+                        creditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        creditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         creditCardChargeList.GroupTxnLineID = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ItemAmount = new decimal?[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ItemBillableStatus = new string[creditCardChargeNode.ChildNodes.Count];
@@ -93,10 +94,10 @@ namespace Streams
                         creditCardChargeList.ExpCustomerFullName = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ExpSalesTaxCodefullName = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ExpTxnLineID = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineClassFullName = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineCustomerFullName = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineItemFullName = new string[creditCardChargeNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineSalesTaxCodeFullName = new string[creditCardChargeNode.ChildNodes.Count];
+                        creditCardChargeList.GroupLineClassFullName = new string[groupLineSize];
+                        creditCardChargeList.GroupLineCustomerFullName = new string[groupLineSize];
+                        creditCardChargeList.GroupLineItemFullName = new string[groupLineSize];
+                        creditCardChargeList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         creditCardChargeList.ItemClassFullName = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ItemCustomerFullName = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ItemFullName = new string[creditCardChargeNode.ChildNodes.Count];
@@ -380,12 +381,9 @@ namespace Streams
                             // arrays.
                             if (creditCardChargeChildNode.Name.Equals(QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
-                                // The group-line index restarts at zero for every
-                                // ItemGroupLineRet, so the GroupLine* arrays hold only the lines
-                                // of the group read last; an earlier group's lines are overwritten
-                                // slot by slot, and any slots beyond the last group's line count
-                                // keep the earlier group's values.
-                                int groupLineIndex = 0;
+                                // The group-line index carries on from the previous
+                                // ItemGroupLineRet, so the GroupLine* arrays hold the lines of
+                                // all groups, one group after another.
                                 foreach (XmlNode creditCardGroupLineRetNodes in creditCardChargeChildNode.ChildNodes)
                                 {
                                     if (creditCardGroupLineRetNodes.Name.Equals(QBCreditCardChargeList.TxnLineID.ToString()))

@@ -69,25 +69,28 @@ namespace Streams
                         int iExpCounter = 0;
                         int iItemCounter = 0;
                         int iGroupCounter = 0;
+                        int iGroupLineCounter = 0;
+                        int groupLineSize = Math.Max(childNodes.ChildNodes.Count, childNodes.SelectNodes(QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + QBCreditCardChargeList.ItemLineRet.ToString()).Count);
 
 
                         objListCreditCardChargeList = new CreditCardChargeList();
                         // Every line array gets one slot per direct child of the charge element.
                         // Each expense, item or group line is itself one of those children, so a
                         // charge with 3 header fields and 4 lines gives arrays of length 7. Slots
-                        // past the last line stay null.
+                        // past the last line stay null. The GroupLine arrays get groupLineSize
+                        // slots, enough for every item line nested in the charge's groups.
                         objListCreditCardChargeList.Cost = new decimal?[childNodes.ChildNodes.Count];
                         objListCreditCardChargeList.Desc = new string[childNodes.ChildNodes.Count];
                         objListCreditCardChargeList.ExpAmount = new decimal?[childNodes.ChildNodes.Count];
                         objListCreditCardChargeList.ExpBillableStatus = new string[childNodes.ChildNodes.Count];
                         objListCreditCardChargeList.ExpMemo = new string[childNodes.ChildNodes.Count];
-                        objListCreditCardChargeList.GroupLineAmount = new decimal?[childNodes.ChildNodes.Count];
-                        objListCreditCardChargeList.GroupLineBillableStatus = new string[childNodes.ChildNodes.Count];
-                        objListCreditCardChargeList.GroupLineCost = new decimal?[childNodes.ChildNodes.Count];
-                        objListCreditCardChargeList.GroupLineDesc = new string[childNodes.ChildNodes.Count];
-                        objListCreditCardChargeList.GroupLineQuantity = new decimal?[childNodes.ChildNodes.Count];
-                        objListCreditCardChargeList.GroupLineTxnLineID = new string[childNodes.ChildNodes.Count];
-                        objListCreditCardChargeList.GroupLineUOM = new string[childNodes.ChildNodes.Count];
+                        objListCreditCardChargeList.GroupLineAmount = new decimal?[groupLineSize];
+                        objListCreditCardChargeList.GroupLineBillableStatus = new string[groupLineSize];
+                        objListCreditCardChargeList.GroupLineCost = new decimal?[groupLineSize];
+                        objListCreditCardChargeList.GroupLineDesc = new string[groupLineSize];
+                        objListCreditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
+                        objListCreditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        objListCreditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         objListCreditCardChargeList.GroupTxnLineID = new string[childNodes.ChildNodes.Count];
                         objListCreditCardChargeList.ItemAmount = new decimal?[childNodes.ChildNodes.Count];
                         objListCreditCardChargeList.ItemBillableStatus = new string[childNodes.ChildNodes.Count];
@@ -98,10 +101,10 @@ namespace Streams
                         objListCreditCardChargeList.ExpCustomerFullName = new string[childNodes.ChildNodes.Count];
                         objListCreditCardChargeList.ExpSalesTaxCodefullName = new string[childNodes.ChildNodes.Count];
                         objListCreditCardChargeList.ExpTxnLineID = new string[childNodes.ChildNodes.Count];
-                        objListCreditCardChargeList.GroupLineClassFullName = new string[childNodes.ChildNodes.Count];
-                        objListCreditCardChargeList.GroupLineCustomerFullName = new string[childNodes.ChildNodes.Count];
-                        objListCreditCardChargeList.GroupLineItemFullName = new string[childNodes.ChildNodes.Count];
-                        objListCreditCardChargeList.GroupLineSalesTaxCodeFullName = new string[childNodes.ChildNodes.Count];
+                        objListCreditCardChargeList.GroupLineClassFullName = new string[groupLineSize];
+                        objListCreditCardChargeList.GroupLineCustomerFullName = new string[groupLineSize];
+                        objListCreditCardChargeList.GroupLineItemFullName = new string[groupLineSize];
+                        objListCreditCardChargeList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         objListCreditCardChargeList.ItemClassFullName = new string[childNodes.ChildNodes.Count];
                         objListCreditCardChargeList.ItemCustomerFullName = new string[childNodes.ChildNodes.Count];
                         objListCreditCardChargeList.ItemFullName = new string[childNodes.ChildNodes.Count];
@@ -402,9 +405,9 @@ namespace Streams
                             // arrays under their own index.
                             if (innerChildNodes.Name.Equals(QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
-                                // The nested line index starts at zero for every group element, so
-                                // the GroupLine arrays are indexed from the start of each group.
-                                int iGroupLineCounter = 0;
+                                // The nested line index carries on from the previous group
+                                // element, so the GroupLine arrays are indexed across all groups
+                                // of the charge.
                                 foreach (XmlNode itemGroupLineRetNode in innerChildNodes.ChildNodes)
                                 {
                                     if (itemGroupLineRetNode.Name.Equals(QBCreditCardChargeList.TxnLineID.ToString()))

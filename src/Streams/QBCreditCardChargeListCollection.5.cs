@@ -59,26 +59,28 @@ namespace Streams
                         // These counters give the array slot for the next expense, item and group
                         // line. They restart at zero for every charge, so slot 0 always holds the
                         // first line of that kind within this charge.
-                        int countExp = 0, countItemLine = 0, countItemGroupLine = 0;
+                        int countExp = 0, countItemLine = 0, countItemGroupLine = 0, countGroupLineGroupLine = 0;
+                        int groupLineSize = Math.Max(CreditCardChargenodes.ChildNodes.Count, CreditCardChargenodes.SelectNodes(QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + QBCreditCardChargeList.ItemLineRet.ToString()).Count);
                         CreditCardChargeLogListObject = new CreditCardChargeList();
                         #region Initialization of Headers
 
                         // Each line array is sized to the number of direct children of the charge
                         // element. Every expense, item or group line is itself one of those
                         // children, so a line index can never exceed the array bounds. Unused
-                        // slots stay null.
+                        // slots stay null. The GroupLine arrays get groupLineSize slots, enough
+                        // for every item line nested in the charge's groups.
                         CreditCardChargeLogListObject.Cost = new decimal?[CreditCardChargenodes.ChildNodes.Count];
                         CreditCardChargeLogListObject.Desc = new string[CreditCardChargenodes.ChildNodes.Count];
                         CreditCardChargeLogListObject.ExpAmount = new decimal?[CreditCardChargenodes.ChildNodes.Count];
                         CreditCardChargeLogListObject.ExpBillableStatus = new string[CreditCardChargenodes.ChildNodes.Count];
                         CreditCardChargeLogListObject.ExpMemo = new string[CreditCardChargenodes.ChildNodes.Count];
-                        CreditCardChargeLogListObject.GroupLineAmount = new decimal?[CreditCardChargenodes.ChildNodes.Count];
-                        CreditCardChargeLogListObject.GroupLineBillableStatus = new string[CreditCardChargenodes.ChildNodes.Count];
-                        CreditCardChargeLogListObject.GroupLineCost = new decimal?[CreditCardChargenodes.ChildNodes.Count];
-                        CreditCardChargeLogListObject.GroupLineDesc = new string[CreditCardChargenodes.ChildNodes.Count];
-                        CreditCardChargeLogListObject.GroupLineQuantity = new decimal?[CreditCardChargenodes.ChildNodes.Count];
-                        CreditCardChargeLogListObject.GroupLineTxnLineID = new string[CreditCardChargenodes.ChildNodes.Count];
-                        CreditCardChargeLogListObject.GroupLineUOM = new string[CreditCardChargenodes.ChildNodes.Count];
+                        CreditCardChargeLogListObject.GroupLineAmount = new decimal?[groupLineSize];
+                        CreditCardChargeLogListObject.GroupLineBillableStatus = new string[groupLineSize];
+                        CreditCardChargeLogListObject.GroupLineCost = new decimal?[groupLineSize];
+                        CreditCardChargeLogListObject.GroupLineDesc = new string[groupLineSize];
+                        CreditCardChargeLogListObject.GroupLineQuantity = new decimal?[groupLineSize];
+                        CreditCardChargeLogListObject.GroupLineTxnLineID = new string[groupLineSize];
+                        CreditCardChargeLogListObject.GroupLineUOM = new string[groupLineSize];
                         CreditCardChargeLogListObject.GroupTxnLineID = new string[CreditCardChargenodes.ChildNodes.Count];
                         CreditCardChargeLogListObject.ItemAmount = new decimal?[CreditCardChargenodes.ChildNodes.Count];
                         CreditCardChargeLogListObject.ItemBillableStatus = new string[CreditCardChargenodes.ChildNodes.Count];
@@ -91,10 +93,10 @@ namespace Streams
                         CreditCardChargeLogListObject.ExpSalesTaxCodefullName = new string[CreditCardChargenodes.ChildNodes.Count];
                         CreditCardChargeLogListObject.ExpTxnLineID = new string[CreditCardChargenodes.ChildNodes.Count];
 
-                        CreditCardChargeLogListObject.GroupLineClassFullName = new string[CreditCardChargenodes.ChildNodes.Count];
-                        CreditCardChargeLogListObject.GroupLineCustomerFullName = new string[CreditCardChargenodes.ChildNodes.Count];
-                        CreditCardChargeLogListObject.GroupLineItemFullName = new string[CreditCardChargenodes.ChildNodes.Count];
-                        CreditCardChargeLogListObject.GroupLineSalesTaxCodeFullName = new string[CreditCardChargenodes.ChildNodes.Count];
+                        CreditCardChargeLogListObject.GroupLineClassFullName = new string[groupLineSize];
+                        CreditCardChargeLogListObject.GroupLineCustomerFullName = new string[groupLineSize];
+                        CreditCardChargeLogListObject.GroupLineItemFullName = new string[groupLineSize];
+                        CreditCardChargeLogListObject.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
 
                         CreditCardChargeLogListObject.ItemClassFullName = new string[CreditCardChargenodes.ChildNodes.Count];
                         CreditCardChargeLogListObject.ItemCustomerFullName = new string[CreditCardChargenodes.ChildNodes.Count];
@@ -399,10 +401,9 @@ namespace Streams
                             #region Retreving CC ItemGroupLine Detail
                             if (CreditCardChargelogparams.Name.Equals(QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
-                                // This counter restarts at zero for each item group line. The
-                                // lines nested inside a group are written from slot 0 of the
-                                // GroupLine arrays.
-                                int countGroupLineGroupLine = 0;
+                                // This counter carries on from the previous item group line. The
+                                // lines nested inside a group are written after those of the
+                                // earlier groups in the GroupLine arrays.
                                 foreach (XmlNode CCParam in CreditCardChargelogparams.ChildNodes)
                                 {
                                     if (CCParam.Name.Equals(QBCreditCardChargeList.TxnLineID.ToString()))

@@ -71,25 +71,29 @@ namespace Streams
                         int ExpTxnLineId = 0;
                         int ItemTxnLineId = 0;
                         int GroupTxnLineId = 0;
+                        int grpItemCnt = 0;
+                        int groupLineSize = Math.Max(CreditCardNodes.ChildNodes.Count, CreditCardNodes.SelectNodes(QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + QBCreditCardChargeList.ItemLineRet.ToString()).Count);
 
                         CreditCardChargeListObj = new CreditCardChargeList();
 
                         // Each line array is sized by the charge's total child count. Every
                         // expense, item or group line is itself one child, so no line index can
                         // pass the array length, for example 3 header fields plus 4 lines gives
-                        // length 7. Slots past the last line read stay null.
+                        // length 7. Slots past the last line read stay null. The GroupLine arrays
+                        // get groupLineSize slots, enough for every item line nested in the
+                        // charge's groups.
                         CreditCardChargeListObj.Cost = new decimal?[CreditCardNodes.ChildNodes.Count];
                         CreditCardChargeListObj.Desc = new string[CreditCardNodes.ChildNodes.Count];
                         CreditCardChargeListObj.ExpAmount = new decimal?[CreditCardNodes.ChildNodes.Count];
                         CreditCardChargeListObj.ExpBillableStatus = new string[CreditCardNodes.ChildNodes.Count];
                         CreditCardChargeListObj.ExpMemo = new string[CreditCardNodes.ChildNodes.Count];
-                        CreditCardChargeListObj.GroupLineAmount = new decimal?[CreditCardNodes.ChildNodes.Count];
-                        CreditCardChargeListObj.GroupLineBillableStatus = new string[CreditCardNodes.ChildNodes.Count];
-                        CreditCardChargeListObj.GroupLineCost = new decimal?[CreditCardNodes.ChildNodes.Count];
-                        CreditCardChargeListObj.GroupLineDesc = new string[CreditCardNodes.ChildNodes.Count];
-                        CreditCardChargeListObj.GroupLineQuantity = new decimal?[CreditCardNodes.ChildNodes.Count];
-                        CreditCardChargeListObj.GroupLineTxnLineID = new string[CreditCardNodes.ChildNodes.Count];
-                        CreditCardChargeListObj.GroupLineUOM = new string[CreditCardNodes.ChildNodes.Count];
+                        CreditCardChargeListObj.GroupLineAmount = new decimal?[groupLineSize];
+                        CreditCardChargeListObj.GroupLineBillableStatus = new string[groupLineSize];
+                        CreditCardChargeListObj.GroupLineCost = new decimal?[groupLineSize];
+                        CreditCardChargeListObj.GroupLineDesc = new string[groupLineSize];
+                        CreditCardChargeListObj.GroupLineQuantity = new decimal?[groupLineSize];
+                        CreditCardChargeListObj.GroupLineTxnLineID = new string[groupLineSize];
+                        CreditCardChargeListObj.GroupLineUOM = new string[groupLineSize];
                         CreditCardChargeListObj.GroupTxnLineID = new string[CreditCardNodes.ChildNodes.Count];
                         CreditCardChargeListObj.ItemAmount = new decimal?[CreditCardNodes.ChildNodes.Count];
                         CreditCardChargeListObj.ItemBillableStatus = new string[CreditCardNodes.ChildNodes.Count];
@@ -100,10 +104,10 @@ namespace Streams
                         CreditCardChargeListObj.ExpCustomerFullName = new string[CreditCardNodes.ChildNodes.Count];
                         CreditCardChargeListObj.ExpSalesTaxCodefullName = new string[CreditCardNodes.ChildNodes.Count];
                         CreditCardChargeListObj.ExpTxnLineID = new string[CreditCardNodes.ChildNodes.Count];
-                        CreditCardChargeListObj.GroupLineClassFullName = new string[CreditCardNodes.ChildNodes.Count];
-                        CreditCardChargeListObj.GroupLineCustomerFullName = new string[CreditCardNodes.ChildNodes.Count];
-                        CreditCardChargeListObj.GroupLineItemFullName = new string[CreditCardNodes.ChildNodes.Count];
-                        CreditCardChargeListObj.GroupLineSalesTaxCodeFullName = new string[CreditCardNodes.ChildNodes.Count];
+                        CreditCardChargeListObj.GroupLineClassFullName = new string[groupLineSize];
+                        CreditCardChargeListObj.GroupLineCustomerFullName = new string[groupLineSize];
+                        CreditCardChargeListObj.GroupLineItemFullName = new string[groupLineSize];
+                        CreditCardChargeListObj.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         CreditCardChargeListObj.ItemClassFullName = new string[CreditCardNodes.ChildNodes.Count];
                         CreditCardChargeListObj.ItemCustomerFullName = new string[CreditCardNodes.ChildNodes.Count];
                         CreditCardChargeListObj.ItemFullName = new string[CreditCardNodes.ChildNodes.Count];
@@ -440,11 +444,9 @@ namespace Streams
                             //Get ItemGroup List Report
                             if (childNodes.Name.Equals(QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
-                                // This index counts the item lines inside one group and restarts
-                                // at zero for each group element, so the group-line arrays are
-                                // positioned by their place within the group rather than across
-                                // the whole charge.
-                                int grpItemCnt = 0;
+                                // This index counts the item lines inside the groups and carries
+                                // on from the previous group element, so the group-line arrays are
+                                // positioned across the whole charge rather than within the group.
                                 foreach (XmlNode node in childNodes.ChildNodes)
                                 {
                                     //To get ItemGroup TxnLineID

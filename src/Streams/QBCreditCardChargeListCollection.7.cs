@@ -75,6 +75,8 @@ namespace  Streams {
                         int expLineCounter = 0;
                         int itemLineCounter = 0;
                         int itemGroupLineCounter = 0;
+                        int grouplineCounter = 0;
+                        int groupLineSize = Math.Max(CreditCardChargeRetNode.ChildNodes.Count, CreditCardChargeRetNode.SelectNodes(QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + QBCreditCardChargeList.ItemLineRet.ToString()).Count);
                         creditCardChargeList = new CreditCardChargeList();
                         // Every line array is sized to the number of direct children of this
                         // CreditCardChargeRet. Each ExpenseLineRet, ItemLineRet and
@@ -82,19 +84,21 @@ namespace  Streams {
                         // stays below that size. For example, a charge with 9 children, 2 of them
                         // expense lines, uses ExpTxnLineID[0] and [1] and leaves [2] to [8] null.
                         // Consumers should stop at the first null slot or count the lines
-                        // themselves, not read the array length.
+                        // themselves, not read the array length. The GroupLine arrays get
+                        // groupLineSize slots, enough for every item line nested in the charge's
+                        // groups.
                         creditCardChargeList.Cost = new decimal?[CreditCardChargeRetNode.ChildNodes.Count];
                         creditCardChargeList.Desc = new string[CreditCardChargeRetNode.ChildNodes.Count];
                         creditCardChargeList.ExpAmount = new decimal?[CreditCardChargeRetNode.ChildNodes.Count];
                         creditCardChargeList.ExpBillableStatus = new string[CreditCardChargeRetNode.ChildNodes.Count];
                         creditCardChargeList.ExpMemo = new string[CreditCardChargeRetNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineAmount = new decimal?[CreditCardChargeRetNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineBillableStatus = new string[CreditCardChargeRetNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineCost = new decimal?[CreditCardChargeRetNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineDesc = new string[CreditCardChargeRetNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineQuantity = new decimal?[CreditCardChargeRetNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineTxnLineID = new string[CreditCardChargeRetNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineUOM = new string[CreditCardChargeRetNode.ChildNodes.Count];
+                        creditCardChargeList.GroupLineAmount = new decimal?[groupLineSize];
+                        creditCardChargeList.GroupLineBillableStatus = new string[groupLineSize];
+                        creditCardChargeList.GroupLineCost = new decimal?[groupLineSize];
+                        creditCardChargeList.GroupLineDesc = new string[groupLineSize];
+                        creditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
+                        creditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        creditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         creditCardChargeList.GroupTxnLineID = new string[CreditCardChargeRetNode.ChildNodes.Count];
                         creditCardChargeList.ItemAmount = new decimal?[CreditCardChargeRetNode.ChildNodes.Count];
                         creditCardChargeList.ItemBillableStatus = new string[CreditCardChargeRetNode.ChildNodes.Count];
@@ -105,10 +109,10 @@ namespace  Streams {
                         creditCardChargeList.ExpCustomerFullName = new string[CreditCardChargeRetNode.ChildNodes.Count];
                         creditCardChargeList.ExpSalesTaxCodefullName = new string[CreditCardChargeRetNode.ChildNodes.Count];
                         creditCardChargeList.ExpTxnLineID = new string[CreditCardChargeRetNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineClassFullName = new string[CreditCardChargeRetNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineCustomerFullName = new string[CreditCardChargeRetNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineItemFullName = new string[CreditCardChargeRetNode.ChildNodes.Count];
-                        creditCardChargeList.GroupLineSalesTaxCodeFullName = new string[CreditCardChargeRetNode.ChildNodes.Count];
+                        creditCardChargeList.GroupLineClassFullName = new string[groupLineSize];
+                        creditCardChargeList.GroupLineCustomerFullName = new string[groupLineSize];
+                        creditCardChargeList.GroupLineItemFullName = new string[groupLineSize];
+                        creditCardChargeList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         creditCardChargeList.ItemClassFullName = new string[CreditCardChargeRetNode.ChildNodes.Count];
                         creditCardChargeList.ItemCustomerFullName = new string[CreditCardChargeRetNode.ChildNodes.Count];
                         creditCardChargeList.ItemFullName = new string[CreditCardChargeRetNode.ChildNodes.Count];
@@ -394,11 +398,10 @@ namespace  Streams {
                             // ItemLineRet children that go into the GroupLine arrays.
                             if (CreditCardChargeRetNodechild.Name.Equals(QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
-                                // This index counts the item lines nested inside one
-                                // ItemGroupLineRet and restarts at 0 for every group. The
-                                // GroupLine arrays are indexed by it, not by itemGroupLineCounter,
-                                // so each new group writes from slot 0 again.
-                                int grouplineCounter=0;
+                                // This index counts the item lines nested inside the
+                                // ItemGroupLineRet elements and carries on from the previous
+                                // group. The GroupLine arrays are indexed by it, not by
+                                // itemGroupLineCounter, so each new group writes after the last.
                                 foreach (XmlNode InvoiceLineRetNodechild in CreditCardChargeRetNodechild.ChildNodes)
                                 {
                                     if (InvoiceLineRetNodechild.Name.Equals(QBCreditCardChargeList.TxnLineID.ToString()))

@@ -63,6 +63,8 @@ namespace Streams
                         int ItemLineRECount = 0;
 
                         int ItemGroupLineRECount = 0;
+                        int groupcount = 0;
+                        int groupLineSize = Math.Max(oNode.ChildNodes.Count, oNode.SelectNodes(BriveVel.QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + BriveVel.QBCreditCardChargeList.ItemLineRet.ToString()).Count);
 
 
 
@@ -72,18 +74,20 @@ namespace Streams
                         // itself a direct child, so no line index can pass this size; for example
                         // a charge with a header of 8 children and 3 expense lines gets arrays of
                         // 11 slots, of which only 0 to 2 hold expense data and the rest stay null.
+                        // The GroupLine arrays get groupLineSize slots, enough for every item line
+                        // nested in the charge's groups.
                         QBCreditCardChargeListsObj.Cost = new Decimal?[oNode.ChildNodes.Count];
                         QBCreditCardChargeListsObj.Desc = new string[oNode.ChildNodes.Count];
                         QBCreditCardChargeListsObj.ExpAmount = new Decimal?[oNode.ChildNodes.Count];
                         QBCreditCardChargeListsObj.ExpBillableStatus = new string[oNode.ChildNodes.Count];
                         QBCreditCardChargeListsObj.ExpMemo = new string[oNode.ChildNodes.Count];
-                        QBCreditCardChargeListsObj.GroupLineAmount = new Decimal?[oNode.ChildNodes.Count];
-                        QBCreditCardChargeListsObj.GroupLineBillableStatus = new string[oNode.ChildNodes.Count];
-                        QBCreditCardChargeListsObj.GroupLineCost = new Decimal?[oNode.ChildNodes.Count];
-                        QBCreditCardChargeListsObj.GroupLineDesc = new string[oNode.ChildNodes.Count];
-                        QBCreditCardChargeListsObj.GroupLineQuantity = new Decimal?[oNode.ChildNodes.Count];
-                        QBCreditCardChargeListsObj.GroupLineTxnLineID = new string[oNode.ChildNodes.Count];
-                        QBCreditCardChargeListsObj.GroupLineUOM = new string[oNode.ChildNodes.Count];
+                        QBCreditCardChargeListsObj.GroupLineAmount = new Decimal?[groupLineSize];
+                        QBCreditCardChargeListsObj.GroupLineBillableStatus = new string[groupLineSize];
+                        QBCreditCardChargeListsObj.GroupLineCost = new Decimal?[groupLineSize];
+                        QBCreditCardChargeListsObj.GroupLineDesc = new string[groupLineSize];
+                        QBCreditCardChargeListsObj.GroupLineQuantity = new Decimal?[groupLineSize];
+                        QBCreditCardChargeListsObj.GroupLineTxnLineID = new string[groupLineSize];
+                        QBCreditCardChargeListsObj.GroupLineUOM = new string[groupLineSize];
                         QBCreditCardChargeListsObj.GroupTxnLineID = new string[oNode.ChildNodes.Count];
                         QBCreditCardChargeListsObj.ItemAmount = new Decimal?[oNode.ChildNodes.Count];
                         QBCreditCardChargeListsObj.ItemBillableStatus = new string[oNode.ChildNodes.Count];
@@ -94,10 +98,10 @@ namespace Streams
                         QBCreditCardChargeListsObj.ExpCustomerFullName = new string[oNode.ChildNodes.Count];
                         QBCreditCardChargeListsObj.ExpSalesTaxCodefullName = new string[oNode.ChildNodes.Count];
                         QBCreditCardChargeListsObj.ExpTxnLineID = new string[oNode.ChildNodes.Count];
-                        QBCreditCardChargeListsObj.GroupLineClassFullName = new string[oNode.ChildNodes.Count];
-                        QBCreditCardChargeListsObj.GroupLineCustomerFullName = new string[oNode.ChildNodes.Count];
-                        QBCreditCardChargeListsObj.GroupLineItemFullName = new string[oNode.ChildNodes.Count];
-                        QBCreditCardChargeListsObj.GroupLineSalesTaxCodeFullName = new string[oNode.ChildNodes.Count];
+                        QBCreditCardChargeListsObj.GroupLineClassFullName = new string[groupLineSize];
+                        QBCreditCardChargeListsObj.GroupLineCustomerFullName = new string[groupLineSize];
+                        QBCreditCardChargeListsObj.GroupLineItemFullName = new string[groupLineSize];
+                        QBCreditCardChargeListsObj.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         QBCreditCardChargeListsObj.ItemClassFullName = new string[oNode.ChildNodes.Count];
                         QBCreditCardChargeListsObj.ItemCustomerFullName = new string[oNode.ChildNodes.Count];
                         QBCreditCardChargeListsObj.ItemFullName = new string[oNode.ChildNodes.Count];
@@ -420,9 +424,8 @@ namespace Streams
                             // the lines nested inside the group use groupcount instead.
                             if (childNode.Name.Equals(BriveVel.QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
-                                // groupcount starts at zero for each item group, so the nested
-                                // line slots are numbered within this group only.
-                                int groupcount = 0;
+                                // groupcount carries on from the previous item group, so the
+                                // nested line slots are numbered across the whole charge.
                                 foreach (XmlNode ItemGroupLines in childNode.ChildNodes)
                                 {
                                     if (ItemGroupLines.Name.Equals(BriveVel.QBCreditCardChargeList.TxnLineID.ToString()))
@@ -545,8 +548,8 @@ namespace Streams
                                                 QBCreditCardChargeListsObj.GroupLineBillableStatus[groupcount] = ItemLineRet.InnerText;
                                             }
                                         }
-                                        // Advanced after each nested item line, so the second line
-                                        // in a group lands in slot 1.
+                                        // Advanced after each nested item line, so the next nested
+                                        // line lands in the next slot.
                                         groupcount++;
                                     }
                                 }

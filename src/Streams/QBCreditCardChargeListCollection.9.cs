@@ -55,23 +55,27 @@ namespace Streams
                         int Expindex = 0;
                         int Itemindex = 0;
                         int Grpindex = 0;
+                        int ItemGrpLineID = 0;
+                        int groupLineSize = Math.Max(CreditCardChargeRetNodes.ChildNodes.Count, CreditCardChargeRetNodes.SelectNodes(QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + QBCreditCardChargeList.ItemLineRet.ToString()).Count);
                         objCreditCardChargeList = new CreditCardChargeList();
                         // Every per-line array is sized by the number of child elements of this
                         // charge. Each expense, item or group line is itself one child element, so
                         // no line index can go past the array length. For example, a charge with 9
-                        // children has at most 9 line slots, even if only 2 are used.
+                        // children has at most 9 line slots, even if only 2 are used. The
+                        // GroupLine arrays get groupLineSize slots, enough for every item line
+                        // nested in the charge's groups.
                         objCreditCardChargeList.Cost = new Nullable<decimal>[CreditCardChargeRetNodes.ChildNodes.Count];
                         objCreditCardChargeList.Desc = new string[CreditCardChargeRetNodes.ChildNodes.Count];
                         objCreditCardChargeList.ExpAmount = new Nullable<decimal>[CreditCardChargeRetNodes.ChildNodes.Count];
                         objCreditCardChargeList.ExpBillableStatus = new string[CreditCardChargeRetNodes.ChildNodes.Count];
                         objCreditCardChargeList.ExpMemo = new string[CreditCardChargeRetNodes.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineAmount = new Nullable<decimal>[CreditCardChargeRetNodes.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineBillableStatus = new string[CreditCardChargeRetNodes.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineCost = new Nullable<decimal>[CreditCardChargeRetNodes.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineDesc = new string[CreditCardChargeRetNodes.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineQuantity = new Nullable<decimal>[CreditCardChargeRetNodes.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineTxnLineID = new string[CreditCardChargeRetNodes.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineUOM = new string[CreditCardChargeRetNodes.ChildNodes.Count];
+                        objCreditCardChargeList.GroupLineAmount = new Nullable<decimal>[groupLineSize];
+                        objCreditCardChargeList.GroupLineBillableStatus = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineCost = new Nullable<decimal>[groupLineSize];
+                        objCreditCardChargeList.GroupLineDesc = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineQuantity = new Nullable<decimal>[groupLineSize];
+                        objCreditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         objCreditCardChargeList.GroupTxnLineID = new string[CreditCardChargeRetNodes.ChildNodes.Count];
                         objCreditCardChargeList.ItemAmount = new Nullable<decimal>[CreditCardChargeRetNodes.ChildNodes.Count];
                         objCreditCardChargeList.ItemBillableStatus = new string[CreditCardChargeRetNodes.ChildNodes.Count];
@@ -82,10 +86,10 @@ namespace Streams
                         objCreditCardChargeList.ExpCustomerFullName = new string[CreditCardChargeRetNodes.ChildNodes.Count];
                         objCreditCardChargeList.ExpSalesTaxCodefullName = new string[CreditCardChargeRetNodes.ChildNodes.Count];
                         objCreditCardChargeList.ExpTxnLineID = new string[CreditCardChargeRetNodes.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineClassFullName = new string[CreditCardChargeRetNodes.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineCustomerFullName = new string[CreditCardChargeRetNodes.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineItemFullName = new string[CreditCardChargeRetNodes.ChildNodes.Count];
-                        objCreditCardChargeList.GroupLineSalesTaxCodeFullName = new string[CreditCardChargeRetNodes.ChildNodes.Count];
+                        objCreditCardChargeList.GroupLineClassFullName = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineCustomerFullName = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineItemFullName = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         objCreditCardChargeList.ItemClassFullName = new string[CreditCardChargeRetNodes.ChildNodes.Count];
                         objCreditCardChargeList.ItemCustomerFullName = new string[CreditCardChargeRetNodes.ChildNodes.Count];
                         objCreditCardChargeList.ItemFullName = new string[CreditCardChargeRetNodes.ChildNodes.Count];
@@ -372,11 +376,10 @@ namespace Streams
 
                             if (CreditCardChargeRetNode.Name.Equals(QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
-                                // ItemGrpLineID counts item lines inside this one group only and
-                                // starts at zero for each ItemGroupLineRet. Group line values are
-                                // indexed by position within the current group, not across the
-                                // whole charge.
-                                int ItemGrpLineID=0;
+                                // ItemGrpLineID counts item lines inside the groups and carries on
+                                // from the previous ItemGroupLineRet. Group line values are
+                                // indexed by position across the whole charge, not within the
+                                // current group.
                                 foreach (XmlNode txnNode in CreditCardChargeRetNode.ChildNodes)
                                 {
                                     if (txnNode.Name.Equals(QBCreditCardChargeList.TxnLineID.ToString()))

@@ -54,25 +54,28 @@ namespace Streams
                     {
                         // These counters are reset for every charge, so line indexes always start
                         // at 0 within each charge.
-                        int ExpCount = 0, ItemCount = 0, GroupCount = 0;
+                        int ExpCount = 0, ItemCount = 0, GroupCount = 0, GroupLineCount = 0;
+                        int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(BriveVel.QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + BriveVel.QBCreditCardChargeList.ItemLineRet.ToString()).Count);
                         creditCardChargeList = new CreditCardChargeList();
                         // Every line array is sized to the number of direct children of the charge
                         // node. Each expense, item or group line is itself one of those children,
                         // so the counters below can never run past the end of an array. For
                         // example, a charge with nine children and three ExpenseLineRet elements
-                        // fills ExpTxnLineID[0..2] and leaves the other six slots null.
+                        // fills ExpTxnLineID[0..2] and leaves the other six slots null. The
+                        // GroupLine arrays get groupLineSize slots, enough for every item line
+                        // nested in the charge's groups.
                         creditCardChargeList.Cost = new decimal?[node.ChildNodes.Count];
                         creditCardChargeList.Desc = new string[node.ChildNodes.Count];
                         creditCardChargeList.ExpAmount = new decimal?[node.ChildNodes.Count];
                         creditCardChargeList.ExpBillableStatus = new string[node.ChildNodes.Count];
                         creditCardChargeList.ExpMemo = new string[node.ChildNodes.Count];
-                        creditCardChargeList.GroupLineAmount = new decimal?[node.ChildNodes.Count];
-                        creditCardChargeList.GroupLineBillableStatus = new string[node.ChildNodes.Count];
-                        creditCardChargeList.GroupLineCost = new decimal?[node.ChildNodes.Count];
-                        creditCardChargeList.GroupLineDesc = new string[node.ChildNodes.Count];
-                        creditCardChargeList.GroupLineQuantity = new decimal?[node.ChildNodes.Count];
-                        creditCardChargeList.GroupLineTxnLineID = new string[node.ChildNodes.Count];
-                        creditCardChargeList.GroupLineUOM = new string[node.ChildNodes.Count];
+                        creditCardChargeList.GroupLineAmount = new decimal?[groupLineSize];
+                        creditCardChargeList.GroupLineBillableStatus = new string[groupLineSize];
+                        creditCardChargeList.GroupLineCost = new decimal?[groupLineSize];
+                        creditCardChargeList.GroupLineDesc = new string[groupLineSize];
+                        creditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
+                        creditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        creditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         creditCardChargeList.GroupTxnLineID = new string[node.ChildNodes.Count];
                         creditCardChargeList.ItemAmount = new decimal?[node.ChildNodes.Count];
                         creditCardChargeList.ItemBillableStatus = new string[node.ChildNodes.Count];
@@ -83,10 +86,10 @@ namespace Streams
                         creditCardChargeList.ExpCustomerFullName = new string[node.ChildNodes.Count];
                         creditCardChargeList.ExpSalesTaxCodefullName = new string[node.ChildNodes.Count];
                         creditCardChargeList.ExpTxnLineID = new string[node.ChildNodes.Count];
-                        creditCardChargeList.GroupLineClassFullName = new string[node.ChildNodes.Count];
-                        creditCardChargeList.GroupLineCustomerFullName = new string[node.ChildNodes.Count];
-                        creditCardChargeList.GroupLineItemFullName = new string[node.ChildNodes.Count];
-                        creditCardChargeList.GroupLineSalesTaxCodeFullName = new string[node.ChildNodes.Count];
+                        creditCardChargeList.GroupLineClassFullName = new string[groupLineSize];
+                        creditCardChargeList.GroupLineCustomerFullName = new string[groupLineSize];
+                        creditCardChargeList.GroupLineItemFullName = new string[groupLineSize];
+                        creditCardChargeList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         creditCardChargeList.ItemClassFullName = new string[node.ChildNodes.Count];
                         creditCardChargeList.ItemCustomerFullName = new string[node.ChildNodes.Count];
                         creditCardChargeList.ItemFullName = new string[node.ChildNodes.Count];
@@ -379,10 +382,9 @@ namespace Streams
                             }
                             if (childNode.Name.Equals(BriveVel.QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
-                                // This counter starts again at zero for each ItemGroupLineRet. The
-                                // group-line arrays are indexed by position inside the current
-                                // group, not by position across the whole charge.
-                                int GroupLineCount = 0;
+                                // This counter carries on from the previous ItemGroupLineRet. The
+                                // group-line arrays are indexed by position across the whole
+                                // charge, not by position inside the current group.
                                 foreach (XmlNode groupItem in childNode.ChildNodes)
                                 {
                                     if (groupItem.Name.Equals(BriveVel.QBCreditCardChargeList.TxnLineID.ToString()))

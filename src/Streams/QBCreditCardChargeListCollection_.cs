@@ -52,25 +52,28 @@ namespace Streams
                         int ExpCount = 0;
                         int ItemCount = 0;
                         int groupCount = 0;
+                        int grpLineCount = 0;
+                        int groupLineSize = Math.Max(ChargeNode.ChildNodes.Count, ChargeNode.SelectNodes(QBCreditCardChargeList.ItemGroupLineRet.ToString() + "/" + QBCreditCardChargeList.ItemLineRet.ToString()).Count);
                         // A new record is made for each charge, so the line counters and arrays
                         // never carry over from one charge to the next.
                         QBCCChargeListObj = new CreditCardChargeList();
                         // Every per-line array is sized to the charge's direct child count. Each
                         // expense, item or group line is one direct child, so a charge with 12
                         // children can hold at most 12 lines of any one kind. The slots not filled
-                        // stay null.
+                        // stay null. The GroupLine arrays get groupLineSize slots, enough for
+                        // every item line nested in the charge's groups.
                         QBCCChargeListObj.Cost = new decimal?[ChargeNode.ChildNodes.Count];
                         QBCCChargeListObj.Desc = new string[ChargeNode.ChildNodes.Count];
                         QBCCChargeListObj.ExpAmount = new decimal?[ChargeNode.ChildNodes.Count];
                         QBCCChargeListObj.ExpBillableStatus = new string[ChargeNode.ChildNodes.Count];
                         QBCCChargeListObj.ExpMemo = new string[ChargeNode.ChildNodes.Count];
-                        QBCCChargeListObj.GroupLineAmount = new decimal?[ChargeNode.ChildNodes.Count];
-                        QBCCChargeListObj.GroupLineBillableStatus = new string[ChargeNode.ChildNodes.Count];
-                        QBCCChargeListObj.GroupLineCost = new decimal?[ChargeNode.ChildNodes.Count];
-                        QBCCChargeListObj.GroupLineDesc = new string[ChargeNode.ChildNodes.Count];
-                        QBCCChargeListObj.GroupLineQuantity = new decimal?[ChargeNode.ChildNodes.Count];
-                        QBCCChargeListObj.GroupLineTxnLineID = new string[ChargeNode.ChildNodes.Count];
-                        QBCCChargeListObj.GroupLineUOM = new string[ChargeNode.ChildNodes.Count];
+                        QBCCChargeListObj.GroupLineAmount = new decimal?[groupLineSize];
+                        QBCCChargeListObj.GroupLineBillableStatus = new string[groupLineSize];
+                        QBCCChargeListObj.GroupLineCost = new decimal?[groupLineSize];
+                        QBCCChargeListObj.GroupLineDesc = new string[groupLineSize];
+                        QBCCChargeListObj.GroupLineQuantity = new decimal?[groupLineSize];
+                        QBCCChargeListObj.GroupLineTxnLineID = new string[groupLineSize];
+                        QBCCChargeListObj.GroupLineUOM = new string[groupLineSize];
                         QBCCChargeListObj.GroupTxnLineID = new string[ChargeNode.ChildNodes.Count];
                         QBCCChargeListObj.ItemAmount = new decimal?[ChargeNode.ChildNodes.Count];
                         QBCCChargeListObj.ItemBillableStatus = new string[ChargeNode.ChildNodes.Count];
@@ -81,10 +84,10 @@ namespace Streams
                         QBCCChargeListObj.ExpCustomerFullName = new string[ChargeNode.ChildNodes.Count];
                         QBCCChargeListObj.ExpSalesTaxCodefullName = new string[ChargeNode.ChildNodes.Count];
                         QBCCChargeListObj.ExpTxnLineID = new string[ChargeNode.ChildNodes.Count];
-                        QBCCChargeListObj.GroupLineClassFullName = new string[ChargeNode.ChildNodes.Count];
-                        QBCCChargeListObj.GroupLineCustomerFullName = new string[ChargeNode.ChildNodes.Count];
-                        QBCCChargeListObj.GroupLineItemFullName = new string[ChargeNode.ChildNodes.Count];
-                        QBCCChargeListObj.GroupLineSalesTaxCodeFullName = new string[ChargeNode.ChildNodes.Count];
+                        QBCCChargeListObj.GroupLineClassFullName = new string[groupLineSize];
+                        QBCCChargeListObj.GroupLineCustomerFullName = new string[groupLineSize];
+                        QBCCChargeListObj.GroupLineItemFullName = new string[groupLineSize];
+                        QBCCChargeListObj.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         QBCCChargeListObj.ItemClassFullName = new string[ChargeNode.ChildNodes.Count];
                         QBCCChargeListObj.ItemCustomerFullName = new string[ChargeNode.ChildNodes.Count];
                         QBCCChargeListObj.ItemFullName = new string[ChargeNode.ChildNodes.Count];
@@ -345,12 +348,11 @@ namespace Streams
 
                             }
                             // Line IDs inside a group go into the GroupLine arrays indexed by
-                            // grpLineCount, which starts again at zero for each ItemGroupLineRet,
-                            // while the group's own ID and name use groupCount, which runs across
-                            // the whole charge.
+                            // grpLineCount, which carries on from the previous ItemGroupLineRet,
+                            // like the group's own ID and name, which use groupCount and run
+                            // across the whole charge.
                             if (ChargeDetailNode.Name.Equals(QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
-                                int grpLineCount = 0;
                                 foreach (XmlNode ItemGrpLineRetNode in ChargeDetailNode.ChildNodes)
                                 {
                                     if (ItemGrpLineRetNode.Name.Equals(QBCreditCardChargeList.TxnLineID.ToString()))
