@@ -567,7 +567,10 @@ namespace BriveVel
                 OdbcCommand cmd4 = new OdbcCommand();
                 con.Open();
                 cmd4.Connection = con;
-                cmd4.CommandText = "SELECT MAX(MessageID) FROM message_schema";
+                cmd4.CommandText = "SELECT MAX(MessageID) FROM message_schema WHERE MessageDate=? AND Subject=? AND TradingPartnerID=?";
+                cmd4.Parameters.AddWithValue("MessageDate", strdate);
+                cmd4.Parameters.AddWithValue("Subject", "Order " + orderId);
+                cmd4.Parameters.AddWithValue("TradingPartnerID", TradingPartnerName);
                 object val3 = cmd4.ExecuteScalar();
                 cmd4.Dispose();
                 con.Close();
@@ -1256,7 +1259,10 @@ namespace BriveVel
                 OdbcCommand cmd4 = new OdbcCommand();
                 con.Open();
                 cmd4.Connection = con;
-                cmd4.CommandText = "SELECT MAX(MessageID) FROM message_schema";
+                cmd4.CommandText = "SELECT MAX(MessageID) FROM message_schema WHERE MessageDate=? AND Subject=? AND TradingPartnerID=?";
+                cmd4.Parameters.AddWithValue("MessageDate", strdate);
+                cmd4.Parameters.AddWithValue("Subject", "Order " + orderId);
+                cmd4.Parameters.AddWithValue("TradingPartnerID", TradingPartnerName);
                 object val3 = cmd4.ExecuteScalar();
                 cmd4.Dispose();
                 con.Close();
