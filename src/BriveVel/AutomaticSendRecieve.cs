@@ -678,9 +678,9 @@ namespace BriveVel
                             CommonUtilities.WriteErrorLog("Connection timeout for the OSCommerce.Please try again.\n" + e.Message);
                             session.disconnect();
                         }
-                        catch
+                        catch (Exception ex)
                         {
-                            //suppress exception
+                            CommonUtilities.WriteErrorLog(ex.Message);
                         }
                     }
                 }
