@@ -249,9 +249,9 @@ namespace MessageMonitoringService
                             sqlCommand.Dispose();
                             OdbcCommand odCmd = new OdbcCommand();
                             odCmd.Connection = SqlConnection;
-                            // The highest MessageID is taken as the row just inserted. This holds
-                            // only if no other insert lands between the two statements.
-                            odCmd.CommandText = "SELECT MAX(MessageID) FROM message_schema";
+                            // LAST_INSERT_ID() gives the MessageID of the row just inserted on this
+                            // same open connection, whatever other programs insert meanwhile.
+                            odCmd.CommandText = "SELECT LAST_INSERT_ID()";
                             object outmsgID = odCmd.ExecuteScalar();
 
                             odCmd.Dispose();
