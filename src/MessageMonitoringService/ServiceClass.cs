@@ -23,6 +23,7 @@ namespace MessageMonitoringService
         
         //Declare the Timer object required for service.
         static System.Threading.Timer monitorTimer;
+        static int polling = 0;
 
         /// <summary>
         /// AutoLog makes the service base record start and stop events in the event log.
@@ -42,7 +43,7 @@ namespace MessageMonitoringService
             {
                 TimerCallback tc = new TimerCallback(DoWork);
                 // The first callback comes after 1000 ms and then every 2000 ms on a thread-pool
-                // thread. A pass that takes longer than 2 s can overlap the next one. The static
+                // thread. A tick that comes while a pass is still running is skipped. The static
                 // field keeps the timer referenced while the service runs.
                 monitorTimer = new System.Threading.Timer(tc, null, 1000, 2000);
             }
@@ -61,6 +62,8 @@ namespace MessageMonitoringService
         }
         private void DoWork(object state)
         {
+            if (Interlocked.CompareExchange(ref polling, 1, 0) != 0)
+                return;
             try
             {
                 string sourcePath = String.Empty;
@@ -338,6 +341,10 @@ namespace MessageMonitoringService
                 objStreamWriterTemp.WriteLine(ex.Message.ToString() + "\n\n" + ex.StackTrace.ToString()); objStreamWriterTemp.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
                 objStreamWriterTemp.WriteLine("\n------------------------------------------------------------\n");
                 objStreamWriterTemp.Close();
+            }
+            finally
+            {
+                Interlocked.Exchange(ref polling, 0);
             }
         }
 
