@@ -325,14 +325,14 @@ namespace Streams
                             }
                             if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.AppliedAmount)).ToString()))
                             {
-                                // Convert.ToDecimal uses the current culture. Text that does not
+                                // Convert.ToDecimal uses the invariant culture. Text that does not
                                 // parse throws out of this method, because these header amounts
                                 // have no catch.
-                                InvoicesListObj.AppliedAmount = Convert.ToDecimal(node.InnerText);
+                                InvoicesListObj.AppliedAmount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.BalanceRemaining)).ToString()))
                             {
-                                InvoicesListObj.BalanceRemaining = Convert.ToDecimal(node.InnerText);
+                                InvoicesListObj.BalanceRemaining = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.CurrencyRef)).ToString()))
                             {
@@ -346,11 +346,11 @@ namespace Streams
                             }
                             if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ExchangeRate)).ToString()))
                             {
-                                InvoicesListObj.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                InvoicesListObj.ExchangeRate = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency)).ToString()))
                             {
-                                InvoicesListObj.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText);
+                                InvoicesListObj.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.IsPaid)).ToString()))
                             {
@@ -390,7 +390,7 @@ namespace Streams
                             }
                             if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.SuggestedDiscountAmount)).ToString()))
                             {
-                                InvoicesListObj.SuggestedDiscountAmount = Convert.ToDecimal(node.InnerText);
+                                InvoicesListObj.SuggestedDiscountAmount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             // Follows the same parse-and-reformat rule as TxnDate.
                             if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.SuggestedDiscountDate)).ToString()))
@@ -482,7 +482,7 @@ namespace Streams
                                         // keeps whatever the InvoicesList constructor put there.
                                         try
                                         {
-                                            InvoicesListObj.Quantity[i] = Convert.ToDecimal(xmlnode.InnerText);
+                                            InvoicesListObj.Quantity[i] = Convert.ToDecimal(xmlnode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -509,7 +509,7 @@ namespace Streams
                                         // Quantity.
                                         try
                                         {
-                                            InvoicesListObj.Rate[i] = Convert.ToDecimal(xmlnode.InnerText);
+                                            InvoicesListObj.Rate[i] = Convert.ToDecimal(xmlnode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -517,7 +517,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            InvoicesListObj.Amount[i] = Convert.ToDecimal(xmlnode.InnerText);
+                                            InvoicesListObj.Amount[i] = Convert.ToDecimal(xmlnode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -616,7 +616,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            InvoicesListObj.GroupQuantity[j] = Convert.ToDecimal(xmlnode.InnerText);
+                                            InvoicesListObj.GroupQuantity[j] = Convert.ToDecimal(xmlnode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -666,7 +666,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesListObj.GroupLineQuantity[k] = Convert.ToDecimal(xmlchildnode.InnerText);
+                                                    InvoicesListObj.GroupLineQuantity[k] = Convert.ToDecimal(xmlchildnode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -692,7 +692,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesListObj.GroupLineRate[k] = Convert.ToDecimal(xmlchildnode.InnerText);
+                                                    InvoicesListObj.GroupLineRate[k] = Convert.ToDecimal(xmlchildnode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -701,7 +701,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesListObj.GroupLineAmount[k] = Convert.ToDecimal(xmlchildnode.InnerText);
+                                                    InvoicesListObj.GroupLineAmount[k] = Convert.ToDecimal(xmlchildnode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

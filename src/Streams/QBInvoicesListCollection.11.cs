@@ -268,9 +268,9 @@ namespace Streams
                             // Non-numeric text throws out of the method, and the invoice being
                             // parsed is not added.
                             if (Node.Name.Equals(QBInvoicesList.AppliedAmount.ToString()))
-                                InvoicesList.AppliedAmount = Convert.ToDecimal(Node.InnerText);
+                                InvoicesList.AppliedAmount = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             if (Node.Name.Equals(QBInvoicesList.BalanceRemaining.ToString()))
-                                InvoicesList.BalanceRemaining = Convert.ToDecimal(Node.InnerText);
+                                InvoicesList.BalanceRemaining = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             if (Node.Name.Equals(QBInvoicesList.CurrencyRef.ToString()))
                             {
                                 foreach (XmlNode ChildNode in Node.ChildNodes)
@@ -281,9 +281,9 @@ namespace Streams
                             }
 
                             if (Node.Name.Equals(QBInvoicesList.ExchangeRate.ToString()))
-                                InvoicesList.ExchangeRate = Convert.ToDecimal(Node.InnerText);
+                                InvoicesList.ExchangeRate = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             if (Node.Name.Equals(QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
-                                InvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(Node.InnerText);
+                                InvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             if (Node.Name.Equals(QBInvoicesList.IsPaid.ToString()))
                                 InvoicesList.IsPaid = Node.InnerText;
                             if (Node.Name.Equals(QBInvoicesList.CustomerMsgRef.ToString()))
@@ -310,7 +310,7 @@ namespace Streams
                             }
 
                             if (Node.Name.Equals(QBInvoicesList.SuggestedDiscountAmount.ToString()))
-                                InvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(Node.InnerText);
+                                InvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             if (Node.Name.Equals(QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
                                 try
@@ -395,7 +395,7 @@ namespace Streams
                                             // A quantity that cannot be converted is skipped
                                             // silently. The slot keeps whatever value the array
                                             // held before.
-                                            InvoicesList.Quantity[intItemNo] = Convert.ToDecimal(ChildNode.InnerText) as decimal?;
+                                            InvoicesList.Quantity[intItemNo] = Convert.ToDecimal(ChildNode.InnerText, CultureInfo.InvariantCulture) as decimal?;
                                         }
                                         catch
                                         {
@@ -423,7 +423,7 @@ namespace Streams
                                         {
                                             // An unreadable rate is ignored, and the slot keeps
                                             // its previous value.
-                                            InvoicesList.Rate[intItemNo] = Convert.ToDecimal(ChildNode.InnerText) as decimal?;
+                                            InvoicesList.Rate[intItemNo] = Convert.ToDecimal(ChildNode.InnerText, CultureInfo.InvariantCulture) as decimal?;
                                         }
                                         catch
                                         {
@@ -436,7 +436,7 @@ namespace Streams
                                         {
                                             // An unreadable amount is ignored in the same way as
                                             // quantity and rate.
-                                            InvoicesList.Amount[intItemNo] = Convert.ToDecimal(ChildNode.InnerText) as decimal?;
+                                            InvoicesList.Amount[intItemNo] = Convert.ToDecimal(ChildNode.InnerText, CultureInfo.InvariantCulture) as decimal?;
                                         }
                                         catch
                                         {
@@ -537,7 +537,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            InvoicesList.GroupQuantity[intGroupNo] = Convert.ToDecimal(ChildNode.InnerText) as decimal?;
+                                            InvoicesList.GroupQuantity[intGroupNo] = Convert.ToDecimal(ChildNode.InnerText, CultureInfo.InvariantCulture) as decimal?;
                                         }
                                         catch
                                         {
@@ -588,7 +588,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesList.GroupLineQuantity[intGroupLine] = Convert.ToDecimal(item.InnerText) as decimal?;
+                                                    InvoicesList.GroupLineQuantity[intGroupLine] = Convert.ToDecimal(item.InnerText, CultureInfo.InvariantCulture) as decimal?;
                                                 }
                                                 catch
                                                 {
@@ -613,7 +613,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesList.GroupLineRate[intGroupLine] = Convert.ToDecimal(item.InnerText) as decimal?;
+                                                    InvoicesList.GroupLineRate[intGroupLine] = Convert.ToDecimal(item.InnerText, CultureInfo.InvariantCulture) as decimal?;
                                                 }
                                                 catch
                                                 {
@@ -624,7 +624,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesList.GroupLineAmount[intGroupLine] = Convert.ToDecimal(item.InnerText) as decimal?;
+                                                    InvoicesList.GroupLineAmount[intGroupLine] = Convert.ToDecimal(item.InnerText, CultureInfo.InvariantCulture) as decimal?;
                                                 }
                                                 catch
                                                 {

@@ -363,15 +363,15 @@ namespace Streams
                             {
                                 // These header amounts are converted with Convert.ToDecimal
                                 // outside any try block. Text that is not a number under the
-                                // current culture throws out of the whole method, and no further
+                                // invariant culture throws out of the whole method, and no further
                                 // invoices are read.
-                                objInvoicesList.AppliedAmount = Convert.ToDecimal(nodeDataExt1.InnerText);
+                                objInvoicesList.AppliedAmount = Convert.ToDecimal(nodeDataExt1.InnerText, CultureInfo.InvariantCulture);
                             }
                             #endregion
                             #region BalanceRemaining
                             if (nodeDataExt1.Name.Equals(QBInvoicesList.BalanceRemaining.ToString()))
                             {
-                                objInvoicesList.BalanceRemaining = Convert.ToDecimal(nodeDataExt1.InnerText);
+                                objInvoicesList.BalanceRemaining = Convert.ToDecimal(nodeDataExt1.InnerText, CultureInfo.InvariantCulture);
                             }
                             #endregion
                             #region CurrencyReference
@@ -391,13 +391,13 @@ namespace Streams
                             {
                                 // The exchange rate is converted without a try block, so
                                 // unparsable text stops the load.
-                                objInvoicesList.ExchangeRate = Convert.ToDecimal(nodeDataExt1.InnerText);
+                                objInvoicesList.ExchangeRate = Convert.ToDecimal(nodeDataExt1.InnerText, CultureInfo.InvariantCulture);
                             }
                             #endregion
                             #region BalanceRemainingInHomeCurrenct
                             if (nodeDataExt1.Name.Equals(QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
-                                objInvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(nodeDataExt1.InnerText);
+                                objInvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(nodeDataExt1.InnerText, CultureInfo.InvariantCulture);
                             }
                             #endregion
                             #region IsPaid 
@@ -451,7 +451,7 @@ namespace Streams
                             #region SuggestedDiscountAmount
                             if (nodeDataExt1.Name.Equals(QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
-                                objInvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(nodeDataExt1.InnerText);
+                                objInvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(nodeDataExt1.InnerText, CultureInfo.InvariantCulture);
                             }
                             #endregion
                             #region SuggestedDiscountDate
@@ -541,7 +541,7 @@ namespace Streams
                                             // Line numbers are converted inside an empty catch.
                                             // Unparsable text leaves the slot at whatever value it
                                             // already held, and reading goes on.
-                                            objInvoicesList.Quantity[txnLineCounter] = Convert.ToDecimal(nodeInvoiceLine.InnerText);
+                                            objInvoicesList.Quantity[txnLineCounter] = Convert.ToDecimal(nodeInvoiceLine.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -565,7 +565,7 @@ namespace Streams
                                         {
                                             // A rate that fails to convert is skipped silently,
                                             // leaving the slot unchanged.
-                                            objInvoicesList.Rate[txnLineCounter] = Convert.ToDecimal(nodeInvoiceLine.InnerText);
+                                            objInvoicesList.Rate[txnLineCounter] = Convert.ToDecimal(nodeInvoiceLine.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -573,7 +573,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            objInvoicesList.Amount[txnLineCounter] = Convert.ToDecimal(nodeInvoiceLine.InnerText);
+                                            objInvoicesList.Amount[txnLineCounter] = Convert.ToDecimal(nodeInvoiceLine.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -670,7 +670,7 @@ namespace Streams
                                         {
                                             // A group quantity that fails to convert leaves that
                                             // group's slot unchanged.
-                                            objInvoicesList.GroupQuantity[txnGroupCounter] = Convert.ToDecimal(nodeInvoiceLineGroup.InnerText);
+                                            objInvoicesList.GroupQuantity[txnGroupCounter] = Convert.ToDecimal(nodeInvoiceLineGroup.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -721,7 +721,7 @@ namespace Streams
                                                 {
                                                     // A nested quantity that fails to convert leaves the
                                                     // nested slot unchanged.
-                                                    objInvoicesList.GroupLineQuantity[txnLineCounter2] = Convert.ToDecimal(nodeGroupInvoiceLine.InnerText);
+                                                    objInvoicesList.GroupLineQuantity[txnLineCounter2] = Convert.ToDecimal(nodeGroupInvoiceLine.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -743,7 +743,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objInvoicesList.GroupLineRate[txnLineCounter2] = Convert.ToDecimal(nodeGroupInvoiceLine.InnerText);
+                                                    objInvoicesList.GroupLineRate[txnLineCounter2] = Convert.ToDecimal(nodeGroupInvoiceLine.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -751,7 +751,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objInvoicesList.GroupLineAmount[txnLineCounter2] = Convert.ToDecimal(nodeGroupInvoiceLine.InnerText);
+                                                    objInvoicesList.GroupLineAmount[txnLineCounter2] = Convert.ToDecimal(nodeGroupInvoiceLine.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

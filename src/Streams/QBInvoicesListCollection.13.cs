@@ -325,11 +325,11 @@ namespace Streams
                                 // Unlike the line amounts, header amounts are not wrapped in
                                 // try/catch. Text that Convert.ToDecimal cannot parse throws out
                                 // of the whole method and ends the load.
-                                varInvoices.AppliedAmount = Convert.ToDecimal(node.InnerText);
+                                varInvoices.AppliedAmount = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(QBInvoicesList.BalanceRemaining.ToString()))
                             {
-                                varInvoices.BalanceRemaining = Convert.ToDecimal(node.InnerText);
+                                varInvoices.BalanceRemaining = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(QBInvoicesList.CurrencyRef.ToString()))
                             {
@@ -343,11 +343,11 @@ namespace Streams
                             }
                             if (node.Name.Equals(QBInvoicesList.ExchangeRate.ToString()))
                             {
-                                varInvoices.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                varInvoices.ExchangeRate = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
-                                varInvoices.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText);
+                                varInvoices.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(QBInvoicesList.IsPaid.ToString()))
                             {
@@ -387,7 +387,7 @@ namespace Streams
                             }
                             if (node.Name.Equals(QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
-                                varInvoices.SuggestedDiscountAmount = Convert.ToDecimal(node.InnerText);
+                                varInvoices.SuggestedDiscountAmount = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
@@ -478,7 +478,7 @@ namespace Streams
                                             // A quantity that cannot be parsed is ignored, so the
                                             // slot keeps whatever value it already had. A bad line
                                             // value never stops the load.
-                                            varInvoices.Quantity[iCount] = Convert.ToDecimal(node1.InnerText);
+                                            varInvoices.Quantity[iCount] = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -501,7 +501,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            varInvoices.Rate[iCount] = Convert.ToDecimal(node1.InnerText);
+                                            varInvoices.Rate[iCount] = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -510,7 +510,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            varInvoices.Amount[iCount] = Convert.ToDecimal(node1.InnerText);
+                                            varInvoices.Amount[iCount] = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -608,7 +608,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            varInvoices.GroupQuantity[jCount] = Convert.ToDecimal(node1.InnerText);
+                                            varInvoices.GroupQuantity[jCount] = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -660,7 +660,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    varInvoices.GroupLineQuantity[pcount] = Convert.ToDecimal(node2.InnerText);
+                                                    varInvoices.GroupLineQuantity[pcount] = Convert.ToDecimal(node2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -683,7 +683,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    varInvoices.GroupLineRate[pcount] = Convert.ToDecimal(node2.InnerText);
+                                                    varInvoices.GroupLineRate[pcount] = Convert.ToDecimal(node2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -692,7 +692,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    varInvoices.GroupLineAmount[pcount] = Convert.ToDecimal(node2.InnerText);
+                                                    varInvoices.GroupLineAmount[pcount] = Convert.ToDecimal(node2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }

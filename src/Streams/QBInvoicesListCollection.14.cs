@@ -384,13 +384,13 @@ namespace Streams
                                     // Unlike the line amounts, the header decimal fields have no
                                     // try/catch. Text that Convert.ToDecimal cannot parse throws
                                     // out of the whole method, and the invoices added so far stay
-                                    // in the collection. Parsing uses the current culture's
+                                    // in the collection. Parsing uses the invariant culture's
                                     // decimal separator.
-                                    objQBInvoicesList.AppliedAmount = Convert.ToDecimal(InvoiceRetChildNode.InnerText);
+                                    objQBInvoicesList.AppliedAmount = Convert.ToDecimal(InvoiceRetChildNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (InvoiceRetChildNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                                 {
-                                    objQBInvoicesList.BalanceRemaining = Convert.ToDecimal(InvoiceRetChildNode.InnerText);
+                                    objQBInvoicesList.BalanceRemaining = Convert.ToDecimal(InvoiceRetChildNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 //CurrencyRef
                                 if (InvoiceRetChildNode.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
@@ -405,13 +405,13 @@ namespace Streams
                                 }
                                 if (InvoiceRetChildNode.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
                                 {
-                                    // Same culture-dependent decimal parsing as AppliedAmount,
+                                    // Same invariant-culture decimal parsing as AppliedAmount,
                                     // with no fallback.
-                                    objQBInvoicesList.ExchangeRate = Convert.ToDecimal(InvoiceRetChildNode.InnerText);
+                                    objQBInvoicesList.ExchangeRate = Convert.ToDecimal(InvoiceRetChildNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (InvoiceRetChildNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                                 {
-                                    objQBInvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(InvoiceRetChildNode.InnerText);
+                                    objQBInvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(InvoiceRetChildNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (InvoiceRetChildNode.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
                                 {
@@ -455,9 +455,9 @@ namespace Streams
                                 }
                                 if (InvoiceRetChildNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                                 {
-                                    // Same culture-dependent decimal parsing as AppliedAmount,
+                                    // Same invariant-culture decimal parsing as AppliedAmount,
                                     // with no fallback.
-                                    objQBInvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(InvoiceRetChildNode.InnerText);
+                                    objQBInvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(InvoiceRetChildNode.InnerText, CultureInfo.InvariantCulture);
                                 }
                                 if (InvoiceRetChildNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
                                 {
@@ -570,7 +570,7 @@ namespace Streams
                                             // constructor left in it.
                                             try
                                             {
-                                                objQBInvoicesList.Quantity[f] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                objQBInvoicesList.Quantity[f] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {
@@ -599,7 +599,7 @@ namespace Streams
                                             // the slot keeps its prior value.
                                             try
                                             {
-                                                objQBInvoicesList.Rate[f] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                objQBInvoicesList.Rate[f] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {
@@ -612,7 +612,7 @@ namespace Streams
                                             // and the slot keeps its prior value.
                                             try
                                             {
-                                                objQBInvoicesList.Amount[f] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                objQBInvoicesList.Amount[f] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {
@@ -743,7 +743,7 @@ namespace Streams
                                         {
                                             try
                                             {
-                                                objQBInvoicesList.GroupQuantity[g] = Convert.ToDecimal(InvoiceLineGroupRetNode.InnerText);
+                                                objQBInvoicesList.GroupQuantity[g] = Convert.ToDecimal(InvoiceLineGroupRetNode.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {
@@ -815,7 +815,7 @@ namespace Streams
                                                     // silently, leaving the slot as it was.
                                                     try
                                                     {
-                                                        objQBInvoicesList.GroupLineQuantity[gg] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                        objQBInvoicesList.GroupLineQuantity[gg] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                                     }
                                                     catch
                                                     {
@@ -842,7 +842,7 @@ namespace Streams
                                                 {
                                                     try
                                                     {
-                                                        objQBInvoicesList.GroupLineRate[gg] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                        objQBInvoicesList.GroupLineRate[gg] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                                     }
                                                     catch
                                                     {
@@ -853,7 +853,7 @@ namespace Streams
                                                 {
                                                     try
                                                     {
-                                                        objQBInvoicesList.GroupLineAmount[gg] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                        objQBInvoicesList.GroupLineAmount[gg] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                                     }
                                                     catch
                                                     {

@@ -334,15 +334,15 @@ namespace Streams
                                     indInvoicesList.SalesTaxPercentage = propListNode.InnerText;
                                 }
                                 // Header amounts are converted with no try/catch, unlike the line
-                                // amounts. Text that is not a valid decimal for the current
+                                // amounts. Text that is not a valid decimal for the invariant
                                 // culture makes the whole method throw and loses the load.
                                 if (propListNode.Name.Equals(BriveVel.QBInvoicesList.AppliedAmount.ToString()))
                                 {
-                                    indInvoicesList.AppliedAmount = Convert.ToDecimal(propListNode.InnerText);
+                                    indInvoicesList.AppliedAmount = Convert.ToDecimal(propListNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 if (propListNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                                 {
-                                    indInvoicesList.BalanceRemaining = Convert.ToDecimal(propListNode.InnerText);
+                                    indInvoicesList.BalanceRemaining = Convert.ToDecimal(propListNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 if (propListNode.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
                                 {
@@ -356,11 +356,11 @@ namespace Streams
                                 }
                                 if (propListNode.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
                                 {
-                                    indInvoicesList.ExchangeRate = Convert.ToDecimal(propListNode.InnerText);
+                                    indInvoicesList.ExchangeRate = Convert.ToDecimal(propListNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 if (propListNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                                 {
-                                    indInvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(propListNode.InnerText);
+                                    indInvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(propListNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 if (propListNode.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
                                 {
@@ -400,7 +400,7 @@ namespace Streams
                                 }
                                 if (propListNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                                 {
-                                    indInvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(propListNode.InnerText);
+                                    indInvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(propListNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 if (propListNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
                                 {
@@ -490,7 +490,7 @@ namespace Streams
                                             // already held.
                                             try
                                             {
-                                                indInvoicesList.Quantity[lineIndex] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                indInvoicesList.Quantity[lineIndex] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         }
@@ -515,7 +515,7 @@ namespace Streams
                                         {
                                             try
                                             {
-                                                indInvoicesList.Rate[lineIndex] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                indInvoicesList.Rate[lineIndex] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         }
@@ -523,7 +523,7 @@ namespace Streams
                                         {
                                             try
                                             {
-                                                indInvoicesList.Amount[lineIndex] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                indInvoicesList.Amount[lineIndex] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         }
@@ -622,7 +622,7 @@ namespace Streams
                                         {
                                             try
                                             {
-                                                indInvoicesList.GroupQuantity[grouplineIndex] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                indInvoicesList.GroupQuantity[grouplineIndex] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         }
@@ -673,7 +673,7 @@ namespace Streams
                                                 {
                                                     try
                                                     {
-                                                        indInvoicesList.GroupLineQuantity[grouplineIndex1] = Convert.ToDecimal(InvoicelineNode.InnerText);
+                                                        indInvoicesList.GroupLineQuantity[grouplineIndex1] = Convert.ToDecimal(InvoicelineNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                     }
                                                     catch { }
                                                 }
@@ -695,7 +695,7 @@ namespace Streams
                                                 {
                                                     try
                                                     {
-                                                        indInvoicesList.GroupLineRate[grouplineIndex1] = Convert.ToDecimal(InvoicelineNode.InnerText);
+                                                        indInvoicesList.GroupLineRate[grouplineIndex1] = Convert.ToDecimal(InvoicelineNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                     }
                                                     catch { }
                                                 }
@@ -703,7 +703,7 @@ namespace Streams
                                                 {
                                                     try
                                                     {
-                                                        indInvoicesList.GroupLineAmount[grouplineIndex1] = Convert.ToDecimal(InvoicelineNode.InnerText);
+                                                        indInvoicesList.GroupLineAmount[grouplineIndex1] = Convert.ToDecimal(InvoicelineNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                     }
                                                     catch { }
                                                 }

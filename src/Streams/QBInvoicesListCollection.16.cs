@@ -305,14 +305,14 @@ namespace Streams
                             if (node.Name.Equals(BriveVel.QBInvoicesList.AppliedAmount.ToString()))
                             {
                                 // Unlike the line amounts, this conversion has no try block. Text
-                                // that does not parse as a decimal under the current culture
+                                // that does not parse as a decimal under the invariant culture
                                 // throws and ends the whole load, not just this invoice.
-                                InvoicesListObject.AppliedAmount = Convert.ToDecimal(node.InnerText);
+                                InvoicesListObject.AppliedAmount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                             {
                                 // Throws on text that does not parse, as the applied amount does.
-                                InvoicesListObject.BalanceRemaining = Convert.ToDecimal(node.InnerText);
+                                InvoicesListObject.BalanceRemaining = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
                             {
@@ -325,12 +325,12 @@ namespace Streams
                             if (node.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
                             {
                                 // Throws on text that does not parse, as the applied amount does.
-                                InvoicesListObject.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                InvoicesListObject.ExchangeRate = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
                                 // Throws on text that does not parse, as the applied amount does.
-                                InvoicesListObject.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText);
+                                InvoicesListObject.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
                             {
@@ -367,7 +367,7 @@ namespace Streams
                             if (node.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
                                 // Throws on text that does not parse, as the applied amount does.
-                                InvoicesListObject.SuggestedDiscountAmount = Convert.ToDecimal(node.InnerText);
+                                InvoicesListObject.SuggestedDiscountAmount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             // Same parse, format and raw-text fallback as the transaction date.
                             if (node.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
@@ -445,7 +445,7 @@ namespace Streams
                                         // had.
                                         try
                                         {
-                                            InvoicesListObject.Quantity[x] = Convert.ToDecimal(resultNode.InnerText);
+                                            InvoicesListObject.Quantity[x] = Convert.ToDecimal(resultNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -468,7 +468,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            InvoicesListObject.Rate[x] = Convert.ToDecimal(resultNode.InnerText);
+                                            InvoicesListObject.Rate[x] = Convert.ToDecimal(resultNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -477,7 +477,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            InvoicesListObject.Amount[x] = Convert.ToDecimal(resultNode.InnerText);
+                                            InvoicesListObject.Amount[x] = Convert.ToDecimal(resultNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -556,7 +556,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            InvoicesListObject.GroupQuantity[y] = Convert.ToDecimal(resultNode.InnerText);
+                                            InvoicesListObject.GroupQuantity[y] = Convert.ToDecimal(resultNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -599,7 +599,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesListObject.GroupLineQuantity[l] = Convert.ToDecimal(resultNode2.InnerText);
+                                                    InvoicesListObject.GroupLineQuantity[l] = Convert.ToDecimal(resultNode2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -622,7 +622,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesListObject.GroupLineRate[l] = Convert.ToDecimal(resultNode2.InnerText);
+                                                    InvoicesListObject.GroupLineRate[l] = Convert.ToDecimal(resultNode2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -631,7 +631,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesListObject.GroupLineAmount[l] = Convert.ToDecimal(resultNode2.InnerText);
+                                                    InvoicesListObject.GroupLineAmount[l] = Convert.ToDecimal(resultNode2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }

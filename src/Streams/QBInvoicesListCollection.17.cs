@@ -319,11 +319,11 @@ namespace Streams
                                 // The header amount conversions have no try block, so non-numeric
                                 // text here throws out of the whole load. This differs from the
                                 // line amounts below, where failures are ignored.
-                                inovicelist.AppliedAmount = Convert.ToDecimal(Node.InnerText);
+                                inovicelist.AppliedAmount = Convert.ToDecimal(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (Node.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                             {
-                                inovicelist.BalanceRemaining = Convert.ToDecimal(Node.InnerText);
+                                inovicelist.BalanceRemaining = Convert.ToDecimal(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (Node.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
                             {
@@ -337,11 +337,11 @@ namespace Streams
                             }
                             if (Node.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
                             {
-                                inovicelist.ExchangeRate = Convert.ToDecimal(Node.InnerText);
+                                inovicelist.ExchangeRate = Convert.ToDecimal(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (Node.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
-                                inovicelist.BalanceRemainingInHomeCurrency = Convert.ToDecimal(Node.InnerText);
+                                inovicelist.BalanceRemainingInHomeCurrency = Convert.ToDecimal(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (Node.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
                             {
@@ -381,7 +381,7 @@ namespace Streams
                             }
                             if (Node.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
-                                inovicelist.SuggestedDiscountAmount = Convert.ToDecimal(Node.InnerText);
+                                inovicelist.SuggestedDiscountAmount = Convert.ToDecimal(Node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (Node.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
@@ -460,7 +460,7 @@ namespace Streams
                                             // If a quantity, rate or amount does not convert, the
                                             // exception is swallowed and that slot keeps whatever
                                             // value InvoicesList gave it at construction.
-                                            inovicelist.Quantity[i] = Convert.ToDecimal(InvoiceLineRef.InnerText);
+                                            inovicelist.Quantity[i] = Convert.ToDecimal(InvoiceLineRef.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -482,7 +482,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            inovicelist.Rate[i] = Convert.ToDecimal(InvoiceLineRef.InnerText);
+                                            inovicelist.Rate[i] = Convert.ToDecimal(InvoiceLineRef.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -490,7 +490,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            inovicelist.Amount[i] = Convert.ToDecimal(InvoiceLineRef.InnerText);
+                                            inovicelist.Amount[i] = Convert.ToDecimal(InvoiceLineRef.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -580,7 +580,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            inovicelist.GroupQuantity[j] = Convert.ToDecimal(InvoiceLineRef.InnerText);
+                                            inovicelist.GroupQuantity[j] = Convert.ToDecimal(InvoiceLineRef.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -627,7 +627,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    inovicelist.GroupLineQuantity[k] = Convert.ToDecimal(GroupInvoiceLineRef.InnerText);
+                                                    inovicelist.GroupLineQuantity[k] = Convert.ToDecimal(GroupInvoiceLineRef.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -649,7 +649,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    inovicelist.GroupLineRate[k] = Convert.ToDecimal(GroupInvoiceLineRef.InnerText);
+                                                    inovicelist.GroupLineRate[k] = Convert.ToDecimal(GroupInvoiceLineRef.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
 
@@ -658,7 +658,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    inovicelist.GroupLineAmount[k] = Convert.ToDecimal(GroupInvoiceLineRef.InnerText);
+                                                    inovicelist.GroupLineAmount[k] = Convert.ToDecimal(GroupInvoiceLineRef.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

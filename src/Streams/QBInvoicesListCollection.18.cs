@@ -371,12 +371,12 @@ namespace Streams
                                 // AppliedAmount, BalanceRemaining, ExchangeRate,
                                 // BalanceRemainingInHomeCurrency or SuggestedDiscountAmount throws
                                 // out of this method, and no further invoices are read.
-                                newInvoice.AppliedAmount = Convert.ToDecimal(subNode.InnerText);
+                                newInvoice.AppliedAmount = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (subNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                             {
-                                newInvoice.BalanceRemaining = Convert.ToDecimal(subNode.InnerText);
+                                newInvoice.BalanceRemaining = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (subNode.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
@@ -392,12 +392,12 @@ namespace Streams
 
                             if (subNode.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
                             {
-                                newInvoice.ExchangeRate = Convert.ToDecimal(subNode.InnerText);
+                                newInvoice.ExchangeRate = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (subNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
-                                newInvoice.BalanceRemainingInHomeCurrency = Convert.ToDecimal(subNode.InnerText);
+                                newInvoice.BalanceRemainingInHomeCurrency = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (subNode.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
@@ -444,7 +444,7 @@ namespace Streams
 
                             if (subNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
-                                newInvoice.SuggestedDiscountAmount = Convert.ToDecimal(subNode.InnerText);
+                                newInvoice.SuggestedDiscountAmount = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (subNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
@@ -542,7 +542,7 @@ namespace Streams
                                         // reading goes on with the next field.
                                         try
                                         {
-                                            newInvoice.Quantity[groupCount] = Convert.ToDecimal(rSubNode.InnerText);
+                                            newInvoice.Quantity[groupCount] = Convert.ToDecimal(rSubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch (Exception exp)
                                         {
@@ -570,7 +570,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            newInvoice.Rate[groupCount] = Convert.ToDecimal(rSubNode.InnerText);
+                                            newInvoice.Rate[groupCount] = Convert.ToDecimal(rSubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch (Exception exp)
                                         {
@@ -581,7 +581,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            newInvoice.Amount[groupCount] = Convert.ToDecimal(rSubNode.InnerText);
+                                            newInvoice.Amount[groupCount] = Convert.ToDecimal(rSubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch (Exception exp)
                                         {
@@ -698,7 +698,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            newInvoice.GroupQuantity[grpGCount] = Convert.ToDecimal(rSubNode.InnerText);
+                                            newInvoice.GroupQuantity[grpGCount] = Convert.ToDecimal(rSubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch (Exception exp)
                                         {
@@ -754,7 +754,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    newInvoice.GroupLineQuantity[i] = Convert.ToDecimal(rrSubNode.InnerText);
+                                                    newInvoice.GroupLineQuantity[i] = Convert.ToDecimal(rrSubNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch (Exception exp)
                                                 {
@@ -782,7 +782,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    newInvoice.GroupLineRate[i] = Convert.ToDecimal(rrSubNode.InnerText);
+                                                    newInvoice.GroupLineRate[i] = Convert.ToDecimal(rrSubNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch (Exception exp)
                                                 {
@@ -793,7 +793,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    newInvoice.GroupLineAmount[i] = Convert.ToDecimal(rrSubNode.InnerText);
+                                                    newInvoice.GroupLineAmount[i] = Convert.ToDecimal(rrSubNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch (Exception exp)
                                                 {

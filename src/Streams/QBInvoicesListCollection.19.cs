@@ -324,11 +324,11 @@ namespace Streams
                             // Header amounts are converted without a guard, unlike line amounts,
                             // so a non-numeric AppliedAmount, BalanceRemaining, ExchangeRate or
                             // similar value throws out of the whole method.
-                            DT_ILToBeAdded.AppliedAmount = Convert.ToDecimal(thisNode1.InnerText);
+                            DT_ILToBeAdded.AppliedAmount = Convert.ToDecimal(thisNode1.InnerText, CultureInfo.InvariantCulture);
                         }
                         if (thisNode1.Name.Equals(QBInvoicesList.BalanceRemaining.ToString()))
                         {
-                            DT_ILToBeAdded.BalanceRemaining = Convert.ToDecimal(thisNode1.InnerText);
+                            DT_ILToBeAdded.BalanceRemaining = Convert.ToDecimal(thisNode1.InnerText, CultureInfo.InvariantCulture);
                         }
                         if (thisNode1.Name.Equals(QBInvoicesList.CurrencyRef.ToString()))
                         {
@@ -343,11 +343,11 @@ namespace Streams
                         }
                         if (thisNode1.Name.Equals(QBInvoicesList.ExchangeRate.ToString()))
                         {
-                            DT_ILToBeAdded.ExchangeRate = Convert.ToDecimal(thisNode1.InnerText);
+                            DT_ILToBeAdded.ExchangeRate = Convert.ToDecimal(thisNode1.InnerText, CultureInfo.InvariantCulture);
                         }
                         if (thisNode1.Name.Equals(QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                         {
-                            DT_ILToBeAdded.BalanceRemainingInHomeCurrency = Convert.ToDecimal(thisNode1.InnerText);
+                            DT_ILToBeAdded.BalanceRemainingInHomeCurrency = Convert.ToDecimal(thisNode1.InnerText, CultureInfo.InvariantCulture);
                         }
                         if (thisNode1.Name.Equals(QBInvoicesList.IsPaid.ToString()))
                         {
@@ -389,7 +389,7 @@ namespace Streams
                         }
                         if (thisNode1.Name.Equals(QBInvoicesList.SuggestedDiscountAmount.ToString()))
                         {
-                            DT_ILToBeAdded.SuggestedDiscountAmount = Convert.ToDecimal(thisNode1.InnerText);
+                            DT_ILToBeAdded.SuggestedDiscountAmount = Convert.ToDecimal(thisNode1.InnerText, CultureInfo.InvariantCulture);
                         }
                         if (thisNode1.Name.Equals(QBInvoicesList.SuggestedDiscountDate.ToString()))
                         {
@@ -480,7 +480,7 @@ namespace Streams
                                     // before.
                                     try
                                     {
-                                        DT_ILToBeAdded.Quantity[i] =Convert.ToDecimal(thisNode2.InnerText);
+                                        DT_ILToBeAdded.Quantity[i] =Convert.ToDecimal(thisNode2.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     catch { }
                                 }
@@ -502,7 +502,7 @@ namespace Streams
                                 {
                                     try
                                     {
-                                        DT_ILToBeAdded.Rate[i] =  Convert.ToDecimal(thisNode2.InnerText);
+                                        DT_ILToBeAdded.Rate[i] =  Convert.ToDecimal(thisNode2.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     catch { }
                                 }
@@ -510,7 +510,7 @@ namespace Streams
                                 {
                                     try
                                     {
-                                        DT_ILToBeAdded.Amount[i] =  Convert.ToDecimal(thisNode2.InnerText);
+                                        DT_ILToBeAdded.Amount[i] =  Convert.ToDecimal(thisNode2.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     catch { }
                                 }
@@ -610,7 +610,7 @@ namespace Streams
                                 {
                                     try
                                     {
-                                        DT_ILToBeAdded.GroupQuantity[j] =  Convert.ToDecimal(thisNode2.InnerText);
+                                        DT_ILToBeAdded.GroupQuantity[j] =  Convert.ToDecimal(thisNode2.InnerText, CultureInfo.InvariantCulture);
                                     }
                                     catch { }
                                 }
@@ -664,7 +664,7 @@ namespace Streams
                                         {
                                             try
                                             {
-                                                DT_ILToBeAdded.GroupLineQuantity[k] =Convert.ToDecimal(thisNode3.InnerText);
+                                                DT_ILToBeAdded.GroupLineQuantity[k] =Convert.ToDecimal(thisNode3.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         }
@@ -686,7 +686,7 @@ namespace Streams
                                         {
                                             try
                                             {
-                                                DT_ILToBeAdded.GroupLineRate[k] = Convert.ToDecimal(thisNode3.InnerText);
+                                                DT_ILToBeAdded.GroupLineRate[k] = Convert.ToDecimal(thisNode3.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         }
@@ -694,7 +694,7 @@ namespace Streams
                                         {
                                             try
                                             {
-                                                DT_ILToBeAdded.GroupLineAmount[k] =Convert.ToDecimal(thisNode3.InnerText);
+                                                DT_ILToBeAdded.GroupLineAmount[k] =Convert.ToDecimal(thisNode3.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         }

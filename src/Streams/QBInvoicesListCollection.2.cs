@@ -294,11 +294,11 @@ namespace Streams
                                 // Unlike the line-level amounts, this conversion has no try/catch.
                                 // Text that is not a decimal throws and ends the whole load. The
                                 // same is true for the other header decimals.
-                                InvoicesList.AppliedAmount = Convert.ToDecimal(ReturnNode.InnerText);
+                                InvoicesList.AppliedAmount = Convert.ToDecimal(ReturnNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (ReturnNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                             {
-                                InvoicesList.BalanceRemaining = Convert.ToDecimal(ReturnNode.InnerText);
+                                InvoicesList.BalanceRemaining = Convert.ToDecimal(ReturnNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (ReturnNode.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
                             {
@@ -312,11 +312,11 @@ namespace Streams
                             }
                             if (ReturnNode.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
                             {
-                                InvoicesList.ExchangeRate = Convert.ToDecimal(ReturnNode.InnerText);
+                                InvoicesList.ExchangeRate = Convert.ToDecimal(ReturnNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (ReturnNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
-                                InvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(ReturnNode.InnerText);
+                                InvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(ReturnNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (ReturnNode.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
                             {
@@ -356,7 +356,7 @@ namespace Streams
                             }
                             if (ReturnNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
-                                InvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(ReturnNode.InnerText);
+                                InvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(ReturnNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (ReturnNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
@@ -437,7 +437,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            InvoicesList.Quantity[Count] = Convert.ToDecimal(childInvoiceLinesNode.InnerText);
+                                            InvoicesList.Quantity[Count] = Convert.ToDecimal(childInvoiceLinesNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -459,7 +459,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            InvoicesList.Rate[Count] = Convert.ToDecimal(childInvoiceLinesNode.InnerText);
+                                            InvoicesList.Rate[Count] = Convert.ToDecimal(childInvoiceLinesNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -467,7 +467,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            InvoicesList.Amount[Count] = Convert.ToDecimal(childInvoiceLinesNode.InnerText);
+                                            InvoicesList.Amount[Count] = Convert.ToDecimal(childInvoiceLinesNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -556,7 +556,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            InvoicesList.GroupQuantity[gCount] = Convert.ToDecimal(childInvoiceLinesNode.InnerText);
+                                            InvoicesList.GroupQuantity[gCount] = Convert.ToDecimal(childInvoiceLinesNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -597,7 +597,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesList.GroupLineQuantity[gLCount] = Convert.ToDecimal(grandchildInvoiceLinesNode.InnerText);
+                                                    InvoicesList.GroupLineQuantity[gLCount] = Convert.ToDecimal(grandchildInvoiceLinesNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -619,7 +619,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesList.GroupLineRate[gLCount] = Convert.ToDecimal(grandchildInvoiceLinesNode.InnerText);
+                                                    InvoicesList.GroupLineRate[gLCount] = Convert.ToDecimal(grandchildInvoiceLinesNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -627,7 +627,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesList.GroupLineAmount[gLCount] = Convert.ToDecimal(grandchildInvoiceLinesNode.InnerText);
+                                                    InvoicesList.GroupLineAmount[gLCount] = Convert.ToDecimal(grandchildInvoiceLinesNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

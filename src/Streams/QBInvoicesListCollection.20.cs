@@ -282,13 +282,13 @@ namespace Streams
                                 // method, so loading stops for all remaining invoices. An empty
                                 // element also throws, because Convert.ToDecimal(string) accepts
                                 // only null, not an empty string.
-                                Iteminfo.AppliedAmount = Convert.ToDecimal(eNode.InnerText);
+                                Iteminfo.AppliedAmount = Convert.ToDecimal(eNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (eNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                             {
                                 // The same unguarded conversion as AppliedAmount. A bad value
                                 // aborts the whole call.
-                                Iteminfo.BalanceRemaining = Convert.ToDecimal(eNode.InnerText);
+                                Iteminfo.BalanceRemaining = Convert.ToDecimal(eNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (eNode.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
                             {
@@ -300,15 +300,15 @@ namespace Streams
                             }
                             if (eNode.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
                             {
-                                // Unguarded. It is parsed with the current culture, so the decimal
-                                // separator in the text must match that culture.
-                                Iteminfo.ExchangeRate = Convert.ToDecimal(eNode.InnerText);
+                                // Unguarded. It is parsed with the invariant culture, so the decimal
+                                // separator in the text must be a dot.
+                                Iteminfo.ExchangeRate = Convert.ToDecimal(eNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (eNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
                                 // Unguarded. A failure here ends the loop and leaves earlier
                                 // invoices already added.
-                                Iteminfo.BalanceRemainingInHomeCurrency = Convert.ToDecimal(eNode.InnerText);
+                                Iteminfo.BalanceRemainingInHomeCurrency = Convert.ToDecimal(eNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (eNode.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
                             {
@@ -345,7 +345,7 @@ namespace Streams
                             if (eNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
                                 // Unguarded, like the other header amounts.
-                                Iteminfo.SuggestedDiscountAmount = Convert.ToDecimal(eNode.InnerText);
+                                Iteminfo.SuggestedDiscountAmount = Convert.ToDecimal(eNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (eNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
@@ -430,7 +430,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            Iteminfo.Quantity[colCount] = Convert.ToDecimal(childNode.InnerText);
+                                            Iteminfo.Quantity[colCount] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -454,7 +454,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            Iteminfo.Rate[colCount] = Convert.ToDecimal(childNode.InnerText);
+                                            Iteminfo.Rate[colCount] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -464,7 +464,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            Iteminfo.Amount[colCount] = Convert.ToDecimal(childNode.InnerText);
+                                            Iteminfo.Amount[colCount] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -560,7 +560,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            Iteminfo.GroupQuantity[grnt] = Convert.ToDecimal(childNode.InnerText);
+                                            Iteminfo.GroupQuantity[grnt] = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -611,7 +611,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    Iteminfo.GroupLineQuantity[lineCount] = Convert.ToDecimal(grandChild.InnerText);
+                                                    Iteminfo.GroupLineQuantity[lineCount] = Convert.ToDecimal(grandChild.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -634,7 +634,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    Iteminfo.GroupLineRate[lineCount] = Convert.ToDecimal(grandChild.InnerText);
+                                                    Iteminfo.GroupLineRate[lineCount] = Convert.ToDecimal(grandChild.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -642,7 +642,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    Iteminfo.GroupLineAmount[lineCount] = Convert.ToDecimal(grandChild.InnerText);
+                                                    Iteminfo.GroupLineAmount[lineCount] = Convert.ToDecimal(grandChild.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

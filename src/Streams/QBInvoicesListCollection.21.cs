@@ -289,11 +289,11 @@ namespace Streams
                             // a catch. A value that does not parse throws out of the whole method,
                             // and no record is returned.
                             if (childnode.Name.Equals(QBInvoicesList.AppliedAmount.ToString()))
-                            { objInvoicesList.AppliedAmount = Convert.ToDecimal(childnode.InnerText); }
+                            { objInvoicesList.AppliedAmount = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture); }
 
                             // Converted without a catch, same as AppliedAmount.
                             if (childnode.Name.Equals(QBInvoicesList.BalanceRemaining.ToString()))
-                            { objInvoicesList.BalanceRemaining = Convert.ToDecimal(childnode.InnerText); ; }
+                            { objInvoicesList.BalanceRemaining = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture); ; }
 
                             if (childnode.Name.Equals(QBInvoicesList.CurrencyRef.ToString()))
                             {
@@ -306,10 +306,10 @@ namespace Streams
 
                             // Converted without a catch, same as AppliedAmount.
                             if (childnode.Name.Equals(QBInvoicesList.ExchangeRate.ToString()))
-                            { objInvoicesList.ExchangeRate = Convert.ToDecimal(childnode.InnerText); }
+                            { objInvoicesList.ExchangeRate = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture); }
 
                             if (childnode.Name.Equals(QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
-                            { objInvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(childnode.InnerText); }
+                            { objInvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture); }
 
                             if (childnode.Name.Equals(QBInvoicesList.IsPaid.ToString()))
                             { objInvoicesList.IsPaid = childnode.InnerText; }
@@ -343,7 +343,7 @@ namespace Streams
 
                             // Converted without a catch, same as AppliedAmount.
                             if (childnode.Name.Equals(QBInvoicesList.SuggestedDiscountAmount.ToString()))
-                            { objInvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(childnode.InnerText); }
+                            { objInvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture); }
 
                             // Same date rule as TxnDate.
                             if (childnode.Name.Equals(QBInvoicesList.SuggestedDiscountDate.ToString()))
@@ -416,7 +416,7 @@ namespace Streams
                                     // If the value fails to convert, the slot keeps whatever it
                                     // held before. No error is raised.
                                     if (subnode.Name.Equals(QBInvoicesList.Quantity.ToString()))
-                                    { try { objInvoicesList.Quantity[QtyIndex] = Convert.ToDecimal(subnode.InnerText); } catch { } }
+                                    { try { objInvoicesList.Quantity[QtyIndex] = Convert.ToDecimal(subnode.InnerText, CultureInfo.InvariantCulture); } catch { } }
 
                                     if (subnode.Name.Equals(QBInvoicesList.UnitOfMeasure.ToString()))
                                     { objInvoicesList.UOM[QtyIndex] = subnode.InnerText; }
@@ -433,12 +433,12 @@ namespace Streams
                                     // Same rule as Quantity: a value that fails to convert is
                                     // skipped silently.
                                     if (subnode.Name.Equals(QBInvoicesList.Rate.ToString()))
-                                    { try { objInvoicesList.Rate[QtyIndex] = Convert.ToDecimal(subnode.InnerText); } catch { } }
+                                    { try { objInvoicesList.Rate[QtyIndex] = Convert.ToDecimal(subnode.InnerText, CultureInfo.InvariantCulture); } catch { } }
 
                                     // Same rule as Quantity: a value that fails to convert is
                                     // skipped silently.
                                     if (subnode.Name.Equals(QBInvoicesList.Amount.ToString()))
-                                    { try { objInvoicesList.Amount[QtyIndex] = Convert.ToDecimal(subnode.InnerText); } catch { } }
+                                    { try { objInvoicesList.Amount[QtyIndex] = Convert.ToDecimal(subnode.InnerText, CultureInfo.InvariantCulture); } catch { } }
 
                                     if (subnode.Name.Equals(QBInvoicesList.InventorySiteRef.ToString()))
                                     {
@@ -523,7 +523,7 @@ namespace Streams
                                     // A group quantity that fails to convert is skipped, and the
                                     // slot keeps its earlier value.
                                     if (subnode.Name.Equals(QBInvoicesList.Quantity.ToString()))
-                                    { try { objInvoicesList.GroupQuantity[GrpIndex] = Convert.ToDecimal(subnode.InnerText); } catch { } }
+                                    { try { objInvoicesList.GroupQuantity[GrpIndex] = Convert.ToDecimal(subnode.InnerText, CultureInfo.InvariantCulture); } catch { } }
 
                                     if (subnode.Name.Equals(QBInvoicesList.UnitOfMeasure.ToString()))
                                     { objInvoicesList.GroupUOM[GrpIndex] = subnode.InnerText; }
@@ -562,7 +562,7 @@ namespace Streams
                                             // Same rule as line Quantity: a value that fails to
                                             // convert is skipped silently.
                                             if (childnode1.Name.Equals(QBInvoicesList.Quantity.ToString()))
-                                            { try { objInvoicesList.GroupLineQuantity[LineIndex] = Convert.ToDecimal(childnode1.InnerText); } catch { } }
+                                            { try { objInvoicesList.GroupLineQuantity[LineIndex] = Convert.ToDecimal(childnode1.InnerText, CultureInfo.InvariantCulture); } catch { } }
 
                                             if (childnode1.Name.Equals(QBInvoicesList.UnitOfMeasure.ToString()))
                                             { objInvoicesList.GroupLineUOM[LineIndex] = childnode1.InnerText; }
@@ -577,10 +577,10 @@ namespace Streams
                                             }
 
                                             if (childnode1.Name.Equals(QBInvoicesList.Rate.ToString()))
-                                            { try { objInvoicesList.GroupLineRate[LineIndex] = Convert.ToDecimal(childnode1.InnerText); } catch { } }
+                                            { try { objInvoicesList.GroupLineRate[LineIndex] = Convert.ToDecimal(childnode1.InnerText, CultureInfo.InvariantCulture); } catch { } }
 
                                             if (childnode1.Name.Equals(QBInvoicesList.Amount.ToString()))
-                                            { try { objInvoicesList.GroupLineAmount[LineIndex] = Convert.ToDecimal(childnode1.InnerText); } catch { } }
+                                            { try { objInvoicesList.GroupLineAmount[LineIndex] = Convert.ToDecimal(childnode1.InnerText, CultureInfo.InvariantCulture); } catch { } }
 
                                             // Same date rule as TxnDate, applied to this nested
                                             // line's slot.

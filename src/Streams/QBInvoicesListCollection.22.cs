@@ -377,14 +377,14 @@ namespace Streams
                                     // throws out of the whole load and stops all remaining
                                     // invoices, unlike the per-line amounts, which swallow the
                                     // error.
-                                    InvoicesList.AppliedAmount = Convert.ToDecimal(Node1.InnerText);
+                                    InvoicesList.AppliedAmount = Convert.ToDecimal(Node1.InnerText, CultureInfo.InvariantCulture);
                                 }
 
                                 if (Node1.Name.Equals(QBInvoicesList.BalanceRemaining.ToString()))
                                 {
                                     // Unguarded like AppliedAmount: a value that is not a decimal
                                     // ends the load with an exception.
-                                    InvoicesList.BalanceRemaining = Convert.ToDecimal(Node1.InnerText);
+                                    InvoicesList.BalanceRemaining = Convert.ToDecimal(Node1.InnerText, CultureInfo.InvariantCulture);
                                 }
 
                                 if (Node1.Name.Equals(QBInvoicesList.CurrencyRef.ToString()))
@@ -403,14 +403,14 @@ namespace Streams
                                 {
                                     // Unguarded conversion: a value that is not a decimal ends the
                                     // load with an exception.
-                                    InvoicesList.ExchangeRate = Convert.ToDecimal(Node1.InnerText);
+                                    InvoicesList.ExchangeRate = Convert.ToDecimal(Node1.InnerText, CultureInfo.InvariantCulture);
                                 }
 
                                 if (Node1.Name.Equals(QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                                 {
                                     // Unguarded conversion: a value that is not a decimal ends the
                                     // load with an exception.
-                                    InvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(Node1.InnerText);
+                                    InvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(Node1.InnerText, CultureInfo.InvariantCulture);
                                 }
 
                                 if (Node1.Name.Equals(QBInvoicesList.IsPaid.ToString()))
@@ -459,7 +459,7 @@ namespace Streams
                                 {
                                     // Unguarded conversion: a value that is not a decimal ends the
                                     // load with an exception.
-                                    InvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(Node1.InnerText);
+                                    InvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(Node1.InnerText, CultureInfo.InvariantCulture);
                                 }
 
                                 if (Node1.Name.Equals(QBInvoicesList.SuggestedDiscountDate.ToString()))
@@ -561,7 +561,7 @@ namespace Streams
                                                 // A quantity that is not a decimal is ignored, and
                                                 // the slot keeps whatever value the array already
                                                 // held for this index.
-                                                InvoicesList.Quantity[QBInvoicesLineCount] = Convert.ToDecimal(Node2.InnerText);
+                                                InvoicesList.Quantity[QBInvoicesLineCount] = Convert.ToDecimal(Node2.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         }
@@ -589,7 +589,7 @@ namespace Streams
                                             {
                                                 // A failed rate conversion is ignored the same way;
                                                 // the line is still counted.
-                                                InvoicesList.Rate[QBInvoicesLineCount] = Convert.ToDecimal(Node2.InnerText);
+                                                InvoicesList.Rate[QBInvoicesLineCount] = Convert.ToDecimal(Node2.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         }
@@ -600,7 +600,7 @@ namespace Streams
                                             {
                                                 // A failed amount conversion is ignored the same
                                                 // way; the line is still counted.
-                                                InvoicesList.Amount[QBInvoicesLineCount] = Convert.ToDecimal(Node2.InnerText);
+                                                InvoicesList.Amount[QBInvoicesLineCount] = Convert.ToDecimal(Node2.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         }
@@ -721,7 +721,7 @@ namespace Streams
                                             {
                                                 // A failed group quantity conversion is ignored,
                                                 // leaving the group slot unchanged.
-                                                InvoicesList.GroupQuantity[QBInvoicesGroupLineCount] = Convert.ToDecimal(Node2.InnerText);
+                                                InvoicesList.GroupQuantity[QBInvoicesGroupLineCount] = Convert.ToDecimal(Node2.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         }
@@ -779,7 +779,7 @@ namespace Streams
                                                     {
                                                         // Failed nested quantity conversions are ignored,
                                                         // leaving that slot unchanged.
-                                                        InvoicesList.GroupLineQuantity[GroupLineCount] = Convert.ToDecimal(Node3.InnerText);
+                                                        InvoicesList.GroupLineQuantity[GroupLineCount] = Convert.ToDecimal(Node3.InnerText, CultureInfo.InvariantCulture);
                                                     }
                                                     catch { }
                                                 }
@@ -803,7 +803,7 @@ namespace Streams
                                                     {
                                                         // Failed nested rate conversions are ignored,
                                                         // leaving that slot unchanged.
-                                                        InvoicesList.GroupLineRate[GroupLineCount] = Convert.ToDecimal(Node3.InnerText);
+                                                        InvoicesList.GroupLineRate[GroupLineCount] = Convert.ToDecimal(Node3.InnerText, CultureInfo.InvariantCulture);
                                                     }
                                                     catch { }
                                                 }
@@ -813,7 +813,7 @@ namespace Streams
                                                     {
                                                         // Failed nested amount conversions are ignored,
                                                         // leaving that slot unchanged.
-                                                        InvoicesList.GroupLineAmount[GroupLineCount] = Convert.ToDecimal(Node3.InnerText);
+                                                        InvoicesList.GroupLineAmount[GroupLineCount] = Convert.ToDecimal(Node3.InnerText, CultureInfo.InvariantCulture);
                                                     }
                                                     catch { }
                                                 }

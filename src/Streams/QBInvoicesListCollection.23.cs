@@ -365,14 +365,14 @@ namespace Streams
                                 // There is no try here, unlike the line quantities. A value that
                                 // does not convert to decimal throws out of the whole method, and
                                 // the current invoice is never added.
-                                InvoicesListItem.AppliedAmount = System.Convert.ToDecimal(resNode.InnerText);
+                                InvoicesListItem.AppliedAmount = System.Convert.ToDecimal(resNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.BalanceRemaining).ToString()))
                             {
                                 // This has the same unguarded conversion as AppliedAmount. A bad
                                 // value ends the whole load with an exception.
-                                InvoicesListItem.BalanceRemaining = System.Convert.ToDecimal(resNode.InnerText);
+                                InvoicesListItem.BalanceRemaining = System.Convert.ToDecimal(resNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.CurrencyRef).ToString()))
@@ -391,14 +391,14 @@ namespace Streams
                             {
                                 // This is an unguarded decimal conversion. A non-numeric exchange
                                 // rate throws out of the method.
-                                InvoicesListItem.ExchangeRate = System.Convert.ToDecimal(resNode.InnerText);
+                                InvoicesListItem.ExchangeRate = System.Convert.ToDecimal(resNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency).ToString()))
                             {
                                 // This is an unguarded decimal conversion, like the other header
                                 // amounts.
-                                InvoicesListItem.BalanceRemainingInHomeCurrency = System.Convert.ToDecimal(resNode.InnerText);
+                                InvoicesListItem.BalanceRemainingInHomeCurrency = System.Convert.ToDecimal(resNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.IsPaid).ToString()))
@@ -449,7 +449,7 @@ namespace Streams
                             {
                                 // This is an unguarded decimal conversion. Failure propagates to
                                 // the caller.
-                                InvoicesListItem.SuggestedDiscountAmount = System.Convert.ToDecimal(resNode.InnerText);
+                                InvoicesListItem.SuggestedDiscountAmount = System.Convert.ToDecimal(resNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.SuggestedDiscountDate).ToString()))
@@ -552,7 +552,7 @@ namespace Streams
                                         // the slot keeps whatever value it already held.
                                         try
                                         {
-                                            InvoicesListItem.Quantity[i] = Convert.ToDecimal(nestedNode.InnerText);
+                                            InvoicesListItem.Quantity[i] = Convert.ToDecimal(nestedNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { 
@@ -582,7 +582,7 @@ namespace Streams
                                         // existing value.
                                         try
                                         {
-                                            InvoicesListItem.Rate[i] = Convert.ToDecimal(nestedNode.InnerText);
+                                            InvoicesListItem.Rate[i] = Convert.ToDecimal(nestedNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -595,7 +595,7 @@ namespace Streams
                                         // existing value.
                                         try
                                         {
-                                            InvoicesListItem.Amount[i] = Convert.ToDecimal(nestedNode.InnerText);
+                                            InvoicesListItem.Amount[i] = Convert.ToDecimal(nestedNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -722,7 +722,7 @@ namespace Streams
                                         // the slot at j is left unchanged.
                                         try
                                         {
-                                            InvoicesListItem.GroupQuantity[j] = Convert.ToDecimal(nestedNode.InnerText);
+                                            InvoicesListItem.GroupQuantity[j] = Convert.ToDecimal(nestedNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -784,7 +784,7 @@ namespace Streams
                                                 // ignored, and slot k is left unchanged.
                                                 try
                                                 {
-                                                    InvoicesListItem.GroupLineQuantity[k] = Convert.ToDecimal(nestedNode1.InnerText);
+                                                    InvoicesListItem.GroupLineQuantity[k] = Convert.ToDecimal(nestedNode1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -816,7 +816,7 @@ namespace Streams
                                                 // ignored.
                                                 try
                                                 {
-                                                    InvoicesListItem.GroupLineRate[k] = Convert.ToDecimal(nestedNode1.InnerText);
+                                                    InvoicesListItem.GroupLineRate[k] = Convert.ToDecimal(nestedNode1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -829,7 +829,7 @@ namespace Streams
                                                 // ignored.
                                                 try
                                                 {
-                                                    InvoicesListItem.GroupLineAmount[k] = Convert.ToDecimal(nestedNode1.InnerText);
+                                                    InvoicesListItem.GroupLineAmount[k] = Convert.ToDecimal(nestedNode1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

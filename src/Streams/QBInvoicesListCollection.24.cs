@@ -278,9 +278,9 @@ namespace Streams
                         if (SubNode.Name.Equals(BriveVel.QBInvoicesList.SalesTaxPercentage.ToString()))
                             InvoiceLst.SalesTaxPercentage = SubNode.InnerText;
                         if (SubNode.Name.Equals(BriveVel.QBInvoicesList.AppliedAmount.ToString()))
-                            InvoiceLst.AppliedAmount = Convert.ToDecimal(SubNode.InnerText);
+                            InvoiceLst.AppliedAmount = Convert.ToDecimal(SubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                         if (SubNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
-                            InvoiceLst.BalanceRemaining = Convert.ToDecimal(SubNode.InnerText);
+                            InvoiceLst.BalanceRemaining = Convert.ToDecimal(SubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                         if (SubNode.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
                         {
                             foreach (System.Xml.XmlNode CurrencyRefNode in SubNode.ChildNodes)
@@ -290,9 +290,9 @@ namespace Streams
                             }
                         }
                         if (SubNode.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
-                            InvoiceLst.ExchangeRate = Convert.ToDecimal(SubNode.InnerText);
+                            InvoiceLst.ExchangeRate = Convert.ToDecimal(SubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                         if (SubNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
-                            InvoiceLst.BalanceRemainingInHomeCurrency = Convert.ToDecimal(SubNode.InnerText);
+                            InvoiceLst.BalanceRemainingInHomeCurrency = Convert.ToDecimal(SubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                         if (SubNode.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
                             InvoiceLst.IsPaid = SubNode.InnerText;
                         if (SubNode.Name.Equals(BriveVel.QBInvoicesList.CustomerMsgRef.ToString()))
@@ -318,7 +318,7 @@ namespace Streams
                             }
                         }
                         if (SubNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
-                            InvoiceLst.SuggestedDiscountAmount = Convert.ToDecimal(SubNode.InnerText);
+                            InvoiceLst.SuggestedDiscountAmount = Convert.ToDecimal(SubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                         if (SubNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
                         {
                             try
@@ -397,7 +397,7 @@ namespace Streams
                                         // A quantity that cannot be converted is skipped, so the
                                         // slot keeps whatever the InvoicesList constructor set it
                                         // to.
-                                        InvoiceLst.Quantity[i] = Convert.ToDecimal(LineRetNode.InnerText);
+                                        InvoiceLst.Quantity[i] = Convert.ToDecimal(LineRetNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     catch { }
                                 if (LineRetNode.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
@@ -415,13 +415,13 @@ namespace Streams
                                 if (LineRetNode.Name.Equals(BriveVel.QBInvoicesList.Rate.ToString()))
                                     try
                                     {
-                                        InvoiceLst.Rate[i] = Convert.ToDecimal(LineRetNode.InnerText);
+                                        InvoiceLst.Rate[i] = Convert.ToDecimal(LineRetNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     catch { }
                                 if (LineRetNode.Name.Equals(BriveVel.QBInvoicesList.Amount.ToString()))
                                     try
                                     {
-                                        InvoiceLst.Amount[i] = Convert.ToDecimal(LineRetNode.InnerText);
+                                        InvoiceLst.Amount[i] = Convert.ToDecimal(LineRetNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     catch { }
                                 if (LineRetNode.Name.Equals(BriveVel.QBInvoicesList.InventorySiteRef.ToString()))
@@ -518,7 +518,7 @@ namespace Streams
                                 if (LineRetNode.Name.Equals(BriveVel.QBInvoicesList.Quantity.ToString()))
                                     try
                                     {
-                                        InvoiceLst.GroupQuantity[k] = Convert.ToDecimal(LineRetNode.InnerText);
+                                        InvoiceLst.GroupQuantity[k] = Convert.ToDecimal(LineRetNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     catch { }
                                 if (LineRetNode.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
@@ -558,7 +558,7 @@ namespace Streams
                                         if (GroupLineRetNode.Name.Equals(BriveVel.QBInvoicesList.Quantity.ToString()))
                                             try
                                             {
-                                                InvoiceLst.GroupLineQuantity[j] = Convert.ToDecimal(GroupLineRetNode.InnerText);
+                                                InvoiceLst.GroupLineQuantity[j] = Convert.ToDecimal(GroupLineRetNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         if (GroupLineRetNode.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
@@ -574,13 +574,13 @@ namespace Streams
                                         if (GroupLineRetNode.Name.Equals(BriveVel.QBInvoicesList.Rate.ToString()))
                                             try
                                             {
-                                                InvoiceLst.GroupLineRate[j] = Convert.ToDecimal(GroupLineRetNode.InnerText);
+                                                InvoiceLst.GroupLineRate[j] = Convert.ToDecimal(GroupLineRetNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         if (GroupLineRetNode.Name.Equals(BriveVel.QBInvoicesList.Amount.ToString()))
                                             try
                                             {
-                                                InvoiceLst.GroupLineAmount[j] = Convert.ToDecimal(GroupLineRetNode.InnerText);
+                                                InvoiceLst.GroupLineAmount[j] = Convert.ToDecimal(GroupLineRetNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch { }
                                         if (GroupLineRetNode.Name.Equals(BriveVel.QBInvoicesList.ServiceDate.ToString()))

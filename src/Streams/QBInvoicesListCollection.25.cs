@@ -239,10 +239,10 @@ namespace Streams
                             }
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.SalesTaxPercentage.ToString())) data.SalesTaxPercentage = childNode.InnerText;
                             // Unlike the line amounts, these decimal conversions have no try
-                            // block. Text that does not parse as a decimal in the current culture
+                            // block. Text that does not parse as a decimal in the invariant culture
                             // throws, ends the whole call, and discards the invoice being built.
-                            if (childNode.Name.Equals(BriveVel.QBInvoicesList.AppliedAmount.ToString())) data.AppliedAmount = Convert.ToDecimal(childNode.InnerText);
-                            if (childNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString())) data.BalanceRemaining = Convert.ToDecimal(childNode.InnerText);
+                            if (childNode.Name.Equals(BriveVel.QBInvoicesList.AppliedAmount.ToString())) data.AppliedAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
+                            if (childNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString())) data.BalanceRemaining = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
                             {
                                 foreach (XmlNode innerSubNode in childNode.ChildNodes)
@@ -252,8 +252,8 @@ namespace Streams
                             }
                             // Same as the amounts above: a non-numeric exchange rate throws out of
                             // the method instead of being skipped.
-                            if (childNode.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString())) data.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
-                            if (childNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString())) data.BalanceRemainingInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                            if (childNode.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString())) data.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
+                            if (childNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString())) data.BalanceRemainingInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString())) data.IsPaid = childNode.InnerText;
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.CustomerMsgRef.ToString()))
                             {
@@ -274,7 +274,7 @@ namespace Streams
                             }
                             // A non-numeric value here also throws out of the method, because
                             // there is no try block.
-                            if (childNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString())) data.SuggestedDiscountAmount = Convert.ToDecimal(childNode.InnerText);
+                            if (childNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString())) data.SuggestedDiscountAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
                                 try
@@ -360,7 +360,7 @@ namespace Streams
                                             // A quantity that does not parse is skipped silently,
                                             // so this slot keeps whatever value the array already
                                             // held.
-                                            data.Quantity[counter] = Convert.ToDecimal(innerSubNode.InnerText);
+                                            data.Quantity[counter] = Convert.ToDecimal(innerSubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -385,7 +385,7 @@ namespace Streams
                                         {
                                             // A rate that does not parse is skipped silently, just
                                             // as Quantity is.
-                                            data.Rate[counter] = Convert.ToDecimal(innerSubNode.InnerText);
+                                            data.Rate[counter] = Convert.ToDecimal(innerSubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -400,7 +400,7 @@ namespace Streams
                                             // An amount that does not parse leaves the slot
                                             // unchanged instead of throwing, unlike the header
                                             // amounts.
-                                            data.Amount[counter] = Convert.ToDecimal(innerSubNode.InnerText);
+                                            data.Amount[counter] = Convert.ToDecimal(innerSubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -492,7 +492,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            data.GroupQuantity[Grpcounter] = Convert.ToDecimal(innerSubNode.InnerText);
+                                            data.GroupQuantity[Grpcounter] = Convert.ToDecimal(innerSubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                         
@@ -537,7 +537,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    data.GroupLineQuantity[innerCounter] = Convert.ToDecimal(innerSubNode1.InnerText);
+                                                    data.GroupLineQuantity[innerCounter] = Convert.ToDecimal(innerSubNode1.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -555,7 +555,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    data.GroupLineRate[innerCounter] = Convert.ToDecimal(innerSubNode1.InnerText);
+                                                    data.GroupLineRate[innerCounter] = Convert.ToDecimal(innerSubNode1.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -564,7 +564,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    data.GroupLineAmount[innerCounter] = Convert.ToDecimal(innerSubNode1.InnerText);
+                                                    data.GroupLineAmount[innerCounter] = Convert.ToDecimal(innerSubNode1.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

@@ -348,12 +348,12 @@ namespace Streams
                                 // No try block here or on the other header amounts, so text that
                                 // does not convert to a decimal throws out of the whole load. Any
                                 // invoices added earlier stay in the collection.
-                                objInvoiceData.AppliedAmount = Convert.ToDecimal(oReqNode.InnerText);
+                                objInvoiceData.AppliedAmount = Convert.ToDecimal(oReqNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             /* Balance Remaining  */
                             if (oReqNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                             {
-                                objInvoiceData.BalanceRemaining = Convert.ToDecimal(oReqNode.InnerText);
+                                objInvoiceData.BalanceRemaining = Convert.ToDecimal(oReqNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             /* Currency Ref  */
                             if (oReqNode.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
@@ -370,14 +370,14 @@ namespace Streams
                             /* ExchangeRate */
                             if (oReqNode.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
                             {
-                                // Converted with the current culture, the same as the other
+                                // Converted with the invariant culture, the same as the other
                                 // amounts.
-                                objInvoiceData.ExchangeRate = Convert.ToDecimal(oReqNode.InnerText);
+                                objInvoiceData.ExchangeRate = Convert.ToDecimal(oReqNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             /* BalanceRemainingInHomeCurrency */
                             if (oReqNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
-                                objInvoiceData.BalanceRemainingInHomeCurrency = Convert.ToDecimal(oReqNode.InnerText);
+                                objInvoiceData.BalanceRemainingInHomeCurrency = Convert.ToDecimal(oReqNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             /* IsPaid */
                             if (oReqNode.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
@@ -425,7 +425,7 @@ namespace Streams
                             /* SuggestedDiscountAmount */
                             if (oReqNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
-                                objInvoiceData.SuggestedDiscountAmount = Convert.ToDecimal(oReqNode.InnerText);
+                                objInvoiceData.SuggestedDiscountAmount = Convert.ToDecimal(oReqNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             /* SuggestedDiscountDate  */
                             if (oReqNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
@@ -521,7 +521,7 @@ namespace Streams
                                             // held.
                                             try
                                             {
-                                                objInvoiceData.Quantity[Count] = Convert.ToDecimal(oLineRefNode.InnerText);
+                                                objInvoiceData.Quantity[Count] = Convert.ToDecimal(oLineRefNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {
@@ -550,7 +550,7 @@ namespace Streams
                                             // Same silent skip as Quantity.
                                             try
                                             {
-                                                objInvoiceData.Rate[Count] = Convert.ToDecimal(oLineRefNode.InnerText);
+                                                objInvoiceData.Rate[Count] = Convert.ToDecimal(oLineRefNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {
@@ -562,7 +562,7 @@ namespace Streams
                                             // Same silent skip as Quantity.
                                             try
                                             {
-                                                objInvoiceData.Amount[Count] = Convert.ToDecimal(oLineRefNode.InnerText);
+                                                objInvoiceData.Amount[Count] = Convert.ToDecimal(oLineRefNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {
@@ -675,7 +675,7 @@ namespace Streams
                                                 // Same silent skip on a bad quantity.
                                                 try
                                                 {
-                                                    objInvoiceData.GroupQuantity[GroupTxnLineID] = Convert.ToDecimal(oLineGroupRefNode.InnerText);
+                                                    objInvoiceData.GroupQuantity[GroupTxnLineID] = Convert.ToDecimal(oLineGroupRefNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -731,7 +731,7 @@ namespace Streams
                                                         // Same silent skip on a bad quantity.
                                                         try
                                                         {
-                                                            objInvoiceData.GroupLineQuantity[LineCount] = Convert.ToDecimal(oGroupLineRef.InnerText);
+                                                            objInvoiceData.GroupLineQuantity[LineCount] = Convert.ToDecimal(oGroupLineRef.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                         }
                                                         catch
                                                         {
@@ -760,7 +760,7 @@ namespace Streams
                                                         // Same silent skip on a bad rate.
                                                         try
                                                         {
-                                                            objInvoiceData.GroupLineRate[LineCount] = Convert.ToDecimal(oGroupLineRef.InnerText);
+                                                            objInvoiceData.GroupLineRate[LineCount] = Convert.ToDecimal(oGroupLineRef.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                         }
                                                         catch
                                                         {
@@ -772,7 +772,7 @@ namespace Streams
                                                         // Same silent skip on a bad amount.
                                                         try
                                                         {
-                                                            objInvoiceData.GroupLineAmount[LineCount] = Convert.ToDecimal(oGroupLineRef.InnerText);
+                                                            objInvoiceData.GroupLineAmount[LineCount] = Convert.ToDecimal(oGroupLineRef.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                         }
                                                         catch
                                                         {

@@ -363,12 +363,12 @@ namespace Streams
                                 // Text that is not a valid decimal throws out of the whole method,
                                 // and so do BalanceRemaining, ExchangeRate,
                                 // BalanceRemainingInHomeCurrency and SuggestedDiscountAmount.
-                                InvoicesList.AppliedAmount = Convert.ToDecimal(QBIvoicesNodeInfo.InnerText);
+                                InvoicesList.AppliedAmount = Convert.ToDecimal(QBIvoicesNodeInfo.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (QBIvoicesNodeInfo.Name.Equals(((BriveVel.QBInvoicesList.BalanceRemaining)).ToString()))
                             {
-                                InvoicesList.BalanceRemaining = Convert.ToDecimal(QBIvoicesNodeInfo.InnerText);
+                                InvoicesList.BalanceRemaining = Convert.ToDecimal(QBIvoicesNodeInfo.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (QBIvoicesNodeInfo.Name.Equals(((BriveVel.QBInvoicesList.CurrencyRef)).ToString()))
@@ -384,12 +384,12 @@ namespace Streams
 
                             if (QBIvoicesNodeInfo.Name.Equals(((BriveVel.QBInvoicesList.ExchangeRate)).ToString()))
                             {
-                                InvoicesList.ExchangeRate = ((Convert.ToDecimal(QBIvoicesNodeInfo.InnerText)));
+                                InvoicesList.ExchangeRate = ((Convert.ToDecimal(QBIvoicesNodeInfo.InnerText, CultureInfo.InvariantCulture)));
                             }
 
                             if (QBIvoicesNodeInfo.Name.Equals(((BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency)).ToString()))
                             {
-                                InvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(QBIvoicesNodeInfo.InnerText);
+                                InvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(QBIvoicesNodeInfo.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (QBIvoicesNodeInfo.Name.Equals(((BriveVel.QBInvoicesList.IsPaid)).ToString()))
@@ -435,7 +435,7 @@ namespace Streams
                             }
                             if (QBIvoicesNodeInfo.Name.Equals(((BriveVel.QBInvoicesList.SuggestedDiscountAmount)).ToString()))
                             {
-                                InvoicesList.SuggestedDiscountAmount = ((Convert.ToDecimal(QBIvoicesNodeInfo.InnerText)));
+                                InvoicesList.SuggestedDiscountAmount = ((Convert.ToDecimal(QBIvoicesNodeInfo.InnerText, CultureInfo.InvariantCulture)));
                             }
 
                             if (QBIvoicesNodeInfo.Name.Equals(((BriveVel.QBInvoicesList.SuggestedDiscountDate)).ToString()))
@@ -539,7 +539,7 @@ namespace Streams
                                             // default or earlier value instead of stopping the
                                             // load.
                                             InvoicesList.Quantity[Count] =
-                                                (Convert.ToDecimal(QBIvoicesNodeInfo2.InnerText));
+                                                (Convert.ToDecimal(QBIvoicesNodeInfo2.InnerText, CultureInfo.InvariantCulture));
                                         }
                                         catch { }
                                     }
@@ -561,7 +561,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            InvoicesList.Rate[Count] = (Convert.ToDecimal(QBIvoicesNodeInfo2.InnerText));
+                                            InvoicesList.Rate[Count] = (Convert.ToDecimal(QBIvoicesNodeInfo2.InnerText, CultureInfo.InvariantCulture));
                                         }
                                         catch { }
                                     }
@@ -570,7 +570,7 @@ namespace Streams
                                         try
                                         {
                                             InvoicesList.Amount[Count] =
-                                                (Convert.ToDecimal(QBIvoicesNodeInfo2.InnerText));
+                                                (Convert.ToDecimal(QBIvoicesNodeInfo2.InnerText, CultureInfo.InvariantCulture));
                                         }
                                         catch { }
                                     }
@@ -675,7 +675,7 @@ namespace Streams
                                         try
                                         {
                                             InvoicesList.GroupQuantity[Count1] =
-                                                (Convert.ToDecimal(QBIvoicesNodeInfo2.InnerText));
+                                                (Convert.ToDecimal(QBIvoicesNodeInfo2.InnerText, CultureInfo.InvariantCulture));
                                         }
                                         catch { }
                                     }
@@ -733,7 +733,7 @@ namespace Streams
                                                 try
                                                 {
                                                     InvoicesList.GroupLineQuantity[i] =
-                                                        (Convert.ToDecimal(QBIvoicesNodeInfo3.InnerText));
+                                                        (Convert.ToDecimal(QBIvoicesNodeInfo3.InnerText, CultureInfo.InvariantCulture));
                                                 }
                                                 catch { }
                                             }
@@ -755,7 +755,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    InvoicesList.GroupLineRate[i] = (Convert.ToDecimal(QBIvoicesNodeInfo3.InnerText));
+                                                    InvoicesList.GroupLineRate[i] = (Convert.ToDecimal(QBIvoicesNodeInfo3.InnerText, CultureInfo.InvariantCulture));
                                                 }
                                                 catch { }
                                             }
@@ -764,7 +764,7 @@ namespace Streams
                                                 try
                                                 {
                                                     InvoicesList.GroupLineAmount[i] =
-                                                        (Convert.ToDecimal(QBIvoicesNodeInfo3.InnerText));
+                                                        (Convert.ToDecimal(QBIvoicesNodeInfo3.InnerText, CultureInfo.InvariantCulture));
                                                 }
                                                 catch { }
                                             }

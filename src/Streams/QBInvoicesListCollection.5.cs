@@ -355,15 +355,15 @@ namespace Streams
 
                             
                             // The header amounts here and below have no try block. A value that
-                            // Convert.ToDecimal rejects under the current culture throws out of
+                            // Convert.ToDecimal rejects under the invariant culture throws out of
                             // the method and ends the whole load, not just this invoice.
                             if (node4.Name.Equals(QBInvoicesList.AppliedAmount.ToString()))
                             {
-                                PassInvList.AppliedAmount = Convert.ToDecimal(node4.InnerText);
+                                PassInvList.AppliedAmount = Convert.ToDecimal(node4.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node4.Name.Equals(QBInvoicesList.BalanceRemaining.ToString()))
                             {
-                                PassInvList.BalanceRemaining = Convert.ToDecimal(node4.InnerText);
+                                PassInvList.BalanceRemaining = Convert.ToDecimal(node4.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node4.Name.Equals(QBInvoicesList.CurrencyRef.ToString()))
                             {
@@ -381,11 +381,11 @@ namespace Streams
                             {
                                 // Same rule as AppliedAmount: a text that cannot be parsed throws
                                 // rather than being skipped.
-                                PassInvList.ExchangeRate = Convert.ToDecimal(node4.InnerText);
+                                PassInvList.ExchangeRate = Convert.ToDecimal(node4.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node4.Name.Equals(QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
-                                PassInvList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node4.InnerText);
+                                PassInvList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node4.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node4.Name.Equals(QBInvoicesList.IsPaid.ToString()))
                             {
@@ -429,7 +429,7 @@ namespace Streams
                             }
                             if (node4.Name.Equals(QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
-                                PassInvList.SuggestedDiscountAmount = Convert.ToDecimal(node4.InnerText);
+                                PassInvList.SuggestedDiscountAmount = Convert.ToDecimal(node4.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (node4.Name.Equals(QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
@@ -526,7 +526,7 @@ namespace Streams
                                         // value instead of stopping the load.
                                         try
                                         {
-                                            PassInvList.Quantity[i] = Convert.ToDecimal(node6.InnerText);
+                                            PassInvList.Quantity[i] = Convert.ToDecimal(node6.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -548,7 +548,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            PassInvList.Rate[i] = Convert.ToDecimal(node6.InnerText);
+                                            PassInvList.Rate[i] = Convert.ToDecimal(node6.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -556,7 +556,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            PassInvList.Amount[i] = Convert.ToDecimal(node6.InnerText);
+                                            PassInvList.Amount[i] = Convert.ToDecimal(node6.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -665,7 +665,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            PassInvList.GroupQuantity[k] = Convert.ToDecimal(node6.InnerText);
+                                            PassInvList.GroupQuantity[k] = Convert.ToDecimal(node6.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -722,7 +722,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    PassInvList.GroupLineQuantity[j] = Convert.ToDecimal(node7.InnerText);
+                                                    PassInvList.GroupLineQuantity[j] = Convert.ToDecimal(node7.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -744,7 +744,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    PassInvList.GroupLineRate[j] = Convert.ToDecimal(node7.InnerText);
+                                                    PassInvList.GroupLineRate[j] = Convert.ToDecimal(node7.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -752,7 +752,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    PassInvList.GroupLineAmount[j] = Convert.ToDecimal(node7.InnerText);
+                                                    PassInvList.GroupLineAmount[j] = Convert.ToDecimal(node7.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

@@ -329,11 +329,11 @@ namespace Streams
 								// Convert.ToDecimal has no try/catch here, so a value it cannot
 								// parse throws and ends the whole load, unlike the line-level
 								// amounts, which are guarded.
-								InvoicesListObj.AppliedAmount = Convert.ToDecimal(oNodeinDetail.InnerText);
+								InvoicesListObj.AppliedAmount = Convert.ToDecimal(oNodeinDetail.InnerText, CultureInfo.InvariantCulture);
 							}
 							if (oNodeinDetail.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
 							{
-								InvoicesListObj.BalanceRemaining = Convert.ToDecimal(oNodeinDetail.InnerText);
+								InvoicesListObj.BalanceRemaining = Convert.ToDecimal(oNodeinDetail.InnerText, CultureInfo.InvariantCulture);
 							}
 							if (oNodeinDetail.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
 							{
@@ -347,11 +347,11 @@ namespace Streams
 							}
 							if (oNodeinDetail.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
 							{
-								InvoicesListObj.ExchangeRate = Convert.ToDecimal(oNodeinDetail.InnerText);
+								InvoicesListObj.ExchangeRate = Convert.ToDecimal(oNodeinDetail.InnerText, CultureInfo.InvariantCulture);
 							}
 							if (oNodeinDetail.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
 							{
-								InvoicesListObj.BalanceRemainingInHomeCurrency = Convert.ToDecimal(oNodeinDetail.InnerText);
+								InvoicesListObj.BalanceRemainingInHomeCurrency = Convert.ToDecimal(oNodeinDetail.InnerText, CultureInfo.InvariantCulture);
 							}
 							if (oNodeinDetail.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
 							{
@@ -391,7 +391,7 @@ namespace Streams
 							}
 							if (oNodeinDetail.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
 							{
-								InvoicesListObj.SuggestedDiscountAmount = Convert.ToDecimal(oNodeinDetail.InnerText);
+								InvoicesListObj.SuggestedDiscountAmount = Convert.ToDecimal(oNodeinDetail.InnerText, CultureInfo.InvariantCulture);
 							}
 							if (oNodeinDetail.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
 							{
@@ -484,7 +484,7 @@ namespace Streams
 											// slot keeps whatever value it had before.
 											try
 											{
-												InvoicesListObj.Quantity[Count] = Convert.ToDecimal(InvoiceLineNode.InnerText);
+												InvoicesListObj.Quantity[Count] = Convert.ToDecimal(InvoiceLineNode.InnerText, CultureInfo.InvariantCulture);
 											}
 											catch { }
 										}
@@ -506,7 +506,7 @@ namespace Streams
 										{
 											try
 											{
-												InvoicesListObj.Rate[Count] = Convert.ToDecimal(InvoiceLineNode.InnerText);
+												InvoicesListObj.Rate[Count] = Convert.ToDecimal(InvoiceLineNode.InnerText, CultureInfo.InvariantCulture);
 											}
 											catch { }
 										}
@@ -514,7 +514,7 @@ namespace Streams
 										{
 											try
 											{
-												InvoicesListObj.Amount[Count] = Convert.ToDecimal(InvoiceLineNode.InnerText);
+												InvoicesListObj.Amount[Count] = Convert.ToDecimal(InvoiceLineNode.InnerText, CultureInfo.InvariantCulture);
 											}
 											catch { }
 										}
@@ -615,7 +615,7 @@ namespace Streams
 										{
 											try
 											{
-												InvoicesListObj.GroupQuantity[GroupCount] = Convert.ToDecimal(InvoiceLineGroupNode.InnerText);
+												InvoicesListObj.GroupQuantity[GroupCount] = Convert.ToDecimal(InvoiceLineGroupNode.InnerText, CultureInfo.InvariantCulture);
 											}
 											catch { }
 										}
@@ -663,7 +663,7 @@ namespace Streams
 												{
 													try
 													{
-														InvoicesListObj.GroupLineQuantity[j] = Convert.ToDecimal(GroupInvoiceLineRetNode.InnerText);
+														InvoicesListObj.GroupLineQuantity[j] = Convert.ToDecimal(GroupInvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
 													}
 													catch { }
 												}
@@ -685,7 +685,7 @@ namespace Streams
 												{
 													try
 													{
-														InvoicesListObj.GroupLineRate[j] = Convert.ToDecimal(GroupInvoiceLineRetNode.InnerText);
+														InvoicesListObj.GroupLineRate[j] = Convert.ToDecimal(GroupInvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
 													}
 													catch { }
 
@@ -694,7 +694,7 @@ namespace Streams
 												{
 													try
 													{
-														InvoicesListObj.GroupLineAmount[j] = Convert.ToDecimal(GroupInvoiceLineRetNode.InnerText);
+														InvoicesListObj.GroupLineAmount[j] = Convert.ToDecimal(GroupInvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
 													}
 													catch { }
 

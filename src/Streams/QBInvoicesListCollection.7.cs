@@ -332,13 +332,13 @@ namespace Streams
 								// There is no try block here. Text that does not convert throws
 								// out of the method, unlike the line amounts, which are skipped on
 								// failure.
-								objInvoicesList.AppliedAmount = Convert.ToDecimal(node.InnerText);
+								objInvoicesList.AppliedAmount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
 							}
 
 							if (node.Name.Equals(QBInvoicesList.BalanceRemaining.ToString()))
 							{
 								// An unconvertible value throws here as well.
-								objInvoicesList.BalanceRemaining = Convert.ToDecimal(node.InnerText);
+								objInvoicesList.BalanceRemaining = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
 							}
 
 							if (node.Name.Equals(QBInvoicesList.CurrencyRef.ToString()))
@@ -355,13 +355,13 @@ namespace Streams
 							if (node.Name.Equals(QBInvoicesList.ExchangeRate.ToString()))
 							{
 								// An unconvertible value throws here as well.
-								objInvoicesList.ExchangeRate = Convert.ToDecimal(node.InnerText);
+								objInvoicesList.ExchangeRate = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
 							}
 
 							if (node.Name.Equals(QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
 							{
 								// An unconvertible value throws here as well.
-								objInvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText);
+								objInvoicesList.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
 							}
 
 							if (node.Name.Equals(QBInvoicesList.IsPaid.ToString()))
@@ -404,7 +404,7 @@ namespace Streams
 							if (node.Name.Equals(QBInvoicesList.SuggestedDiscountAmount.ToString()))
 							{
 								// An unconvertible value throws here as well.
-								objInvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(node.InnerText);
+								objInvoicesList.SuggestedDiscountAmount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
 							}
 							if (node.Name.Equals(QBInvoicesList.SuggestedDiscountDate.ToString()))
 							{
@@ -497,7 +497,7 @@ namespace Streams
 										// and the slot keeps its prior value.
 										try
 										{
-											objInvoicesList.Quantity[count] = Convert.ToDecimal(childnode.InnerText);
+											objInvoicesList.Quantity[count] = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture);
 										}
 										catch
 										{
@@ -522,7 +522,7 @@ namespace Streams
 										// A rate that fails to convert is skipped silently.
 										try
 										{
-											objInvoicesList.Rate[count] = Convert.ToDecimal(childnode.InnerText);
+											objInvoicesList.Rate[count] = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture);
 										}
 										catch
 										{
@@ -533,7 +533,7 @@ namespace Streams
 										// An amount that fails to convert is skipped silently.
 										try
 										{
-											objInvoicesList.Amount[count] = Convert.ToDecimal(childnode.InnerText);
+											objInvoicesList.Amount[count] = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture);
 										}
 										catch
 										{
@@ -642,7 +642,7 @@ namespace Streams
 										// silently.
 										try
 										{
-											objInvoicesList.GroupQuantity[countGroup] = Convert.ToDecimal(childnode.InnerText);
+											objInvoicesList.GroupQuantity[countGroup] = Convert.ToDecimal(childnode.InnerText, CultureInfo.InvariantCulture);
 										}
 										catch
 										{
@@ -697,7 +697,7 @@ namespace Streams
 												{
 													// A nested quantity that fails to convert is skipped
 													// silently.
-													objInvoicesList.GroupLineQuantity[grlinecount] = Convert.ToDecimal(child.InnerText);
+													objInvoicesList.GroupLineQuantity[grlinecount] = Convert.ToDecimal(child.InnerText, CultureInfo.InvariantCulture);
 												}
 												catch
 												{
@@ -723,7 +723,7 @@ namespace Streams
 												{
 													// A nested rate that fails to convert is skipped
 													// silently.
-													objInvoicesList.GroupLineRate[grlinecount] = Convert.ToDecimal(child.InnerText);
+													objInvoicesList.GroupLineRate[grlinecount] = Convert.ToDecimal(child.InnerText, CultureInfo.InvariantCulture);
 												}
 												catch
 												{
@@ -735,7 +735,7 @@ namespace Streams
 												{
 													// A nested amount that fails to convert is skipped
 													// silently.
-													objInvoicesList.GroupLineAmount[grlinecount] = Convert.ToDecimal(child.InnerText);
+													objInvoicesList.GroupLineAmount[grlinecount] = Convert.ToDecimal(child.InnerText, CultureInfo.InvariantCulture);
 												}
 												catch
 												{

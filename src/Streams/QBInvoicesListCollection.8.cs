@@ -306,11 +306,11 @@ namespace Streams
                             {
                                 // Header amounts use Convert.ToDecimal without a try block, so a
                                 // non-numeric value here throws out of the whole load.
-                                QBInvoicesListEntry.AppliedAmount = Convert.ToDecimal(QBObject.InnerText);
+                                QBInvoicesListEntry.AppliedAmount = Convert.ToDecimal(QBObject.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (QBObject.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                             {
-                                QBInvoicesListEntry.BalanceRemaining = Convert.ToDecimal(QBObject.InnerText);
+                                QBInvoicesListEntry.BalanceRemaining = Convert.ToDecimal(QBObject.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (QBObject.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
                             {
@@ -324,11 +324,11 @@ namespace Streams
                             }
                             if (QBObject.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
                             {
-                                QBInvoicesListEntry.ExchangeRate = Convert.ToDecimal(QBObject.InnerText);
+                                QBInvoicesListEntry.ExchangeRate = Convert.ToDecimal(QBObject.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (QBObject.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
-                                QBInvoicesListEntry.BalanceRemainingInHomeCurrency = Convert.ToDecimal(QBObject.InnerText);
+                                QBInvoicesListEntry.BalanceRemainingInHomeCurrency = Convert.ToDecimal(QBObject.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (QBObject.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
                             {
@@ -368,7 +368,7 @@ namespace Streams
                             }
                             if (QBObject.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
-                                QBInvoicesListEntry.SuggestedDiscountAmount = Convert.ToDecimal(QBObject.InnerText);
+                                QBInvoicesListEntry.SuggestedDiscountAmount = Convert.ToDecimal(QBObject.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             if (QBObject.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
@@ -450,7 +450,7 @@ namespace Streams
                                         // entry already holds.
                                         try
                                         {
-                                            QBInvoicesListEntry.Quantity[cnt] = Convert.ToDecimal (QBObject1.InnerText);
+                                            QBInvoicesListEntry.Quantity[cnt] = Convert.ToDecimal (QBObject1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -475,7 +475,7 @@ namespace Streams
                                         // Unparseable rates are ignored like quantities.
                                         try
                                         {
-                                            QBInvoicesListEntry.Rate[cnt] = Convert.ToDecimal(QBObject1.InnerText);
+                                            QBInvoicesListEntry.Rate[cnt] = Convert.ToDecimal(QBObject1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -486,7 +486,7 @@ namespace Streams
                                         // Unparseable amounts are ignored like quantities.
                                         try
                                         {
-                                            QBInvoicesListEntry.Amount[cnt] = Convert.ToDecimal(QBObject1.InnerText);
+                                            QBInvoicesListEntry.Amount[cnt] = Convert.ToDecimal(QBObject1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -580,7 +580,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            QBInvoicesListEntry.GroupQuantity[rowcnt] = Convert.ToDecimal(QBObject1.InnerText);
+                                            QBInvoicesListEntry.GroupQuantity[rowcnt] = Convert.ToDecimal(QBObject1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -627,7 +627,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBInvoicesListEntry.GroupLineQuantity[linecnt] = Convert.ToDecimal(QBObject2.InnerText);
+                                                    QBInvoicesListEntry.GroupLineQuantity[linecnt] = Convert.ToDecimal(QBObject2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -651,7 +651,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBInvoicesListEntry.GroupLineRate[linecnt] = Convert.ToDecimal(QBObject2.InnerText);
+                                                    QBInvoicesListEntry.GroupLineRate[linecnt] = Convert.ToDecimal(QBObject2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -661,7 +661,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBInvoicesListEntry.GroupLineAmount[linecnt] = Convert.ToDecimal(QBObject2.InnerText);
+                                                    QBInvoicesListEntry.GroupLineAmount[linecnt] = Convert.ToDecimal(QBObject2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

@@ -355,15 +355,15 @@ namespace Streams
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.AppliedAmount.ToString()))
                             {
                                 // There is no try here, unlike the line amounts. A value that
-                                // Convert.ToDecimal cannot parse with the current culture throws
+                                // Convert.ToDecimal cannot parse with the invariant culture throws
                                 // out of the whole method, and the invoices parsed so far are not
                                 // returned.
-                                InvItem.AppliedAmount = Convert.ToDecimal(childNode.InnerText);
+                                InvItem.AppliedAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                             {
                                 // Same unguarded decimal conversion as AppliedAmount.
-                                InvItem.BalanceRemaining = Convert.ToDecimal(childNode.InnerText);
+                                InvItem.BalanceRemaining = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
                             {
@@ -379,12 +379,12 @@ namespace Streams
                             {
                                 // Unguarded decimal conversion. A malformed rate ends the whole
                                 // load with an exception.
-                                InvItem.ExchangeRate = Convert.ToDecimal(childNode.InnerText);
+                                InvItem.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
                                 // Unguarded decimal conversion, like the other header amounts.
-                                InvItem.BalanceRemainingInHomeCurrency = Convert.ToDecimal(childNode.InnerText);
+                                InvItem.BalanceRemainingInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
                             {
@@ -425,7 +425,7 @@ namespace Streams
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
                                 // Unguarded decimal conversion, like the other header amounts.
-                                InvItem.SuggestedDiscountAmount = Convert.ToDecimal(childNode.InnerText);
+                                InvItem.SuggestedDiscountAmount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
@@ -510,7 +510,7 @@ namespace Streams
                                         // field.
                                         try
                                         {
-                                            InvItem.Quantity[count] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                            InvItem.Quantity[count] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -536,7 +536,7 @@ namespace Streams
                                         {
                                             // Rate failures are swallowed the same way as quantity
                                             // failures.
-                                            InvItem.Rate[count] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                            InvItem.Rate[count] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -549,7 +549,7 @@ namespace Streams
                                         {
                                             // Amount failures are swallowed the same way, so a
                                             // line can have a rate but no amount.
-                                            InvItem.Amount[count] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                            InvItem.Amount[count] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -656,7 +656,7 @@ namespace Streams
                                         {
                                             // The group quantity uses the same swallow-on-failure
                                             // rule as line quantities.
-                                            InvItem.GroupQuantity[groupCount] = Convert.ToDecimal(InvoiceLineGroupRetNode.InnerText);
+                                            InvItem.GroupQuantity[groupCount] = Convert.ToDecimal(InvoiceLineGroupRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -706,7 +706,7 @@ namespace Streams
                                                 {
                                                     // The nested line quantity uses the same
                                                     // swallow-on-failure rule.
-                                                    InvItem.GroupLineQuantity[lineCount] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                    InvItem.GroupLineQuantity[lineCount] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -732,7 +732,7 @@ namespace Streams
                                                 {
                                                     // Nested rate parse failures leave the slot as it
                                                     // was.
-                                                    InvItem.GroupLineRate[lineCount] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                    InvItem.GroupLineRate[lineCount] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -745,7 +745,7 @@ namespace Streams
                                                 {
                                                     // Nested amount parse failures leave the slot as it
                                                     // was.
-                                                    InvItem.GroupLineAmount[lineCount] = Convert.ToDecimal(InvoiceLineRetNode.InnerText);
+                                                    InvItem.GroupLineAmount[lineCount] = Convert.ToDecimal(InvoiceLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

@@ -267,9 +267,9 @@ namespace Streams
                             if (Node.Name.Equals(QBInvoicesList.SalesTaxPercentage.ToString()))
                                 invoicesListObj.SalesTaxPercentage = Node.InnerText;
                             if (Node.Name.Equals(QBInvoicesList.AppliedAmount.ToString()))
-                                invoicesListObj.AppliedAmount = Convert.ToDecimal(Node.InnerText);
+                                invoicesListObj.AppliedAmount = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             if (Node.Name.Equals(QBInvoicesList.BalanceRemaining.ToString()))
-                                invoicesListObj.BalanceRemaining = Convert.ToDecimal(Node.InnerText);
+                                invoicesListObj.BalanceRemaining = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             if (Node.Name.Equals(QBInvoicesList.CurrencyRef.ToString()))
                             {
                                 foreach (XmlNode SubNode1 in Node.ChildNodes)
@@ -279,9 +279,9 @@ namespace Streams
                                 }
                             }
                             if (Node.Name.Equals(QBInvoicesList.ExchangeRate.ToString()))
-                                invoicesListObj.ExchangeRate = Convert.ToDecimal(Node.InnerText);
+                                invoicesListObj.ExchangeRate = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             if (Node.Name.Equals(QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
-                                invoicesListObj.BalanceRemainingInHomeCurrency = Convert.ToDecimal(Node.InnerText);
+                                invoicesListObj.BalanceRemainingInHomeCurrency = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             if (Node.Name.Equals(QBInvoicesList.IsPaid.ToString()))
                                 invoicesListObj.IsPaid = Node.InnerText;
                             if (Node.Name.Equals(QBInvoicesList.CustomerMsgRef.ToString()))
@@ -308,7 +308,7 @@ namespace Streams
                                 }
                             }
                             if (Node.Name.Equals(QBInvoicesList.SuggestedDiscountAmount.ToString()))
-                                invoicesListObj.SuggestedDiscountAmount = Convert.ToDecimal(Node.InnerText);
+                                invoicesListObj.SuggestedDiscountAmount = Convert.ToDecimal(Node.InnerText, CultureInfo.InvariantCulture);
                             if (Node.Name.Equals(QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
                                 try
@@ -388,7 +388,7 @@ namespace Streams
                                         // loading goes on.
                                         try
                                         {
-                                            invoicesListObj.Quantity[i] = Convert.ToDecimal(SubNode1.InnerText);
+                                            invoicesListObj.Quantity[i] = Convert.ToDecimal(SubNode1.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -406,7 +406,7 @@ namespace Streams
                                         {
                                             // Guarded like Quantity: an unreadable rate leaves the
                                             // slot as it was.
-                                            invoicesListObj.Rate[i] = Convert.ToDecimal(SubNode1.InnerText);
+                                            invoicesListObj.Rate[i] = Convert.ToDecimal(SubNode1.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -416,7 +416,7 @@ namespace Streams
                                         {
                                             // Guarded like Quantity: an unreadable amount leaves
                                             // the slot as it was.
-                                            invoicesListObj.Amount[i] = Convert.ToDecimal(SubNode1.InnerText);
+                                            invoicesListObj.Amount[i] = Convert.ToDecimal(SubNode1.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -499,7 +499,7 @@ namespace Streams
                                         // stored in slot j.
                                         try
                                         {
-                                            invoicesListObj.GroupQuantity[j] = Convert.ToDecimal(SubNode1.InnerText);
+                                            invoicesListObj.GroupQuantity[j] = Convert.ToDecimal(SubNode1.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -541,7 +541,7 @@ namespace Streams
                                                 {
                                                     // Quantities of lines inside a group are guarded the
                                                     // same way and stored in slot k.
-                                                    invoicesListObj.GroupLineQuantity[k] = Convert.ToDecimal(SubNode2.InnerText);
+                                                    invoicesListObj.GroupLineQuantity[k] = Convert.ToDecimal(SubNode2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -557,7 +557,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    invoicesListObj.GroupLineRate[k] = Convert.ToDecimal(SubNode2.InnerText);
+                                                    invoicesListObj.GroupLineRate[k] = Convert.ToDecimal(SubNode2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -565,7 +565,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    invoicesListObj.GroupLineAmount[k] = Convert.ToDecimal(SubNode2.InnerText);
+                                                    invoicesListObj.GroupLineAmount[k] = Convert.ToDecimal(SubNode2.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

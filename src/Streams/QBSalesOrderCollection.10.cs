@@ -434,9 +434,9 @@ namespace Streams
                                     {
                                         // Quantity text that Convert.ToDecimal cannot parse is
                                         // ignored, so the slot stays null rather than stopping the
-                                        // whole load. Parsing uses the current culture.
+                                        // whole load. Parsing uses the invariant culture.
                                         try
-                                        { objSalesOrderList.Quantity[i] = Convert.ToDecimal(subNode1.InnerText); }
+                                        { objSalesOrderList.Quantity[i] = Convert.ToDecimal(subNode1.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                         catch { }
                                     }
                                     if (subNode1.Name.Equals(QBXmlSalesOrderList.UnitOfMeasure.ToString()))
@@ -459,14 +459,14 @@ namespace Streams
                                         // is swallowed so that one bad line does not drop the
                                         // order.
                                         try
-                                        { objSalesOrderList.Rate[i] = Convert.ToDecimal(subNode1.InnerText); }
+                                        { objSalesOrderList.Rate[i] = Convert.ToDecimal(subNode1.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                         catch { }
                                     }
                                     if (subNode1.Name.Equals(QBXmlSalesOrderList.Amount.ToString()))
                                     {
                                         // An unparsable amount leaves the slot null.
                                         try
-                                        { objSalesOrderList.Amount[i] = Convert.ToDecimal(subNode1.InnerText); }
+                                        { objSalesOrderList.Amount[i] = Convert.ToDecimal(subNode1.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                         catch { }
                                     }
                                     if (subNode1.Name.Equals(QBXmlSalesOrderList.InventorySiteRef.ToString()))
@@ -591,7 +591,7 @@ namespace Streams
                                 {
                                     // An unparsable group quantity leaves the slot null.
                                     try
-                                    { objSalesOrderList.GroupQuantity[j] = Convert.ToDecimal(subNode1.InnerText); }
+                                    { objSalesOrderList.GroupQuantity[j] = Convert.ToDecimal(subNode1.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                     catch { }
                                 }
                                 if (subNode1.Name.Equals(QBXmlSalesOrderList.IsPrintItemsInGroup.ToString()))
@@ -630,7 +630,7 @@ namespace Streams
                                         if (subNode2.Name.Equals(QBXmlSalesOrderList.Quantity.ToString()))
                                         {
                                             try
-                                            { objSalesOrderList.GroupLineQuantity[k] = Convert.ToDecimal(subNode2.InnerText); }
+                                            { objSalesOrderList.GroupLineQuantity[k] = Convert.ToDecimal(subNode2.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                             catch { }
                                         }
                                         if (subNode2.Name.Equals(QBXmlSalesOrderList.UnitOfMeasure.ToString()))
@@ -650,13 +650,13 @@ namespace Streams
                                         if (subNode2.Name.Equals(QBXmlSalesOrderList.Rate.ToString()))
                                         {
                                             try
-                                            { objSalesOrderList.GroupLineRate[k] = Convert.ToDecimal(subNode2.InnerText); }
+                                            { objSalesOrderList.GroupLineRate[k] = Convert.ToDecimal(subNode2.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                             catch { }
                                         }
                                         if (subNode2.Name.Equals(QBXmlSalesOrderList.Amount.ToString()))
                                         {
                                             try
-                                            { objSalesOrderList.GroupLineAmount[k] = Convert.ToDecimal(subNode2.InnerText); }
+                                            { objSalesOrderList.GroupLineAmount[k] = Convert.ToDecimal(subNode2.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                             catch { }
                                         }
                                         if (subNode2.Name.Equals(QBXmlSalesOrderList.ServiceDate.ToString()))

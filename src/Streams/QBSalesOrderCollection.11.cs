@@ -460,7 +460,7 @@ namespace Streams
                                         // A quantity that does not parse as a decimal is skipped
                                         // quietly, so its slot stays null and the rest of the line
                                         // is still read.
-                                        objSalesOrderList.Quantity[index] = Convert.ToDecimal(SalesOrderLineMain.InnerText);
+                                        objSalesOrderList.Quantity[index] = Convert.ToDecimal(SalesOrderLineMain.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     catch
                                     {
@@ -487,7 +487,7 @@ namespace Streams
                                     {
                                         // A rate that does not parse leaves a null in its slot,
                                         // the same as quantity.
-                                        objSalesOrderList.Rate[index] = Convert.ToDecimal(SalesOrderLineMain.InnerText);
+                                        objSalesOrderList.Rate[index] = Convert.ToDecimal(SalesOrderLineMain.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     catch
                                     {
@@ -500,7 +500,7 @@ namespace Streams
                                         // An amount that does not parse leaves a null in its slot.
                                         // Nulls here mean the value was missing or unreadable, not
                                         // zero.
-                                        objSalesOrderList.Amount[index] = Convert.ToDecimal(SalesOrderLineMain.InnerText);
+                                        objSalesOrderList.Amount[index] = Convert.ToDecimal(SalesOrderLineMain.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     catch
                                     {
@@ -626,7 +626,7 @@ namespace Streams
                                     {
                                         // A group quantity that does not parse leaves a null in
                                         // the group's slot.
-                                        objSalesOrderList.GroupQuantity[indexGroupHeader] = Convert.ToDecimal(SalesOrderLineGroupMain.InnerText);
+                                        objSalesOrderList.GroupQuantity[indexGroupHeader] = Convert.ToDecimal(SalesOrderLineGroupMain.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     catch
                                     {
@@ -678,7 +678,7 @@ namespace Streams
                                             {
                                                 // A group line quantity that does not parse leaves a
                                                 // null in its slot.
-                                                objSalesOrderList.GroupLineQuantity[indexGroup] = Convert.ToDecimal(GroupLineMain.InnerText);
+                                                objSalesOrderList.GroupLineQuantity[indexGroup] = Convert.ToDecimal(GroupLineMain.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {
@@ -706,7 +706,7 @@ namespace Streams
                                             {
                                                 // A group line rate that does not parse leaves a
                                                 // null.
-                                                objSalesOrderList.GroupLineRate[indexGroup] = Convert.ToDecimal(GroupLineMain.InnerText);
+                                                objSalesOrderList.GroupLineRate[indexGroup] = Convert.ToDecimal(GroupLineMain.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {
@@ -719,7 +719,7 @@ namespace Streams
                                             {
                                                 // A group line amount that does not parse leaves a
                                                 // null.
-                                                objSalesOrderList.GroupLineAmount[indexGroup] = Convert.ToDecimal(GroupLineMain.InnerText);
+                                                objSalesOrderList.GroupLineAmount[indexGroup] = Convert.ToDecimal(GroupLineMain.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                             catch
                                             {

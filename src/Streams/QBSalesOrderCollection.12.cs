@@ -414,8 +414,8 @@ namespace Streams
                                     {
                                         // A quantity that cannot be parsed leaves the slot null
                                         // rather than stopping the import. Parsing follows the
-                                        // current culture's decimal separator.
-                                        try { ObjSalesOrder.Quantity[i] = Convert.ToDecimal(SubSubNode.InnerText); }
+                                        // invariant culture's decimal separator.
+                                        try { ObjSalesOrder.Quantity[i] = Convert.ToDecimal(SubSubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                         catch { }
                                     }
                                     if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.UnitOfMeasure.ToString())).ToString()))
@@ -434,12 +434,12 @@ namespace Streams
                                     }
                                     if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Rate.ToString())).ToString()))
                                     {
-                                        try { ObjSalesOrder.Rate[i] = Convert.ToDecimal(SubSubNode.InnerText); }
+                                        try { ObjSalesOrder.Rate[i] = Convert.ToDecimal(SubSubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                         catch { }
                                     }
                                     if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Amount.ToString())).ToString()))
                                     {
-                                        try { ObjSalesOrder.Amount[i] = Convert.ToDecimal(SubSubNode.InnerText); }
+                                        try { ObjSalesOrder.Amount[i] = Convert.ToDecimal(SubSubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                         catch { }
                                     }
                                     if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.InventorySiteRef.ToString())).ToString()))
@@ -553,7 +553,7 @@ namespace Streams
                                     {
                                         // A group quantity that cannot be parsed leaves the slot
                                         // null.
-                                        try { ObjSalesOrder.GroupQuantity[n] = Convert.ToDecimal(SubSubNode.InnerText); }
+                                        try { ObjSalesOrder.GroupQuantity[n] = Convert.ToDecimal(SubSubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                         catch { }
                                     }
                                     if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsPrintItemsInGroup.ToString())).ToString()))
@@ -591,7 +591,7 @@ namespace Streams
                                             {
                                                 // Parsing failures in nested group lines leave the
                                                 // slot null, the same as for plain lines.
-                                                try { ObjSalesOrder.GroupLineQuantity[j] = Convert.ToDecimal(node1.InnerText); }
+                                                try { ObjSalesOrder.GroupLineQuantity[j] = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                                 catch { }
                                             }
                                             if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.UnitOfMeasure.ToString())).ToString()))
@@ -610,12 +610,12 @@ namespace Streams
                                             }
                                             if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Rate.ToString())).ToString()))
                                             {
-                                                try { ObjSalesOrder.GroupLineRate[j] = Convert.ToDecimal(node1.InnerText); }
+                                                try { ObjSalesOrder.GroupLineRate[j] = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                                 catch { }
                                             }
                                             if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Amount.ToString())).ToString()))
                                             {
-                                                try { ObjSalesOrder.GroupLineAmount[j] = Convert.ToDecimal(node1.InnerText); }
+                                                try { ObjSalesOrder.GroupLineAmount[j] = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                                 catch { }
                                             }
                                             // Nested service dates follow the same strSetting rule

@@ -430,7 +430,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                           QBSalesOrderDetails.Quantity[i]=Convert.ToDecimal(AccChildNode.InnerText);
+                                           QBSalesOrderDetails.Quantity[i]=Convert.ToDecimal(AccChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -455,7 +455,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                         QBSalesOrderDetails.Rate[i] = Convert.ToDecimal(AccChildNode.InnerText);
+                                         QBSalesOrderDetails.Rate[i] = Convert.ToDecimal(AccChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -465,7 +465,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            QBSalesOrderDetails.Amount[i] = Convert.ToDecimal(AccChildNode.InnerText);
+                                            QBSalesOrderDetails.Amount[i] = Convert.ToDecimal(AccChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -597,7 +597,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            QBSalesOrderDetails.GroupQuantity[j] = Convert.ToDecimal(AccChildNode.InnerText);
+                                            QBSalesOrderDetails.GroupQuantity[j] = Convert.ToDecimal(AccChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -649,7 +649,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBSalesOrderDetails.GroupLineQuantity[k] = Convert.ToDecimal(GropuSalesChildNode.InnerText);
+                                                    QBSalesOrderDetails.GroupLineQuantity[k] = Convert.ToDecimal(GropuSalesChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -674,7 +674,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBSalesOrderDetails.GroupLineRate[k] = Convert.ToDecimal(GropuSalesChildNode.InnerText);
+                                                    QBSalesOrderDetails.GroupLineRate[k] = Convert.ToDecimal(GropuSalesChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -685,7 +685,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBSalesOrderDetails.GroupLineAmount[k] = Convert.ToDecimal(GropuSalesChildNode.InnerText);
+                                                    QBSalesOrderDetails.GroupLineAmount[k] = Convert.ToDecimal(GropuSalesChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }

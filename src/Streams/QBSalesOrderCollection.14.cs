@@ -442,7 +442,7 @@ namespace Streams
                                         // unparseable.
                                         try
                                         {
-                                            coll.Quantity[g] = Convert.ToDecimal(qbXmlSubNodeChild.InnerText);
+                                            coll.Quantity[g] = Convert.ToDecimal(qbXmlSubNodeChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -471,7 +471,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            coll.Rate[g] = Convert.ToDecimal(qbXmlSubNodeChild.InnerText);
+                                            coll.Rate[g] = Convert.ToDecimal(qbXmlSubNodeChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -485,7 +485,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            coll.Amount[g] = Convert.ToDecimal(qbXmlSubNodeChild.InnerText);
+                                            coll.Amount[g] = Convert.ToDecimal(qbXmlSubNodeChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -606,7 +606,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            coll.GroupQuantity[m] = Convert.ToDecimal(qbXmlSubNodeChild.InnerText);
+                                            coll.GroupQuantity[m] = Convert.ToDecimal(qbXmlSubNodeChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -658,7 +658,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    coll.GroupLineQuantity[outercounter] = Convert.ToDecimal(qbXmlSubNodeChildOfGroup.InnerText);
+                                                    coll.GroupLineQuantity[outercounter] = Convert.ToDecimal(qbXmlSubNodeChildOfGroup.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -682,7 +682,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    coll.GroupLineRate[outercounter] = Convert.ToDecimal(qbXmlSubNodeChildOfGroup.InnerText);
+                                                    coll.GroupLineRate[outercounter] = Convert.ToDecimal(qbXmlSubNodeChildOfGroup.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -692,7 +692,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    coll.GroupLineAmount[outercounter] = Convert.ToDecimal(qbXmlSubNodeChildOfGroup.InnerText);
+                                                    coll.GroupLineAmount[outercounter] = Convert.ToDecimal(qbXmlSubNodeChildOfGroup.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

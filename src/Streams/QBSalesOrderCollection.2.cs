@@ -449,7 +449,7 @@ namespace Streams
                                         // null as "not supplied".
                                         try
                                         {
-                                            SalesOrderLst.Quantity[inventoryCount] = System.Convert.ToDecimal(node2.InnerText);
+                                            SalesOrderLst.Quantity[inventoryCount] = System.Convert.ToDecimal(node2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -474,7 +474,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SalesOrderLst.Rate[inventoryCount] = System.Convert.ToDecimal(node2.InnerText);
+                                            SalesOrderLst.Rate[inventoryCount] = System.Convert.ToDecimal(node2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -486,7 +486,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SalesOrderLst.Amount[inventoryCount] = System.Convert.ToDecimal(node2.InnerText);
+                                            SalesOrderLst.Amount[inventoryCount] = System.Convert.ToDecimal(node2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -609,7 +609,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SalesOrderLst.GroupQuantity[inventoryGroupCount] = System.Convert.ToDecimal(node2.InnerText);
+                                            SalesOrderLst.GroupQuantity[inventoryGroupCount] = System.Convert.ToDecimal(node2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -660,7 +660,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SalesOrderLst.GroupLineQuantity[groupLineCount] = System.Convert.ToDecimal(node3.InnerText);
+                                                    SalesOrderLst.GroupLineQuantity[groupLineCount] = System.Convert.ToDecimal(node3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -685,7 +685,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SalesOrderLst.GroupLineRate[groupLineCount] = System.Convert.ToDecimal(node3.InnerText);
+                                                    SalesOrderLst.GroupLineRate[groupLineCount] = System.Convert.ToDecimal(node3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -697,7 +697,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SalesOrderLst.GroupLineAmount[groupLineCount] = System.Convert.ToDecimal(node3.InnerText);
+                                                    SalesOrderLst.GroupLineAmount[groupLineCount] = System.Convert.ToDecimal(node3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

@@ -457,7 +457,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SOlist.Quantity[i] = Convert.ToDecimal(XN3.InnerText);
+                                            SOlist.Quantity[i] = Convert.ToDecimal(XN3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -481,7 +481,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SOlist.Rate[i] = Convert.ToDecimal(XN3.InnerText);
+                                            SOlist.Rate[i] = Convert.ToDecimal(XN3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -491,7 +491,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SOlist.Amount[i] = Convert.ToDecimal(XN3.InnerText);
+                                            SOlist.Amount[i] = Convert.ToDecimal(XN3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -622,7 +622,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            SOlist.GroupQuantity[j] = Convert.ToDecimal(XN3.InnerText);
+                                            SOlist.GroupQuantity[j] = Convert.ToDecimal(XN3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -670,7 +670,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SOlist.GroupLineQuantity[k] = Convert.ToDecimal(XN4.InnerText);
+                                                    SOlist.GroupLineQuantity[k] = Convert.ToDecimal(XN4.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -694,7 +694,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SOlist.GroupLineRate[k] = Convert.ToDecimal(XN4.InnerText);
+                                                    SOlist.GroupLineRate[k] = Convert.ToDecimal(XN4.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -704,7 +704,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    SOlist.GroupLineAmount[k] = Convert.ToDecimal(XN4.InnerText);
+                                                    SOlist.GroupLineAmount[k] = Convert.ToDecimal(XN4.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

@@ -409,12 +409,12 @@ namespace Streams
                                    }
                                    if (BillLineRetChild.Name.Equals(QBXmlSalesOrderList.Quantity.ToString()))
                                    {
-                                       // Convert.ToDecimal uses the current culture. A value that
+                                       // Convert.ToDecimal uses the invariant culture. A value that
                                        // does not parse leaves the slot null instead of stopping
                                        // the whole order, and the same holds for Rate and Amount.
                                        try
                                        {
-                                           SalesOrderList.Quantity[i] = Convert.ToDecimal(BillLineRetChild.InnerText);
+                                           SalesOrderList.Quantity[i] = Convert.ToDecimal(BillLineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                        }
                                        catch { }
                                    }
@@ -437,7 +437,7 @@ namespace Streams
                                    {
                                        try
                                        {
-                                           SalesOrderList.Rate[i] = Convert.ToDecimal(BillLineRetChild.InnerText);
+                                           SalesOrderList.Rate[i] = Convert.ToDecimal(BillLineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                        }
                                        catch { }
                                    }
@@ -445,7 +445,7 @@ namespace Streams
                                    {
                                        try
                                        {
-                                           SalesOrderList.Amount[i] = Convert.ToDecimal(BillLineRetChild.InnerText);
+                                           SalesOrderList.Amount[i] = Convert.ToDecimal(BillLineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                        }
                                        catch { }
                                    }
@@ -570,7 +570,7 @@ namespace Streams
                                    {
                                        try
                                        {
-                                           SalesOrderList.GroupQuantity[j] = Convert.ToDecimal(BillLineRetChild.InnerText);
+                                           SalesOrderList.GroupQuantity[j] = Convert.ToDecimal(BillLineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                        }
                                        catch { }
                                    }
@@ -614,7 +614,7 @@ namespace Streams
                                                {
                                                    // A nested quantity that does not parse leaves its
                                                    // slot null, as with plain lines.
-                                                   SalesOrderList.GroupLineQuantity[irefNumberSubGroup] = Convert.ToDecimal(BillLineRetChild1.InnerText);
+                                                   SalesOrderList.GroupLineQuantity[irefNumberSubGroup] = Convert.ToDecimal(BillLineRetChild1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                }
                                                catch { }
                                            }
@@ -637,7 +637,7 @@ namespace Streams
                                            {
                                                try
                                                {
-                                                   SalesOrderList.GroupLineRate[irefNumberSubGroup] = Convert.ToDecimal(BillLineRetChild1.InnerText);
+                                                   SalesOrderList.GroupLineRate[irefNumberSubGroup] = Convert.ToDecimal(BillLineRetChild1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                }
                                                catch { }
                                            }
@@ -645,7 +645,7 @@ namespace Streams
                                            {
                                                try
                                                {
-                                                   SalesOrderList.GroupLineAmount[irefNumberSubGroup] = Convert.ToDecimal(BillLineRetChild1.InnerText);
+                                                   SalesOrderList.GroupLineAmount[irefNumberSubGroup] = Convert.ToDecimal(BillLineRetChild1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                }
                                                catch { }
                                            }

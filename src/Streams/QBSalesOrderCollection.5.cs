@@ -455,10 +455,10 @@ namespace Streams
                                     {
                                         // A quantity that Convert.ToDecimal cannot parse is
                                         // swallowed, so the slot stays null rather than aborting
-                                        // the whole import. Conversion uses the current culture.
+                                        // the whole import. Conversion uses the invariant culture.
                                         try
                                         {
-                                            objSalesOrder.Quantity[headerCountSalesOrder] = Convert.ToDecimal(ChildNode2.InnerText);
+                                            objSalesOrder.Quantity[headerCountSalesOrder] = Convert.ToDecimal(ChildNode2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -486,7 +486,7 @@ namespace Streams
                                         // is still added.
                                         try
                                         {
-                                            objSalesOrder.Rate[headerCountSalesOrder] = Convert.ToDecimal(ChildNode2.InnerText);
+                                            objSalesOrder.Rate[headerCountSalesOrder] = Convert.ToDecimal(ChildNode2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -499,7 +499,7 @@ namespace Streams
                                         // processing of the line continues.
                                         try
                                         {
-                                            objSalesOrder.Amount[headerCountSalesOrder] = Convert.ToDecimal(ChildNode2.InnerText);
+                                            objSalesOrder.Amount[headerCountSalesOrder] = Convert.ToDecimal(ChildNode2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -638,7 +638,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            objSalesOrder.GroupQuantity[lineGroupCountSalesOrder] = Convert.ToDecimal(ChildNode2.InnerText);
+                                            objSalesOrder.GroupQuantity[lineGroupCountSalesOrder] = Convert.ToDecimal(ChildNode2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -708,7 +708,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objSalesOrder.GroupLineQuantity[recordCountLine] = Convert.ToDecimal(ChildNode3.InnerText);
+                                                    objSalesOrder.GroupLineQuantity[recordCountLine] = Convert.ToDecimal(ChildNode3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -735,7 +735,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objSalesOrder.GroupLineRate[recordCountLine] = Convert.ToDecimal(ChildNode3.InnerText);
+                                                    objSalesOrder.GroupLineRate[recordCountLine] = Convert.ToDecimal(ChildNode3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -747,7 +747,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    objSalesOrder.GroupLineAmount[recordCountLine] = Convert.ToDecimal(ChildNode3.InnerText);
+                                                    objSalesOrder.GroupLineAmount[recordCountLine] = Convert.ToDecimal(ChildNode3.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

@@ -436,10 +436,10 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            // Convert.ToDecimal uses the current culture, so a
-                                            // decimal separator that does not match the machine's
-                                            // settings can fail or give a different value.
-                                            Item.Quantity[i] = Convert.ToDecimal(childSalesOrderLineNode.InnerText);
+                                            // Convert.ToDecimal uses the invariant culture, so the
+                                            // decimal separator is a dot whatever the machine's
+                                            // settings.
+                                            Item.Quantity[i] = Convert.ToDecimal(childSalesOrderLineNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -462,7 +462,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            Item.Rate[i] = Convert.ToDecimal(childSalesOrderLineNode.InnerText);
+                                            Item.Rate[i] = Convert.ToDecimal(childSalesOrderLineNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -470,7 +470,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            Item.Amount[i] = Convert.ToDecimal(childSalesOrderLineNode.InnerText);
+                                            Item.Amount[i] = Convert.ToDecimal(childSalesOrderLineNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -606,7 +606,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            Item.GroupQuantity[j] = Convert.ToDecimal(childSalesOrderLineGroup.InnerText);
+                                            Item.GroupQuantity[j] = Convert.ToDecimal(childSalesOrderLineGroup.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -656,7 +656,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    Item.GroupLineQuantity[k] = Convert.ToDecimal(childSalesOrderLineNode.InnerText);
+                                                    Item.GroupLineQuantity[k] = Convert.ToDecimal(childSalesOrderLineNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -679,7 +679,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    Item.GroupLineRate[k] = Convert.ToDecimal(childSalesOrderLineNode.InnerText);
+                                                    Item.GroupLineRate[k] = Convert.ToDecimal(childSalesOrderLineNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -687,7 +687,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    Item.GroupLineAmount[k] = Convert.ToDecimal(childSalesOrderLineNode.InnerText);
+                                                    Item.GroupLineAmount[k] = Convert.ToDecimal(childSalesOrderLineNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

@@ -417,7 +417,7 @@ namespace Streams
                                             // If the quantity text does not parse, the exception
                                             // is swallowed and the slot stays null, so a bad
                                             // number never stops the load.
-                                            aSalesOrderList.Quantity[count] = Convert.ToDecimal(subNode.InnerText);
+                                            aSalesOrderList.Quantity[count] = Convert.ToDecimal(subNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -440,7 +440,7 @@ namespace Streams
                                         try
                                         {
                                             // An unparsable rate leaves its slot null.
-                                            aSalesOrderList.Rate[count] = Convert.ToDecimal(subNode.InnerText);
+                                            aSalesOrderList.Rate[count] = Convert.ToDecimal(subNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -449,7 +449,7 @@ namespace Streams
                                         try
                                         {
                                             // An unparsable amount leaves its slot null.
-                                            aSalesOrderList.Amount[count] = Convert.ToDecimal(subNode.InnerText);
+                                            aSalesOrderList.Amount[count] = Convert.ToDecimal(subNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -577,7 +577,7 @@ namespace Streams
                                         try
                                         {
                                             // An unparsable group quantity leaves its slot null.
-                                            aSalesOrderList.GroupQuantity[groupCount] = Convert.ToDecimal(subNode.InnerText);
+                                            aSalesOrderList.GroupQuantity[groupCount] = Convert.ToDecimal(subNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -623,7 +623,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    aSalesOrderList.GroupLineQuantity[groupCount1] = Convert.ToDecimal(subNode1.InnerText);
+                                                    aSalesOrderList.GroupLineQuantity[groupCount1] = Convert.ToDecimal(subNode1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -645,7 +645,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    aSalesOrderList.GroupLineRate[groupCount1] = Convert.ToDecimal(subNode1.InnerText);
+                                                    aSalesOrderList.GroupLineRate[groupCount1] = Convert.ToDecimal(subNode1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -653,7 +653,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    aSalesOrderList.GroupLineAmount[groupCount1] = Convert.ToDecimal(subNode1.InnerText);
+                                                    aSalesOrderList.GroupLineAmount[groupCount1] = Convert.ToDecimal(subNode1.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

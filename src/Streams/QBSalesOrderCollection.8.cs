@@ -444,10 +444,10 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            // Convert.ToDecimal also uses the current culture, so
-                                            // a value such as 1.5 parses only where the dot is the
+                                            // Convert.ToDecimal uses the invariant culture, so
+                                            // a value such as 1.5 parses whatever the machine's
                                             // decimal separator.
-                                            mSalesOrderList.Quantity[Line] = Convert.ToDecimal(mXmlNode.InnerText);
+                                            mSalesOrderList.Quantity[Line] = Convert.ToDecimal(mXmlNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -469,7 +469,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            mSalesOrderList.Rate[Line] = Convert.ToDecimal(mXmlNode.InnerText);
+                                            mSalesOrderList.Rate[Line] = Convert.ToDecimal(mXmlNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -477,7 +477,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            mSalesOrderList.Amount[Line] = Convert.ToDecimal(mXmlNode.InnerText);
+                                            mSalesOrderList.Amount[Line] = Convert.ToDecimal(mXmlNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -604,7 +604,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            mSalesOrderList.GroupQuantity[Group] = Convert.ToDecimal(mXmlNode.InnerText);
+                                            mSalesOrderList.GroupQuantity[Group] = Convert.ToDecimal(mXmlNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch { }
                                     }
@@ -651,7 +651,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    mSalesOrderList.GroupLineQuantity[GL] = Convert.ToDecimal(SOLNode.InnerText);
+                                                    mSalesOrderList.GroupLineQuantity[GL] = Convert.ToDecimal(SOLNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -673,7 +673,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    mSalesOrderList.GroupLineRate[GL] = Convert.ToDecimal(SOLNode.InnerText);
+                                                    mSalesOrderList.GroupLineRate[GL] = Convert.ToDecimal(SOLNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }
@@ -681,7 +681,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    mSalesOrderList.GroupLineAmount[GL] = Convert.ToDecimal(SOLNode.InnerText);
+                                                    mSalesOrderList.GroupLineAmount[GL] = Convert.ToDecimal(SOLNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

@@ -427,7 +427,7 @@ namespace Streams
                                         // and Amount below follow the same rule.
                                         try
                                         {
-                                            iIF.Quantity[LineIndex] = Convert.ToDecimal(node.InnerText);
+                                            iIF.Quantity[LineIndex] = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -450,7 +450,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            iIF.Rate[LineIndex] = Convert.ToDecimal(node.InnerText);
+                                            iIF.Rate[LineIndex] = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -459,7 +459,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            iIF.Amount[LineIndex] = Convert.ToDecimal(node.InnerText);
+                                            iIF.Amount[LineIndex] = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -586,7 +586,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            iIF.GroupQuantity[LineGroupIndex] = Convert.ToDecimal(node.InnerText);
+                                            iIF.GroupQuantity[LineGroupIndex] = Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         { }
@@ -632,7 +632,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    iIF.GroupLineQuantity[LineGroupLineIndex] = Convert.ToDecimal(childNode.InnerText);
+                                                    iIF.GroupLineQuantity[LineGroupLineIndex] = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -655,7 +655,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    iIF.GroupLineRate[LineGroupLineIndex] = Convert.ToDecimal(childNode.InnerText);
+                                                    iIF.GroupLineRate[LineGroupLineIndex] = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 { }
@@ -664,7 +664,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    iIF.GroupLineAmount[LineGroupLineIndex] = Convert.ToDecimal(childNode.InnerText);
+                                                    iIF.GroupLineAmount[LineGroupLineIndex] = Convert.ToDecimal(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch { }
                                             }

@@ -437,12 +437,12 @@ namespace Streams
                                     if (ChildNode.Name.Equals(BriveVel.QBXmlSalesOrderList.Quantity.ToString()))
                                     {
                                         // A quantity that does not parse as a decimal in the
-                                        // current culture leaves the slot null instead of failing
+                                        // invariant culture leaves the slot null instead of failing
                                         // the whole order. Rate and Amount below follow the same
                                         // rule.
                                         try
                                         {
-                                            c.Quantity[count] = System.Convert.ToDecimal(ChildNode.InnerText);
+                                            c.Quantity[count] = System.Convert.ToDecimal(ChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -466,7 +466,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            c.Rate[count] = System.Convert.ToDecimal(ChildNode.InnerText);
+                                            c.Rate[count] = System.Convert.ToDecimal(ChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -476,7 +476,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            c.Amount[count] = System.Convert.ToDecimal(ChildNode.InnerText);
+                                            c.Amount[count] = System.Convert.ToDecimal(ChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -600,7 +600,7 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            c.GroupQuantity[groupcount] = System.Convert.ToDecimal(ChildNode.InnerText);
+                                            c.GroupQuantity[groupcount] = System.Convert.ToDecimal(ChildNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -651,7 +651,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    c.GroupLineQuantity[linecount] = System.Convert.ToDecimal(node.InnerText);
+                                                    c.GroupLineQuantity[linecount] = System.Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -675,7 +675,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    c.GroupLineRate[linecount] = System.Convert.ToDecimal(node.InnerText);
+                                                    c.GroupLineRate[linecount] = System.Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -685,7 +685,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    c.GroupLineAmount[linecount] = System.Convert.ToDecimal(node.InnerText);
+                                                    c.GroupLineAmount[linecount] = System.Convert.ToDecimal(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

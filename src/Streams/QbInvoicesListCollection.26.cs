@@ -352,14 +352,14 @@ namespace Streams
                                 // This conversion has no try block, unlike the line amounts. Text
                                 // that is not a number throws out of the whole method, and the
                                 // records added so far stay in the collection.
-                                QBInvoicesListInfo.AppliedAmount = Convert.ToDecimal(node.InnerText);
+                                QBInvoicesListInfo.AppliedAmount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             // For fetching Balance Remaining
                             if (node.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                             {
                                 // No try block here either, so text that is not a number ends the
                                 // method with an exception.
-                                QBInvoicesListInfo.BalanceRemaining = Convert.ToDecimal(node.InnerText);
+                                QBInvoicesListInfo.BalanceRemaining = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             // For fetching CurrencyRef
@@ -379,14 +379,14 @@ namespace Streams
                             {
                                 // No try block here either, so text that is not a number ends the
                                 // method with an exception.
-                                QBInvoicesListInfo.ExchangeRate = Convert.ToDecimal(node.InnerText);
+                                QBInvoicesListInfo.ExchangeRate = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             // For fetching BalanceRemainingInHomeCurrency
                             if (node.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
                                 // No try block here either, so text that is not a number ends the
                                 // method with an exception.
-                                QBInvoicesListInfo.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText);
+                                QBInvoicesListInfo.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             // For fetching IsPaid
                             if (node.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
@@ -443,7 +443,7 @@ namespace Streams
                             {
                                 // No try block here either, so text that is not a number ends the
                                 // method with an exception.
-                                QBInvoicesListInfo.SuggestedDiscountAmount = Convert.ToDecimal(node.InnerText);
+                                QBInvoicesListInfo.SuggestedDiscountAmount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             // For fetching SuggestedDiscountDate
@@ -543,7 +543,7 @@ namespace Streams
                                             // When the conversion fails, the empty catch leaves
                                             // the slot at whatever value the record already held
                                             // there. The line is still counted.
-                                            QBInvoicesListInfo.Quantity[LineRetCount] = Convert.ToDecimal(SubNode.InnerText);
+                                            QBInvoicesListInfo.Quantity[LineRetCount] = Convert.ToDecimal(SubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -573,7 +573,7 @@ namespace Streams
                                         {
                                             // When the conversion fails, the slot keeps its
                                             // earlier value.
-                                            QBInvoicesListInfo.Rate[LineRetCount] = Convert.ToDecimal(SubNode.InnerText);
+                                            QBInvoicesListInfo.Rate[LineRetCount] = Convert.ToDecimal(SubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -585,7 +585,7 @@ namespace Streams
                                         {
                                             // When the conversion fails, the slot keeps its
                                             // earlier value.
-                                            QBInvoicesListInfo.Amount[LineRetCount] = Convert.ToDecimal(SubNode.InnerText);
+                                            QBInvoicesListInfo.Amount[LineRetCount] = Convert.ToDecimal(SubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -702,7 +702,7 @@ namespace Streams
                                         {
                                             // When the conversion fails, the slot keeps its
                                             // earlier value.
-                                            QBInvoicesListInfo.GroupQuantity[GroupLineRetCount] = Convert.ToDecimal(SubNode.InnerText);
+                                            QBInvoicesListInfo.GroupQuantity[GroupLineRetCount] = Convert.ToDecimal(SubNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -757,7 +757,7 @@ namespace Streams
                                                 {
                                                     // When the conversion fails, the slot keeps its
                                                     // earlier value.
-                                                    QBInvoicesListInfo.GroupLineQuantity[GroupLineCount] = Convert.ToDecimal(SubItemNode.InnerText);
+                                                    QBInvoicesListInfo.GroupLineQuantity[GroupLineCount] = Convert.ToDecimal(SubItemNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -784,7 +784,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBInvoicesListInfo.GroupLineRate[GroupLineCount] = Convert.ToDecimal(SubItemNode.InnerText);
+                                                    QBInvoicesListInfo.GroupLineRate[GroupLineCount] = Convert.ToDecimal(SubItemNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -794,7 +794,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    QBInvoicesListInfo.GroupLineAmount[GroupLineCount] = Convert.ToDecimal(SubItemNode.InnerText);
+                                                    QBInvoicesListInfo.GroupLineAmount[GroupLineCount] = Convert.ToDecimal(SubItemNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
