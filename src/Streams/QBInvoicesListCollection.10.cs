@@ -62,6 +62,7 @@ namespace Streams
                         // that invoice's per-line arrays.
                         int i = 0;
                         int j = 0;
+                        int k = 0;
                         // Create a new instance of InvoicesList
                         InvoicesListObj = new InvoicesList();
                         // Each child is tested against every field name. When the same element
@@ -578,10 +579,9 @@ namespace Streams
                                 i++;
                             }
                             // Each group fills slot j of the group arrays. k counts the lines
-                            // inside this one group and restarts at zero for every group.
+                            // inside the groups and carries on from the previous group.
                             if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.InvoiceLineGroupRet)).ToString()))
                             {
-                                int k = 0;
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
                                     if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.TxnLineID)).ToString()))
@@ -631,8 +631,8 @@ namespace Streams
                                         InvoicesListObj.IsPrintItemsInGroup[j] = xmlnode.InnerText;
                                     }
                                     // A line nested in a group fills slot k of the GroupLine
-                                    // arrays, so the slots of two different groups reuse the same
-                                    // indexes.
+                                    // arrays, so each group's lines follow those of the earlier
+                                    // groups.
                                     if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.InvoiceLineRet)).ToString()))
                                     {
                                         foreach (XmlNode xmlchildnode in xmlnode.ChildNodes)

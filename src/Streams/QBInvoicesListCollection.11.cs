@@ -60,6 +60,7 @@ namespace Streams
                         // order. Both counters restart at zero for every invoice.
                         int intItemNo = 0;
                         int intGroupNo = 0;
+                        int intGroupLine = 0;
                         InvoicesList = new InvoicesList();
                         foreach (XmlNode Node in InvoiceNode.ChildNodes)
                         {
@@ -499,10 +500,10 @@ namespace Streams
                             }
                             if (Node.Name.Equals(QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // The group-line index restarts at 0 for each InvoiceLineGroupRet.
-                                // Group-line arrays are therefore indexed within the current
-                                // group, not across the whole invoice.
-                                int intGroupLine = 0;
+                                // The group-line index carries on across the InvoiceLineGroupRet
+                                // elements. Group-line arrays are therefore indexed across the
+                                // whole invoice, so a later group does not overwrite an earlier
+                                // one.
                                 foreach (XmlNode ChildNode in Node.ChildNodes)
                                 {
                                     if (ChildNode.Name.Equals(QBInvoicesList.TxnLineID.ToString()))

@@ -59,6 +59,7 @@ namespace Streams
                         // Both counters are reset for each invoice, so every InvoicesList record
                         // indexes its own line and group arrays from zero.
                         int txnLineCounter = 0; int txnGroupCounter = 0;
+                        int txnLineCounter2 = 0;
                         objInvoicesList = new InvoicesList();//create instance in memory to hold the data each time you iterate to new record
                         // Each child is tested against every field name in turn. When a name
                         // repeats, the last occurrence wins for single-value fields.
@@ -634,11 +635,10 @@ namespace Streams
                             #region InvoiceLineGroup
                             if (nodeDataExt1.Name.Equals(QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // The group line index restarts at zero for every
-                                // InvoiceLineGroupRet. Lines nested in one group therefore land in
-                                // the GroupLine arrays from slot 0 upward, and each new group
-                                // writes into those same slots again.
-                                int txnLineCounter2 = 0;
+                                // The group line index carries on across the InvoiceLineGroupRet
+                                // elements. Lines nested in the first group land in the GroupLine
+                                // arrays from slot 0 upward, and each new group follows on after
+                                // them.
                                 foreach (XmlNode nodeInvoiceLineGroup in nodeDataExt1.ChildNodes)
                                 {
                                     if (nodeInvoiceLineGroup.Name.Equals(QBInvoicesList.TxnLineID.ToString()))
@@ -793,10 +793,11 @@ namespace Streams
                                             }
                                         }
                                         // The nested line index advances once for each
-                                        // InvoiceLineRet child of the group. Other children such
-                                        // as Desc or Quantity leave it unchanged. For a group with
-                                        // three nested lines, slots 0, 1 and 2 are filled and the
-                                        // counter ends at 3.
+                                        // InvoiceLineRet child of the group. Other children such as
+                                        // Desc or Quantity leave it unchanged. For a first group
+                                        // with three nested lines, slots 0, 1 and 2 are filled and
+                                        // the counter ends at 3, where the next group's lines
+                                        // start.
                                         txnLineCounter2++;
                                     }
                                     #endregion

@@ -55,6 +55,7 @@ namespace Streams
                         // their size in InvoicesList caps how many lines one invoice can have.
                         Int32 iCount = 0;
                         Int32 jCount = 0;
+                        Int32 pcount = 0;
                         varInvoices = new InvoicesList();
                         // Child elements are matched by name one after another, so element order
                         // does not matter. When an element repeats, the last one wins for
@@ -570,11 +571,10 @@ namespace Streams
                             }
                             if (node.Name.Equals(QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // pcount counts the lines nested inside one group and starts again
-                                // at zero for each InvoiceLineGroupRet. So the GroupLine arrays
-                                // only hold the lines of the group that was read last; earlier
-                                // groups on the same invoice are overwritten from index 0.
-                                Int32 pcount = 0;
+                                // pcount counts the lines nested inside the groups and carries on
+                                // from one InvoiceLineGroupRet to the next. So the GroupLine arrays
+                                // hold the lines of every group on the invoice, none overwriting
+                                // another.
                                 foreach (XmlNode node1 in node.ChildNodes)
                                 {
                                     if (node1.Name.Equals(QBInvoicesList.TxnLineID.ToString()))

@@ -90,6 +90,7 @@ namespace Streams
                             // line arrays are filled from index 0 in the order the lines appear.
                             f = 0;  //adding rows one by one
                             g = 0;
+                            int gg = 0;
                             InvoicesList objQBInvoicesList = new InvoicesList();
                             // Every child element is tested against every known name. A name that
                             // matches none of them is ignored. A repeated single-value element
@@ -695,10 +696,9 @@ namespace Streams
 
                                 if (InvoiceRetChildNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                                 {
-                                    // gg counts the lines inside this one group and restarts at
-                                    // zero for every group. The GroupLine arrays are therefore
-                                    // overwritten by each later group in the same invoice.
-                                    int gg = 0;
+                                    // gg counts the lines inside the groups of this invoice and
+                                    // carries on from the previous group, so a later group does not
+                                    // overwrite the GroupLine entries of an earlier one.
                                     // The group's own fields go into slot g of the Group arrays.
                                     // Its nested lines go into the GroupLine arrays at index gg.
                                     foreach (XmlNode InvoiceLineGroupRetNode in InvoiceRetChildNode.ChildNodes)

@@ -69,6 +69,7 @@ namespace Streams
                             // grouplineIndex counts the InvoiceLineGroupRet children of this
                             // invoice and selects the slot in the group-header arrays.
                             int grouplineIndex = 0;
+                            int grouplineIndex1 = 0;
 
                             //Initialize InvoicesList class object
                             InvoicesList indInvoicesList = new InvoicesList();
@@ -588,9 +589,8 @@ namespace Streams
                                 // GroupLine-prefixed arrays.
                                 if (propListNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                                 {
-                                    // grouplineIndex1 restarts at zero for each group, so nested
-                                    // lines are numbered from zero within each group.
-                                    int grouplineIndex1 = 0;
+                                    // grouplineIndex1 carries on across the groups of this invoice,
+                                    // so nested lines are numbered across all of its groups.
                                     foreach (XmlNode InvoiceLineRetNode in propListNode.ChildNodes)
                                     {
                                         if (InvoiceLineRetNode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))

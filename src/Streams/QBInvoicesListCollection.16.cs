@@ -58,6 +58,7 @@ namespace Streams
                         // invoice's first line or group.
                         int x = 0;
                         int y = 0;
+                        int l = 0;
                         InvoicesListObject = new InvoicesList();
                         foreach (XmlNode node in invoiceRetNode.ChildNodes)
                         {
@@ -525,9 +526,8 @@ namespace Streams
                             // group go to separate GroupLine* arrays, not the plain line arrays.
                             if (node.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // l counts the lines inside this one group and restarts at zero
-                                // for each group.
-                                int l = 0;
+                                // l counts the lines inside the groups of this invoice and carries
+                                // on from the previous group.
                                 foreach (XmlNode resultNode in node.ChildNodes)
                                 {
                                     if (resultNode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))

@@ -71,6 +71,7 @@ namespace Streams
                         // the index into the group arrays. Both restart at zero for each invoice.
                         int i = 0;
                         int j = 0;
+                        int k = 0;
 
                         inovicelist = new InvoicesList();
 
@@ -547,12 +548,9 @@ namespace Streams
                             //For SubDetail Part
                             if (Node.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // k indexes the lines nested inside a group. It restarts at zero
-                                // for every group, so the lines of a later group are written to
-                                // the same GroupLine slots as the lines of an earlier group and
-                                // overwrite them. Only j separates one group's header fields from
-                                // another's.
-                                int k = 0;
+                                // k indexes the lines nested inside the groups. It carries on from
+                                // the previous group, so the lines of a later group follow those of
+                                // an earlier group in the GroupLine slots.
                                 foreach (XmlNode InvoiceLineRef in Node.ChildNodes)
                                 {
                                     if (InvoiceLineRef.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))

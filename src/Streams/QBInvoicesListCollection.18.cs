@@ -67,6 +67,7 @@ namespace Streams
                         // InvoicesList need a slot for every line or group the reply holds.
                         int groupCount = 0;
                         int grpGCount = 0;
+                        int i = 0;
                         // A fresh record is made for each invoice, so no field carries over from
                         // the previous one. Fields missing from the reply keep the defaults
                         // InvoicesList gives them.
@@ -656,11 +657,9 @@ namespace Streams
                             // the separate GroupLine arrays, not in the plain line arrays.
                             if (subNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // i counts lines inside one group and restarts at zero for each
-                                // InvoiceLineGroupRet. Lines of a later group write into the same
-                                // GroupLine slots as the first group's lines, starting from slot
-                                // 0.
-                                int i = 0;
+                                // i counts lines inside the groups and carries on from the previous
+                                // InvoiceLineGroupRet. Lines of a later group follow the earlier
+                                // groups' lines in the GroupLine slots.
 
                                 foreach (XmlNode rSubNode in subNode.ChildNodes)
                                 {

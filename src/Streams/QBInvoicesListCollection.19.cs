@@ -49,6 +49,7 @@ namespace Streams
                     // children of this invoice; both index the per-line arrays and restart at zero
                     // for every invoice.
                     int i = 0, j = 0;
+                    int k = 0;
                     InvoicesList DT_ILToBeAdded = new InvoicesList();
                     
                     foreach (System.Xml.XmlNode thisNode1 in thisNode.ChildNodes)
@@ -572,7 +573,6 @@ namespace Streams
                         // go to the GroupLine arrays at slot k.
                         if (thisNode1.Name.Equals(QBInvoicesList.InvoiceLineGroupRet.ToString()))
                         {
-                            int k = 0;
                             foreach (System.Xml.XmlNode thisNode2 in thisNode1.ChildNodes)
                             {
                                 if (thisNode2.Name.Equals(QBInvoicesList.TxnLineID.ToString()))
@@ -632,10 +632,10 @@ namespace Streams
                                             // Nested line IDs are cut to 36 characters as well.
                                             if (thisNode3.InnerText.Length > 36)
                                             {
-                                                // This writes nested group lines by k, which resets
-                                                // to zero for each InvoiceLineGroupRet, so lines of
-                                                // a second group overwrite those of the first at the
-                                                // same index.
+                                                // This writes nested group lines by k, which
+                                                // carries on across the InvoiceLineGroupRet
+                                                // elements, so lines of a second group follow those
+                                                // of the first.
                                                 DT_ILToBeAdded.GroupLineTxnLineID[k] = thisNode3.InnerText.Remove(
                                                     36, thisNode3.InnerText.Length - 36).Trim();
                                             }
@@ -744,7 +744,7 @@ namespace Streams
                                         }
 
                                     }
-                                    // Counts nested lines within the current group only.
+                                    // Counts nested lines across all groups of the invoice.
                                     k++;
                                 }
 

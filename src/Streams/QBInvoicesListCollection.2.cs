@@ -50,6 +50,7 @@ namespace Streams
                     {
                         int Count = 0;
                         int gCount = 0;
+                        int gLCount = 0;
                         // Initialize the node collection
                         InvoicesList = new InvoicesList();
                         // Each child element is compared against every field name. Order in the
@@ -523,10 +524,9 @@ namespace Streams
                             // Invoice group lines
                             if (ReturnNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // gLCount starts at 0 for every group. Lines inside the second
-                                // group therefore write from index 0 of the GroupLine arrays
-                                // again, the same slots the first group used.
-                                int gLCount = 0;
+                                // gLCount carries on across the groups of this invoice. Lines
+                                // inside the second group therefore follow those of the first group
+                                // in the GroupLine arrays.
                                 // Group-level fields use gCount. Lines nested inside the group use
                                 // gLCount.
                                 foreach (System.Xml.XmlNode childInvoiceLinesNode in ReturnNode.ChildNodes)

@@ -70,6 +70,7 @@ namespace Streams
                         // every invoice, so the array slots of each InvoicesList start at index 0.
                         int grnt = 0;
                         int colCount = 0;
+                        int lineCount = 0;
                         // A fresh object per invoice, so values never carry over between invoices.
                         // Within one invoice, a tag that appears twice overwrites the earlier
                         // value: the last occurrence wins.
@@ -521,10 +522,9 @@ namespace Streams
                             //Invoice line group
                             if (eNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // lineCount numbers the lines inside one group. It restarts at
-                                // zero for every group, so lines of different groups share the
-                                // same GroupLine indexes.
-                                int lineCount = 0;
+                                // lineCount numbers the lines inside the groups. It carries on from
+                                // the previous group, so lines of different groups get their own
+                                // GroupLine indexes.
                                 // Group header fields are written at index grnt, and the group's
                                 // own lines at index lineCount.
                                 foreach (XmlNode childNode in eNode.ChildNodes)

@@ -66,6 +66,7 @@ namespace Streams
                         // record's line and group arrays that the next line or group fills.
                         int QtyIndex = 0;
                         int GrpIndex = 0;
+                        int LineIndex = 0;
 
                         // A new record is made for every invoice element. It is added even if none
                         // of its children match a known name.
@@ -494,9 +495,8 @@ namespace Streams
                             // line elements fill the GroupLine arrays.
                             if (childnode.Name.Equals(QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // Starts at zero for each group element. Nested lines of every
-                                // group are written from slot 0 of the GroupLine arrays.
-                                int LineIndex = 0;
+                                // Carries on across the group elements. Nested lines of every group
+                                // follow those of the earlier groups in the GroupLine arrays.
                                 foreach (XmlNode subnode in childnode.ChildNodes)
                                 {
                                     if (subnode.Name.Equals(QBInvoicesList.TxnLineID.ToString()))

@@ -76,6 +76,7 @@ namespace Streams
 
                             int QBInvoicesLineCount = 0;
                             int QBInvoicesGroupLineCount = 0;
+                            int GroupLineCount = 0;
                             // A fresh entry per invoice. The line and group counters above are
                             // reset with it, so array indexes start at zero for every invoice.
                             InvoicesList = new InvoicesList();
@@ -677,11 +678,10 @@ namespace Streams
                                 if ((Node1.Name.Equals(QBInvoicesList.InvoiceLineGroupRet.ToString())))
                                 {
                                    
-                                    // The counter for lines nested in a group restarts at zero for
-                                    // each InvoiceLineGroupRet. The GroupLine* arrays are
-                                    // therefore indexed by position within a group, not across all
-                                    // groups of the invoice.
-                                    int GroupLineCount = 0;
+                                    // The counter for lines nested in a group carries on across the
+                                    // InvoiceLineGroupRet elements. The GroupLine* arrays are
+                                    // therefore indexed across all groups of the invoice, not by
+                                    // position within a group.
                                     foreach (XmlNode Node2 in Node1.ChildNodes)
                                     {
                                         if (Node2.Name.Equals(QBInvoicesList.TxnLineID.ToString()))

@@ -67,6 +67,7 @@ namespace Streams
                         // array slot 0 is always the first line or group of the current invoice.
                         int i = 0;
                         int j = 0;
+                        int k = 0;
                         InvoicesListItem = new InvoicesList();
 
                         // Every child is tested against every field name with separate ifs and no
@@ -678,10 +679,9 @@ namespace Streams
                             if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.InvoiceLineGroupRet).ToString()))
                             {
 
-                                // k counts the grouped lines inside one group and restarts at 0
-                                // for each group. Lines from a later group therefore overwrite the
-                                // same GroupLine slots used by the earlier group.
-                                int k = 0;
+                                // k counts the grouped lines inside the groups and carries on from
+                                // the previous group. Lines from a later group therefore follow the
+                                // GroupLine slots used by the earlier group.
 
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {

@@ -71,10 +71,11 @@ namespace Streams
                 if (!UIUpdater.CancellationPending)
                 {
 
-                    // `i` and `k` are declared inside the invoice loop, so each invoice's line and
-                    // group arrays are filled from index 0.
+                    // `i`, `k` and `j` are declared inside the invoice loop, so each invoice's
+                    // line, group and group-line arrays are filled from index 0.
                     int i = 0;
                     int k = 0;
+                    int j = 0;
 
                     InvoiceLst = new InvoicesList();
 
@@ -482,12 +483,11 @@ namespace Streams
 
                         if (SubNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                         {
-                            // `j` restarts at zero for every group, so lines nested in each group
-                            // are numbered from 0. `k` counts the groups themselves across the
-                            // whole invoice. The second group's third nested line therefore lands
-                            // at GroupLineTxnLineID[2], while its header lands at
-                            // GroupTxnLineID[1].
-                            int j = 0;
+                            // `j` carries on across the groups, so lines nested in a later group
+                            // follow those of the earlier groups. `k` counts the groups themselves
+                            // across the whole invoice. If the first group has two nested lines,
+                            // the second group's first nested line therefore lands at
+                            // GroupLineTxnLineID[2], while its header lands at GroupTxnLineID[1].
                             foreach (System.Xml.XmlNode LineRetNode in SubNode.ChildNodes)
                             {
                                 if (LineRetNode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))

@@ -65,6 +65,7 @@ namespace Streams
                         // plain line arrays and Grpcounter indexes the group arrays, so slot 0 is
                         // always the first line or group of the current invoice.
                         int counter = 0, Grpcounter = 0;
+                        int innerCounter = 0;
                         data = new InvoicesList();
                         foreach (XmlNode childNode in node.ChildNodes)
                         {
@@ -459,10 +460,9 @@ namespace Streams
                             // a plain line does not shift group indexes.
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // innerCounter restarts at zero for each InvoiceLineGroupRet. The
-                                // first line inside every group uses slot 0 of the GroupLine
-                                // arrays.
-                                int innerCounter = 0;
+                                // innerCounter carries on across the InvoiceLineGroupRet elements,
+                                // so the lines of a later group follow those of the earlier groups
+                                // in the GroupLine arrays.
                                 foreach (XmlNode innerSubNode in childNode.ChildNodes)
                                 {
                                     if (innerSubNode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
@@ -603,7 +603,7 @@ namespace Streams
                                             if (innerSubNode1.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString())) data.Other2[counter] = innerSubNode1.InnerText;
                                         }
                                         // Advances once per nested line, so each nested line keeps
-                                        // its own slot within the current group.
+                                        // its own slot across the groups of the invoice.
                                         innerCounter++;
                                     }
                                 }

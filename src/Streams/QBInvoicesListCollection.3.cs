@@ -52,6 +52,10 @@ namespace Streams
                         // Index of the next line group within this invoice. It is kept separate
                         // from Count so plain lines and groups fill their own arrays without gaps.
                         int GroupTxnLineID = 0;
+                        // Index of the next line nested in a line group. It carries on across the
+                        // groups of this invoice, so a later group does not overwrite an earlier
+                        // one.
+                        int LineCount = 0;
                         // A fresh record per invoice; fields with no matching element keep the
                         // record's defaults.
                         objInvoiceData = new InvoicesList();
@@ -636,9 +640,6 @@ namespace Streams
                                     // The lines inside the group use their own counter.
                                     if (oReqNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                                     {
-                                        // Restarts for every group, so the lines of each group are
-                                        // written from slot 0 of the GroupLine arrays.
-                                        int LineCount = 0;
                                         foreach (XmlNode oLineGroupRefNode in oReqNode.ChildNodes)
                                         {
                                             /* TxnLineID*/

@@ -65,6 +65,7 @@ namespace Streams
                         // for the number of lines; an invoice with more lines than that overflows
                         // the index and throws.
                         int Count = 0, Count1 = 0;
+                        int i = 0;
                         InvoicesList = new InvoicesList();
                         string region = string.Empty;
                          // The region is read again for each invoice. Only the exact display name
@@ -634,11 +635,9 @@ namespace Streams
                             // so group slots and plain-line slots are numbered independently.
                             if (QBIvoicesNodeInfo.Name == BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString())
                             {
-                                // i numbers the InvoiceLineRet children of a group. It restarts at
-                                // zero for each group, so the GroupLine arrays are overwritten
-                                // group by group and only keep the last group's sub-lines at the
-                                // lower indexes.
-                                int i = 0;
+                                // i numbers the InvoiceLineRet children of the groups. It carries
+                                // on across the groups of this invoice, so each group's sub-lines
+                                // follow those of the earlier groups in the GroupLine arrays.
                                 foreach (XmlNode QBIvoicesNodeInfo2 in QBIvoicesNodeInfo.ChildNodes)
                                 {
                                     if (QBIvoicesNodeInfo2.Name == QBInvoicesList.TxnLineID.ToString())

@@ -58,6 +58,7 @@ namespace Streams
                         // never carry positions from another.
                         int i = 0;
                         int k = 0;
+                        int j = 0;
                         // A fresh record per invoice. Any element the reply leaves out keeps the
                         // default that InvoicesList gives it.
                         PassInvList = new InvoicesList();
@@ -622,11 +623,9 @@ namespace Streams
                             // indexed by j.
                             if (node4.Name.Equals(QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // j restarts at zero for each group, so the GroupLine arrays hold
-                                // only the lines of the current group. A later group in the same
-                                // invoice writes over the lines of an earlier one, starting from
-                                // slot zero.
-                                int j = 0;
+                                // j carries on across the groups of this invoice, so the GroupLine
+                                // arrays hold the lines of every group, each group's after those of
+                                // the earlier ones.
                                 foreach (XmlNode node6 in node4.ChildNodes)
                                 {
                                     if (node6.Name.Equals(QBInvoicesList.TxnLineID.ToString()))

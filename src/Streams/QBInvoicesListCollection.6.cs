@@ -70,6 +70,7 @@ namespace Streams
 						// Both restart at zero for every invoice, so the per-line arrays of each
 						// InvoicesList start filling from slot zero.
 						int Count = 0; int GroupCount = 0;
+						int j = 0;
 
 						InvoicesListObj = new InvoicesList();
 						// Each child element is compared against every field name in turn. Unknown
@@ -581,9 +582,8 @@ namespace Streams
 								// arrays.
 								if (oNodeinDetail.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
 								{
-									// j counts the lines nested inside this one group and restarts
-									// at zero for each group.
-									int j = 0;
+									// j counts the lines nested inside the groups of this invoice
+									// and carries on from the previous group.
 									foreach (XmlNode InvoiceLineGroupNode in oNodeinDetail.ChildNodes)
 									{
 										if (InvoiceLineGroupNode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
@@ -739,8 +739,8 @@ namespace Streams
 												}
 											}
 											// j advances once per nested InvoiceLineRet, so the
-											// nested line fields share an index by position within
-											// the group.
+											// nested line fields share an index by position among
+											// the nested lines of the invoice.
 											j++;
 										}
 									}

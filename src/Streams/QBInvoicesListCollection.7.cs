@@ -63,6 +63,7 @@ namespace Streams
 						// invoice's first line.
 						int count = 0;
 						int countGroup = 0;
+						int grlinecount = 0;
 
 						//Instantiate a New Invoice Object
 						objInvoicesList = new InvoicesList();
@@ -604,8 +605,7 @@ namespace Streams
 							// grlinecount.
 							if (node.Name.Equals(QBInvoicesList.InvoiceLineGroupRet.ToString()))
 							{
-								// grlinecount starts again at zero for every group element.
-								int grlinecount = 0;
+								// grlinecount carries on across the group elements of this invoice.
 								foreach (XmlNode childnode in node.ChildNodes)
 								{
 									if (childnode.Name.Equals(QBInvoicesList.TxnLineID.ToString()))

@@ -42,6 +42,7 @@ namespace Streams
                         // are filled from index 0.
                         int cnt = 0;
                         int rowcnt = 0;
+                        int linecnt = 0;
                         DateTime d1;
                         DateTime d2;
                         DateTime d3;
@@ -550,9 +551,8 @@ namespace Streams
                             }
                             if (QBObject.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // linecnt restarts at zero for each InvoiceLineGroupRet and
-                                // indexes the nested line arrays for that group.
-                                int linecnt = 0;
+                                // linecnt carries on across the InvoiceLineGroupRet elements of
+                                // this invoice and indexes the nested line arrays for all of them.
                                 foreach (XmlNode QBObject1 in QBObject.ChildNodes)
                                 {
                                     if (QBObject1.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))

@@ -78,6 +78,7 @@ namespace Streams
                         // InvoicesList always start at index 0.
                         int count = 0;
                         int groupCount = 0;
+                        int lineCount = 0;
                         // A fresh item per invoice, so nothing carries over from the previous
                         // invoice. Fields absent from the XML keep the InvoicesList defaults.
                         InvItem = new InvoicesList();
@@ -619,12 +620,9 @@ namespace Streams
                             // lines at lineCount.
                             if (childNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))//For Line Group details
                             {
-                                // lineCount starts again at zero for every InvoiceLineGroupRet.
-                                // Each group's nested lines therefore go into the GroupLine arrays
-                                // from index 0. A second group on the same invoice writes into the
-                                // same slots as the first group, and groupCount does not separate
-                                // them.
-                                int lineCount = 0;
+                                // lineCount carries on across the InvoiceLineGroupRet elements of
+                                // this invoice. Each group's nested lines therefore follow those of
+                                // the earlier groups in the GroupLine arrays.
                                 foreach (XmlNode InvoiceLineGroupRetNode in childNode.ChildNodes)
                                 {
                                     if (InvoiceLineGroupRetNode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
@@ -798,8 +796,8 @@ namespace Streams
                                                 InvItem.Other2[count] = InvoiceLineRetNode.InnerText;
                                             }
                                         }
-                                        // lineCount advances per nested line, inside the current
-                                        // group only.
+                                        // lineCount advances per nested line, across all groups of
+                                        // the invoice.
                                         lineCount++;
                                     }
                                 }

@@ -66,6 +66,7 @@ namespace Streams
                         // two plain lines and one group gets i up to 2 and j up to 1.
                         int i = 0;
                      int   j = 0;
+                        int k = 0;
                         // A new record for each invoice, so no field is carried over from the
                         // previous invoice.
                         invoicesListObj = new InvoicesList();
@@ -466,10 +467,9 @@ namespace Streams
                             // inside it are read by the loop at InvoiceLineRet below.
                             if (Node.Name.Equals(QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // k counts the lines inside one group and restarts at 0 for every
-                                // group, so the GroupLine arrays use the same slots again for each
-                                // group of the invoice.
-                                int k = 0;
+                                // k counts the lines inside the groups of this invoice and carries
+                                // on from the previous group, so each group's lines follow those of
+                                // the earlier groups in the GroupLine arrays.
                                 foreach (XmlNode SubNode1 in Node.ChildNodes)
                                 {
                                     if (SubNode1.Name.Equals(QBInvoicesList.TxnLineID.ToString()))

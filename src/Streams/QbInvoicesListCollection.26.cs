@@ -53,6 +53,7 @@ namespace Streams
                         // invoice's first line.
                         int LineRetCount = 0;
                         int GroupLineRetCount = 0;
+                        int GroupLineCount = 0;
                         QBInvoicesListInfo = new InvoicesList();
 
                         // Every child element is tested against every name in a chain of
@@ -663,10 +664,9 @@ namespace Streams
                             // For fetching group lines.
                             if (node.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
-                                // GroupLineCount starts at zero for each group. The child lines of
-                                // every group are stored from slot 0 of the GroupLine arrays, so a
-                                // later group in the same invoice writes to the same slots.
-                                int GroupLineCount = 0;
+                                // GroupLineCount carries on across the groups. The child lines of a
+                                // later group are stored after those of the earlier groups in the
+                                // GroupLine arrays.
                                 foreach (XmlNode SubNode in node.ChildNodes)
                                 {
                                     if (SubNode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
