@@ -77,14 +77,19 @@ namespace Streams
                     if (!bgWorker.CancellationPending)
                     { 
                         objSalesOrderList = new SalesOrderList();
-                        // The line index i and the group index j restart at zero for each order,
-                        // so index 0 in every array is always the first line or group of this
-                        // order.
+                        // The line index i, the group index j and the group-line index k restart at
+                        // zero for each order, so index 0 in every array is always the first line
+                        // or group of this order.
                         i = 0;
                         j = 0;
+                        k = 0;
+                        // Lines nested in groups can outnumber the order's children, so the group,
+                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // here or in the export, get a slot for each of them.
+                        int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Every per-line array is sized to the order's direct child count. That
                         // count is an upper bound on the number of item lines and the number of
-                        // group lines, because each of them is one child of the order. Slots with
+                        // groups, because each of them is one child of the order. Slots with
                         // no matching line stay null.
                         objSalesOrderList.TxnLineID= new String[node.ChildNodes.Count];
                         objSalesOrderList.ItemFullName = new String[node.ChildNodes.Count];
@@ -103,24 +108,24 @@ namespace Streams
                         objSalesOrderList.LineIsManuallyClosed = new String[node.ChildNodes.Count];
                         objSalesOrderList.LineClass = new String[node.ChildNodes.Count];
 
-                        objSalesOrderList.GroupTxnLineID= new String[node.ChildNodes.Count];
-                        objSalesOrderList.ItemGroupFullName = new String[node.ChildNodes.Count];
-                        objSalesOrderList.GroupDesc=new String[node.ChildNodes.Count];
-                        objSalesOrderList.GroupQuantity=new Decimal?[node.ChildNodes.Count];
-                        objSalesOrderList.IsPrintItemsInGroup=new String[node.ChildNodes.Count];
+                        objSalesOrderList.GroupTxnLineID= new String[groupLineSize];
+                        objSalesOrderList.ItemGroupFullName = new String[groupLineSize];
+                        objSalesOrderList.GroupDesc=new String[groupLineSize];
+                        objSalesOrderList.GroupQuantity=new Decimal?[groupLineSize];
+                        objSalesOrderList.IsPrintItemsInGroup=new String[groupLineSize];
 
-                        objSalesOrderList.GroupLineTxnLineID= new String[node.ChildNodes.Count];
-                        objSalesOrderList.GroupLineItemFullName = new String[node.ChildNodes.Count];
-                        objSalesOrderList.GroupLineDesc = new String[node.ChildNodes.Count];
-                        objSalesOrderList.GroupLineQuantity = new Decimal?[node.ChildNodes.Count];
-                        objSalesOrderList.GroupLineUOM = new String[node.ChildNodes.Count];
-                        objSalesOrderList.GroupLineOverrideUOM = new String[node.ChildNodes.Count];
-                        objSalesOrderList.GroupLineRate = new Decimal?[node.ChildNodes.Count];
-                        objSalesOrderList.GroupLineAmount = new Decimal?[node.ChildNodes.Count];
-                        objSalesOrderList.GroupLineServiceDate = new String[node.ChildNodes.Count];
-                        objSalesOrderList.GroupLineSalesTaxCodeFullName = new String[node.ChildNodes.Count];
-                        objSalesOrderList.Other1 = new String[node.ChildNodes.Count];
-                        objSalesOrderList.Other2 = new String[node.ChildNodes.Count];
+                        objSalesOrderList.GroupLineTxnLineID= new String[groupLineSize];
+                        objSalesOrderList.GroupLineItemFullName = new String[groupLineSize];
+                        objSalesOrderList.GroupLineDesc = new String[groupLineSize];
+                        objSalesOrderList.GroupLineQuantity = new Decimal?[groupLineSize];
+                        objSalesOrderList.GroupLineUOM = new String[groupLineSize];
+                        objSalesOrderList.GroupLineOverrideUOM = new String[groupLineSize];
+                        objSalesOrderList.GroupLineRate = new Decimal?[groupLineSize];
+                        objSalesOrderList.GroupLineAmount = new Decimal?[groupLineSize];
+                        objSalesOrderList.GroupLineServiceDate = new String[groupLineSize];
+                        objSalesOrderList.GroupLineSalesTaxCodeFullName = new String[groupLineSize];
+                        objSalesOrderList.Other1 = new String[groupLineSize];
+                        objSalesOrderList.Other2 = new String[groupLineSize];
                         // Child elements are matched by name only, so their order inside
                         // SalesOrderRet does not matter. When a header element repeats, the last
                         // one wins.
@@ -557,10 +562,9 @@ namespace Streams
                         // its own nested item lines at index k.
                         if (node1.Name.Equals(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                         {
-                            // The index k restarts for each group. Group-line arrays therefore
-                            // hold only the lines of the group parsed last, and a later group
-                            // overwrites the slots of an earlier one.
-                            k = 0;
+                            // The index k carries on across the groups of the order. Group-line
+                            // arrays therefore hold the lines of every group, and a later group
+                            // follows on after the slots of an earlier one.
                             foreach (XmlNode subNode1 in node1.ChildNodes)
                             {
                                 if (subNode1.Name.Equals(QBXmlSalesOrderList.TxnLineID.ToString()))
@@ -700,8 +704,8 @@ namespace Streams
                                         }
                                     }
                                     // The index k advances once per nested SalesOrderLineRet
-                                    // inside the current group. For example, a group with three
-                                    // item lines fills slots 0, 1 and 2.
+                                    // inside the current group. For example, a first group with
+                                    // three item lines fills slots 0, 1 and 2.
                                     k++;
                                 }
                             }

@@ -64,11 +64,16 @@ namespace Streams
                     objSalesOrderList = new SalesOrderList();
                     index = 0;
                     indexGroupHeader = 0;
+                    indexGroup = 0;
+                    // Lines nested in groups can outnumber the order's children, so the group,
+                    // GroupLine, Other1 and Other2 arrays, which are indexed by nested line here or
+                    // in the export, get a slot for each of them.
+                    int groupLineSize = Math.Max(((XmlNode)nodeSalesOrderRet).ChildNodes.Count, ((XmlNode)nodeSalesOrderRet).SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                     // Every per-line array is sized to the number of direct children of this sales
                     // order node. A plain order line or a group header each take up one child, so
-                    // these slots always cover every line or group read from this order. An order
-                    // with 12 child elements, for example, gets arrays of length 12, whatever mix
-                    // of header fields and lines those children are.
+                    // these slots always cover every plain line or group read from this order. An
+                    // order with 12 child elements, for example, gets arrays of length 12, whatever
+                    // mix of header fields and lines those children are.
                     objSalesOrderList.TxnLineID = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
                     objSalesOrderList.ItemFullName = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
                     objSalesOrderList.Desc = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
@@ -85,23 +90,23 @@ namespace Streams
                     objSalesOrderList.Invoiced = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
                     objSalesOrderList.LineIsManuallyClosed = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
                     objSalesOrderList.LineClass = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupTxnLineID = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.ItemGroupFullName = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupDesc = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupQuantity = new decimal?[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.IsPrintItemsInGroup = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupLineTxnLineID = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupLineItemFullName = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupLineDesc = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupLineQuantity = new decimal?[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupLineUOM = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupLineOverrideUOM = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupLineRate = new decimal?[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupLineAmount = new decimal?[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupLineServiceDate = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.GroupLineSalesTaxCodeFullName = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.Other1 = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.Other2 = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
+                    objSalesOrderList.GroupTxnLineID = new string[groupLineSize];
+                    objSalesOrderList.ItemGroupFullName = new string[groupLineSize];
+                    objSalesOrderList.GroupDesc = new string[groupLineSize];
+                    objSalesOrderList.GroupQuantity = new decimal?[groupLineSize];
+                    objSalesOrderList.IsPrintItemsInGroup = new string[groupLineSize];
+                    objSalesOrderList.GroupLineTxnLineID = new string[groupLineSize];
+                    objSalesOrderList.GroupLineItemFullName = new string[groupLineSize];
+                    objSalesOrderList.GroupLineDesc = new string[groupLineSize];
+                    objSalesOrderList.GroupLineQuantity = new decimal?[groupLineSize];
+                    objSalesOrderList.GroupLineUOM = new string[groupLineSize];
+                    objSalesOrderList.GroupLineOverrideUOM = new string[groupLineSize];
+                    objSalesOrderList.GroupLineRate = new decimal?[groupLineSize];
+                    objSalesOrderList.GroupLineAmount = new decimal?[groupLineSize];
+                    objSalesOrderList.GroupLineServiceDate = new string[groupLineSize];
+                    objSalesOrderList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                    objSalesOrderList.Other1 = new string[groupLineSize];
+                    objSalesOrderList.Other2 = new string[groupLineSize];
                     // Each child is tested against every known field name in turn rather than with
                     // else-if, so at most one branch matches a given child. A field that appears
                     // more than once keeps the last value read.
@@ -586,11 +591,9 @@ namespace Streams
                             index = index + 1;
                         } if (nodeSalesOrderDetail.Name.Equals(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                         {
-                            // Group lines restart at slot 0 for every group, so the group-line
-                            // arrays hold only the lines of the latest group. A later group writes
-                            // over the slots an earlier one filled, and any slots past its own
-                            // line count keep their old values.
-                            indexGroup = 0;
+                            // Group lines carry on across the groups of the order, so the
+                            // group-line arrays hold the lines of every group, each group's after
+                            // those of the earlier ones.
                             foreach (XmlNode SalesOrderLineGroupMain in nodeSalesOrderDetail.ChildNodes)
                             {
                                 if (SalesOrderLineGroupMain.Name.Equals(QBXmlSalesOrderList.TxnLineID.ToString()))

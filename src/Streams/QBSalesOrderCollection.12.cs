@@ -64,6 +64,11 @@ namespace Streams
                         ObjSalesOrder = new SalesOrderList();
                         i = 0;
                         n = 0;
+                        int j = 0;
+                        // Lines nested in groups can outnumber the order's children, so the group,
+                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // here or in the export, get a slot for each of them.
+                        int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
 
                         // Every per-line array is sized to the number of child elements of the
                         // order. Each line or group is itself one such child, so the count is
@@ -86,23 +91,23 @@ namespace Streams
                         ObjSalesOrder.Invoiced = new string[node.ChildNodes.Count];
                         ObjSalesOrder.LineIsManuallyClosed = new string[node.ChildNodes.Count];
                         ObjSalesOrder.LineClass = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupTxnLineID = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.ItemGroupFullName = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupDesc = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupQuantity = new Nullable<decimal>[node.ChildNodes.Count];
-                        ObjSalesOrder.IsPrintItemsInGroup = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupLineTxnLineID = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupLineItemFullName = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupLineDesc = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupLineQuantity = new Nullable<decimal>[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupLineUOM = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupLineOverrideUOM = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupLineRate = new Nullable<decimal>[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupLineAmount = new Nullable<decimal>[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupLineServiceDate = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.GroupLineSalesTaxCodeFullName = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.Other1 = new string[node.ChildNodes.Count];
-                        ObjSalesOrder.Other2 = new string[node.ChildNodes.Count];
+                        ObjSalesOrder.GroupTxnLineID = new string[groupLineSize];
+                        ObjSalesOrder.ItemGroupFullName = new string[groupLineSize];
+                        ObjSalesOrder.GroupDesc = new string[groupLineSize];
+                        ObjSalesOrder.GroupQuantity = new Nullable<decimal>[groupLineSize];
+                        ObjSalesOrder.IsPrintItemsInGroup = new string[groupLineSize];
+                        ObjSalesOrder.GroupLineTxnLineID = new string[groupLineSize];
+                        ObjSalesOrder.GroupLineItemFullName = new string[groupLineSize];
+                        ObjSalesOrder.GroupLineDesc = new string[groupLineSize];
+                        ObjSalesOrder.GroupLineQuantity = new Nullable<decimal>[groupLineSize];
+                        ObjSalesOrder.GroupLineUOM = new string[groupLineSize];
+                        ObjSalesOrder.GroupLineOverrideUOM = new string[groupLineSize];
+                        ObjSalesOrder.GroupLineRate = new Nullable<decimal>[groupLineSize];
+                        ObjSalesOrder.GroupLineAmount = new Nullable<decimal>[groupLineSize];
+                        ObjSalesOrder.GroupLineServiceDate = new string[groupLineSize];
+                        ObjSalesOrder.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        ObjSalesOrder.Other1 = new string[groupLineSize];
+                        ObjSalesOrder.Other2 = new string[groupLineSize];
 
                         //Identify The Node Type
                         foreach (XmlNode subNode in node.ChildNodes)
@@ -520,9 +525,9 @@ namespace Streams
                             // are counted separately by j.
                             if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString())).ToString()))
                             {
-                                // j starts at zero for every group. Nested lines from each group
-                                // are therefore written from index 0 of the GroupLine arrays.
-                                int j = 0;
+                                // j carries on across the groups of the order. Nested lines from
+                                // each group are therefore written after those of the earlier
+                                // groups in the GroupLine arrays.
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
                                     if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnLineID.ToString())).ToString()))

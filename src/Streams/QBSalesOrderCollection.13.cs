@@ -62,6 +62,11 @@ namespace Streams
                         // The line index starts again for each order, so the first line of every
                         // order goes into slot 0.
                         i = 0;
+                        k = 0;
+                        // Lines nested in groups can outnumber the order's children, so the group,
+                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // here or in the export, get a slot for each of them.
+                        int groupLineSize = Math.Max(SalesOrderNodeList.ChildNodes.Count, SalesOrderNodeList.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Every line array is sized by the number of direct children of the order.
                         // Each line or group element is itself one of those children, so a counter
                         // that advances once per such element stays below this size.
@@ -81,23 +86,23 @@ namespace Streams
                         QBSalesOrderDetails.Invoiced = new String[SalesOrderNodeList.ChildNodes.Count];
                         QBSalesOrderDetails.LineIsManuallyClosed = new string[SalesOrderNodeList.ChildNodes.Count];
                         QBSalesOrderDetails.LineClass = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupTxnLineID = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.ItemGroupFullName = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupDesc = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupQuantity = new decimal?[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.IsPrintItemsInGroup = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupLineTxnLineID = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupLineItemFullName = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupLineDesc = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupLineQuantity = new decimal?[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupLineUOM = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupLineOverrideUOM = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupLineRate = new decimal?[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupLineAmount = new decimal?[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupLineServiceDate = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.GroupLineSalesTaxCodeFullName = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.Other1 = new string[SalesOrderNodeList.ChildNodes.Count];
-                        QBSalesOrderDetails.Other2 = new string[SalesOrderNodeList.ChildNodes.Count];
+                        QBSalesOrderDetails.GroupTxnLineID = new string[groupLineSize];
+                        QBSalesOrderDetails.ItemGroupFullName = new string[groupLineSize];
+                        QBSalesOrderDetails.GroupDesc = new string[groupLineSize];
+                        QBSalesOrderDetails.GroupQuantity = new decimal?[groupLineSize];
+                        QBSalesOrderDetails.IsPrintItemsInGroup = new string[groupLineSize];
+                        QBSalesOrderDetails.GroupLineTxnLineID = new string[groupLineSize];
+                        QBSalesOrderDetails.GroupLineItemFullName = new string[groupLineSize];
+                        QBSalesOrderDetails.GroupLineDesc = new string[groupLineSize];
+                        QBSalesOrderDetails.GroupLineQuantity = new decimal?[groupLineSize];
+                        QBSalesOrderDetails.GroupLineUOM = new string[groupLineSize];
+                        QBSalesOrderDetails.GroupLineOverrideUOM = new string[groupLineSize];
+                        QBSalesOrderDetails.GroupLineRate = new decimal?[groupLineSize];
+                        QBSalesOrderDetails.GroupLineAmount = new decimal?[groupLineSize];
+                        QBSalesOrderDetails.GroupLineServiceDate = new string[groupLineSize];
+                        QBSalesOrderDetails.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        QBSalesOrderDetails.Other1 = new string[groupLineSize];
+                        QBSalesOrderDetails.Other2 = new string[groupLineSize];
                         // Child elements are matched by name in any order. An element that is
                         // repeated overwrites the earlier value for header fields.
                         foreach (XmlNode SalesOrderChildNode in SalesOrderNodeList.ChildNodes)
@@ -557,10 +562,9 @@ namespace Streams
                             // nested inside it fill slot k of the GroupLine arrays.
                             if (SalesOrderChildNode.Name.Equals(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                             {
-                                // The group-line counter starts again at zero for each group.
+                                // The group-line counter carries on across the groups of the order.
                                 // Lines inside a group are therefore indexed by their position
-                                // within that group only.
-                                k = 0;
+                                // among all the order's group lines.
                                 foreach (XmlNode AccChildNode in SalesOrderChildNode.ChildNodes)
                                 {
                                     if (AccChildNode.Name.Equals(QBXmlSalesOrderList.TxnLineID.ToString()))
@@ -729,7 +733,8 @@ namespace Streams
                                             }
                                         }
                                         // The counter advances once per line inside the group, so
-                                        // the first line of each group writes to slot 0.
+                                        // the first line of a later group writes to the slot after
+                                        // the earlier group's lines.
                                         k++;
                                     }
                                 }

@@ -77,6 +77,11 @@ namespace Streams
                         // index.
                         g = 0;
                         m = 0;
+                        int outercounter = 0;
+                        // Lines nested in groups can outnumber the order's children, so the group,
+                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // here or in the export, get a slot for each of them.
+                        int groupLineSize = Math.Max(qbXmlNode.ChildNodes.Count, qbXmlNode.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         #region Create DynamicArray for Line and Group Field
                         // Every per-line array is sized to the order's total child node count,
                         // which includes header elements. That count is always at least the number
@@ -100,24 +105,24 @@ namespace Streams
                         coll.LineIsManuallyClosed = new string[qbXmlNode.ChildNodes.Count];
                         coll.LineClass = new string[qbXmlNode.ChildNodes.Count];
 
-                        coll.GroupTxnLineID = new string[qbXmlNode.ChildNodes.Count];
-                        coll.ItemGroupFullName = new string[qbXmlNode.ChildNodes.Count];
-                        coll.GroupDesc = new string[qbXmlNode.ChildNodes.Count];
-                        coll.GroupQuantity = new decimal?[qbXmlNode.ChildNodes.Count];
-                        coll.IsPrintItemsInGroup = new string[qbXmlNode.ChildNodes.Count]; 
-                        coll.GroupLineTxnLineID = new string[qbXmlNode.ChildNodes.Count];
-                        coll.GroupLineItemFullName = new string[qbXmlNode.ChildNodes.Count];
-                        coll.GroupLineDesc = new string[qbXmlNode.ChildNodes.Count];
-                        coll.GroupLineQuantity = new decimal?[qbXmlNode.ChildNodes.Count];
-                        coll.GroupLineUOM = new string[qbXmlNode.ChildNodes.Count];
-                        coll.GroupLineOverrideUOM = new string[qbXmlNode.ChildNodes.Count];
+                        coll.GroupTxnLineID = new string[groupLineSize];
+                        coll.ItemGroupFullName = new string[groupLineSize];
+                        coll.GroupDesc = new string[groupLineSize];
+                        coll.GroupQuantity = new decimal?[groupLineSize];
+                        coll.IsPrintItemsInGroup = new string[groupLineSize]; 
+                        coll.GroupLineTxnLineID = new string[groupLineSize];
+                        coll.GroupLineItemFullName = new string[groupLineSize];
+                        coll.GroupLineDesc = new string[groupLineSize];
+                        coll.GroupLineQuantity = new decimal?[groupLineSize];
+                        coll.GroupLineUOM = new string[groupLineSize];
+                        coll.GroupLineOverrideUOM = new string[groupLineSize];
 
-                        coll.GroupLineRate = new decimal?[qbXmlNode.ChildNodes.Count];
-                        coll.GroupLineAmount = new decimal?[qbXmlNode.ChildNodes.Count];
-                        coll.GroupLineServiceDate = new string[qbXmlNode.ChildNodes.Count];                        
-                        coll.GroupLineSalesTaxCodeFullName = new string[qbXmlNode.ChildNodes.Count];
-                        coll.Other1 = new string[qbXmlNode.ChildNodes.Count];
-                        coll.Other2 = new string[qbXmlNode.ChildNodes.Count];
+                        coll.GroupLineRate = new decimal?[groupLineSize];
+                        coll.GroupLineAmount = new decimal?[groupLineSize];
+                        coll.GroupLineServiceDate = new string[groupLineSize];                        
+                        coll.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        coll.Other1 = new string[groupLineSize];
+                        coll.Other2 = new string[groupLineSize];
                         #endregion
                         // Children are matched by element name with independent if statements, so
                         // their order in the response does not matter. A repeated header element
@@ -569,10 +574,9 @@ namespace Streams
                             //Add ItemLineGroup Fields to collection
                             if (qbXmlSubNode.Name.Equals(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                             {
-                                // outercounter indexes the item lines inside this one group. It
-                                // starts at 0 for every group, so lines of separate groups in one
-                                // order use the same GroupLine slots.
-                                int outercounter = 0;
+                                // outercounter indexes the item lines inside the groups. It carries
+                                // on from the previous group, so lines of separate groups in one
+                                // order use their own GroupLine slots.
                                 foreach (XmlNode qbXmlSubNodeChild in qbXmlSubNode.ChildNodes)
                                 {
                                     // The group's own TxnLineID uses the same 36-character cap as
@@ -738,8 +742,8 @@ namespace Streams
                                             }
                                         }
                                         // outercounter advances after each nested line, so the
-                                        // nested lines of one group occupy slots 0, 1, 2 and so on
-                                        // in document order.
+                                        // nested lines of the order's groups occupy slots 0, 1, 2
+                                        // and so on in document order.
                                         outercounter++;
                                     }
                                 }

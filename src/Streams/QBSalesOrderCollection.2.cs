@@ -30,8 +30,8 @@ namespace Streams
             // Index of the next SalesOrderLineGroupRet within the current order. It is reset for
             // each order as well.
             int inventoryGroupCount = 0;
-            // Index of the next line inside the current group. It is reset at the start of each
-            // group.
+            // Index of the next line inside the groups of the current order. It is reset for each
+            // order as well.
             int groupLineCount = 0;
             string XMLdata = string.Empty;
             SalesOrderList SalesOrderLst;
@@ -73,6 +73,11 @@ namespace Streams
                         SalesOrderLst = new SalesOrderList();
                         inventoryCount = 0;
                         inventoryGroupCount = 0;
+                        groupLineCount = 0;
+                        // Lines nested in groups can outnumber the order's children, so the group,
+                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // here or in the export, get a slot for each of them.
+                        int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Every line and group of an order is a direct child of SalesOrderRet, so
                         // the child count is an upper bound on how many lines or groups one order
                         // can have. For example, an order with 12 header elements and 3 lines has
@@ -96,23 +101,23 @@ namespace Streams
                         SalesOrderLst.Invoiced = new String[node.ChildNodes.Count];
                         SalesOrderLst.LineIsManuallyClosed = new String[node.ChildNodes.Count];
                         SalesOrderLst.LineClass = new string[node.ChildNodes.Count];
-                        SalesOrderLst.GroupTxnLineID = new String[node.ChildNodes.Count];
-                        SalesOrderLst.ItemGroupFullName = new String[node.ChildNodes.Count];
-                        SalesOrderLst.GroupDesc = new String[node.ChildNodes.Count];
-                        SalesOrderLst.GroupQuantity = new Decimal?[node.ChildNodes.Count];
-                        SalesOrderLst.IsPrintItemsInGroup = new String[node.ChildNodes.Count];
-                        SalesOrderLst.GroupLineTxnLineID = new String[node.ChildNodes.Count];
-                        SalesOrderLst.GroupLineItemFullName = new String[node.ChildNodes.Count];
-                        SalesOrderLst.GroupLineDesc = new String[node.ChildNodes.Count];
-                        SalesOrderLst.GroupLineQuantity = new Decimal?[node.ChildNodes.Count];
-                        SalesOrderLst.GroupLineUOM = new String[node.ChildNodes.Count];
-                        SalesOrderLst.GroupLineOverrideUOM = new string[node.ChildNodes.Count];
-                        SalesOrderLst.GroupLineRate = new Decimal?[node.ChildNodes.Count];
-                        SalesOrderLst.GroupLineAmount = new Decimal?[node.ChildNodes.Count];
-                        SalesOrderLst.GroupLineServiceDate = new String[node.ChildNodes.Count];
-                        SalesOrderLst.GroupLineSalesTaxCodeFullName = new String[node.ChildNodes.Count];
-                        SalesOrderLst.Other1 = new String[node.ChildNodes.Count];
-                        SalesOrderLst.Other2 = new String[node.ChildNodes.Count];
+                        SalesOrderLst.GroupTxnLineID = new String[groupLineSize];
+                        SalesOrderLst.ItemGroupFullName = new String[groupLineSize];
+                        SalesOrderLst.GroupDesc = new String[groupLineSize];
+                        SalesOrderLst.GroupQuantity = new Decimal?[groupLineSize];
+                        SalesOrderLst.IsPrintItemsInGroup = new String[groupLineSize];
+                        SalesOrderLst.GroupLineTxnLineID = new String[groupLineSize];
+                        SalesOrderLst.GroupLineItemFullName = new String[groupLineSize];
+                        SalesOrderLst.GroupLineDesc = new String[groupLineSize];
+                        SalesOrderLst.GroupLineQuantity = new Decimal?[groupLineSize];
+                        SalesOrderLst.GroupLineUOM = new String[groupLineSize];
+                        SalesOrderLst.GroupLineOverrideUOM = new string[groupLineSize];
+                        SalesOrderLst.GroupLineRate = new Decimal?[groupLineSize];
+                        SalesOrderLst.GroupLineAmount = new Decimal?[groupLineSize];
+                        SalesOrderLst.GroupLineServiceDate = new String[groupLineSize];
+                        SalesOrderLst.GroupLineSalesTaxCodeFullName = new String[groupLineSize];
+                        SalesOrderLst.Other1 = new String[groupLineSize];
+                        SalesOrderLst.Other2 = new String[groupLineSize];
 
 
                         // Children are matched by name and not by position, so tag order in the
@@ -578,8 +583,7 @@ namespace Streams
                             // arrays at groupLineCount.
                             if (node1.Name.Equals(System.Enum.GetName(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesOrderLineGroupRet)))
                             {
-                                // Group line slots restart at zero for each group.
-                                groupLineCount = 0;
+                                // Group line slots carry on across the groups of the order.
                                 foreach (XmlNode node2 in node1.ChildNodes)
                                 {
                                     if (node2.Name.Equals(System.Enum.GetName(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnLineID)))

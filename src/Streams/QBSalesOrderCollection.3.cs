@@ -25,7 +25,7 @@ namespace Streams
         public Collection<SalesOrderList> PopulateSalesOrderList(string QBFileName, DateTime FromDate, DateTime ToDate)
         {
             // The index i is for plain lines, j is for item groups, and k is for lines inside the
-            // current group.
+            // groups of the current order.
             int i = 0;
             int j = 0; 
             int k = 0;
@@ -67,6 +67,11 @@ namespace Streams
                         // order gets fresh arrays.
                         i = 0;
                         j = 0;
+                        k = 0;
+                        // Lines nested in groups can outnumber the order's children, so the group,
+                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // here or in the export, get a slot for each of them.
+                        int groupLineSize = Math.Max(XN1.ChildNodes.Count, XN1.SelectNodes(BriveVel.QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + BriveVel.QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Every per-line array is sized by the number of direct children of this
                         // SalesOrderRet node, not by the number of lines. Each line or group
                         // element is itself one of those children, so the count is always at least
@@ -94,25 +99,25 @@ namespace Streams
                         SOlist.LineClass = new string[XN1.ChildNodes.Count];
 
 
-                        SOlist.GroupTxnLineID = new string[XN1.ChildNodes.Count];
-                        SOlist.ItemGroupFullName = new string[XN1.ChildNodes.Count];
-                        SOlist.GroupDesc = new string[XN1.ChildNodes.Count];
+                        SOlist.GroupTxnLineID = new string[groupLineSize];
+                        SOlist.ItemGroupFullName = new string[groupLineSize];
+                        SOlist.GroupDesc = new string[groupLineSize];
 
-                        SOlist.GroupQuantity = new decimal?[XN1.ChildNodes.Count];
-                        SOlist.IsPrintItemsInGroup = new string[XN1.ChildNodes.Count];
-                        SOlist.GroupLineTxnLineID = new string[XN1.ChildNodes.Count];
-                        SOlist.GroupLineItemFullName = new string[XN1.ChildNodes.Count];
-                        SOlist.GroupLineDesc = new string[XN1.ChildNodes.Count];
+                        SOlist.GroupQuantity = new decimal?[groupLineSize];
+                        SOlist.IsPrintItemsInGroup = new string[groupLineSize];
+                        SOlist.GroupLineTxnLineID = new string[groupLineSize];
+                        SOlist.GroupLineItemFullName = new string[groupLineSize];
+                        SOlist.GroupLineDesc = new string[groupLineSize];
 
-                        SOlist.GroupLineQuantity = new decimal?[XN1.ChildNodes.Count];
-                        SOlist.GroupLineUOM = new string[XN1.ChildNodes.Count];
-                        SOlist.GroupLineOverrideUOM = new string[XN1.ChildNodes.Count];
-                        SOlist.GroupLineRate = new decimal?[XN1.ChildNodes.Count];
-                        SOlist.GroupLineAmount = new decimal?[XN1.ChildNodes.Count];
-                        SOlist.GroupLineServiceDate = new string[XN1.ChildNodes.Count];
-                        SOlist.GroupLineSalesTaxCodeFullName = new string[XN1.ChildNodes.Count];
-                        SOlist.Other1 = new string[XN1.ChildNodes.Count];
-                        SOlist.Other2 = new string[XN1.ChildNodes.Count];
+                        SOlist.GroupLineQuantity = new decimal?[groupLineSize];
+                        SOlist.GroupLineUOM = new string[groupLineSize];
+                        SOlist.GroupLineOverrideUOM = new string[groupLineSize];
+                        SOlist.GroupLineRate = new decimal?[groupLineSize];
+                        SOlist.GroupLineAmount = new decimal?[groupLineSize];
+                        SOlist.GroupLineServiceDate = new string[groupLineSize];
+                        SOlist.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        SOlist.Other1 = new string[groupLineSize];
+                        SOlist.Other2 = new string[groupLineSize];
 
 
                         // Element names are matched exactly and are case sensitive. Any child with
@@ -585,10 +590,9 @@ namespace Streams
                             // lines inside the group go into the GroupLine arrays at slot k.
                             if (XN2.Name.Equals(BriveVel.QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                             {
-                                // The index k counts lines inside one group and starts from zero
-                                // again for each group. The index j counts groups. Both move on
-                                // only after their element has been fully read.
-                                k = 0;
+                                // The index k counts lines inside the groups and carries on from
+                                // the previous group. The index j counts groups. Both move on only
+                                // after their element has been fully read.
                                 foreach (XmlNode XN3 in XN2.ChildNodes)
                                 {
                                     if (XN3.Name.Equals(BriveVel.QBXmlSalesOrderList.TxnLineID.ToString()))
@@ -756,7 +760,8 @@ namespace Streams
                                         }
                                         // The index k moves on once for each nested
                                         // SalesOrderLineRet inside the group, so the GroupLine
-                                        // arrays stay aligned by line within this group.
+                                        // arrays stay aligned by line across the groups of the
+                                        // order.
                                         k++;
                                     }
                                 }

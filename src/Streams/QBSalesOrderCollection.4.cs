@@ -57,6 +57,11 @@ namespace Streams
                        // The line index restarts at zero for each order, so index i of every line
                        // array refers to the same line within this order.
                        i = 0;
+                       int irefNumberSubGroup = 0;
+                       // Lines nested in groups can outnumber the order's children, so the group,
+                       // GroupLine, Other1 and Other2 arrays, which are indexed by nested line here
+                       // or in the export, get a slot for each of them.
+                       int groupLineSize = Math.Max(SalesOrderNodeChildList.ChildNodes.Count, SalesOrderNodeChildList.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                        // Every per-line array is sized to the number of direct children of the
                        // order element. A line or group takes one child each, so the count is
                        // always at least the number of lines. Example: an order with 12 header
@@ -78,23 +83,23 @@ namespace Streams
                        SalesOrderList.Invoiced = new string[SalesOrderNodeChildList.ChildNodes.Count];
                        SalesOrderList.LineIsManuallyClosed = new string[SalesOrderNodeChildList.ChildNodes.Count];
                        SalesOrderList.LineClass = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupTxnLineID = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.ItemGroupFullName = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupDesc = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupQuantity = new decimal?[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.IsPrintItemsInGroup = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupLineTxnLineID = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupLineItemFullName = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupLineDesc = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupLineQuantity = new decimal?[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupLineUOM = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupLineOverrideUOM = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupLineRate = new decimal?[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupLineAmount = new decimal?[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupLineServiceDate = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.GroupLineSalesTaxCodeFullName = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.Other1 = new string[SalesOrderNodeChildList.ChildNodes.Count];
-                       SalesOrderList.Other2 = new string[SalesOrderNodeChildList.ChildNodes.Count];
+                       SalesOrderList.GroupTxnLineID = new string[groupLineSize];
+                       SalesOrderList.ItemGroupFullName = new string[groupLineSize];
+                       SalesOrderList.GroupDesc = new string[groupLineSize];
+                       SalesOrderList.GroupQuantity = new decimal?[groupLineSize];
+                       SalesOrderList.IsPrintItemsInGroup = new string[groupLineSize];
+                       SalesOrderList.GroupLineTxnLineID = new string[groupLineSize];
+                       SalesOrderList.GroupLineItemFullName = new string[groupLineSize];
+                       SalesOrderList.GroupLineDesc = new string[groupLineSize];
+                       SalesOrderList.GroupLineQuantity = new decimal?[groupLineSize];
+                       SalesOrderList.GroupLineUOM = new string[groupLineSize];
+                       SalesOrderList.GroupLineOverrideUOM = new string[groupLineSize];
+                       SalesOrderList.GroupLineRate = new decimal?[groupLineSize];
+                       SalesOrderList.GroupLineAmount = new decimal?[groupLineSize];
+                       SalesOrderList.GroupLineServiceDate = new string[groupLineSize];
+                       SalesOrderList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                       SalesOrderList.Other1 = new string[groupLineSize];
+                       SalesOrderList.Other2 = new string[groupLineSize];
 
                        // Header fields, address blocks, lines and groups are all direct children
                        // of the order. Each child is tested against every known name, and children
@@ -536,9 +541,9 @@ namespace Streams
                            // an index.
                            if (BillNodeChild.Name.Equals(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                            {
-                               // The nested-line index starts at zero for every group, so within a
-                               // group slot k is its k-th nested line.
-                               int irefNumberSubGroup = 0;
+                               // The nested-line index carries on across the groups of the order,
+                               // so a later group's member lines follow those of the earlier
+                               // groups.
 
                                foreach (System.Xml.XmlNode BillLineRetChild in BillNodeChild.ChildNodes)
                                {

@@ -73,6 +73,11 @@ namespace Streams
                         // The line index restarts at zero for every order, so line n of this order
                         // is written to slot n of each per-line array.
                         headerCountSalesOrder = 0;
+                        int recordCountLine = 0;
+                        // Lines nested in groups can outnumber the order's children, so the group,
+                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // here or in the export, get a slot for each of them.
+                        int groupLineSize = Math.Max(CustomNode1.ChildNodes.Count, CustomNode1.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
 
                         // Every per-line array is sized to the number of direct child elements of
                         // this order, not to the number of lines. Each SalesOrderLineRet is itself
@@ -99,24 +104,24 @@ namespace Streams
 
                         //Initializing the default values for group fields objSalesOrder
                      
-                        objSalesOrder.GroupTxnLineID = new string[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.ItemGroupFullName = new string[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.GroupDesc = new string[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.GroupQuantity = new Nullable<decimal>[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.IsPrintItemsInGroup = new string[CustomNode1.ChildNodes.Count];
+                        objSalesOrder.GroupTxnLineID = new string[groupLineSize];
+                        objSalesOrder.ItemGroupFullName = new string[groupLineSize];
+                        objSalesOrder.GroupDesc = new string[groupLineSize];
+                        objSalesOrder.GroupQuantity = new Nullable<decimal>[groupLineSize];
+                        objSalesOrder.IsPrintItemsInGroup = new string[groupLineSize];
 
-                        objSalesOrder.GroupLineTxnLineID = new string[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.GroupLineItemFullName = new string[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.GroupLineDesc = new string[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.GroupLineQuantity = new Nullable<decimal>[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.GroupLineUOM = new string[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.GroupLineOverrideUOM = new string[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.GroupLineRate = new Nullable<decimal>[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.GroupLineAmount = new Nullable<decimal>[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.GroupLineServiceDate = new string[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.GroupLineSalesTaxCodeFullName = new string[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.Other1 = new string[CustomNode1.ChildNodes.Count];
-                        objSalesOrder.Other2 = new string[CustomNode1.ChildNodes.Count];
+                        objSalesOrder.GroupLineTxnLineID = new string[groupLineSize];
+                        objSalesOrder.GroupLineItemFullName = new string[groupLineSize];
+                        objSalesOrder.GroupLineDesc = new string[groupLineSize];
+                        objSalesOrder.GroupLineQuantity = new Nullable<decimal>[groupLineSize];
+                        objSalesOrder.GroupLineUOM = new string[groupLineSize];
+                        objSalesOrder.GroupLineOverrideUOM = new string[groupLineSize];
+                        objSalesOrder.GroupLineRate = new Nullable<decimal>[groupLineSize];
+                        objSalesOrder.GroupLineAmount = new Nullable<decimal>[groupLineSize];
+                        objSalesOrder.GroupLineServiceDate = new string[groupLineSize];
+                        objSalesOrder.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        objSalesOrder.Other1 = new string[groupLineSize];
+                        objSalesOrder.Other2 = new string[groupLineSize];
          
                         #endregion
 
@@ -597,10 +602,9 @@ namespace Streams
                                 /// SalesOrderLineGroupRet  ///
                             if (ChildNode1.Name.Equals(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                             {
-                                // recordCountLine restarts for every group and indexes the
-                                // GroupLine* arrays. Lines from a later group in the same order
-                                // therefore write from slot 0 again.
-                                int recordCountLine = 0;
+                                // recordCountLine carries on across the groups of the order and
+                                // indexes the GroupLine* arrays. Lines from a later group therefore
+                                // follow those of the earlier groups.
                                 foreach (XmlNode ChildNode2 in ChildNode1.ChildNodes)
                                 {
                                     if (ChildNode2.Name.Equals(QBXmlSalesOrderList.TxnLineID.ToString()))

@@ -62,6 +62,11 @@ namespace Streams
                         // each order's first SalesOrderLineRet lands in slot 0 and the slots line
                         // up across TxnLineID, ItemFullName, Quantity and the rest.
                         i = 0;
+                        int k = 0;
+                        // Lines nested in groups can outnumber the order's children, so the group,
+                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // here or in the export, get a slot for each of them.
+                        int groupLineSize = Math.Max(childrenNode.ChildNodes.Count, childrenNode.SelectNodes(BriveVel.QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + BriveVel.QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Each per-line array is sized by the number of direct children of the
                         // order element. Every SalesOrderLineRet or SalesOrderLineGroupRet is one
                         // of those children, so this count is always at least the number of lines.
@@ -83,25 +88,26 @@ namespace Streams
                         Item.Invoiced = new string[childrenNode.ChildNodes.Count];
                         Item.LineIsManuallyClosed = new string[childrenNode.ChildNodes.Count];
                         Item.LineClass = new string[childrenNode.ChildNodes.Count];
-                        Item.GroupTxnLineID = new string[childrenNode.ChildNodes.Count];
-                        Item.ItemGroupFullName = new string[childrenNode.ChildNodes.Count];
-                        Item.GroupDesc = new string[childrenNode.ChildNodes.Count];
-                        Item.GroupQuantity = new decimal?[childrenNode.ChildNodes.Count];
-                        Item.IsPrintItemsInGroup = new string[childrenNode.ChildNodes.Count];
-                        Item.GroupLineTxnLineID = new string[childrenNode.ChildNodes.Count];
-                        Item.GroupLineItemFullName = new string[childrenNode.ChildNodes.Count];
-                        Item.GroupLineDesc = new string[childrenNode.ChildNodes.Count];
-                        Item.GroupLineQuantity = new decimal?[childrenNode.ChildNodes.Count];
-                        Item.GroupLineUOM = new string[childrenNode.ChildNodes.Count];
-                        Item.GroupLineOverrideUOM = new string[childrenNode.ChildNodes.Count];
-                        Item.GroupLineRate = new decimal?[childrenNode.ChildNodes.Count];
-                        Item.GroupLineAmount = new decimal?[childrenNode.ChildNodes.Count];
-                        Item.GroupLineServiceDate = new string[childrenNode.ChildNodes.Count];
-                        Item.GroupLineSalesTaxCodeFullName = new string[childrenNode.ChildNodes.Count];
-                        // Other1 and Other2 are assigned fresh arrays a second time here, so the
-                        // arrays created earlier are replaced before any value is stored.
-                        Item.Other1 = new string[childrenNode.ChildNodes.Count];
-                        Item.Other2 = new string[childrenNode.ChildNodes.Count];
+                        Item.GroupTxnLineID = new string[groupLineSize];
+                        Item.ItemGroupFullName = new string[groupLineSize];
+                        Item.GroupDesc = new string[groupLineSize];
+                        Item.GroupQuantity = new decimal?[groupLineSize];
+                        Item.IsPrintItemsInGroup = new string[groupLineSize];
+                        Item.GroupLineTxnLineID = new string[groupLineSize];
+                        Item.GroupLineItemFullName = new string[groupLineSize];
+                        Item.GroupLineDesc = new string[groupLineSize];
+                        Item.GroupLineQuantity = new decimal?[groupLineSize];
+                        Item.GroupLineUOM = new string[groupLineSize];
+                        Item.GroupLineOverrideUOM = new string[groupLineSize];
+                        Item.GroupLineRate = new decimal?[groupLineSize];
+                        Item.GroupLineAmount = new decimal?[groupLineSize];
+                        Item.GroupLineServiceDate = new string[groupLineSize];
+                        Item.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        // Other1 and Other2 are assigned fresh arrays a second time here, at the
+                        // group-line size, so the arrays created earlier are replaced before any
+                        // value is stored.
+                        Item.Other1 = new string[groupLineSize];
+                        Item.Other2 = new string[groupLineSize];
 
                         // Children are matched by element name, not by position, so the order of
                         // elements inside a SalesOrderRet does not matter. If a name repeats, the
@@ -566,10 +572,9 @@ namespace Streams
                             // lines go into the GroupLine arrays by k.
                             if (salesOrderNode.Name.Equals(BriveVel.QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                             {
-                                // k indexes the lines nested inside one group. It restarts at 0
-                                // for every SalesOrderLineGroupRet, so the GroupLine arrays hold
-                                // only the lines of the group being read, written from slot 0.
-                                int k = 0;
+                                // k indexes the lines nested inside the groups. It carries on from
+                                // the previous SalesOrderLineGroupRet, so the GroupLine arrays hold
+                                // the lines of every group of the order.
                                 foreach (XmlNode childSalesOrderLineGroup in salesOrderNode.ChildNodes)
                                 {
                                     if (childSalesOrderLineGroup.Name.Equals(BriveVel.QBXmlSalesOrderList.TxnLineID.ToString()))

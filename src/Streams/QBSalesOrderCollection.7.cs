@@ -58,6 +58,11 @@ namespace Streams
                         // count indexes this order's plain lines and must restart at 0 for every
                         // order, so each order's first line lands in slot 0.
                         count = 0;
+                        int groupCount1 = 0;
+                        // Lines nested in groups can outnumber the order's children, so the group,
+                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // here or in the export, get a slot for each of them.
+                        int groupLineSize = Math.Max(SalesOrderNode.ChildNodes.Count, SalesOrderNode.SelectNodes(BriveVel.QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + BriveVel.QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         //Initializing the string array 
                         aSalesOrderList.TxnLineID = new string[SalesOrderNode.ChildNodes.Count];
                         aSalesOrderList.ItemFullName = new string[SalesOrderNode.ChildNodes.Count];
@@ -77,23 +82,23 @@ namespace Streams
                         aSalesOrderList.LineClass = new string[SalesOrderNode.ChildNodes.Count];
 
 
-                        aSalesOrderList.GroupTxnLineID = new string[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.ItemGroupFullName = new string[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.GroupDesc = new string[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.GroupQuantity = new decimal?[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.IsPrintItemsInGroup = new string[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.GroupLineTxnLineID = new string[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.GroupLineItemFullName = new string[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.GroupLineDesc = new string[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.GroupLineQuantity = new decimal?[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.GroupLineUOM = new string[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.GroupLineOverrideUOM = new string[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.GroupLineRate = new decimal?[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.GroupLineAmount = new decimal?[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.GroupLineServiceDate = new string[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.GroupLineSalesTaxCodeFullName = new string[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.Other1 = new string[SalesOrderNode.ChildNodes.Count];
-                        aSalesOrderList.Other2 = new string[SalesOrderNode.ChildNodes.Count];
+                        aSalesOrderList.GroupTxnLineID = new string[groupLineSize];
+                        aSalesOrderList.ItemGroupFullName = new string[groupLineSize];
+                        aSalesOrderList.GroupDesc = new string[groupLineSize];
+                        aSalesOrderList.GroupQuantity = new decimal?[groupLineSize];
+                        aSalesOrderList.IsPrintItemsInGroup = new string[groupLineSize];
+                        aSalesOrderList.GroupLineTxnLineID = new string[groupLineSize];
+                        aSalesOrderList.GroupLineItemFullName = new string[groupLineSize];
+                        aSalesOrderList.GroupLineDesc = new string[groupLineSize];
+                        aSalesOrderList.GroupLineQuantity = new decimal?[groupLineSize];
+                        aSalesOrderList.GroupLineUOM = new string[groupLineSize];
+                        aSalesOrderList.GroupLineOverrideUOM = new string[groupLineSize];
+                        aSalesOrderList.GroupLineRate = new decimal?[groupLineSize];
+                        aSalesOrderList.GroupLineAmount = new decimal?[groupLineSize];
+                        aSalesOrderList.GroupLineServiceDate = new string[groupLineSize];
+                        aSalesOrderList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        aSalesOrderList.Other1 = new string[groupLineSize];
+                        aSalesOrderList.Other2 = new string[groupLineSize];
 
                         foreach (XmlNode myNode in SalesOrderNode.ChildNodes)
                         {
@@ -540,9 +545,8 @@ namespace Streams
                             #region Group Level 3 Variable Retrieval
                             if (myNode.Name.Equals(BriveVel.QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                             {
-                                // groupCount1 indexes the lines inside the current group and
-                                // starts again at 0 for each group element.
-                                int groupCount1 = 0;
+                                // groupCount1 indexes the lines inside the groups and carries on
+                                // from the previous group element.
                                 foreach (XmlNode subNode in myNode.ChildNodes)
                                 {
                                     if (subNode.Name.Equals(BriveVel.QBXmlSalesOrderList.TxnLineID.ToString()))

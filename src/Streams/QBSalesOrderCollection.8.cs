@@ -69,8 +69,13 @@ namespace Streams
                         // The line index restarts for every order, so each record's line arrays
                         // start at slot zero.
                         Line = 0;
+                        int GL = 0;
+                        // Lines nested in groups can outnumber the order's children, so the group,
+                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // here or in the export, get a slot for each of them.
+                        int groupLineSize = Math.Max(QBXmlSalesOrderNode.ChildNodes.Count, QBXmlSalesOrderNode.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Each array is sized by the number of direct children of the order node.
-                        // Every line or group is one of those children, so the Line, Group and GL
+                        // Every line or group is one of those children, so the Line and Group
                         // indexes stay within bounds for the lines and groups of one order. Unused
                         // slots stay null (or null decimal?), so consumers must skip null entries
                         // rather than trust the array length.
@@ -90,23 +95,23 @@ namespace Streams
                         mSalesOrderList.Invoiced = new string[QBXmlSalesOrderNode.ChildNodes.Count];
                         mSalesOrderList.LineIsManuallyClosed = new string[QBXmlSalesOrderNode.ChildNodes.Count];
                         mSalesOrderList.LineClass = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupTxnLineID = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.ItemGroupFullName = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupDesc = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupQuantity = new decimal?[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.IsPrintItemsInGroup = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupLineTxnLineID = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupLineItemFullName = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupLineDesc = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupLineQuantity = new decimal?[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupLineUOM = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupLineOverrideUOM = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupLineRate = new decimal?[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupLineAmount = new decimal?[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupLineServiceDate = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.GroupLineSalesTaxCodeFullName = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.Other1 = new string[QBXmlSalesOrderNode.ChildNodes.Count];
-                        mSalesOrderList.Other2 = new string[QBXmlSalesOrderNode.ChildNodes.Count];
+                        mSalesOrderList.GroupTxnLineID = new string[groupLineSize];
+                        mSalesOrderList.ItemGroupFullName = new string[groupLineSize];
+                        mSalesOrderList.GroupDesc = new string[groupLineSize];
+                        mSalesOrderList.GroupQuantity = new decimal?[groupLineSize];
+                        mSalesOrderList.IsPrintItemsInGroup = new string[groupLineSize];
+                        mSalesOrderList.GroupLineTxnLineID = new string[groupLineSize];
+                        mSalesOrderList.GroupLineItemFullName = new string[groupLineSize];
+                        mSalesOrderList.GroupLineDesc = new string[groupLineSize];
+                        mSalesOrderList.GroupLineQuantity = new decimal?[groupLineSize];
+                        mSalesOrderList.GroupLineUOM = new string[groupLineSize];
+                        mSalesOrderList.GroupLineOverrideUOM = new string[groupLineSize];
+                        mSalesOrderList.GroupLineRate = new decimal?[groupLineSize];
+                        mSalesOrderList.GroupLineAmount = new decimal?[groupLineSize];
+                        mSalesOrderList.GroupLineServiceDate = new string[groupLineSize];
+                        mSalesOrderList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        mSalesOrderList.Other1 = new string[groupLineSize];
+                        mSalesOrderList.Other2 = new string[groupLineSize];
                         // Child elements are matched by name against the enum member names.
                         // Element order in the response does not matter, and unknown elements are
                         // ignored. If an element repeats, the last one wins.
@@ -563,11 +568,10 @@ namespace Streams
                             // lines indexed by GL.
                             if (QBXmlSalesOrderDatas.Name.Equals(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                             {
-                                // GL counts the lines inside the current group and restarts at
-                                // zero for every group, while Group counts groups within the
-                                // order. Group line arrays are therefore indexed from zero per
-                                // group, not across the whole order.
-                                int GL = 0;
+                                // GL counts the lines inside the groups and carries on from the
+                                // previous group, while Group counts groups within the order. Group
+                                // line arrays are therefore indexed across the whole order, not
+                                // from zero per group.
                                 foreach (XmlNode mXmlNode in QBXmlSalesOrderDatas.ChildNodes)
                                 {
                                     if (mXmlNode.Name.Equals(QBXmlSalesOrderList.TxnLineID.ToString()))

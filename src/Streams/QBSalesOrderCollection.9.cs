@@ -62,6 +62,11 @@ namespace Streams
                         // slot 0.
                         iIF = new SalesOrderList();
                         LineIndex = 0;
+                        int LineGroupLineIndex = 0;
+                        // Lines nested in groups can outnumber the order's children, so the group,
+                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // here or in the export, get a slot for each of them.
+                        int groupLineSize = Math.Max(SalesOrderNodes.ChildNodes.Count, SalesOrderNodes.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Every per-line array has one slot per direct child of the order element.
                         // The order's lines and groups are among those children, so there are
                         // always enough slots. Example: an order with 14 children, 4 of them
@@ -84,28 +89,28 @@ namespace Streams
                         iIF.LineIsManuallyClosed = new string[SalesOrderNodes.ChildNodes.Count];
                         iIF.LineClass = new string[SalesOrderNodes.ChildNodes.Count];
 
-                        // Group arrays are sized the same way. They are indexed by LineGroupIndex
-                        // instead of LineIndex.
-                        iIF.GroupTxnLineID = new string[SalesOrderNodes.ChildNodes.Count];
-                        iIF.ItemGroupFullName = new string[SalesOrderNodes.ChildNodes.Count];
-                        iIF.GroupDesc = new string[SalesOrderNodes.ChildNodes.Count];
-                        iIF.GroupQuantity = new decimal?[SalesOrderNodes.ChildNodes.Count];
-                        iIF.IsPrintItemsInGroup = new string[SalesOrderNodes.ChildNodes.Count];
+                        // Group arrays get the group-line size worked out above. They are indexed
+                        // by LineGroupIndex instead of LineIndex.
+                        iIF.GroupTxnLineID = new string[groupLineSize];
+                        iIF.ItemGroupFullName = new string[groupLineSize];
+                        iIF.GroupDesc = new string[groupLineSize];
+                        iIF.GroupQuantity = new decimal?[groupLineSize];
+                        iIF.IsPrintItemsInGroup = new string[groupLineSize];
 
                         // Arrays for lines nested inside a group. They are indexed by
                         // LineGroupLineIndex.
-                        iIF.GroupLineTxnLineID = new string[SalesOrderNodes.ChildNodes.Count];
-                        iIF.GroupLineItemFullName = new string[SalesOrderNodes.ChildNodes.Count];
-                        iIF.GroupLineDesc = new string[SalesOrderNodes.ChildNodes.Count];
-                        iIF.GroupLineQuantity = new decimal?[SalesOrderNodes.ChildNodes.Count];
-                        iIF.GroupLineUOM = new string[SalesOrderNodes.ChildNodes.Count];
-                        iIF.GroupLineOverrideUOM = new string[SalesOrderNodes.ChildNodes.Count];
-                        iIF.GroupLineRate = new decimal?[SalesOrderNodes.ChildNodes.Count];
-                        iIF.GroupLineAmount = new decimal?[SalesOrderNodes.ChildNodes.Count];
-                        iIF.GroupLineServiceDate = new string[SalesOrderNodes.ChildNodes.Count];
-                        iIF.GroupLineSalesTaxCodeFullName = new string[SalesOrderNodes.ChildNodes.Count];
-                        iIF.Other1 = new string[SalesOrderNodes.ChildNodes.Count];
-                        iIF.Other2 = new string[SalesOrderNodes.ChildNodes.Count];
+                        iIF.GroupLineTxnLineID = new string[groupLineSize];
+                        iIF.GroupLineItemFullName = new string[groupLineSize];
+                        iIF.GroupLineDesc = new string[groupLineSize];
+                        iIF.GroupLineQuantity = new decimal?[groupLineSize];
+                        iIF.GroupLineUOM = new string[groupLineSize];
+                        iIF.GroupLineOverrideUOM = new string[groupLineSize];
+                        iIF.GroupLineRate = new decimal?[groupLineSize];
+                        iIF.GroupLineAmount = new decimal?[groupLineSize];
+                        iIF.GroupLineServiceDate = new string[groupLineSize];
+                        iIF.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        iIF.Other1 = new string[groupLineSize];
+                        iIF.Other2 = new string[groupLineSize];
 
                         // Each child is tested against every known element name. A child can match
                         // at most one name, and unknown names are skipped.
@@ -548,9 +553,9 @@ namespace Streams
                             // nested lines go into the GroupLine arrays.
                             if (SalesOrderNode.Name.Equals(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                             {
-                                // The nested-line index restarts at zero for each group, so every
-                                // group's lines are written from slot 0 of the GroupLine arrays.
-                                int LineGroupLineIndex = 0;
+                                // The nested-line index carries on across the groups of the order,
+                                // so every group's lines follow those of the earlier groups in the
+                                // GroupLine arrays.
 
                                 foreach (XmlNode node in SalesOrderNode.ChildNodes)
                                 {

@@ -70,6 +70,11 @@ namespace Streams
                         c = new SalesOrderList();
                         // Resets the line index so this order's lines start at slot zero.
                         count = 0;
+                        int linecount = 0;
+                        // Lines nested in groups can outnumber the order's children, so the group,
+                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // here or in the export, get a slot for each of them.
+                        int groupLineSize = Math.Max(SalesOrderRet.ChildNodes.Count, SalesOrderRet.SelectNodes(BriveVel.QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + BriveVel.QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
 
                         // Every per-line array gets one slot per direct child of the order
                         // element. That is always enough, because each line or group is itself one
@@ -94,28 +99,26 @@ namespace Streams
                         c.LineIsManuallyClosed = new string[SalesOrderRet.ChildNodes.Count];
                         c.LineClass = new string[SalesOrderRet.ChildNodes.Count];
 
-                        // Group arrays use the same upper bound. Each SalesOrderLineGroupRet is
-                        // one child of the order.
-                        c.GroupTxnLineID = new string[SalesOrderRet.ChildNodes.Count];
-                        c.ItemGroupFullName = new string[SalesOrderRet.ChildNodes.Count];
-                        c.GroupDesc = new string[SalesOrderRet.ChildNodes.Count];
-                        c.GroupQuantity = new decimal?[SalesOrderRet.ChildNodes.Count];
-                        c.IsPrintItemsInGroup = new string[SalesOrderRet.ChildNodes.Count];
+                        // Group arrays get the size worked out above for lines nested in groups.
+                        c.GroupTxnLineID = new string[groupLineSize];
+                        c.ItemGroupFullName = new string[groupLineSize];
+                        c.GroupDesc = new string[groupLineSize];
+                        c.GroupQuantity = new decimal?[groupLineSize];
+                        c.IsPrintItemsInGroup = new string[groupLineSize];
 
-                        // Lines inside a group are also sized by the order's child count, not the
-                        // group's.
-                        c.GroupLineTxnLineID = new string[SalesOrderRet.ChildNodes.Count];
-                        c.GroupLineItemFullName = new string[SalesOrderRet.ChildNodes.Count];
-                        c.GroupLineDesc = new string[SalesOrderRet.ChildNodes.Count];
-                        c.GroupLineQuantity = new decimal?[SalesOrderRet.ChildNodes.Count];
-                        c.GroupLineUOM = new string[SalesOrderRet.ChildNodes.Count];
-                        c.GroupLineOverrideUOM = new string[SalesOrderRet.ChildNodes.Count];
-                        c.GroupLineRate = new decimal?[SalesOrderRet.ChildNodes.Count];
-                        c.GroupLineAmount = new decimal?[SalesOrderRet.ChildNodes.Count];
-                        c.GroupLineServiceDate = new string[SalesOrderRet.ChildNodes.Count];
-                        c.GroupLineSalesTaxCodeFullName = new string[SalesOrderRet.ChildNodes.Count];
-                        c.Other1 = new string[SalesOrderRet.ChildNodes.Count];
-                        c.Other2 = new string[SalesOrderRet.ChildNodes.Count];
+                        // Lines inside a group get the same size.
+                        c.GroupLineTxnLineID = new string[groupLineSize];
+                        c.GroupLineItemFullName = new string[groupLineSize];
+                        c.GroupLineDesc = new string[groupLineSize];
+                        c.GroupLineQuantity = new decimal?[groupLineSize];
+                        c.GroupLineUOM = new string[groupLineSize];
+                        c.GroupLineOverrideUOM = new string[groupLineSize];
+                        c.GroupLineRate = new decimal?[groupLineSize];
+                        c.GroupLineAmount = new decimal?[groupLineSize];
+                        c.GroupLineServiceDate = new string[groupLineSize];
+                        c.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        c.Other1 = new string[groupLineSize];
+                        c.Other2 = new string[groupLineSize];
 
                         // Walks the direct children of the order once. Each child name is compared
                         // with every known tag, so the order of the tests below does not matter
@@ -564,10 +567,9 @@ namespace Streams
                             // inside it go to the GroupLine arrays through their own index.
                             if (EstimateRetDetails.Name.Equals(BriveVel.QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                             {
-                                // Index of the line within this group, starting at zero for each
-                                // group. Lines from different groups in one order therefore share
-                                // the same slots.
-                                int linecount = 0;
+                                // Index of the line within the order's groups. It carries on from
+                                // the previous group, so lines from different groups in one order
+                                // get their own slots.
                                 foreach (XmlNode ChildNode in EstimateRetDetails.ChildNodes)
                                 {
                                     if (ChildNode.Name.Equals(BriveVel.QBXmlSalesOrderList.TxnLineID.ToString()))
