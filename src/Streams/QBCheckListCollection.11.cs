@@ -69,7 +69,7 @@ namespace Streams
                         // this check. Each expense, item or group line is one of those children, so
                         // a check can never have more top-level lines than the array has slots. The
                         // GroupLine arrays also hold every nested group line. Unused slots stay null.
-                        int groupLineSize = Math.Max(nodeCheck.ChildNodes.Count, CountGroupLines(nodeCheck));
+                        int groupLineSize = Math.Max(nodeCheck.ChildNodes.Count, nodeCheck.SelectNodes(QBCheckList.ItemGroupLineRet.ToString() + "/" + QBCheckList.ItemLineRet.ToString()).Count);
                         CheckItems.Cost = new decimal?[nodeCheck.ChildNodes.Count];
                         CheckItems.Desc = new string[nodeCheck.ChildNodes.Count];
                         CheckItems.ExpAmount = new decimal?[nodeCheck.ChildNodes.Count];
@@ -575,25 +575,6 @@ namespace Streams
             // The collection itself is returned, so repeated calls keep adding to the same records
             // rather than starting fresh.
             return this;
-        }
-
-        private static int CountGroupLines(XmlNode nodeCheck)
-        {
-            int count = 0;
-            foreach (XmlNode child in nodeCheck.ChildNodes)
-            {
-                if (child.Name.Equals(QBCheckList.ItemGroupLineRet.ToString()))
-                {
-                    foreach (XmlNode line in child.ChildNodes)
-                    {
-                        if (line.Name.Equals(QBCheckList.ItemLineRet.ToString()))
-                        {
-                            count++;
-                        }
-                    }
-                }
-            }
-            return count;
         }
     }
 }
