@@ -262,7 +262,10 @@ namespace TransactionImporter
 
                 string strQBFileMode = HostRet.SelectSingleNode("./QBFileMode").InnerText; 
                 
-                toolStripStatusLabelProduct.Text = HostRet.SelectSingleNode("./ProductName").InnerText;
+                // This runs on the startup loader's thread, so the label is set through Invoke on
+                // the window's thread, as the other workers do.
+                string productName = HostRet.SelectSingleNode("./ProductName").InnerText;
+                this.Invoke(new MethodInvoker(delegate { toolStripStatusLabelProduct.Text = productName; }));
                 
             }
             catch
