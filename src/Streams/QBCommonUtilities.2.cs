@@ -144,7 +144,14 @@ namespace Streams
             // or multi-user mode. The returned ticket is passed straight to ProcessRequest. It is
             // not stored back in QBSessionTicket.
             replyFromQB = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            respXmlStr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(replyFromQB, inputXML);
+            try
+            {
+                respXmlStr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(replyFromQB, inputXML);
+            }
+            finally
+            {
+                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(replyFromQB);
+            }
             // Everything from here on only logs and collects messages. Any exception is swallowed,
             // so the response is still returned even if writing the log or parsing the response
             // fails.
@@ -321,7 +328,14 @@ namespace Streams
             {
             }
             replyFromQB = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            respXmlStr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(replyFromQB, inputXML);
+            try
+            {
+                respXmlStr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(replyFromQB, inputXML);
+            }
+            finally
+            {
+                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(replyFromQB);
+            }
             // Logging and message collection only. Exceptions are swallowed, so the response is
             // returned either way.
             try
@@ -496,7 +510,14 @@ namespace Streams
             {
             }
             replyFromQB = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            respXmlStr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(replyFromQB, inputXML);
+            try
+            {
+                respXmlStr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(replyFromQB, inputXML);
+            }
+            finally
+            {
+                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(replyFromQB);
+            }
             // Logging and message collection only. Exceptions are swallowed, so the response is
             // returned either way.
             try
@@ -790,7 +811,14 @@ namespace Streams
             // The session opens in whatever mode the company file allows. The ticket is used only
             // for this one request.
             replyFromQB = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            respXmlStr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(replyFromQB, inputXML);
+            try
+            {
+                respXmlStr = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(replyFromQB, inputXML);
+            }
+            finally
+            {
+                CommonUtilities.GetInstance().QBRequestProcessor.EndSession(replyFromQB);
+            }
             // Logging and message collection only. Exceptions are swallowed, so the raw response
             // is returned even when logging fails.
             try
