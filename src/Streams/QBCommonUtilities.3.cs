@@ -50,7 +50,7 @@ namespace Streams
                 // List-type queries filter by ListID. Every other request type is treated as a
                 // transaction query and filters by TxnID.
                 if (TransTypeReq == "CustomerQueryRq" || TransTypeReq == "EmployeeQueryRq" || TransTypeReq == "VendorQueryRq"
-                    || TransTypeReq == "ItemQueryRq" || TransTypeReq == "OtherNameQueryRq" || TransTypeReq == "ItemQueryRq"
+                    || TransTypeReq == "ItemQueryRq" || TransTypeReq == "OtherNameQueryRq" || TransTypeReq == "ItemInventoryQueryRq"
                     || TransTypeReq == "PriceLevelQueryRq" || TransTypeReq == "ItemNonInventoryQueryRq" || TransTypeReq == "ItemServiceQueryRq")
                 {
 
@@ -102,9 +102,17 @@ namespace Streams
             // the company file is already in. The new ticket is kept only in this method and is
             // not stored back into the shared ticket.
             string ticket1 = myRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            // This call runs outside the try block, so a failure to open the session or process
+            // This call is not guarded by the logging try block, so a failure to open the session or process
             // the request reaches the caller instead of being swallowed with the logging errors.
-            myResponse = myRequestProcessor.ProcessRequest(ticket1, inputxml);
+            try
+            {
+                myResponse = myRequestProcessor.ProcessRequest(ticket1, inputxml);
+            }
+            finally
+            {
+                try { myRequestProcessor.EndSession(ticket1); }
+                catch { }
+            }
 
 
                 try
@@ -358,7 +366,15 @@ namespace Streams
 
             // Request failures here reach the caller. Only the logging and status parsing below
             // are guarded.
-            responseStr = myRequestProcessor.ProcessRequest(ticket1, inputxml);
+            try
+            {
+                responseStr = myRequestProcessor.ProcessRequest(ticket1, inputxml);
+            }
+            finally
+            {
+                try { myRequestProcessor.EndSession(ticket1); }
+                catch { }
+            }
 
 
                 try
@@ -553,7 +569,15 @@ namespace Streams
             ticket1 = myRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
             
             // A failure to open the session or process the request is not caught here.
-            myResponse = myRequestProcessor.ProcessRequest(ticket1, inputxml);
+            try
+            {
+                myResponse = myRequestProcessor.ProcessRequest(ticket1, inputxml);
+            }
+            finally
+            {
+                try { myRequestProcessor.EndSession(ticket1); }
+                catch { }
+            }
 
 
                 try
@@ -756,7 +780,15 @@ namespace Streams
 
             ticket1 = myRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
             // Session and request errors reach the caller uncaught.
-            myResponse = myRequestProcessor.ProcessRequest(ticket1, inputxml);
+            try
+            {
+                myResponse = myRequestProcessor.ProcessRequest(ticket1, inputxml);
+            }
+            finally
+            {
+                try { myRequestProcessor.EndSession(ticket1); }
+                catch { }
+            }
 
 
                 try
@@ -947,7 +979,15 @@ namespace Streams
             catch { }
             ticket1 = myRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
             // Errors from BeginSession or ProcessRequest propagate to the caller.
-            myResponse = myRequestProcessor.ProcessRequest(ticket1, inputxml);
+            try
+            {
+                myResponse = myRequestProcessor.ProcessRequest(ticket1, inputxml);
+            }
+            finally
+            {
+                try { myRequestProcessor.EndSession(ticket1); }
+                catch { }
+            }
 
 
                 try
