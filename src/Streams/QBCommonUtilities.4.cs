@@ -96,7 +96,18 @@ namespace Streams
             // qbFileOpenDoNotCare accepts the file whether it is open in single-user or multi-user
             // mode. The value returned is the ticket passed to ProcessRequest.
             connectionString = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
+            try
+            {
+                outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
+            }
+            finally
+            {
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(connectionString);
+                }
+                catch { }
+            }
 
             try
             {
@@ -283,7 +294,18 @@ namespace Streams
             // Exceptions from BeginSession or ProcessRequest are not caught in this method and
             // propagate to the caller.
             connectionString = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
+            try
+            {
+                outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
+            }
+            finally
+            {
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(connectionString);
+                }
+                catch { }
+            }
 
             //Showing Qbxml Request.
             try
@@ -449,7 +471,18 @@ namespace Streams
             // The session is reopened on every call after closing the stored ticket. The new
             // ticket is used only locally and is not kept.
             connectionString = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
+            try
+            {
+                outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
+            }
+            finally
+            {
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(connectionString);
+                }
+                catch { }
+            }
 
             //Showing Qbxml Request.
             try
@@ -632,7 +665,18 @@ namespace Streams
             // File access mode qbFileOpenDoNotCare lets the request run whatever mode the file is
             // already open in.
             connectionString = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
+            try
+            {
+                outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
+            }
+            finally
+            {
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(connectionString);
+                }
+                catch { }
+            }
 
             //Showing Qbxml Request.
             try
@@ -803,7 +847,18 @@ namespace Streams
             // A new session ticket is obtained here, and the ticket held in QBSessionTicket is not
             // updated.
             connectionString = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
+            try
+            {
+                outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
+            }
+            finally
+            {
+                try
+                {
+                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(connectionString);
+                }
+                catch { }
+            }
 
             //Showing Qbxml Request.
             try
