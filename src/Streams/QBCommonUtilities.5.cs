@@ -168,7 +168,18 @@ namespace Streams
             // Failures here and in ProcessRequest are outside the try below, so they reach the
             // caller.
             ticket = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            responseString = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputString);
+            try
+            {
+                responseString = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputString);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
+                }
+                catch { }
+            }
             // Everything from here on is logging and status collection. Any failure in it is
             // swallowed, and the response is still returned.
             try
@@ -403,7 +414,18 @@ namespace Streams
             // A new session is opened for every call. Errors from opening it or from processing
             // the request go to the caller.
             ticket = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            responseString = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputString);
+            try
+            {
+                responseString = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputString);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
+                }
+                catch { }
+            }
             // Errors from here on, in logging and status parsing, are swallowed and do not change
             // the return value.
             try
@@ -603,7 +625,18 @@ namespace Streams
             // The session is opened and the request processed outside the try, so errors from
             // either reach the caller.
             ticket = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            responseString = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputString);
+            try
+            {
+                responseString = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputString);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
+                }
+                catch { }
+            }
             // Logging and status parsing failures are swallowed, and the response is returned
             // regardless.
             try
@@ -791,7 +824,18 @@ namespace Streams
             catch { }
             // Exceptions from opening the file or processing the request are not caught here.
             ticket = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            responseString = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputString);
+            try
+            {
+                responseString = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputString);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
+                }
+                catch { }
+            }
             // From here on, failures in logging or parsing are swallowed, and the response is
             // still returned.
             try
