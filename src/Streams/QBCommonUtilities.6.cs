@@ -99,9 +99,20 @@ namespace Streams
             retValue = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
 
-            // ProcessRequest also sits outside the try, so a COM failure here reaches the caller
-            // before any request or response file is written.
-            response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(retValue, input);
+            // ProcessRequest has no catch, so a COM failure here reaches the caller
+            // before any request or response file is written. The session is ended either way.
+            try
+            {
+                response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(retValue, input);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(retValue);
+                }
+                catch { }
+            }
 
 
 
@@ -316,7 +327,18 @@ namespace Streams
             retValue = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
 
-            response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(retValue, input);
+            try
+            {
+                response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(retValue, input);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(retValue);
+                }
+                catch { }
+            }
 
 
 
@@ -486,7 +508,18 @@ namespace Streams
             ticket = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
 
-            response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, input);
+            try
+            {
+                response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, input);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
+                }
+                catch { }
+            }
 
 
 
@@ -675,7 +708,18 @@ namespace Streams
             retValue = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
 
-            response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(retValue, input);
+            try
+            {
+                response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(retValue, input);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(retValue);
+                }
+                catch { }
+            }
 
 
 
@@ -849,7 +893,18 @@ namespace Streams
             retVal = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
 
-            response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(retVal, input);
+            try
+            {
+                response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(retVal, input);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(retVal);
+                }
+                catch { }
+            }
 
 
 
