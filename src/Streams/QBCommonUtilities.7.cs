@@ -137,9 +137,17 @@ namespace Streams
             // The ticket returned here is used only for this request. It is not stored back into
             // QBSessionTicket.
             resp = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            // An exception here, such as the file not being open or being locked, is not caught
-            // and reaches the caller before anything is logged.
-            strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, inputXML);
+            try
+            {
+                // An exception here, such as the file not being open or being locked, is not caught
+                // and reaches the caller before anything is logged.
+                strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, inputXML);
+            }
+            finally
+            {
+                try { CommonUtilities.GetInstance().QBRequestProcessor.EndSession(resp); }
+                catch { }
+            }
             // Everything below is logging only. Any failure in it, including a null LOGS setting,
             // skips the rest of the logging, but the response is still returned.
             try
@@ -343,9 +351,17 @@ namespace Streams
             {
             }
             resp = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            // Session or processing errors propagate. Only the logging block below swallows
-            // exceptions.
-            strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, inputXML);
+            try
+            {
+                // Session or processing errors propagate. Only the logging block below swallows
+                // exceptions.
+                strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, inputXML);
+            }
+            finally
+            {
+                try { CommonUtilities.GetInstance().QBRequestProcessor.EndSession(resp); }
+                catch { }
+            }
             try
             {
                 string strvale = ConfigurationManager.AppSettings.Get("LOGS");
@@ -512,8 +528,16 @@ namespace Streams
             {
             }
             resp = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            // Exceptions from the session or request are not caught and reach the caller.
-            strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, inputXML);
+            try
+            {
+                // Exceptions from the session or request are not caught and reach the caller.
+                strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, inputXML);
+            }
+            finally
+            {
+                try { CommonUtilities.GetInstance().QBRequestProcessor.EndSession(resp); }
+                catch { }
+            }
             try
             {
                 string strvale = ConfigurationManager.AppSettings.Get("LOGS");
@@ -669,8 +693,16 @@ namespace Streams
             {
             }
             resp = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            // Failures here propagate before any logging takes place.
-            strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, inputXML);
+            try
+            {
+                // Failures here propagate before any logging takes place.
+                strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, inputXML);
+            }
+            finally
+            {
+                try { CommonUtilities.GetInstance().QBRequestProcessor.EndSession(resp); }
+                catch { }
+            }
             try
             {
                 string strvale = ConfigurationManager.AppSettings.Get("LOGS");
