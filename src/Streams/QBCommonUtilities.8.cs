@@ -108,6 +108,7 @@ namespace Streams
             // call.
             strInvoice = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
             responinvoice = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(strInvoice, requestinvoice);
+            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(strInvoice);
 
 
             try
@@ -311,6 +312,7 @@ namespace Streams
 
             strInvoice = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
             responinvoice = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(strInvoice, requestinvoice);
+            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(strInvoice);
 
 
             try
@@ -526,6 +528,7 @@ namespace Streams
 
             strInvoice = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
             responinvoice = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(strInvoice, requestinvoice);
+            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(strInvoice);
 
 
             try
@@ -719,6 +722,7 @@ namespace Streams
 
             strInvoice = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
             responinvoice = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(strInvoice, requestinvoice);
+            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(strInvoice);
 
 
             try
@@ -869,6 +873,7 @@ namespace Streams
 
             strInvoice = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
             responinvoice = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(strInvoice, requestinvoice);
+            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(strInvoice);
 
 
             try
