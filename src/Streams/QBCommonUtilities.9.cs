@@ -61,10 +61,17 @@ namespace Streams
             }
 
             // If BeginSession or ProcessRequest fails here, the exception goes straight to the
-            // caller, because these calls are outside any try.
+            // caller, because there is no catch around these calls.
             resp = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
-            strResponse = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(resp, qbXMLMsgs);
+            try
+            {
+                strResponse = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(resp, qbXMLMsgs);
+            }
+            finally
+            {
+                ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(resp);
+            }
 
             try
             {
@@ -168,7 +175,14 @@ namespace Streams
 
             resp = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
-            strResponse = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(resp, qbXMLMsgs);
+            try
+            {
+                strResponse = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(resp, qbXMLMsgs);
+            }
+            finally
+            {
+                ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(resp);
+            }
 
             try
             {
@@ -298,7 +312,14 @@ namespace Streams
             }
             // The request is processed only after the logging block, using the session ticket from
             // BeginSession.
-            strResponse = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(resp, qbXMLMsgs);
+            try
+            {
+                strResponse = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(resp, qbXMLMsgs);
+            }
+            finally
+            {
+                ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(resp);
+            }
             return strResponse;
         }
 
@@ -356,6 +377,11 @@ namespace Streams
                 CommonUtilities.WriteErrorLog(ex.Message);
                 CommonUtilities.WriteErrorLog(ex.StackTrace);
                 return itemPrice;
+            }
+            finally
+            {
+                try { ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(resp); }
+                catch { }
             }
 
             XmlDocument custRetDoc = new XmlDocument();
@@ -448,6 +474,11 @@ namespace Streams
             {
                 throw new Exception(ex.Message);
             }
+            finally
+            {
+                try { ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(resp); }
+                catch { }
+            }
 
             XmlDocument custRetDoc = new XmlDocument();
 
@@ -525,6 +556,11 @@ namespace Streams
             catch (COMException ex)
             {
                 throw new Exception(ex.Message);
+            }
+            finally
+            {
+                try { ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(resp); }
+                catch { }
             }
 
             XmlDocument custRetDoc = new XmlDocument();
@@ -610,6 +646,11 @@ namespace Streams
             catch (COMException ex)
             {
                 throw new Exception(ex.Message);
+            }
+            finally
+            {
+                try { ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(resp); }
+                catch { }
             }
 
             XmlDocument mainDoc = new XmlDocument();
@@ -750,7 +791,14 @@ namespace Streams
 
             resp = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
-            strResponse = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(resp, qbXMLMsgs);
+            try
+            {
+                strResponse = ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).ProcessRequest(resp, qbXMLMsgs);
+            }
+            finally
+            {
+                ((IRequestProcessor4)CommonUtilities.GetInstance().QBRequestProcessor).EndSession(resp);
+            }
 
             try
             {
