@@ -122,7 +122,20 @@ namespace Streams
 
             // Exceptions from BeginSession or ProcessRequest are not caught here and propagate to
             // the caller. In that case no log is written.
-            qbXMLResp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(qbresp, pinput);
+            try
+            {
+                qbXMLResp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(qbresp, pinput);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(qbresp);
+                }
+                catch
+                {
+                }
+            }
 
             #region Logs
             // Everything from here on is best effort. Any exception is swallowed, and qbXMLResp is
@@ -335,7 +348,20 @@ namespace Streams
 
             qbresp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
-            qbXMLResp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(qbresp, pinput);
+            try
+            {
+                qbXMLResp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(qbresp, pinput);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(qbresp);
+                }
+                catch
+                {
+                }
+            }
 
             #region Logs
             try
@@ -530,7 +556,20 @@ namespace Streams
 
             qbresp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
-            qbXMLResp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(qbresp, pinput);
+            try
+            {
+                qbXMLResp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(qbresp, pinput);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(qbresp);
+                }
+                catch
+                {
+                }
+            }
 
             #region Logs
             try
@@ -752,7 +791,20 @@ namespace Streams
 
             qbresp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
-            qbXMLResp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(qbresp, pinput);
+            try
+            {
+                qbXMLResp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(qbresp, pinput);
+            }
+            finally
+            {
+                try
+                {
+                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(qbresp);
+                }
+                catch
+                {
+                }
+            }
 
             #region Logs
             try
