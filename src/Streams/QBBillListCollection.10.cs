@@ -31,10 +31,9 @@ namespace Streams
 
             XmlDocument objQBItemXmlDoc = new XmlDocument();
             string strRegionalSetting = string.Empty;
-            // The region's display name is read once per call and used for every date on every
-            // bill. Display names are localized, so the check on United States matches only where
-            // the name appears in that exact form.
-            strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+            // The region's English name is read once per call and used for every date on every
+            // bill.
+            strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
             // An empty reply skips parsing, and the collection is returned unchanged. This means
             // the result can be empty but is never null on this path.
             if (strXml != string.Empty)

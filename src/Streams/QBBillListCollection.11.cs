@@ -39,9 +39,9 @@ namespace Streams
             {
                 XmlDocument outputXMLBills = new XmlDocument();
                 string dateFormat = string.Empty;
-                // The region's display name decides the date layout used for TxnDate and DueDate
+                // The region's English name decides the date layout used for TxnDate and DueDate
                 // below.
-                dateFormat = RegionInfo.CurrentRegion.DisplayName;
+                dateFormat = RegionInfo.CurrentRegion.EnglishName;
                 outputXMLBills.LoadXml(strBillOutput);
                 // The raw response is kept on the instance after it has loaded as XML.
                 XmlFileData = strBillOutput;
@@ -125,7 +125,7 @@ namespace Streams
                                     // Convert.ToDateTime parses with the current culture.
                                     DateTime date=Convert.ToDateTime(node.InnerText);
                                     // The date is written month-first only when the region's
-                                    // display name is exactly "United States", and day-first for
+                                    // English name is exactly "United States", and day-first for
                                     // every other region, so 2014-03-07 becomes 03/07/2014 or
                                     // 07/03/2014.
                                     if(dateFormat == "United States")

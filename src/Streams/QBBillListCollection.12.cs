@@ -39,10 +39,10 @@ namespace Streams
             XmlDocument xmldocRes = new XmlDocument();
             #region Get Regional Settings
             string CurrentdoMain = string.Empty;
-            // The region's display name decides the order of day and month in the dates this
+            // The region's English name decides the order of day and month in the dates this
             // method outputs. Only an exact match on "United States" gives month-first output, and
             // every other region gets day-first.
-            CurrentdoMain = RegionInfo.CurrentRegion.DisplayName;
+            CurrentdoMain = RegionInfo.CurrentRegion.EnglishName;
             #endregion
 
             // An empty response means no XML was parsed, so no bills are added and this collection

@@ -53,7 +53,7 @@ namespace Streams
                 string country = string.Empty;
                 // The region name is read once per call. It decides the output order of every date
                 // parsed below.
-                country = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+                country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
                 // LoadXml throws on malformed text, and nothing here catches it.
                 xmldoc.LoadXml(tryToGetOutput);
@@ -167,7 +167,7 @@ namespace Streams
                                     // culture. If parsing fails, the catch below keeps the raw
                                     // text instead of a reformatted date.
                                     DateTime BillTxnDate = Convert.ToDateTime(itemNodes.InnerText);
-                                    // The region is matched by its display name, so only an exact
+                                    // The region is matched by its English name, so only an exact
                                     // "United States" gets month-first output. Every other region
                                     // gets day-first output. For example, 7 March 2015 becomes
                                     // 03/07/2015 or 07/03/2015. The "/" in the format is replaced

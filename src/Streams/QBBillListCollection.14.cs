@@ -33,7 +33,7 @@ namespace Streams
             string CurrentRegion = string.Empty;
             // The region is read once, before the loop, and every date on every bill is formatted
             // with it.
-            CurrentRegion = RegionInfo.CurrentRegion.DisplayName;
+            CurrentRegion = RegionInfo.CurrentRegion.EnglishName;
             if (_outputXMLList != string.Empty)
             {
                 // LoadXml throws on a reply that is not well-formed XML. Nothing here catches
@@ -125,7 +125,7 @@ namespace Streams
                                 {
                                     DateTime dt = Convert.ToDateTime(xNode.InnerText);
                                     // The date is written month-first only when the machine's
-                                    // region display name is exactly "United States", and
+                                    // region's English name is exactly "United States", and
                                     // day-first for every other region. Example: 7 March 2015
                                     // becomes "03/07/2015" in the first case and "07/03/2015"
                                     // otherwise.

@@ -33,7 +33,7 @@ namespace Streams
 
             XmlDocument itemsXmlDoc = new XmlDocument();
             string regionName = string.Empty;
-            regionName = RegionInfo.CurrentRegion.DisplayName;
+            regionName = RegionInfo.CurrentRegion.EnglishName;
 
             // An empty response adds nothing, and the collection is returned as it stands.
             if (outputXMLResponse != string.Empty)
@@ -138,7 +138,7 @@ namespace Streams
                             try
                             {
                                 DateTime dt = System.Convert.ToDateTime(objNode.InnerText);
-                                // The match is on the exact display name of the current region.
+                                // The match is on the exact English name of the current region.
                                 // Only that name selects month-first output, and every other
                                 // region gets day-first. For example, 2015-03-04 becomes
                                 // "03/04/2015" in the first case and "04/03/2015" in the second.

@@ -46,9 +46,9 @@ namespace Streams
             BackgroundWorker worker = f1.backgroundWorkerQBItemLoader;
             XmlDocument xmldoc = new XmlDocument();
             string CurrentCulture = string.Empty;
-            // The region's display name decides the date layout used for TxnDate and DueDate
+            // The region's English name decides the date layout used for TxnDate and DueDate
             // below. This is read once per call, not per bill.
-            CurrentCulture = RegionInfo.CurrentRegion.DisplayName;
+            CurrentCulture = RegionInfo.CurrentRegion.EnglishName;
 
             // The XML is parsed only when the query returned text, so LoadXml is never called on
             // an empty string.

@@ -43,9 +43,9 @@ namespace Streams
             {
                 XmlDocument xmldoc = new XmlDocument();
                 string strCountry = string.Empty;
-                // The display name of the current region decides the date layout for every bill in
+                // The English name of the current region decides the date layout for every bill in
                 // this call. It is read once rather than per date.
-                strCountry = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+                strCountry = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
                 xmldoc.LoadXml(XMLFile);
                 // The raw text is stored only after LoadXml succeeds. Malformed XML throws before
@@ -143,9 +143,8 @@ namespace Streams
                                 try
                                 {
                                     DateTime date = Convert.ToDateTime(nodeChild.InnerText);
-                                    // This is an exact match on the localized display name. A
-                                    // region whose name is shown differently, for example in
-                                    // another UI language, falls to the day-first layout.
+                                    // This is an exact match on the English name. Any other
+                                    // region falls to the day-first layout.
                                     if (strCountry == "United States")
                                         streamBillList.TxnDate = date.ToString("MM/dd/yyyy");
                                     else

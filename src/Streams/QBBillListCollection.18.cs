@@ -37,7 +37,7 @@ namespace Streams
             string currentRegion = string.Empty;
             // Read once per call, so every date in this batch uses the same month-first or
             // day-first choice.
-            currentRegion = RegionInfo.CurrentRegion.DisplayName;
+            currentRegion = RegionInfo.CurrentRegion.EnglishName;
             if (output != string.Empty)
             {
                 outputxmlDoc.LoadXml(output);
@@ -143,7 +143,7 @@ namespace Streams
                                     // TxnDate is always set when the element is present.
                                     DateTime _date = Convert.ToDateTime(BillNode.InnerText);
                                     // Dates are re-rendered as month-first only when the region
-                                    // display name equals this exact string. Any other name gets
+                                    // English name equals this exact string. Any other name gets
                                     // day-first. The comparison is ordinal and case-sensitive.
                                     if (currentRegion == "United States")
                                     {

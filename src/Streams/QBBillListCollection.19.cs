@@ -46,7 +46,7 @@ namespace Streams
             // The current region is read once per call and reused for every bill's dates.
             string Globalization = string.Empty;
             //Find user Globalization
-            Globalization = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            Globalization = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
             // An empty response adds nothing and returns the collection unchanged.
             if (strInvoicesXML != string.Empty)
@@ -150,7 +150,7 @@ namespace Streams
                                 {
                                     DateTime TxnDate = Convert.ToDateTime(childNode.InnerText);
 
-                                    // The region's display name chooses month-first or day-first
+                                    // The region's English name chooses month-first or day-first
                                     // output. Any region other than this exact name gets
                                     // day-first.
                                     if (Globalization == "United States")

@@ -26,9 +26,9 @@ namespace Streams
             System.ComponentModel.BackgroundWorker worker = TransactionImporterInstance.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string RegionName = string.Empty;
-            // The region's display name is read once per call and picks the date format for every
+            // The region's English name is read once per call and picks the date format for every
             // bill. If the region changes during the loop, this call does not see it.
-            RegionName = RegionInfo.CurrentRegion.DisplayName;
+            RegionName = RegionInfo.CurrentRegion.EnglishName;
             // An empty response skips all parsing, and the method then returns this collection
             // with no new bills added.
             if (XmlAllData != string.Empty)
@@ -134,7 +134,7 @@ namespace Streams
                                     // same input text can be read differently on machines with
                                     // other culture settings.
                                     DateTime date = Convert.ToDateTime(childnode.InnerText);
-                                    // Only the exact display name "United States" gives
+                                    // Only the exact English name "United States" gives
                                     // month-first output. Every other region gets day-first, so
                                     // 2014-03-05 becomes 03/05/2014 or 05/03/2014.
                                     if (RegionName == "United States")

@@ -35,7 +35,7 @@ namespace Streams
             XmlDocument xmldoc = new XmlDocument();
             string regionalBaseSettings = string.Empty;
             // The region is read once per call, so every date in one load uses the same format.
-            regionalBaseSettings = RegionInfo.CurrentRegion.DisplayName;
+            regionalBaseSettings = RegionInfo.CurrentRegion.EnglishName;
 
 
             // An empty response adds nothing and returns this collection unchanged.
@@ -144,10 +144,9 @@ int intExpIndex, intItemIndex, intGroupIndex;
                                     // text cannot be parsed, the catch stores the raw text
                                     // unchanged, so TxnDate may be in either format.
                                     dt = System.Convert.ToDateTime(xmlchildNode.InnerText);
-                                    // The output order depends on the region's display name, not
+                                    // The output order depends on the region's English name, not
                                     // the culture. Only the exact name "United States" gives month
-                                    // first. Any other region, or the same region shown under a
-                                    // different display-language name, gives day first.
+                                    // first. Any other region gives day first.
                                     if (regionalBaseSettings == "United States")
                                         oBillList.TxnDate = dt.ToString("MM/dd/yyyy");
                                     else

@@ -39,9 +39,9 @@ namespace Streams
             XmlDocument xmldoc = new XmlDocument();
 
             string RegionalSetting = string.Empty;
-            // The display name of the current region decides the date order used for TxnDate and
+            // The English name of the current region decides the date order used for TxnDate and
             // DueDate below.
-            RegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
             if (outXmlDoc != string.Empty)
             {

@@ -145,7 +145,7 @@ namespace Streams
                                     // Only the current region decides the output order. A bill
                                     // dated 5 March 2014 becomes "03/05/2014" when the region is
                                     // the United States and "05/03/2014" otherwise.
-                                    _result = RegionInfo.CurrentRegion.DisplayName;
+                                    _result = RegionInfo.CurrentRegion.EnglishName;
                                     if (_result == "United States")
                                     {
                                         BillListObj.TxnDate = dtaetime.ToString("MM/dd/yyyy");
@@ -169,7 +169,7 @@ namespace Streams
                                 {
                                     DateTime dtaetime = System.Convert.ToDateTime(BillandNodes.InnerText);
                                     string _result = string.Empty;
-                                    _result = RegionInfo.CurrentRegion.DisplayName;
+                                    _result = RegionInfo.CurrentRegion.EnglishName;
                                     if (_result == "United States")
                                     {
                                         BillListObj.DueDate = dtaetime.ToString("MM/dd/yyyy");

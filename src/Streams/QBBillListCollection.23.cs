@@ -32,9 +32,9 @@ namespace Streams
 
             XmlDocument outputXMLDocOfRespFile = new XmlDocument();
             string dateFormat = string.Empty;
-            // This holds the region's display name, not a format pattern. It is compared with
+            // This holds the region's English name, not a format pattern. It is compared with
             // "United States" below to choose month-first or day-first output.
-            dateFormat = RegionInfo.CurrentRegion.DisplayName;
+            dateFormat = RegionInfo.CurrentRegion.EnglishName;
 
             #region check for Response from QuickBooks
             // An empty response adds nothing and returns the collection unchanged.

@@ -46,9 +46,9 @@ namespace Streams
                 XmlFileData = _itemInXml;
 
                 string _dateFormat = string.Empty;
-                // The display name of the region is read once here and then compared for every
+                // The English name of the region is read once here and then compared for every
                 // date below.
-                _dateFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+                _dateFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
                 //Get all the BillRet nodes from the xmldoc 
                 XmlNodeList itemNodeList = xmldoc.GetElementsByTagName(BriveVel.QBBillList.BillRet.ToString());
@@ -153,7 +153,7 @@ namespace Streams
                                     // the text cannot be parsed, the catch below keeps the raw
                                     // text.
                                     DateTime _tempDateTime = Convert.ToDateTime(childNode.InnerText);
-                                    // The date text layout depends on the display name of the
+                                    // The date text layout depends on the English name of the
                                     // current region. Only "United States" gives month first. Any
                                     // other region gives day first, so the third of April comes
                                     // out as 04/03 in the United States and as 03/04 elsewhere.

@@ -46,7 +46,7 @@ namespace Streams
                 string windowsTimeSetting = string.Empty;
                 // The region is read once per call instead of once per date, so every date in this
                 // load uses the same pattern.
-                windowsTimeSetting = RegionInfo.CurrentRegion.DisplayName;
+                windowsTimeSetting = RegionInfo.CurrentRegion.EnglishName;
                 // Load xml from String xmlOut
                 newxmlDocsBillList.LoadXml(xmlOut);
                 // The raw response text is kept in a field of this instance so that it is still
@@ -164,7 +164,7 @@ namespace Streams
                                         // one badly formed date never stops the bill from being
                                         // loaded.
                                         DateTime dt = Convert.ToDateTime(subNode1.InnerText);
-                                            // The region's display name picks the output pattern:
+                                            // The region's English name picks the output pattern:
                                             // only a region named exactly "United States" gets
                                             // month first, and every other region, including an
                                             // empty name, gets day first. The name comes from the

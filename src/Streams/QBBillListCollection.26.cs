@@ -42,10 +42,9 @@ namespace Streams
             System.ComponentModel.BackgroundWorker BGW = ti.backgroundWorkerQBItemLoader;
             XmlDocument billDoc = new XmlDocument();
             string currentRegion = string.Empty;
-            // The region's display name picks the date format below. Only the exact text "United
-            // States" gives month-first output, so a different display language changes the
-            // format.
-            currentRegion = RegionInfo.CurrentRegion.DisplayName;
+            // The region's English name picks the date format below. Only the exact text "United
+            // States" gives month-first output, and any other region gets day-first.
+            currentRegion = RegionInfo.CurrentRegion.EnglishName;
             // An empty response skips parsing. LoadXml would throw on an empty string.
             if (BillListData != string.Empty)
             {

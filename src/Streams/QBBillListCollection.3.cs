@@ -28,7 +28,7 @@ namespace Streams
             XmlDocument doc = new XmlDocument();
             string cultureinfo = string.Empty;
             // Gets the region name
-            cultureinfo = RegionInfo.CurrentRegion.DisplayName;
+            cultureinfo = RegionInfo.CurrentRegion.EnglishName;
 
             if (ResString != string.Empty)
             {
@@ -129,7 +129,7 @@ namespace Streams
                                     // then written out again as month-first for the United States
                                     // region and day-first for every other region.
                                     DateTime txnDate = Convert.ToDateTime(childNode.InnerText);
-                                    // The match is on the region's display name, so only that
+                                    // The match is on the region's English name, so only that
                                     // exact text picks the month-first format.
                                     if (cultureinfo == "United States")
                                         coll.TxnDate = txnDate.ToString("MM/dd/yyyy");

@@ -40,7 +40,7 @@ namespace Streams
             XmlDocument outputXMLDocQB = new XmlDocument();
             string resRegionalString = string.Empty;
             // This is read once per call so every bill in the reply uses the same date format.
-            resRegionalString = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            resRegionalString = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // Check the response XML from QuickBook and process bill response XML
             if (ResponseXML != string.Empty)
             {
@@ -148,10 +148,9 @@ namespace Streams
                                     // text cannot be parsed, the catch below keeps the raw text,
                                     // so TxnDate is always set when the element is present.
                                     DateTime tempDate = Convert.ToDateTime(oBilRetNodeChild.InnerText);
-                                    // The output order depends on the region's display name. Only
+                                    // The output order depends on the region's English name. Only
                                     // the exact text "United States" gives month-first dates. Any
-                                    // other region, including a localized name for the same
-                                    // country, gets day-first dates.
+                                    // other region gets day-first dates.
                                     if (resRegionalString == "United States")
                                     {
                                         billList.TxnDate = tempDate.ToString("MM/dd/yyyy");

@@ -42,10 +42,10 @@ namespace Streams
             XmlDocument ResponseXmlDoc = new XmlDocument();
 
             string CultureShortform = string.Empty;
-             // Dates are formatted by comparing this region display name with the literal "United
+             // Dates are formatted by comparing this region's English name with the literal "United
              // States". Any other region, including ones that also write month first, gets
              // day-first dates.
-             CultureShortform = RegionInfo.CurrentRegion.DisplayName;
+             CultureShortform = RegionInfo.CurrentRegion.EnglishName;
 
             // An empty response skips parsing entirely, so the caller gets the collection as it
             // was before the call.

@@ -27,9 +27,9 @@ namespace Streams
             BackgroundWorker bw = Form.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
                 string regionDisplay = string.Empty;
-                // The current region's display name decides the output date order below. Only the
+                // The current region's English name decides the output date order below. Only the
                 // exact text "United States" gives month-first dates.
-                regionDisplay = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+                regionDisplay = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response skips all parsing, and the collection is returned with nothing
             // added.
             if (strRequestXML != string.Empty)

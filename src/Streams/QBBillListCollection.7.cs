@@ -42,9 +42,9 @@ namespace Streams
             pxmldoc.XmlResolver = null;
             string strDateFormat = string.Empty;
 
-            // The region's display name, not the culture, decides the date layout further down.
+            // The region's English name, not the culture, decides the date layout further down.
             // Only the exact text "United States" selects month-first output.
-            strDateFormat = RegionInfo.CurrentRegion.DisplayName;
+            strDateFormat = RegionInfo.CurrentRegion.EnglishName;
 
             // An empty response skips all parsing, and the method returns this collection
             // unchanged.

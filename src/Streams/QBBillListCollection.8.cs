@@ -51,9 +51,9 @@ namespace Streams
                 int count2 = 0;
 
                 string strDateFormat = string.Empty;
-                // The region display name is read once, before the loop. A region change during
+                // The region's English name is read once, before the loop. A region change during
                 // the load does not affect bills parsed later.
-                strDateFormat = RegionInfo.CurrentRegion.DisplayName;
+                strDateFormat = RegionInfo.CurrentRegion.EnglishName;
 
                 // Matches BillRet elements at any depth in the response, in document order. The
                 // collection keeps that order.
@@ -147,7 +147,7 @@ namespace Streams
                                     // instead.
                                     DateTime dt = Convert.ToDateTime(BillRetValueNode.InnerText);
 
-                                    // The output format depends on the display name of the current
+                                    // The output format depends on the English name of the current
                                     // Windows region, not on the culture used to parse. Only an
                                     // exact "United States" match gives month-first output. Every
                                     // other region gets day-first. For example, 2024-03-07 becomes

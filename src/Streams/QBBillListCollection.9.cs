@@ -44,7 +44,7 @@ namespace Streams
 
             // Read once per call. Every date in this load uses the same region, even if the
             // setting changes mid-load.
-            DateFomat = RegionInfo.CurrentRegion.DisplayName;
+            DateFomat = RegionInfo.CurrentRegion.EnglishName;
 
             // With no response there is nothing to load, and the existing items are returned as
             // they are.
@@ -155,7 +155,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime prevdt = Convert.ToDateTime(BillValues.InnerText);
-                                    // This compares the region's display name as exact text. Only
+                                    // This compares the region's English name as exact text. Only
                                     // a match gives month-first dates, and every other region gets
                                     // day-first. Both forms use a four-digit year.
                                     if (DateFomat == "United States")

@@ -36,11 +36,11 @@ namespace Streams
             TransactionImporter.TransactionImporter Frm = (TransactionImporter.TransactionImporter)System.Windows.Forms.Application.OpenForms["TransactionImporter"];
             BackgroundWorker bw = Frm.backgroundWorkerQBItemLoader;
             XmlDocument doc = new XmlDocument();
-            // Despite its name, this holds the region's display name, not a date pattern. It is
+            // Despite its name, this holds the region's English name, not a date pattern. It is
             // read once and used for every date in the load.
             string dateFormat = string.Empty;
             //This function is used to retrieve the current culture datetime by Region
-            dateFormat = RegionInfo.CurrentRegion.DisplayName;
+            dateFormat = RegionInfo.CurrentRegion.EnglishName;
             //Check whether the xml data is empty or not.
             if (s != string.Empty)
             {
@@ -155,7 +155,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime TxnDate = Convert.ToDateTime(Node.InnerText);
-                                    // This compares the region's display name as text, not a
+                                    // This compares the region's English name as text, not a
                                     // culture code. Only an exact "United States" match gives
                                     // month-first dates; every other name gives day-first. For
                                     // example, 2024-03-07 becomes 03/07/2024 or 07/03/2024.

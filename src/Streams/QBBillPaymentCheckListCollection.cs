@@ -48,9 +48,9 @@ namespace Streams
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty; //Change the value for Regional setting//
             // Read once per call, so every TxnDate in this response is formatted the same way.
-            // Only a display name equal to "United States" selects month-first output; every other
+            // Only an English name equal to "United States" selects month-first output; every other
             // value gets day-first.
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 // LoadXml throws XmlException on text that is not well formed, and that exception
@@ -350,7 +350,7 @@ namespace Streams
 
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty; //Change the value for Regional setting//
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);
@@ -594,8 +594,8 @@ namespace Streams
 
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty; //Change the value for Regional setting//
-            // Read once per call. Only the display name "United States" gives month-first dates.
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            // Read once per call. Only the English name "United States" gives month-first dates.
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);
@@ -841,7 +841,7 @@ namespace Streams
 
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty; //Change the value for Regional setting//
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);
@@ -1081,7 +1081,7 @@ namespace Streams
 
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty; //Change the value for Regional setting//
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);
@@ -1322,7 +1322,7 @@ namespace Streams
 
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty; //Change the value for Regional setting//
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);
@@ -1558,7 +1558,7 @@ namespace Streams
 
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty; //Change the value for Regional setting//
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);
@@ -1797,7 +1797,7 @@ namespace Streams
 
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty; //Change the value for Regional setting//
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);
@@ -2033,7 +2033,7 @@ namespace Streams
 
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty; //Change the value for Regional setting//
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);
@@ -2268,7 +2268,7 @@ namespace Streams
 
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty; //Change the value for Regional setting//
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);
@@ -2504,7 +2504,7 @@ namespace Streams
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty;
             // Read once per call. Only "United States" gives month-first dates.
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);
@@ -2750,7 +2750,7 @@ namespace Streams
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty;
             // Read once, so all dates in this call use one format.
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);
@@ -2988,7 +2988,7 @@ namespace Streams
 
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty; //Change the value for Regional setting//
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);
@@ -3224,7 +3224,7 @@ namespace Streams
 
             XmlDocument docQBXML = new XmlDocument();
             string RegionalSettings = string.Empty; //Change the value for Regional setting//
-            RegionalSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionalSettings = RegionInfo.CurrentRegion.EnglishName;
             if (strBillPayCheckList != string.Empty)
             {
                 docQBXML.LoadXml(strBillPayCheckList);

@@ -44,7 +44,7 @@ namespace Streams
             string currentcountry = string.Empty;
             // The region is read once per call. All dates in one call use the same day/month
             // order, even if the machine's region changes while records are parsed.
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             // Only the empty string skips parsing. Any other text must be well-formed XML, or
             // LoadXml throws XmlException before a single record is added.
@@ -113,7 +113,7 @@ namespace Streams
                                     // The '/' in a custom date format is the culture's date
                                     // separator, not a literal slash, so the output can read with
                                     // dots or dashes on some machines. Month-first applies only
-                                    // when the region display name is exactly "United States";
+                                    // when the region's English name is exactly "United States";
                                     // every other text gives day-first. For example, the 7th day
                                     // of the 3rd month prints as 03/07/yyyy in the first case and
                                     // 07/03/yyyy otherwise.
@@ -236,7 +236,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -276,7 +276,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime todate = Convert.ToDateTime(childNode.InnerText);
-                                    // The date order follows the region display name read at the
+                                    // The date order follows the region's English name read at the
                                     // start. The '/' becomes the culture's date separator.
                                     if (currentcountry == "United States") { bpCredit.TxnDate = todate.ToString("MM/dd/yyyy"); }
                                     else { bpCredit.TxnDate = todate.ToString("dd/MM/yyyy"); }
@@ -371,7 +371,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -411,7 +411,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime todate = Convert.ToDateTime(childNode.InnerText);
-                                    // Month-first only for the exact display name "United States";
+                                    // Month-first only for the exact English name "United States";
                                     // day-first otherwise. The separator follows the culture.
                                     if (currentcountry == "United States") { bpCredit.TxnDate = todate.ToString("MM/dd/yyyy"); }
                                     else { bpCredit.TxnDate = todate.ToString("dd/MM/yyyy"); }
@@ -503,7 +503,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -544,7 +544,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime todate = Convert.ToDateTime(childNode.InnerText);
-                                    // The day/month order depends on the region display name
+                                    // The day/month order depends on the region's English name
                                     // captured at the start of this call.
                                     if (currentcountry == "United States") { bpCredit.TxnDate = todate.ToString("MM/dd/yyyy"); }
                                     else { bpCredit.TxnDate = todate.ToString("dd/MM/yyyy"); }
@@ -637,7 +637,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -771,7 +771,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -810,7 +810,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime todate = Convert.ToDateTime(childNode.InnerText);
-                                    // The display name comparison is exact text; any other region
+                                    // The English name comparison is exact text; any other region
                                     // gets day-first dates with the culture's separator.
                                     if (currentcountry == "United States") { bpCredit.TxnDate = todate.ToString("MM/dd/yyyy"); }
                                     else { bpCredit.TxnDate = todate.ToString("dd/MM/yyyy"); }
@@ -900,7 +900,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -939,7 +939,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime todate = Convert.ToDateTime(childNode.InnerText);
-                                    // Month-first only for the display name "United States"; the
+                                    // Month-first only for the English name "United States"; the
                                     // separator comes from the culture.
                                     if (currentcountry == "United States") { bpCredit.TxnDate = todate.ToString("MM/dd/yyyy"); }
                                     else { bpCredit.TxnDate = todate.ToString("dd/MM/yyyy"); }
@@ -1030,7 +1030,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -1069,7 +1069,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime todate = Convert.ToDateTime(childNode.InnerText);
-                                    // Date order by exact region display name; the '/' follows the
+                                    // Date order by exact region's English name; the '/' follows the
                                     // culture's separator.
                                     if (currentcountry == "United States") { bpCredit.TxnDate = todate.ToString("MM/dd/yyyy"); }
                                     else { bpCredit.TxnDate = todate.ToString("dd/MM/yyyy"); }
@@ -1161,7 +1161,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -1291,7 +1291,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -1331,7 +1331,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime todate = Convert.ToDateTime(childNode.InnerText);
-                                    // Day/month order is chosen by the region display name read at
+                                    // Day/month order is chosen by the region's English name read at
                                     // the start of this call.
                                     if (currentcountry == "United States") { bpCredit.TxnDate = todate.ToString("MM/dd/yyyy"); }
                                     else { bpCredit.TxnDate = todate.ToString("dd/MM/yyyy"); }
@@ -1421,7 +1421,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -1551,7 +1551,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -1590,7 +1590,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime todate = Convert.ToDateTime(childNode.InnerText);
-                                    // Region display name decides day/month order.
+                                    // The region's English name decides day/month order.
                                     if (currentcountry == "United States") { bpCredit.TxnDate = todate.ToString("MM/dd/yyyy"); }
                                     else { bpCredit.TxnDate = todate.ToString("dd/MM/yyyy"); }
                                 }
@@ -1678,7 +1678,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -1806,7 +1806,7 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currentcountry = string.Empty;
-            currentcountry = RegionInfo.CurrentRegion.DisplayName;
+            currentcountry = RegionInfo.CurrentRegion.EnglishName;
 
             if (resXmlout != string.Empty)
             {
@@ -1845,7 +1845,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime todate = Convert.ToDateTime(childNode.InnerText);
-                                    // Day/month order comes from the region display name.
+                                    // Day/month order comes from the region's English name.
                                     if (currentcountry == "United States") { bpCredit.TxnDate = todate.ToString("MM/dd/yyyy"); }
                                     else { bpCredit.TxnDate = todate.ToString("dd/MM/yyyy"); }
                                 }

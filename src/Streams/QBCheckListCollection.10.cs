@@ -32,9 +32,9 @@ namespace Streams
             BackgroundWorker _AsyncWorkerCheckItemLoader = qbCheckQueryInstance.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDocCheckList = new XmlDocument();
             string CountryName = string.Empty;
-            // This is the region's display name, so the comparison below matches only when that
+            // This is the region's English name, so the comparison below matches only when that
             // name is exactly this text.
-            CountryName = RegionInfo.CurrentRegion.DisplayName;
+            CountryName = RegionInfo.CurrentRegion.EnglishName;
             // An empty response skips parsing, and the method returns this collection with no new
             // items.
             if (inputXMLDoc != string.Empty)

@@ -38,7 +38,7 @@ namespace Streams
                 // The region name is read once per load, so every check in this response uses the
                 // same date order.
                 String region = String.Empty;
-                region = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+                region = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
                 // LoadXml throws on malformed text. The exception is not caught here, so it
                 // reaches the caller and no checks from this response are added.
                 doccheckData.LoadXml(OutputXMLBillFile);
@@ -150,7 +150,7 @@ namespace Streams
                                     DateTime BadDate;
                                     BadDate = Convert.ToDateTime(childDrNode.InnerText);
                                     // The comparison is exact and uses the current region's
-                                    // display name. Month-first order is used only when that name
+                                    // English name. Month-first order is used only when that name
                                     // is exactly this string, and every other region gets
                                     // day-first. For example, the fifth of March prints as
                                     // 03/05/yyyy in the first case and 05/03/yyyy otherwise.

@@ -39,7 +39,7 @@ namespace Streams
             string regionName = string.Empty;
             // The region name is read once per call, so every cheque in one load uses the same
             // date format.
-            regionName = RegionInfo.CurrentRegion.DisplayName; //Get the display name of the current region.
+            regionName = RegionInfo.CurrentRegion.EnglishName; //Get the English name of the current region.
             if (outAfterParse != string.Empty)
             {
                 myXmlDocument.LoadXml(outAfterParse);
@@ -149,10 +149,10 @@ namespace Streams
                                     // Convert.ToDateTime parses with the current culture. If the
                                     // text cannot be parsed, the catch below stores it as it came.
                                     DateTime txnDate = Convert.ToDateTime(childCheckNode.InnerText);
-                                    // The output format depends only on the region's display name.
+                                    // The output format depends only on the region's English name.
                                     // Only the exact string "United States" gives month-first, for
-                                    // example 03/07/2024. Any other region, including one shown in
-                                    // another language, gives day-first, 07/03/2024.
+                                    // example 03/07/2024. Any other region gives day-first,
+                                    // 07/03/2024.
                                     if (regionName == "United States")
                                     {
                                         newCheckList.TxnDate = txnDate.ToString("MM/dd/yyyy");

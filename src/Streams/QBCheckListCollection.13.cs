@@ -41,9 +41,9 @@ namespace Streams
             XmlDocument XMLDoc = new XmlDocument();
 
             string DateStr = string.Empty;
-            // This is the display name of the current region, not a date format. It is compared
+            // This is the English name of the current region, not a date format. It is compared
             // below to choose between month-first and day-first output.
-            DateStr = RegionInfo.CurrentRegion.DisplayName;
+            DateStr = RegionInfo.CurrentRegion.EnglishName;
 
             // Compared with string.Empty only, so a null result would reach LoadXml.
             if (Qbxml != string.Empty)
@@ -140,7 +140,7 @@ namespace Streams
                                 {
                                     // Convert.ToDateTime parses with the current culture.
                                     DateTime dtInBillCollection = Convert.ToDateTime(ChildNode.InnerText);
-                                    // Only the exact display name "United States" gets MM/dd/yyyy.
+                                    // Only the exact English name "United States" gets MM/dd/yyyy.
                                     // Every other region gets dd/MM/yyyy. For example, a parsed 3
                                     // April 2015 becomes 04/03/2015 or 03/04/2015.
                                     if(DateStr == "United States")

@@ -43,9 +43,9 @@ namespace Streams
 
             XmlDocument outputXMLDocCustomerList = new XmlDocument();
             string sDate = string.Empty;
-            // The region's display name picks the date layout below. Only the exact text "United
+            // The region's English name picks the date layout below. Only the exact text "United
             // States" gives month-first output; every other region gets day-first.
-            sDate = RegionInfo.CurrentRegion.DisplayName;
+            sDate = RegionInfo.CurrentRegion.EnglishName;
 
             // An empty reply means nothing was returned, so no records are added and the
             // collection comes back unchanged.

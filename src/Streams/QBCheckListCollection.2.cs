@@ -33,9 +33,9 @@ namespace Streams
             System.ComponentModel.BackgroundWorker backgroundWorkerForWinForm = importerFrom.backgroundWorkerQBItemLoader;
             XmlDocument qbXmlDoc = new XmlDocument();
             String CountryName = String.Empty;
-            // The region's display name is read once and decides the date output format for every
+            // The region's English name is read once and decides the date output format for every
             // record below.
-            CountryName = RegionInfo.CurrentRegion.DisplayName;
+            CountryName = RegionInfo.CurrentRegion.EnglishName;
             if (XMLNodeName != string.Empty)
             {
                 qbXmlDoc.LoadXml(XMLNodeName);
@@ -137,7 +137,7 @@ namespace Streams
                                     // Convert.ToDateTime parses with the current culture, and a
                                     // blank value throws into the catch below.
                                     dt = Convert.ToDateTime(cNode.InnerText);
-                                    // The exact display name "United States" gets month-first
+                                    // The exact English name "United States" gets month-first
                                     // output. Every other region gets day-first, so 3 April prints
                                     // as 04/03/yyyy in the first case and 03/04/yyyy in the
                                     // second.

@@ -49,12 +49,12 @@ namespace Streams
             // XmlDocument refer to this instance.
             XmlDocument XmlDocument = new XmlDocument();
 
-            // The region's display name picks the output date order below; only the exact text
+            // The region's English name picks the output date order below; only the exact text
             // "United States" selects month-first.
             string strDispCurrentReg = string.Empty;
 
             //To get Current Region Name like (United States)
-            strDispCurrentReg = RegionInfo.CurrentRegion.DisplayName;
+            strDispCurrentReg = RegionInfo.CurrentRegion.EnglishName;
             // LoadXml throws on malformed text, and that exception is not caught here, so it
             // reaches the caller.
             if (xmlResponse != string.Empty)

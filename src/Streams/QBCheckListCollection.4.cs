@@ -42,7 +42,7 @@ namespace Streams
             string currentRegion = string.Empty;
             // The region is read once per call, so every date in one load is formatted the same
             // way even if the region changes during the load.
-            currentRegion = RegionInfo.CurrentRegion.DisplayName;
+            currentRegion = RegionInfo.CurrentRegion.EnglishName;
 
             #region Get the requested data and populate it in an object
 
@@ -153,7 +153,7 @@ namespace Streams
                                 iItemNonInventory.RefNumber = childNode.InnerText;
                             }
                             // TxnDate is re-formatted as month-first text only when the region
-                            // display name is exactly "United States", and as day-first text
+                            // English name is exactly "United States", and as day-first text
                             // otherwise. For example, 2015-03-07 becomes "03/07/2015" or
                             // "07/03/2015".
                             if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.TxnDate)).ToString()))

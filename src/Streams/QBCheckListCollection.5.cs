@@ -33,9 +33,9 @@ namespace Streams
             System.ComponentModel.BackgroundWorker bgWorker = transImporter.backgroundWorkerQBItemLoader;
             System.Xml.XmlDocument vendorDoc = new System.Xml.XmlDocument();
             string RegionName = string.Empty;
-            // The region display name is read once here and decides the TxnDate text format for
+            // The region's English name is read once here and decides the TxnDate text format for
             // every check in this call.
-            RegionName = RegionInfo.CurrentRegion.DisplayName;
+            RegionName = RegionInfo.CurrentRegion.EnglishName;
             if (resXmlOut != string.Empty)
             {
                 vendorDoc.LoadXml(resXmlOut);

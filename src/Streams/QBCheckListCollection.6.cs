@@ -44,7 +44,7 @@ namespace Streams
             // the response.
             XMLd.XmlResolver = null;
             string CurrentRegion = string.Empty;
-            CurrentRegion = RegionInfo.CurrentRegion.DisplayName;
+            CurrentRegion = RegionInfo.CurrentRegion.EnglishName;
 
             // An empty response skips parsing entirely, and the method returns this collection
             // with no checks added.
@@ -146,7 +146,7 @@ namespace Streams
                                     // stores the raw text instead, so TxnDate may not follow
                                     // either display format.
                                     DateTime LastModTime = Convert.ToDateTime(node.InnerText);
-                                    // The output format depends on the region's display name. Only
+                                    // The output format depends on the region's English name. Only
                                     // an exact match on "United States" gives month first, as in
                                     // 03/07/2024 for 7 March. Every other region gets day first,
                                     // as in 07/03/2024.

@@ -51,7 +51,7 @@ namespace Streams
                     string Country = string.Empty;
                     // The region is read once for all checks. It only decides the output date
                     // format below.
-                    Country = RegionInfo.CurrentRegion.DisplayName;
+                    Country = RegionInfo.CurrentRegion.EnglishName;
                     // GetElementsByTagName searches the whole document, so CheckRet elements are
                     // found at any depth in the response.
                     CheckLineNodeList = outputXMLDoc.GetElementsByTagName(QBCheckList.CheckRet.ToString());
@@ -161,7 +161,7 @@ namespace Streams
                                         // rules. Any failure is caught below.
                                         DateTime dt = Convert.ToDateTime(CheckLineNode.InnerText);
                                         // The date is written month-first only when the current
-                                        // region's display name is exactly "United States". Every
+                                        // region's English name is exactly "United States". Every
                                         // other region gets day-first. For example, the 5th of
                                         // March becomes 03/05/yyyy in the first case and
                                         // 05/03/yyyy otherwise.

@@ -38,7 +38,7 @@ namespace Streams
             System.ComponentModel.BackgroundWorker bkgWorker = frmGetList.backgroundWorkerQBItemLoader;
             XmlDocument xmldocCustomer = new XmlDocument();
             string strCountry = string.Empty;
-            strCountry = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            strCountry = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
 
             // An empty response skips all parsing. The method then returns this collection with
@@ -151,11 +151,9 @@ namespace Streams
                                 try
                                 {
                                     DateTime dt = Convert.ToDateTime(node1.InnerText);
-                                    // Only a region whose display name is exactly "United States"
+                                    // Only a region whose English name is exactly "United States"
                                     // gets month-first output. Every other region gets day-first
-                                    // output. The check uses the English display name, so a system
-                                    // that shows region names in another language falls into the
-                                    // day-first branch.
+                                    // output. The check uses the region's English name.
                                     if (strCountry == "United States")
                                     {
                                         item.TxnDate = dt.ToString("MM/dd/yyyy");

@@ -48,9 +48,9 @@ namespace Streams
                // The raw response text is kept in a field for later use by this instance.
                XmlFileData = InputReqMsg;
                var regionName = string.Empty;
-               // The current region's display name is read once per call and decides the date
+               // The current region's English name is read once per call and decides the date
                // format for every check in this response.
-               regionName = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+               regionName = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
                // GetElementsByTagName matches CheckRet elements at any depth of the response, not
                // only under the root.
@@ -151,9 +151,8 @@ namespace Streams
                                try
                                {
                                    var dateValue = Convert.ToDateTime(CheckRetNode.InnerText);
-                                   // This comparison uses the display name exactly as the system
-                                   // reports it. Any other text, including the same country under
-                                   // another name, takes the day-first format.
+                                   // This comparison uses the English name exactly as the system
+                                   // reports it. Any other text takes the day-first format.
                                    if (regionName == "United States")
                                    {
                                        objCheckList.TxnDate = dateValue.ToString("MM/dd/yyyy");

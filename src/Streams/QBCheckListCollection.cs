@@ -38,8 +38,8 @@ public partial class QBCheckListCollection : Collection<CheckList>
         // in the response.
         xdoc.XmlResolver = null;
         string currentCountry = string.Empty;
-        // The display name is read once per call, and every check in this response uses it.
-        currentCountry = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+        // The English name is read once per call, and every check in this response uses it.
+        currentCountry = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
         // An empty request string means no query data came back. Parsing is skipped and the
         // collection is returned as it is, possibly holding checks from an earlier call.
@@ -146,9 +146,9 @@ public partial class QBCheckListCollection : Collection<CheckList>
                             {
                                 // Convert.ToDateTime parses using the current culture.
                                 DateTime dateTime = System.Convert.ToDateTime(childNode.InnerText);
-                                // The date format is picked by comparing the region's display name
-                                // to the exact string "United States". Every other region, and any
-                                // localized display name, gets day-first format. For example,
+                                // The date format is picked by comparing the region's English name
+                                // to the exact string "United States". Every other region
+                                // gets day-first format. For example,
                                 // 2014-03-05 becomes 03/05/2014 in the first case and 05/03/2014
                                 // otherwise.
                                 if (currentCountry == "United States")

@@ -32,9 +32,9 @@ namespace Streams
             TransactionImporter.TransactionImporter tm = (TransactionImporter.TransactionImporter)System.Windows.Forms.Application.OpenForms["TransactionImporter"];
             System.ComponentModel.BackgroundWorker bgWorker = tm.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDocOfCCChargeList = new XmlDocument();
-            // This is the current region's display name, not a date pattern. It is only compared
+            // This is the current region's English name, not a date pattern. It is only compared
             // against "United States" when formatting TxnDate.
-            DateFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            DateFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response skips all parsing, and the method returns this collection with no
             // new records.
             if (resp != string.Empty)
@@ -141,7 +141,7 @@ namespace Streams
                                     // the raw text instead of failing the whole charge.
                                     DateTime TDate = Convert.ToDateTime(CCChargeParseNode.InnerText);
                                     // The output order depends only on the current region's
-                                    // display name. For example, 7 March 2015 becomes "03/07/2015"
+                                    // English name. For example, 7 March 2015 becomes "03/07/2015"
                                     // for "United States" and "07/03/2015" for any other region.
                                     if (DateFormat == "United States")
                                     {

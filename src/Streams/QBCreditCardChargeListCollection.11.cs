@@ -29,7 +29,7 @@ namespace Streams
             string RegionSettings = string.Empty;
             // The region name is read once per call. It chooses the date format for every charge
             // read in this call.
-            RegionSettings = RegionInfo.CurrentRegion.DisplayName;
+            RegionSettings = RegionInfo.CurrentRegion.EnglishName;
 
             // An empty response skips parsing entirely, and the method then returns this
             // collection with nothing added to it.
@@ -137,7 +137,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime dt = Convert.ToDateTime(childNode.InnerText);
-                                    // The display format depends only on the region's display
+                                    // The display format depends only on the region's English
                                     // name. Only "United States" gives month first, so 2012-03-04
                                     // becomes "03/04/2012" there and "04/03/2012" everywhere else.
                                     if (RegionSettings == "United States")

@@ -41,10 +41,10 @@ namespace Streams
             {
                 XmlDocument xmldocInput = new XmlDocument();
                 string dateFormat = string.Empty;
-                // Uses the region's display name, not a culture format string. Only the exact text
-                // "United States" selects month-first dates; every other region, and any localized
-                // display name that differs from that text, gets day-first dates.
-                dateFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+                // Uses the region's English name, not a culture format string. Only the exact text
+                // "United States" selects month-first dates; every other region
+                // gets day-first dates.
+                dateFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
                 xmldocInput.LoadXml(outputXMLforItemList);
                 // Stored only after LoadXml succeeds, so malformed XML throws out of the method
                 // and leaves the previous text in place.

@@ -46,7 +46,7 @@ namespace Streams
             xdoc.XmlResolver = null;
 
             string strRegionInfo = string.Empty;
-            strRegionInfo = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            strRegionInfo = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response skips all parsing. The method then returns this collection
             // unchanged, and the stored XML data keeps its previous value.
             if (strReceived != string.Empty)
@@ -150,7 +150,7 @@ namespace Streams
                                     // parsing fails, the catch below keeps the raw text, so
                                     // TxnDate is never left unset when the element exists.
                                     DateTime checkDateTime = Convert.ToDateTime(Node.InnerText);
-                                    // The choice of format depends only on the display name of the
+                                    // The choice of format depends only on the English name of the
                                     // current region. Any region other than "United States" gets
                                     // day first. For 3 April 2024, the US form is "04/03/2024" and
                                     // every other form is "03/04/2024".

@@ -35,9 +35,9 @@ namespace Streams
             BackgroundWorker worker = TransactionImporterForm.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string currencyFormat = string.Empty;
-            // This holds the display name of the current Windows region, not a currency. It is
+            // This holds the English name of the current Windows region, not a currency. It is
             // read only to choose the date layout used further down.
-            currencyFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            currencyFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // When the request returns an empty string, no XML is parsed and the collection comes
             // back unchanged. That includes any entries added by earlier calls on this instance.
             if (responseData != string.Empty)
@@ -150,8 +150,8 @@ namespace Streams
                                     // therefore hold a date in either the reformatted layout or
                                     // the source layout.
                                     DateTime date = Convert.ToDateTime(creditCardChargeChildNode.InnerText);
-                                    // The comparison is with the exact English display name. A
-                                    // region whose display name is localized or worded differently
+                                    // The comparison is with the exact English name. A
+                                    // region whose English name is worded differently
                                     // falls through to day-first.
                                     if (currencyFormat == "United States")
                                         creditCardChargeList.TxnDate = date.ToString("MM/dd/yyyy");

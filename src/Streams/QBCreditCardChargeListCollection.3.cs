@@ -39,7 +39,7 @@ namespace Streams
             string objCountry = string.Empty;
             // The region name is read once and used to choose the date format for every charge
             // below.
-            objCountry = RegionInfo.CurrentRegion.DisplayName;
+            objCountry = RegionInfo.CurrentRegion.EnglishName;
 
             // An empty response from the query leaves the collection as it was and returns it, so
             // no results and a failed query look the same to the caller.
@@ -144,9 +144,9 @@ namespace Streams
                                     // text does not parse, the catch below keeps the raw text
                                     // rather than failing the charge.
                                     DateTime trnDate = Convert.ToDateTime(creditCardChargeChildNode.InnerText);
-                                    // Only a region display name that exactly matches "United
-                                    // States" gives month-first dates; any other region, including
-                                    // a localized name for the same country, gives day-first. For
+                                    // Only an English region name that exactly matches "United
+                                    // States" gives month-first dates; any other region gives
+                                    // day-first. For
                                     // example, 2024-03-05 becomes 03/05/2024 or 05/03/2024.
                                     if (objCountry == "United States")
                                         creditCardChargeList.TxnDate = trnDate.ToString("MM/dd/yyyy");

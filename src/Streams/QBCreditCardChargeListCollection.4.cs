@@ -44,7 +44,7 @@ namespace Streams
             string strDate = string.Empty;
             // The region name is read once before the loop, and every record in this load uses the
             // date format it selects.
-            strDate = RegionInfo.CurrentRegion.DisplayName;
+            strDate = RegionInfo.CurrentRegion.EnglishName;
 
             if (strCreditCardCharge != string.Empty)
             {
@@ -155,7 +155,7 @@ namespace Streams
                                     // received.
                                     valueDateTime = Convert.ToDateTime(innerChildNodes.InnerText);
 
-                                    // A region whose display name is exactly "United States" gets
+                                    // A region whose English name is exactly "United States" gets
                                     // month-first dates. Every other region gets day-first, so
                                     // 2024-03-05 becomes 03/05/2024 in the first case and
                                     // 05/03/2024 in the second.

@@ -38,9 +38,9 @@ namespace Streams
             BackgroundWorker bgWorker = tiWindow.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string region = string.Empty;
-            // This is the display name of the current region. It is used below only to choose the
+            // This is the English name of the current region. It is used below only to choose the
             // month/day order for transaction dates.
-            region = RegionInfo.CurrentRegion.DisplayName;
+            region = RegionInfo.CurrentRegion.EnglishName;
             // An empty response skips parsing entirely. LoadXml would throw on an empty string.
             if (resp != string.Empty)
             {

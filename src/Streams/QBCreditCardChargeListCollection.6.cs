@@ -55,7 +55,7 @@ namespace Streams
                 string RegionalSetting = string.Empty;
                 // Read once before the loop so every charge in this load uses the same date
                 // format.
-                RegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                RegionalSetting = RegionInfo.CurrentRegion.EnglishName;
                 //Parsing the XML document
                 XmlNodeList CreditCardXmlList = CreditCardXmldoc.GetElementsByTagName(QBCreditCardChargeList.CreditCardChargeRet.ToString());
 
@@ -162,7 +162,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime ddate = Convert.ToDateTime(childNodes.InnerText);
-                                    // The date is compared against the display name of the current
+                                    // The date is compared against the English name of the current
                                     // Windows region, not a culture code, so only an exact "United
                                     // States" match gets month-first output; every other region
                                     // gets day-first.

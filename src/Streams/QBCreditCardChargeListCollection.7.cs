@@ -47,7 +47,7 @@ namespace  Streams {
             var worker = MainFrame.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string DateFormat = string.Empty;
-            DateFormat = RegionInfo.CurrentRegion.DisplayName.ToString();
+            DateFormat = RegionInfo.CurrentRegion.EnglishName.ToString();
             if (ResponseXML != string.Empty)
             {
 
@@ -156,7 +156,7 @@ namespace  Streams {
                                 try
                                 {
                                     DateTime transdate = Convert.ToDateTime(CreditCardChargeRetNodechild.InnerText);
-                                    // The region's English display name picks the layout: "United
+                                    // The region's English name picks the layout: "United
                                     // States" gives month first, any other region gives day first.
                                     // A TxnDate of 2014-03-05 becomes "03/05/2014" in the United
                                     // States and "05/03/2014" elsewhere. The check compares the

@@ -36,9 +36,9 @@ namespace Streams
 
             XmlDocument QBXmlCreditCardChargeList = new XmlDocument();
             string regInfo = string.Empty;
-            // The display name of the current region picks the date layout below; only an exact
+            // The English name of the current region picks the date layout below; only an exact
             // match on "United States" gets month first.
-            regInfo = RegionInfo.CurrentRegion.DisplayName;
+            regInfo = RegionInfo.CurrentRegion.EnglishName;
                        if (xmlOut != string.Empty)
             {
                 QBXmlCreditCardChargeList.LoadXml(xmlOut);

@@ -41,7 +41,7 @@ namespace Streams
                 string regionName = string.Empty;
                 // The region name is read once per call and reused for every TxnDate in the
                 // response.
-                regionName = RegionInfo.CurrentRegion.DisplayName;
+                regionName = RegionInfo.CurrentRegion.EnglishName;
                 // GetElementsByTagName matches at any depth. Each matched element becomes one
                 // CreditCardChargeList record.
                 XmlNodeList CreditCardChargeRetNodeList = XMLDoc.GetElementsByTagName(QBCreditCardChargeList.CreditCardChargeRet.ToString());
@@ -132,7 +132,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime SrcDate = Convert.ToDateTime(CreditCardChargeRetNode.InnerText);
-                                    // The date pattern depends only on the region display name.
+                                    // The date pattern depends only on the region's English name.
                                     // Any region other than "United States" gets day-first order.
                                     // For example, 2014-03-07 becomes 03/07/2014 for the United
                                     // States and 07/03/2014 elsewhere.

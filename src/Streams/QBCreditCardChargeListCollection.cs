@@ -32,8 +32,8 @@ namespace Streams
             BackgroundWorker worker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string RegionalSetting = string.Empty;
-            // The region display name is read once, and only the TxnDate formatting uses it.
-            RegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+            // The region's English name is read once, and only the TxnDate formatting uses it.
+            RegionalSetting = RegionInfo.CurrentRegion.EnglishName;
             // Any non-empty response must be well-formed XML. LoadXml throws on anything else, and
             // nothing here catches that.
             if (responseString != string.Empty)
@@ -138,7 +138,7 @@ namespace Streams
                                     // settings.
                                     DateTime temp = Convert.ToDateTime(childNode.InnerText);
                                     // The stored date is text, not a DateTime. Its day and month
-                                    // order depends on the machine's region display name, so the
+                                    // order depends on the English name of the machine's region, so the
                                     // same charge shows differently on differently configured
                                     // machines. Only an exact "United States" match gives
                                     // month-first order.

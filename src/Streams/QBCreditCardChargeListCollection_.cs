@@ -29,7 +29,7 @@ namespace Streams
             // named in the response.
             Doc.XmlResolver = null;
             string CultureName = string.Empty;
-            CultureName = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            CultureName = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response skips all parsing. The collection is returned as it stands, and
             // XmlFileData is left unchanged.
             if (ResXmlData != string.Empty)
@@ -129,7 +129,7 @@ namespace Streams
                                     // never stops the load.
                                     DateTime dt = Convert.ToDateTime(ChargeDetailNode.InnerText);
                                     // The display date pattern follows the current region's
-                                    // display name. Only the exact text "United States" gives
+                                    // English name. Only the exact text "United States" gives
                                     // month-first order. Every other region gets day-first, so
                                     // 2024-03-05 shows as 03/05/2024 in the first case and
                                     // 05/03/2024 in the second.

@@ -30,9 +30,9 @@ namespace Streams
             BackgroundWorker bWorker = callingForm.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string TimeDateFormate = string.Empty;
-            // The region's display name decides the output date layout below. Only the exact text
+            // The region's English name decides the output date layout below. Only the exact text
             // "United States" gives month-first dates; every other region gives day-first.
-            TimeDateFormate = RegionInfo.CurrentRegion.DisplayName;
+            TimeDateFormate = RegionInfo.CurrentRegion.EnglishName;
             // An empty response skips all parsing and returns this collection as it stands.
             if (strOutput != string.Empty)
             {

@@ -31,7 +31,7 @@ namespace Streams
             // The region name is read once per call, so every date in this load uses the same
             // format.
             string countryName = string.Empty;
-            countryName = RegionInfo.CurrentRegion.DisplayName;
+            countryName = RegionInfo.CurrentRegion.EnglishName;
 
             // An empty response adds nothing, and the collection is returned as it already was.
             if (responseXml != string.Empty)
@@ -145,7 +145,7 @@ namespace Streams
                                 // text cannot be parsed, the catch keeps the raw text, so the
                                 // field is never left empty just because parsing failed.
                                 DateTime txnDate = Convert.ToDateTime(node.InnerText);
-                                // The output order depends only on the region's display name. The
+                                // The output order depends only on the region's English name. The
                                 // United States gets month first; every other region gets day
                                 // first, always as two-digit day and month with a four-digit year.
                                 if (countryName == "United States")

@@ -39,11 +39,11 @@ namespace Streams
             {
                 XmlDocument creditMemoListXmldoc = new XmlDocument();
                 string Country = string.Empty;
-                // The date format is picked once per call from the machine's region display name,
-                // not from the company file or the memo's own address country. The display name
-                // follows the UI language, so the equality test below matches only when that name
+                // The date format is picked once per call from the machine's region English name,
+                // not from the company file or the memo's own address country. The English name
+                // does not follow the UI language, so the equality test below matches only when that name
                 // reads exactly "United States".
-                Country = RegionInfo.CurrentRegion.DisplayName;
+                Country = RegionInfo.CurrentRegion.EnglishName;
                 creditMemoListXmldoc.LoadXml(CreditMemoListXmlData);
                 // Keeps the raw response on the instance. It is overwritten on every call that
                 // gets a non-empty response.

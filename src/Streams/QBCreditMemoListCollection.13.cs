@@ -45,7 +45,7 @@ namespace Streams
             XmlDocument xmldocMemo = new XmlDocument();
             string strCountry = string.Empty;
             // The region is read once per call and used for every date in the response.
-            strCountry = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            strCountry = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             if (outputXMLResponseString != "")
             {
                 //Parse the response XML string into an XmlDocument
@@ -156,7 +156,7 @@ namespace Streams
                                 {
                                     DateTime dtime = Convert.ToDateTime(creditMemoNode.ChildNodes[count].InnerText);
                                     // Dates are rewritten to suit the machine's region. The match
-                                    // is on the exact region display name "United States", which
+                                    // is on the exact region English name "United States", which
                                     // gives month first; every other name gives day first. For the
                                     // fifth of March the result is "03/05/..." in the first case
                                     // and "05/03/..." in the second.

@@ -53,9 +53,9 @@ namespace Streams
                 // The region name decides the date format for every date field below.
                 string currentRegion = string.Empty;
 
-                // Only the display name "United States" gives month-first dates; any other region
+                // Only the English name "United States" gives month-first dates; any other region
                 // gives day-first.
-                currentRegion = RegionInfo.CurrentRegion.DisplayName;
+                currentRegion = RegionInfo.CurrentRegion.EnglishName;
 
                 //Create a xml document with return value.
                 xmlCreditMemoData.LoadXml(strQBData);

@@ -41,7 +41,7 @@ namespace Streams
 
                 XmlDocument outputXMLDoc = new XmlDocument();
                 string CurrentRegionName = string.Empty;
-                CurrentRegionName = RegionInfo.CurrentRegion.DisplayName;
+                CurrentRegionName = RegionInfo.CurrentRegion.EnglishName;
 
                 outputXMLDoc.LoadXml(resXML.ToString());
                 // The raw response is kept in a field on the collection. It is overwritten on each
@@ -149,9 +149,8 @@ namespace Streams
                                     // instead, so TxnDate may hold either format.
                                     revDate = Convert.ToDateTime(innerNode.InnerText);
                                     // The choice between month-first and day-first depends only on
-                                    // the machine's current region display name. Any region other
-                                    // than exactly "United States" gets dd/MM/yyyy, and that
-                                    // includes a display name in another language.
+                                    // the machine's current region English name. Any region other
+                                    // than exactly "United States" gets dd/MM/yyyy.
                                     if (CurrentRegionName == "United States")
                                     {
                                         QBCreditMemoList.TxnDate = revDate.ToString("MM/dd/yyyy");

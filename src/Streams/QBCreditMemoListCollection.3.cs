@@ -36,10 +36,10 @@ namespace Streams
             
             XmlDocument outputXMLDoc = new XmlDocument();
                              string tempDateFormat = string.Empty;
-                // The region's display name picks the date layout for every date field in this
+                // The region's English name picks the date layout for every date field in this
                 // method. Only an exact match with "United States" selects month-first. Any other
-                // name, including one shown in another display language, gives day-first.
-                tempDateFormat = RegionInfo.CurrentRegion.DisplayName;
+                // name gives day-first.
+                tempDateFormat = RegionInfo.CurrentRegion.EnglishName;
             if (outXML != string.Empty)
             {
                 outputXMLDoc.LoadXml(outXML);

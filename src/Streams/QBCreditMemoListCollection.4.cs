@@ -35,10 +35,10 @@ namespace Streams
             //Parse the response xml
             XmlDocument outputXMLDoc = new XmlDocument();
             string ShortDateformat = string.Empty;
-            // The region's display name picks the output date order for every date field below.
+            // The region's English name picks the output date order for every date field below.
             // Only the exact text "United States" gives month-first; any other value gives
             // day-first.
-            ShortDateformat = RegionInfo.CurrentRegion.DisplayName;
+            ShortDateformat = RegionInfo.CurrentRegion.EnglishName;
             if (ResponseXml != string.Empty)
             {
                 outputXMLDoc.LoadXml(ResponseXml);

@@ -41,7 +41,7 @@ namespace Streams
             // This region name is compared by exact text in every date branch below. "United
             // States" picks month-first output, and any other region picks day-first. Changing
             // this string changes every date field in the result.
-            CulS = RegionInfo.CurrentRegion.DisplayName;
+            CulS = RegionInfo.CurrentRegion.EnglishName;
             if (QBXMLMsgsRs != "")
             {
                 CreditMemoListXmlDocObj.LoadXml(QBXMLMsgsRs);

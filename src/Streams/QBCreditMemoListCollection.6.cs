@@ -42,9 +42,9 @@ namespace Streams
             CreditMemoList objCreditMemoList;
             XmlDocument creditMemoDoc = new XmlDocument();
             string dateFormat = string.Empty;
-            // The region's display name is the only thing that picks the date layout below. Only
+            // The region's English name is the only thing that picks the date layout below. Only
             // an exact match with "United States" gives month-first dates.
-            dateFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            dateFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response skips all parsing, and the method returns this collection with
             // nothing added.
             if (creditMemoData != String.Empty)

@@ -35,9 +35,9 @@ namespace Streams
             // With no resolver, loading the reply never fetches external DTDs or entities.
             doc.XmlResolver = null;
             string ShortDateFormat = string.Empty;
-            // This is the region's display name, not a date pattern. Below, only the exact text
+            // This is the region's English name, not a date pattern. Below, only the exact text
             // "United States" selects month-first output.
-            ShortDateFormat = RegionInfo.CurrentRegion.DisplayName;
+            ShortDateFormat = RegionInfo.CurrentRegion.EnglishName;
             if (CreditMemoData != string.Empty)
             {
                 doc.LoadXml(CreditMemoData);

@@ -39,9 +39,9 @@ namespace Streams
                 // response might reference.
                 docNew.XmlResolver = null;
                 string dateFormatNew = string.Empty;
-                // The region's display name picks the date layout below; only the exact text
+                // The region's English name picks the date layout below; only the exact text
                 // "United States" gives month-first dates, and every other region gets day-first.
-                dateFormatNew = RegionInfo.CurrentRegion.DisplayName;
+                dateFormatNew = RegionInfo.CurrentRegion.EnglishName;
                 docNew.LoadXml(CreditMemoListXMLStr);
                 // Keeps the raw response text on the instance; it is overwritten on each call that
                 // gets a non-empty response.

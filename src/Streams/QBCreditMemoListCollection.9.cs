@@ -33,12 +33,12 @@ namespace Streams
             {
                 XmlDocument QBXmlDoc = new XmlDocument();
                 string strCurrentCulture = string.Empty;
-                // The region's display name decides how every date in this method is written. Only
+                // The region's English name decides how every date in this method is written. Only
                 // the exact text "United States" gives month-first output. Every other region,
                 // including other English-speaking ones, gets day-first output. For example, a
                 // date read as 2014-03-07 becomes 03/07/2014 in the first case and 07/03/2014 in
                 // the second.
-                strCurrentCulture = RegionInfo.CurrentRegion.DisplayName;
+                strCurrentCulture = RegionInfo.CurrentRegion.EnglishName;
                 QBXmlDoc.LoadXml(XMLData);
                 // The raw response is kept on the instance after a successful load, so it stays
                 // available after the XmlDocument is cleared.

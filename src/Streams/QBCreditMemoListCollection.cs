@@ -43,10 +43,10 @@ namespace Streams
 
             //To Get Local Settings Information
             string SMarketTemp = string.Empty;
-            // This is the region's display name, which is the country name in the framework's
+            // This is the region's English name, which is the country name in English, not in the framework's
             // display language. Date formatting below is chosen by an exact match with "United
-            // States", so any other name, including a translated one, gets day-first dates.
-            SMarketTemp = RegionInfo.CurrentRegion.DisplayName;
+            // States", so any other region gets day-first dates.
+            SMarketTemp = RegionInfo.CurrentRegion.EnglishName;
 
             //Parse QBResponse
             if (QBResponse != string.Empty)

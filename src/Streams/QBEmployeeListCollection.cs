@@ -91,7 +91,7 @@ namespace Streams
             string CountryName = string.Empty;
             // Read once per call, so a region change during the load does not affect records
             // already being parsed.
-            CountryName = RegionInfo.CurrentRegion.DisplayName;
+            CountryName = RegionInfo.CurrentRegion.EnglishName;
           
             // An empty response skips parsing entirely. The method then returns this collection
             // unchanged, holding any records added by earlier calls.
@@ -183,9 +183,8 @@ namespace Streams
                                     // Parsing uses the current culture. An ISO value such as
                                     // 2015-03-07 parses the same in every culture.
                                     DateTime ConvertedDate = Convert.ToDateTime(xchildNode.InnerText);
-                                    // Only the exact display name "United States" selects
-                                    // month-first. Every other region, including one whose display
-                                    // name comes out in another language, gets day-first. Example:
+                                    // Only the exact English name "United States" selects
+                                    // month-first. Every other region gets day-first. Example:
                                     // 2015-03-07 becomes 03/07/2015 for "United States" and
                                     // 07/03/2015 otherwise.
                                     if (CountryName == "United States")
@@ -452,7 +451,7 @@ namespace Streams
             string CountryName = string.Empty;
             // Read once per call. Hire, release and birth dates use it as described in the first
             // overload.
-            CountryName = RegionInfo.CurrentRegion.DisplayName;
+            CountryName = RegionInfo.CurrentRegion.EnglishName;
             if (StrRequestXML != string.Empty)
             {
                 xmldocGetList.LoadXml(StrRequestXML);
@@ -745,7 +744,7 @@ namespace Streams
             int j = 0;
             string CountryName = string.Empty;
             // Read once per call, the same as in the other overloads.
-            CountryName = RegionInfo.CurrentRegion.DisplayName;
+            CountryName = RegionInfo.CurrentRegion.EnglishName;
             if (StrRequestXML != string.Empty)
             {
                 xmldocGetList.LoadXml(StrRequestXML);

@@ -38,9 +38,9 @@ namespace Streams
             // response.
             xDoc.XmlResolver = null;
             string strCultureInfo = string.Empty;
-            // The region's display name chooses the date layout for every date field below. Only
+            // The region's English name chooses the date layout for every date field below. Only
             // the exact text "United States" gives month-first; any other name gives day-first.
-            strCultureInfo = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            strCultureInfo = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // If the response XML is not empty
             // Then pouplate all the items in a collection
             if (resXmlData != string.Empty)

@@ -38,7 +38,7 @@ namespace Streams
             string cultureName = string.Empty;
             // This is read once per call, so every date in the result uses the same month or day
             // order.
-            cultureName = RegionInfo.CurrentRegion.DisplayName;
+            cultureName = RegionInfo.CurrentRegion.EnglishName;
 
             // An empty response skips parsing completely. XmlFileData then keeps the value from
             // any earlier call.
@@ -118,7 +118,7 @@ namespace Streams
                                     // date or the original string.
                                     DateTime dttest = Convert.ToDateTime(Node.InnerText);
 
-                                    // Only a region display name exactly equal to "United States"
+                                    // Only a region English name exactly equal to "United States"
                                     // gets month-first output. Every other region gets day-first,
                                     // so 2024-03-07 becomes 03/07/2024 or 07/03/2024.
                                     if (cultureName == "United States")

@@ -35,9 +35,9 @@ namespace Streams
             BackgroundWorker worker = Frm.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();// create a xml document
             string CurrentRegion = string.Empty;
-            // The region display name is read once, before the loop. All date fields in this call
+            // The region's English name is read once, before the loop. All date fields in this call
             // are formatted by that one value.
-            CurrentRegion = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            CurrentRegion = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response skips all parsing, and the method returns this collection
             // unchanged.
             if (resp != string.Empty)
@@ -143,7 +143,7 @@ namespace Streams
                                     DateTime TransDate = Convert.ToDateTime(nodeDataExt1.InnerText);
                                     // The date text is parsed with Convert.ToDateTime under the
                                     // current culture. It is then written month-first only when
-                                    // the region's display name is exactly "United States", and
+                                    // the region's English name is exactly "United States", and
                                     // day-first for every other region. A parse failure keeps the
                                     // raw text instead, so the field is never left empty because
                                     // of a bad date.

@@ -27,10 +27,10 @@ namespace Streams
             XmlDocument xmldoc = new XmlDocument();
 
             string countryName = string.Empty;
-            // The region display name is read once per call. Every date in this load uses it to
+            // The region's English name is read once per call. Every date in this load uses it to
             // choose the output order, so changing the region during a load has no effect until
             // the next call.
-            countryName = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            countryName = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // If the query returns an empty string, no XML is parsed and the collection is
             // returned unchanged. That collection may still hold invoices from an earlier call.
             if (strResponseString != string.Empty)
@@ -134,10 +134,9 @@ namespace Streams
                                 {
                                     DateTime mfgRawDate;
                                     mfgRawDate = Convert.ToDateTime(node.InnerText);
-                                    // The output order depends only on the region's display name.
+                                    // The output order depends only on the region's English name.
                                     // An exact match of "United States" gives month/day/year, for
-                                    // example 2014-03-07 becomes 03/07/2014. Any other region,
-                                    // including one whose display name is localised differently,
+                                    // example 2014-03-07 becomes 03/07/2014. Any other region
                                     // gives day/month/year, so the same date becomes 07/03/2014.
                                     if (countryName == "United States")
                                     {

@@ -71,10 +71,10 @@ namespace Streams
                     // entries within the current invoice. Both are reset for each invoice.
                     int f, g;
                     string currentCulture = string.Empty;
-                    // The date fields below compare this display name with the exact text "United
+                    // The date fields below compare this English name with the exact text "United
                     // States". Only that match gives month-first output, and every other region
                     // gets day-first output.
-                    currentCulture=System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+                    currentCulture=System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
                     // GetElementsByTagName searches the whole document, so InvoiceRet elements at
                     // any depth are included, in document order.

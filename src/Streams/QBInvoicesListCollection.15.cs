@@ -40,11 +40,11 @@ namespace Streams
                 XmlDocument xmlDocument = new XmlDocument();
 
                 string DateFormat = string.Empty;
-                // DisplayName is the region's name in the user interface language. Only an exact
-                // match with "United States" selects month-first dates; every other value,
-                // including the same region under a different display language, gets day-first
+                // EnglishName is the region's name in English. Only an exact
+                // match with "United States" selects month-first dates; every other value
+                // gets day-first
                 // dates.
-                DateFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+                DateFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
                 //Parse the response
                 if (outPutXMLFileContent != string.Empty)

@@ -33,7 +33,7 @@ namespace Streams
             string strCountryName = string.Empty;
             // Read once per call, so every date in this load uses the same format even if the
             // region changes during the loop.
-            strCountryName = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            strCountryName = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
             if (responseData != string.Empty)
             {
@@ -127,7 +127,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime Txndate = Convert.ToDateTime(node.InnerText);
-                                    // The comparison is exact and case-sensitive. Only a display
+                                    // The comparison is exact and case-sensitive. Only an English
                                     // name equal to this text gets month-first order; every other
                                     // region gets day-first. For example, year 2020, month 3, day
                                     // 7 becomes 03/07/2020 for that name and 07/03/2020 otherwise.

@@ -38,11 +38,11 @@ namespace Streams
 
             XmlDocument doc = new XmlDocument();
             string country = string.Empty;
-            // The region display name chooses the date layout used for every date field below.
+            // The region's English name chooses the date layout used for every date field below.
             // Only the exact text "United States" gives month-first output; every other region
-            // gets day-first. The text of DisplayName follows the region setting, so a different
-            // display language changes which branch is taken.
-            country = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            // gets day-first. The text of EnglishName follows only the region setting, so a different
+            // display language does not change which branch is taken.
+            country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             
 
             if (s != string.Empty)

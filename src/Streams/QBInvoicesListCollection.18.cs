@@ -41,11 +41,11 @@ namespace Streams
             {
                 XmlDocument invoices = new XmlDocument();
                 string shortDateFormat = string.Empty;
-                // The region display name is kept in a variable named as a date format. Every date
+                // The region's English name is kept in a variable named as a date format. Every date
                 // below is written as MM/dd/yyyy only when this name equals the exact string
                 // "United States", and as dd/MM/yyyy for every other region. For 1 Aug 2011 that
                 // gives "08/01/2011" or "01/08/2011".
-                shortDateFormat = RegionInfo.CurrentRegion.DisplayName;
+                shortDateFormat = RegionInfo.CurrentRegion.EnglishName;
                 invoices.LoadXml(result);
                 // The raw reply is kept in XmlFileData before any parsing, so it stays available
                 // even if reading an invoice throws partway.

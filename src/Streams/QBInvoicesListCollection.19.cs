@@ -120,7 +120,7 @@ namespace Streams
                         // The region name is read again for every child element; only "United
                         // States" selects month-first output, every other region gets day-first.
                         string cultureName = string.Empty;
-                        cultureName = RegionInfo.CurrentRegion.DisplayName;
+                        cultureName = RegionInfo.CurrentRegion.EnglishName;
                         if (thisNode1.Name.Equals(QBInvoicesList.TxnDate.ToString()))
                         {
                             // A date that parses is reformatted for the region, for example

@@ -33,7 +33,7 @@ namespace Streams
             XMLDocument.XmlResolver = null;
             string regionName = string.Empty;
             // The region is read once per call, so all dates in one load use the same format.
-            regionName = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            regionName = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty result from the query skips parsing and returns the collection unchanged.
             if (Result != string.Empty)
             {
@@ -117,10 +117,10 @@ namespace Streams
                                 try
                                 {
                                     DateTime dt = Convert.ToDateTime(ReturnNode.InnerText);
-                                    // Dates are rewritten by matching the region display name
+                                    // Dates are rewritten by matching the region's English name
                                     // exactly. "United States" gives month first, e.g. 2014-03-05
                                     // becomes 03/05/2014. Any other region gives day first,
-                                    // 05/03/2014. The exact display-name string decides the
+                                    // 05/03/2014. The exact English-name string decides the
                                     // choice.
                                     if (regionName == "United States")
                                         InvoicesList.TxnDate = dt.ToString("MM/dd/yyyy");

@@ -42,9 +42,9 @@ namespace Streams
             XmlDocument XMLDoc = new XmlDocument();
             string Country = string.Empty;
             // Chosen once per call and reused for every date field below. The check compares the
-            // display name of the current region with the literal "United States". Any other name,
-            // including a differently worded one, selects the day-first format.
-            Country = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            // English name of the current region with the literal "United States". Any other name
+            // selects the day-first format.
+            Country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // A non-empty response is expected to be well-formed XML. LoadXml throws XmlException
             // otherwise, and nothing here catches it.
             if (strRequest != string.Empty)

@@ -44,10 +44,9 @@ namespace Streams
 
             string Country = string.Empty;
 
-            // The date format below is picked by comparing this display name with the exact text
-            // "United States". Any other name, including a differently worded one for the same
-            // region, gets day-first dates.
-            Country = RegionInfo.CurrentRegion.DisplayName;
+            // The date format below is picked by comparing this English name with the exact text
+            // "United States". Any other name gets day-first dates.
+            Country = RegionInfo.CurrentRegion.EnglishName;
 
             if (FullXmlContent != String.Empty)
             {

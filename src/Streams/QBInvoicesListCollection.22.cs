@@ -51,7 +51,7 @@ namespace Streams
             // Other systems while parsing QBTimeZone Date
             string CURRENTREGION_LIBRARY_STRING = string.Empty;
             // Read once per call and reused for every date field below.
-            CURRENTREGION_LIBRARY_STRING = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            CURRENTREGION_LIBRARY_STRING = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
             // On an empty response, nothing is parsed or added and the collection is returned as
             // it stands.
@@ -158,7 +158,7 @@ namespace Streams
                                     {
                                         DateTime dt = Convert.ToDateTime(Node1.InnerText);
                                         // Dates are re-emitted month-first only when the current
-                                        // region's display name equals this exact string, and
+                                        // region's English name equals this exact string, and
                                         // day-first otherwise. The region is read once per load,
                                         // so all date fields of one load share one format.
                                         if (CURRENTREGION_LIBRARY_STRING == "United States")

@@ -35,9 +35,9 @@ namespace Streams
 
             XmlDocument inXmlDoc = new XmlDocument();
             string regionalSetting = string.Empty;
-            // The display name is compared below against the exact text "United States". Only that
+            // The English name is compared below against the exact text "United States". Only that
             // value gives month-first dates, and every other region gives day-first dates.
-            regionalSetting = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            regionalSetting = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response adds nothing and falls through to return the collection unchanged.
             if (resString != string.Empty)
             {

@@ -50,7 +50,7 @@ namespace Streams
             String CurrentCountry = String.Empty;
             // The region name is read once before the loop. Every date in every invoice is then
             // formatted with the same convention, even if regional settings change mid-load.
-            CurrentCountry = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            CurrentCountry = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
             // An empty response adds nothing and returns this collection as it is, without
             // parsing.
@@ -132,7 +132,7 @@ namespace Streams
                             try
                             {
                                 DateTime TDate = Convert.ToDateTime(SubNode.InnerText);
-                                // Month-first format is used only when the region display name is
+                                // Month-first format is used only when the region's English name is
                                 // exactly "United States". Every other value, including an empty
                                 // one, gets day-first. For example, the fifth of March is written
                                 // as 03/05/yyyy in the first case and 05/03/yyyy in the second.

@@ -39,10 +39,10 @@ namespace Streams
             BackgroundWorker bgQBLoader = TI.backgroundWorkerQBItemLoader;
             XmlDocument xmldoc = new XmlDocument();
             string culture = string.Empty;
-            // The region display name is compared to a fixed English text for every date below. If
-            // the name comes back in another language, the comparison fails and every date uses
+            // The region's English name is compared to a fixed English text for every date below. If
+            // the region is not the United States, the comparison fails and every date uses
             // day-first order.
-            culture = RegionInfo.CurrentRegion.DisplayName;
+            culture = RegionInfo.CurrentRegion.EnglishName;
             // An empty reply means there is nothing to parse. The document is never loaded in that
             // case and the method goes straight to returning this.
             if (resp != string.Empty)

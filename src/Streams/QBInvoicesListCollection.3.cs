@@ -28,9 +28,9 @@ namespace Streams
             XmlDocument objXml = new XmlDocument();
             string currentRegion = string.Empty;
             // Taken once per call, so every date in this load uses the same order. Only the exact
-            // display text "United States" selects month-first; every other value falls to
+            // English name "United States" selects month-first; every other value falls to
             // day-first.
-            currentRegion = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            currentRegion = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // With an empty response no record is added, and the collection is returned as it was.
             if (strInvoicesListXML != string.Empty)
             {

@@ -68,10 +68,10 @@ namespace Streams
                         int i = 0;
                         InvoicesList = new InvoicesList();
                         string region = string.Empty;
-                         // The region is read again for each invoice. Only the exact display name
-                         // "United States" gets month-first dates; every other region, or a UI
-                         // language that gives a different display name, gets day-first dates.
-                         region = RegionInfo.CurrentRegion.DisplayName;
+                         // The region is read again for each invoice. Only the exact English name
+                         // "United States" gets month-first dates; every other region
+                         // gets day-first dates.
+                         region = RegionInfo.CurrentRegion.EnglishName;
 
                         foreach (XmlNode QBIvoicesNodeInfo in QBInvoicesInfoNodes.ChildNodes)
                         {

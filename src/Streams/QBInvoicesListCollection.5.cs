@@ -38,8 +38,8 @@ namespace Streams
 
                 string regioninfo = string.Empty;
                 // Read once so that every date in the reply uses the same layout. The comparisons
-                // below match only this exact display-name text.
-                regioninfo = RegionInfo.CurrentRegion.DisplayName;
+                // below match only this exact English-name text.
+                regioninfo = RegionInfo.CurrentRegion.EnglishName;
 
 
 
@@ -136,7 +136,7 @@ namespace Streams
                             }
                             // Date pattern used here and for every other date: parse with the
                             // current culture, then re-emit as month-first only for the United
-                            // States display name and day-first otherwise. For example, 2014-03-07
+                            // States English name and day-first otherwise. For example, 2014-03-07
                             // becomes 03/07/2014 or 07/03/2014. If the parse fails, the raw text
                             // is kept as it is, so a field can hold either layout.
                             if (node4.Name.Equals(QBInvoicesList.TxnDate.ToString()))

@@ -42,8 +42,8 @@ namespace Streams
 			doc.XmlResolver = null;
 			string CompanyCurrentCulture = string.Empty;
 			// The date layout depends on the machine's current region, not on the company file,
-			// and RegionInfo display names can vary with the UI language of the system.
-			CompanyCurrentCulture = RegionInfo.CurrentRegion.DisplayName;
+			// and RegionInfo English names do not vary with the UI language of the system.
+			CompanyCurrentCulture = RegionInfo.CurrentRegion.EnglishName;
 
 			// An empty response skips parsing entirely and returns this collection unchanged,
 			// which holds no new invoices.
@@ -139,7 +139,7 @@ namespace Streams
 									// Convert.ToDateTime parses with the current culture, so the
 									// accepted input layouts follow the machine settings.
 									DateTime Txndate = Convert.ToDateTime(oNodeinDetail.InnerText);
-									// Only a region display name of exactly "United States" gives
+									// Only a region English name of exactly "United States" gives
 									// month-first dates; every other region gets day-first dates.
 									// For 5 March 2024 this yields "03/05/2024" or "05/03/2024".
 									if (CompanyCurrentCulture == "United States")

@@ -37,9 +37,9 @@ namespace Streams
 			//First Get the XML output in an XMLDocument
 			var doc = new XmlDocument();
 			string cultureName = string.Empty;
-			// This is the region's display name, not a culture code. Only an exact match with
+			// This is the region's English name, not a culture code. Only an exact match with
 			// "United States" gives month-first dates.
-			cultureName = RegionInfo.CurrentRegion.DisplayName;
+			cultureName = RegionInfo.CurrentRegion.EnglishName;
 
 			if (ReceivedXml != string.Empty)
 			{

@@ -18,7 +18,7 @@ namespace Streams
             string RegionDispName = string.Empty;
             // The region name is read once per call and drives the date format for every date in
             // every invoice.
-            RegionDispName = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            RegionDispName = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // With no response text the collection is returned as it stands, with nothing added.
             if (xmlOut != string.Empty)
             {
@@ -116,7 +116,7 @@ namespace Streams
                                 {
                                     d1 = Convert.ToDateTime(QBObject.InnerText);
                                     // Dates are written month-first only when the current region's
-                                    // display name is exactly "United States"; every other region
+                                    // English name is exactly "United States"; every other region
                                     // gets day-first. A TxnDate of 2015-03-07 becomes "03/07/2015"
                                     // or "07/03/2015".
                                     if (RegionDispName == "United States")

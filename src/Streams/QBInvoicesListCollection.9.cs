@@ -51,7 +51,7 @@ namespace Streams
             string regionName = string.Empty;
             // The region is read once per call, so every date in this response is formatted the
             // same way, even if the region changes mid-load.
-            regionName = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            regionName = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
             // When the response is empty, the document is never loaded and XmlFileData is left as
             // it was.
@@ -157,9 +157,9 @@ namespace Streams
                                     // unchanged, so TxnDate may hold either the reformatted date
                                     // or the source string.
                                     DateTime dtTaxDue = Convert.ToDateTime(childNode.InnerText);
-                                    // Only a region display name exactly equal to "United States"
-                                    // gives month-first output. Every other region, including a
-                                    // name shown in another language, gets day-first. For example,
+                                    // Only a region English name exactly equal to "United States"
+                                    // gives month-first output. Every other region
+                                    // gets day-first. For example,
                                     // 5 March 2014 becomes "03/05/2014" in the first case and
                                     // "05/03/2014" otherwise.
                                     if (regionName == "United States")

@@ -41,7 +41,7 @@ namespace Streams
             string currRegionSetting = string.Empty; 
             // Read once per call, so every date in this load uses the same region rule even if the
             // setting changes during loading.
-            currRegionSetting = RegionInfo.CurrentRegion.DisplayName;
+            currRegionSetting = RegionInfo.CurrentRegion.EnglishName;
             // An empty response adds nothing and returns the collection unchanged, without
             // touching the XML parser.
             if (invoicesList != string.Empty)
@@ -126,7 +126,7 @@ namespace Streams
                                     // the raw string.
                                     DateTime datetest = Convert.ToDateTime(Node.InnerText);
                                     // Dates are shown month-first only when the current region's
-                                    // display name is exactly "United States". Every other region
+                                    // English name is exactly "United States". Every other region
                                     // gets day-first. A date with day 7 and month 3 becomes
                                     // "03/07/yyyy" in the first case and "07/03/yyyy" in the
                                     // second.

@@ -34,7 +34,7 @@ namespace Streams
             string dtFormat = string.Empty;
             // The region name is read once per call, so every date in one load uses the same
             // format even if the region changes mid-load.
-            dtFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            dtFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // With an empty response nothing is parsed, XmlFileData keeps whatever the previous
             // call stored, and the collection is returned unchanged.
             if (strRespose != string.Empty)
@@ -96,7 +96,7 @@ namespace Streams
                                 {
                                     // Convert.ToDateTime parses with the current culture. The
                                     // result is then rewritten as month-first only when the region
-                                    // display name is exactly "United States", and as day-first
+                                    // English name is exactly "United States", and as day-first
                                     // otherwise. The fifth of March gives 03/05 followed by the
                                     // year in the first case and 05/03 followed by the year in the
                                     // second. The "/" in a custom format is replaced by the
@@ -368,7 +368,7 @@ namespace Streams
             System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
             string dtFormat = string.Empty;
             // Read once, so all dates in this load share one format.
-            dtFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            dtFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response leaves both the collection and XmlFileData as they were.
             if (strRespose != string.Empty)
             {
@@ -419,7 +419,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime txnDate = Convert.ToDateTime(node.InnerText);
-                                    // Month-first only for the exact display name "United States",
+                                    // Month-first only for the exact English name "United States",
                                     // day-first for any other region. A date that fails to parse
                                     // is kept as raw text below.
                                     if (dtFormat == "United States")
@@ -660,7 +660,7 @@ namespace Streams
             System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
             string dtFormat = string.Empty;
             // One region lookup per call, used for every TxnDate in this load.
-            dtFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            dtFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response leaves the collection and the stored raw text unchanged.
             if (strRespose != string.Empty)
             {
@@ -711,8 +711,7 @@ namespace Streams
                                 {
                                     DateTime txnDate = Convert.ToDateTime(node.InnerText);
                                     // The exact string "United States" selects month-first.
-                                    // Everything else, including a differently localised display
-                                    // name, gets day-first.
+                                    // Everything else gets day-first.
                                     if (dtFormat == "United States")
                                     {
                                         ObjListJournalEntry.TxnDate = txnDate.ToString("MM/dd/yyyy");
@@ -947,7 +946,7 @@ namespace Streams
             System.ComponentModel.BackgroundWorker dataLoadingBGWorker = TransactionImporterInstance.backgroundWorkerQBItemLoader;
             System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
             string dtFormat = string.Empty;
-            dtFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            dtFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response returns the collection unchanged and keeps the previous raw text.
             if (strRespose != string.Empty)
             {
@@ -997,7 +996,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime txnDate = Convert.ToDateTime(node.InnerText);
-                                    // Region display name "United States" gives month-first. Any
+                                    // Region English name "United States" gives month-first. Any
                                     // other gives day-first, and unparseable text is kept raw.
                                     if (dtFormat == "United States")
                                     {
@@ -1230,7 +1229,7 @@ namespace Streams
             System.ComponentModel.BackgroundWorker dataLoadingBGWorker = TransactionImporterInstance.backgroundWorkerQBItemLoader;
             System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
             string dtFormat = string.Empty;
-            dtFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            dtFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response leaves the collection and XmlFileData unchanged.
             if (strRespose != string.Empty)
             {
@@ -1512,7 +1511,7 @@ namespace Streams
             System.ComponentModel.BackgroundWorker dataLoadingBGWorker = TransactionImporterInstance.backgroundWorkerQBItemLoader;
             System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
             string dtFormat = string.Empty;
-            dtFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            dtFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response leaves state unchanged.
             if (strRespose != string.Empty)
             {
@@ -1789,7 +1788,7 @@ namespace Streams
             System.ComponentModel.BackgroundWorker dataLoadingBGWorker = TransactionImporterInstance.backgroundWorkerQBItemLoader;
             System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
             string dtFormat = string.Empty;
-            dtFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            dtFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // An empty response leaves the collection and XmlFileData untouched.
             if (strRespose != string.Empty)
             {
@@ -1837,7 +1836,7 @@ namespace Streams
                                 try
                                 {
                                     DateTime txnDate = Convert.ToDateTime(node.InnerText);
-                                    // Month-first only for the exact display name "United States".
+                                    // Month-first only for the exact English name "United States".
                                     if (dtFormat == "United States")
                                     {
                                         ObjListJournalEntry.TxnDate = txnDate.ToString("MM/dd/yyyy");

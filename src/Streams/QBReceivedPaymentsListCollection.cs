@@ -47,10 +47,10 @@ namespace Streams
                 XmlDocument QBXMlDoc = new XmlDocument();
                 string strRegionalSetting = string.Empty;
                 // Read once per call rather than per payment, so every date in one response uses
-                // the same format. DisplayName is the region name as the .NET Framework presents
-                // it. Only a value that reads exactly "United States" selects the month-first
+                // the same format. EnglishName is the region name in English, whatever the .NET Framework
+                // language. Only a value that reads exactly "United States" selects the month-first
                 // branch below.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 // Malformed text makes LoadXml throw XmlException, which is not caught here.
                 // XmlFileData is assigned only after the load succeeds, so a failed load leaves
@@ -308,7 +308,7 @@ namespace Streams
 
                 // Read once for the whole response. Only the exact name "United States" gives
                 // month-first dates, and every other value gives day-first.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 // An XmlException from malformed text propagates. XmlFileData keeps its previous
                 // value because it is set after this line.
@@ -518,9 +518,9 @@ namespace Streams
             {
                 XmlDocument QBXMlDoc = new XmlDocument();
                 string strRegionalSetting = string.Empty;
-                // Evaluated once per call. The exact "United States" display name selects
+                // Evaluated once per call. The exact "United States" English name selects
                 // month-first output, and anything else selects day-first.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 // Malformed XML throws here, uncaught, before XmlFileData is updated.
                 QBXMlDoc.LoadXml(QBFilter);
@@ -723,7 +723,7 @@ namespace Streams
                 string strRegionalSetting = string.Empty;
                 // One value per call. Only "United States" exactly gives MM/dd/yyyy, and all
                 // others give dd/MM/yyyy.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 QBXMlDoc.LoadXml(QBFilter);
                 XmlFileData = QBFilter;
@@ -919,9 +919,9 @@ namespace Streams
                 XmlDocument QBXMlDoc = new XmlDocument();
                 string strRegionalSetting = string.Empty;
 
-                // Read once per call. The exact "United States" display name gives month-first,
+                // Read once per call. The exact "United States" English name gives month-first,
                 // and anything else gives day-first.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 QBXMlDoc.LoadXml(QBFilter);
                 XmlFileData = QBFilter;
@@ -1115,9 +1115,9 @@ namespace Streams
                 XmlDocument QBXMlDoc = new XmlDocument();
                 string strRegionalSetting = string.Empty;
 
-                // Month-first only for the exact display name "United States". Every other region
+                // Month-first only for the exact English name "United States". Every other region
                 // gets day-first.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 QBXMlDoc.LoadXml(QBFilter);
                 XmlFileData = QBFilter;
@@ -1311,7 +1311,7 @@ namespace Streams
                 string strRegionalSetting = string.Empty;
 
                 // Read once per call. Only "United States" exactly yields month-first dates.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 QBXMlDoc.LoadXml(QBFilter);
                 XmlFileData = QBFilter;
@@ -1505,7 +1505,7 @@ namespace Streams
                 XmlDocument QBXMlDoc = new XmlDocument();
                 string strRegionalSetting = string.Empty;
                 // One value per call. Only the exact "United States" name selects month-first.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 QBXMlDoc.LoadXml(QBFilter);
                 XmlFileData = QBFilter;
@@ -1697,7 +1697,7 @@ namespace Streams
                 XmlDocument QBXMlDoc = new XmlDocument();
                 string strRegionalSetting = string.Empty;
                 // Read once. Only "United States" exactly produces month-first dates.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 QBXMlDoc.LoadXml(QBFilter);
                 XmlFileData = QBFilter;
@@ -1891,7 +1891,7 @@ namespace Streams
                 string strRegionalSetting = string.Empty;
                 // One value per call. The exact "United States" name gives month-first, and
                 // anything else gives day-first.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 QBXMlDoc.LoadXml(QBFilter);
                 XmlFileData = QBFilter;
@@ -2083,7 +2083,7 @@ namespace Streams
                 XmlDocument QBXMlDoc = new XmlDocument();
                 string strRegionalSetting = string.Empty;
                 // Read once per call. Only "United States" exactly selects month-first.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 QBXMlDoc.LoadXml(QBFilter);
                 XmlFileData = QBFilter;
@@ -2273,9 +2273,9 @@ namespace Streams
             {
                 XmlDocument QBXMlDoc = new XmlDocument();
                 string strRegionalSetting = string.Empty;
-                // One value per call. Only the exact "United States" display name gives
+                // One value per call. Only the exact "United States" English name gives
                 // month-first.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 QBXMlDoc.LoadXml(QBFilter);
                 XmlFileData = QBFilter;
@@ -2467,7 +2467,7 @@ namespace Streams
                 XmlDocument QBXMlDoc = new XmlDocument();
                 string strRegionalSetting = string.Empty;
                 // Read once per call. Only "United States" exactly yields month-first dates.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 QBXMlDoc.LoadXml(QBFilter);
                 XmlFileData = QBFilter;
@@ -2661,7 +2661,7 @@ namespace Streams
                 string strRegionalSetting = string.Empty;
                 // One value per call. The exact "United States" name gives month-first, and
                 // anything else gives day-first.
-                strRegionalSetting = RegionInfo.CurrentRegion.DisplayName;
+                strRegionalSetting = RegionInfo.CurrentRegion.EnglishName;
 
                 QBXMlDoc.LoadXml(QBFilter);
                 XmlFileData = QBFilter;

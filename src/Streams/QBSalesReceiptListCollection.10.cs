@@ -32,10 +32,10 @@ namespace Streams
             BackgroundWorker bgWorker = transactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string ShortDatePattern = string.Empty;
-            // This holds the display name of the current Windows region, not a date pattern. Every
+            // This holds the English name of the current Windows region, not a date pattern. Every
             // date below is formatted as month-first only when this name equals "United States".
             // Any other region, including an English one outside the US, gets day-first.
-            ShortDatePattern = RegionInfo.CurrentRegion.DisplayName;
+            ShortDatePattern = RegionInfo.CurrentRegion.EnglishName;
             // An empty response means nothing was returned. The method then skips parsing and
             // returns this collection with no receipts added.
             if (response != string.Empty)

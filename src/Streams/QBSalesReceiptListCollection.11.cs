@@ -27,7 +27,7 @@ namespace Streams
             var bw = transactionImporter.backgroundWorkerQBItemLoader;
             var xmldoc = new XmlDocument();
             var regionInfo = string.Empty;
-            regionInfo = RegionInfo.CurrentRegion.DisplayName;
+            regionInfo = RegionInfo.CurrentRegion.EnglishName;
             // An empty response adds nothing, and the collection is returned unchanged.
             if (response != string.Empty)
             {
@@ -145,7 +145,7 @@ namespace Streams
                                 {
                                     // Convert.ToDateTime parses using the current culture.
                                     var dt = Convert.ToDateTime(result.InnerText);
-                                    // Only the region whose display name is exactly "United
+                                    // Only the region whose English name is exactly "United
                                     // States" gets month-first dates. Every other region gets
                                     // day-first. For example, 7 March 2015 becomes "03/07/2015" in
                                     // the first case and "07/03/2015" in the second.

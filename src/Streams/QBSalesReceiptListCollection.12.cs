@@ -34,10 +34,10 @@ namespace Streams
 
                 //User to convert String XMLFileData To Date Accoeding to Region
                 string regionInfo = string.Empty;
-                // This is the display name of the current region, so the match below depends on
+                // This is the English name of the current region, so the match below depends on
                 // its exact text. Any region whose name is not exactly "United States" gets
                 // day-first dates.
-                regionInfo = RegionInfo.CurrentRegion.DisplayName;
+                regionInfo = RegionInfo.CurrentRegion.EnglishName;
 
                 xmlDocument.LoadXml(resp);
                 // The raw response is kept in XmlFileData as well as parsed here.

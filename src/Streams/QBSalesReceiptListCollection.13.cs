@@ -31,10 +31,10 @@ namespace Streams
             BackgroundWorker backgroundWorkerQBItemLoader = objTransactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string CurrentDateFormat = string.Empty;
-            // This holds the display name of the current region, not a date pattern. The date
+            // This holds the English name of the current region, not a date pattern. The date
             // blocks below compare it with the literal "United States" to pick month-first or
             // day-first output.
-            CurrentDateFormat = System.Globalization.RegionInfo.CurrentRegion.DisplayName; 
+            CurrentDateFormat = System.Globalization.RegionInfo.CurrentRegion.EnglishName; 
             
             // When the query returns nothing, no XML is parsed, XmlFileData is left unchanged, and
             // the collection is returned with no records added.

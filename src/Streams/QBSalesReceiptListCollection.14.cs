@@ -36,7 +36,7 @@ namespace Streams
             // This is read once per call, so every date field in every receipt uses the same
             // format. Changing the region while a load is running does not affect the current
             // load.
-            sDateFormatByRegion = RegionInfo.CurrentRegion.DisplayName;
+            sDateFormatByRegion = RegionInfo.CurrentRegion.EnglishName;
             // An empty reply skips parsing and leaves XmlFileData as it was.
             if (resultCtr != String.Empty)
             {
@@ -160,10 +160,9 @@ namespace Streams
                                     // text cannot be parsed, the catch below keeps the raw text
                                     // unchanged rather than losing the date.
                                     DateTime TxnDate = Convert.ToDateTime(myValue.InnerText);
-                                    // The check compares the current region's display name with
+                                    // The check compares the current region's English name with
                                     // the literal "United States". That region gets month-first
-                                    // text, and every other region, or a display name in another
-                                    // language, gets day-first text. For example, 5 March 2024
+                                    // text, and every other region gets day-first text. For example, 5 March 2024
                                     // becomes "03/05/2024" or "05/03/2024".
                                     if (sDateFormatByRegion == "United States")
                                     {

@@ -36,9 +36,9 @@ namespace Streams
             doc.XmlResolver = null;
 
             string regionalCult = string.Empty;
-            // RegionInfo.CurrentRegion follows the machine's regional settings. Its DisplayName is
+            // RegionInfo.CurrentRegion follows the machine's regional settings. Its EnglishName is
             // compared below as plain text to choose between month-first and day-first output.
-            regionalCult = RegionInfo.CurrentRegion.DisplayName;
+            regionalCult = RegionInfo.CurrentRegion.EnglishName;
 
             // When the response is empty, both the parse and the XmlFileData assignment are
             // skipped.
@@ -181,7 +181,7 @@ namespace Streams
                                     // so TxnDate always gets some value when the element is
                                     // present.
                                     DateTime OrderDt = Convert.ToDateTime(childNode.InnerText);
-                                    // Only an exact match on this display name gives month-first
+                                    // Only an exact match on this English name gives month-first
                                     // output. For example, the fifth of March becomes "03/05/…"
                                     // for that region and "05/03/…" for every other region.
                                     if (regionalCult == "United States")

@@ -26,10 +26,10 @@ namespace Streams
             // stops loading between receipts and never partway through one.
             BackgroundWorker threadDateCalulate = objCurrency.backgroundWorkerQBItemLoader;
             string currentyear = string.Empty;
-            // The region's display name picks the date layout for every date field below; only the
+            // The region's English name picks the date layout for every date field below; only the
             // exact text "United States" gives month-first output, and every other value gives
             // day-first.
-            currentyear = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            currentyear = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
             // An empty response skips all parsing, and the collection is returned with whatever it
             // already held.

@@ -44,7 +44,7 @@ namespace Streams
             // formatted from this one value, so all receipts in a single load share the same date
             // layout.
             string apopCurrentRegion = string.Empty;
-            apopCurrentRegion = RegionInfo.CurrentRegion.DisplayName;
+            apopCurrentRegion = RegionInfo.CurrentRegion.EnglishName;
             // An empty response adds no records, and the method returns this collection as it
             // already was. Only a non-empty response is parsed.
             if (sListXML != string.Empty)
@@ -169,7 +169,7 @@ namespace Streams
                                     // it unchanged rather than dropping the field.
                                     oTempDate = Convert.ToDateTime(childNode.InnerText);
                                     // The check is an exact text comparison against the region's
-                                    // display name. Any other name, including a different
+                                    // English name. Any other name, including a different
                                     // spelling, falls through to the day-first layout. For
                                     // example, 2014-03-05 becomes "03/05/2014" on the first branch
                                     // and "05/03/2014" on the second.

@@ -24,11 +24,11 @@ namespace Streams
             BackgroundWorker bw = TransactionImporterObj.backgroundWorkerQBItemLoader;
             XmlDocument outputXMLDoc = new XmlDocument();
             string regionName = string.Empty;
-            // The date format depends on the display name of the machine's current region. Only an
+            // The date format depends on the English name of the machine's current region. Only an
             // exact match with "United States" gives month-first output; every other region gets
             // day-first. A date with month 3 and day 7 therefore shows as 03/07/yyyy in one case
             // and 07/03/yyyy in the other.
-            regionName = (RegionInfo.CurrentRegion).DisplayName;
+            regionName = (RegionInfo.CurrentRegion).EnglishName;
             // When the response text is empty, nothing is parsed and this collection is returned
             // as it was. An empty response gives neither null nor an error.
             if (outputXMLString != string.Empty)

@@ -24,10 +24,10 @@ namespace Streams
             BackgroundWorker bgQBItemLoader = frmTransactionImporter.backgroundWorkerQBItemLoader;
             XmlDocument docQBItem = new XmlDocument();
             String RegionQBConnection = string.Empty;
-            // The region's display name is read once per call and decides the text format of every
+            // The region's English name is read once per call and decides the text format of every
             // date below. It is compared as a plain string with "United States", so any other
-            // region, or a display name in another language, gets the day-first format.
-            RegionQBConnection = RegionInfo.CurrentRegion.DisplayName;
+            // region gets the day-first format.
+            RegionQBConnection = RegionInfo.CurrentRegion.EnglishName;
             // An empty reply means no request result, and the collection is returned unchanged
             // without touching the XML document.
             if (resultXMLStr != string.Empty)

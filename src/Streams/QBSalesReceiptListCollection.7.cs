@@ -32,10 +32,10 @@ namespace Streams
 
             // Creating instance of XML document for the response
             XmlDocument resultXMLDocument = new XmlDocument();
-            // The region display name is read once per call and reused for every date in the
+            // The region's English name is read once per call and reused for every date in the
             // response.
             string regionalSetting = string.Empty;
-            regionalSetting = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            regionalSetting = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             //Checking whether the response is empty or not
             if (listSalesReceipt != string.Empty)
             {
@@ -165,7 +165,7 @@ namespace Streams
                                     DateTime temptxnDate = Convert.ToDateTime(nodeSalesReceipt.InnerText);
 
                                     // Dates are written month-first only when the current region's
-                                    // display name is exactly "United States". Every other region
+                                    // English name is exactly "United States". Every other region
                                     // gets day-first. For example, the date 2014-03-07 becomes
                                     // "03/07/2014" for the United States and "07/03/2014" for any
                                     // other region.

@@ -32,11 +32,11 @@ namespace Streams
             BackgroundWorker bw = Importer.backgroundWorkerQBItemLoader;
             XmlDocument myDOC = new XmlDocument();
             string RegionInfo = string.Empty;
-            // This is read once per call and holds the region's display name. The date branches
-            // below compare it with a fixed English name. Only a region whose display name is
+            // This is read once per call and holds the region's English name. The date branches
+            // below compare it with a fixed English name. Only a region whose English name is
             // exactly "United States" gets month-first dates; every other region gets day-first
             // dates.
-            RegionInfo = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            RegionInfo = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
             // An empty response means there is nothing to parse. Skipping LoadXml here avoids the
             // exception it would throw on empty input.

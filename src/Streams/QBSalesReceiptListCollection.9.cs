@@ -30,10 +30,8 @@ namespace Streams
             System.ComponentModel.BackgroundWorker bkWorker = importer.backgroundWorkerQBItemLoader;
             XmlDocument pXmlDoc = new XmlDocument();
             string strCountry = string.Empty;
-            // The region's display name is read once and used for every date below. It is a
-            // localized name, so the comparison with "United States" only matches when the display
-            // language renders it in that exact form.
-            strCountry = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+            // The region's English name is read once and used for every date below.
+            strCountry = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             if (strReceiptList != string.Empty)
             {
                 // LoadXml throws on malformed text, and that exception is not caught here.

@@ -31,10 +31,9 @@ namespace Streams
 
             XmlDocument myXMLDoc = new XmlDocument();
             string strCurrentRegion = string.Empty;
-            // The display name is compared against the exact literal "United States" further down.
-            // Any other value, including the same region under a different display-language name,
-            // takes the day-first date branch.
-            strCurrentRegion = RegionInfo.CurrentRegion.DisplayName;
+            // The English name is compared against the exact literal "United States" further down.
+            // Any other value takes the day-first date branch.
+            strCurrentRegion = RegionInfo.CurrentRegion.EnglishName;
             // An empty response skips all parsing, so no record is added and the collection is
             // returned as it was.
             if (result != string.Empty)

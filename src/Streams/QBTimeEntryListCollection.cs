@@ -43,7 +43,7 @@ namespace Streams
 			xmldoc.XmlResolver = null;
 			string country = string.Empty;
 			// The region is read once per call and applies to every date in the response.
-			country = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+			country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 			if (strResult != string.Empty)
 			{
 				xmldoc.LoadXml(strResult);
@@ -84,8 +84,8 @@ namespace Streams
 									// the original text.
 									System.DateTime timeEntryEdited = System.Convert.ToDateTime(node.InnerText);
 									// Month-first output is used only when the current region's
-									// display name is exactly this English string. Any other name,
-									// including a localized one, gets day-first output. In these
+									// English name is exactly this string. Any other name
+									// gets day-first output. In these
 									// custom formats the "/" is replaced by the current culture's
 									// date separator.
 									if (country == "United States")
@@ -287,7 +287,7 @@ namespace Streams
 			XmlDocument xmldoc = new XmlDocument();
 			xmldoc.XmlResolver = null;
 			string country = string.Empty;
-			country = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+			country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 			if (strResult != string.Empty)
 			{
 				xmldoc.LoadXml(strResult);
@@ -464,7 +464,7 @@ namespace Streams
 			XmlDocument xmldoc = new XmlDocument();
 			xmldoc.XmlResolver = null;
 			string country = string.Empty;
-			country = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+			country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 			if (strResult != string.Empty)
 			{
 				xmldoc.LoadXml(strResult);
@@ -642,7 +642,7 @@ namespace Streams
 			XmlDocument xmldoc = new XmlDocument();
 			xmldoc.XmlResolver = null;
 			string country = string.Empty;
-			country = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+			country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 			if (strResult != string.Empty)
 			{
 				xmldoc.LoadXml(strResult);
@@ -821,7 +821,7 @@ namespace Streams
 			XmlDocument xmldoc = new XmlDocument();
 			xmldoc.XmlResolver = null;
 			string country = string.Empty;
-			country = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+			country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 			if (strResult != string.Empty)
 			{
 				xmldoc.LoadXml(strResult);
@@ -1000,7 +1000,7 @@ namespace Streams
 			XmlDocument xmldoc = new XmlDocument();
 			xmldoc.XmlResolver = null;
 			string country = string.Empty;
-			country = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+			country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 			if (strResult != string.Empty)
 			{
 				xmldoc.LoadXml(strResult);
@@ -1179,7 +1179,7 @@ namespace Streams
 			XmlDocument xmldoc = new XmlDocument();
 			xmldoc.XmlResolver = null;
 			string country = string.Empty;
-			country = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+			country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 			if (strResult != string.Empty)
 			{
 				xmldoc.LoadXml(strResult);
@@ -1357,7 +1357,7 @@ namespace Streams
 			XmlDocument xmldoc = new XmlDocument();
 			xmldoc.XmlResolver = null;
 			string country = string.Empty;
-			country = System.Globalization.RegionInfo.CurrentRegion.DisplayName;
+			country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 			if (strResult != string.Empty)
 			{
 				xmldoc.LoadXml(strResult);

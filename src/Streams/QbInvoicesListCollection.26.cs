@@ -31,10 +31,10 @@ namespace Streams
             {
                 XmlDocument Doc = new XmlDocument();
                 string DatePattern = string.Empty;
-                // The region's display name is compared as plain text further down. Only a name
+                // The region's English name is compared as plain text further down. Only a name
                 // exactly equal to "United States" gives month-first dates; every other region
                 // gets day-first dates.
-                DatePattern = RegionInfo.CurrentRegion.DisplayName;
+                DatePattern = RegionInfo.CurrentRegion.EnglishName;
                 Doc.LoadXml(outputXMLString);
                 // Keeps the raw reply XML on the collection, alongside the parsed records.
                 XmlFileData = outputXMLString;
