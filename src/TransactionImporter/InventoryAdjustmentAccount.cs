@@ -61,6 +61,7 @@ namespace TransactionImporter
 
                 filename = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 resp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(filename, input);
+                BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(filename);
 
             }
             catch (System.Runtime.InteropServices.COMException comex)
