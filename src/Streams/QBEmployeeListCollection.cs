@@ -33,6 +33,8 @@ namespace Streams
             // it comes back.
             StrRequestXML = QBCommonUtilities.GetListFromQuickBook("EmployeeQueryRq", QBFileName);
             List<String> Temp = new List<string>();
+            if (StrRequestXML == string.Empty)
+                return Temp;
             XmlDocument xmldocGetList = new XmlDocument();
             xmldocGetList.LoadXml(StrRequestXML);
             XmlFileData = StrRequestXML;
