@@ -46,14 +46,14 @@ namespace Streams
                 StreamWriter sw = new StreamWriter(strisisOUTBOXFilePath, true);
                 sw.WriteLine("HD" + "|".ToString() + clientID + "|".ToString() + "OR");
 
-                // Replace changes every "OR" in the full path, including any in the folder names,
-                // not just the file prefix; for example, a folder named "ORDERS" would become
-                // "RCDERS".
-                string isisReferenceItemFilePath = strisisOUTBOXFilePath.Replace("OR", "RC");
-                string isisReferenceItemLineFilePath = strisisOUTBOXFilePath.Replace("OR", "IT");
+                // Replace changes only the file name prefix; the folder part is kept as given.
+                string isisReferenceItemFilePath = filePath + "\\" + Path.GetFileName(strisisOUTBOXFilePath).Replace("OR", "RC");
+                string isisReferenceItemLineFilePath = filePath + "\\" + Path.GetFileName(strisisOUTBOXFilePath).Replace("OR", "IT");
 
                 var countInvoices = 0;
                 var countInvoiceItems = 0;
+                HashSet<string> exportedCustomers = new HashSet<string>();
+                HashSet<string> exportedItems = new HashSet<string>();
 
                 foreach (InvoicesList invoiceInfo in isisInvoicesList)
                 {
@@ -90,14 +90,13 @@ namespace Streams
                         StreamReader sr = new StreamReader(isisReferenceItemFilePath, true);
                         String CheckCustomer = sr.ReadToEnd();
                         sr.Close();
-                        // The file is re-read for every invoice so customers added by earlier
-                        // invoices are seen and not exported twice.
+                        // The file is re-read for every invoice; a customer is written only
+                        // once it holds at least its header.
                         if (CheckCustomer != string.Empty)
                         {
-                            // The duplicate check is a substring test on the whole file, so a
-                            // customer whose name is contained in an earlier line, or in the
-                            // header, is treated as already present and skipped.
-                            if (!CheckCustomer.Contains(invoiceInfo.CustomerFullName.ToString()))
+                            // The duplicate check compares exact names already exported in
+                            // this run.
+                            if (exportedCustomers.Add(invoiceInfo.CustomerFullName.ToString()))
                             {
                                 string customerData = QBCommonUtilities.GetCustomerListByName(QBFileName, invoiceInfo.CustomerFullName);
                                 QBCommonUtilities.GenerateISISCustomerFormat(customerData, isisReferenceItemFilePath, clientID);
@@ -136,10 +135,9 @@ namespace Streams
                                          + "|".ToString() + (invoiceInfo.ItemFullName[j].ToString() != null ? invoiceInfo.ItemFullName[j].ToString() : string.Empty) //Product ID(Number)
                                          + "|".ToString() + (invoiceInfo.Quantity[j].HasValue ? invoiceInfo.Quantity[j].ToString() : string.Empty);//Quantity
                                     sw.WriteLine(data);
-                                    // Substring test against the whole item file, as with
-                                    // customers, so an item whose name is part of an already
-                                    // listed name is not looked up again.
-                                    if (!CheckItem.Contains(invoiceInfo.ItemFullName[j].ToString()))
+                                    // Exact name check against items already exported in this
+                                    // run, as with customers.
+                                    if (exportedItems.Add(invoiceInfo.ItemFullName[j].ToString()))
                                     {
                                         string itemInfo = QBCommonUtilities.GetItemList(QBFileName, invoiceInfo.ItemFullName[j].ToString());
                                         QBCommonUtilities.GenerateISISItemFormat(itemInfo, isisReferenceItemLineFilePath, clientID);
