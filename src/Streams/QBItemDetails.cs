@@ -30,15 +30,14 @@ namespace Streams
         protected decimal?[] m_Amount = new decimal?[300];
         /// <summary>
         /// Sales tax code, part number, service date, class, closed flag and received quantity are
-        /// item-line values, but they hold only 200 slots. They run out before the 300-slot item
-        /// arrays do.
+        /// item-line values, and they hold 300 slots like the other item arrays.
         /// </summary>
-        protected string[] m_SalesTaxCodeFullName = new string[200];
-        protected string[] m_ManufacturerPartNumber = new string[200];
-        protected string[] m_ServiceDate = new string[200];
-        protected string[] m_LineClass = new string[200];
-        protected string[] m_LineIsManuallyClosed =new string[200];
-        protected string[] m_ReceivedQuantity = new string[200];
+        protected string[] m_SalesTaxCodeFullName = new string[300];
+        protected string[] m_ManufacturerPartNumber = new string[300];
+        protected string[] m_ServiceDate = new string[300];
+        protected string[] m_LineClass = new string[300];
+        protected string[] m_LineIsManuallyClosed =new string[300];
+        protected string[] m_ReceivedQuantity = new string[300];
         protected string[] m_LineOther1 = new string[300];
         protected string[] m_LineOther2 = new string[300];
         protected string[] m_GroupTxnLineID = new string[200];
@@ -209,8 +208,8 @@ namespace Streams
 
         public string[] GroupLineOverrideUOM
         {
-            get { return m_OverrideUOMFullName; }
-            set { m_OverrideUOMFullName = value; }
+            get { return m_GroupLineOverrideUOM; }
+            set { m_GroupLineOverrideUOM = value; }
         }
 
         public string[] GroupLineCustomerRef
