@@ -135,7 +135,7 @@ namespace Streams
                             {
                                 ObjListJournalEntry.IsAmountEnteredInHomeCurrency = node.InnerText;
                             }
-                            if (node.Name.Equals(BriveVel.QBJournalEntry.IsAmountEnteredInHomeCurrecny.ToString()))
+                            if (node.Name.Equals("CurrencyRef"))
                             {
                                 foreach (System.Xml.XmlNode CNode in node.ChildNodes)
                                 {
@@ -452,7 +452,7 @@ namespace Streams
                             {
                                 ObjListJournalEntry.IsAmountEnteredInHomeCurrency = node.InnerText;
                             }
-                            if (node.Name.Equals(BriveVel.QBJournalEntry.IsAmountEnteredInHomeCurrecny.ToString()))
+                            if (node.Name.Equals("CurrencyRef"))
                             {
                                 foreach (System.Xml.XmlNode CNode in node.ChildNodes)
                                 {
@@ -742,7 +742,7 @@ namespace Streams
                             {
                                 ObjListJournalEntry.IsAmountEnteredInHomeCurrency = node.InnerText;
                             }
-                            if (node.Name.Equals(BriveVel.QBJournalEntry.IsAmountEnteredInHomeCurrecny.ToString()))
+                            if (node.Name.Equals("CurrencyRef"))
                             {
                                 foreach (System.Xml.XmlNode CNode in node.ChildNodes)
                                 {
@@ -1028,7 +1028,7 @@ namespace Streams
                             {
                                 ObjListJournalEntry.IsAmountEnteredInHomeCurrency = node.InnerText;
                             }
-                            if (node.Name.Equals(BriveVel.QBJournalEntry.IsAmountEnteredInHomeCurrecny.ToString()))
+                            if (node.Name.Equals("CurrencyRef"))
                             {
                                 foreach (System.Xml.XmlNode CNode in node.ChildNodes)
                                 {
@@ -1311,7 +1311,7 @@ namespace Streams
                             {
                                 ObjListJournalEntry.IsAmountEnteredInHomeCurrency = node.InnerText;
                             }
-                            if (node.Name.Equals(BriveVel.QBJournalEntry.IsAmountEnteredInHomeCurrecny.ToString()))
+                            if (node.Name.Equals("CurrencyRef"))
                             {
                                 foreach (System.Xml.XmlNode CNode in node.ChildNodes)
                                 {
@@ -1590,7 +1590,7 @@ namespace Streams
                             {
                                 ObjListJournalEntry.IsAmountEnteredInHomeCurrency = node.InnerText;
                             }
-                            if (node.Name.Equals(BriveVel.QBJournalEntry.IsAmountEnteredInHomeCurrecny.ToString()))
+                            if (node.Name.Equals("CurrencyRef"))
                             {
                                 foreach (System.Xml.XmlNode CNode in node.ChildNodes)
                                 {
@@ -1867,7 +1867,7 @@ namespace Streams
                             {
                                 ObjListJournalEntry.IsAmountEnteredInHomeCurrency = node.InnerText;
                             }
-                            if (node.Name.Equals(BriveVel.QBJournalEntry.IsAmountEnteredInHomeCurrecny.ToString()))
+                            if (node.Name.Equals("CurrencyRef"))
                             {
                                 foreach (System.Xml.XmlNode CNode in node.ChildNodes)
                                 {
