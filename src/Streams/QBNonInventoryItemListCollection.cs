@@ -683,7 +683,8 @@ namespace Streams
                         }
                     }
                     // Record layout is
-                    // IT|U|FullName|SalesDesc|PurchaseDesc|SalesPrice|UnitOfMeasureSetRefFullName|DataExtValue.
+                    // IT|U|FullName|SalesDesc|PurchaseDesc|SalesPrice|UnitOfMeasureSetRefFullName|DataExtValue,
+                    // the custom field values in their slot order, without the unused slots after them.
                     // Fields are not escaped, so a | inside a value adds an extra field.
                     wr.WriteLine("IT" + "|"
                         + "U" + "|"
@@ -692,7 +693,7 @@ namespace Streams
                         + item.PurchaseDesc + "|"
                         + item.SalesPrice + "|"
                         + item.UnitOfMeasureSetRefFullName + "|"
-                        + item.DataExtValue);
+                        + string.Join("|", item.DataExtValue).TrimEnd('|'));
                 }
                 wr.Close();
                 return filename;
