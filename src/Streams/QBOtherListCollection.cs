@@ -42,8 +42,12 @@ namespace Streams
             List<string> lstOtherNames = new List<string>();
 
             XmlDocument outputXMLDoc = new XmlDocument();
-            // Unlike the Populate overloads, this path loads the response without first checking
-            // whether it is empty.
+            // As in the Populate overloads, an empty response is not loaded, and the list comes
+            // back empty.
+            if (toReturn == string.Empty)
+            {
+                return lstOtherNames;
+            }
             outputXMLDoc.LoadXml(toReturn);
 
             // Keeps the raw response for GetXmlFileData before any record is read, so it is kept
