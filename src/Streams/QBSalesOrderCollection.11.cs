@@ -691,7 +691,7 @@ namespace Streams
 
                                         if (GroupLineMain.Name.Equals(QBXmlSalesOrderList.UnitOfMeasure.ToString()))
                                         {
-                                            objSalesOrderList.GroupLineUOM[index] = GroupLineMain.InnerText;
+                                            objSalesOrderList.GroupLineUOM[indexGroup] = GroupLineMain.InnerText;
                                         }
                                         if (GroupLineMain.Name.Equals(QBXmlSalesOrderList.OverrideUOMSetRef.ToString()))
                                         {
@@ -699,7 +699,7 @@ namespace Streams
                                             {
                                                 if (OverrideUOMSetRef.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                                 {
-                                                    objSalesOrderList.GroupLineOverrideUOM[index] = OverrideUOMSetRef.InnerText;
+                                                    objSalesOrderList.GroupLineOverrideUOM[indexGroup] = OverrideUOMSetRef.InnerText;
                                                 }
                                             }
                                         }
