@@ -91,6 +91,7 @@ namespace Streams
                     {
                         // Quantity is indexed in step with ItemFullName, so it must be at least as
                         // long. Null entries in ItemFullName produce no OR2 line.
+                        HashSet<string> itemsWritten = new HashSet<string>();
                         for (int i = 0; i < so.ItemFullName.Length; i++)
                         {
                             // The writer is closed at the start of every iteration so the read
@@ -124,12 +125,10 @@ namespace Streams
                                     w.WriteLine(ordItemDet);
                                     w.Close();
 
-                                    // fileData was read before this order's OR2 line was appended,
-                                    // so the check only sees earlier content. It is a substring
-                                    // match, so an item name that already occurs anywhere in the
-                                    // file, even inside another name or field, skips the item
-                                    // lookup.
-                                    if (!fileData.Contains(so.ItemFullName[i].ToString()))
+                                    // The set holds each item already looked up for this file, so
+                                    // an item's record is fetched and written at most once per
+                                    // file.
+                                    if (itemsWritten.Add(so.ItemFullName[i].ToString()))
                                     {
                                         //Start Generating Item Data
                                         string itemXmlFileData = QBCommonUtilities.GetItemList(QBFileName, so.ItemFullName[i].ToString());
@@ -204,6 +203,7 @@ namespace Streams
                 //Initialize counter
                 int counterRC = 0;
                 int counterIT = 0;
+                HashSet<string> itemsWritten = new HashSet<string>();
                 // Each order produces, in this order: one OR1 record, one OR2 record per non-null
                 // item, and one OR4 record. Customer and item records go only to the RC and IT
                 // companion files.
@@ -313,9 +313,9 @@ namespace Streams
 
                                     sw.WriteLine(ordItemDet);
 
-                                    // fileDataIT is read once per item, so an item written for an
-                                    // earlier line of the same order is detected on the next pass.
-                                    if (!fileDataIT.Contains(alpDate.ItemFullName[i].ToString()))
+                                    // The set holds each item already written to the IT file, so
+                                    // an item repeated in this batch is fetched only once.
+                                    if (itemsWritten.Add(alpDate.ItemFullName[i].ToString()))
                                     {
 
                                         string itemXmlFileData = QBCommonUtilities.GetItemList(QBFileName, alpDate.ItemFullName[i].ToString());
@@ -387,6 +387,7 @@ namespace Streams
                 //Initialize counter
                 int counterRC = 0;
                 int counterIT = 0;
+                HashSet<string> itemsWritten = new HashSet<string>();
                 foreach (SalesOrderList alpDate in this)
                 {
 
@@ -487,7 +488,7 @@ namespace Streams
 
                                     sw.WriteLine(ordItemDet);
 
-                                    if (!fileDataIT.Contains(alpDate.ItemFullName[i].ToString()))
+                                    if (itemsWritten.Add(alpDate.ItemFullName[i].ToString()))
                                     {
 
                                         string itemXmlFileData = QBCommonUtilities.GetItemList(QBFileName, alpDate.ItemFullName[i].ToString());
