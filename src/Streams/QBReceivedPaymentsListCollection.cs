@@ -250,10 +250,11 @@ namespace Streams
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.Amount.ToString()))
                                         receivePaymentsListObj.ATRAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
 
-                                    // Only a FullName child of the DiscountAmount element is read,
-                                    // into ATRDiscountAmountName at slot i.
+                                    // The DiscountAmount value is read into ATRDiscountAmount at
+                                    // slot i, with the same parse as Amount.
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -469,6 +470,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -675,6 +677,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -874,6 +877,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -1072,6 +1076,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -1268,6 +1273,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -1462,6 +1468,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -1655,6 +1662,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -1847,6 +1855,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -2039,6 +2048,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -2231,6 +2241,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -2424,6 +2435,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -2617,6 +2629,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))
@@ -2810,6 +2823,7 @@ namespace Streams
 
                                     if (AppliedToTxnRetNode.Name.Equals(QBReceivePayments.DiscountAmount.ToString()))
                                     {
+                                        receivePaymentsListObj.ATRDiscountAmount[i] = Convert.ToDecimal(AppliedToTxnRetNode.InnerText, CultureInfo.InvariantCulture);
                                         foreach (XmlNode DiscountAmountNode in AppliedToTxnRetNode.ChildNodes)
                                         {
                                             if (DiscountAmountNode.Name.Equals(QBReceivePayments.FullName.ToString()))

@@ -205,6 +205,15 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void AReceivedPaymentKeepsTheDiscountOfItsAppliedTransaction()
+        {
+            QBReceivedPaymentsListCollection payments = new QBReceivedPaymentsListCollection();
+            payments.PopulateReceivedPaymentsList(m_File);
+            DataTable table = GenerateExportData.GetInstance().CreateReceivePaymentsDataTable(payments);
+            Assert.Equal(2.50m, Convert.ToDecimal(table.Rows.Cast<DataRow>().Single(row => Convert.ToString(row["RefNumber"]) == "4001")["AppliedToTxnDiscountAmount"], table.Locale));
+        }
+
+        [Fact]
         public void ABillsAndAChecksItemGroupsKeepEveryLineAndTheirDotAmountsUnderACommaCulture()
         {
             // A transaction with two item groups, each with its own item lines, in a copy of the company.
@@ -412,7 +421,7 @@ namespace TransactionImporter.Tests
                 Add("SalesReceipt", Ref("CustomerRef", "Bolt Ltd") + "<TxnDate>2024-03-08</TxnDate><RefNumber>7001</RefNumber>" + Line("SalesReceipt", "WIDGET", "2")),
                 Add("PurchaseOrder", Ref("VendorRef", "Supply Co") + "<RefNumber>9001</RefNumber>" + Line("PurchaseOrder", "WIDGET", "10")),
                 Add("CreditMemo", Ref("CustomerRef", "Acme Corp") + "<RefNumber>3001</RefNumber>" + Line("CreditMemo", "WIDGET", "1")),
-                Add("ReceivePayment", Ref("CustomerRef", "Acme Corp") + "<RefNumber>4001</RefNumber><TotalAmount>30.00</TotalAmount><AppliedToTxnAdd><TxnID>D-1</TxnID><PaymentAmount>30.00</PaymentAmount></AppliedToTxnAdd>"),
+                Add("ReceivePayment", Ref("CustomerRef", "Acme Corp") + "<RefNumber>4001</RefNumber><TotalAmount>30.00</TotalAmount><AppliedToTxnAdd><TxnID>D-1</TxnID><PaymentAmount>30.00</PaymentAmount><DiscountAmount>2.50</DiscountAmount></AppliedToTxnAdd>"),
                 Add("Bill", Ref("VendorRef", "Supply Co") + "<RefNumber>B-1</RefNumber>" + Expense("Sales", "40.00")),
                 Add("BillPaymentCheck", Ref("PayeeEntityRef", "Supply Co") + Ref("BankAccountRef", "Checking") + "<RefNumber>602</RefNumber><AppliedToTxnAdd><TxnID>B-1</TxnID><PaymentAmount>20.00</PaymentAmount></AppliedToTxnAdd>"),
                 Add("BillPaymentCreditCard", Ref("PayeeEntityRef", "Supply Co") + Ref("CreditCardAccountRef", "Visa") + "<RefNumber>802</RefNumber><AppliedToTxnAdd><TxnID>B-1</TxnID><PaymentAmount>20.00</PaymentAmount></AppliedToTxnAdd>"),
