@@ -59,9 +59,10 @@ namespace Streams
                         // A new record is made for each order, so header values never carry over
                         // from the previous order.
                         QBSalesOrderDetails = new SalesOrderList();
-                        // The line index starts again for each order, so the first line of every
-                        // order goes into slot 0.
+                        // The line and group indexes start again for each order, so the first line
+                        // and the first group of every order go into slot 0.
                         i = 0;
+                        j = 0;
                         k = 0;
                         // Lines nested in groups can outnumber the order's children, so the group,
                         // GroupLine, Other1 and Other2 arrays, which are indexed by nested line

@@ -54,9 +54,11 @@ namespace Streams
                    if (!bgWorker.CancellationPending)
                    {
                        SalesOrderList = new SalesOrderList();
-                       // The line index restarts at zero for each order, so index i of every line
-                       // array refers to the same line within this order.
+                       // The line and group indexes restart at zero for each order, so index i of
+                       // every line array refers to the same line within this order, and j of every
+                       // group array to the same group.
                        i = 0;
+                       j = 0;
                        int irefNumberSubGroup = 0;
                        // Lines nested in groups can outnumber the order's children, so the group,
                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line here

@@ -70,9 +70,10 @@ namespace Streams
                         objSalesOrder = new SalesOrderList();
                         #region Defaults
 
-                        // The line index restarts at zero for every order, so line n of this order
-                        // is written to slot n of each per-line array.
+                        // The line and group indexes restart at zero for every order, so line n of
+                        // this order is written to slot n of each per-line array.
                         headerCountSalesOrder = 0;
+                        lineGroupCountSalesOrder = 0;
                         int recordCountLine = 0;
                         // Lines nested in groups can outnumber the order's children, so the group,
                         // GroupLine, Other1 and Other2 arrays, which are indexed by nested line

@@ -23,7 +23,7 @@ namespace Streams
             XMLFILE = QBCommonUtilities.ModifiedGetListFromQuickBook("SalesOrderQueryRq", QBFileName, FromDate, ToDate);
             SalesOrderList Item;
             // j indexes the group arrays and advances once per SalesOrderLineGroupRet. It is
-            // declared outside the order loop, so it is not reset by the per-order reset of i.
+            // reset for each order along with i.
             int j = 0;
 
             // The worker is found through the open main form. This method therefore expects a form
@@ -62,6 +62,7 @@ namespace Streams
                         // each order's first SalesOrderLineRet lands in slot 0 and the slots line
                         // up across TxnLineID, ItemFullName, Quantity and the rest.
                         i = 0;
+                        j = 0;
                         int k = 0;
                         // Lines nested in groups can outnumber the order's children, so the group,
                         // GroupLine, Other1 and Other2 arrays, which are indexed by nested line

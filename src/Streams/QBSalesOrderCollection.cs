@@ -25,8 +25,8 @@ namespace Streams
             // Index of the next plain item line within the current order. It is set back to zero
             // for each order, so line arrays always start at slot zero.
             int count = 0;
-            // Index of the next item group within the result. It is declared once for the whole
-            // call and not inside the order loop.
+            // Index of the next item group within the current order. It is set back to zero for
+            // each order, as the group arrays are made anew for each order.
             int groupcount = 0;
             string XMLInputStringEntity = string.Empty;
             // Chooses the service date format further down. Only the exact text "United States"
@@ -68,8 +68,10 @@ namespace Streams
                     if (!_backgroundWorker.CancellationPending)
                     {
                         c = new SalesOrderList();
-                        // Resets the line index so this order's lines start at slot zero.
+                        // Resets the line and group indexes so this order's lines and groups start at
+                        // slot zero.
                         count = 0;
+                        groupcount = 0;
                         int linecount = 0;
                         // Lines nested in groups can outnumber the order's children, so the group,
                         // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
