@@ -55,9 +55,11 @@ namespace Streams
                     {
                         aSalesOrderList = new SalesOrderList();
                         #region SalesOrder Level 1 Variable Retrieval
-                        // count indexes this order's plain lines and must restart at 0 for every
-                        // order, so each order's first line lands in slot 0.
+                        // count indexes this order's plain lines and groupCount its groups. Both
+                        // must restart at 0 for every order, so each order's first line and first
+                        // group land in slot 0.
                         count = 0;
+                        groupCount = 0;
                         int groupCount1 = 0;
                         // Lines nested in groups can outnumber the order's children, so the group,
                         // GroupLine, Other1 and Other2 arrays, which are indexed by nested line

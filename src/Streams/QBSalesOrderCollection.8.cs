@@ -66,9 +66,10 @@ namespace Streams
                         // A fresh record is created per order so fields from one order never carry
                         // over into the next.
                         mSalesOrderList = new SalesOrderList();
-                        // The line index restarts for every order, so each record's line arrays
-                        // start at slot zero.
+                        // The line and group indexes restart for every order, so each record's
+                        // line and group arrays start at slot zero.
                         Line = 0;
+                        Group = 0;
                         int GL = 0;
                         // Lines nested in groups can outnumber the order's children, so the group,
                         // GroupLine, Other1 and Other2 arrays, which are indexed by nested line

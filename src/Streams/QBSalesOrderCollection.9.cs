@@ -58,10 +58,11 @@ namespace Streams
                     // order already being parsed is always finished and added.
                     if (!bgWorker.CancellationPending)
                     {
-                        // LineIndex restarts at zero, so every order's lines fill its arrays from
-                        // slot 0.
+                        // LineIndex and LineGroupIndex restart at zero, so every order's lines and
+                        // groups fill its arrays from slot 0.
                         iIF = new SalesOrderList();
                         LineIndex = 0;
+                        LineGroupIndex = 0;
                         int LineGroupLineIndex = 0;
                         // Lines nested in groups can outnumber the order's children, so the group,
                         // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
