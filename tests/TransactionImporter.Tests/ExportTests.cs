@@ -247,6 +247,25 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void EachOfSeveralSalesOrdersKeepsItsOwnItemGroup()
+        {
+            // Two sales orders, each with one item group of one line, in a copy of the company.
+            string file = Path.Combine(m_Folder, "ordergroups.qbw");
+            File.Copy(m_File, file);
+            Func<string, string, string> order = (number, kit) => "<SalesOrderAddRq><SalesOrderAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>" + number + "</RefNumber>"
+                + "<SalesOrderLineGroupAdd><ItemGroupRef><FullName>" + kit + "</FullName></ItemGroupRef><SalesOrderLineAdd><ItemRef><FullName>WIDGET</FullName></ItemRef><Quantity>1</Quantity></SalesOrderLineAdd></SalesOrderLineGroupAdd></SalesOrderAdd></SalesOrderAddRq>";
+            ExportCompany.Send(file, order("5101", "Kit A") + order("5102", "Kit B"));
+
+            foreach (Action<QBSalesOrderCollection> load in new Action<QBSalesOrderCollection>[] { orders => orders.PopulateSalesOrderListEntityFilter(file, "Bolt Ltd"), orders => orders.PopulateSalesOrderList(file, "5101", "5102") })
+            {
+                QBSalesOrderCollection orders = new QBSalesOrderCollection();
+                load(orders);
+                DataTable table = GenerateExportData.GetInstance().CreateSalesOrderDataTable(orders);
+                Assert.Equal(new[] { "Kit A", "Kit B" }, table.Rows.Cast<DataRow>().Where(row => Convert.ToString(row["GroupLineItemFullName"]) == "WIDGET").Select(row => Convert.ToString(row["GroupItemFullName"])));
+            }
+        }
+
+        [Fact]
         public void RefNumberRangeNameAndPaidStatusChooseTheInvoices()
         {
             QBInvoicesListCollection range = new QBInvoicesListCollection();
