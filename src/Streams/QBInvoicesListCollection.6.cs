@@ -669,7 +669,7 @@ namespace Streams
 												}
 												if (GroupInvoiceLineRetNode.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
 												{
-													InvoicesListObj.GroupLineUOM[Count] = GroupInvoiceLineRetNode.InnerText;
+													InvoicesListObj.GroupLineUOM[j] = GroupInvoiceLineRetNode.InnerText;
 												}
 												if (GroupInvoiceLineRetNode.Name.Equals(BriveVel.QBInvoicesList.OverrideUOMSetRef.ToString()))
 												{
@@ -677,7 +677,7 @@ namespace Streams
 													{
 														if (FullName.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
 														{
-															InvoicesListObj.GroupLineOverrideUOM[Count] = FullName.InnerText;
+															InvoicesListObj.GroupLineOverrideUOM[j] = FullName.InnerText;
 														}
 													}
 												}
