@@ -83,7 +83,7 @@ namespace Streams
                     System.IO.StreamWriter sw;
                     {
                         sw = new System.IO.StreamWriter(ISMPath, true);
-                        sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + itemList.DataExtValue);
+                        sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + string.Join("|", itemList.DataExtValue).TrimEnd('|'));
                         sw.Close();
                     }
                 }
@@ -159,7 +159,7 @@ namespace Streams
                         System.IO.StreamWriter sw;
                         {
                             sw = new System.IO.StreamWriter(ISMPath, true);
-                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + itemList.DataExtValue);
+                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + string.Join("|", itemList.DataExtValue).TrimEnd('|'));
                             sw.Close();
                         }
                     }
@@ -237,7 +237,7 @@ namespace Streams
                         System.IO.StreamWriter sw;
                         {
                             sw = new System.IO.StreamWriter(ISMPath, true);
-                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + itemList.DataExtValue);
+                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + string.Join("|", itemList.DataExtValue).TrimEnd('|'));
                             sw.Close();
                         }
                     }
@@ -310,7 +310,7 @@ namespace Streams
                         System.IO.StreamWriter sw;
                         {
                             sw = new System.IO.StreamWriter(ISMPath, true);
-                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + itemList.DataExtValue);
+                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + string.Join("|", itemList.DataExtValue).TrimEnd('|'));
                             sw.Close();
                         }
                     }
@@ -383,7 +383,7 @@ namespace Streams
                         System.IO.StreamWriter sw;
                         {
                             sw = new System.IO.StreamWriter(ISMPath, true);
-                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + itemList.DataExtValue);
+                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + string.Join("|", itemList.DataExtValue).TrimEnd('|'));
                             sw.Close();
                         }
                     }
@@ -461,7 +461,7 @@ namespace Streams
                         System.IO.StreamWriter sw;
                         {
                             sw = new System.IO.StreamWriter(ISMPath, true);
-                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + itemList.DataExtValue);
+                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + string.Join("|", itemList.DataExtValue).TrimEnd('|'));
                             sw.Close();
                         }
                     }
@@ -518,7 +518,7 @@ namespace Streams
                         System.IO.StreamWriter sw;
                         {
                             sw = new System.IO.StreamWriter(ISMPath, true);
-                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + itemList.DataExtValue);
+                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + string.Join("|", itemList.DataExtValue).TrimEnd('|'));
                             sw.Close();
                         }
                     }
@@ -565,7 +565,7 @@ namespace Streams
                         System.IO.StreamWriter sw;
                         {
                             sw = new System.IO.StreamWriter(ISMPath, true);
-                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + itemList.DataExtValue);
+                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + string.Join("|", itemList.DataExtValue).TrimEnd('|'));
                             sw.Close();
                         }
                     }
@@ -612,7 +612,7 @@ namespace Streams
                         System.IO.StreamWriter sw;
                         {
                             sw = new System.IO.StreamWriter(ISMPath, true);
-                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + itemList.DataExtValue);
+                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + string.Join("|", itemList.DataExtValue).TrimEnd('|'));
                             sw.Close();
                         }
                     }
@@ -659,7 +659,7 @@ namespace Streams
                         System.IO.StreamWriter sw;
                         {
                             sw = new System.IO.StreamWriter(ISMPath, true);
-                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + itemList.DataExtValue);
+                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + string.Join("|", itemList.DataExtValue).TrimEnd('|'));
                             sw.Close();
                         }
                     }
@@ -705,7 +705,7 @@ namespace Streams
                         System.IO.StreamWriter sw;
                         {
                             sw = new System.IO.StreamWriter(ISMPath, true);
-                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + itemList.DataExtValue);
+                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + string.Join("|", itemList.DataExtValue).TrimEnd('|'));
                             sw.Close();
                         }
                     }
@@ -761,7 +761,7 @@ namespace Streams
                         System.IO.StreamWriter sw;
                         {
                             sw = new System.IO.StreamWriter(ISMPath, true);
-                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + itemList.DataExtValue);
+                            sw.WriteLine("IT" + "|" + "U" + "|" + itemList.FullName + "|" + itemList.SalesDesc + "|" + itemList.PurchaseDesc + "|" + itemList.SalesPrice + "|" + itemList.UnitOfMeasureSetRefFullName + "|" + string.Join("|", itemList.DataExtValue).TrimEnd('|'));
                             sw.Close();
                         }
                     }

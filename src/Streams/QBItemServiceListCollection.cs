@@ -712,10 +712,10 @@ namespace Streams
                     }
                     // Each item becomes one pipe-separated line in a fixed field order: record
                     // marker, U, full name, sales description, purchase description, sales price,
-                    // unit of measure set name and the extension value field. Fields are written
-                    // as they are, so a pipe inside any value adds a field to that line.
+                    // unit of measure set name and the custom field values up to the last filled one.
+                    // Fields are written as they are, so a pipe inside any value adds a field to that line.
                     objEvent.WriteLine("IT" + "|" + "U" + "|" + data.FullName + "|" + data.SalesDesc + "|"
-                        + data.PurchaseDesc + "|" + data.SalesPrice + "|" + data.UnitOfMeasureSetRefFullName + "|" + data.DataExtValue);
+                        + data.PurchaseDesc + "|" + data.SalesPrice + "|" + data.UnitOfMeasureSetRefFullName + "|" + string.Join("|", data.DataExtValue).TrimEnd('|'));
                 }
                 objEvent.Close();
                 // The returned path points to the finished file, since the writer is closed before
