@@ -66,11 +66,10 @@ using Outlook = Microsoft.Office.Interop.Outlook; namespace Streams
                 }
                 System.IO.StreamWriter sw = new System.IO.StreamWriter(strOrderListPath, true);
                 sw.WriteLine("HD" + '|'.ToString() + clientID + '|'.ToString() + "OR");
-                // The customer and item file paths come from replacing every "OR" in the order
-                // path, so an "OR" anywhere in filePath (including the directory part) is also
-                // rewritten.
-                String strCustListPath = strOrderListPath.Replace("OR", "RC");
-                String strItemListPath = strOrderListPath.Replace("OR", "IT");
+                // The customer and item file paths come from replacing the "OR" of the order
+                // file name; the directory part is kept as given.
+                String strCustListPath = Path.Combine(Path.GetDirectoryName(strOrderListPath), Path.GetFileName(strOrderListPath).Replace("OR", "RC"));
+                String strItemListPath = Path.Combine(Path.GetDirectoryName(strOrderListPath), Path.GetFileName(strOrderListPath).Replace("OR", "IT"));
                 int custallow = 0;
                 int itemallow = 0;
                 foreach (SalesReceiptList list in this)

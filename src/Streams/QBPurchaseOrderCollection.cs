@@ -855,9 +855,9 @@ namespace Streams
 
                 // The RC and IT file names come from the PT name by swapping the marker. A name
                 // like PT<timestamp>.ism becomes RC<timestamp>.ism and IT<timestamp>.ism, so all
-                // three files share one timestamp.
-                string rcFilePath = poFilePath.Replace("PT", "RC");
-                string itFilePath = poFilePath.Replace("PT", "IT");
+                // three files share one timestamp; the folder part is kept as given.
+                string rcFilePath = Path.Combine(Path.GetDirectoryName(poFilePath), Path.GetFileName(poFilePath).Replace("PT", "RC"));
+                string itFilePath = Path.Combine(Path.GetDirectoryName(poFilePath), Path.GetFileName(poFilePath).Replace("PT", "IT"));
 
                 // These flags make sure each companion file gets its HD header line exactly once
                 // per export. The header is written only when the first vendor or item needs that
@@ -997,8 +997,8 @@ namespace Streams
                 StreamWriter poISISStreamWriter = new StreamWriter(poFilePath, true);
                 poISISStreamWriter.WriteLine("HD" + "|".ToString() + clientID + "|".ToString() + "PT");
 
-                string rcFilePath = poFilePath.Replace("PT", "RC");
-                string itFilePath = poFilePath.Replace("PT", "IT");
+                string rcFilePath = Path.Combine(Path.GetDirectoryName(poFilePath), Path.GetFileName(poFilePath).Replace("PT", "RC"));
+                string itFilePath = Path.Combine(Path.GetDirectoryName(poFilePath), Path.GetFileName(poFilePath).Replace("PT", "IT"));
 
                 bool vendorTrigg = true;
                 bool itemTrigg = true;

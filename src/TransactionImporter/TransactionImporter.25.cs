@@ -565,18 +565,16 @@ namespace TransactionImporter
                             bool blnExportEDIStatus = EDI.Exports.Exports.ExportISMtoOutBox(filePath, dateTimeStamp, strMessageSubject);
                             if (blnExportEDIStatus)
                             {
-                                // Replace changes every "OR" in the full path, including any in
-                                // folder names. An "OR" in the folder name would therefore produce
-                                // a path that does not exist, and that attachment would be
-                                // skipped.
-                                string receivedFilePath = filePath.Replace("OR", "RC");
+                                // Only the file name's "OR" is replaced; the folder part is kept
+                                // as given, as the generator names the files.
+                                string receivedFilePath = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).Replace("OR", "RC"));
 
                                 if (File.Exists(receivedFilePath))
                                 {
                                     MYOBEntities.MYOBConnection.GetInstance().ExportAttachmentISMtoOutBox(receivedFilePath, dateTimeStamp);
                                 }
 
-                                string invoiceFilePath = filePath.Replace("OR", "IT");
+                                string invoiceFilePath = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).Replace("OR", "IT"));
 
                                 if (File.Exists(invoiceFilePath))
                                 {
@@ -615,16 +613,16 @@ namespace TransactionImporter
                             bool blnExportEDIStatus = EDI.Exports.Exports.ExportISMtoOutBox(filePath, dateTimeStamp, strMessageSubject);
                             if (blnExportEDIStatus)
                             {
-                                // Every "PT" in the full path is replaced, in the same way as "OR"
+                                // Only the file name's "PT" is replaced, in the same way as "OR"
                                 // is replaced for sales orders.
-                                string receivedFilePath = filePath.Replace("PT", "RC");
+                                string receivedFilePath = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).Replace("PT", "RC"));
 
                                 if (File.Exists(receivedFilePath))
                                 {
                                     MYOBEntities.MYOBConnection.GetInstance().ExportAttachmentISMtoOutBox(receivedFilePath, dateTimeStamp);
                                 }
 
-                                string invoiceFilePath = filePath.Replace("PT", "IT");
+                                string invoiceFilePath = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).Replace("PT", "IT"));
 
                                 if (File.Exists(invoiceFilePath))
                                 {
