@@ -72,6 +72,8 @@ using Outlook = Microsoft.Office.Interop.Outlook; namespace Streams
                 String strItemListPath = Path.Combine(Path.GetDirectoryName(strOrderListPath), Path.GetFileName(strOrderListPath).Replace("OR", "IT"));
                 int custallow = 0;
                 int itemallow = 0;
+                HashSet<string> customersWritten = new HashSet<string>();
+                HashSet<string> itemsWritten = new HashSet<string>();
                 foreach (SalesReceiptList list in this)
                 {
                     //Writing order in order file.
@@ -91,15 +93,15 @@ using Outlook = Microsoft.Office.Interop.Outlook; namespace Streams
                             qw.WriteLine("HD|" + clientID + "|RC");
                             qw.Close();
                         }
-                        // The customer file is re-read in full for each receipt so that a customer
-                        // already written is not looked up and appended a second time; the check
-                        // is a plain substring match on the full name.
+                        // The customer file is re-read in full for each receipt; a customer already
+                        // written in this batch, by exact full name, is not looked up and appended
+                        // a second time.
                         StreamReader qSr = new StreamReader(strCustListPath, true);
                         string qData = qSr.ReadToEnd();
                         qSr.Close();
                         if (qData != string.Empty)
                         {
-                            if (!qData.Contains(list.CustomerRefFullName.ToString()))
+                            if (customersWritten.Add(list.CustomerRefFullName.ToString()))
                             {
                                 string strCustLbyName=QBCommonUtilities.GetCustomerListByName(QBFileName, list.CustomerRefFullName);
                                 QBCommonUtilities.GenerateISISCustomerFormat(strCustLbyName, strCustListPath, clientID);
@@ -135,10 +137,10 @@ using Outlook = Microsoft.Office.Interop.Outlook; namespace Streams
                                         +string.Empty+'|'.ToString() +
                                     (list.ItemFullName[index].ToString() != null ? list.ItemFullName[index].ToString() : string.Empty) + '|'.ToString() + (list.Quantity[index].HasValue ? list.Quantity[index].ToString() : string.Empty);
                                     sw.WriteLine(strorder2);
-                                    // Item records are looked up only when the item name is not
-                                    // yet a substring of the item file, so each distinct item is
-                                    // appended at most once per batch.
-                                    if (!reader1.Contains(list.ItemFullName[index].ToString()))
+                                    // Item records are looked up only for an item not yet
+                                    // written in this batch, by exact name, so each distinct item
+                                    // is appended at most once per batch.
+                                    if (itemsWritten.Add(list.ItemFullName[index].ToString()))
                                     {
                                         string strItemLinePath=QBCommonUtilities.GetItemList(QBFileName, list.ItemFullName[index].ToString());
                                         QBCommonUtilities.GenerateISISItemFormat(strItemLinePath, strItemListPath, clientID);
@@ -223,6 +225,7 @@ using Outlook = Microsoft.Office.Interop.Outlook; namespace Streams
 
                     if (list.ItemFullName != null)
                     {
+                        HashSet<string> itemsWritten = new HashSet<string>();
                         for (int index = 0; index < list.ItemFullName.Length; index++)
                         {
                             // Closing again on each pass is harmless; the writer is reopened in
@@ -242,10 +245,10 @@ using Outlook = Microsoft.Office.Interop.Outlook; namespace Streams
                                     sinshipWriter = new StreamWriter(filepath, true);
                                     sinshipWriter.WriteLine(strorder2);
                                     sinshipWriter.Close();
-                                    // The substring check runs against this receipt's own file
-                                    // only, so an item is looked up once per file, not once per
+                                    // The set holds the items of this receipt's own file only,
+                                    // so an item is looked up once per file, not once per
                                     // batch.
-                                    if (!reader1.Contains(list.ItemFullName[index].ToString()))
+                                    if (itemsWritten.Add(list.ItemFullName[index].ToString()))
                                     {
                                         string strItemLinePath = QBCommonUtilities.GetItemList(QBFileName, list.ItemFullName[index].ToString());
                                         QBCommonUtilities.GenerateISISItemFormat(strItemLinePath,  filepath, clientID);

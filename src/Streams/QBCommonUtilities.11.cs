@@ -78,7 +78,7 @@ namespace Streams
                 System.IO.StreamReader st = new System.IO.StreamReader(ISMPath);
                 string str = st.ReadToEnd();
                 st.Close();
-                if (!str.Contains(itemList.FullName))
+                if (!str.Contains("IT|U|" + itemList.FullName + "|"))
                 {
                     System.IO.StreamWriter sw;
                     {
@@ -154,7 +154,7 @@ namespace Streams
                     System.IO.StreamReader st = new System.IO.StreamReader(ISMPath);
                     string str = st.ReadToEnd();
                     st.Close();
-                    if (!str.Contains(itemList.FullName))
+                    if (!str.Contains("IT|U|" + itemList.FullName + "|"))
                     {
                         System.IO.StreamWriter sw;
                         {
@@ -232,7 +232,7 @@ namespace Streams
                     System.IO.StreamReader st = new System.IO.StreamReader(ISMPath);
                     string str = st.ReadToEnd();
                     st.Close();
-                    if (!str.Contains(itemList.FullName))
+                    if (!str.Contains("IT|U|" + itemList.FullName + "|"))
                     {
                         System.IO.StreamWriter sw;
                         {
@@ -305,7 +305,7 @@ namespace Streams
                     System.IO.StreamReader st = new System.IO.StreamReader(ISMPath);
                     string str = st.ReadToEnd();
                     st.Close();
-                    if (!str.Contains(itemList.FullName))
+                    if (!str.Contains("IT|U|" + itemList.FullName + "|"))
                     {
                         System.IO.StreamWriter sw;
                         {
@@ -378,7 +378,7 @@ namespace Streams
                     System.IO.StreamReader st = new System.IO.StreamReader(ISMPath);
                     string str = st.ReadToEnd();
                     st.Close();
-                    if (!str.Contains(itemList.FullName))
+                    if (!str.Contains("IT|U|" + itemList.FullName + "|"))
                     {
                         System.IO.StreamWriter sw;
                         {
@@ -456,7 +456,7 @@ namespace Streams
                     System.IO.StreamReader st = new System.IO.StreamReader(ISMPath);
                     string str = st.ReadToEnd();
                     st.Close();
-                    if (!str.Contains(itemList.FullName))
+                    if (!str.Contains("IT|U|" + itemList.FullName + "|"))
                     {
                         System.IO.StreamWriter sw;
                         {
@@ -513,7 +513,7 @@ namespace Streams
                     System.IO.StreamReader st = new System.IO.StreamReader(ISMPath);
                     string str = st.ReadToEnd();
                     st.Close();
-                    if (!str.Contains(itemList.FullName))
+                    if (!str.Contains("IT|U|" + itemList.FullName + "|"))
                     {
                         System.IO.StreamWriter sw;
                         {
@@ -560,7 +560,7 @@ namespace Streams
                     System.IO.StreamReader st = new System.IO.StreamReader(ISMPath);
                     string str = st.ReadToEnd();
                     st.Close();
-                    if (!str.Contains(itemList.FullName))
+                    if (!str.Contains("IT|U|" + itemList.FullName + "|"))
                     {
                         System.IO.StreamWriter sw;
                         {
@@ -607,7 +607,7 @@ namespace Streams
                     System.IO.StreamReader st = new System.IO.StreamReader(ISMPath);
                     string str = st.ReadToEnd();
                     st.Close();
-                    if (!str.Contains(itemList.FullName))
+                    if (!str.Contains("IT|U|" + itemList.FullName + "|"))
                     {
                         System.IO.StreamWriter sw;
                         {
@@ -654,7 +654,7 @@ namespace Streams
                     System.IO.StreamReader st = new System.IO.StreamReader(ISMPath);
                     string str = st.ReadToEnd();
                     st.Close();
-                    if (!str.Contains(itemList.FullName))
+                    if (!str.Contains("IT|U|" + itemList.FullName + "|"))
                     {
                         System.IO.StreamWriter sw;
                         {
@@ -700,7 +700,7 @@ namespace Streams
                     System.IO.StreamReader st = new System.IO.StreamReader(ISMPath);
                     string str = st.ReadToEnd();
                     st.Close();
-                    if (!str.Contains(itemList.FullName))
+                    if (!str.Contains("IT|U|" + itemList.FullName + "|"))
                     {
                         System.IO.StreamWriter sw;
                         {
@@ -756,7 +756,7 @@ namespace Streams
                     System.IO.StreamReader st = new System.IO.StreamReader(ISMPath);
                     string str = st.ReadToEnd();
                     st.Close();
-                    if (!str.Contains(itemList.FullName))
+                    if (!str.Contains("IT|U|" + itemList.FullName + "|"))
                     {
                         System.IO.StreamWriter sw;
                         {

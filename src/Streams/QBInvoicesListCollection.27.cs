@@ -228,6 +228,7 @@ namespace Streams
 
                     if (invoiceInfo.ItemFullName != null)
                     {
+                        HashSet<string> itemsWritten = new HashSet<string>();
                         for (int j = 0; j < invoiceInfo.ItemFullName.Length; j++)
                         {
                             // Closing an already closed writer has no effect, so this runs safely
@@ -250,7 +251,7 @@ namespace Streams
                                     sw = new StreamWriter(strisisFilePath, true);
                                     sw.WriteLine(data);
                                     sw.Close();
-                                    if (!CheckItem.Contains(invoiceInfo.ItemFullName[j].ToString()))
+                                    if (itemsWritten.Add(invoiceInfo.ItemFullName[j].ToString()))
                                     {
                                         string itemInfo = QBCommonUtilities.GetItemList(QBFileName, invoiceInfo.ItemFullName[j].ToString());
                                         QBCommonUtilities.GenerateISISItemFormat(itemInfo, strisisFilePath, clientID);

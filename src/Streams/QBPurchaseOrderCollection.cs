@@ -864,6 +864,7 @@ namespace Streams
                 // file.
                 bool vendorTrigg = true;
                 bool itemTrigg = true;
+                HashSet<string> itemsWritten = new HashSet<string>();
 
                 foreach (QBPurchaseOrderList poOrder in this)
                 {
@@ -916,8 +917,8 @@ namespace Streams
                         // a PT2 line or an item lookup.
                         if (itemDetails.ItemFullName[l] != null && itemDetails.ItemFullName[l] != "NCG" && itemDetails.ItemFullName[l] != "NCF")
                         {
-                            // The IT file is read back for each line, so items added by earlier
-                            // lines in this export count as already written.
+                            // The IT file is read back for each line; a PT2 line is written once
+                            // it holds at least its header.
                             StreamReader itISISStreamReader = new StreamReader(itFilePath, true);
                             string tempRead = itISISStreamReader.ReadToEnd();
                             itISISStreamReader.Close();
@@ -941,10 +942,9 @@ namespace Streams
                                                        : itemDetails.Quantity[l].ToString()) ;
                                 poISISStreamWriter.WriteLine(poProdLine);
 
-                                // An item is fetched and added to the IT file only when its name
-                                // is not already in it. The match is a substring match, like the
-                                // vendor check.
-                                if (!tempRead.Contains(itemDetails.ItemFullName[l]))
+                                // An item is fetched and added to the IT file only when it was
+                                // not already written in this export, by exact name.
+                                if (itemsWritten.Add(itemDetails.ItemFullName[l]))
                                 {
                                     string GetItemListRes = QBCommonUtilities.GetItemList(QBFileName, itemDetails.ItemFullName[l]);
                                     QBCommonUtilities.GenerateISISItemFormat(GetItemListRes, itFilePath, clientID);
@@ -1002,6 +1002,7 @@ namespace Streams
 
                 bool vendorTrigg = true;
                 bool itemTrigg = true;
+                HashSet<string> itemsWritten = new HashSet<string>();
 
                 foreach (QBPurchaseOrderList poOrder in this)
                 {
@@ -1047,8 +1048,8 @@ namespace Streams
 
                         if (itemDetails.ItemFullName[l] != null && itemDetails.ItemFullName[l] != "NCG" && itemDetails.ItemFullName[l] != "NCF")
                         {
-                            // The IT file is read back to find items already written, so each item
-                            // is looked up only once per export.
+                            // The IT file is read back for each line; each item is looked up only
+                            // once per export, through the set of items already written.
                             StreamReader itISISStreamReader = new StreamReader(itFilePath, true);
                             string tempRead = itISISStreamReader.ReadToEnd();
                             itISISStreamReader.Close();
@@ -1063,7 +1064,7 @@ namespace Streams
                                                       + "|".ToString() + (string.IsNullOrEmpty(itemDetails.Quantity[l].ToString())? string.Empty : itemDetails.Quantity[l].ToString());
                                     poISISStreamWriter.WriteLine(poProdLine);
 
-                                    if (!tempRead.Contains(itemDetails.ItemFullName[l]))
+                                    if (itemsWritten.Add(itemDetails.ItemFullName[l]))
                                     {
                                         string GetItemListRes = QBCommonUtilities.GetItemList(QBFileName, itemDetails.ItemFullName[l]);
                                         QBCommonUtilities.GenerateISISItemFormat(GetItemListRes, itFilePath, clientID);
