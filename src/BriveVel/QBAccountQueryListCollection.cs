@@ -301,9 +301,11 @@ namespace BriveVel
         public List<string> GetAllAccountList(string QBFileName)
         {
             // Gets the unfiltered account list through the shared helper, not a locally built
-            // request. LoadXml below throws if the result is empty or not XML.
+            // request. An empty result gives an empty list; LoadXml below throws if it is not XML.
             var xmlRespone=QBCommonUtilities.GetListFromQuickBook("AccountQueryRq",QBFileName);
             List<string> accountList=new List<string>();
+            if (xmlRespone == string.Empty)
+                return accountList;
             XmlDocument xl = new XmlDocument();
             xl.LoadXml(xmlRespone);
             this.XmlFileData = xmlRespone;

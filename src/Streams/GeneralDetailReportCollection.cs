@@ -353,13 +353,15 @@ namespace Streams
             return XmlFileData;
         }
         /// <summary>
-        /// Returns distinct account full names in the order first seen. Unlike the report readers,
-        /// this does not check for an empty response, so LoadXml throws on one.
+        /// Returns distinct account full names in the order first seen. As in the report readers,
+        /// an empty response gives an empty list.
         /// </summary>
         public List<string> GetAllAccountList(string QBFileName)
         {
             string outputXMLResponse = QBCommonUtilities.GetListFromQuickBook("AccountQueryRq", QBFileName);
             List<string> accountList = new List<string>();
+            if (outputXMLResponse == string.Empty)
+                return accountList;
             XmlDocument outputXMLDoc = new XmlDocument();
             outputXMLDoc.LoadXml(outputXMLResponse);
             XmlFileData = outputXMLResponse;

@@ -38,6 +38,8 @@ namespace Streams
             List<string> objListImportedCustomers = new List<string>();
 
             so = QBCommonUtilities.GetListFromQuickBook("CustomerQueryRq", QBFileName);
+            if (so == string.Empty)
+                return objListImportedCustomers;
             XmlDocument outputXMLDoc = new XmlDocument();
             // LoadXml throws XmlException if the response is not well-formed XML. Nothing here
             // catches it, so it reaches the caller.

@@ -27,10 +27,11 @@ namespace Streams
         /// <returns>List of VendorNames</returns>
         public List<string> GetAllVendorList(string QBFileName)
         {
-            // The response must be non-empty, well-formed XML. This method has no empty-string
-            // check, so LoadXml throws an XmlException on an empty response.
+            // An empty response gives an empty list; otherwise it must be well-formed XML.
             string resFromQuickBook = QBCommonUtilities.GetListFromQuickBook("VendorQueryRq", QBFileName);
             List<string> vendorLst = new List<string>();
+            if (resFromQuickBook == string.Empty)
+                return vendorLst;
             XmlDocument inputXmlDoc = new XmlDocument();
             inputXmlDoc.LoadXml(resFromQuickBook);
 
