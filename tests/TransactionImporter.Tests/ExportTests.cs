@@ -153,6 +153,20 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void InvoicesWrittenAsIsmOrdersIntoAnOrdersFolderKeepTheItemRecordOfANameInsideAnother()
+        {
+            string file = Path.Combine(m_Folder, "invoices.qbw"), folder = Path.Combine(m_Folder, "ORDERS");
+            File.Copy(m_File, file);
+            Directory.CreateDirectory(folder);
+            ExportCompany.Send(file, "<ItemServiceAddRq><ItemServiceAdd><Name>WID</Name></ItemServiceAdd></ItemServiceAddRq><InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><TxnDate>2024-03-25</TxnDate><RefNumber>1004</RefNumber><InvoiceLineAdd><ItemRef><FullName>WID</FullName></ItemRef><Quantity>1</Quantity></InvoiceLineAdd></InvoiceAdd></InvoiceAddRq>");
+            QBInvoicesListCollection invoices = new QBInvoicesListCollection();
+            invoices.PopulateInvoicesList(file, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31));
+
+            string name = Path.GetFileName(invoices.GenerateISISFileFormatEDI_OUTBOX("0101", folder, file));
+            Assert.Contains("IT|U|WID|", File.ReadAllText(Path.Combine(folder, name.Replace("OR", "IT"))));
+        }
+
+        [Fact]
         public void AReceiptWithoutACustomerKeepsItsOrderLineInItsIsmFile()
         {
             string file = Path.Combine(m_Folder, "receipt.qbw");
