@@ -160,12 +160,12 @@ namespace Streams
 									// 1.3333333333333333333333333333, because decimal division
 									// keeps up to 28 digits and does not round to two places here.
 									Decimal duration = ((Convert.ToDecimal(words[1]) * 60) + Convert.ToDecimal(words[2])) / 60;
-									string strDuration = Convert.ToString(duration);
+									string strDuration = Convert.ToString(duration, CultureInfo.InvariantCulture);
 									// A whole number of hours, such as PT2H0M giving 120/60 = 2,
 									// prints as "2" and gets ".0" appended so it reads "2.0".
 									// Values that already contain a point, such as 1.5, are kept
-									// as they are. The test looks for a point, so it depends on
-									// the separator that Convert.ToString produces under the
+									// as they are. The value is formatted with the invariant
+									// culture, so the separator is always a point whatever the
 									// current culture.
 									if (!strDuration.Contains("."))
 									{
