@@ -331,6 +331,13 @@ namespace TransactionImporter
         {
             // This runs after an exception in the worker too, so the splash is always closed.
             BriveVel.CommonUtilities.CloseSplash();
+            if (e.Error != null)
+            {
+                BriveVel.CommonUtilities.WriteErrorLog(e.Error.Message);
+                new MessageController().ChangeMessageStatus(messageId, (int)MessageState.Failure);
+                new MessageController().ChangeAttachmentStatus(messageId, (int)MessageState.Failure);
+                MessageBox.Show(e.Error.Message, "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
     }
 }
