@@ -55,13 +55,14 @@ namespace TransactionImporter
                 bool columnIsExistInExcel = false;
                 if ((ExcelSheetColumnNames != null) && (UserMapping != null))
                 {
-                    // Every non-empty mapped column of the stored mapping must still be a column
-                    // of the sheet. The loop stops at the first missing one. Empty mappings count
-                    // as present. If the column list is null the check is skipped entirely.
-                    for (int index = 0; index < UserMapping.Mappings.Count; index++)
+                    // Every non-empty mapped column in the grid must still be a column of the
+                    // sheet. The loop stops at the first missing one. Empty and "<None>" cells
+                    // count as present. If the column list is null the check is skipped entirely.
+                    for (int index = 0; index < dataGridViewMapping.Rows.Count; index++)
                     {
-                        if (UserMapping.Mappings.Get(index) != string.Empty)
-                            columnIsExistInExcel = ExcelSheetColumnNames.Contains(UserMapping.Mappings.Get(index));
+                        string gridColumn = Convert.ToString(dataGridViewMapping.Rows[index].Cells[1].Value);
+                        if (gridColumn != string.Empty && gridColumn != "<None>")
+                            columnIsExistInExcel = ExcelSheetColumnNames.Contains(gridColumn);
                         else
                             columnIsExistInExcel = true;
                         if (!columnIsExistInExcel)
