@@ -81,15 +81,12 @@ namespace TransactionImporter
                             case "Name":
                                 if (mappingRow.Cells[1].Value != null || mappingRow.Cells[2].Value != null)
                                 {
-                                    if (mappingRow.Cells[2].Value != null)
+                                    if (mappingRow.Cells[2].Value != null && mappingRow.Cells[2].Value.ToString() != string.Empty)
                                     {
-                                        if (mappingRow.Cells[2].Value.ToString() != string.Empty)
-                                        {
-                                            mappingRow.Cells[1].Value = null;
-                                        }
+                                        mappingRow.Cells[1].Value = null;
                                         break;
                                     }
-                                    if (mappingRow.Cells[1].Value.ToString() != "<None>" && mappingRow.Cells[1].Value.ToString() != string.Empty)
+                                    if (mappingRow.Cells[1].Value != null && mappingRow.Cells[1].Value.ToString() != "<None>" && mappingRow.Cells[1].Value.ToString() != string.Empty)
                                     {
                                         break;
                                     }
@@ -376,15 +373,12 @@ namespace TransactionImporter
                     case "Name":
                         if (mappingRow.Cells[1].Value != null || mappingRow.Cells[2].Value != null)
                         {
-                            if (mappingRow.Cells[2].Value != null)
+                            if (mappingRow.Cells[2].Value != null && mappingRow.Cells[2].Value.ToString() != string.Empty)
                             {
-                                if (mappingRow.Cells[2].Value.ToString() != string.Empty)
-                                {
-                                    mappingRow.Cells[1].Value = null;
-                                }
+                                mappingRow.Cells[1].Value = null;
                                 break;
                             }
-                            if (mappingRow.Cells[1].Value.ToString() != "<None>" && mappingRow.Cells[1].Value.ToString() != string.Empty)
+                            if (mappingRow.Cells[1].Value != null && mappingRow.Cells[1].Value.ToString() != "<None>" && mappingRow.Cells[1].Value.ToString() != string.Empty)
                             {
                                 break;
                             }
