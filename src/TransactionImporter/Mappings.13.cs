@@ -125,14 +125,14 @@ namespace TransactionImporter
                             // the blank-name prompt.
                             if (nextTagElement.Cells[1].Value != null || nextTagElement.Cells[2].Value != null)
                             {
-                                if (nextTagElement.Cells[2].Value != null)
+                                if (nextTagElement.Cells[2].Value != null && nextTagElement.Cells[2].Value.ToString() != string.Empty)
                                 {
                                     if (nextTagElement.Cells[2].Value.ToString() != string.Empty)
                                     {
                                         nextTagElement.Cells[1].Value = null;
                                     }
                                 }
-                                else if (nextTagElement.Cells[1].Value.ToString() == "<None>" || nextTagElement.Cells[1].Value.ToString() == string.Empty)
+                                else if (nextTagElement.Cells[1].Value == null || nextTagElement.Cells[1].Value.ToString() == "<None>" || nextTagElement.Cells[1].Value.ToString() == string.Empty)
                                 {
                                     // m_CustomerNameIndex is set to 1 after Ignore, which
                                     // suppresses this prompt for later saves on the same form
