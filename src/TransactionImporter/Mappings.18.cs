@@ -680,13 +680,16 @@ namespace TransactionImporter
                     if (headers != null && userMapping!=null)
                     {
                         blheader = false;
-                        // This checks the mapping's current stored column names, read by index
-                        // before the grid edits below are written into it. An empty entry means
-                        // unmapped and always passes.
-                        for (cntr = 0; cntr < userMapping.Mappings.Count; cntr++)
+                        // This checks the column names currently chosen in the grid. An empty or
+                        // "<None>" column, or a row with a non-empty constant, means unmapped and
+                        // always passes.
+                        for (cntr = 0; cntr < dataGridViewMapping.Rows.Count; cntr++)
                         {
-                            if (userMapping.Mappings.Get(cntr) != string.Empty)
-                                blheader = headers.Contains(userMapping.Mappings.Get(cntr));
+                            object columnValue = dataGridViewMapping.Rows[cntr].Cells[1].Value;
+                            object constantValue = dataGridViewMapping.Rows[cntr].Cells[2].Value;
+                            if (columnValue != null && columnValue.ToString() != string.Empty && columnValue.ToString() != "<None>"
+                                && (constantValue == null || constantValue.ToString() == string.Empty))
+                                blheader = headers.Contains(columnValue.ToString());
                             else
                                 blheader = true;
                             // The loop stops at the first column that is missing from the sheet.
