@@ -254,15 +254,18 @@ namespace TransactionImporter
                 
                 UserMappingsCollection mapping = new UserMappingsCollection();
                 // Both the base mapping's Mappings and its MappingType are taken from this lookup,
-                // so it must resolve to an existing mapping before they are read.
+                // when it finds a mapping.
                 UserMappings selectedMapping = mapping.GetUserMapping(comboBoxMappingNames.Text);
 
                 UserMappings mappingNew = new UserMappings();                
                 mappingNew.Name = frm.mapName;
                 // This assigns the same Mappings object rather than copying its entries, so the
                 // Set calls below also write into selectedMapping's collection.
-                mappingNew.Mappings = selectedMapping.Mappings;
-                mappingNew.MappingType = selectedMapping.MappingType;    
+                if (selectedMapping != null)
+                {
+                    mappingNew.Mappings = selectedMapping.Mappings;
+                    mappingNew.MappingType = selectedMapping.MappingType;    
+                }
             
                 // Each grid row is one target field. Column 0 is the field name, column 1 the
                 // source file column, column 2 a constant value and column 3 a function.
