@@ -52,21 +52,23 @@ namespace TransactionImporter
                     if ((headers != null) && (objUserMapping1 != null))
                     {
                         bool headerfound = false;
-                        for (int index = 0; index < objUserMapping1.Mappings.Count; index++)
+                        foreach (DataGridViewRow headerRow in dataGridViewMapping.Rows)
                         {
-                            // This check reads the column names held in objUserMapping1 before
-                            // this save. The grid values are written into it only in the loop
-                            // below. An empty column name maps nothing, so it counts as found.
-                            if (objUserMapping1.Mappings.Get(index) != string.Empty)
-                                headerfound = headers.Contains(objUserMapping1.Mappings.Get(index));
+                            // This check reads the column names chosen in the grid for this save.
+                            // An empty or "<None>" column maps nothing, and a non-empty constant
+                            // replaces the column, so both count as found.
+                            string column = headerRow.Cells[1].Value == null ? string.Empty : headerRow.Cells[1].Value.ToString();
+                            bool hasConstant = headerRow.Cells[2].Value != null && headerRow.Cells[2].Value.ToString() != string.Empty;
+                            if (column != string.Empty && column != "<None>" && !hasConstant)
+                                headerfound = headers.Contains(column);
                             else
                                 headerfound = true;
-                            // The loop stops at the first stored column the sheet lacks. This
+                            // The loop stops at the first chosen column the sheet lacks. This
                             // keeps headerfound false for the warning below; without the break, a
                             // later match would overwrite it.
                             if (!headerfound) break;
                         }
-                        // A stored column missing from the sheet aborts the save before any prompt
+                        // A chosen column missing from the sheet aborts the save before any prompt
                         // or grid change.
                         if (!headerfound)
                         {
