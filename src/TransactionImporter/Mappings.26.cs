@@ -42,15 +42,18 @@ namespace TransactionImporter
                         if ((columnNames != null) && (selectedMapping != null))
                         {
                             bool flag2 = false;
-                            // Every stored column name that is not empty must still exist in the
-                            // test sheet. Empty entries count as unmapped. The loop stops at the
-                            // first missing name. This checks the mapping as saved, before the
-                            // grid values are copied in.
-                            for (int i = 0; i < selectedMapping.Mappings.Count; i++)
+                            // Every column name chosen in the grid that is not empty must still
+                            // exist in the test sheet. Empty entries, "<None>" and rows with a
+                            // constant count as unmapped. The loop stops at the first missing name.
+                            // This checks the grid values that are about to be saved.
+                            for (int i = 0; i < this.dataGridViewMapping.Rows.Count; i++)
                             {
-                                if (selectedMapping.Mappings.Get(i) != string.Empty)
+                                DataGridViewRow checkRow = this.dataGridViewMapping.Rows[i];
+                                string checkColumn = (checkRow.Cells[1].Value == null) ? string.Empty : checkRow.Cells[1].Value.ToString();
+                                bool checkConstant = (checkRow.Cells[2].Value != null) && (checkRow.Cells[2].Value.ToString() != string.Empty);
+                                if ((checkColumn != string.Empty) && (checkColumn != "<None>") && !checkConstant)
                                 {
-                                    flag2 = columnNames.Contains(selectedMapping.Mappings.Get(i));
+                                    flag2 = columnNames.Contains(checkColumn);
                                 }
                                 else
                                 {
