@@ -54,8 +54,11 @@ namespace TransactionImporter
                     }
                 }
                 userMapping.Name = mappingMessage.mapName;
-                userMapping.Mappings = mapping.Mappings;
-                userMapping.MappingType = mapping.MappingType;
+                if (mapping != null)
+                {
+                    userMapping.Mappings = mapping.Mappings;
+                    userMapping.MappingType = mapping.MappingType;
+                }
 
                 foreach (DataGridViewRow dr in dataGridViewMapping.Rows)
                 {
@@ -518,8 +521,11 @@ namespace TransactionImporter
                     }
                 }
                 userMapping.Name = mappingMessage.mapName;
-                userMapping.Mappings = mapping.Mappings;
-                userMapping.MappingType = mapping.MappingType;
+                if (mapping != null)
+                {
+                    userMapping.Mappings = mapping.Mappings;
+                    userMapping.MappingType = mapping.MappingType;
+                }
 
                 foreach (DataGridViewRow dr in dataGridViewMapping.Rows)
                 {
