@@ -681,13 +681,14 @@ namespace TransactionImporter
                             drmappings.Cells[1].Value == null ? string.Empty : drmappings.Cells[1].Value.ToString());
                         usrMappings.ConstantMappings.Set(drmappings.Cells[0].Value.ToString(), drmappings.Cells[2].Value == null ? string.Empty : drmappings.Cells[2].Value.ToString());
                         usrMappings.FunctionMappings.Set(drmappings.Cells[0].Value.ToString(),
-                            drmappings.Cells[3].Value == null ? string.Empty : drmappings.Cells[3].Value.ToString());
+                            (drmappings.Cells[3].Value == null || drmappings.Cells[3].Value.ToString().Equals("<None>")) ? string.Empty : drmappings.Cells[3].Value.ToString());
 
-                        // A row counts as mapped when its column, constant or function cell is
-                        // non-null. An empty constant string is non-null, so it counts as well.
+                        // A row counts as mapped when its column or constant cell is non-null, or
+                        // its function cell holds something other than "<None>". An empty constant
+                        // string is non-null, so it counts as well.
                         // Example: three rows where only the second has a value give "010", which
                         // contains "1", so the mapping is saved.
-                        if (drmappings.Cells[1].Value == null && drmappings.Cells[2].Value == null && drmappings.Cells[3].Value == null)
+                        if (drmappings.Cells[1].Value == null && drmappings.Cells[2].Value == null && (drmappings.Cells[3].Value == null || drmappings.Cells[3].Value.ToString().Equals("<None>")))
                         {
                             zeroOneCombination += "0";
                         }
