@@ -71,11 +71,14 @@ namespace TransactionImporter
                     }
                 }
 
-                // The new mapping starts from the selected mapping's column set and type. The grid
-                // loop below then overwrites each row's entry by field name.
+                // When a mapping is selected, the new mapping starts from its column set and type.
+                // The grid loop below then overwrites each row's entry by field name.
                 dealUsersMapping.Name = mess.mapName;
-                dealUsersMapping.Mappings = userSelectedMapping.Mappings;
-                dealUsersMapping.MappingType = userSelectedMapping.MappingType;
+                if (userSelectedMapping != null)
+                {
+                    dealUsersMapping.Mappings = userSelectedMapping.Mappings;
+                    dealUsersMapping.MappingType = userSelectedMapping.MappingType;
+                }
                 DateTime dateTime;
                 foreach (DataGridViewRow drow in dataGridViewMapping.Rows)
                 {
