@@ -84,8 +84,11 @@ namespace TransactionImporter
 				}
 				#endregion
 				newMap.Name = test.mapName;		
-				newMap.Mappings = map.Mappings;
-				newMap.MappingType=map.MappingType;
+				if (map != null)
+				{
+					newMap.Mappings = map.Mappings;
+					newMap.MappingType=map.MappingType;
+				}
 				// Each grid row is one target field. Cell 0 holds the field name, cell 1 the
 				// spreadsheet column, cell 2 the constant and cell 3 the function.
 				foreach (DataGridViewRow cRow in dataGridViewMapping.Rows)
