@@ -88,13 +88,16 @@ namespace TransactionImporter
                     }
                 }
 
-                // mapping is dereferenced here even when the column check above was skipped
-                // because it was null, so a null SelectedMapping throws at this point.
+                // The selected mapping's values are carried over only when one is selected;
+                // otherwise the new mapping keeps its own defaults.
                 newmapping.Name = mb1.mapName;
                 // The new mapping takes the same Mappings object as the selected one, so the Set
                 // calls in the loop below also change the selected mapping's column values.
-                newmapping.Mappings = mapping.Mappings;
-                newmapping.MappingType = mapping.MappingType;
+                if (mapping != null)
+                {
+                    newmapping.Mappings = mapping.Mappings;
+                    newmapping.MappingType = mapping.MappingType;
+                }
                 string messageboxstr;
 
                 // Each grid row holds the field name in cell 0, the sheet column in cell 1, a
