@@ -83,8 +83,11 @@ namespace TransactionImporter
 
                     }
                     mappingobj.Name = alertmap.mapName;
-                    mappingobj.Mappings = excelmapping.Mappings;
-                    mappingobj.MappingType = excelmapping.MappingType;
+                    if (excelmapping != null)
+                    {
+                        mappingobj.Mappings = excelmapping.Mappings;
+                        mappingobj.MappingType = excelmapping.MappingType;
+                    }
 
                     // Used only as the out target of TryParse. The parsed value is discarded.
                     DateTime tempDateTime;
