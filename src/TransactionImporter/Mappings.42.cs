@@ -64,11 +64,14 @@ namespace TransactionImporter
                 }
 
                 // The new mapping takes the name from the dialog and the type of the selected
-                // mapping. Its column entries start from the selected mapping and are then
-                // overwritten row by row from the grid.
+                // mapping, if any. Its column entries start from the selected mapping, if any, and
+                // are then overwritten row by row from the grid.
                 UserMap.Name = newCNDialog.mapName;
-                UserMap.Mappings = OriginalMap.Mappings;
-                UserMap.MappingType = OriginalMap.MappingType;
+                if (OriginalMap != null)
+                {
+                    UserMap.Mappings = OriginalMap.Mappings;
+                    UserMap.MappingType = OriginalMap.MappingType;
+                }
                 foreach (DataGridViewRow r in dataGridViewMapping.Rows)
                 {
                     // Cell 0 holds the field name, cell 1 the source column, cell 2 a constant,
