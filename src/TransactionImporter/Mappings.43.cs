@@ -63,8 +63,11 @@ namespace TransactionImporter
                     }
                 }
                 map.Name = f.mapName;
-                map.Mappings = Selectedmap.Mappings;
-                map.MappingType = Selectedmap.MappingType;
+                if (Selectedmap != null)
+                {
+                    map.Mappings = Selectedmap.Mappings;
+                    map.MappingType = Selectedmap.MappingType;
+                }
 
                 // Each grid row holds the field name in cell 0, the source column in cell 1, a
                 // constant in cell 2 and a function in cell 3. A non-empty constant always
