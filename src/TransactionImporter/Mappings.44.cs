@@ -78,8 +78,11 @@ namespace TransactionImporter
                 }
 
                 userMappings.Name = messageMapping.mapName;
-                userMappings.Mappings = testUserMappings.Mappings;
-                userMappings.MappingType = testUserMappings.MappingType;
+                if (testUserMappings != null)
+                {
+                    userMappings.Mappings = testUserMappings.Mappings;
+                    userMappings.MappingType = testUserMappings.MappingType;
+                }
 
                 // Each grid row is one field. Cell 0 holds the field name, cell 1 the sheet
                 // column, cell 2 a constant and cell 3 a function. These cells are edited in
@@ -356,8 +359,11 @@ namespace TransactionImporter
                 }
 
                 userMappings.Name = messageMapping.mapName;
-                userMappings.Mappings = testUserMappings.Mappings;
-                userMappings.MappingType = testUserMappings.MappingType;
+                if (testUserMappings != null)
+                {
+                    userMappings.Mappings = testUserMappings.Mappings;
+                    userMappings.MappingType = testUserMappings.MappingType;
+                }
 
                 // Each grid row is one field. Cell 0 holds the field name, cell 1 the sheet
                 // column, cell 2 a constant and cell 3 a function. These cells are edited in
