@@ -86,8 +86,11 @@ namespace TransactionImporter
             }
 
             newMapping.Name = messageMapping.mapName;
-            newMapping.Mappings = selectedMapping.Mappings;
-            newMapping.MappingType = selectedMapping.MappingType;
+            if (selectedMapping != null)
+            {
+                newMapping.Mappings = selectedMapping.Mappings;
+                newMapping.MappingType = selectedMapping.MappingType;
+            }
 
             // Grid cells are read by position: 0 is the field name, 1 the spreadsheet column, 2 a
             // constant and 3 a function. Cell 0 must hold a value, or ToString throws.
