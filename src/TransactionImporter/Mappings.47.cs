@@ -82,8 +82,11 @@ namespace TransactionImporter
                 // The new mapping takes its name from the dialog, not from the name text box. The
                 // duplicate check below uses the same dialog value, held in name.
                 oUserMaps.Name = mapping.mapName;
-                oUserMaps.Mappings = oUserMapsRef.Mappings;
-                oUserMaps.MappingType = oUserMapsRef.MappingType;
+                if (oUserMapsRef != null)
+                {
+                    oUserMaps.Mappings = oUserMapsRef.Mappings;
+                    oUserMaps.MappingType = oUserMapsRef.MappingType;
+                }
                 foreach (DataGridViewRow dr in this.dataGridViewMapping.Rows)
                 {
 
@@ -637,8 +640,11 @@ namespace TransactionImporter
                     }
                 }
                 oUserMaps.Name = mapping.mapName;
-                oUserMaps.Mappings = oUserMapsRef.Mappings;
-                oUserMaps.MappingType = oUserMapsRef.MappingType;
+                if (oUserMapsRef != null)
+                {
+                    oUserMaps.Mappings = oUserMapsRef.Mappings;
+                    oUserMaps.MappingType = oUserMapsRef.MappingType;
+                }
                 foreach (DataGridViewRow dr in this.dataGridViewMapping.Rows)
                 {
                     #region CustCheck
