@@ -81,12 +81,15 @@ namespace TransactionImporter
                         }
                     }
 
-                    // The new mapping takes its name from the dialog and starts from the selected
-                    // mapping's column entries and type. The grid loop then overwrites entries per
-                    // row.
+                    // The new mapping takes its name from the dialog and, when a mapping is
+                    // selected, starts from its column entries and type. The grid loop then
+                    // overwrites entries per row.
                     currentmapNew.Name = mapping.mapName;
-                    currentmapNew.Mappings = currentmapActual.Mappings;
-                    currentmapNew.MappingType = currentmapActual.MappingType;
+                    if (currentmapActual != null)
+                    {
+                        currentmapNew.Mappings = currentmapActual.Mappings;
+                        currentmapNew.MappingType = currentmapActual.MappingType;
+                    }
 
                     foreach (DataGridViewRow dr in this.dataGridViewMapping.Rows)
                     {
