@@ -37,8 +37,8 @@ namespace TransactionImporter
                 GetInstance();
                 Collection<string> CsvColumns;
                 CsvColumns = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);           
-                // The column check is skipped when either side is null, yet LoadedMapping is still
-                // dereferenced just below.
+                // The column check is skipped when either side is null, and a null LoadedMapping
+                // is not copied below.
                 if (CsvColumns != null && LoadedMapping != null)
                 {
                     bool columnExists = false;
@@ -70,8 +70,11 @@ namespace TransactionImporter
                 selectedMapping.Name = msgMapping.mapName;
                 // Assigns the same Mappings object rather than a copy, so the Set calls below also
                 // write into the loaded mapping.
-                selectedMapping.Mappings = LoadedMapping.Mappings;
-                selectedMapping.MappingType = LoadedMapping.MappingType;
+                if (LoadedMapping != null)
+                {
+                    selectedMapping.Mappings = LoadedMapping.Mappings;
+                    selectedMapping.MappingType = LoadedMapping.MappingType;
+                }
 
                 foreach (DataGridViewRow dr1 in dataGridViewMapping.Rows) // for to iterate grid rows including new row
                 {
