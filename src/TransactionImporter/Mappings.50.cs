@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using BriveVel;
 using System.Globalization;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 
 namespace TransactionImporter
 {
@@ -47,8 +48,8 @@ namespace TransactionImporter
                 // May return null. In that case the column check below is skipped and the save
                 // goes on.
                 Collection<string> columnNames = ExcellSource.GetInstance().GetColumnNames(TestSheetName);
-                // newMapping is used without a null check from this point on. The guard here only
-                // skips the column check.
+                // A null newMapping only skips the column check here. It is checked again where
+                // it is copied or saved below.
                 if (columnNames != null && newMapping != null)
                 {
                     bool columnFound = false;
@@ -80,8 +81,11 @@ namespace TransactionImporter
                 // The new mapping starts from the chosen mapping's columns and type. Each grid row
                 // then overwrites its own field, so fields with no row keep the chosen mapping's
                 // value.
-                saveMap.Mappings = newMapping.Mappings;
-                saveMap.MappingType = newMapping.MappingType;
+                if (newMapping != null)
+                {
+                    saveMap.Mappings = new NameValueCollection(newMapping.Mappings);
+                    saveMap.MappingType = newMapping.MappingType;
+                }
 
                 foreach (DataGridViewRow row in dataGridViewMapping.Rows)
                 {
@@ -587,9 +591,9 @@ namespace TransactionImporter
                         {
                             return;
                         }
-                        // Ignore saves the chosen mapping under its existing name and then goes on
-                        // to the checks and the save under the new name below.
-                        if (Convert.ToString(result) == "Ignore")
+                        // Ignore saves the chosen mapping, if any, under its existing name and then
+                        // goes on to the checks and the save under the new name below.
+                        if (Convert.ToString(result) == "Ignore" && newMapping != null)
                         {
                             newMapping.Save();
                             this.flag = true;
