@@ -83,8 +83,11 @@ namespace TransactionImporter
                     // The name from the dialog is used, and is also what the duplicate check below
                     // compares against.
                     userMapping.Name = msg.mapName;
-                    userMapping.Mappings = SelectMapping.Mappings;
-                    userMapping.MappingType = SelectMapping.MappingType;
+                    if (SelectMapping != null)
+                    {
+                        userMapping.Mappings = SelectMapping.Mappings;
+                        userMapping.MappingType = SelectMapping.MappingType;
+                    }
 
                     // Grid columns per row: cell 0 is the field name, cell 1 the spreadsheet
                     // column, cell 2 a constant value, and cell 3 a function. Each case below
