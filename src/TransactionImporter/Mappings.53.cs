@@ -36,7 +36,7 @@ namespace TransactionImporter
             {
                 string mapName = objMessageMapping.mapName;
                 // objMapping is read from shared state, and the null check below guards only the
-                // column test. Lines further down still dereference it.
+                // column test. Lines further down check it again before copying from it.
                 UserMappings objMapping = CommonUtilities.GetInstance().SelectedMapping;
                 UserMappings objMappingNew = new UserMappings();
                 GetInstance();
@@ -70,11 +70,15 @@ namespace TransactionImporter
                     }
                 }
                 objMappingNew.Name = objMessageMapping.mapName;
-                // The new mapping starts from the selected mapping's collection, and the grid
-                // values are then written over it through Set. No separate copy is made here, so
-                // the Set calls below act on whatever object that property returns.
-                objMappingNew.Mappings = objMapping.Mappings;
-                objMappingNew.MappingType = objMapping.MappingType;
+                // The new mapping starts from the selected mapping's collection, if one is
+                // selected, and the grid values are then written over it through Set. No separate
+                // copy is made here, so the Set calls below act on whatever object that property
+                // returns.
+                if (objMapping != null)
+                {
+                    objMappingNew.Mappings = objMapping.Mappings;
+                    objMappingNew.MappingType = objMapping.MappingType;
+                }
                 foreach (DataGridViewRow dr in dataGridViewMapping.Rows)
                 {
                     // Each case strips "<None>" or an empty entry out of the column cell, so that
