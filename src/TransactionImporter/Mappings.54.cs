@@ -85,9 +85,12 @@ namespace TransactionImporter
                 bill.Name = messageMapping.mapName;
                 // This assigns the same Mappings object as the selected mapping, so the Set calls
                 // in the loop below also change tempBill's entries. If tempBill is null (the
-                // column check above is skipped in that case), this line throws.
-                bill.Mappings = tempBill.Mappings;
-                bill.MappingType = tempBill.MappingType;
+                // column check above is skipped in that case), the new mapping keeps its own.
+                if (tempBill != null)
+                {
+                    bill.Mappings = tempBill.Mappings;
+                    bill.MappingType = tempBill.MappingType;
+                }
 
                 #endregion
 
