@@ -83,8 +83,11 @@ namespace TransactionImporter
                     }
                 }
                 userMappings.Name = objMessge.mapName;
-                userMappings.Mappings = um.Mappings;
-                userMappings.MappingType = um.MappingType;
+                if (um != null)
+                {
+                    userMappings.Mappings = um.Mappings;
+                    userMappings.MappingType = um.MappingType;
+                }
                 // Each row is cleaned in place. A "<None>" or empty column selection becomes null,
                 // so the row is stored below as an empty string. The required fields also prompt
                 // the user.
@@ -95,9 +98,9 @@ namespace TransactionImporter
                         // Customer name is required unless a constant is given. A non-empty
                         // constant wins and clears the column.
                         case "CustomerRefFullName":
-                            if (dr.Cells[1].Value != null || dr.Cells[2].Value != null)
+                            if (dr.Cells[1].Value != null || (dr.Cells[2].Value != null && dr.Cells[2].Value.ToString() != string.Empty))
                             {
-                                if (dr.Cells[2].Value != null)
+                                if (dr.Cells[2].Value != null && dr.Cells[2].Value.ToString() != string.Empty)
                                 {
                                     if (dr.Cells[2].Value.ToString() != string.Empty)
                                     {
@@ -108,7 +111,7 @@ namespace TransactionImporter
                                 else
                                 {
                                     // Cell 1 is known to be non-null here: the outer test passed
-                                    // and cell 2 is null.
+                                    // and cell 2 is null or empty.
                                     if (dr.Cells[1].Value.ToString() == "<None>" || dr.Cells[1].Value.ToString() == string.Empty)
                                     {
                                         // The prompt appears only while m_CustomerNameIndex is 0.
@@ -143,8 +146,9 @@ namespace TransactionImporter
                             }
                             else
                             {
-                                // Reached when both the column and the constant are null. The same
-                                // prompt and index rules apply as for an unusable column.
+                                // Reached when the column is null and the constant is null or
+                                // empty. The same prompt and index rules apply as for an unusable
+                                // column.
                                 if (this.m_CustomerNameIndex == 0)
                                 {
                                     string message = "This Customer Name mapping can not left blank or None.If you click Ignore it will proceed without adding this field in mapping.";
