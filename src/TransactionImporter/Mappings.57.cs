@@ -90,8 +90,11 @@ namespace TransactionImporter
                 objUserMappings.Name = message.mapName;
                 // The new mapping starts from the selected mapping's column set and type. Per-row
                 // values are then written over it by name in the loop below.
-                objUserMappings.Mappings = objMappings.Mappings;
-                objUserMappings.MappingType = objMappings.MappingType;
+                if (objMappings != null)
+                {
+                    objUserMappings.Mappings = objMappings.Mappings;
+                    objUserMappings.MappingType = objMappings.MappingType;
+                }
 
                 // Grid layout relied on below: cell 0 holds the field name, cell 1 the sheet
                 // column, cell 2 a constant value and cell 3 a function name. Rows are cleaned in
