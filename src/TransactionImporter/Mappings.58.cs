@@ -66,10 +66,13 @@ namespace TransactionImporter
                     }
                 }
                 ums.Name = msg.mapName;
-                // The new mapping takes the selected mapping's collection object, so the Set calls
-                // below write into that object too.
-                ums.Mappings = um.Mappings;
-                ums.MappingType = um.MappingType;
+                // When a mapping is selected, the new mapping takes its collection object, so the
+                // Set calls below write into that object too.
+                if (um != null)
+                {
+                    ums.Mappings = um.Mappings;
+                    ums.MappingType = um.MappingType;
+                }
                 foreach (DataGridViewRow dr in this.dataGridViewMapping.Rows)
                 {
                     switch (dr.Cells[0].Value.ToString())
