@@ -80,8 +80,11 @@ namespace TransactionImporter
                 }
                 // The name is taken from the dialog, not from the name text box.
                 newTableMapping.Name = mappingfileName.mapName;
-                newTableMapping.Mappings = maps.Mappings;
-                newTableMapping.MappingType = maps.MappingType;
+                if (maps != null)
+                {
+                    newTableMapping.Mappings = maps.Mappings;
+                    newTableMapping.MappingType = maps.MappingType;
+                }
 
                 // Every row is normalised before being stored. A column of "<None>" or an empty
                 // string becomes null, so it is saved as an empty string and counted as unmapped
@@ -582,8 +585,11 @@ namespace TransactionImporter
                     }
                 }
                 newTableMapping.Name = mappingfileName.mapName;
-                newTableMapping.Mappings = maps.Mappings;
-                newTableMapping.MappingType = maps.MappingType;
+                if (maps != null)
+                {
+                    newTableMapping.Mappings = maps.Mappings;
+                    newTableMapping.MappingType = maps.MappingType;
+                }
 
                 foreach (DataGridViewRow dr in dataGridViewMapping.Rows)
                 {
