@@ -377,20 +377,20 @@ namespace TransactionImporter
                             case "AccountNumber":
                             case "Notes":
                             case "BillingRateFullName":
-                            case "EmployeePayrollInfoPayPeriod":
-                            case "EmployeePayrollInfoClassFullName":
-                            case "EmployeePayrollInfoClearEarnings":
-                            case "EmployeePayrollInfoEarningsPayrollItemWageFullName":
-                            case "EmployeePayrollInfoEarningsRate":
-                            case "EmployeePayrollInfoEarningsRatePercent":
-                            case "EmployeePayrollInfoIsUsingTimeDataToCreatePaychecks":
-                            case "EmployeePayrollInfoUseTimeDataToCreatePaychecks":
-                            case "EmployeePayrollInfoSickHoursHoursAvailable":
-                            case "EmployeePayrollInfoSickHoursAccrualPeriod":
-                            case "EmployeePayrollInfoSickHoursHoursAccrued":
-                            case "EmployeePayrollInfoSickHoursMaximumHours":
-                            case "EmployeePayrollInfoSickHoursIsResettingHoursEachNewYear":
-                            case "EmployeePayrollInfoSickHoursHoursUsed":
+                            case "EmployeePayrollPayPeriod":
+                            case "EmployeePayrollClassFullName":
+                            case "EmployeePayrollClearEarnings":
+                            case "EmployeePayrollEarningsPayrollItemWageFullName":
+                            case "EmployeePayrollEarningsRate":
+                            case "EmployeePayrollEarningsRatePercent":
+                            case "EmployeePayrollIsUsingTimeDataToCreatePaychecks":
+                            case "EmployeePayrollUseTimeDataToCreatePaychecks":
+                            case "EmployeePayrollSickHoursHoursAvailable":
+                            case "EmployeePayrollSickHoursAccrualPeriod":
+                            case "EmployeePayrollSickHoursHoursAccrued":
+                            case "EmployeePayrollSickHoursMaximumHours":
+                            case "EmployeePayrollSickHoursIsResettingHoursEachNewYear":
+                            case "EmployeePayrollSickHoursHoursUsed":
                                 // Payroll fields are only normalized here. Whether their
                                 // combination is allowed is decided by the earnings flags after
                                 // the loop.
@@ -404,7 +404,7 @@ namespace TransactionImporter
                                 break;
 
                             #region Date
-                            case "EmployeePayrollInfoSickHoursAccrualStartDate":
+                            case "EmployeePayrollSickHoursAccrualStartDate":
                                 // Same date rules as the other date fields, for the sick-hours
                                 // accrual start date.
                                 if (dr.Cells[1].Value == null && dr.Cells[2].Value == null)
@@ -464,12 +464,12 @@ namespace TransactionImporter
                                 }
                                 break;
                             #endregion
-                            case "EmployeePayrollInfoVacationHoursHoursAvailable":
-                            case "EmployeePayrollInfoVacationHoursAccrualPeriod":
-                            case "EmployeePayrollInfoVacationHoursHoursAccrued":
-                            case "EmployeePayrollInfoVacationHoursMaximumHours":
-                            case "EmployeePayrollInfoVacationHoursIsResettingHoursEachNewYear":
-                            case "EmployeePayrollInfoVacationHoursHoursUsed":
+                            case "EmployeePayrollVacationHoursHoursAvailable":
+                            case "EmployeePayrollVacationHoursAccrualPeriod":
+                            case "EmployeePayrollVacationHoursHoursAccrued":
+                            case "EmployeePayrollVacationHoursMaximumHours":
+                            case "EmployeePayrollVacationHoursIsResettingHoursEachNewYear":
+                            case "EmployeePayrollVacationHoursHoursUsed":
                                 if (dr.Cells[1].Value != null &&
                                         (dr.Cells[1].Value.ToString() == "<None>" ||
                                         dr.Cells[1].Value.ToString() == string.Empty)
@@ -479,7 +479,7 @@ namespace TransactionImporter
                                 }
                                 break;
                             #region Dates Section
-                            case "EmployeePayrollInfoVacationHoursAccrualStartDate":
+                            case "EmployeePayrollVacationHoursAccrualStartDate":
                                 // Same date rules as the other date fields, for the vacation-hours
                                 // accrual start date.
                                 if (dr.Cells[1].Value == null && dr.Cells[2].Value == null)
