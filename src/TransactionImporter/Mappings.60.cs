@@ -75,10 +75,13 @@ namespace TransactionImporter
 
                 objUserMappings.Name = objMessageMapping.mapName;
 
-                // The new mapping starts from the selected mapping's column collection and type.
+                // When a mapping is selected, the new mapping starts from its column collection and type.
                 // The grid values below then overwrite its entries field by field.
-                objUserMappings.Mappings = selectedMappings.Mappings;
-                objUserMappings.MappingType = selectedMappings.MappingType;
+                if (selectedMappings != null)
+                {
+                    objUserMappings.Mappings = selectedMappings.Mappings;
+                    objUserMappings.MappingType = selectedMappings.MappingType;
+                }
 
 
 
