@@ -70,11 +70,14 @@ namespace TransactionImporter
                     }
                 }
 
-                // The new mapping starts from the selected mapping's type and column entries. The
-                // grid loop then sets each field's entries row by row.
+                // The new mapping starts from the selected mapping's type and column entries, when
+                // one is selected. The grid loop then sets each field's entries row by row.
                 Mapping.Name = dbForm.mapName;
-                Mapping.Mappings = Mapping1.Mappings;
-                Mapping.MappingType = Mapping1.MappingType;
+                if (Mapping1 != null)
+                {
+                    Mapping.Mappings = Mapping1.Mappings;
+                    Mapping.MappingType = Mapping1.MappingType;
+                }
 
 
                 string str;
