@@ -87,7 +87,8 @@ namespace TransactionImporter
                 }
 
                 mapList.Name = messageMapping.mapName;
-                mapList.Mappings = sInventoryMapList.Mappings;
+                if (sInventoryMapList != null)
+                    mapList.Mappings = sInventoryMapList.Mappings;
 
                 foreach (DataGridViewRow dataRow in dataGridViewMapping.Rows)
                 {
