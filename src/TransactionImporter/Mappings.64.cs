@@ -32,9 +32,8 @@ namespace TransactionImporter
                 // textBoxMappingName.
                 string mapname = MsgMapping.mapName;
 
-                // userMapping is only null-checked together with columns. If it is null and
-                // columns is not, the column check is skipped and the copy of its Mappings below
-                // dereferences null.
+                // userMapping is only null-checked together with columns. If it is null, the
+                // column check is skipped and its Mappings are not copied below.
                 UserMappings userMapping = CommonUtilities.GetInstance().SelectedMapping;
                 UserMappings currentUserMapping = new UserMappings();
                 // Called for its side effect before the sheet's columns are read. Its return value
@@ -77,8 +76,11 @@ namespace TransactionImporter
                 currentUserMapping.Name = MsgMapping.mapName;
                 // This assigns the same collection reference, so the Set calls in the loop below
                 // also change the selected mapping's Mappings in memory.
-                currentUserMapping.Mappings = userMapping.Mappings;
-                currentUserMapping.MappingType = userMapping.MappingType;
+                if (userMapping != null)
+                {
+                    currentUserMapping.Mappings = userMapping.Mappings;
+                    currentUserMapping.MappingType = userMapping.MappingType;
+                }
 
                 // Each grid row is one target field. Cell 0 holds the field name, cell 1 the
                 // source column, cell 2 a constant value and cell 3 a function. A null or "<None>"
@@ -121,14 +123,14 @@ namespace TransactionImporter
                                 // mapping.
                                 dr.Cells[1].Value = null;
                             }
-                            else if (dr.Cells[2].Value != null)
+                            else if (dr.Cells[2].Value != null && dr.Cells[2].Value.ToString() != string.Empty)
                             {
                                 if (dr.Cells[2].Value.ToString() != string.Empty)
                                 {
                                     dr.Cells[1].Value = null;
                                 }
                             }
-                            else if ((dr.Cells[1].Value.ToString() == "<None>") || (dr.Cells[1].Value.ToString() == string.Empty))
+                            else if ((dr.Cells[1].Value == null) || (dr.Cells[1].Value.ToString() == "<None>") || (dr.Cells[1].Value.ToString() == string.Empty))
                             {
                                 if (m_CustomerNameIndex == 0)
                                 {
