@@ -58,8 +58,11 @@ namespace TransactionImporter
                     }
                 }
                 newMappings.Name = mappingMsg.mapName;                                                               
-                newMappings.Mappings = originalMappings.Mappings;
-                newMappings.MappingType = originalMappings.MappingType;
+                if (originalMappings != null)
+                {
+                    newMappings.Mappings = originalMappings.Mappings;
+                    newMappings.MappingType = originalMappings.MappingType;
+                }
                 foreach (DataGridViewRow dr in dataGridViewMapping.Rows)
                 {
                    
