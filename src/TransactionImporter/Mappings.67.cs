@@ -76,8 +76,11 @@ namespace TransactionImporter
                 }
                 // The name comes from the dialog, not from textBoxMappingName.
                 myMapping.Name = mark.mapName;
-                myMapping.Mappings = current.Mappings;
-                myMapping.MappingType = current.MappingType;  
+                if (current != null)
+                {
+                    myMapping.Mappings = current.Mappings;
+                    myMapping.MappingType = current.MappingType;
+                }
                 // Each row holds the field name in cell 0, the mapped sheet column in cell 1, the
                 // constant in cell 2 and the function in cell 3. Cell 0 must be non-null, because
                 // ToString is called on it unguarded.
