@@ -73,12 +73,12 @@ namespace TransactionImporter
                         return;
                     }
                 }
-                // The copy gets the name from the dialog and the type of the selected mapping. Its
-                // entries start from the selected mapping's entries, and the grid then sets each
+                // The copy gets the name from the dialog and, when a mapping is selected, its type.
+                // Its entries then start from that mapping's entries, and the grid then sets each
                 // one field by field.
                 newMyob.Name = dlg.mapName;
-                newMyob.Mappings = selectedMyob.Mappings;
-                newMyob.MappingType = selectedMyob.MappingType;
+                newMyob.Mappings = selectedMyob != null ? selectedMyob.Mappings : newMyob.Mappings;
+                newMyob.MappingType = selectedMyob != null ? selectedMyob.MappingType : newMyob.MappingType;
 
                 foreach (DataGridViewRow dataGridRow in dataGridViewMapping.Rows)
                 {
