@@ -42,8 +42,7 @@ namespace TransactionImporter
                 GetInstance();
                 Collection<string> columnNames = BriveVel.ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 // If either the sheet's column names or the selected mapping is null, the
-                // column-existence check is skipped entirely. The copy below still reads
-                // mapping.Mappings.
+                // column-existence check is skipped entirely. A null mapping is not copied below.
                 if (columnNames != null && mapping != null)
                 {
                     // isValid is reassigned on every pass, so after the loop it reflects only the
@@ -74,8 +73,11 @@ namespace TransactionImporter
                 // The name comes from the dialog. The name box is only consulted later, for the
                 // empty-name check.
                 newMapping.Name = messageMappingForm.mapName;
-                newMapping.Mappings = mapping.Mappings;
-                newMapping.MappingType = mapping.MappingType;
+                if (mapping != null)
+                {
+                    newMapping.Mappings = mapping.Mappings;
+                    newMapping.MappingType = mapping.MappingType;
+                }
 
                 DateTime duedate;
 
