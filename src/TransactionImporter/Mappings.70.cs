@@ -376,9 +376,8 @@ namespace TransactionImporter
                 bool isXMLExists = false;
                 string filePathXML = Application.StartupPath;
                 string startupPath = filePathXML;
-                // The folder swap is applied here only when the startup path begins with a
-                // directory separator.
-                if (startupPath.StartsWith(Path.DirectorySeparatorChar.ToString()))
+                // The folder swap is applied here when the startup path contains "Program Files".
+                if (startupPath.Contains("Program Files"))
                 {
                     try
                     {
