@@ -65,30 +65,32 @@ namespace TransactionImporter
 
                             //We have to allow the mapping and file elements
                             //else we have to check if the mapping field is available in the incoming Excel file.
-                            for (int count = 0; count < mapping.Mappings.Count; count++)
+                            for (int count = 0; count < dataGridViewMapping.Rows.Count; count++)
                             {
-                                // An empty stored entry means the field has no sheet column,
-                                // either because it is unmapped or because a constant feeds it, so
-                                // it passes. A non-empty entry must equal one of the sheet's
-                                // column names exactly, with case and spacing as written.
-                                if (mapping.Mappings.Get(count) != string.Empty)
+                                // An empty or "<None>" grid column means the field has no sheet
+                                // column, and a constant in the row replaces the column, so either
+                                // passes. Any other column must equal one of the sheet's column
+                                // names exactly, with case and spacing as written.
+                                object columnCell = dataGridViewMapping.Rows[count].Cells[1].Value;
+                                object constantCell = dataGridViewMapping.Rows[count].Cells[2].Value;
+                                string columnName = columnCell == null ? string.Empty : columnCell.ToString();
+                                if (columnName != string.Empty && columnName != "<None>" && (constantCell == null || constantCell.ToString() == string.Empty))
                                 {
-                                    found = ColumnNames.Contains(mapping.Mappings.Get(count));
+                                    found = ColumnNames.Contains(columnName);
                                 }
                                 else
                                 {
                                     found = true;
                                 }
                                 // The first missing column ends the scan. The check uses the
-                                // mapping as last stored, before any of the grid edits below are
-                                // written into it.
+                                // columns currently chosen in the grid.
                                 if (!found)
                                     break;
                             }
 
-                            // found is false both when a stored column is missing from the sheet
-                            // and when the stored mapping has no entries, because then the loop
-                            // never runs. In either case nothing from the grid is saved.
+                            // found is false both when a grid column is missing from the sheet
+                            // and when the grid has no rows, because then the loop never runs.
+                            // In either case nothing from the grid is saved.
                             if (!found)
                             {
                                 
