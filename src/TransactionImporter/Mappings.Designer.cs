@@ -126,7 +126,7 @@ namespace TransactionImporter
                                             }
                                         }
 
-                                        if (r.Cells[2].Value == null)
+                                        if ((r.Cells[2].Value == null || r.Cells[2].Value.ToString() == string.Empty) && r.Cells[1].Value != null)
                                         {
                                             if (r.Cells[1].Value.ToString() == "<None>" || r.Cells[1].Value.ToString() == string.Empty)
                                             {
@@ -610,7 +610,7 @@ namespace TransactionImporter
                                         }
                                     }
 
-                                    if (r.Cells[2].Value == null)
+                                    if ((r.Cells[2].Value == null || r.Cells[2].Value.ToString() == string.Empty) && r.Cells[1].Value != null)
                                     {
                                         if (r.Cells[1].Value.ToString() == "<None>" || r.Cells[1].Value.ToString() == string.Empty)
                                         {
