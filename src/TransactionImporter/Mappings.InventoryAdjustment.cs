@@ -644,13 +644,13 @@ namespace TransactionImporter
                                 if (comboBoxMappingNames != null)
                                 {
                                     // In edit mode on the Ignore path, a name is rejected if it
-                                    // matches any combo item exactly after trimming. Because the
-                                    // edited mapping's own name is normally in the combo, keeping
-                                    // the same name is refused here. The valid-mapping path below
+                                    // matches any other combo item exactly after trimming. The
+                                    // selected item, the edited mapping's own name, is skipped, so
+                                    // keeping the same name is allowed. The valid-mapping path below
                                     // has no such check.
                                     for (int alloc = 0; alloc < comboBoxMappingNames.Items.Count; alloc++)
                                     {
-                                        if (comboBoxMappingNames.Items[alloc].ToString().Trim() == textBoxMappingName.Text.Trim())
+                                        if (alloc != comboBoxMappingNames.SelectedIndex && comboBoxMappingNames.Items[alloc].ToString().Trim() == textBoxMappingName.Text.Trim())
                                         {
                                             MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG026"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                             return;
