@@ -42,29 +42,32 @@ namespace TransactionImporter
                 if (objUserMappings != null)
                 {
                     GetInstance();
-                    // Column headers of the test sheet. Each stored column mapping is checked
+                    // Column headers of the test sheet. Each column chosen in the grid is checked
                     // against them so that a saved mapping never refers to a column the sheet does
                     // not have.
                     Collection<string> m_ExcellColumnName = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                     if (m_ExcellColumnName != null && objUserMappings != null)
                     {
-                        // Starts as false. If the stored mapping has no entries the loop never
+                        // Starts as false. If the grid has no rows the loop never
                         // runs, the flag stays false and the warning below is shown.
                         bool strMarchstatus = false;
-                        for (int i = 0; i < objUserMappings.Mappings.Count; i++)
+                        for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
-                            // An empty column name means the field is unmapped or uses a constant,
-                            // so it counts as a match. Otherwise the name must appear exactly in
-                            // the sheet's header list.
-                            if (objUserMappings.Mappings.Get(i) != string.Empty)
+                            // An empty or "<None>" column, or a non-empty constant, means the field
+                            // is unmapped or uses a constant, so it counts as a match. Otherwise the
+                            // name must appear exactly in the sheet's header list.
+                            object colValue = dataGridViewMapping.Rows[i].Cells[1].Value;
+                            object constValue = dataGridViewMapping.Rows[i].Cells[2].Value;
+                            if (colValue != null && colValue.ToString() != string.Empty && colValue.ToString() != "<None>" &&
+                                (constValue == null || constValue.ToString() == string.Empty))
                             {
-                                strMarchstatus = m_ExcellColumnName.Contains(objUserMappings.Mappings.Get(i));
+                                strMarchstatus = m_ExcellColumnName.Contains(colValue.ToString());
                             }
                             else
                             {
                                 strMarchstatus = true;
                             }
-                            // Stops at the first stored column that is missing from the sheet. One
+                            // Stops at the first chosen column that is missing from the sheet. One
                             // missing column is enough to block the update.
                             if (!strMarchstatus)
                             {
