@@ -107,10 +107,11 @@ namespace TransactionImporter
                         objQBandMYOBMessage.ShowDialog();
                         return;
                     }
-                    catch
+                    catch (Exception exc)
                     {
-                        // Any failure during teardown returns quietly: the caption stays
-                        // "Disconnect" and the controls may be left half reset.
+                        // Any failure during teardown shows its message and returns: the caption
+                        // stays "Disconnect" and the controls may be left half reset.
+                        MessageBox.Show(exc.Message.ToString(), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
                 }
