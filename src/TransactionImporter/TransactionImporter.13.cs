@@ -515,9 +515,9 @@ namespace TransactionImporter
                             salesOrderQueries[0] = string.Format("SELECT sales.InvoiceNumber,Customers.CustomerID,sales.PromisedDate,sales.InvoiceDate,sales.ShipToAddress,sales.ShipToAddressLine1,sales.ShipToAddressline2,sales.ShipToAddressline3,sales.ShipToAddressline4,sales.CustomerPONumber,sales.Comment,ShippingMethods.ShippingMethod FROM sales Left outer join  Customers on Sales.CardRecordid = Customers.CardRecordId left outer join ShippingMethods on sales.ShippingMethodID = ShippingMethods.ShippingMethodID WHERE sales.invoicestatusid ='OR' AND (SALES.INVOICENUMBER >= '{0}' AND SALES.INVOICENUMBER <= '{1}')", this.textBoxFromInvoiceNumber.Text.Replace("'", "''"), this.textBoxToInvoiceNumber.Text.Replace("'", "''"));
                         }
 
-                        // The end of the queried window is recorded here. It is saved on every
-                        // path below, including when the query fails or returns no rows, so the
-                        // next last-export run starts from this point.
+                        // The end of the queried window is recorded here. It is saved when the
+                        // query returns a data set, including one with no rows, unless no date
+                        // filter set it, so the next last-export run starts from this point.
                         ExportToDate = ToDateonly;
                         this.dataGridViewResult.DataSource = null;
                         DataSet myDataSet;
@@ -532,10 +532,6 @@ namespace TransactionImporter
                                 MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             this.dataGridViewResult.DataSource = null;
                             this.dataGridViewResult.Visible = false;
-                            // The date is saved under the combo box's current text, while it was
-                            // read under the fixed key "Sales Order". The two only match when that
-                            // is the selected entry.
-                            this.exportSettings.SaveLastExportDate(this.comboBoxDatatype.SelectedItem.ToString(), ExportToDate);
                             return;
                         }
                         if (myDataSet.Tables[0].Rows.Count == 0)
@@ -544,7 +540,11 @@ namespace TransactionImporter
                                 MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             this.dataGridViewResult.DataSource = null;
                             this.dataGridViewResult.Visible = false;
-                            this.exportSettings.SaveLastExportDate(this.comboBoxDatatype.SelectedItem.ToString(), ExportToDate);
+                            // The date is saved under the combo box's current text, while it was
+                            // read under the fixed key "Sales Order". The two only match when that
+                            // is the selected entry.
+                            if (ExportToDate != System.DateTime.MinValue)
+                                this.exportSettings.SaveLastExportDate(this.comboBoxDatatype.SelectedItem.ToString(), ExportToDate);
                             return;
                         }
                         else
@@ -557,7 +557,8 @@ namespace TransactionImporter
                             // bound sales rows.
                             this.checkBoxSelectAll.Checked = true;
                             this.groupBoxExportFormat.Visible = true;
-                            this.exportSettings.SaveLastExportDate(this.comboBoxDatatype.SelectedItem.ToString(), ExportToDate);
+                            if (ExportToDate != System.DateTime.MinValue)
+                                this.exportSettings.SaveLastExportDate(this.comboBoxDatatype.SelectedItem.ToString(), ExportToDate);
                         }
                     
                     
