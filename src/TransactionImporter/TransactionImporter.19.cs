@@ -24,9 +24,11 @@ namespace TransactionImporter
         /// </summary>
         private void contextMenuStripAddTo_ItemClicked(object sender, System.Windows.Forms.ToolStripItemClickedEventArgs e)
         {
-            // These flags are only ever set to true here. They are cleared after the try block,
+            // These flags are cleared first, then set to true here. They are cleared after the try block,
             // but every return inside the try skips that reset and the option store that follows
             // it.
+            BriveVel.CommonUtilities.GetInstance().IsAutoNumbering = false;
+            BriveVel.CommonUtilities.GetInstance().IsUpdateAddress = false;
             if (this.checkBoxAutoNumbering.Checked)
             {
                 BriveVel.CommonUtilities.GetInstance().IsAutoNumbering = true;
