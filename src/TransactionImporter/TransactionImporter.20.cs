@@ -232,11 +232,11 @@ namespace TransactionImporter
                 {
                     if (dsAttach != null)
                     {
-                        // One attachment object is reused for every row, so after the loop it
-                        // holds only the last row's values. It is added to the message once, after
-                        // the loop.
+                        // A new attachment object is made for every row and added to the
+                        // message.
                         foreach (DataRow dr in dsAttach.Tables[0].Rows)
                         {
+                            mailAttachments = new EDI.Message.MailAttachment();
                             mailAttachments.AttachID = Convert.ToInt32(dr.ItemArray[0]);
                             mailAttachments.AttachName = dr.ItemArray[1].ToString();
                             // Turns the stored bytes into text with the ASCII decoder. Any byte
@@ -244,13 +244,20 @@ namespace TransactionImporter
                             mailAttachments.AttachFile = Encoding.ASCII.GetString((byte[])dr.ItemArray[2]);
                             mailAttachments.MessageID = Convert.ToInt32(dr.ItemArray[3]);
                             mailAttachments.Status = dr.ItemArray[4].ToString();
+                            msgObject.MailAttachment.Add(mailAttachments);
                         }
-                        msgObject.MailAttachment.Add(mailAttachments);
                     }
                 }
-                // The rules are checked with the last attachment read. When there are no
+                // The rules are checked with each attachment read. When there are no
                 // attachment rows, it is an empty attachment object.
-                IsMessageRule(msgObject, mailAttachments);
+                bool attachmentFound = false;
+                foreach (EDI.Message.MailAttachment attach in msgObject.MailAttachment)
+                {
+                    attachmentFound = true;
+                    IsMessageRule(msgObject, attach);
+                }
+                if (!attachmentFound)
+                    IsMessageRule(msgObject, mailAttachments);
             }
         }
 
@@ -356,7 +363,7 @@ namespace TransactionImporter
                             {
                                 MySqlDataAcess.StoreStatusDetailsRegistry(strConnectedSoftware, checkBoxAutoNumbering.Checked, checkBoxAddressDetails.Checked);
                                 MySqlDataAcess.StoreTransactionOptionStatus(strConnectedSoftware, radioButtonDuplicate.Checked, radioButtonSkip.Checked, radioButtonOverwrite.Checked);
-                                return;
+                                continue;
                             }
                         }
                     }
