@@ -78,59 +78,73 @@ namespace TransactionImporter
                     {
                         foreach (DataRow dataRow in ds.Tables[0].Rows)
                         {
-                            EDI.Message.Message m;
-                            m = new EDI.Message.Message();
-                            m.MessageID = Convert.ToInt32(dataRow["MessageID"]);
-                            m.MessageDate = Convert.ToDateTime(dataRow["MessageDate"].ToString());
-                            // ArchiveDate is optional: an empty cell leaves m.ArchiveDate at its
-                            // default instead of failing Convert.ToDateTime.
-                            if (dataRow["ArchiveDate"].ToString() != string.Empty)
+                            try
                             {
-                                m.ArchiveDate = Convert.ToDateTime(dataRow["ArchiveDate"].ToString());
-                            }
-                            m.FromAddress = dataRow["FromAddress"].ToString();
-                            m.ToAddress = dataRow["ToAddress"].ToString();
-                            m.RefMessageId = dataRow["RefMessageID"].ToString();
-                            m.Subject = dataRow["Subject"].ToString();
-                            m.Body = dataRow["Body"].ToString();
-                            m.Status = dataRow["Status"].ToString();
-                            m.Cc = dataRow["Cc"].ToString();
-                            m.ReadFlag = Convert.ToInt32(dataRow["ReadFlag"].ToString());
-                            using (DataSet dsAttach = (DataSet)MailSettings.MailSetup.GetAttchmentById(m.MessageID))
-                            {
-                                if (dsAttach != null)
+                                EDI.Message.Message m;
+                                m = new EDI.Message.Message();
+                                m.MessageID = Convert.ToInt32(dataRow["MessageID"]);
+                                m.MessageDate = Convert.ToDateTime(dataRow["MessageDate"].ToString());
+                                // ArchiveDate is optional: an empty cell leaves m.ArchiveDate at its
+                                // default instead of failing Convert.ToDateTime.
+                                if (dataRow["ArchiveDate"].ToString() != string.Empty)
                                 {
-                                    foreach (DataRow drow in dsAttach.Tables[0].Rows)
-                                    {
-                                        attach.AttachID = Convert.ToInt32(drow["AttachID"]);
-                                        attach.AttachName = drow["AttachName"].ToString();
-                                        // The stored attachment bytes are turned into text as
-                                        // ASCII, so any byte above 127 becomes '?'.
-                                        attach.AttachFile = Encoding.ASCII.GetString((byte[])drow["AttachFile"]);
-                                        attach.MessageID = Convert.ToInt32(drow["MessageId"]);
-                                        attach.Status = drow["Status"].ToString();
-                                    }
-                                    m.MailAttachment.Add(attach);
+                                    m.ArchiveDate = Convert.ToDateTime(dataRow["ArchiveDate"].ToString());
                                 }
+                                m.FromAddress = dataRow["FromAddress"].ToString();
+                                m.ToAddress = dataRow["ToAddress"].ToString();
+                                m.RefMessageId = dataRow["RefMessageID"].ToString();
+                                m.Subject = dataRow["Subject"].ToString();
+                                m.Body = dataRow["Body"].ToString();
+                                m.Status = dataRow["Status"].ToString();
+                                m.Cc = dataRow["Cc"].ToString();
+                                m.ReadFlag = Convert.ToInt32(dataRow["ReadFlag"].ToString());
+                                using (DataSet dsAttach = (DataSet)MailSettings.MailSetup.GetAttchmentById(m.MessageID))
+                                {
+                                    if (dsAttach != null)
+                                    {
+                                        foreach (DataRow drow in dsAttach.Tables[0].Rows)
+                                        {
+                                            attach = new EDI.Message.MailAttachment();
+                                            attach.AttachID = Convert.ToInt32(drow["AttachID"]);
+                                            attach.AttachName = drow["AttachName"].ToString();
+                                            // The stored attachment bytes are turned into text as
+                                            // ASCII, so any byte above 127 becomes '?'.
+                                            attach.AttachFile = Encoding.ASCII.GetString((byte[])drow["AttachFile"]);
+                                            attach.MessageID = Convert.ToInt32(drow["MessageId"]);
+                                            attach.Status = drow["Status"].ToString();
+                                            m.MailAttachment.Add(attach);
+                                        }
+                                    }
+                                }
+
+                                // Rules are applied before the inbound choice, so every message passes
+                                // through them whichever branch follows, once for each attachment.
+                                foreach (EDI.Message.MailAttachment mailAttach in m.MailAttachment)
+                                    IsMessageRule(m, mailAttach);
+                                if (m.MailAttachment.Count == 0)
+                                    IsMessageRule(m, new EDI.Message.MailAttachment());
+
+                                // With the inbound flag set, each message is handed to automatic
+                                // processing at once. Otherwise only RecievedCount grows by one per
+                                // message.
+                                if (CommonUtilities.GetInstance().IsInboundFlag)
+                                    IsAutomaticInboundProcessing(m.MessageID, sender, e);
+                                else
+                                    CommonUtilities.GetInstance().RecievedCount = CommonUtilities.GetInstance().RecievedCount + 1;
                             }
-
-                            // Rules are applied before the inbound choice, so every message passes
-                            // through them whichever branch follows.
-                            IsMessageRule(m, attach);
-
-                            // With the inbound flag set, each message is handed to automatic
-                            // processing at once. Otherwise only RecievedCount grows by one per
-                            // message.
-                            if (CommonUtilities.GetInstance().IsInboundFlag)
-                                IsAutomaticInboundProcessing(m.MessageID, sender, e);
-                            else
-                                CommonUtilities.GetInstance().RecievedCount = CommonUtilities.GetInstance().RecievedCount + 1;
+                            catch (Exception Ex)
+                            {
+                                // An error in one message is logged and the next message is still read.
+                                CommonUtilities.WriteErrorLog(Ex.Message.ToString());
+                                CommonUtilities.WriteErrorLog(Ex.StackTrace.ToString());
+                            }
                         }
                     }
                 }
-                catch
+                catch (Exception Ex)
                 {
-
+                    CommonUtilities.WriteErrorLog(Ex.Message.ToString());
+                    CommonUtilities.WriteErrorLog(Ex.StackTrace.ToString());
                 }
 
             }
@@ -350,7 +364,7 @@ namespace TransactionImporter
                 {
 
                     exportSettings.SaveExportSettingsInRegistry(Export.PaidStatus.ToString(), "true");
-                    exportSettings.SaveExportSettingsInRegistry(Export.PaidStatusValue.ToString(), comboBoxPaidStatus.SelectedItem.ToString());
+                    exportSettings.SaveExportSettingsInRegistry(Export.PaidStatusValue.ToString(), Convert.ToString(comboBoxPaidStatus.SelectedItem));
                 }
                 else
                 {
