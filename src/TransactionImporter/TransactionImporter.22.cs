@@ -556,6 +556,7 @@ namespace TransactionImporter
                             mailItem.Attachments.Add(fileOne, Outlook.OlAttachmentType.olByValue, 1, "");
                             mailItem.Attachments.Add(fileTwo, Outlook.OlAttachmentType.olByValue, 1, "");
                             mailItem.SaveSentMessageFolder = mailItem.SaveSentMessageFolder = oSentfolder;
+                            mailItem.Send();
                             MessageBox.Show("Mail sent successfully", "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         }
                         catch (Exception emailEx)
