@@ -258,6 +258,19 @@ namespace TransactionImporter
                                     inboxToolStripMenuItem_Click(sender, e);
 
                                 }
+                                else if (dsTradingPartner.Tables[0].Rows[i][2].ToString() == "8")
+                                {
+
+                                    string strPassword = dsTradingPartner.Tables[0].Rows[i]["Password"].ToString();
+                                    if (strPassword.Contains(";"))
+                                    {
+                                        strPassword = "'" + strPassword + "'";
+                                    }
+                                    EDI.Message.SendRecieveProgress ssr = new EDI.Message.SendRecieveProgress("Zen Cart", dsTradingPartner.Tables[0].Rows[i]["OSCWebStoreUrl"].ToString(), Convert.ToDateTime(objDateTime), dsTradingPartner.Tables[0].Rows[i]["UserName"].ToString(), strPassword, dsTradingPartner.Tables[0].Rows[i]["OSCDatabase"].ToString(), dsTradingPartner.Tables[0].Rows[i]["TPName"].ToString());
+                                    ssr.ShowDialog();
+                                    inboxToolStripMenuItem_Click(sender, e);
+
+                                }
 
                                 else
                                 {
