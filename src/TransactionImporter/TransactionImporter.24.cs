@@ -339,9 +339,7 @@ namespace TransactionImporter
                                 try
                                 {
                                     // A header with fewer than three fields throws here. The catch
-                                    // below logs the error and returns, which ends the whole run
-                                    // early: later attachments are not processed and the flags and
-                                    // options at the end are not reset or saved.
+                                    // below logs the error and moves on to the next attachment.
                                     switch (arrConstants[2])
                                     {
                                         // "PC" headers are imported as invoices.
@@ -581,18 +579,16 @@ namespace TransactionImporter
 
                                         default:
                                             BriveVel.CommonUtilities.WriteErrorLog("This message can not be imported.");
-                                            // This return leaves the method, not just the switch.
-                                            // Later attachments are skipped, and IsInboundFlag,
-                                            // IsAutoNumbering and IsUpdateAddress stay as they
-                                            // were.
-                                            return;
+                                            // Only this attachment is skipped. Later attachments
+                                            // are still processed.
+                                            break;
                                     }
                                 }
                                 catch (Exception ex)
                                 {
                                     BriveVel.CommonUtilities.WriteErrorLog(ex.Message.ToString());
                                     BriveVel.CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
-                                    return;
+                                    continue;
                                 }
                             }
                             // The wait cursor is restored after each attachment. Runs that return
