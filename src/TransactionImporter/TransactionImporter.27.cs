@@ -159,7 +159,7 @@ namespace TransactionImporter
                                     }
                                     catch
                                     {
-                                        dtUpdated.Columns.Remove(MyDataColumn);
+                                        dtUpdated.Columns.Remove(MyDataColumn.ColumnName);
                                         dtUpdated.AcceptChanges();
                                         dtUpdated.Columns.Add(MyDataColumn);
                                     }
@@ -366,9 +366,9 @@ namespace TransactionImporter
                     html = getXmlElements(node);
                     foreach (string Item in html.Keys)
                     {
-                        // Dictionary.Add throws if two records yield the same key. That exception
-                        // is not caught here.
-                        preView.Add(Item, html[Item].ToString());
+                        // A key already taken by an earlier record keeps its first value.
+                        if (!preView.ContainsKey(Item))
+                            preView.Add(Item, html[Item].ToString());
                     }
                 }
             
@@ -869,12 +869,13 @@ namespace TransactionImporter
                                     int colindex = 0;
                                     // A drop at or past the last table row appends a copy of the
                                     // source row. It then writes the value into the drop column of
-                                    // the row at the drop index and tries to null that row's other
+                                    // the appended row and tries to null that row's other
                                     // columns.
                                     if (rowIndexOfItemUnderMouseToDrop >= (int)(ModifiedData.Rows.Count - 1))
                                     {
                                         DataRow drToImportNew = (rows.DataBoundItem as DataRowView).Row;
                                         ModifiedData.ImportRow(drToImportNew);
+                                        rowIndexOfItemUnderMouseToDrop = ModifiedData.Rows.Count - 1;
                                         for (int i = 0; i < ModifiedData.Columns.Count; i++)
                                         {
                                             if (ColumnIndexOfItemUnderMouseToDrop == i)
