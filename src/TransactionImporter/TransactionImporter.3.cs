@@ -222,9 +222,9 @@ namespace TransactionImporter
                                 doc.XmlResolver = null;
                                 try
                                 {
-                                    // Loads from the dialog's FileName rather than from the text
-                                    // box. The two can differ if the user typed a path by hand.
-                                    doc.Load(openFileDialogBrowseFile.FileName);
+                                    // Loads from the path in the text box, the same path that was
+                                    // checked above.
+                                    doc.Load(this.textBoxFileName.Text);
                                 }
                                 catch (XmlException ex)
                                 {
