@@ -42,10 +42,9 @@ namespace TransactionImporter
                         // the import below starts.
                         comboBoxMappings.SelectedIndex = -1;
                         string filePath = openFileDialogBrowseFile.FileName;
-                        // Substring(1) drops the leading dot. A file chosen with no extension
-                        // gives an empty string from GetExtension, and Substring(1) then throws
-                        // outside the try block below.
-                        if (Path.GetExtension(openFileDialogBrowseFile.FileName).Substring(1).ToLower().Equals("xml"))
+                        // The extension is compared with its leading dot, so a file chosen with
+                        // no extension simply fails the check.
+                        if (Path.GetExtension(openFileDialogBrowseFile.FileName).ToLower().Equals(".xml"))
                         {
                             try
                             {
@@ -75,7 +74,7 @@ namespace TransactionImporter
                                             // The first child of each mapping element is taken to
                                             // be its name. A mapping element with no children
                                             // makes FirstChild null, and the exception is
-                                            // swallowed by the outer catch.
+                                            // reported by the outer catch.
                                             strMappingName = xn.FirstChild.InnerText;
                                         }
                                     }
@@ -168,8 +167,8 @@ namespace TransactionImporter
                                             }
                                             System.Xml.XmlDocument docSetting = new System.Xml.XmlDocument();
                                             // Load and Save sit inside the outer try, so a missing
-                                            // or locked Settings.xml ends the import silently and
-                                            // FillMappings still runs.
+                                            // or locked Settings.xml ends the import with a warning
+                                            // and FillMappings still runs.
                                             docSetting.Load(xmlSettingsPath);
                                             System.Xml.XmlNode rootSetting = docSetting.DocumentElement;
                                             for (int j = 0; j < rootSetting.ChildNodes.Count; j++)
@@ -180,7 +179,7 @@ namespace TransactionImporter
                                                     foreach (System.Xml.XmlNode xn in xnList)
                                                     {
                                                         // Every entry whose first child matches the name is
-                                                        // replaced, in each of the three sections, so
+                                                        // replaced, in each section the imported file supplies, so
                                                         // duplicates in Settings.xml all receive the same
                                                         // content.
                                                         if (xn.FirstChild.InnerText == strMappingName)
@@ -197,7 +196,7 @@ namespace TransactionImporter
                                                     System.Xml.XmlNodeList xnList = rootSetting.ChildNodes.Item(j).ChildNodes;
                                                     foreach (System.Xml.XmlNode xn in xnList)
                                                     {
-                                                        if (xn.FirstChild.InnerText == strMappingName)
+                                                        if (xn.FirstChild.InnerText == strMappingName && strConstantMappings != string.Empty)
                                                         {
                                                             xn.InnerXml = strConstantMappings;
                                                         }
@@ -208,7 +207,7 @@ namespace TransactionImporter
                                                     System.Xml.XmlNodeList xnList = rootSetting.ChildNodes.Item(j).ChildNodes;
                                                     foreach (System.Xml.XmlNode xn in xnList)
                                                     {
-                                                        if (xn.FirstChild.InnerText == strMappingName)
+                                                        if (xn.FirstChild.InnerText == strMappingName && strFunctionMappings != string.Empty)
                                                         {
                                                             xn.InnerXml = strFunctionMappings;
                                                         }
@@ -257,18 +256,18 @@ namespace TransactionImporter
                                                 // is thrown.
                                                 System.Xml.XmlElement user = docSetting1.CreateElement("mapping");
                                                 rootSetting1.ChildNodes.Item(j).AppendChild(user);
-                                                // When a section had no entry for the name, an empty
-                                                // mapping element is still appended to that section
-                                                // of Settings.xml.
+                                                // When the constant or function section had no entry
+                                                // for the name, no mapping element is appended to that
+                                                // section of Settings.xml.
                                                 user.InnerXml = strUserMappings;
                                             }
-                                            if (rootSetting1.ChildNodes.Item(j).Name == "ConstantMappings")
+                                            if (rootSetting1.ChildNodes.Item(j).Name == "ConstantMappings" && strConstantMappings != string.Empty)
                                             {
                                                 System.Xml.XmlElement user = docSetting1.CreateElement("mapping");
                                                 rootSetting1.ChildNodes.Item(j).AppendChild(user);
                                                 user.InnerXml = strConstantMappings;
                                             }
-                                            if (rootSetting1.ChildNodes.Item(j).Name == "FunctionMappings")
+                                            if (rootSetting1.ChildNodes.Item(j).Name == "FunctionMappings" && strFunctionMappings != string.Empty)
                                             {
                                                 System.Xml.XmlElement user = docSetting1.CreateElement("mapping");
                                                 rootSetting1.ChildNodes.Item(j).AppendChild(user);
@@ -286,8 +285,10 @@ namespace TransactionImporter
                                     BriveVel.CommonUtilities.GetInstance().XmlCheckExportFlag = false;
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                CommonUtilities.WriteErrorLog(ex.Message);
+                                System.Windows.Forms.MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis ER003"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             }
                             //browse and Import the single mapping from setting.xml file to main Settings.xml file if it is not existing then just create , if same name mapping is existing then replace mapping .
                             FillMappings();
