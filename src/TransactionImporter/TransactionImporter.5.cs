@@ -23,9 +23,10 @@ namespace TransactionImporter
 
         public void EditMapping(Mappings mapping)
         {
-            // The dialog opens in New mode on the shared instance.
-            Mappings frm = Mappings.GetInstance();
-            frm.Mode = MappingMode.New;
+            // The dialog opens on the passed form in Edit mode, so the chosen mapping can be
+            // picked and rewritten.
+            Mappings frm = mapping;
+            frm.Mode = MappingMode.Edit;
 
             DialogResult res = frm.ShowDialog();
 
