@@ -26,6 +26,26 @@ namespace TransactionImporter
        
       
         /// <summary>
+        /// True when the two rows hang under the same parent row of the data set, that is the same
+        /// transaction of a nested XML file, or when either table has no parent.
+        /// </summary>
+        private static bool IsSameParentRow(DataRow first, DataRow second)
+        {
+            if (first.Table.ParentRelations.Count == 0 || second.Table.ParentRelations.Count == 0)
+                return true;
+            foreach (DataRelation firstRelation in first.Table.ParentRelations)
+            {
+                DataRow parent = first.GetParentRow(firstRelation);
+                foreach (DataRelation secondRelation in second.Table.ParentRelations)
+                {
+                    if (parent != null && second.GetParentRow(secondRelation) == parent)
+                        return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
         /// Makes sure every customer, account, vendor, item and item group named in the transaction
         /// tables of ds exists in the open QuickBooks company file, creating the missing ones
         /// first. Sections run in a fixed order: customers, accounts, vendors, items, item groups.
@@ -420,18 +440,17 @@ namespace TransactionImporter
                     }
                     #endregion
                     #region import accountRef details
-                    // Here the test is on a column named "AccountRef", not on the table name. The
+                    // Here the test is on the table name: only the table named "AccountRef" (the
+                    // account lines) is handled, not APAccountRef, ARAccountRef and the like. The
                     // FullName that is read comes from the same row of that table.
                     foreach (DataTable transactionTable in ds.Tables)
                     {
-                        if (transactionTable.Columns.Contains("AccountRef"))
+                        if (transactionTable.TableName.Equals("AccountRef"))
                         {
                             foreach (DataRow transactionRow in transactionTable.Rows)
                             {
-                                // Any table matched above must also have a FullName column. If it
-                                // does not, the indexer throws and the outer catch ends the rest
-                                // of the import.
-                                if (transactionRow["FullName"].ToString() != string.Empty)
+                                // A matched table without a FullName column is skipped quietly.
+                                if (transactionTable.Columns.Contains("FullName") && transactionRow["FullName"].ToString() != string.Empty)
                                 {
                                     #region find for the account with Full name
                                     XmlDocument findAccountDoc = new XmlDocument();
@@ -605,84 +624,85 @@ namespace TransactionImporter
                                                 createVendorName.InnerText = transactionRow["FullName"].ToString();
                                                 createVendorAdd.AppendChild(createVendorName);
                                                 // The rows come from tables whose name contains
-                                                // "VendorAddress". Whether a column exists, however,
-                                                // is tested on transactionTable, the VendorRef
-                                                // table. So a value is read only when the VendorRef
-                                                // table also has a column of that name.
+                                                // "VendorAddress", and whether a column exists is
+                                                // tested on that same table. Only the address of the
+                                                // transaction that holds this vendor reference is sent.
                                                 foreach (DataTable customerTable in ds.Tables)
                                                 {
                                                     if (customerTable.TableName.Contains("VendorAddress"))
                                                     {
                                                         foreach (DataRow customerRow in customerTable.Rows)
                                                         {
+                                                            if (!IsSameParentRow(transactionRow, customerRow))
+                                                                continue;
                                                             // Phone, Fax and Email are part of this test as
                                                             // well. A row that only has contact columns still
                                                             // produces an empty VendorAddress element.
-                                                            if (transactionTable.Columns.Contains("Addr1") || transactionTable.Columns.Contains("Addr2") || transactionTable.Columns.Contains("Addr3") || transactionTable.Columns.Contains("Addr4") || transactionTable.Columns.Contains("Addr5") || transactionTable.Columns.Contains("City") || transactionTable.Columns.Contains("State") || transactionTable.Columns.Contains("PostalCode") || transactionTable.Columns.Contains("Country") || transactionTable.Columns.Contains("Note") || transactionTable.Columns.Contains("Phone") || transactionTable.Columns.Contains("Fax") || transactionTable.Columns.Contains("Email"))
+                                                            if (customerTable.Columns.Contains("Addr1") || customerTable.Columns.Contains("Addr2") || customerTable.Columns.Contains("Addr3") || customerTable.Columns.Contains("Addr4") || customerTable.Columns.Contains("Addr5") || customerTable.Columns.Contains("City") || customerTable.Columns.Contains("State") || customerTable.Columns.Contains("PostalCode") || customerTable.Columns.Contains("Country") || customerTable.Columns.Contains("Note") || customerTable.Columns.Contains("Phone") || customerTable.Columns.Contains("Fax") || customerTable.Columns.Contains("Email"))
                                                             {
                                                                 XmlElement venAddress = createVendorAddXMLDoc.CreateElement("VendorAddress");
                                                                 createVendorAdd.AppendChild(venAddress);
 
-                                                                if (transactionTable.Columns.Contains("Addr1") && customerRow["Addr1"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("Addr1") && customerRow["Addr1"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement Addr1 = createVendorAddXMLDoc.CreateElement("Addr1");
                                                                     Addr1.InnerText = customerRow["Addr1"].ToString();
                                                                     venAddress.AppendChild(Addr1);
                                                                 }
 
-                                                                if (transactionTable.Columns.Contains("Addr2") && customerRow["Addr2"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("Addr2") && customerRow["Addr2"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement Addr2 = createVendorAddXMLDoc.CreateElement("Addr2");
                                                                     Addr2.InnerText = customerRow["Addr2"].ToString();
                                                                     venAddress.AppendChild(Addr2);
                                                                 }
 
-                                                                if (transactionTable.Columns.Contains("Addr3") && customerRow["Addr3"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("Addr3") && customerRow["Addr3"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement Addr3 = createVendorAddXMLDoc.CreateElement("Addr3");
                                                                     Addr3.InnerText = customerRow["Addr3"].ToString();
                                                                     venAddress.AppendChild(Addr3);
                                                                 }
 
-                                                                if (transactionTable.Columns.Contains("Addr4") && customerRow["Addr4"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("Addr4") && customerRow["Addr4"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement Addr4 = createVendorAddXMLDoc.CreateElement("Addr4");
                                                                     Addr4.InnerText = customerRow["Addr4"].ToString();
                                                                     venAddress.AppendChild(Addr4);
                                                                 }
 
-                                                                if (transactionTable.Columns.Contains("Addr5") && customerRow["Addr5"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("Addr5") && customerRow["Addr5"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement Addr5 = createVendorAddXMLDoc.CreateElement("Addr5");
                                                                     Addr5.InnerText = customerRow["Addr5"].ToString();
                                                                     venAddress.AppendChild(Addr5);
                                                                 }
-                                                                if (transactionTable.Columns.Contains("City") && customerRow["City"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("City") && customerRow["City"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement City = createVendorAddXMLDoc.CreateElement("City");
                                                                     City.InnerText = customerRow["City"].ToString();
                                                                     venAddress.AppendChild(City);
                                                                 }
 
-                                                                if (transactionTable.Columns.Contains("State") && customerRow["State"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("State") && customerRow["State"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement State = createVendorAddXMLDoc.CreateElement("State");
                                                                     State.InnerText = customerRow["State"].ToString();
                                                                     venAddress.AppendChild(State);
                                                                 }
-                                                                if (transactionTable.Columns.Contains("PostalCode") && customerRow["PostalCode"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("PostalCode") && customerRow["PostalCode"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement PostalCode = createVendorAddXMLDoc.CreateElement("PostalCode");
                                                                     PostalCode.InnerText = customerRow["PostalCode"].ToString();
                                                                     venAddress.AppendChild(PostalCode);
                                                                 }
-                                                                if (transactionTable.Columns.Contains("Country") && customerRow["Country"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("Country") && customerRow["Country"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement Country = createVendorAddXMLDoc.CreateElement("Country");
                                                                     Country.InnerText = customerRow["Country"].ToString();
                                                                     venAddress.AppendChild(Country);
                                                                 }
-                                                                if (transactionTable.Columns.Contains("Note") && customerRow["Note"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("Note") && customerRow["Note"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement Note = createVendorAddXMLDoc.CreateElement("Note");
                                                                     Note.InnerText = customerRow["Note"].ToString();
@@ -691,19 +711,19 @@ namespace TransactionImporter
                                                                 // Phone, Fax and Email go onto VendorAdd itself, not
                                                                 // inside VendorAddress. They are appended after the
                                                                 // address element of the same row.
-                                                                if (transactionTable.Columns.Contains("Phone") && customerRow["Phone"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("Phone") && customerRow["Phone"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement Phone = createVendorAddXMLDoc.CreateElement("Phone");
                                                                     Phone.InnerText = customerRow["Phone"].ToString();
                                                                     createVendorAdd.AppendChild(Phone);
                                                                 }
-                                                                if (transactionTable.Columns.Contains("Fax") && customerRow["Fax"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("Fax") && customerRow["Fax"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement Fax = createVendorAddXMLDoc.CreateElement("Fax");
                                                                     Fax.InnerText = customerRow["Fax"].ToString();
                                                                     createVendorAdd.AppendChild(Fax);
                                                                 }
-                                                                if (transactionTable.Columns.Contains("Email") && customerRow["Email"].ToString() != string.Empty)
+                                                                if (customerTable.Columns.Contains("Email") && customerRow["Email"].ToString() != string.Empty)
                                                                 {
                                                                     XmlElement Email = createVendorAddXMLDoc.CreateElement("Email");
                                                                     Email.InnerText = customerRow["Email"].ToString();
