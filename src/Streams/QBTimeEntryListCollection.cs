@@ -370,7 +370,7 @@ namespace Streams
 									string[] delimiters = new string[] { "PT", "H", "M" };
 									string[] words = node.InnerText.Split(delimiters, StringSplitOptions.None);
 									Decimal duration = ((Convert.ToDecimal(words[1]) * 60) + Convert.ToDecimal(words[2])) / 60;
-									string strDuration = Convert.ToString(duration);
+									string strDuration = Convert.ToString(duration, CultureInfo.InvariantCulture);
 									if (!strDuration.Contains("."))
 									{
 										timeEntryList.Duration = strDuration + ".0";
@@ -548,7 +548,7 @@ namespace Streams
 									string[] delimiters = new string[] { "PT", "H", "M" };
 									string[] words = node.InnerText.Split(delimiters, StringSplitOptions.None);
 									Decimal duration = ((Convert.ToDecimal(words[1]) * 60) + Convert.ToDecimal(words[2])) / 60;
-									string strDuration = Convert.ToString(duration);
+									string strDuration = Convert.ToString(duration, CultureInfo.InvariantCulture);
 									if (!strDuration.Contains("."))
 									{
 										timeEntryList.Duration = strDuration + ".0";
@@ -725,7 +725,7 @@ namespace Streams
 									string[] delimiters = new string[] { "PT", "H", "M" };
 									string[] words = node.InnerText.Split(delimiters, StringSplitOptions.None);
 									Decimal duration = ((Convert.ToDecimal(words[1]) * 60) + Convert.ToDecimal(words[2])) / 60;
-									string strDuration = Convert.ToString(duration);
+									string strDuration = Convert.ToString(duration, CultureInfo.InvariantCulture);
 									if (!strDuration.Contains("."))
 									{
 										timeEntryList.Duration = strDuration + ".0";
@@ -905,7 +905,7 @@ namespace Streams
 									string[] delimiters = new string[] { "PT", "H", "M" };
 									string[] words = node.InnerText.Split(delimiters, StringSplitOptions.None);
 									Decimal duration = ((Convert.ToDecimal(words[1]) * 60) + Convert.ToDecimal(words[2])) / 60;
-									string strDuration = Convert.ToString(duration);
+									string strDuration = Convert.ToString(duration, CultureInfo.InvariantCulture);
 									if (!strDuration.Contains("."))
 									{
 										timeEntryList.Duration = strDuration + ".0";
@@ -1083,7 +1083,7 @@ namespace Streams
 									string[] delimiters = new string[] { "PT", "H", "M" };
 									string[] words = node.InnerText.Split(delimiters, StringSplitOptions.None);
 									Decimal duration = ((Convert.ToDecimal(words[1]) * 60) + Convert.ToDecimal(words[2])) / 60;
-									string strDuration = Convert.ToString(duration);
+									string strDuration = Convert.ToString(duration, CultureInfo.InvariantCulture);
 									if (!strDuration.Contains("."))
 									{
 										timeEntryList.Duration = strDuration + ".0";
@@ -1262,7 +1262,7 @@ namespace Streams
 									string[] delimiters = new string[] { "PT", "H", "M" };
 									string[] words = node.InnerText.Split(delimiters, StringSplitOptions.None);
 									Decimal duration = ((Convert.ToDecimal(words[1]) * 60) + Convert.ToDecimal(words[2])) / 60;
-									string strDuration = Convert.ToString(duration);
+									string strDuration = Convert.ToString(duration, CultureInfo.InvariantCulture);
 									if (!strDuration.Contains("."))
 									{
 										timeEntryList.Duration = strDuration + ".0";
@@ -1440,7 +1440,7 @@ namespace Streams
 									string[] delimiters = new string[] { "PT", "H", "M" };
 									string[] words = node.InnerText.Split(delimiters, StringSplitOptions.None);
 									Decimal duration = ((Convert.ToDecimal(words[1]) * 60) + Convert.ToDecimal(words[2])) / 60;
-									string strDuration = Convert.ToString(duration);
+									string strDuration = Convert.ToString(duration, CultureInfo.InvariantCulture);
 									if (!strDuration.Contains("."))
 									{
 										timeEntryList.Duration = strDuration + ".0";
