@@ -261,6 +261,30 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void ATimeEntrysFractionalDurationKeepsItsPointUnderACommaCulture()
+        {
+            string file = Path.Combine(m_Folder, "time.qbw");
+            File.Copy(m_File, file);
+            ExportCompany.Send(file, "<TimeTrackingAddRq><TimeTrackingAdd><TxnDate>2024-03-17</TxnDate><EntityRef><FullName>Jane Doe</FullName></EntityRef><Duration>PT1H30M</Duration></TimeTrackingAdd></TimeTrackingAddRq>");
+
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                foreach (Action<QBTimeEntryListCollection> load in new Action<QBTimeEntryListCollection>[] { entries => entries.populateTimeEntryListEntityFilter(file, "Jane Doe"), entries => entries.populateTimeEntryList(file) })
+                {
+                    QBTimeEntryListCollection entries = new QBTimeEntryListCollection();
+                    load(entries);
+                    Assert.Equal(new[] { "1.5", "2.0" }, Column(GenerateExportData.GetInstance().CreateTimeEntryDataTable(entries), "Duration").OrderBy(duration => duration));
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void EachOfSeveralSalesOrdersKeepsItsOwnItemGroup()
         {
             // Two sales orders, each with one item group of one line, in a copy of the company.
