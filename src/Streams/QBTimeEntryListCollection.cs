@@ -239,13 +239,13 @@ namespace Streams
 									// This conversion is outside any try block, so a price string
 									// that Convert.ToDecimal cannot read throws out of the whole
 									// method.
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 									
 								}
 								else
 								{
 									strItemPrice = hashItemPrice[timeEntryList.ItemServiceFullName].ToString();
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 								}
 							}
 						}
@@ -426,13 +426,13 @@ namespace Streams
 								{
 									strItemPrice = QBCommonUtilities.GetPriceFromItemSerivceQuery(QBFileName, timeEntryList.ItemServiceFullName);
 									hashItemPrice.Add(timeEntryList.ItemServiceFullName, strItemPrice);
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 
 								}
 								else
 								{
 									strItemPrice = hashItemPrice[timeEntryList.ItemServiceFullName].ToString();
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 								}
 							}
 						}
@@ -604,13 +604,13 @@ namespace Streams
 								{
 									strItemPrice = QBCommonUtilities.GetPriceFromItemSerivceQuery(QBFileName, timeEntryList.ItemServiceFullName);
 									hashItemPrice.Add(timeEntryList.ItemServiceFullName, strItemPrice);
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 
 								}
 								else
 								{
 									strItemPrice = hashItemPrice[timeEntryList.ItemServiceFullName].ToString();
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 								}
 							}
 						}
@@ -781,13 +781,13 @@ namespace Streams
 								{
 									strItemPrice = QBCommonUtilities.GetPriceFromItemSerivceQuery(QBFileName, timeEntryList.ItemServiceFullName);
 									hashItemPrice.Add(timeEntryList.ItemServiceFullName, strItemPrice);
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 
 								}
 								else
 								{
 									strItemPrice = hashItemPrice[timeEntryList.ItemServiceFullName].ToString();
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 								}
 							}
 						}
@@ -961,13 +961,13 @@ namespace Streams
 								{
 									strItemPrice = QBCommonUtilities.GetPriceFromItemSerivceQuery(QBFileName, timeEntryList.ItemServiceFullName);
 									hashItemPrice.Add(timeEntryList.ItemServiceFullName, strItemPrice);
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 
 								}
 								else
 								{
 									strItemPrice = hashItemPrice[timeEntryList.ItemServiceFullName].ToString();
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 								}
 							}
 						}
@@ -1139,13 +1139,13 @@ namespace Streams
 								{
 									strItemPrice = QBCommonUtilities.GetPriceFromItemSerivceQuery(QBFileName, timeEntryList.ItemServiceFullName);
 									hashItemPrice.Add(timeEntryList.ItemServiceFullName, strItemPrice);
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 
 								}
 								else
 								{
 									strItemPrice = hashItemPrice[timeEntryList.ItemServiceFullName].ToString();
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 								}
 							}
 						}
@@ -1318,13 +1318,13 @@ namespace Streams
 								{
 									strItemPrice = QBCommonUtilities.GetPriceFromItemSerivceQuery(QBFileName, timeEntryList.ItemServiceFullName);
 									hashItemPrice.Add(timeEntryList.ItemServiceFullName, strItemPrice);
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 
 								}
 								else
 								{
 									strItemPrice = hashItemPrice[timeEntryList.ItemServiceFullName].ToString();
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 								}
 							}
 						}
@@ -1496,13 +1496,13 @@ namespace Streams
 								{
 									strItemPrice = QBCommonUtilities.GetPriceFromItemSerivceQuery(QBFileName, timeEntryList.ItemServiceFullName);
 									hashItemPrice.Add(timeEntryList.ItemServiceFullName, strItemPrice);
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 
 								}
 								else
 								{
 									strItemPrice = hashItemPrice[timeEntryList.ItemServiceFullName].ToString();
-									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice);
+									timeEntryList.ServiceItemPrice = Convert.ToDecimal(strItemPrice, CultureInfo.InvariantCulture);
 								}
 							}
 						}
