@@ -395,8 +395,11 @@ namespace TransactionImporter
 
 
                     currentmapNew.Name = mapping.mapName;
-                    currentmapNew.Mappings = currentmapActual.Mappings;
-                    currentmapNew.MappingType = currentmapActual.MappingType;
+                    if (currentmapActual != null)
+                    {
+                        currentmapNew.Mappings = currentmapActual.Mappings;
+                        currentmapNew.MappingType = currentmapActual.MappingType;
+                    }
 
                 
                     foreach (DataGridViewRow dr in this.dataGridViewMapping.Rows)
