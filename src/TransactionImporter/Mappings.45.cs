@@ -69,10 +69,12 @@ namespace TransactionImporter
                     mapping3.Name = mapping.mapName;
                     // The new mapping takes this Mappings object from the selected mapping rather
                     // than a fresh one, so the Set calls in the row loop write into it. If no
-                    // mapping is selected, this line throws, because only the column check above
-                    // is guarded against null.
-                    mapping3.Mappings = inventoryAssemblyMappings.Mappings;
-                    mapping3.MappingType = inventoryAssemblyMappings.MappingType;
+                    // mapping is selected, the new mapping keeps its own.
+                    if (inventoryAssemblyMappings != null)
+                    {
+                        mapping3.Mappings = inventoryAssemblyMappings.Mappings;
+                        mapping3.MappingType = inventoryAssemblyMappings.MappingType;
+                    }
 
                     // Validate each row in the mapping grid
                     foreach (DataGridViewRow row in this.dataGridViewMapping.Rows)
