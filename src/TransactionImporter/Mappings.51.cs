@@ -80,8 +80,11 @@ namespace TransactionImporter
                 // The entered name is applied before any later checks, but the mapping is stored
                 // only at Save below.
                 newUserMapping.Name = MsgMap.mapName;
-                newUserMapping.Mappings = userSelectedMapping.Mappings;
-                newUserMapping.MappingType = userSelectedMapping.MappingType;
+                if (userSelectedMapping != null)
+                {
+                    newUserMapping.Mappings = userSelectedMapping.Mappings;
+                    newUserMapping.MappingType = userSelectedMapping.MappingType;
+                }
                 // Grid columns by position: 0 is the field name and the switch key, 1 is the
                 // mapped sheet column, 2 is a constant value and 3 is a function. Cells 0 and 3
                 // are read with ToString, so cell 0 must never be null.
