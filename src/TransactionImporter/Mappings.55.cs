@@ -65,8 +65,11 @@ namespace TransactionImporter
                     }
                 }
                 newMapping.Name = objMessageMapping.mapName;
-                newMapping.Mappings = selectedMapping.Mappings;
-                newMapping.MappingType = selectedMapping.MappingType;
+                if (selectedMapping != null)
+                {
+                    newMapping.Mappings = selectedMapping.Mappings;
+                    newMapping.MappingType = selectedMapping.MappingType;
+                }
                
                 foreach (DataGridViewRow dr in this.dataGridViewMapping.Rows)
                 {
@@ -377,8 +380,11 @@ namespace TransactionImporter
                     }
                 }
                 newMapping.Name = objMessageMapping.mapName;
-                newMapping.Mappings = selectedMapping.Mappings;
-                newMapping.MappingType = selectedMapping.MappingType;
+                if (selectedMapping != null)
+                {
+                    newMapping.Mappings = selectedMapping.Mappings;
+                    newMapping.MappingType = selectedMapping.MappingType;
+                }
                 foreach (DataGridViewRow dr in this.dataGridViewMapping.Rows)
                 {
                     // Each row must hold a field name in its first cell, since it is used both as
