@@ -77,8 +77,11 @@ namespace TransactionImporter
 
                 // The new mapping is given the selected mapping's collection and then updated in
                 // place through Set. Nothing here makes a separate copy.
-                newUserMappings.Mappings = pobjUserMappings.Mappings;
-                newUserMappings.MappingType = pobjUserMappings.MappingType;
+                if (pobjUserMappings != null)
+                {
+                    newUserMappings.Mappings = pobjUserMappings.Mappings;
+                    newUserMappings.MappingType = pobjUserMappings.MappingType;
+                }
 
 
                 foreach (DataGridViewRow dataGridViewRow in dataGridViewMapping.Rows)
