@@ -220,5 +220,123 @@ namespace TransactionImporter.Tests
                     File.Move(kept, path);
             }
         }
+
+        /// <summary>
+        /// Presses Save As on the mapping dialog in Edit mode for the import type, names the copy in the
+        /// name dialog and answers every other dialog with the given result; returns their texts. The grid
+        /// holds the given rows, the sheet the columns Note and Ref.
+        /// </summary>
+        private static System.Collections.Generic.List<string> PressSaveAs(ImportType importType, string name, DialogResult answer, params object[][] rows)
+        {
+            global::TransactionImporter.Mappings mappings = global::TransactionImporter.Mappings.GetInstance();
+            MappingMode mode = mappings.m_Mode;
+            string extension = CommonUtilities.GetInstance().BrowseFileExtension, path = ExcellUtility.GetInstance().FilePath;
+            bool headers = ExcellUtility.GetInstance().HDR;
+            string sheet = Path.Combine(Path.GetTempPath(), name + ".csv");
+            mappings.ConnectedSoft = "QuickBooks";
+            mappings.m_Mode = MappingMode.Edit;
+            CommonUtilities.GetInstance().SelectedImportType = importType;
+            CommonUtilities.GetInstance().BrowseFileExtension = "csv";
+            File.WriteAllText(sheet, "Note,Ref\r\nA,1\r\n");
+            ExcellUtility.GetInstance().FilePath = sheet;
+            ExcellUtility.GetInstance().HDR = true;
+            DataGridView grid = (DataGridView)mappings.Controls["dataGridViewMapping"];
+            grid.Rows.Clear();
+            foreach (object[] row in rows)
+                grid.Rows.Add(row);
+            System.Collections.Generic.List<string> texts = new System.Collections.Generic.List<string>();
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 200;
+                timer.Tick += delegate
+                {
+                    foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
+                    {
+                        if (form is MessageMapping)
+                        {
+                            form.Controls["textBoxMapName"].Text = name;
+                            ((Button)form.Controls["buttonOK"]).PerformClick();
+                        }
+                        else if (form.Modal)
+                        {
+                            System.Reflection.FieldInfo text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                            texts.Add(text != null ? (string)text.GetValue(form) : form.Text);
+                            form.DialogResult = answer;
+                            form.Close();
+                        }
+                    }
+                };
+                timer.Start();
+                typeof(global::TransactionImporter.Mappings).GetMethod("buttonSaveAs_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(mappings, new object[] { null, EventArgs.Empty });
+            }
+            Application.DoEvents();
+            File.Delete(sheet);
+            mappings.m_Mode = mode;
+            CommonUtilities.GetInstance().BrowseFileExtension = extension;
+            ExcellUtility.GetInstance().FilePath = path;
+            ExcellUtility.GetInstance().HDR = headers;
+            return texts;
+        }
+
+        /// <summary>
+        /// Save As in the mapping dialog before any mapping is picked (no selected mapping) saves the grid under
+        /// the new name, as a mapping of the connected software that is found again.
+        /// </summary>
+        [Fact]
+        public void SaveAsWithNoMappingSelectedSavesTheGridUnderTheNewName()
+        {
+            CommonUtilities.GetInstance().SelectedMapping = null;
+            try
+            {
+                System.Collections.Generic.List<string> texts = PressSaveAs(ImportType.Customer, m_Name, DialogResult.OK, new object[] { "Name", null, "Acme", null });
+
+                UserMappings read = new UserMappingsCollection().GetUserMapping(m_Name);
+                Assert.True(read != null, string.Join(" | ", texts.ToArray()));
+                Assert.Equal("Customer", read.ImType);
+                Assert.Equal("Acme", read.ConstantMappings["Name"]);
+                XmlDocument doc = new XmlDocument();
+                doc.Load(Path.Combine(Application.StartupPath, "Settings.xml"));
+                Assert.Equal("QuickBooks", doc.SelectSingleNode("/Settings/UserMappings/mapping[name='" + m_Name + "']/MappingType").InnerText);
+            }
+            finally
+            {
+                BillMapping(m_Name, "Vendor").Remove();
+            }
+        }
+
+        /// <summary>
+        /// Save As of an estimate mapping under a new name leaves the chosen mapping as it was, also where Ignore
+        /// on the markup warning saves the chosen mapping again.
+        /// </summary>
+        [Fact]
+        public void EstimateSaveAsLeavesTheChosenMappingAsItWas()
+        {
+            string chosen = m_Name + "-chosen";
+            global::TransactionImporter.Mappings.GetInstance().ConnectedSoft = "QuickBooks";
+            CommonUtilities.GetInstance().SelectedImportType = ImportType.Estimate;
+            UserMappings mapping = new UserMappings();
+            mapping.Name = chosen;
+            mapping.ImType = ImportType.Estimate.ToString();
+            mapping.Mappings["Memo"] = "Note";
+            mapping.Save();
+            try
+            {
+                CommonUtilities.GetInstance().SelectedMapping = new UserMappingsCollection().GetUserMapping(chosen);
+
+                System.Collections.Generic.List<string> texts = PressSaveAs(ImportType.Estimate, m_Name, DialogResult.Ignore, new object[] { "CustomerRefFullName", null, "Acme", null },
+                    new object[] { "Memo", null, "Fixed", null }, new object[] { "MarkupRate", null, "1", null }, new object[] { "MarkupRatePercent", null, "2", null });
+
+                UserMappings copy = new UserMappingsCollection().GetUserMapping(m_Name);
+                Assert.True(copy != null, string.Join(" | ", texts.ToArray()));
+                Assert.Equal("Fixed", copy.ConstantMappings["Memo"]);
+                Assert.Equal("Note", new UserMappingsCollection().GetUserMapping(chosen).Mappings["Memo"]);
+            }
+            finally
+            {
+                mapping.Remove();
+                BillMapping(m_Name, "Vendor").Remove();
+                CommonUtilities.GetInstance().SelectedMapping = null;
+            }
+        }
     }
 }
