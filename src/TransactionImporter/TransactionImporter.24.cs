@@ -21,9 +21,10 @@ namespace TransactionImporter
         /// </summary>
         private void IsAutomaticInboundProcessing(int messageId, object sender, EventArgs e)
         {
-            // These options are only switched on here. They are cleared after the attachments are
-            // processed. On the exception path at the end only IsInboundFlag is cleared, so both
-            // of these stay set.
+            // These options are cleared first, then switched on here, so a value left on by an
+            // earlier run is not used. They are cleared again after the attachments are processed.
+            HELPER.GetInstance().IsAutoNumbering = false;
+            HELPER.GetInstance().IsUpdateAddress = false;
             if (this.checkBoxAutoNumbering.Checked == true)
             {
                 HELPER.GetInstance().IsAutoNumbering = true;
