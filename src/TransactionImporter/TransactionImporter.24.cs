@@ -67,8 +67,7 @@ namespace TransactionImporter
                             // Carriage returns are stripped so that the header below and the
                             // result lines split on "\n" never end in a stray "\r". If the text
                             // then has no "\n" at all, IndexOf returns -1 and Substring throws.
-                            // The outer catch handles that by skipping any remaining attachments
-                            // and the option saving at the end.
+                            // The outer catch handles that by skipping any remaining attachments.
                             strOutputValue = strOutputValue.Replace("\r", string.Empty);
 
                             // The first line of the string is the constants for calling appropriate streams
@@ -607,9 +606,6 @@ namespace TransactionImporter
             catch (Exception ex)
             {
                 BriveVel.CommonUtilities.WriteErrorLog(ex.Message);
-                // Only IsInboundFlag is cleared on this path. The options are not saved.
-                BriveVel.CommonUtilities.GetInstance().IsInboundFlag = false;
-                return;
             }
             BriveVel.CommonUtilities.GetInstance().IsInboundFlag = false;
             BriveVel.CommonUtilities.GetInstance().IsAutoNumbering = false;
