@@ -487,6 +487,57 @@ namespace TransactionImporter.Tests
             Assert.Equal(1, WaitForMail(1));
         }
 
+        [Fact]
+        public void InboxMenuImportAfterADeleteFollowsTheUntickedAutoNumbering()
+        {
+            // Two osCommerce orders as Send/Receive stores them; one is deleted, the other imported.
+            int[] ids = { StoreReceived("Shop", "Order 500", "order.txt", StoreOrderTests.OSCommerceOrder()), StoreReceived("Shop", "Order 501", "order.txt", StoreOrderTests.OSCommerceOrder()) };
+            DBConnection.MySqlDataAcess.ExecuteNonQuery("UPDATE message_schema SET MailProtocolID = 5 WHERE MessageID IN (" + ids[0] + ", " + ids[1] + ")");
+            DBConnection.MySqlDataAcess.StoreEDIRegistry(true);
+            string company = Path.Combine(Path.GetTempPath(), "edi-" + Guid.NewGuid().ToString("N") + ".qbw");
+            string settingsFile = Path.Combine(Application.StartupPath, "Settings.xml");
+            string settings = File.ReadAllText(settingsFile);
+            string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
+            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", company);
+            DefaultAccountSettings accounts = new DefaultAccountSettings();
+            accounts.File = company;
+            accounts.Type = "Service";
+            accounts.save();
+            try
+            {
+                using (Fixtures.MainWindow main = new Fixtures.MainWindow())
+                using (new Fixtures.DialogCloser())
+                {
+                    Fixtures.MainWindow.ShowTab(main.Window, "tabPageConnection");
+                    Control<Button>(main.Window, "buttonQuickBooksConnect").PerformClick();
+                    Fixtures.MainWindow.ShowTab(main.Window, "tabPageEDI");
+                    DataGridView grid = Control<DataGridView>(main.Window, "radGridViewEDI");
+                    CheckBox autoNumbering = Control<CheckBox>(main.Window, "checkBoxAutoNumbering");
+                    Action<string, string> pick = (subject, item) =>
+                    {
+                        grid.ClearSelection();
+                        grid.Rows.Cast<DataGridViewRow>().Single(row => row.Cells["Subject"].Value.ToString() == subject).Selected = true;
+                        Invoke(main.Window, "radGridViewEDI_MouseClick", grid, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
+                        ToolStripItem menuItem = grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(entry => entry.Text == item);
+                        Invoke(main.Window, "contextMenuStripAddTo_ItemClicked", grid.ContextMenuStrip, new ToolStripItemClickedEventArgs(menuItem));
+                    };
+                    // Deleted with auto numbering ticked, then the other order added with it unticked:
+                    // the order keeps its own number.
+                    autoNumbering.Checked = true;
+                    pick("Order 500", "Delete Message");
+                    autoNumbering.Checked = false;
+                    pick("Order 501", "Sales Receipt");
+                    Assert.Equal(1, CommonUtilities.CheckAndGetRefNoExistsInQuickBooks("SalesReceipt", "501", company).Count);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", openFile);
+                File.WriteAllText(settingsFile, settings);
+                File.Delete(company);
+            }
+        }
+
         #endregion
 
         #region Rules and error paths
