@@ -538,6 +538,27 @@ namespace TransactionImporter.Tests
             }
         }
 
+        [Fact]
+        public void AnInventoryAdjustmentThatCannotBeParsedLeavesItsMessageFailed()
+        {
+            // An SA line whose date is not in the yyyyMMddHHmmss form the adjustment dialog reads.
+            string attachment = "HD|0101|SA\nSA|2024-03-01|WIDGET|+|2|Count";
+            int id = StoreReceived("Shop", "Adjustment", "adjust.txt", attachment);
+            using (ExportTests.ExportCompany company = new ExportTests.ExportCompany())
+            {
+                ExportTests.ExportCompany.Send(company.File, "<AccountAddRq><AccountAdd><Name>Stock</Name><AccountType>OtherCurrentAsset</AccountType></AccountAdd></AccountAddRq>");
+                InventoryAdjustmentAccount dialog = new InventoryAdjustmentAccount(company.File, attachment, id);
+                dialog.Show();
+                Control<ComboBox>(dialog, "comboBoxAccountRef").SelectedItem = "Stock";
+                using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser())
+                {
+                    Control<Button>(dialog, "buttonOk").PerformClick();
+                    Assert.Equal(new[] { "Error in parsing SP stream in the attachment" }, closer.Texts);
+                }
+            }
+            Assert.Equal("7", Convert.ToString(DBConnection.MySqlDataAcess.ExecuteScaler("SELECT Status FROM message_schema WHERE MessageID = " + id)));
+        }
+
         #endregion
 
         #region Rules and error paths
