@@ -559,6 +559,75 @@ namespace TransactionImporter.Tests
             Assert.Equal("7", Convert.ToString(DBConnection.MySqlDataAcess.ExecuteScaler("SELECT Status FROM message_schema WHERE MessageID = " + id)));
         }
 
+        [Fact]
+        public void InboxRulePassImportsTheMatchingAttachmentOfAMessageWithTwo()
+        {
+            // A received message whose first attachment is the invoice sheet and whose second is a note.
+            string name = "edi-" + Guid.NewGuid().ToString("N");
+            UserMappings mapping = new UserMappings();
+            mapping.Name = name;
+            mapping.ImType = ImportType.Invoice.ToString();
+            mapping.MappingType = "QuickBooks";
+            mapping.Mappings["CustomerRefFullName"] = "Customer";
+            mapping.Mappings["InvoiceRefNumber"] = "Ref";
+            mapping.Mappings["ItemRefFullName"] = "Item";
+            EDI.Message.Message message = new EDI.Message.Message();
+            message.MessageDate = DateTime.Now;
+            message.ArchiveDate = DateTime.Now;
+            message.FromAddress = "Shop";
+            message.ToAddress = Address;
+            message.RefMessageId = "1";
+            message.Subject = "Invoices";
+            message.Body = string.Empty;
+            message.Status = ((int)PROCESS_STATUS.READ).ToString();
+            MessageController controller = new MessageController();
+            Assert.True(controller.SaveMessage(message));
+            foreach (string[] file in new[] { new[] { "invoice.csv", "Customer,Ref,Item\r\nAcme,INV-7,Consulting\r\n" }, new[] { "note.txt", "Thanks\r\n" } })
+            {
+                MailAttachment attachment = new MailAttachment();
+                attachment.MessageID = controller.GetMaxMessageId();
+                attachment.AttachName = file[0];
+                attachment.AttachFile = Path.GetTempFileName();
+                File.WriteAllText(attachment.AttachFile, file[1]);
+                attachment.Status = message.Status;
+                message.MailAttachment.Add(attachment);
+            }
+            Assert.True(controller.SaveAttachment(message));
+            DBConnection.MySqlDataAcess.ExecuteNonQuery(string.Format(SQLQueries.Queries.SQ043, "Invoices", string.Empty, string.Empty, string.Empty, string.Empty, ".csv", "Invoice", name, "Processed", "Failed", "Active", 0, 0));
+            DBConnection.MySqlDataAcess.StoreEDIRegistry(true);
+            string company = Path.Combine(Path.GetTempPath(), "edi-" + Guid.NewGuid().ToString("N") + ".qbw");
+            string settingsFile = Path.Combine(Application.StartupPath, "Settings.xml");
+            string settings = File.ReadAllText(settingsFile);
+            string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
+            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", company);
+            try
+            {
+                Mappings.GetInstance().ConnectedSoft = "QuickBooks";
+                mapping.Save();
+                DefaultAccountSettings accounts = new DefaultAccountSettings();
+                accounts.File = company;
+                accounts.Type = "Service";
+                accounts.IncomeAccount = "Sales";
+                accounts.save();
+                using (Fixtures.MainWindow main = new Fixtures.MainWindow())
+                using (new Fixtures.DialogCloser())
+                {
+                    Fixtures.MainWindow.ShowTab(main.Window, "tabPageConnection");
+                    Control<Button>(main.Window, "buttonQuickBooksConnect").PerformClick();
+                    // Opening the inbox passes its unread messages through the rules.
+                    Fixtures.MainWindow.ShowTab(main.Window, "tabPageEDI");
+                    Invoke(main.Window, "inboxToolStripMenuItem_Click", null, EventArgs.Empty);
+                    Assert.Equal(1, CommonUtilities.CheckAndGetRefNoExistsInQuickBooks("Invoice", "INV-7", company).Count);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", openFile);
+                File.WriteAllText(settingsFile, settings);
+                File.Delete(company);
+            }
+        }
+
         #endregion
 
         #region Rules and error paths
