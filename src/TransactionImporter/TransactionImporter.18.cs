@@ -631,8 +631,8 @@ namespace TransactionImporter
                                 // today.
                                 Lastupdatedate = DateTime.Now.ToString("yyyy-MM-dd");
 
-                                // Type code "4" goes to the eBay importer; every other code
-                                // goes to OsCommerce.
+                                // Type code "4" goes to the eBay importer, "8" to Zen Cart as
+                                // above, and every other code to OsCommerce.
                                 if (ds.Tables[0].Rows[i][2].ToString() == "4")
                                 {
                                     EDI.Message.SendRecieveProgress sendReceiveProgress = new EDI.Message.SendRecieveProgress("eBay", Convert.ToDateTime(Lastupdatedate), ds.Tables[0].Rows[i]["eBayAuthToken"].ToString(), ds.Tables[0].Rows[i]["TPName"].ToString(), ds.Tables[0].Rows[i]["CompanyName"].ToString());
@@ -646,7 +646,7 @@ namespace TransactionImporter
                                     {
                                         decryptPassword = "'" + decryptPassword + "'";
                                     }
-                                    EDI.Message.SendRecieveProgress sendReceiveProgress = new EDI.Message.SendRecieveProgress("OsCommerce", Convert.ToDateTime(Lastupdatedate), ds.Tables[0].Rows[i]["OSCWebStoreUrl"].ToString(), ds.Tables[0].Rows[i]["UserName"].ToString(), decryptPassword, ds.Tables[0].Rows[i]["OSCDatabase"].ToString(),ds.Tables[0].Rows[i]["TPName"].ToString());
+                                    EDI.Message.SendRecieveProgress sendReceiveProgress = new EDI.Message.SendRecieveProgress(ds.Tables[0].Rows[i][2].ToString() == "8" ? "Zen Cart" : "OsCommerce", Convert.ToDateTime(Lastupdatedate), ds.Tables[0].Rows[i]["OSCWebStoreUrl"].ToString(), ds.Tables[0].Rows[i]["UserName"].ToString(), decryptPassword, ds.Tables[0].Rows[i]["OSCDatabase"].ToString(),ds.Tables[0].Rows[i]["TPName"].ToString());
                                     sendReceiveProgress.ShowDialog();
                                     inboxToolStripMenuItem_Click(sender, e);
                                 }
