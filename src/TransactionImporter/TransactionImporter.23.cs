@@ -605,8 +605,8 @@ namespace TransactionImporter
                             {
                                 if (objDateTime.ToString() != string.Empty)
                                 {
-                                    // Only code "4" is eBay. Every other code, including X-Cart
-                                    // and Zen Cart codes, is handled as OsCommerce.
+                                    // Code "4" is eBay and code "8" Zen Cart. Every other code,
+                                    // including X-Cart codes, is handled as OsCommerce.
                                     if (dsTradingPartner.Tables[0].Rows[i][2].ToString() == "4")
                                     {
                                        BriveVel.AutomaticSendRecieve  SRP = new BriveVel.AutomaticSendRecieve("eBay", Convert.ToDateTime(objDateTime), dsTradingPartner.Tables[0].Rows[i]["eBayAuthToken"].ToString(), dsTradingPartner.Tables[0].Rows[i]["TPName"].ToString(), dsTradingPartner.Tables[0].Rows[i]["CompanyName"].ToString());
@@ -621,7 +621,7 @@ namespace TransactionImporter
                                         {
                                             strPassword = "'" + strPassword + "'";
                                         }
-                                        BriveVel.AutomaticSendRecieve SRP = new BriveVel.AutomaticSendRecieve("OsCommerce", Convert.ToDateTime(objDateTime), dsTradingPartner.Tables[0].Rows[i]["OSCWebStoreUrl"].ToString(), dsTradingPartner.Tables[0].Rows[i]["UserName"].ToString(), strPassword, dsTradingPartner.Tables[0].Rows[i]["OSCDatabase"].ToString(), dsTradingPartner.Tables[0].Rows[i]["TPName"].ToString());
+                                        BriveVel.AutomaticSendRecieve SRP = new BriveVel.AutomaticSendRecieve(dsTradingPartner.Tables[0].Rows[i][2].ToString() == "8" ? "Zen Cart" : "OsCommerce", Convert.ToDateTime(objDateTime), dsTradingPartner.Tables[0].Rows[i]["OSCWebStoreUrl"].ToString(), dsTradingPartner.Tables[0].Rows[i]["UserName"].ToString(), strPassword, dsTradingPartner.Tables[0].Rows[i]["OSCDatabase"].ToString(), dsTradingPartner.Tables[0].Rows[i]["TPName"].ToString());
                                         Notify();
                                     }
                                 }
@@ -643,7 +643,7 @@ namespace TransactionImporter
                                     {
                                         strPassword = "'" + strPassword + "'";
                                     }
-                                    BriveVel.AutomaticSendRecieve SRP = new BriveVel.AutomaticSendRecieve("OsCommerce", Convert.ToDateTime(objDateTime), dsTradingPartner.Tables[0].Rows[i]["OSCWebStoreUrl"].ToString(), dsTradingPartner.Tables[0].Rows[i]["UserName"].ToString(), strPassword, dsTradingPartner.Tables[0].Rows[i]["OSCDatabase"].ToString(), dsTradingPartner.Tables[0].Rows[i]["TPName"].ToString());
+                                    BriveVel.AutomaticSendRecieve SRP = new BriveVel.AutomaticSendRecieve(dsTradingPartner.Tables[0].Rows[i][2].ToString() == "8" ? "Zen Cart" : "OsCommerce", Convert.ToDateTime(objDateTime), dsTradingPartner.Tables[0].Rows[i]["OSCWebStoreUrl"].ToString(), dsTradingPartner.Tables[0].Rows[i]["UserName"].ToString(), strPassword, dsTradingPartner.Tables[0].Rows[i]["OSCDatabase"].ToString(), dsTradingPartner.Tables[0].Rows[i]["TPName"].ToString());
                                     Notify();
                                 }
                             }
