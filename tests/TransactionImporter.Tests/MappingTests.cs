@@ -338,5 +338,89 @@ namespace TransactionImporter.Tests
                 CommonUtilities.GetInstance().SelectedMapping = null;
             }
         }
+
+        /// <summary>Fills the mapping dialog's grid with the fields of a fresh mapping and presses Save.</summary>
+        private static void SaveThroughDialog(global::TransactionImporter.Mappings mappings, params object[] rows)
+        {
+            DataGridView grid = (DataGridView)mappings.Controls["dataGridViewMapping"];
+            string[] keys = new UserMappings().Mappings.AllKeys;
+            grid.Rows.Clear();
+            grid.RowCount = keys.Length;
+            for (int index = 0; index < keys.Length; index++)
+            {
+                grid.Rows[index].Cells[0].Value = keys[index];
+                for (int row = 0; row < rows.Length; row += 3)
+                    if ((string)rows[row] == keys[index])
+                    {
+                        grid.Rows[index].Cells[1].Value = rows[row + 1];
+                        grid.Rows[index].Cells[2].Value = rows[row + 2];
+                    }
+            }
+            typeof(global::TransactionImporter.Mappings).GetMethod("buttonSave_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(mappings, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>Updating a stored mapping whose column left the sheet saves the column now chosen in the grid.</summary>
+        [Fact]
+        public void UpdatingAMappingSavesTheColumnRemappedInTheGrid()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), m_Name), sheet = Path.Combine(folder, "payments.csv");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(sheet, "Fee,Bank\r\n");
+            global::TransactionImporter.Mappings mappings = global::TransactionImporter.Mappings.GetInstance();
+            mappings.ConnectedSoft = "QuickBooks";
+            CommonUtilities.GetInstance().SelectedImportType = ImportType.ItemPayment;
+            CommonUtilities.GetInstance().BrowseFileExtension = "csv";
+            ExcellUtility.GetInstance().FilePath = sheet;
+            UserMappings stored = new UserMappings();
+            stored.Name = m_Name;
+            stored.ImType = ImportType.ItemPayment.ToString();
+            stored.MappingType = "QuickBooks";
+            stored.Mappings["Name"] = "OldItem";
+            stored.Save();
+            try
+            {
+                mappings.m_Mode = MappingMode.Edit;
+                CommonUtilities.GetInstance().SelectedMapping = new UserMappingsCollection().GetUserMapping(m_Name);
+                // Without a header row the sheet's columns are named Column1, Column2.
+                using (new Fixtures.DialogCloser())
+                    SaveThroughDialog(mappings, "Name", "Column1", null);
+
+                Assert.Equal("Column1", new UserMappingsCollection().GetUserMapping(m_Name).Mappings["Name"]);
+            }
+            finally
+            {
+                stored.Remove();
+                mappings.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>A Name row with an emptied constant and the None column is asked about and not stored as a column.</summary>
+        [Fact]
+        public void NameLeftAtNoneWithAnEmptiedConstantIsAskedAboutAndNotStored()
+        {
+            global::TransactionImporter.Mappings mappings = global::TransactionImporter.Mappings.GetInstance();
+            mappings.ConnectedSoft = "QuickBooks";
+            CommonUtilities.GetInstance().SelectedImportType = ImportType.ItemNonInventory;
+            CommonUtilities.GetInstance().BrowseFileExtension = "csv";
+            try
+            {
+                mappings.m_Mode = MappingMode.New;
+                mappings.Controls["textBoxMappingName"].Text = m_Name;
+                using (new Fixtures.DialogCloser(DialogResult.Ignore))
+                    SaveThroughDialog(mappings, "Name", "<None>", string.Empty, "SalesOrPurchaseDesc", null, "Widget");
+
+                // Ignore on the blank-name prompt is kept in m_CustomerNameIndex.
+                Assert.Equal(1, typeof(global::TransactionImporter.Mappings).GetField("m_CustomerNameIndex", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mappings));
+                Assert.Equal(string.Empty, new UserMappingsCollection().GetUserMapping(m_Name).Mappings["Name"]);
+            }
+            finally
+            {
+                UserMappings saved = new UserMappingsCollection().GetUserMapping(m_Name);
+                if (saved != null)
+                    saved.Remove();
+                mappings.Dispose();
+            }
+        }
     }
 }
