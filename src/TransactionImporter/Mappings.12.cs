@@ -332,19 +332,19 @@ namespace TransactionImporter
             }
             GetInstance();
             ExcellUtility objExcel = ExcellUtility.GetInstance();
-            // Column names come from the test sheet. Each column stored in the selected mapping
-            // must still exist there before the mapping is updated.
+            // Column names come from the test sheet. Each column chosen in the grid must still
+            // exist there before the mapping is updated.
             Collection<string> Mappings = objExcel.GetColumnNames(TestSheetName);
             if (Mappings != null && objMappings != null)
             {
                 bool flag = false;
-                // The check uses the mapping's stored columns before the grid edits below are
-                // applied. Empty entries pass. The loop stops at the first stored column that is
-                // missing from the sheet.
-                for (int i = 0; i < objMappings.Mappings.Count; i++)
+                // The check uses the columns chosen in the grid, which the loop below stores.
+                // Unmapped rows pass. The loop stops at the first column that is missing from the
+                // sheet.
+                for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                 {
-                    if (objMappings.Mappings.Get(i) != string.Empty)
-                        flag = Mappings.Contains(objMappings.Mappings.Get(i));
+                    if (GridColumn(i) != string.Empty)
+                        flag = Mappings.Contains(GridColumn(i));
                     else
                         flag = true;
 

@@ -79,15 +79,15 @@ namespace TransactionImporter
                         {
                             bool flag = false;
 
-                            // Every non-empty column name stored in the existing mapping must be a
-                            // column of the test sheet, while empty entries pass. The loop stops
-                            // at the first missing column. If the mapping holds no entries at all,
+                            // Every column chosen in the grid must be a column of the test sheet,
+                            // while unmapped rows pass. The loop stops at the first missing
+                            // column. If the grid holds no rows at all,
                             // flag stays false and the warning below is shown.
-                            for (int i = 0; i < SelectedMapping.Mappings.Count; i++)
+                            for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                             {
-                                if (SelectedMapping.Mappings.Get(i) != string.Empty)
+                                if (GridColumn(i) != string.Empty)
                                 {
-                                    flag = excelColumns.Contains(SelectedMapping.Mappings.Get(i));
+                                    flag = excelColumns.Contains(GridColumn(i));
                                 }
                                 else { flag = true; }
 

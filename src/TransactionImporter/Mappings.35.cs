@@ -54,8 +54,8 @@ namespace TransactionImporter
                 {
                     GetInstance();
                     ExcellUtility GetColumns = ExcellUtility.GetInstance();
-                    // These are the column headers of the test sheet. Every column that a stored
-                    // mapping points at must still be among them.
+                    // These are the column headers of the test sheet. Every column chosen in the
+                    // grid must still be among them.
                     Collection<string> strColumns = GetColumns.GetColumnNames(TestSheetName);
                     bool columnsMatch;
                     // When the sheet gives no column list, the check is skipped and saving goes
@@ -63,17 +63,16 @@ namespace TransactionImporter
                     if (strColumns != null && usrMappings != null)
                     {
                         columnsMatch = false;
-                        // The loop stops at the first stored column that the sheet does not have.
-                        // Entries with an empty column name count as matching. With no stored
-                        // entries at all, the flag keeps its false start value and the save is
-                        // refused.
-                        for (int i = 0; i < usrMappings.Mappings.Count; i++)
+                        // The loop stops at the first grid column that the sheet does not have.
+                        // Unmapped rows count as matching. With no grid rows at all, the flag
+                        // keeps its false start value and the save is refused.
+                        for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
-                            if (usrMappings.Mappings.Get(i) != string.Empty)
+                            if (GridColumn(i) != string.Empty)
                             {
                                 // The header match is exact and case-sensitive, so "Phone" does
                                 // not match "phone".
-                                columnsMatch = strColumns.Contains(usrMappings.Mappings.Get(i));
+                                columnsMatch = strColumns.Contains(GridColumn(i));
                             }
                             else
                             {
@@ -84,7 +83,7 @@ namespace TransactionImporter
                                 break;
                             }
                         }
-                        // One stored column that the sheet lacks blocks the whole save.
+                        // One grid column that the sheet lacks blocks the whole save.
                         if (!columnsMatch)
                         {
                             MessageBox.Show(BriveVel.MessageCodes.GetValue("Zed Axis MSG028"),

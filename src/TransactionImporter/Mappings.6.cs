@@ -907,24 +907,23 @@ namespace TransactionImporter
                 if (newMapping != null)
                 {
                     GetInstance();
-                    // The stored source columns of the mapping are checked against the column
-                    // names of TestSheetName. The check runs before this run's grid values are
-                    // written, so it sees the columns saved earlier. When no column names come
-                    // back, the check is skipped.
+                    // The source columns chosen in the grid, which this run writes into the
+                    // mapping, are checked against the column names of TestSheetName. When no
+                    // column names come back, the check is skipped.
                     System.Collections.ObjectModel.Collection<string> columnNames = BriveVel.ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                     if (columnNames != null && newMapping != null)
                     {
                         bool isColumnFound = false;
                         // The loop stops at the first non-empty source column missing from the
-                        // sheet. Contains compares exact strings, so case matters. Example: stored
+                        // sheet. Contains compares exact strings, so case matters. Example: grid
                         // columns "Name" and "Phone" against a sheet with only "Name" fail at
-                        // "Phone". An empty source always passes. A mapping with no entries leaves
+                        // "Phone". An unmapped row always passes. A grid with no rows leaves
                         // isColumnFound false and is rejected as well.
-                        for (int index = 0; index < newMapping.Mappings.Count; index++)
+                        for (int index = 0; index < dataGridViewMapping.Rows.Count; index++)
                         {
-                            if (newMapping.Mappings.Get(index) != string.Empty)
+                            if (GridColumn(index) != string.Empty)
                             {
-                                isColumnFound = columnNames.Contains(newMapping.Mappings.Get(index));
+                                isColumnFound = columnNames.Contains(GridColumn(index));
                             }
                             else
                             {

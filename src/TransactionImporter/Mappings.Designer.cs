@@ -37,10 +37,10 @@ namespace TransactionImporter
                         if (mySavedMapping != null)
                         {
                             bool res = false;
-                            for (int i = 0; i < mySavedMapping.Mappings.Count; i++)
+                            for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                             {
-                                if (mySavedMapping.Mappings.Get(i) != string.Empty)
-                                    res = ColList.Contains(mySavedMapping.Mappings.Get(i));
+                                if (GridColumn(i) != string.Empty)
+                                    res = ColList.Contains(GridColumn(i));
                                 else
                                     res = true;
                                 if (!res)

@@ -51,18 +51,18 @@ namespace TransactionImporter
                     Collection<string> excelColNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                     if (excelColNames != null && um != null)
                     {
-                        // Each stored column mapping must name a column that exists in the sheet,
-                        // while an empty mapping counts as valid. The loop stops at the first
+                        // Each column chosen in the grid must name a column that exists in the
+                        // sheet, while an unmapped row counts as valid. The loop stops at the first
                         // missing column, so result1 reflects that column.
                         bool result1 = false;
-                        // With an empty mapping collection the loop never runs, result1 stays
+                        // With no grid rows the loop never runs, result1 stays
                         // false, and the missing-column message is shown even though nothing is
                         // missing.
-                        for (int j = 0; j < um.Mappings.Count; j++)
+                        for (int j = 0; j < dataGridViewMapping.Rows.Count; j++)
                         {
-                            if (um.Mappings.Get(j) != string.Empty)
+                            if (GridColumn(j) != string.Empty)
                             {
-                                result1 = excelColNames.Contains(um.Mappings.Get(j));
+                                result1 = excelColNames.Contains(GridColumn(j));
                             }
                             else
                             {
@@ -73,7 +73,7 @@ namespace TransactionImporter
                                 break;
                             }
                         }
-                        // The first stored column that is not in the sheet blocks the save, and
+                        // The first grid column that is not in the sheet blocks the save, and
                         // nothing in the grid or the mapping has been changed yet.
                         if (!result1)
                         {

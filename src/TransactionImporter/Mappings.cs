@@ -928,5 +928,17 @@ namespace TransactionImporter
 
 
         }
+
+        /// <summary>
+        /// The sheet column chosen in grid row index, as the save will store it. A row with
+        /// "&lt;None&gt;", a blank column or a non-empty constant maps no column and gives an empty string.
+        /// </summary>
+        private string GridColumn(int index)
+        {
+            DataGridViewRow row = dataGridViewMapping.Rows[index];
+            if (Convert.ToString(row.Cells[1].Value) == "<None>" || Convert.ToString(row.Cells[2].Value) != string.Empty)
+                return string.Empty;
+            return Convert.ToString(row.Cells[1].Value);
+        }
     }
 }
