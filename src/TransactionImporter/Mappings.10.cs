@@ -43,14 +43,14 @@ protected void SaveItemInventoryMapping()
                     Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                     if ((columnNames != null) && (selectedMapping != null))
                     {
-                        // isTrue ends false only when a non-empty stored column name is missing
+                        // isTrue ends false only when a non-empty grid column name is missing
                         // from the sheet. Empty entries count as present, because an unmapped
                         // field needs no column.
                         bool isTrue = false;
-                        for (int iColumn = 0; iColumn < selectedMapping.Mappings.Count; iColumn++)
+                        for (int iColumn = 0; iColumn < dataGridViewMapping.Rows.Count; iColumn++)
                         {
-                            if (selectedMapping.Mappings.Get(iColumn) != string.Empty)
-                                isTrue = columnNames.Contains(selectedMapping.Mappings.Get(iColumn));
+                            if (GridColumn(iColumn) != string.Empty)
+                                isTrue = columnNames.Contains(GridColumn(iColumn));
                             else
                                 isTrue = true;
 

@@ -41,7 +41,7 @@ namespace TransactionImporter
                     ExcellUtility _excell;
                     _excell = ExcellUtility.GetInstance();
                     Collection<string> Columns = new Collection<string>();
-                    // Every column named by the stored mapping must still exist in the test sheet.
+                    // Every column chosen in the grid must still exist in the test sheet.
                     // If the sheet gives no column list, this check is skipped entirely.
                     Columns = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                     if (Columns != null)
@@ -50,14 +50,14 @@ namespace TransactionImporter
                         if (op != null)
                         {
                             chek = false;
-                            // chek ends false as soon as one stored column is missing from the
+                            // chek ends false as soon as one grid column is missing from the
                             // sheet. Blank entries mean the field is unmapped and always pass.
-                            // With no stored entries at all, chek stays false and the save is
+                            // With no grid rows at all, chek stays false and the save is
                             // refused.
-                            for (int m = 0; m < op.Mappings.Count; m++)
+                            for (int m = 0; m < dataGridViewMapping.Rows.Count; m++)
                             {
-                                if (op.Mappings.Get(m).ToString() != string.Empty)
-                                    chek = Columns.Contains(op.Mappings.Get(m).ToString());
+                                if (GridColumn(m) != string.Empty)
+                                    chek = Columns.Contains(GridColumn(m));
                                 else
                                 {
                                     chek = true;
@@ -511,7 +511,7 @@ namespace TransactionImporter
                     ExcellUtility _excell;
                     _excell = ExcellUtility.GetInstance();
                     Collection<string> Columns = new Collection<string>();
-                    // The stored columns must all still exist in the test sheet. This is skipped
+                    // The grid's columns must all still exist in the test sheet. This is skipped
                     // when the sheet gives no column list.
                     Columns = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                     if (Columns != null)
@@ -520,13 +520,13 @@ namespace TransactionImporter
                         if (op != null)
                         {
                             chek = false;
-                            // The loop stops at the first stored column missing from the sheet.
-                            // Blank entries always pass. An empty mapping leaves chek false, so
+                            // The loop stops at the first grid column missing from the sheet.
+                            // Blank entries always pass. An empty grid leaves chek false, so
                             // the save is refused.
-                            for (int m = 0; m < op.Mappings.Count; m++)
+                            for (int m = 0; m < dataGridViewMapping.Rows.Count; m++)
                             {
-                                if (op.Mappings.Get(m).ToString() != string.Empty)
-                                    chek = Columns.Contains(op.Mappings.Get(m).ToString());
+                                if (GridColumn(m) != string.Empty)
+                                    chek = Columns.Contains(GridColumn(m));
                                 else
                                 {
                                     chek = true;

@@ -57,9 +57,9 @@ namespace TransactionImporter
                 UserMappings _SelectedMapping = CommonUtilities.GetInstance().SelectedMapping;
                 if (_SelectedMapping != null)
                 {
-                    // Every non-empty column name in the stored mapping must still exist in the
-                    // test sheet. Empty entries count as found. The scan stops at the first
-                    // missing column. If the mapping holds no entries, the flag stays false and
+                    // Every column name chosen in the grid must still exist in the test sheet.
+                    // Unmapped rows count as found. The scan stops at the first missing column.
+                    // If the grid holds no rows, the flag stays false and
                     // the warning still shows. If the sheet returns no column list, the check is
                     // skipped entirely.
                     GetInstance();
@@ -67,11 +67,11 @@ namespace TransactionImporter
                     if (_ExcelSheetFields != null && _SelectedMapping != null)
                     {
                         Boolean _isFieldFoundInExcelSheet = false;
-                        for (Int32 _MappingIndex = 0; _MappingIndex < _SelectedMapping.Mappings.Count; _MappingIndex++)
+                        for (Int32 _MappingIndex = 0; _MappingIndex < dataGridViewMapping.Rows.Count; _MappingIndex++)
                         {
-                            if (_SelectedMapping.Mappings.Get(_MappingIndex) != string.Empty)
+                            if (GridColumn(_MappingIndex) != string.Empty)
                             {
-                                _isFieldFoundInExcelSheet = _ExcelSheetFields.Contains(_SelectedMapping.Mappings.Get(_MappingIndex));
+                                _isFieldFoundInExcelSheet = _ExcelSheetFields.Contains(GridColumn(_MappingIndex));
                             }
                             else
                             {

@@ -46,17 +46,17 @@ namespace TransactionImporter
                         columnNames = ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
                         if (((columnNames != null) && (selectedMapping != null)))
                         {
-                            // This starts false, so a mapping with zero entries ends the loop with
+                            // This starts false, so a grid with zero rows ends the loop with
                             // false and is rejected as if a column were missing.
                             bool flag = false;
-                            for (int j = 0; j < selectedMapping.Mappings.Count; j++)
+                            for (int j = 0; j < dataGridViewMapping.Rows.Count; j++)
                             {
                                 // An empty entry means the field is not mapped to a column, so it
                                 // passes. Only non-empty entries must name a column that still
                                 // exists in the test sheet.
-                                if (selectedMapping.Mappings.Get(j) != string.Empty)
+                                if (GridColumn(j) != string.Empty)
                                 {
-                                    flag = columnNames.Contains(selectedMapping.Mappings.Get(j));
+                                    flag = columnNames.Contains(GridColumn(j));
                                 }
                                 else
                                 {

@@ -56,28 +56,28 @@ namespace TransactionImporter
                     return;
                 }
                 GetInstance();
-                // Column names are read from the sheet named by TestSheetName; the stored mapping
-                // is compared against them.
+                // Column names are read from the sheet named by TestSheetName; the grid's columns
+                // are compared against them.
                 System.Collections.ObjectModel.Collection<string> columnnames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 
-                // This compares the column names already stored in Map against the sheet. It runs
-                // before the grid values are copied into Map in the loop below. If the column list
-                // is null the check is skipped altogether.
+                // This compares the column names chosen in the grid, which the loop below copies
+                // into Map, against the sheet. If the column list is null the check is skipped
+                // altogether.
                 if (columnnames != null && Map != null)
                 {
                     bool mapAvailable = false;
                     // mapAvailable is reassigned on every pass and the loop stops at the first
-                    // stored column name the sheet lacks, so afterwards it is false only when such
-                    // a name was found. When Map.Mappings has no entries the loop does not run,
+                    // grid column name the sheet lacks, so afterwards it is false only when such
+                    // a name was found. When the grid has no rows the loop does not run,
                     // mapAvailable stays false and the warning below is shown.
-                    for (int count = 0; count < Map.Mappings.Count; count++)
+                    for (int count = 0; count < dataGridViewMapping.Rows.Count; count++)
                     {
-                        if (Map.Mappings.Get(count) != string.Empty)
+                        if (GridColumn(count) != string.Empty)
                         {
                             // Collection<string>.Contains compares whole strings with case, so a
-                            // stored "Amount" does not match a sheet column "amount". An empty
-                            // stored name means the field has no column and is always accepted.
-                            mapAvailable = columnnames.Contains(Map.Mappings.Get(count));
+                            // grid "Amount" does not match a sheet column "amount". An empty
+                            // grid name means the field has no column and is always accepted.
+                            mapAvailable = columnnames.Contains(GridColumn(count));
                         }
                         else
                         {

@@ -27,11 +27,11 @@ namespace TransactionImporter
                     if (columns != null && mapp!=null)
                     {
                         bool Isvalid = false;
-                        for (int Index = 0; Index < mapp.Mappings.Count; Index++)
+                        for (int Index = 0; Index < dataGridViewMapping.Rows.Count; Index++)
                         {
-                            if (mapp.Mappings.Get(Index) != String.Empty)
+                            if (GridColumn(Index) != String.Empty)
                             {
-                                Isvalid = columns.Contains(mapp.Mappings.Get(Index));
+                                Isvalid = columns.Contains(GridColumn(Index));
                             }
                             else
                             {

@@ -44,22 +44,22 @@ namespace TransactionImporter
                     GetInstance();
                     // Collection<string>.Contains uses default string equality, which is
                     // case-sensitive. A sheet column differing only in letter case does not match
-                    // a stored column name.
+                    // a grid column name.
                     Collection<string> columnNames = BriveVel.ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
                     if (columnNames != null && selectedMapping != null)
                     {
-                        // match starts false. With zero stored mappings the loop never runs, so
+                        // match starts false. With zero grid rows the loop never runs, so
                         // the warning below is shown and the method returns.
                         bool match = false;
-                        for (int ctr = 0; ctr < selectedMapping.Mappings.Count; ctr++)
+                        for (int ctr = 0; ctr < dataGridViewMapping.Rows.Count; ctr++)
                         {
-                            // An empty stored mapping means the field has no column, so it needs
+                            // An empty grid column means the field has no column, so it needs
                             // no matching sheet column.
-                            if (selectedMapping.Mappings.Get(ctr) != String.Empty)
-                                match = (columnNames.Contains(selectedMapping.Mappings.Get(ctr)));
+                            if (GridColumn(ctr) != String.Empty)
+                                match = (columnNames.Contains(GridColumn(ctr)));
                             else
                                 match = true;
-                            // Stops at the first stored column missing from the sheet, so the
+                            // Stops at the first grid column missing from the sheet, so the
                             // warning covers the whole mapping, not each field.
                             if (!match)
                                 break;

@@ -54,19 +54,19 @@ namespace TransactionImporter
                     {
                         bool isIn = false;
 
-                        // Every non-empty column name stored in the selected mapping must appear
+                        // Every non-empty column name chosen in the grid must appear
                         // among the test sheet's column names. Empty entries count as present. The
                         // loop stops at the first missing name, so isIn ends false exactly when
-                        // some stored column is absent. If the mapping holds no entries the loop
+                        // some grid column is absent. If the grid holds no rows the loop
                         // never runs, isIn stays false, and the warning below blocks the save.
-                        for (int idx = 0; idx < userMappingsSelectedForADD.Mappings.Count; idx++)
+                        for (int idx = 0; idx < dataGridViewMapping.Rows.Count; idx++)
                         {
-                            if (userMappingsSelectedForADD.Mappings.Get(idx) != string.Empty)
+                            if (GridColumn(idx) != string.Empty)
                             {
                                 // Collection.Contains uses default string equality, which is exact
-                                // and case-sensitive. A stored "Date" does not match a sheet
+                                // and case-sensitive. A grid "Date" does not match a sheet
                                 // column "date".
-                                isIn = availableColumns.Contains(userMappingsSelectedForADD.Mappings.Get(idx));
+                                isIn = availableColumns.Contains(GridColumn(idx));
                             }
                             else
                                 isIn = true;

@@ -50,21 +50,21 @@ namespace TransactionImporter
                     return;
                 }
                 GetInstance();
-                // The columns of the test sheet are used to confirm that every column the stored
-                // mapping refers to still exists before it is overwritten.
+                // The columns of the test sheet are used to confirm that every column chosen in the
+                // grid still exists before the mapping is overwritten.
                 Collection<string> ExcelColumns = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 if (ExcelColumns != null && mapping != null)
                 {
                     bool test = false;
-                    // The loop stops at the first non-empty stored column that is missing from the
+                    // The loop stops at the first non-empty grid column that is missing from the
                     // sheet. An empty entry counts as a match, so unmapped fields never block the
-                    // save. If the mapping has no entries, test stays false and the warning below
+                    // save. If the grid has no rows, test stays false and the warning below
                     // is shown.
-                    for (int i = 0; i < mapping.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (mapping.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            test = ExcelColumns.Contains(mapping.Mappings.Get(i));
+                            test = ExcelColumns.Contains(GridColumn(i));
                         }
                         else
                         {
@@ -75,7 +75,7 @@ namespace TransactionImporter
                             break;
                         }
                     }
-                    // A stored column is missing from the current sheet, so the update stops
+                    // A grid column is missing from the current sheet, so the update stops
                     // before any grid value is written into the mapping.
                     if (!test)
                     {

@@ -44,17 +44,17 @@ namespace TransactionImporter
                     GetInstance();
                     Collection<string> fullMappings = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
 
-                    // Every non-empty column name stored in the mapping must still exist in the
+                    // Every non-empty column name chosen in the grid must still exist in the
                     // test sheet. An empty entry counts as a match, so unmapped fields never block
                     // saving.
                     if (fullMappings != null && userMapping != null)
                     {
                         bool isMatching = false;
 
-                        for (int i = 0; i < userMapping.Mappings.Count; i++)
+                        for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
-                            if (userMapping.Mappings.Get(i) != string.Empty)
-                                isMatching = fullMappings.Contains(userMapping.Mappings.Get(i));
+                            if (GridColumn(i) != string.Empty)
+                                isMatching = fullMappings.Contains(GridColumn(i));
                             else
                                 isMatching = true;
 

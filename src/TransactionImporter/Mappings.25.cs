@@ -43,15 +43,15 @@ namespace TransactionImporter
                     if (columns != null && mappingItem != null)
                     {
                         bool retValue = false;
-                        // Checks that every column the stored mapping refers to still exists in
+                        // Checks that every column chosen in the grid still exists in
                         // TestSheetName. An empty entry counts as present. The loop stops at the
-                        // first missing column. If Mappings is empty, retValue stays false and the
+                        // first missing column. If the grid is empty, retValue stays false and the
                         // warning is shown.
-                        for (int mapIndex = 0; mapIndex < mappingItem.Mappings.Count; mapIndex++)
+                        for (int mapIndex = 0; mapIndex < dataGridViewMapping.Rows.Count; mapIndex++)
                         {
-                            if (mappingItem.Mappings.Get(mapIndex) != string.Empty)
+                            if (GridColumn(mapIndex) != string.Empty)
                             {
-                                retValue = columns.Contains(mappingItem.Mappings.Get(mapIndex));
+                                retValue = columns.Contains(GridColumn(mapIndex));
                             }
                             else
                             {

@@ -43,20 +43,20 @@ namespace TransactionImporter
                     Collection<string> columnName = BriveVel.ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
                     if (columnName != null && map != null)
                     {
-                        // Starts false, so a mapping with no entries at all fails the check and
+                        // Starts false, so a grid with no rows at all fails the check and
                         // shows the warning.
                         bool bSucc = false;
-                        // Stops at the first stored column name that is missing from the sheet.
-                        // For example, with stored entries "Date", "" and "Amt" on a sheet that
+                        // Stops at the first grid column name that is missing from the sheet.
+                        // For example, with grid columns "Date", "" and "Amt" on a sheet that
                         // has only "Date", the loop passes "Date", passes the empty entry, then
                         // stops at "Amt".
-                        for (int i = 0; i < map.Mappings.Count; i++)
+                        for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
                             // An empty entry means the field was left unmapped, so there is no
                             // column to look for.
-                            if (map.Mappings.Get(i) != string.Empty)
+                            if (GridColumn(i) != string.Empty)
                             {
-                                bSucc = columnName.Contains(map.Mappings.Get(i));
+                                bSucc = columnName.Contains(GridColumn(i));
                             }
                             else
                             {

@@ -46,16 +46,16 @@ namespace TransactionImporter
                     // saving continues.
                     if ((oColumnNames != null) && (selectedMappings != null))
                     {
-                        // The flag starts false. A saved mapping with no entries at all fails this
+                        // The flag starts false. A grid with no rows at all fails this
                         // check, and the warning below is shown.
                         bool ss = false;
-                        for (int i = 0; i < selectedMappings.Mappings.Count; i++)
+                        for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
                             // An empty entry means the field takes no column, so it always counts
                             // as present. The loop stops at the first column name that the test
                             // sheet lacks.
-                            if (selectedMappings.Mappings.Get(i) != string.Empty)
-                                ss = oColumnNames.Contains(selectedMappings.Mappings.Get(i));
+                            if (GridColumn(i) != string.Empty)
+                                ss = oColumnNames.Contains(GridColumn(i));
                             else
                                 ss = true;
                             if (ss == false)
@@ -933,9 +933,9 @@ namespace TransactionImporter
             Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
             if (columnNames != null && selectedMapping != null)
             {
-                for (int i = 0; i < selectedMapping.Mappings.Count; i++)
+                for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                 {
-                    if (selectedMapping.Mappings.Get(i) != string.Empty && !columnNames.Contains(selectedMapping.Mappings.Get(i)))
+                    if (GridColumn(i) != string.Empty && !columnNames.Contains(GridColumn(i)))
                     {
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;

@@ -52,28 +52,28 @@ namespace TransactionImporter
                     return;
                 }
                 GetInstance();
-                // The source columns already stored in the mapping are checked against the columns
-                // of the test sheet before the grid overwrites them. A stored column that is
-                // missing from the sheet stops the save.
+                // The source columns chosen in the grid, which the loop below stores, are checked
+                // against the columns of the test sheet. A grid column that is missing from the
+                // sheet stops the save.
                 System.Collections.ObjectModel.Collection<string> ColumnNames = ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
                 // When the sheet yields no column list, the availability check is skipped and the
                 // save goes on.
                 if (ColumnNames != null && SelectedMapping != null)
                 {
                     bool isExcelColumnAvailable = false;
-                    for (int i = 0; i < SelectedMapping.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        // An empty stored column means the field was unmapped, so it counts as
+                        // An empty grid column means the field was unmapped, so it counts as
                         // available.
-                        if (SelectedMapping.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            isExcelColumnAvailable = ColumnNames.Contains(SelectedMapping.Mappings.Get(i));
+                            isExcelColumnAvailable = ColumnNames.Contains(GridColumn(i));
                         }
                         else
                         {
                             isExcelColumnAvailable = true;
                         }
-                        // Stops at the first stored column that is not in the sheet. The flag then
+                        // Stops at the first grid column that is not in the sheet. The flag then
                         // holds false for the warning below.
                         if (isExcelColumnAvailable == false)
                         {

@@ -42,16 +42,16 @@ namespace TransactionImporter
                     System.Collections.ObjectModel.Collection<string> columns = excelreader.GetColumnNames(TestSheetName);
                     if (columns != null && rw != null)
                     {
-                        // Starts false, so if the stored mapping has no entries the check fails
+                        // Starts false, so if the grid has no rows the check fails
                         // and the warning below is shown.
                         IsValid = false;
-                        // Each non-empty stored column must still exist in the sheet. An empty
+                        // Each non-empty grid column must still exist in the sheet. An empty
                         // entry counts as valid, and the loop stops at the first missing column.
-                        for (int i = 0; i < rw.Mappings.Count; i++)
+                        for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
-                            if (rw.Mappings.Get(i) != string.Empty)
+                            if (GridColumn(i) != string.Empty)
                             {
-                                IsValid = columns.Contains(rw.Mappings.Get(i));
+                                IsValid = columns.Contains(GridColumn(i));
                             }
                             else
                                 IsValid = true;

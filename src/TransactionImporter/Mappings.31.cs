@@ -45,20 +45,20 @@ namespace TransactionImporter
                 if (userMapping != null)
                 {
                     GetInstance();
-                    // Every non-empty column name stored in the mapping must still exist in the
+                    // Every non-empty column name chosen in the grid must still exist in the
                     // test sheet. If colList is null, this check is skipped entirely.
                     Collection<string> colList = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
 
                     if (colList != null && userMapping != null)
                     {
                         bool bFoundMapping = false;
-                        for (int i = 0; i < userMapping.Mappings.Count; i++)
+                        for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
-                            // An empty stored column counts as found, so unmapped fields never
-                            // fail this check. The loop stops at the first stored column that is
+                            // An empty grid column counts as found, so unmapped fields never
+                            // fail this check. The loop stops at the first grid column that is
                             // missing from the sheet, and that leaves bFoundMapping false.
-                            if (userMapping.Mappings.Get(i) != string.Empty)
-                                bFoundMapping = colList.Contains(userMapping.Mappings.Get(i));
+                            if (GridColumn(i) != string.Empty)
+                                bFoundMapping = colList.Contains(GridColumn(i));
                             else
                                 bFoundMapping = true;
                             if (bFoundMapping == false)

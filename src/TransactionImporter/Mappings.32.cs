@@ -42,14 +42,14 @@ namespace TransactionImporter
                             if (SheetNames != null && mappingConfiguration!=null)
                             {
                                 bool matchFlag=false;
-                                // Every non-empty stored column name must exist in the test sheet,
-                                // and the loop stops at the first one that is missing. If Mappings
+                                // Every non-empty grid column name must exist in the test sheet,
+                                // and the loop stops at the first one that is missing. If the grid
                                 // is empty, matchFlag stays false and the warning is shown.
-                                for (int i = 0; i < mappingConfiguration.Mappings.Count; i++)
+                                for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                                 {
-                                    if (mappingConfiguration.Mappings.Get(i) != string.Empty)
+                                    if (GridColumn(i) != string.Empty)
                                     {
-                                        matchFlag = SheetNames.Contains(mappingConfiguration.Mappings.Get(i));
+                                        matchFlag = SheetNames.Contains(GridColumn(i));
                                     }
                                     else
                                     {

@@ -359,21 +359,21 @@ namespace TransactionImporter
                     // GetInstance is called before reading sheet columns. Its effect on
                     // ExcellUtility state is not shown here.
                     GetInstance();
-                    // Before editing, every column in the stored mapping must still exist in
+                    // Before editing, every column chosen in the grid must still exist in
                     // TestSheetName. When the column list is null this check is skipped.
                     Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
                     if ((columnNames != null) && (mapping != null))
                     {
                         bool isExists = false;
-                        for (int index = 0; index < mapping.Mappings.Count; index++)
+                        for (int index = 0; index < dataGridViewMapping.Rows.Count; index++)
                         {
                             // Empty entries mean "not mapped" and always pass. The loop stops at
                             // the first column that is not found, so isExists ends false only for
-                            // a real miss. With an empty Mappings it stays false and the edit is
+                            // a real miss. With an empty grid it stays false and the edit is
                             // refused.
-                            if (mapping.Mappings.Get(index) != string.Empty)
+                            if (GridColumn(index) != string.Empty)
                             {
-                                isExists = columnNames.Contains(mapping.Mappings.Get(index));
+                                isExists = columnNames.Contains(GridColumn(index));
                             }
                             else
                             {

@@ -43,12 +43,12 @@ namespace TransactionImporter {
                             Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
                             if ((columnNames != null) && (selectedMapping != null)) {
                                 bool flag2 = false;
-                                // Every non-empty column name in the stored mapping must exist in
+                                // Every non-empty column name chosen in the grid must exist in
                                 // the test sheet; the loop stops at the first one that is missing.
                                 // An empty entry means the field is unmapped and passes.
-                                for (int i = 0; i < selectedMapping.Mappings.Count; i++) {
-                                    if (selectedMapping.Mappings.Get(i) != string.Empty) {
-                                        flag2 = columnNames.Contains(selectedMapping.Mappings.Get(i));
+                                for (int i = 0; i < dataGridViewMapping.Rows.Count; i++) {
+                                    if (GridColumn(i) != string.Empty) {
+                                        flag2 = columnNames.Contains(GridColumn(i));
                                     }
                                     else {
                                         flag2 = true;

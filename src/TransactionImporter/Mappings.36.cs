@@ -42,7 +42,7 @@ namespace TransactionImporter
                 {
                     GetInstance();
                     // Column names come from the sheet named by TestSheetName. They are compared
-                    // with the mapping as it was saved, before any grid edits are applied to it.
+                    // with the columns chosen in the grid.
                     Collection<string> listofcolumns = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
 
                     // Check Mapping which are not in excell sheet.
@@ -52,16 +52,16 @@ namespace TransactionImporter
                         // This check runs only when a column list came back. A null list skips the
                         // sheet check entirely.
                         Boolean flagResult = false;
-                        // Every non-empty column name already saved in this mapping must appear in
+                        // Every non-empty column name chosen in the grid must appear in
                         // the sheet's column list. Empty entries count as present. The loop stops
                         // at the first missing name.
-                        for (int i = 0; i < selectedMappingObject.Mappings.Count; i++)
+                        for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
-                            if (selectedMappingObject.Mappings.Get(i) != string.Empty)
+                            if (GridColumn(i) != string.Empty)
                             {
                                 // Collection<string>.Contains uses default string equality, so a
                                 // name must match exactly, including case.
-                                flagResult = listofcolumns.Contains(selectedMappingObject.Mappings.Get(i));
+                                flagResult = listofcolumns.Contains(GridColumn(i));
                             }
                             else
                             {

@@ -56,17 +56,17 @@ namespace TransactionImporter
                         if (uM != null)
                         {
                             bool blnVal = false;
-                            // The loop stops at the first stored column name the sheet does not
+                            // The loop stops at the first grid column name the sheet does not
                             // contain. Empty entries count as present because they map nothing. If
-                            // the mapping has no entries at all, the flag keeps its initial false
+                            // the grid has no rows at all, the flag keeps its initial false
                             // and the warning below is shown.
-                            for (int i = 0; i < uM.Mappings.Count; i++)
+                            for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                             {
-                                if (uM.Mappings.Get(i) != string.Empty)
+                                if (GridColumn(i) != string.Empty)
                                 {
-                                    // A stored column name must match a sheet header exactly, as
+                                    // A grid column name must match a sheet header exactly, as
                                     // Contains compares whole strings.
-                                    blnVal = Excellcol.Contains(uM.Mappings.Get(i));
+                                    blnVal = Excellcol.Contains(GridColumn(i));
                                 }
                                 else
                                 {

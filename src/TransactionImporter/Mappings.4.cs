@@ -52,25 +52,25 @@ namespace TransactionImporter
                     // save goes ahead on the grid alone.
                     if (c != null && selMapping != null)
                     {
-                        // ret starts false. If the sheet's column list is available and Mappings
-                        // has no entries, the loop never runs, ret stays false, and the save stops
+                        // ret starts false. If the sheet's column list is available and the grid
+                        // has no rows, the loop never runs, ret stays false, and the save stops
                         // with the warning below.
                         bool ret = false;
-                        // Walks the saved column mappings by position. Only their column names are
+                        // Walks the grid's rows by position. Only their column names are
                         // compared; constants and functions are not checked against the sheet.
-                        for (int iMapping = 0; iMapping < selMapping.Mappings.Count; iMapping++)
+                        for (int iMapping = 0; iMapping < dataGridViewMapping.Rows.Count; iMapping++)
                         {
-                            if (selMapping.Mappings.Get(iMapping) != string.Empty)
+                            if (GridColumn(iMapping) != string.Empty)
                             {
                                 // This is an exact, case-sensitive match against the sheet's
-                                // current header names. The loop stops at the first saved column
+                                // current header names. The loop stops at the first grid column
                                 // name the sheet no longer has, so one missing column blocks the
                                 // whole save.
-                                ret = c.Contains(selMapping.Mappings.Get(iMapping));
+                                ret = c.Contains(GridColumn(iMapping));
                             }
                             else
                             {
-                                // A field with no saved column is not checked against the sheet
+                                // A field with no grid column is not checked against the sheet
                                 // and counts as present.
                                 ret = true;
                             }

@@ -55,22 +55,22 @@ namespace TransactionImporter
                 Collection<string> colHeader = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 bool isFound;
                 // When the header list is null, the column test is skipped and the save continues
-                // with the stored column names untested.
+                // with the grid column names untested.
                 if (colHeader != null && selectedMapping != null)
                 {
                     isFound = false;
-                    // If the mapping has no entries, isFound stays false and the missing-column
+                    // If the grid has no rows, isFound stays false and the missing-column
                     // warning is shown.
-                    for (int index = 0; index < selectedMapping.Mappings.Count; index++)
+                    for (int index = 0; index < dataGridViewMapping.Rows.Count; index++)
                     {
                         // A field left unmapped holds an empty string and counts as found. Only
                         // fields that name a column are tested against the sheet headers.
-                        if (selectedMapping.Mappings.Get(index) != string.Empty)
+                        if (GridColumn(index) != string.Empty)
                         {
                             // Collection<string>.Contains uses default string equality, so the
                             // header must match exactly, including case and spaces. The loop stops
                             // at the first field whose column is missing from the sheet.
-                            isFound = colHeader.Contains(selectedMapping.Mappings.Get(index));
+                            isFound = colHeader.Contains(GridColumn(index));
                         }
                         else
                         {

@@ -30,15 +30,15 @@ namespace TransactionImporter
                     Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                     // Mapped column names are checked against the test sheet. A field with an
                     // empty column name counts as found. The loop stops at the first missing
-                    // column, so columnFound holds the result for that column. With no mappings at
+                    // column, so columnFound holds the result for that column. With no grid rows at
                     // all, columnFound stays false and the warning is shown.
                     if (columnNames != null && userMappingssUpdate != null)
                     {
                         bool columnFound = false;
-                        for (int i = 0; i < userMappingssUpdate.Mappings.Count; i++)
+                        for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
-                            if (userMappingssUpdate.Mappings.Get(i) != string.Empty)
-                                columnFound = columnNames.Contains(userMappingssUpdate.Mappings.Get(i));
+                            if (GridColumn(i) != string.Empty)
+                                columnFound = columnNames.Contains(GridColumn(i));
                             else
                                 columnFound = true;
                             if (!columnFound) break;

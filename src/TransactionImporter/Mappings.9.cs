@@ -41,20 +41,20 @@ namespace TransactionImporter
                 if (selectedMapping != null)
                 {
                     GetInstance();
-                    // Column names come from TestSheetName, so the check below compares stored
-                    // mappings against the headers of that sheet.
+                    // Column names come from TestSheetName, so the check below compares the grid's
+                    // columns against the headers of that sheet.
                     Collection<string> colNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                     if (colNames != null && selectedMapping != null)
                     {
                         bool x = false;
-                        // Each non-empty stored column must appear among the sheet's headers; an
+                        // Each non-empty grid column must appear among the sheet's headers; an
                         // empty entry counts as present. The loop stops on the first miss, so x is
-                        // false only if some mapped column is absent. If the mapping has no
-                        // entries, x stays false and the warning is shown.
-                        for (int i = 0; i < selectedMapping.Mappings.Count; i++)
+                        // false only if some mapped column is absent. If the grid has no
+                        // rows, x stays false and the warning is shown.
+                        for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
-                            if (selectedMapping.Mappings.Get(i) != string.Empty)
-                                x = colNames.Contains(selectedMapping.Mappings.Get(i));
+                            if (GridColumn(i) != string.Empty)
+                                x = colNames.Contains(GridColumn(i));
                             else
                                 x = true;
                             if (!x)
