@@ -892,6 +892,10 @@ namespace TransactionImporter
 
                 for (int index = 0; index < dataGridViewMapping.Rows.Count; index++)
                 {
+                    // A constant cell the user emptied (empty text or DBNull) holds no constant,
+                    // so the save methods see null there and clear a "<None>" column.
+                    if (Convert.ToString(dataGridViewMapping.Rows[index].Cells[2].Value) == string.Empty)
+                        dataGridViewMapping.Rows[index].Cells[2].Value = null;
                     // Cell 2 is the constant column and cell 1 is the column combo. The cast
                     // requires cell 1 to be a DataGridViewComboBoxCell, and any failure here is
                     // silently ignored by the empty catch.
