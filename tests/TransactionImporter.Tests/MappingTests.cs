@@ -422,5 +422,31 @@ namespace TransactionImporter.Tests
                 mappings.Dispose();
             }
         }
+
+        /// <summary>A new employee mapping stores a payroll field left at None as unmapped.</summary>
+        [Fact]
+        public void NewEmployeeMappingStoresAPayrollFieldLeftAtNoneAsUnmapped()
+        {
+            global::TransactionImporter.Mappings mappings = global::TransactionImporter.Mappings.GetInstance();
+            mappings.ConnectedSoft = "QuickBooks";
+            CommonUtilities.GetInstance().SelectedImportType = ImportType.Employee;
+            CommonUtilities.GetInstance().BrowseFileExtension = "csv";
+            try
+            {
+                mappings.m_Mode = MappingMode.New;
+                mappings.Controls["textBoxMappingName"].Text = m_Name;
+                using (new Fixtures.DialogCloser(DialogResult.Ignore))
+                    SaveThroughDialog(mappings, "Notes", null, "Staff", "EmployeePayrollVacationHoursHoursAvailable", "<None>", null);
+
+                Assert.Equal(string.Empty, new UserMappingsCollection().GetUserMapping(m_Name).Mappings["EmployeePayrollVacationHoursHoursAvailable"]);
+            }
+            finally
+            {
+                UserMappings saved = new UserMappingsCollection().GetUserMapping(m_Name);
+                if (saved != null)
+                    saved.Remove();
+                mappings.Dispose();
+            }
+        }
     }
 }
