@@ -494,10 +494,7 @@ namespace TransactionImporter
 
                             #region ValueAdjuNewValue
 
-                            // The grid field is spelled "ValueAdjuNewValue" here, while the flag
-                            // switch further down matches "ValueAdjNewValue". A row sets qqflag
-                            // only if its cell 0 text equals that second spelling exactly.
-                            case "ValueAdjuNewValue":
+                            case "ValueAdjNewValue":
                                 if (dr.Cells[1].Value == null)
                                 {
                                     ///Do nothing
@@ -516,7 +513,7 @@ namespace TransactionImporter
 
                             #region ValueAdjuValueDifference
 
-                            case "ValueAdjuValueDifference":
+                            case "ValueAdjValueDifference":
                                 if (dr.Cells[1].Value == null)
                                 {
                                     ///Do nothing
@@ -1087,7 +1084,7 @@ namespace TransactionImporter
 
                             #region ValueAdjuNewValue
 
-                            case "ValueAdjuNewValue":
+                            case "ValueAdjNewValue":
                                 if (dr.Cells[1].Value == null)
                                 {
                                     ///Do nothing
@@ -1107,7 +1104,7 @@ namespace TransactionImporter
 
                             #region ValueAdjuValueDifference
 
-                            case "ValueAdjuValueDifference":
+                            case "ValueAdjValueDifference":
                                 if (dr.Cells[1].Value == null)
                                 {
                                     ///Do nothing
