@@ -369,8 +369,11 @@ namespace TransactionImporter.Tests
             global::TransactionImporter.Mappings mappings = global::TransactionImporter.Mappings.GetInstance();
             mappings.ConnectedSoft = "QuickBooks";
             CommonUtilities.GetInstance().SelectedImportType = ImportType.ItemPayment;
+            string extension = CommonUtilities.GetInstance().BrowseFileExtension;
             CommonUtilities.GetInstance().BrowseFileExtension = "csv";
             ExcellUtility.GetInstance().FilePath = sheet;
+            bool headers = ExcellUtility.GetInstance().HDR;
+            ExcellUtility.GetInstance().HDR = false;
             UserMappings stored = new UserMappings();
             stored.Name = m_Name;
             stored.ImType = ImportType.ItemPayment.ToString();
@@ -391,6 +394,9 @@ namespace TransactionImporter.Tests
             {
                 stored.Remove();
                 mappings.Dispose();
+                ExcellUtility.GetInstance().HDR = headers;
+                CommonUtilities.GetInstance().BrowseFileExtension = extension;
+                CommonUtilities.GetInstance().SelectedMapping = null;
                 Directory.Delete(folder, true);
             }
         }
@@ -402,6 +408,7 @@ namespace TransactionImporter.Tests
             global::TransactionImporter.Mappings mappings = global::TransactionImporter.Mappings.GetInstance();
             mappings.ConnectedSoft = "QuickBooks";
             CommonUtilities.GetInstance().SelectedImportType = ImportType.ItemNonInventory;
+            string extension = CommonUtilities.GetInstance().BrowseFileExtension;
             CommonUtilities.GetInstance().BrowseFileExtension = "csv";
             try
             {
@@ -420,6 +427,8 @@ namespace TransactionImporter.Tests
                 if (saved != null)
                     saved.Remove();
                 mappings.Dispose();
+                CommonUtilities.GetInstance().BrowseFileExtension = extension;
+                CommonUtilities.GetInstance().SelectedMapping = null;
             }
         }
 
@@ -430,6 +439,7 @@ namespace TransactionImporter.Tests
             global::TransactionImporter.Mappings mappings = global::TransactionImporter.Mappings.GetInstance();
             mappings.ConnectedSoft = "QuickBooks";
             CommonUtilities.GetInstance().SelectedImportType = ImportType.Employee;
+            string extension = CommonUtilities.GetInstance().BrowseFileExtension;
             CommonUtilities.GetInstance().BrowseFileExtension = "csv";
             try
             {
@@ -446,6 +456,8 @@ namespace TransactionImporter.Tests
                 if (saved != null)
                     saved.Remove();
                 mappings.Dispose();
+                CommonUtilities.GetInstance().BrowseFileExtension = extension;
+                CommonUtilities.GetInstance().SelectedMapping = null;
             }
         }
     }
