@@ -669,7 +669,9 @@ namespace TransactionImporter
                     this.checkBoxSelectAll.Checked = true;
                     this.groupBoxExportFormat.Visible = true;
                 }
-                this.exportSettings.SaveLastExportDate(dataType, ExportToDate);
+                // Not saved when the query failed or when no date filter set the end of the window.
+                if (records != null && ExportToDate != System.DateTime.MinValue)
+                    this.exportSettings.SaveLastExportDate(dataType, ExportToDate);
             }
             catch (Exception ex)
             {
