@@ -815,10 +815,9 @@ namespace TransactionImporter
                                 xdoc.XmlResolver = null;
                                 try
                                 {
-                                    // The file loaded is the one from the browse dialog, while the
-                                    // extension check above used the text box. The two must point
-                                    // to the same file.
-                                    xdoc.Load(openFileDialogBrowseFile.FileName);
+                                    // Loads from the path in the text box, the same path that was
+                                    // checked above.
+                                    xdoc.Load(textBoxFileName.Text);
                                 }
                                 catch (XmlException)
                                 {
