@@ -408,13 +408,11 @@ namespace TransactionImporter
                 else
                 {
                     // This is the fallback for any other extension, which in practice means .txt.
-                    // It defaults to tab-delimited and leaves every delimiter choice open. Unlike
-                    // the other branches it stores the dialog's FileName rather than the text box
-                    // path, and the two can differ if the box was edited.
+                    // It defaults to tab-delimited and leaves every delimiter choice open.
                     if (BriveVel.ExcellUtility.GetInstance().FilePath != textBoxFileName.Text)
                     {
                         BriveVel.ExcellUtility.CreateInstance(textBoxFileName.Text);
-                        BriveVel.ExcellUtility.GetInstance().FilePath = openFileDialogBrowseFile.FileName;
+                        BriveVel.ExcellUtility.GetInstance().FilePath = textBoxFileName.Text;
                     }
                     comboBoxWorkSheet.Enabled = false;
                     radioButtoncomma.Enabled = true;
