@@ -763,15 +763,15 @@ namespace TransactionImporter
                 textBoxFileName.Text = openFileDialogBrowseFile.FileName;
                 BriveVel.CommonUtilities.GetInstance().BrowseFileName = textBoxFileName.Text;
 
-                // Substring(1) drops the dot. The dialog filter guarantees that an extension
-                // exists, and an empty extension would make Substring throw.
-                if (Path.GetExtension(openFileDialogBrowseFile.FileName).Substring(1).ToLower() == "xml")
+                // The extension is compared with its leading dot, so a file chosen with no
+                // extension simply fails the check.
+                if (Path.GetExtension(openFileDialogBrowseFile.FileName).ToLower() == ".xml")
                 {
                     EnableControlsForXml();
 
                 }
 
-                BriveVel.CommonUtilities.GetInstance().BrowseFileExtension = Path.GetExtension(textBoxFileName.Text).Substring(1).ToLower();
+                BriveVel.CommonUtilities.GetInstance().BrowseFileExtension = Path.GetExtension(textBoxFileName.Text).TrimStart('.').ToLower();
 
                 if (BriveVel.CommonUtilities.GetInstance().BrowseFileExtension.ToLower().Equals("qif") ||
                     BriveVel.CommonUtilities.GetInstance().BrowseFileExtension.ToLower().Equals("qfx") ||

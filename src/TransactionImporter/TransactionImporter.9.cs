@@ -273,7 +273,7 @@ namespace TransactionImporter
                     {
                         // The extension is taken from the saved location and lowercased, so ".XML"
                         // and ".xml" both take the xml path.
-                        string ext = System.IO.Path.GetExtension(importSettings.Location).Substring(1).ToLower();
+                        string ext = System.IO.Path.GetExtension(importSettings.Location).TrimStart('.').ToLower();
                         if (ext == "xml")
                         {
                             EnableControlsForXml();
