@@ -80,11 +80,12 @@ namespace TransactionImporter
                     iMessage.ShowDialog();
 
                 }
-                catch
+                catch (Exception exc)
                 {
-                    // If CloseConnection or any later step throws, the handler returns at once.
-                    // The steps after the one that failed never run, so the button text and some
-                    // controls can stay as they were while connected.
+                    // If CloseConnection or any later step throws, its message is shown and the
+                    // handler returns. The steps after the one that failed never run, so the
+                    // button text and some controls can stay as they were while connected.
+                    MessageBox.Show(exc.Message.ToString(), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
                 return;
