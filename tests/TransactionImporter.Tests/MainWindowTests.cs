@@ -408,5 +408,118 @@ namespace TransactionImporter.Tests
         }
 
         #endregion
+
+        #region Issue 31
+
+        [Fact]
+        public void QbXmlBillsAddTheMissingLineAccountAndEachNewVendorWithItsOwnAddress()
+        {
+            Connect();
+            Browse(WriteFile("bills.xml", "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\">"
+                + "<BillAddRq><BillAdd><VendorRef><FullName>Dock Supply</FullName></VendorRef><VendorAddress><Addr1>9 Dock Rd</Addr1></VendorAddress><RefNumber>B1</RefNumber>"
+                + "<ExpenseLineAdd><AccountRef><FullName>Freight</FullName></AccountRef><Amount>5.00</Amount></ExpenseLineAdd></BillAdd></BillAddRq>"
+                + "<BillAddRq><BillAdd><VendorRef><FullName>Harbour Co</FullName></VendorRef><VendorAddress><Addr1>1 Quay St</Addr1></VendorAddress><RefNumber>B2</RefNumber>"
+                + "<ExpenseLineAdd><AccountRef><FullName>Freight</FullName></AccountRef><Amount>6.00</Amount></ExpenseLineAdd></BillAdd></BillAddRq></QBXMLMsgsRq></QBXML>"));
+            DefaultAccountSettings settings = new DefaultAccountSettings();
+            settings.File = CompanyFile;
+            settings.save();
+            Click("buttonImport");
+
+            System.Xml.XmlDocument company = new System.Xml.XmlDocument();
+            company.Load(CompanyFile);
+            Assert.Equal("Expense", company.SelectSingleNode("//AccountRet[Name='Freight']/AccountType").InnerText);
+            Assert.Equal(new[] { "9 Dock Rd" }, company.SelectNodes("//VendorRet[Name='Dock Supply']/VendorAddress/Addr1").Cast<System.Xml.XmlNode>().Select(node => node.InnerText));
+            Assert.Equal(new[] { "1 Quay St" }, company.SelectNodes("//VendorRet[Name='Harbour Co']/VendorAddress/Addr1").Cast<System.Xml.XmlNode>().Select(node => node.InnerText));
+        }
+
+
+        [Fact]
+        public void RetryOnAMappingThatCannotBeUsedOpensTheMappingFormInEditMode()
+        {
+            string name = "window-" + Guid.NewGuid().ToString("N");
+            Mappings.GetInstance().ConnectedSoft = "QuickBooks";
+            UserMappings mapping = new UserMappings();
+            mapping.Name = name;
+            mapping.ImType = "NoSuchType";
+            mapping.MappingType = "QuickBooks";
+            mapping.Mappings["CustomerRefFullName"] = "Customer";
+            mapping.Save();
+            Connect();
+            Browse(WriteFile("invoices.csv", "Customer,Ref\r\nAcme,INV-1\r\n"));
+            using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser(DialogResult.Retry))
+            {
+                Find<ComboBox>("comboBoxMappings").SelectedItem = name;
+
+                Assert.Equal(MappingMode.Edit, closer.Forms.OfType<Mappings>().Single().m_Mode);
+            }
+        }
+
+        [Fact]
+        public void ImportedMappingFileWithoutConstantsOrFunctionsGivesAMappingThatLoads()
+        {
+            string name = "window-" + Guid.NewGuid().ToString("N");
+            string file = WriteFile("mapping.xml", "<ExportMapping><UserMappings><mapping><name>" + name + "</name><MappingType>QuickBooks</MappingType>"
+                + "<ImportType>Invoice</ImportType><CustomerRefFullName>Customer</CustomerRefFullName></mapping></UserMappings></ExportMapping>");
+            Connect();
+            Browse(WriteFile("invoices.csv", "Customer,Ref\r\nAcme,INV-1\r\n"));
+            using (new Fixtures.FileDialogAnswer(Field<FileDialog>("openFileDialogBrowseFile"), file))
+            using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser())
+            {
+                Find<ComboBox>("comboBoxMappings").SelectedItem = "<Import Mapping>";
+                Assert.Empty(closer.Texts);
+            }
+
+            Assert.Contains(name, Find<ComboBox>("comboBoxMappings").Items.Cast<string>());
+            Assert.Equal("Customer", new UserMappingsCollection().GetUserMapping(name).Mappings["CustomerRefFullName"]);
+        }
+
+        [Fact]
+        public void MappingConstantOfAFieldThatIsAlsoAColumnIsImported()
+        {
+            string name = "window-" + Guid.NewGuid().ToString("N");
+            Mappings.GetInstance().ConnectedSoft = "QuickBooks";
+            UserMappings mapping = new UserMappings();
+            mapping.Name = name;
+            mapping.ImType = ImportType.Invoice.ToString();
+            mapping.MappingType = "QuickBooks";
+            mapping.Mappings["CustomerRefFullName"] = "Customer";
+            mapping.Mappings["InvoiceRefNumber"] = "Ref";
+            mapping.Mappings["ItemRefFullName"] = "Item";
+            mapping.ConstantMappings["CustomerRefFullName"] = "Acme";
+            mapping.Save();
+            DefaultAccountSettings settings = new DefaultAccountSettings();
+            settings.File = CompanyFile;
+            settings.Type = "Service";
+            settings.IncomeAccount = "Sales";
+            settings.save();
+            Connect();
+            Browse(WriteFile("invoices.csv", "Customer,Ref,Item\r\n,INV-9,Consulting\r\n"));
+            Find<ComboBox>("comboBoxMappings").SelectedItem = name;
+            using (new Fixtures.DialogCloser())
+            {
+                Find<Button>("buttonImport").PerformClick();
+            }
+
+            Assert.Equal(1, CommonUtilities.CheckAndGetRefNoExistsInQuickBooks("Invoice", "INV-9", CompanyFile).Count);
+        }
+
+        [Fact]
+        public void MappingButtonChecksTheXmlFileTypedInTheFileBox()
+        {
+            Connect();
+            Browse(WriteFile("customers.xml", "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\">"
+                + "<CustomerAddRq><CustomerAdd><Name>Acme</Name></CustomerAdd></CustomerAddRq></QBXMLMsgsRq></QBXML>"));
+            Find<TextBox>("textBoxFileName").Text = WriteFile("notes.xml", "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><Notes><Note>March</Note></Notes>");
+
+            using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser(DialogResult.Yes))
+            {
+                Find<Button>("buttonMapping").PerformClick();
+
+                Assert.Contains("Invalid file.Please select a valid file.", closer.Texts);
+                Assert.Empty(closer.Forms.OfType<Mappings>());
+            }
+        }
+
+        #endregion
     }
 }
