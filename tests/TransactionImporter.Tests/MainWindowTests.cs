@@ -520,6 +520,35 @@ namespace TransactionImporter.Tests
             }
         }
 
+        [Fact]
+        public void MyobSalesOrdersOfANumberRangeKeepTheLastExportDate()
+        {
+            string stored = global::TransactionImporter.TransactionImporter.GetConnectionValueFromReg("Sales Order");
+            DateTime saved = new DateTime(2024, 6, 1, 9, 30, 0);
+            new ExportSettings("MYOB").SaveLastExportDate("Sales Order", saved);
+            try
+            {
+                ShowTab("tabPageConnection");
+                Find<RadioButton>("radioButtonConnectionWithDsn").Checked = true;
+                Find<ComboBox>("comboBoxMYOBOdbc").SelectedItem = Fixtures.MyobCompany.Dsn;
+                Click("buttonMYOBConnectDSN");
+                ShowTab("tabPageExport");
+                Find<ComboBox>("comboBoxDatatype").SelectedItem = "Sales Order";
+                Find<CheckBox>("checkBoxMyobInvoiceNumber").Checked = true;
+                Find<TextBox>("textBoxFromInvoiceNumber").Text = "00000101";
+                Find<TextBox>("textBoxToInvoiceNumber").Text = "00000101";
+                Click("buttonGet");
+
+                Assert.Contains("00000101", Lines(Find<DataGridView>("dataGridViewResult"))[1]);
+                Assert.Equal(saved, new ExportSettings("MYOB").GetLastExportDate("Sales Order"));
+            }
+            finally
+            {
+                MYOBEntities.MYOBConnection.GetInstance().CloseConnection();
+                DBConnection.MySqlDataAcess.StoreExportRegistry("Sales Order", stored ?? string.Empty);
+            }
+        }
+
         #endregion
     }
 }
