@@ -81,9 +81,7 @@ namespace TransactionImporter
             }
             #endregion
             // Any exception not caught by an inner handler lands in the catch at the bottom of the
-            // method, and the sections after it are skipped. One example is reading a "FullName"
-            // column that a matched table does not have, because the DataRow indexer throws for an
-            // unknown column.
+            // method, and the sections after it are skipped.
             try
             {
                     #region import customerRef details
@@ -98,8 +96,8 @@ namespace TransactionImporter
                                 // Rows with an empty FullName are skipped. The same name on
                                 // several rows is looked up once per row. After the first row has
                                 // created the customer, later lookups find it and nothing more is
-                                // added.
-                                if (transactionRow["FullName"].ToString() != string.Empty)
+                                // added. A table without a FullName column is skipped quietly.
+                                if (transactionTable.Columns.Contains("FullName") && transactionRow["FullName"].ToString() != string.Empty)
                                 {
                                     #region find for the customer with Full name
                                     XmlDocument findCustomerDoc = new XmlDocument();
@@ -784,7 +782,7 @@ namespace TransactionImporter
                         {
                             foreach (System.Data.DataRow transactionRow in transactionTable.Rows)
                             {
-                                if (transactionRow["FullName"].ToString() != string.Empty)
+                                if (transactionTable.Columns.Contains("FullName") && transactionRow["FullName"].ToString() != string.Empty)
                                 {
                                     string Fullname = transactionRow["FullName"].ToString();
                                     // With no ':' the array keeps 15 slots, and only slot 0 is
