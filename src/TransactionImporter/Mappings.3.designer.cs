@@ -36,10 +36,10 @@ namespace TransactionImporter
                 if (excelFields != null && mapping != null)
                 {
                     bool mapped = false;
-                    for (int i = 0; i < mapping.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (mapping.Mappings.Get(i) != string.Empty)
-                            mapped = excelFields.Contains(mapping.Mappings.Get(i));
+                        if (GridColumn(i) != string.Empty)
+                            mapped = excelFields.Contains(GridColumn(i));
                         else
                             mapped = true;
 
@@ -503,10 +503,10 @@ namespace TransactionImporter
                 if (excelFields != null && mapping != null)
                 {
                     bool mapped = false;
-                    for (int i = 0; i < mapping.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (mapping.Mappings.Get(i) != string.Empty)
-                            mapped = excelFields.Contains(mapping.Mappings.Get(i));
+                        if (GridColumn(i) != string.Empty)
+                            mapped = excelFields.Contains(GridColumn(i));
                         else
                             mapped = true;
 

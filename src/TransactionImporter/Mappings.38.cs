@@ -47,17 +47,17 @@ namespace TransactionImporter
 
                 GetInstance();
                 Collection<string> columns = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
-                // Every column named by the selected mapping must exist on the test sheet. An
+                // Every column chosen in the grid must exist on the test sheet. An
                 // empty entry counts as present. The loop stops at the first missing column, so
                 // canload holds the result for that entry. If the column list or the selected
                 // mapping is null, this check is skipped.
                 if ((columns != null) && (userSelectedMapping != null))
                 {
                     bool canload = false;
-                    for (int q = 0; q < userSelectedMapping.Mappings.Count; q++)
+                    for (int q = 0; q < dataGridViewMapping.Rows.Count; q++)
                     {
-                        if (userSelectedMapping.Mappings.Get(q) != string.Empty)
-                            canload = columns.Contains(userSelectedMapping.Mappings.Get(q));
+                        if (GridColumn(q) != string.Empty)
+                            canload = columns.Contains(GridColumn(q));
                         else
                             canload = true;
                         if (!canload)

@@ -52,18 +52,18 @@ namespace TransactionImporter
 				if (excelColumnNames != null && map != null)
 				{
 					// breakFlag ends true only when every non-empty mapped column is found in the
-					// sheet. If the mapping has no entries, it stays false and the warning below
+					// sheet. If the grid has no rows, it stays false and the warning below
 					// is shown.
 					bool breakFlag = false;
-					for (int i = 0; i < map.Mappings.Count; i++)
+					for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
 					{
 						// An empty entry is an unmapped field and always passes. Only named
 						// columns must exist in the sheet.
-						if (map.Mappings.Get(i) != System.String.Empty)
+						if (GridColumn(i) != System.String.Empty)
 						{
 							// Contains is an exact, case-sensitive match against the sheet
 							// headers.
-							breakFlag = excelColumnNames.Contains(map.Mappings.Get(i));
+							breakFlag = excelColumnNames.Contains(GridColumn(i));
 						}
 						else
 						{

@@ -53,8 +53,8 @@ namespace TransactionImporter
                 // lookup below uses TestSheetName.
                 GetInstance();
                 
-                // Column headers of the test sheet. Every non-empty column stored in the selected
-                // mapping must appear here, or the save stops with a warning.
+                // Column headers of the test sheet. Every non-empty column chosen in the grid
+                // must appear here, or the save stops with a warning.
                 Collection<string> avalilablecols = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
 
                 // When either side is null the existence check is skipped entirely and the save
@@ -62,13 +62,13 @@ namespace TransactionImporter
                 if ((avalilablecols != null) && (mapping != null))
                 {
                     Boolean IsFoundCol = false;
-                    // Stops at the first stored column that is missing from the sheet. Empty
+                    // Stops at the first grid column that is missing from the sheet. Empty
                     // entries count as found, so unmapped fields never block the check.
-                    for (int j = 0; j < mapping.Mappings.Count; j++)
+                    for (int j = 0; j < dataGridViewMapping.Rows.Count; j++)
                     {
-                        if (mapping.Mappings.Get(j) != string.Empty)
+                        if (GridColumn(j) != string.Empty)
                         {
-                            IsFoundCol = avalilablecols.Contains(mapping.Mappings.Get(j));
+                            IsFoundCol = avalilablecols.Contains(GridColumn(j));
                         }
                         else
                         {
@@ -79,7 +79,7 @@ namespace TransactionImporter
                             break;
                         }
                     }
-                    // An empty Mappings collection leaves IsFoundCol false, so the save is refused
+                    // An empty grid leaves IsFoundCol false, so the save is refused
                     // with the missing-column warning.
                     if (!IsFoundCol)
                     {

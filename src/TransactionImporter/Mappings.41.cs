@@ -60,12 +60,12 @@ namespace TransactionImporter
                     {
                         bool result = false;
                         // Stops at the first non-empty mapped column that the sheet does not
-                        // contain. Empty entries count as present. With zero mapping entries the
+                        // contain. Empty entries count as present. With zero grid rows the
                         // loop never runs, result stays false and the warning below is shown.
-                        for (int j = 0; j < excelmapping.Mappings.Count; j++)
+                        for (int j = 0; j < dataGridViewMapping.Rows.Count; j++)
                         {
-                            if (excelmapping.Mappings.Get(j) != string.Empty)
-                                result = nameCollection.Contains(excelmapping.Mappings.Get(j));
+                            if (GridColumn(j) != string.Empty)
+                                result = nameCollection.Contains(GridColumn(j));
                             else
                                 result = true;
                             if (result == false)

@@ -39,15 +39,15 @@ namespace TransactionImporter
                 if (sourcecolumnList != null && OriginalMap != null)
                 {
                     bool isExist=false;
-                    // Every non-empty source column in the current mapping must exist in the
+                    // Every non-empty source column chosen in the grid must exist in the
                     // sheet's header list, and an empty entry counts as present. The loop stops at
-                    // the first missing column, so isExist then holds false. If the mapping has no
-                    // entries the loop never runs, isExist stays false, and the warning below is
+                    // the first missing column, so isExist then holds false. If the grid has no
+                    // rows the loop never runs, isExist stays false, and the warning below is
                     // shown.
-                    for ( int verListCount = 0; verListCount < OriginalMap.Mappings.Count; verListCount++)
+                    for ( int verListCount = 0; verListCount < dataGridViewMapping.Rows.Count; verListCount++)
                     {
-                        if ( OriginalMap.Mappings.Get(verListCount)!=string.Empty)
-                            isExist = sourcecolumnList.Contains(OriginalMap.Mappings.Get(verListCount));
+                        if ( GridColumn(verListCount)!=string.Empty)
+                            isExist = sourcecolumnList.Contains(GridColumn(verListCount));
                         else
                             isExist=true;
 

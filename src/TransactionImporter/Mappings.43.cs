@@ -36,20 +36,20 @@ namespace TransactionImporter
                 CommonUtilities obj = CommonUtilities.GetInstance();
                 Collection<string> cols = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                
-                // Each non-empty source column in the selected mapping must still exist in the
+                // Each non-empty source column chosen in the grid must still exist in the
                 // test sheet. If the column list or the selected mapping is null, this check is
                 // skipped entirely.
                 if (cols != null && Selectedmap != null)
                 {
                     bool matchFound = false;
-                    for (int i = 0; i < Selectedmap.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         // An empty entry means the field is unmapped, so it counts as a match. The
                         // loop stops at the first missing column, so matchFound is false only when
                         // some mapped column is absent.
-                        if (Selectedmap.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            matchFound = cols.Contains(Selectedmap.Mappings.Get(i).ToString());
+                            matchFound = cols.Contains(GridColumn(i));
                         }
                         else
                             matchFound = true;

@@ -37,7 +37,7 @@ namespace TransactionImporter
             {
                 string newName = messageMapping.mapName;
 
-                // Check whether the colums names in the mappings exist in the Excel sheet.
+                // Check whether the colums names chosen in the grid exist in the Excel sheet.
                 UserMappings testUserMappings = CommonUtilities.GetInstance().SelectedMapping;
                 UserMappings userMappings = new UserMappings();
 
@@ -51,13 +51,13 @@ namespace TransactionImporter
                 {
                     bool matching = false;
                     // An empty mapped entry counts as a match. The loop stops at the first mapped
-                    // name that is not a sheet column. For example, mappings "A", "", "Z" against
+                    // name that is not a sheet column. For example, grid columns "A", "", "Z" against
                     // sheet columns A and B stop at "Z", and the save is refused.
-                    for (int i = 0; i < testUserMappings.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (testUserMappings.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            matching = columnCollection.Contains(testUserMappings.Mappings.Get(i));
+                            matching = columnCollection.Contains(GridColumn(i));
                         }
                         else
                         {
@@ -320,7 +320,7 @@ namespace TransactionImporter
             {
                 string newName = messageMapping.mapName;
 
-                // Check whether the colums names in the mappings exist in the Excel sheet.
+                // Check whether the colums names chosen in the grid exist in the Excel sheet.
                 UserMappings testUserMappings = CommonUtilities.GetInstance().SelectedMapping;
                 UserMappings userMappings = new UserMappings();
 
@@ -332,13 +332,13 @@ namespace TransactionImporter
                 {
                     bool matching = false;
                     // An empty mapped entry counts as a match. The loop stops at the first mapped
-                    // name that is not a sheet column. For example, mappings "A", "", "Z" against
+                    // name that is not a sheet column. For example, grid columns "A", "", "Z" against
                     // sheet columns A and B stop at "Z", and the save is refused.
-                    for (int i = 0; i < testUserMappings.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (testUserMappings.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            matching = columnCollection.Contains(testUserMappings.Mappings.Get(i));
+                            matching = columnCollection.Contains(GridColumn(i));
                         }
                         else
                         {

@@ -41,11 +41,11 @@ namespace TransactionImporter
                         // Blank entries count as present. Only a non-empty column name missing
                         // from the sheet stops the loop, and that blocks the save with MSG028.
                         bool flag = false;
-                        for (int j = 0; j < inventoryAssemblyMappings.Mappings.Count; j++)
+                        for (int j = 0; j < dataGridViewMapping.Rows.Count; j++)
                         {
-                            if (inventoryAssemblyMappings.Mappings.Get(j) != string.Empty)
+                            if (GridColumn(j) != string.Empty)
                             {
-                                flag = columnNames.Contains(inventoryAssemblyMappings.Mappings.Get(j));
+                                flag = columnNames.Contains(GridColumn(j));
                             }
                             else
                             {

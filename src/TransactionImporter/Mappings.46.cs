@@ -58,16 +58,16 @@ namespace TransactionImporter
             GetInstance();
             Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
 
-            // Each non-empty column in the selected mapping must still exist in the test sheet.
+            // Each non-empty column chosen in the grid must still exist in the test sheet.
             // Empty entries count as found, and the first missing column stops the loop.
             if (columnNames != null && selectedMapping != null)
             {
                 bool isColumnFound = false;
-                for (int index = 0; index < selectedMapping.Mappings.Count; index++)
+                for (int index = 0; index < dataGridViewMapping.Rows.Count; index++)
                 {
-                    if (selectedMapping.Mappings.Get(index) != string.Empty)
+                    if (GridColumn(index) != string.Empty)
                     {
-                        isColumnFound = columnNames.Contains(selectedMapping.Mappings.Get(index));
+                        isColumnFound = columnNames.Contains(GridColumn(index));
                     }
                     else
                     {

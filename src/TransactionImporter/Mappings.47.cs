@@ -60,11 +60,11 @@ namespace TransactionImporter
                     bool from = false;
                     // The loop stops at the first mapped column missing from the sheet. That
                     // leaves from false, and the warning below blocks the save.
-                    for (int i = 0; i < oUserMapsRef.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (oUserMapsRef.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            from = columns.Contains(oUserMapsRef.Mappings.Get(i));
+                            from = columns.Contains(GridColumn(i));
                         }
                         else
                         {
@@ -620,11 +620,11 @@ namespace TransactionImporter
                 if (columns != null && oUserMapsRef != null)
                 {
                     bool from = false;
-                    for (int i = 0; i < oUserMapsRef.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (oUserMapsRef.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            from = columns.Contains(oUserMapsRef.Mappings.Get(i));
+                            from = columns.Contains(GridColumn(i));
                         }
                         else
                         {

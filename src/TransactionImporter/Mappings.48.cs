@@ -49,18 +49,18 @@ namespace TransactionImporter
                     if (columnnames != null && currentmapActual != null)
                     {
                         // isallnamesequal holds only the result for the last entry checked, and
-                        // the loop stops at the first stored column that is not in the sheet. If
-                        // the stored mapping has zero entries, the flag stays false and the save
+                        // the loop stops at the first grid column that is not in the sheet. If
+                        // the grid has zero rows, the flag stays false and the save
                         // is refused.
                         bool isallnamesequal = false;
 
-                        for (int index = 0; index < currentmapActual.Mappings.Count; index++)
+                        for (int index = 0; index < dataGridViewMapping.Rows.Count; index++)
                         {
                             // An empty entry stands for an unmapped field and counts as present.
                             // This way, only non-empty column names must exist in the sheet.
-                            if (currentmapActual.Mappings.Get(index) != string.Empty)
+                            if (GridColumn(index) != string.Empty)
                             {
-                                isallnamesequal = columnnames.Contains(currentmapActual.Mappings.Get(index));
+                                isallnamesequal = columnnames.Contains(GridColumn(index));
                             }
                             else
                             {
@@ -363,16 +363,16 @@ namespace TransactionImporter
                     System.Collections.ObjectModel.Collection<string> columnnames = ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
 
                     // This uses the same sheet-column check as the sales tax group save. The last
-                    // entry examined decides the result, and an empty stored mapping is refused.
+                    // entry examined decides the result, and an empty grid is refused.
                     if (columnnames != null && currentmapActual != null)
                     {
                         bool isallnamesequal = false;
 
-                        for (int index = 0; index < currentmapActual.Mappings.Count; index++)
+                        for (int index = 0; index < dataGridViewMapping.Rows.Count; index++)
                         {
-                            if (currentmapActual.Mappings.Get(index) != string.Empty)
+                            if (GridColumn(index) != string.Empty)
                             {
-                                isallnamesequal = columnnames.Contains(currentmapActual.Mappings.Get(index));
+                                isallnamesequal = columnnames.Contains(GridColumn(index));
                             }
                             else
                             {

@@ -45,11 +45,11 @@ namespace TransactionImporter
 
                     // Stops at the first mapped column the sheet lacks; empty entries count as
                     // present because they map nothing.
-                    for (i = 0; i < LoadedMapping.Mappings.Count; i++)
+                    for (i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (LoadedMapping.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            columnExists = CsvColumns.Contains(LoadedMapping.Mappings.Get(i));
+                            columnExists = CsvColumns.Contains(GridColumn(i));
                         }
                         else
                         {

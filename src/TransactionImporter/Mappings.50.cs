@@ -53,14 +53,14 @@ namespace TransactionImporter
                 if (columnNames != null && newMapping != null)
                 {
                     bool columnFound = false;
-                    // Every non-empty column name in the chosen mapping must be a header in the
+                    // Every non-empty column name chosen in the grid must be a header in the
                     // test sheet. An empty entry means unmapped and passes. The loop stops at the
                     // first missing name, so columnFound keeps that result.
-                    for (int index = 0; index < newMapping.Mappings.Count; index++)
+                    for (int index = 0; index < dataGridViewMapping.Rows.Count; index++)
                     {
-                        if (newMapping.Mappings.Get(index) != string.Empty)
+                        if (GridColumn(index) != string.Empty)
                         {
-                            columnFound = columnNames.Contains(newMapping.Mappings.Get(index));
+                            columnFound = columnNames.Contains(GridColumn(index));
                         }
                         else
                         {

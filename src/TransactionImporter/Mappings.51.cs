@@ -41,8 +41,8 @@ namespace TransactionImporter
                 var newUserMapping = new UserMappings();
 
                 GetInstance();
-                // These are the column headers of the test sheet. Each non-empty column in the
-                // selected mapping must be one of them before the layout can be saved.
+                // These are the column headers of the test sheet. Each non-empty column chosen
+                // in the grid must be one of them before the layout can be saved.
                 Collection<string> coll = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 // When the sheet gives no column list, or no mapping is selected, the column check
                 // is skipped.
@@ -51,13 +51,13 @@ namespace TransactionImporter
                     bool containsColumn = false;
                     // The loop stops at the first mapped column the sheet lacks, so containsColumn
                     // ends false only in that case.
-                    for (int i = 0; i < userSelectedMapping.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (userSelectedMapping.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
                             // The match uses Collection.Contains, so it is exact and
                             // case-sensitive against the header text.
-                            containsColumn = coll.Contains(userSelectedMapping.Mappings.Get(i));
+                            containsColumn = coll.Contains(GridColumn(i));
                         }
                         else
                         {

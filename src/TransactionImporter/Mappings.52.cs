@@ -54,15 +54,15 @@ namespace TransactionImporter
 
                     if (ExcelColumnNames != null && SelectMapping != null)
                     {
-                        // Checks that every column named by the selected mapping still exists in
+                        // Checks that every column chosen in the grid still exists in
                         // the sheet. An empty entry counts as a match because it maps no column.
-                        // If the mapping has no entries, the loop never runs, retflag stays false
+                        // If the grid has no rows, the loop never runs, retflag stays false
                         // and the warning below is shown.
                         bool retflag = false;
-                        for (int i = 0; i < SelectMapping.Mappings.Count; i++)
+                        for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
-                            if (SelectMapping.Mappings.Get(i) != string.Empty)
-                                retflag = ExcelColumnNames.Contains(SelectMapping.Mappings.Get(i));
+                            if (GridColumn(i) != string.Empty)
+                                retflag = ExcelColumnNames.Contains(GridColumn(i));
                             else
                                 retflag = true;
 

@@ -50,19 +50,19 @@ namespace TransactionImporter
                     bool columnExist = false;
                     // The loop stops at the first mapped column that is missing from the sheet.
                     // Blank mappings count as present, so an unmapped field never blocks the save.
-                    for (int mapCount = 0; mapCount < objMapping.Mappings.Count; mapCount++)
+                    for (int mapCount = 0; mapCount < dataGridViewMapping.Rows.Count; mapCount++)
                     {
-                        if (objMapping.Mappings.Get(mapCount) != string.Empty)
+                        if (GridColumn(mapCount) != string.Empty)
                         {
-                            columnExist = dtColumns.Contains(objMapping.Mappings.Get(mapCount));
+                            columnExist = dtColumns.Contains(GridColumn(mapCount));
                         }
                         else
                             columnExist = true;
                         if (columnExist == false)
                             break;
                     }
-                    // columnExist keeps its last value from the loop. If the mapping has no
-                    // entries, it stays false and the save is refused.
+                    // columnExist keeps its last value from the loop. If the grid has no
+                    // rows, it stays false and the save is refused.
                     if (columnExist == false)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);

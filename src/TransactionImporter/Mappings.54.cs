@@ -59,14 +59,14 @@ namespace TransactionImporter
                 if(nm!=null && tempBill!=null)
                 {
                     cc = false;
-                     // Every non-empty column named in the selected mapping must exist in the test
+                     // Every non-empty column chosen in the grid must exist in the test
                      // sheet. An empty entry counts as present, and the loop stops at the first
-                     // missing column. With zero mappings, cc stays false, so an empty selected
-                     // mapping is also rejected with MSG028.
-                     for (int i = 0; i < tempBill.Mappings.Count; i++)
+                     // missing column. With zero grid rows, cc stays false, so an empty grid
+                     // is also rejected with MSG028.
+                     for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if(tempBill.Mappings.Get(i) != string.Empty )
-                            cc = nm.Contains(tempBill.Mappings.Get(i));
+                        if(GridColumn(i) != string.Empty )
+                            cc = nm.Contains(GridColumn(i));
                         else
                             cc = true;
                         

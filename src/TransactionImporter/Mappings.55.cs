@@ -40,16 +40,16 @@ namespace TransactionImporter
                 // selected.
                 if (headerRow != null && selectedMapping != null)
                 {
-                    // If the mapping has no entries, the loop never runs, blnFound stays false,
+                    // If the grid has no rows, the loop never runs, blnFound stays false,
                     // and the save is refused with the missing-column warning.
                     bool blnFound = false;
-                    for (int colCnt = 0; colCnt < selectedMapping.Mappings.Count; colCnt++)
+                    for (int colCnt = 0; colCnt < dataGridViewMapping.Rows.Count; colCnt++)
                     {
                         // Empty entries count as found. A non-empty entry must match a sheet
                         // header exactly, and the loop stops at the first one that does not.
-                        if (Convert.ToString(selectedMapping.Mappings.Get(colCnt)) != string.Empty)
+                        if (GridColumn(colCnt) != string.Empty)
                         {
-                            blnFound = headerRow.Contains(Convert.ToString(selectedMapping.Mappings.Get(colCnt)));
+                            blnFound = headerRow.Contains(GridColumn(colCnt));
                         }
                         else
                         {
@@ -355,16 +355,16 @@ namespace TransactionImporter
                 // selected.
                 if (headerRow != null && selectedMapping != null)
                 {
-                    // If the mapping has no entries, the loop never runs, blnFound stays false,
+                    // If the grid has no rows, the loop never runs, blnFound stays false,
                     // and the save is refused with the missing-column warning.
                     bool blnFound = false;
-                    for (int colCnt = 0; colCnt < selectedMapping.Mappings.Count; colCnt++)
+                    for (int colCnt = 0; colCnt < dataGridViewMapping.Rows.Count; colCnt++)
                     {
                         // Empty entries count as found. A non-empty entry must match a sheet
                         // header exactly, and the loop stops at the first one that does not.
-                        if (Convert.ToString(selectedMapping.Mappings.Get(colCnt)) != string.Empty)
+                        if (GridColumn(colCnt) != string.Empty)
                         {
-                            blnFound = headerRow.Contains(Convert.ToString(selectedMapping.Mappings.Get(colCnt)));
+                            blnFound = headerRow.Contains(GridColumn(colCnt));
                         }
                         else
                         {

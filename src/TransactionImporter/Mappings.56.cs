@@ -51,7 +51,7 @@ namespace TransactionImporter
 
                 GetInstance();
                 // The column names come from the sheet named by TestSheetName. Every non-empty
-                // column referenced by the selected mapping must be among them.
+                // column chosen in the grid must be among them.
                 Collection<string> clmnNames = BriveVel.ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
                 // If either the column list or the selected mapping is null, the column check is
                 // skipped and processing goes on to the grid.
@@ -60,11 +60,11 @@ namespace TransactionImporter
                     bool checkcontain = false;
                     // Stops at the first referenced column missing from the sheet. An empty
                     // mapping entry counts as present, because it refers to no column.
-                    for (int i = 0; i < um.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (um.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            checkcontain = clmnNames.Contains(um.Mappings.Get(i));
+                            checkcontain = clmnNames.Contains(GridColumn(i));
                         }
                         else
                         {

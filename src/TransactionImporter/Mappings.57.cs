@@ -59,11 +59,11 @@ namespace TransactionImporter
                     // An empty mapping counts as present. The loop stops at the first mapped
                     // column missing from the sheet, so bret is false only if some column is
                     // missing.
-                    for (int i = 0; i < objMappings.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (objMappings.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            bret = sheetColumns.Contains(objMappings.Mappings.Get(i));
+                            bret = sheetColumns.Contains(GridColumn(i));
                         }
                         else
                         {

@@ -35,20 +35,20 @@ namespace TransactionImporter
                 UserMappings um = CommonUtilities.GetInstance().SelectedMapping;
                 UserMappings ums = new UserMappings();
                 GetInstance();
-                // Every non-empty column in the selected mapping must exist in the test sheet; an
+                // Every non-empty column chosen in the grid must exist in the test sheet; an
                 // empty entry counts as a match. The first missing column stops the scan and
                 // cancels the save.
                 Collection<string> col = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 if (col != null && um != null)
                 {
-                    // Starts false, so a selected mapping with no entries also fails the check and
+                    // Starts false, so a grid with no rows also fails the check and
                     // shows the warning.
                     bool IsEqual = false;
-                    for (int i = 0; i < um.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (um.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            IsEqual = col.Contains(um.Mappings.Get(i));
+                            IsEqual = col.Contains(GridColumn(i));
                         }
                         else
                         {

@@ -54,15 +54,15 @@ namespace TransactionImporter
                 {
                     Boolean bExists = false;
                     // bExists is set again for each entry, so after the loop it reflects the first
-                    // missing column, or true when every entry is present. With no entries at all
+                    // missing column, or true when every entry is present. With no grid rows at all
                     // it stays false and the warning below is shown.
-                    for (int i = 0; i < maps.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         // An empty entry means the field is not mapped to a column, so it counts
                         // as present.
-                        if (maps.Mappings.Get(i) != String.Empty)
+                        if (GridColumn(i) != String.Empty)
                         {
-                            bExists = columns.Contains(maps.Mappings.Get(i));
+                            bExists = columns.Contains(GridColumn(i));
                         }
                         else
                         {
@@ -563,12 +563,12 @@ namespace TransactionImporter
                 {
                     Boolean bExists = false;
                     // bExists ends as false at the first missing column, and also when there are
-                    // no entries at all.
-                    for (int i = 0; i < maps.Mappings.Count; i++)
+                    // no grid rows at all.
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (maps.Mappings.Get(i) != String.Empty)
+                        if (GridColumn(i) != String.Empty)
                         {
-                            bExists = columns.Contains(maps.Mappings.Get(i));
+                            bExists = columns.Contains(GridColumn(i));
                         }
                         else
                         {

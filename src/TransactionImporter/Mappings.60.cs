@@ -38,7 +38,7 @@ namespace TransactionImporter
                 UserMappings objUserMappings = new UserMappings();
                 GetInstance();
 
-                // The sheet's current column names are read here so that saved column references
+                // The sheet's current column names are read here so that the grid's column choices
                 // can be checked against them.
                 System.Collections.ObjectModel.Collection<string> excelColumns = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
 
@@ -50,14 +50,14 @@ namespace TransactionImporter
                     if (selectedMappings != null)
                     {
                         bool bIsContain = false;
-                        // Every column named in the selected mapping must exist in the sheet.
+                        // Every column chosen in the grid must exist in the sheet.
                         // Empty entries count as present. The loop stops at the first missing
                         // column, and the save is refused with MSG028.
-                        for (int iloopCount = 0; iloopCount < selectedMappings.Mappings.Count; iloopCount++)
+                        for (int iloopCount = 0; iloopCount < dataGridViewMapping.Rows.Count; iloopCount++)
                         {
-                            if (selectedMappings.Mappings.Get(iloopCount) != string.Empty)
+                            if (GridColumn(iloopCount) != string.Empty)
                             {
-                                bIsContain = excelColumns.Contains(selectedMappings.Mappings.Get(iloopCount));
+                                bIsContain = excelColumns.Contains(GridColumn(iloopCount));
                             }
                             else
                                 bIsContain = true;

@@ -48,16 +48,16 @@ namespace TransactionImporter
                 Collection<string> excelColumnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
 
                 bool b;
-                // Every non-empty column name in the selected mapping must exist in the current
+                // Every non-empty column name chosen in the grid must exist in the current
                 // sheet; empty entries count as present. The loop stops at the first missing
-                // column. With zero entries, b stays false and the warning is shown.
+                // column. With zero grid rows, b stays false and the warning is shown.
                 if (excelColumnNames != null && Mapping1 != null)
                 {
                     b = false;
-                    for (int i = 0; i < Mapping1.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (Mapping1.Mappings.Get(i) != string.Empty)
-                            b = excelColumnNames.Contains(Mapping1.Mappings.Get(i));
+                        if (GridColumn(i) != string.Empty)
+                            b = excelColumnNames.Contains(GridColumn(i));
                         else
                             b = true;
                         if (b == false)

@@ -49,13 +49,13 @@ namespace TransactionImporter
                 {
                     bool reValue = false;
 
-                    for (int i = 0; i < pobjUserMappings.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (pobjUserMappings.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
                             // The match is exact, so a difference in case or spacing counts as
                             // missing.
-                            reValue = values.Contains(pobjUserMappings.Mappings.Get(i));
+                            reValue = values.Contains(GridColumn(i));
                         }
                         else
                         {

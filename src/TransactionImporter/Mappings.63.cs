@@ -60,11 +60,11 @@ namespace TransactionImporter
                     bool mapNameInSheetCollection = false;
                     // Stops at the first mapped column that is missing from the sheet. An empty
                     // mapping counts as present, so fields left unmapped never fail this check.
-                    for (int i = 0; i < sInventoryMapList.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
-                        if (sInventoryMapList.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            mapNameInSheetCollection = sheetColumnNamesCollection.Contains(sInventoryMapList.Mappings.Get(i));
+                            mapNameInSheetCollection = sheetColumnNamesCollection.Contains(GridColumn(i));
                         }
                         else
                         {
@@ -77,7 +77,7 @@ namespace TransactionImporter
                         }
                     }
 
-                    // The flag holds the result for the last entry examined. If the mapping list
+                    // The flag holds the result for the last entry examined. If the grid
                     // is empty the loop never runs, the flag stays false and the save is refused.
                     if (!mapNameInSheetCollection)
                     {

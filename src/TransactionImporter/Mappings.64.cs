@@ -42,17 +42,17 @@ namespace TransactionImporter
                 Collection<string> columns = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 if (columns != null && userMapping != null)
                 {
-                    // Stays false if Mappings is empty, so an empty stored mapping is reported as
+                    // Stays false if the grid is empty, so an empty grid is reported as
                     // MSG028 even though no column is missing.
                     Boolean IsMappingsExists = false;
-                    for (int i = 0; i < userMapping.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         // An empty entry is an unmapped field and cannot be missing from the
                         // sheet, so it counts as present. Only named columns must appear in the
                         // sheet's column list.
-                        if (userMapping.Mappings.Get(i) != string.Empty)
+                        if (GridColumn(i) != string.Empty)
                         {
-                            IsMappingsExists = columns.Contains(userMapping.Mappings.Get(i));
+                            IsMappingsExists = columns.Contains(GridColumn(i));
                         }
                         else
                         {

@@ -31,13 +31,13 @@ namespace TransactionImporter
                 if (columns != null && originalMappings!=null)
                 {
                     bool colnameMatchFound = false;
-                    for (int k = 0; k < originalMappings.Mappings.Count; k++)
+                    for (int k = 0; k < dataGridViewMapping.Rows.Count; k++)
                     {
                         // An empty source mapping counts as a match. Only fields that name a
                         // column must find that column in the sheet.
-                        if (originalMappings.Mappings.Get(k) != string.Empty)
+                        if (GridColumn(k) != string.Empty)
                         {
-                            colnameMatchFound = columns.Contains(originalMappings.Mappings.Get(k));
+                            colnameMatchFound = columns.Contains(GridColumn(k));
                         }
                         else
                         {

@@ -37,18 +37,18 @@ namespace TransactionImporter
 					if (selectedMapping != null)
 					{
 						GetInstance();
-						// Every non-empty column name in the stored mapping must exist on the test
+						// Every non-empty column name chosen in the grid must exist on the test
 						// sheet. Empty entries count as matching, so unmapped fields never block
 						// the check. When columnNames is null the check is skipped.
 						Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
 						bool columnsMatch = false;
 						if (columnNames != null && selectedMapping != null)
 						{
-							for (int i = 0; i < selectedMapping.Mappings.Count; i++)
+							for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
 							{
 								// An empty mapping value yields true, so only named columns are
 								// looked up.
-								columnsMatch = ((!(selectedMapping.Mappings.Get(i) != string.Empty)) ? true : columnNames.Contains(selectedMapping.Mappings.Get(i)));
+								columnsMatch = ((!(GridColumn(i) != string.Empty)) ? true : columnNames.Contains(GridColumn(i)));
 								if (!columnsMatch)
 								{
 									break;

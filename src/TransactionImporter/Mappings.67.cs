@@ -47,17 +47,17 @@ namespace TransactionImporter
                 Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 if (columnNames != null && current != null)
                 {
-                    // Starts false, so a selected mapping with zero entries fails the check and
+                    // Starts false, so a grid with zero rows fails the check and
                     // shows MSG028.
                     bool result1 = false;
-                    for (int i = 0; i < current.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         // An empty entry means the field is unmapped and always passes. A
                         // non-empty entry must match a sheet column name exactly, as
                         // Collection.Contains compares strings by value and case.
-                        if (current.Mappings.Get(i) != String.Empty)
+                        if (GridColumn(i) != String.Empty)
                         {
-                            result1 = columnNames.Contains(current.Mappings.Get(i));
+                            result1 = columnNames.Contains(GridColumn(i));
                         }
                         else
                         {

@@ -42,17 +42,17 @@ namespace TransactionImporter
                 // mapping exist. If either is null, the check is skipped and saving goes on.
                 if (lstExcelColumns != null && selectedMyob != null)
                 {
-                    // isValid starts false, so a mapping with no entries at all ends the loop
+                    // isValid starts false, so a grid with no rows at all ends the loop
                     // still false and shows the warning below.
                     bool isValid = false;
-                    for (int index = 0; index < selectedMyob.Mappings.Count; index++)
+                    for (int index = 0; index < dataGridViewMapping.Rows.Count; index++)
                     {
                         // An empty mapped name stands for "None" and never fails the check. Any
                         // other name must match a column of the test sheet exactly. The loop stops
                         // at the first one that does not match.
-                        if (selectedMyob.Mappings.Get(index) != string.Empty)
+                        if (GridColumn(index) != string.Empty)
                         {
-                            isValid = (lstExcelColumns).Contains(selectedMyob.Mappings.Get(index));
+                            isValid = (lstExcelColumns).Contains(GridColumn(index));
                         }
                         else
                         {

@@ -46,15 +46,15 @@ namespace TransactionImporter
                 if (columnNames != null && mapping != null)
                 {
                     // isValid is reassigned on every pass, so after the loop it reflects only the
-                    // entry that stopped it, or the last entry. With zero entries it stays false,
+                    // entry that stopped it, or the last entry. With zero grid rows it stays false,
                     // and the warning below is shown.
                     bool isValid = false;
-                    for (int i = 0; i < mapping.Mappings.Count; i++)
+                    for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         // An empty entry means the field is unmapped and is accepted. A non-empty
                         // entry must match a column name on the test sheet exactly.
-                        if (mapping.Mappings.Get(i) != string.Empty)
-                            isValid = columnNames.Contains(mapping.Mappings.Get(i));
+                        if (GridColumn(i) != string.Empty)
+                            isValid = columnNames.Contains(GridColumn(i));
                         else
                             isValid = true;
 
