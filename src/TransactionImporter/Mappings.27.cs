@@ -45,20 +45,20 @@ namespace TransactionImporter
                 {
                     //Add code for Check columns present or not 
                     ExcellUtility excelUtility = ExcellUtility.GetInstance();
-                    // Column names come from the sheet named by TestSheetName. Each column stored
-                    // in the selected mapping is checked against this list before the grid is
+                    // Column names come from the sheet named by TestSheetName. Each column chosen
+                    // in the grid is checked against this list before the grid is
                     // applied.
                     System.Collections.ObjectModel.Collection<string> columns = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
 
                     if ((columns != null) && (selectedMappings != null))
                     {
                         bool result = false;
-                        // Every stored column must exist in the sheet. Empty entries count as
-                        // present. The loop stops at the first missing column. If the mapping
-                        // holds no entries, result stays false and the warning below still shows.
-                        for (int imgColumnCount = 0; imgColumnCount < selectedMappings.Mappings.Count; imgColumnCount++)
+                        // Every grid column must exist in the sheet. Empty entries count as
+                        // present. The loop stops at the first missing column. If the grid
+                        // holds no rows, result stays false and the warning below still shows.
+                        for (int imgColumnCount = 0; imgColumnCount < dataGridViewMapping.Rows.Count; imgColumnCount++)
                         {
-                            string imgColumn = selectedMappings.Mappings.Get(imgColumnCount);
+                            string imgColumn = GridColumn(imgColumnCount);
                             if (imgColumn != string.Empty)
                             {
                                 result = columns.Contains(imgColumn);
@@ -72,7 +72,7 @@ namespace TransactionImporter
                                 break;
                             }
                         }
-                        // A stored column is missing from the sheet. The user is warned and
+                        // A grid column is missing from the sheet. The user is warned and
                         // nothing is changed or saved.
                         if (result == false)
                         {
