@@ -269,9 +269,9 @@ namespace TransactionImporter
         {
             string fileExtn = string.Empty;
             importSettings.SaveImportSettingsInRegistry(Import.Location.ToString(), textBoxFileName.Text.Trim());
-            // Substring(1) drops the dot, and ToLower makes the test case-blind, so "Orders.CSV"
-            // gives "csv".
-            fileExtn =  Path.GetExtension(textBoxFileName.Text.Trim()).Substring(1).ToLower();
+            // TrimStart drops the dot, and ToLower makes the test case-blind, so "Orders.CSV"
+            // gives "csv" and a file with no extension gives "".
+            fileExtn =  Path.GetExtension(textBoxFileName.Text.Trim()).TrimStart('.').ToLower();
             // The header flag is saved as true only when the box is both checked and enabled.
             if (checkBoxHasHeaders.Checked && checkBoxHasHeaders.Enabled)
                 importSettings.SaveImportSettingsInRegistry(Import.HeaderRow.ToString(), "true");
