@@ -46,9 +46,9 @@ namespace TransactionImporter {
                     // mapped column that is missing from the sheet, so one missing column blocks
                     // the whole save. The check is skipped entirely when the sheet returns no
                     // column names.
-                    foreach (DataGridViewRow checkRow in dataGridViewMapping.Rows) {
-                        if(checkRow.Cells[1].Value != null && checkRow.Cells[1].Value.ToString() != string.Empty && checkRow.Cells[1].Value.ToString() != "<None>" && (checkRow.Cells[2].Value == null || checkRow.Cells[2].Value.ToString() == string.Empty))
-							hasColumn = columnNames.Contains(checkRow.Cells[1].Value.ToString());
+                    for (int i =0 ; i < dataGridViewMapping.Rows.Count ; i++) {
+                        if(GridColumn(i) != string.Empty)
+							hasColumn = columnNames.Contains(GridColumn(i));
                         else
 							hasColumn= true;
                         if (!hasColumn)

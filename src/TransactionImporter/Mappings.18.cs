@@ -685,11 +685,8 @@ namespace TransactionImporter
                         // always passes.
                         for (cntr = 0; cntr < dataGridViewMapping.Rows.Count; cntr++)
                         {
-                            object columnValue = dataGridViewMapping.Rows[cntr].Cells[1].Value;
-                            object constantValue = dataGridViewMapping.Rows[cntr].Cells[2].Value;
-                            if (columnValue != null && columnValue.ToString() != string.Empty && columnValue.ToString() != "<None>"
-                                && (constantValue == null || constantValue.ToString() == string.Empty))
-                                blheader = headers.Contains(columnValue.ToString());
+                            if (GridColumn(cntr) != string.Empty)
+                                blheader = headers.Contains(GridColumn(cntr));
                             else
                                 blheader = true;
                             // The loop stops at the first column that is missing from the sheet.

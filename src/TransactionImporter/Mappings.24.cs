@@ -52,15 +52,13 @@ namespace TransactionImporter
                     if ((headers != null) && (objUserMapping1 != null))
                     {
                         bool headerfound = false;
-                        foreach (DataGridViewRow headerRow in dataGridViewMapping.Rows)
+                        for (int index = 0; index < dataGridViewMapping.Rows.Count; index++)
                         {
                             // This check reads the column names chosen in the grid for this save.
                             // An empty or "<None>" column maps nothing, and a non-empty constant
                             // replaces the column, so both count as found.
-                            string column = headerRow.Cells[1].Value == null ? string.Empty : headerRow.Cells[1].Value.ToString();
-                            bool hasConstant = headerRow.Cells[2].Value != null && headerRow.Cells[2].Value.ToString() != string.Empty;
-                            if (column != string.Empty && column != "<None>" && !hasConstant)
-                                headerfound = headers.Contains(column);
+                            if (GridColumn(index) != string.Empty)
+                                headerfound = headers.Contains(GridColumn(index));
                             else
                                 headerfound = true;
                             // The loop stops at the first chosen column the sheet lacks. This

@@ -48,12 +48,9 @@ namespace TransactionImporter
                             // This checks the grid values that are about to be saved.
                             for (int i = 0; i < this.dataGridViewMapping.Rows.Count; i++)
                             {
-                                DataGridViewRow checkRow = this.dataGridViewMapping.Rows[i];
-                                string checkColumn = (checkRow.Cells[1].Value == null) ? string.Empty : checkRow.Cells[1].Value.ToString();
-                                bool checkConstant = (checkRow.Cells[2].Value != null) && (checkRow.Cells[2].Value.ToString() != string.Empty);
-                                if ((checkColumn != string.Empty) && (checkColumn != "<None>") && !checkConstant)
+                                if (GridColumn(i) != string.Empty)
                                 {
-                                    flag2 = columnNames.Contains(checkColumn);
+                                    flag2 = columnNames.Contains(GridColumn(i));
                                 }
                                 else
                                 {

@@ -71,12 +71,9 @@ namespace TransactionImporter
                                 // column, and a constant in the row replaces the column, so either
                                 // passes. Any other column must equal one of the sheet's column
                                 // names exactly, with case and spacing as written.
-                                object columnCell = dataGridViewMapping.Rows[count].Cells[1].Value;
-                                object constantCell = dataGridViewMapping.Rows[count].Cells[2].Value;
-                                string columnName = columnCell == null ? string.Empty : columnCell.ToString();
-                                if (columnName != string.Empty && columnName != "<None>" && (constantCell == null || constantCell.ToString() == string.Empty))
+                                if (GridColumn(count) != string.Empty)
                                 {
-                                    found = ColumnNames.Contains(columnName);
+                                    found = ColumnNames.Contains(GridColumn(count));
                                 }
                                 else
                                 {

@@ -56,12 +56,9 @@ namespace TransactionImporter
                             // An empty or "<None>" column, or a non-empty constant, means the field
                             // is unmapped or uses a constant, so it counts as a match. Otherwise the
                             // name must appear exactly in the sheet's header list.
-                            object colValue = dataGridViewMapping.Rows[i].Cells[1].Value;
-                            object constValue = dataGridViewMapping.Rows[i].Cells[2].Value;
-                            if (colValue != null && colValue.ToString() != string.Empty && colValue.ToString() != "<None>" &&
-                                (constValue == null || constValue.ToString() == string.Empty))
+                            if (GridColumn(i) != string.Empty)
                             {
-                                strMarchstatus = m_ExcellColumnName.Contains(colValue.ToString());
+                                strMarchstatus = m_ExcellColumnName.Contains(GridColumn(i));
                             }
                             else
                             {
