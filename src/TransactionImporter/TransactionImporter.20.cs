@@ -250,13 +250,9 @@ namespace TransactionImporter
                 }
                 // The rules are checked with each attachment read. When there are no
                 // attachment rows, it is an empty attachment object.
-                bool attachmentFound = false;
                 foreach (EDI.Message.MailAttachment attach in msgObject.MailAttachment)
-                {
-                    attachmentFound = true;
                     IsMessageRule(msgObject, attach);
-                }
-                if (!attachmentFound)
+                if (msgObject.MailAttachment.Count == 0)
                     IsMessageRule(msgObject, mailAttachments);
             }
         }
