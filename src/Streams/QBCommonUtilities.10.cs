@@ -114,18 +114,7 @@ namespace Streams
             // The ticket returned here is used for this request only, and it is not stored back
             // into QBSessionTicket.
             resp = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                strresponse = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, pXMLText);
-            }
-            finally
-            {
-                try
-                {
-                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(resp);
-                }
-                catch { }
-            }
+            strresponse = ProcessRequestAndEndSession(CommonUtilities.GetInstance().QBRequestProcessor, resp, pXMLText);
             // Logging and status collection are all inside this try. A failure here, such as a
             // missing LOGS setting, an unwritable folder or a reply without the expected
             // attributes, is swallowed, and the reply is still returned.

@@ -102,17 +102,9 @@ namespace Streams
             // the company file is already in. The new ticket is kept only in this method and is
             // not stored back into the shared ticket.
             string ticket1 = myRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            // This call is not guarded by the logging try block, so a failure to open the session or process
+            // This call runs outside the try block, so a failure to open the session or process
             // the request reaches the caller instead of being swallowed with the logging errors.
-            try
-            {
-                myResponse = myRequestProcessor.ProcessRequest(ticket1, inputxml);
-            }
-            finally
-            {
-                try { myRequestProcessor.EndSession(ticket1); }
-                catch { }
-            }
+            myResponse = ProcessRequestAndEndSession(myRequestProcessor, ticket1, inputxml);
 
 
                 try
@@ -366,15 +358,7 @@ namespace Streams
 
             // Request failures here reach the caller. Only the logging and status parsing below
             // are guarded.
-            try
-            {
-                responseStr = myRequestProcessor.ProcessRequest(ticket1, inputxml);
-            }
-            finally
-            {
-                try { myRequestProcessor.EndSession(ticket1); }
-                catch { }
-            }
+            responseStr = ProcessRequestAndEndSession(myRequestProcessor, ticket1, inputxml);
 
 
                 try
@@ -569,15 +553,7 @@ namespace Streams
             ticket1 = myRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
             
             // A failure to open the session or process the request is not caught here.
-            try
-            {
-                myResponse = myRequestProcessor.ProcessRequest(ticket1, inputxml);
-            }
-            finally
-            {
-                try { myRequestProcessor.EndSession(ticket1); }
-                catch { }
-            }
+            myResponse = ProcessRequestAndEndSession(myRequestProcessor, ticket1, inputxml);
 
 
                 try
@@ -780,15 +756,7 @@ namespace Streams
 
             ticket1 = myRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
             // Session and request errors reach the caller uncaught.
-            try
-            {
-                myResponse = myRequestProcessor.ProcessRequest(ticket1, inputxml);
-            }
-            finally
-            {
-                try { myRequestProcessor.EndSession(ticket1); }
-                catch { }
-            }
+            myResponse = ProcessRequestAndEndSession(myRequestProcessor, ticket1, inputxml);
 
 
                 try
@@ -979,15 +947,7 @@ namespace Streams
             catch { }
             ticket1 = myRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
             // Errors from BeginSession or ProcessRequest propagate to the caller.
-            try
-            {
-                myResponse = myRequestProcessor.ProcessRequest(ticket1, inputxml);
-            }
-            finally
-            {
-                try { myRequestProcessor.EndSession(ticket1); }
-                catch { }
-            }
+            myResponse = ProcessRequestAndEndSession(myRequestProcessor, ticket1, inputxml);
 
 
                 try

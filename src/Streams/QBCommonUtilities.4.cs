@@ -96,18 +96,7 @@ namespace Streams
             // qbFileOpenDoNotCare accepts the file whether it is open in single-user or multi-user
             // mode. The value returned is the ticket passed to ProcessRequest.
             connectionString = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
-            }
-            finally
-            {
-                try
-                {
-                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(connectionString);
-                }
-                catch { }
-            }
+            outputXML = ProcessRequestAndEndSession(CommonUtilities.GetInstance().QBRequestProcessor, connectionString, inputXML);
 
             try
             {
@@ -294,18 +283,7 @@ namespace Streams
             // Exceptions from BeginSession or ProcessRequest are not caught in this method and
             // propagate to the caller.
             connectionString = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
-            }
-            finally
-            {
-                try
-                {
-                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(connectionString);
-                }
-                catch { }
-            }
+            outputXML = ProcessRequestAndEndSession(CommonUtilities.GetInstance().QBRequestProcessor, connectionString, inputXML);
 
             //Showing Qbxml Request.
             try
@@ -471,18 +449,7 @@ namespace Streams
             // The session is reopened on every call after closing the stored ticket. The new
             // ticket is used only locally and is not kept.
             connectionString = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
-            }
-            finally
-            {
-                try
-                {
-                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(connectionString);
-                }
-                catch { }
-            }
+            outputXML = ProcessRequestAndEndSession(CommonUtilities.GetInstance().QBRequestProcessor, connectionString, inputXML);
 
             //Showing Qbxml Request.
             try
@@ -665,18 +632,7 @@ namespace Streams
             // File access mode qbFileOpenDoNotCare lets the request run whatever mode the file is
             // already open in.
             connectionString = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
-            }
-            finally
-            {
-                try
-                {
-                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(connectionString);
-                }
-                catch { }
-            }
+            outputXML = ProcessRequestAndEndSession(CommonUtilities.GetInstance().QBRequestProcessor, connectionString, inputXML);
 
             //Showing Qbxml Request.
             try
@@ -847,18 +803,7 @@ namespace Streams
             // A new session ticket is obtained here, and the ticket held in QBSessionTicket is not
             // updated.
             connectionString = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                outputXML = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(connectionString, inputXML);
-            }
-            finally
-            {
-                try
-                {
-                    CommonUtilities.GetInstance().QBRequestProcessor.EndSession(connectionString);
-                }
-                catch { }
-            }
+            outputXML = ProcessRequestAndEndSession(CommonUtilities.GetInstance().QBRequestProcessor, connectionString, inputXML);
 
             //Showing Qbxml Request.
             try

@@ -168,18 +168,7 @@ namespace Streams
             // Failures here and in ProcessRequest are outside the try below, so they reach the
             // caller.
             ticket = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                responseString = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputString);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
-                }
-                catch { }
-            }
+            responseString = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, ticket, inputString);
             // Everything from here on is logging and status collection. Any failure in it is
             // swallowed, and the response is still returned.
             try
@@ -414,18 +403,7 @@ namespace Streams
             // A new session is opened for every call. Errors from opening it or from processing
             // the request go to the caller.
             ticket = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                responseString = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputString);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
-                }
-                catch { }
-            }
+            responseString = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, ticket, inputString);
             // Errors from here on, in logging and status parsing, are swallowed and do not change
             // the return value.
             try
@@ -625,18 +603,7 @@ namespace Streams
             // The session is opened and the request processed outside the try, so errors from
             // either reach the caller.
             ticket = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                responseString = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputString);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
-                }
-                catch { }
-            }
+            responseString = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, ticket, inputString);
             // Logging and status parsing failures are swallowed, and the response is returned
             // regardless.
             try
@@ -824,18 +791,7 @@ namespace Streams
             catch { }
             // Exceptions from opening the file or processing the request are not caught here.
             ticket = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                responseString = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, inputString);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
-                }
-                catch { }
-            }
+            responseString = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, ticket, inputString);
             // From here on, failures in logging or parsing are swallowed, and the response is
             // still returned.
             try

@@ -101,18 +101,7 @@ namespace Streams
 
             // ProcessRequest has no catch, so a COM failure here reaches the caller
             // before any request or response file is written. The session is ended either way.
-            try
-            {
-                response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(retValue, input);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(retValue);
-                }
-                catch { }
-            }
+            response = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, retValue, input);
 
 
 
@@ -327,18 +316,7 @@ namespace Streams
             retValue = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
 
-            try
-            {
-                response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(retValue, input);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(retValue);
-                }
-                catch { }
-            }
+            response = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, retValue, input);
 
 
 
@@ -508,18 +486,7 @@ namespace Streams
             ticket = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
 
-            try
-            {
-                response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, input);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
-                }
-                catch { }
-            }
+            response = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, ticket, input);
 
 
 
@@ -708,18 +675,7 @@ namespace Streams
             retValue = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
 
-            try
-            {
-                response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(retValue, input);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(retValue);
-                }
-                catch { }
-            }
+            response = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, retValue, input);
 
 
 
@@ -893,18 +849,7 @@ namespace Streams
             retVal = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
 
-            try
-            {
-                response = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(retVal, input);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(retVal);
-                }
-                catch { }
-            }
+            response = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, retVal, input);
 
 
 

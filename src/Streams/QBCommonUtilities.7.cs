@@ -137,17 +137,9 @@ namespace Streams
             // The ticket returned here is used only for this request. It is not stored back into
             // QBSessionTicket.
             resp = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                // An exception here, such as the file not being open or being locked, is not caught
-                // and reaches the caller before anything is logged.
-                strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, inputXML);
-            }
-            finally
-            {
-                try { CommonUtilities.GetInstance().QBRequestProcessor.EndSession(resp); }
-                catch { }
-            }
+            // An exception here, such as the file not being open or being locked, is not caught
+            // and reaches the caller before anything is logged.
+            strresp = ProcessRequestAndEndSession(CommonUtilities.GetInstance().QBRequestProcessor, resp, inputXML);
             // Everything below is logging only. Any failure in it, including a null LOGS setting,
             // skips the rest of the logging, but the response is still returned.
             try
@@ -351,17 +343,9 @@ namespace Streams
             {
             }
             resp = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                // Session or processing errors propagate. Only the logging block below swallows
-                // exceptions.
-                strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, inputXML);
-            }
-            finally
-            {
-                try { CommonUtilities.GetInstance().QBRequestProcessor.EndSession(resp); }
-                catch { }
-            }
+            // Session or processing errors propagate. Only the logging block below swallows
+            // exceptions.
+            strresp = ProcessRequestAndEndSession(CommonUtilities.GetInstance().QBRequestProcessor, resp, inputXML);
             try
             {
                 string strvale = ConfigurationManager.AppSettings.Get("LOGS");
@@ -528,16 +512,8 @@ namespace Streams
             {
             }
             resp = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                // Exceptions from the session or request are not caught and reach the caller.
-                strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, inputXML);
-            }
-            finally
-            {
-                try { CommonUtilities.GetInstance().QBRequestProcessor.EndSession(resp); }
-                catch { }
-            }
+            // Exceptions from the session or request are not caught and reach the caller.
+            strresp = ProcessRequestAndEndSession(CommonUtilities.GetInstance().QBRequestProcessor, resp, inputXML);
             try
             {
                 string strvale = ConfigurationManager.AppSettings.Get("LOGS");
@@ -693,16 +669,8 @@ namespace Streams
             {
             }
             resp = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            try
-            {
-                // Failures here propagate before any logging takes place.
-                strresp = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(resp, inputXML);
-            }
-            finally
-            {
-                try { CommonUtilities.GetInstance().QBRequestProcessor.EndSession(resp); }
-                catch { }
-            }
+            // Failures here propagate before any logging takes place.
+            strresp = ProcessRequestAndEndSession(CommonUtilities.GetInstance().QBRequestProcessor, resp, inputXML);
             try
             {
                 string strvale = ConfigurationManager.AppSettings.Get("LOGS");

@@ -122,20 +122,7 @@ namespace Streams
 
             // Exceptions from BeginSession or ProcessRequest are not caught here and propagate to
             // the caller. In that case no log is written.
-            try
-            {
-                qbXMLResp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(qbresp, pinput);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(qbresp);
-                }
-                catch
-                {
-                }
-            }
+            qbXMLResp = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, qbresp, pinput);
 
             #region Logs
             // Everything from here on is best effort. Any exception is swallowed, and qbXMLResp is
@@ -348,20 +335,7 @@ namespace Streams
 
             qbresp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
-            try
-            {
-                qbXMLResp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(qbresp, pinput);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(qbresp);
-                }
-                catch
-                {
-                }
-            }
+            qbXMLResp = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, qbresp, pinput);
 
             #region Logs
             try
@@ -556,20 +530,7 @@ namespace Streams
 
             qbresp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
-            try
-            {
-                qbXMLResp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(qbresp, pinput);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(qbresp);
-                }
-                catch
-                {
-                }
-            }
+            qbXMLResp = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, qbresp, pinput);
 
             #region Logs
             try
@@ -791,20 +752,7 @@ namespace Streams
 
             qbresp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
 
-            try
-            {
-                qbXMLResp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(qbresp, pinput);
-            }
-            finally
-            {
-                try
-                {
-                    BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(qbresp);
-                }
-                catch
-                {
-                }
-            }
+            qbXMLResp = ProcessRequestAndEndSession(BriveVel.CommonUtilities.GetInstance().QBRequestProcessor, qbresp, pinput);
 
             #region Logs
             try
@@ -909,5 +857,26 @@ namespace Streams
             #endregion
         }
         #endregion
+
+        /// <summary>
+        /// Processes request in the session of ticket and then ends that session, also when the
+        /// request throws. An error from EndSession is ignored; one from ProcessRequest reaches the
+        /// caller.
+        /// </summary>
+        private static string ProcessRequestAndEndSession(IRequestProcessor4 processor, string ticket, string request)
+        {
+            try
+            {
+                return processor.ProcessRequest(ticket, request);
+            }
+            finally
+            {
+                try
+                {
+                    processor.EndSession(ticket);
+                }
+                catch { }
+            }
+        }
     }
 }
