@@ -368,6 +368,7 @@ namespace TransactionImporter.Tests
             File.WriteAllText(sheet, "Fee,Bank\r\n");
             global::TransactionImporter.Mappings mappings = global::TransactionImporter.Mappings.GetInstance();
             mappings.ConnectedSoft = "QuickBooks";
+            MappingMode mode = mappings.m_Mode;
             CommonUtilities.GetInstance().SelectedImportType = ImportType.ItemPayment;
             string extension = CommonUtilities.GetInstance().BrowseFileExtension;
             CommonUtilities.GetInstance().BrowseFileExtension = "csv";
@@ -393,7 +394,7 @@ namespace TransactionImporter.Tests
             finally
             {
                 stored.Remove();
-                mappings.Dispose();
+                mappings.m_Mode = mode;
                 ExcellUtility.GetInstance().HDR = headers;
                 CommonUtilities.GetInstance().BrowseFileExtension = extension;
                 CommonUtilities.GetInstance().SelectedMapping = null;
@@ -407,6 +408,7 @@ namespace TransactionImporter.Tests
         {
             global::TransactionImporter.Mappings mappings = global::TransactionImporter.Mappings.GetInstance();
             mappings.ConnectedSoft = "QuickBooks";
+            MappingMode mode = mappings.m_Mode;
             CommonUtilities.GetInstance().SelectedImportType = ImportType.ItemNonInventory;
             string extension = CommonUtilities.GetInstance().BrowseFileExtension;
             CommonUtilities.GetInstance().BrowseFileExtension = "csv";
@@ -426,7 +428,8 @@ namespace TransactionImporter.Tests
                 UserMappings saved = new UserMappingsCollection().GetUserMapping(m_Name);
                 if (saved != null)
                     saved.Remove();
-                mappings.Dispose();
+                mappings.m_Mode = mode;
+                typeof(global::TransactionImporter.Mappings).GetField("m_CustomerNameIndex", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(mappings, 0);
                 CommonUtilities.GetInstance().BrowseFileExtension = extension;
                 CommonUtilities.GetInstance().SelectedMapping = null;
             }
@@ -438,6 +441,7 @@ namespace TransactionImporter.Tests
         {
             global::TransactionImporter.Mappings mappings = global::TransactionImporter.Mappings.GetInstance();
             mappings.ConnectedSoft = "QuickBooks";
+            MappingMode mode = mappings.m_Mode;
             CommonUtilities.GetInstance().SelectedImportType = ImportType.Employee;
             string extension = CommonUtilities.GetInstance().BrowseFileExtension;
             CommonUtilities.GetInstance().BrowseFileExtension = "csv";
@@ -455,7 +459,7 @@ namespace TransactionImporter.Tests
                 UserMappings saved = new UserMappingsCollection().GetUserMapping(m_Name);
                 if (saved != null)
                     saved.Remove();
-                mappings.Dispose();
+                mappings.m_Mode = mode;
                 CommonUtilities.GetInstance().BrowseFileExtension = extension;
                 CommonUtilities.GetInstance().SelectedMapping = null;
             }
