@@ -12,7 +12,7 @@ using Xunit;
 namespace TransactionImporter.Tests
 {
     /// <summary>
-    /// The core the jobs run through (issue 4): a file read into the preview table, a small import sent
+    /// The core the jobs run through: a file read into the preview table, a small import sent
     /// through CommonUtilities to the QuickBooks stand-in, and the checks, counters and lookups they use.
     /// The mappings' own round trip through Settings.xml is in MappingTests.
     /// </summary>

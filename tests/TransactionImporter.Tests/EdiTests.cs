@@ -16,7 +16,7 @@ using Xunit;
 namespace TransactionImporter.Tests
 {
     /// <summary>
-    /// The EDI mailbox (issue 8) on its own MariaDB database and Debian's mail servers (.ci/run
+    /// The EDI mailbox on its own MariaDB database and Debian's mail servers (.ci/run
     /// starts exim4 on port 25 and dovecot's POP3 on port 110 for the user ediuser): database
     /// setup, trading partners, mail setup, sending, receiving, drafts, message rules, attachments,
     /// deleting and the ISM export to the outbox.

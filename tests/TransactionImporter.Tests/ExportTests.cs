@@ -16,7 +16,7 @@ using Xunit;
 namespace TransactionImporter.Tests
 {
     /// <summary>
-    /// The Export tab's jobs (issue 6) as its handlers run them: a Streams collection filled from the
+    /// The Export tab's jobs as its handlers run them: a Streams collection filled from the
     /// QuickBooks stand-in, its table from GenerateExportData, the files from ExportQuickBooksData and
     /// the ISM generators; then the filters they rest on. The company (ExportCompany) is made once.
     /// </summary>

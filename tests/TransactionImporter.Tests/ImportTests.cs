@@ -11,7 +11,7 @@ using Xunit;
 namespace TransactionImporter.Tests
 {
     /// <summary>
-    /// The import workers of the transaction types (issue 5): rows read through the mapping's
+    /// The import workers of the transaction types: rows read through the mapping's
     /// columns into the type's entries, sent to the QuickBooks stand-in as the main window sends
     /// them. The workers report through the main window, so each test opens it.
     /// </summary>

@@ -14,7 +14,7 @@ using Xunit;
 namespace TransactionImporter.Tests
 {
     /// <summary>
-    /// The main window's own jobs (issue 7) as a user runs them: its buttons, boxes and tabs, through the
+    /// The main window's own jobs as a user runs them: its buttons, boxes and tabs, through the
     /// handlers the window joins to them, against the QuickBooks stand-in (a company file of each test's
     /// own, named by $QB_COMPANY_FILE as the Connect button opens it), the licence stand-in, MariaDB and
     /// the local mail servers. The classes under the jobs have their own tests (CoreTests, ImportTests,
@@ -409,7 +409,7 @@ namespace TransactionImporter.Tests
 
         #endregion
 
-        #region Issue 31
+        #region Import and mapping rules
 
         [Fact]
         public void QbXmlBillsAddTheMissingLineAccountAndEachNewVendorWithItsOwnAddress()

@@ -9,7 +9,7 @@ using Xunit;
 namespace TransactionImporter.Tests
 {
     /// <summary>
-    /// MYOB through its stand-in (issue 9): connecting with and without a DSN, the imports of the
+    /// MYOB through its stand-in: connecting with and without a DSN, the imports of the
     /// file import tab and of the EDI inbox into the IMPORT_* tables, and the MYOB lists as ISM
     /// files. Each test works on its own copy of the stand-in's company file.
     /// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace TransactionImporter.Tests
 {
     /// <summary>
-    /// The separate service programs (issue 10) and the TnT courier proxy.
+    /// The separate service programs and the TnT courier proxy.
     /// </summary>
     [Collection("Program")]
     public class ServicesTests

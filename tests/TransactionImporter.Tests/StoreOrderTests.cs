@@ -9,7 +9,7 @@ using Xunit;
 namespace TransactionImporter.Tests
 {
     /// <summary>
-    /// Online-store orders (issue 9): the attachment of an order, as Send/Receive stores it in the
+    /// Online-store orders: the attachment of an order, as Send/Receive stores it in the
     /// inbox, parsed by the store's importer into a QuickBooks sales receipt, invoice or sales order
     /// (the QuickBooks stand-in) or into a MYOB sale (the MYOB stand-in), as the inbox's menu does.
     /// </summary>
