@@ -55,7 +55,7 @@ namespace MessageMonitoringService
                 // entry append instead of overwriting older ones.
                 objStreamWriterTemp.BaseStream.Seek(0, SeekOrigin.End);
                 // "hh" is a 12-hour hour with no AM/PM marker, so 14:05 is logged as 02:05.
-                objStreamWriterTemp.WriteLine(ex.Message.ToString() + "\n\n" + ex.StackTrace.ToString()); objStreamWriterTemp.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
+                objStreamWriterTemp.WriteLine(ex.Message + "\n\n" + ex.StackTrace); objStreamWriterTemp.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
                 objStreamWriterTemp.WriteLine("\n------------------------------------------------------------\n");
                 objStreamWriterTemp.Close();
             }
@@ -129,7 +129,7 @@ namespace MessageMonitoringService
                                         // order "Book.xlsx" would become "Book.csvx". The replace
                                         // acts on the whole path, so a folder name containing
                                         // ".xls" is changed too.
-                                        csvPath = file.Replace(".xlsx", ".csv").Replace(".xls", ".csv").ToString();
+                                        csvPath = file.Replace(".xlsx", ".csv").Replace(".xls", ".csv");
                                         streamWrite = new StreamWriter(csvPath);
                                         oleDA = new OleDbDataAdapter(oleCmd);
                                         DataTable myTable = new DataTable();
@@ -225,7 +225,7 @@ namespace MessageMonitoringService
                                 FileStream objNewFileStreamTemp = new FileStream(String.Empty, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
                                 StreamWriter objStreamWriterTemp = new StreamWriter(objNewFileStreamTemp);
                                 objStreamWriterTemp.BaseStream.Seek(0, SeekOrigin.End);
-                                objStreamWriterTemp.WriteLine(ex.Message.ToString() + "\n\n" + ex.StackTrace.ToString()); objStreamWriterTemp.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
+                                objStreamWriterTemp.WriteLine(ex.Message + "\n\n" + ex.StackTrace); objStreamWriterTemp.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
                                 objStreamWriterTemp.WriteLine("\n------------------------------------------------------------\n");
                                 objStreamWriterTemp.Close();
                             }
@@ -338,7 +338,7 @@ namespace MessageMonitoringService
                 FileStream objFileStreamTemp = new FileStream(String.Empty, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
                 StreamWriter objStreamWriterTemp = new StreamWriter(objFileStreamTemp);
                 objStreamWriterTemp.BaseStream.Seek(0, SeekOrigin.End);
-                objStreamWriterTemp.WriteLine(ex.Message.ToString() + "\n\n" + ex.StackTrace.ToString()); objStreamWriterTemp.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
+                objStreamWriterTemp.WriteLine(ex.Message + "\n\n" + ex.StackTrace); objStreamWriterTemp.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
                 objStreamWriterTemp.WriteLine("\n------------------------------------------------------------\n");
                 objStreamWriterTemp.Close();
             }

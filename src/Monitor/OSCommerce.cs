@@ -72,7 +72,7 @@ namespace Monitor
 
                 errorWr.BaseStream.Seek(0, SeekOrigin.End);
 
-                errorWr.WriteLine(Ex.Message.ToString() + "\n\n" + Ex.StackTrace.ToString());
+                errorWr.WriteLine(Ex.Message + "\n\n" + Ex.StackTrace);
                 errorWr.WriteLine("Log Date :" + DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
                 errorWr.WriteLine("\n------------------------------------------------------------\n");
                 errorWr.Close();
@@ -119,8 +119,8 @@ namespace Monitor
                 StreamWriter sw = new StreamWriter(fs);
 
                 sw.BaseStream.Seek(0, SeekOrigin.End);
-                sw.WriteLine(ex.Message.ToString());
-                sw.WriteLine(ex.StackTrace.ToString());
+                sw.WriteLine(ex.Message);
+                sw.WriteLine(ex.StackTrace);
                 sw.WriteLine(ex.TargetSite.ToString());
 
                 sw.WriteLine("Log Date :" + DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
@@ -159,7 +159,7 @@ namespace Monitor
                         UserInfo ui = new MyUserInfo();
                         session.setUserInfo(ui);
                         session.connect();
-                        session.setPortForwardingL(Convert.ToInt32(dbPort.ToString()), dbHostName, Convert.ToInt32(sshPortNo));
+                        session.setPortForwardingL(Convert.ToInt32(dbPort), dbHostName, Convert.ToInt32(sshPortNo));
                         if (session.isConnected())
                         {
                             try
@@ -289,7 +289,7 @@ namespace Monitor
 
                 errorWr.BaseStream.Seek(0, SeekOrigin.End);
 
-                errorWr.WriteLine(ex.Message.ToString() + "\n\n" + ex.StackTrace.ToString());
+                errorWr.WriteLine(ex.Message + "\n\n" + ex.StackTrace);
                 errorWr.WriteLine("Log Date :" + DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
                 errorWr.WriteLine("\n------------------------------------------------------------\n");
                 errorWr.Close();
@@ -410,7 +410,7 @@ namespace Monitor
 
                 errorWr.BaseStream.Seek(0, SeekOrigin.End);
 
-                errorWr.WriteLine(ex.Message.ToString() + "\n\n" + ex.StackTrace.ToString());
+                errorWr.WriteLine(ex.Message + "\n\n" + ex.StackTrace);
                 errorWr.WriteLine("Log Date :" + DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
                 errorWr.WriteLine("\n------------------------------------------------------------\n");
                 errorWr.Close();
@@ -760,7 +760,7 @@ namespace Monitor
 
                 errorWr.BaseStream.Seek(0, SeekOrigin.End);
 
-                errorWr.WriteLine(ex.Message.ToString() + "\n\n" + ex.StackTrace.ToString());
+                errorWr.WriteLine(ex.Message + "\n\n" + ex.StackTrace);
                 errorWr.WriteLine("Log Date :" + DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
                 errorWr.WriteLine("\n------------------------------------------------------------\n");
                 errorWr.Close();
@@ -789,7 +789,7 @@ namespace Monitor
                         UserInfo ui = new MyUserInfo();
                         session.setUserInfo(ui);
                         session.connect();
-                        session.setPortForwardingL(Convert.ToInt32(dbPort.ToString()), dbHostName, Convert.ToInt32(sshPortNo));
+                        session.setPortForwardingL(Convert.ToInt32(dbPort), dbHostName, Convert.ToInt32(sshPortNo));
                         if (session.isConnected())
                         {
                             try
@@ -934,7 +934,7 @@ namespace Monitor
 
                 errorWr.BaseStream.Seek(0, SeekOrigin.End);
 
-                errorWr.WriteLine(ex.Message.ToString() + "\n\n" + ex.StackTrace.ToString());
+                errorWr.WriteLine(ex.Message + "\n\n" + ex.StackTrace);
                 errorWr.WriteLine("Log Date :" + DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
                 errorWr.WriteLine("\n------------------------------------------------------------\n");
                 errorWr.Close();

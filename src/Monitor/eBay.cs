@@ -41,7 +41,7 @@ namespace Monitor
                 System.IO.FileStream fs = new System.IO.FileStream(string.Empty, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
                 System.IO.StreamWriter m_streamWriter = new System.IO.StreamWriter(fs);
                 m_streamWriter.BaseStream.Seek(0, System.IO.SeekOrigin.End);
-                m_streamWriter.WriteLine(ex.Message.ToString() + "\n\n" + ex.StackTrace.ToString());
+                m_streamWriter.WriteLine(ex.Message + "\n\n" + ex.StackTrace);
                 m_streamWriter.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
                 m_streamWriter.WriteLine("\n------------------------------------------------------------\n");
 
@@ -84,7 +84,7 @@ namespace Monitor
                 System.IO.FileStream fs = new System.IO.FileStream(string.Empty, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
                 System.IO.StreamWriter m_streamWriter = new System.IO.StreamWriter(fs);
                 m_streamWriter.BaseStream.Seek(0, System.IO.SeekOrigin.End);
-                m_streamWriter.WriteLine(ex.Message.ToString());
+                m_streamWriter.WriteLine(ex.Message);
                 m_streamWriter.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
                 m_streamWriter.WriteLine("\n------------------------------------------------------------\n");
                 //close the stream
@@ -190,7 +190,7 @@ namespace Monitor
                 System.IO.FileStream fs = new System.IO.FileStream(string.Empty, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
                 System.IO.StreamWriter m_streamWriter = new System.IO.StreamWriter(fs);
                 m_streamWriter.BaseStream.Seek(0, System.IO.SeekOrigin.End);
-                m_streamWriter.WriteLine(ex.Message.ToString() + "\n\n" + ex.StackTrace.ToString());
+                m_streamWriter.WriteLine(ex.Message + "\n\n" + ex.StackTrace);
                 m_streamWriter.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
                 m_streamWriter.WriteLine("\n------------------------------------------------------------\n");
                 //close the stream
