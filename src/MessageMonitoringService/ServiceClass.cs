@@ -231,10 +231,9 @@ namespace MessageMonitoringService
                             }
                             BinaryReader binAttachFile = new BinaryReader(objFileStreamTemp);
 
-                            DateTime dt = DateTime.Now;
                             // MessageDate is stored as text on a 24-hour clock, unlike the log
                             // timestamps.
-                            String strMsgcurrent = dt.ToString("yyyy-MM-dd HH:mm:ss");
+                            String strMsgcurrent = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
                             // The whole file is read into one byte array, and the int cast limits
                             // its length to int.MaxValue bytes.

@@ -444,11 +444,7 @@ namespace Monitor
                             myCmd = new MySqlCommand();
                             myCmd.Connection = osCommerceConnection;
 
-                            string orderObjTemp = string.Empty;
-
-                            orderObjTemp = "SELECT title,value FROM " + dbPrefix.Trim() + "orders_total WHERE orders_id =@orderID AND class='ot_shipping'";
-
-                            myCmd.CommandText = orderObjTemp;
+                            myCmd.CommandText = "SELECT title,value FROM " + dbPrefix.Trim() + "orders_total WHERE orders_id =@orderID AND class='ot_shipping'";
                             myCmd.Parameters.AddWithValue("@orderID", orderID);
 
                             MySqlDataAdapter myAdap = new MySqlDataAdapter(myCmd);
@@ -507,12 +503,7 @@ namespace Monitor
                 MySqlCommand myCmd = new MySqlCommand();
                 myCmd.Connection = osCommerceConnection;
 
-                string orderObjTemp = string.Empty;
-
-
-                orderObjTemp = "SELECT title,value FROM " + dbPrefix.Trim() + "orders_total WHERE orders_id =@orderID AND class='ot_shipping'";
-
-                myCmd.CommandText = orderObjTemp;
+                myCmd.CommandText = "SELECT title,value FROM " + dbPrefix.Trim() + "orders_total WHERE orders_id =@orderID AND class='ot_shipping'";
                 myCmd.Parameters.AddWithValue("@orderID", orderID);
                 osCommerceConnection.Open();
                 MySqlDataAdapter myAdap = new MySqlDataAdapter(myCmd);
@@ -562,11 +553,7 @@ namespace Monitor
                             myCmd = new MySqlCommand();
                             myCmd.Connection = osCommerceConnection;
 
-                            string orderObjTemp = string.Empty;
-
-                            orderObjTemp = "SELECT value FROM " + dbPrefix.Trim() + "orders_total WHERE orders_id =@orderID AND class='ot_total'";
-
-                            myCmd.CommandText = orderObjTemp;
+                            myCmd.CommandText = "SELECT value FROM " + dbPrefix.Trim() + "orders_total WHERE orders_id =@orderID AND class='ot_total'";
                             myCmd.Parameters.AddWithValue("@orderID", orderID);
 
                             MySqlDataAdapter myAdap = new MySqlDataAdapter(myCmd);
@@ -625,11 +612,7 @@ namespace Monitor
                 MySqlCommand myCmd = new MySqlCommand();
                 myCmd.Connection = osCommerceConnection;
 
-                string orderObjTemp = string.Empty;
-
-                orderObjTemp = "SELECT value FROM " + dbPrefix.Trim() + "orders_total WHERE orders_id =@orderID AND class='ot_total'";
-
-                myCmd.CommandText = orderObjTemp;
+                myCmd.CommandText = "SELECT value FROM " + dbPrefix.Trim() + "orders_total WHERE orders_id =@orderID AND class='ot_total'";
                 myCmd.Parameters.AddWithValue("@orderID", orderID);
                 osCommerceConnection.Open();
                 MySqlDataAdapter myAdap = new MySqlDataAdapter(myCmd);
@@ -679,8 +662,7 @@ namespace Monitor
                 memStream = new MemoryStream(byteArray);
                 BinaryReader reader = new BinaryReader(memStream);
 
-                DateTime currenDate = DateTime.Now;
-                string date = currenDate.ToString("yyyy-MM-dd HH:mm:ss");
+                string date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
                 OdbcParameter fileAttachment = new OdbcParameter("parameterName",
                    reader.ReadBytes((int)memStream.Length));

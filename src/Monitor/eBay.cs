@@ -123,20 +123,17 @@ namespace Monitor
                 OdbcParameter _parameter = new OdbcParameter("parameterName",
                                                                  reader.ReadBytes((int)(m_stream.Length)));
 
-                string sql = string.Empty;
                 // ODBC binds parameters by position to the ? markers, so the AddWithValue calls
                 // must follow the column order. Status '10' and ReadFlag 0 are fixed for every new
                 // row.
-                sql = @"INSERT INTO message_schema (MessageDate,Status,FromAddress,Subject,ReadFlag,TradingPartnerID,MailProtocolId) VALUES
+                cmd.CommandText = @"INSERT INTO message_schema (MessageDate,Status,FromAddress,Subject,ReadFlag,TradingPartnerID,MailProtocolId) VALUES
                                 (?,'10',?,?,0,?,?)";
-
-                cmd.CommandText = sql;
                 cmd.Parameters.AddWithValue("MessageDate", date);
                 cmd.Parameters.AddWithValue("FromAddress", tradingPartnerName);
                 cmd.Parameters.AddWithValue("Subject", "Order " + orderId);
                 cmd.Parameters.AddWithValue("TradingPartnerID", tpID);
                 cmd.Parameters.AddWithValue("MailProtocolId", mailID);
-                int index = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
                 cmd.Dispose();
                 con.Close();
                 con.Open();
@@ -165,7 +162,7 @@ namespace Monitor
                 cmd2.Parameters.AddWithValue("MessageID", Convert.ToString(obj));
                 cmd2.Parameters.AddWithValue("AttachName", attachName);
                 cmd2.Parameters.Add(_parameter);
-                int final = cmd2.ExecuteNonQuery();
+                cmd2.ExecuteNonQuery();
                 //Close the database connection
                 con.Close();
 
