@@ -195,11 +195,11 @@ namespace MessageMonitoringService
                                 }
 
                             }
-                            var SqlConnection = new OdbcConnection();
-                            SqlConnection.ConnectionString = String.Empty;
+                            var odbcConnection = new OdbcConnection();
+                            odbcConnection.ConnectionString = String.Empty;
                             var sqlCommand = new OdbcCommand();
-                            sqlCommand.Connection = SqlConnection;
-                            SqlConnection.Open();
+                            sqlCommand.Connection = odbcConnection;
+                            odbcConnection.Open();
 
                             FileStream objFileStreamTemp = null;
                             string name = fileDetails.Name;
@@ -250,7 +250,7 @@ namespace MessageMonitoringService
                             sqlCommand.ExecuteNonQuery();
                             sqlCommand.Dispose();
                             OdbcCommand odCmd = new OdbcCommand();
-                            odCmd.Connection = SqlConnection;
+                            odCmd.Connection = odbcConnection;
                             // LAST_INSERT_ID() gives the MessageID of the row just inserted on this
                             // same open connection, whatever other programs insert meanwhile.
                             odCmd.CommandText = "SELECT LAST_INSERT_ID()";
@@ -268,7 +268,7 @@ namespace MessageMonitoringService
                             // statement.
                             OdbcCommand objCmd = new OdbcCommand
                              {
-                                 Connection = SqlConnection,
+                                 Connection = odbcConnection,
                                  CommandText = attachQry,
                                  Parameters =
                                  {
@@ -278,7 +278,7 @@ namespace MessageMonitoringService
                                  }
                              };
                             objCmd.ExecuteNonQuery();
-                            SqlConnection.Close();
+                            odbcConnection.Close();
                             binAttachFile.Close();
                             objFileStreamTemp.Close();
                             try

@@ -180,11 +180,11 @@ namespace Monitor
                                 myCmd.CommandText = "SHOW TABLES IN " + dbName;
 
                                 //Create a data reader and execute the SqlCommand
-                                MySqlDataReader tpReader = myCmd.ExecuteReader();
+                                MySqlDataReader tableReader = myCmd.ExecuteReader();
                                 bool flag = true;
-                                while (tpReader.Read())
+                                while (tableReader.Read())
                                 {
-                                    if (tpReader[0].ToString().ToLower() == dbPrefix + "orders")
+                                    if (tableReader[0].ToString().ToLower() == dbPrefix + "orders")
                                     {
                                         flag = true;
                                         break;
@@ -194,7 +194,7 @@ namespace Monitor
                                         flag = false;
                                     }
                                 }
-                                tpReader.Close();
+                                tableReader.Close();
 
 
                                 myCmd.Dispose();
@@ -260,11 +260,11 @@ namespace Monitor
                 //Open Connection
                 osCommerceConnection.Open();
 
-                MySqlDataReader tpReader1 = myCmd.ExecuteReader();
+                MySqlDataReader tableReader1 = myCmd.ExecuteReader();
                 bool flag1 = true;
-                while (tpReader1.Read())
+                while (tableReader1.Read())
                 {
-                    if (tpReader1[0].ToString().ToLower() == dbPrefix + "orders")
+                    if (tableReader1[0].ToString().ToLower() == dbPrefix + "orders")
                     {
                         flag1 = true;
                         break;
@@ -274,7 +274,7 @@ namespace Monitor
                         flag1 = false;
                     }
                 }
-                tpReader1.Close();
+                tableReader1.Close();
 
 
                 myCmd.Dispose();
@@ -305,22 +305,22 @@ namespace Monitor
             try
             {
                 MySqlCommand myOscommand = new MySqlCommand();
-                MySqlConnection myCOnn = new MySqlConnection();
+                MySqlConnection myConn = new MySqlConnection();
                 if (!string.IsNullOrEmpty(sshHostName))
                 {
-                    myCOnn = new MySqlConnection();
+                    myConn = new MySqlConnection();
                     myOscommand = new MySqlCommand();
                     if (session.isConnected())
                     {
                         try
                         {
-                            myCOnn.ConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
+                            myConn.ConnectionString = "Server=localhost;Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
 
                             //Open Connection
-                            myCOnn.Open();
+                            myConn.Open();
 
                             myOscommand = new MySqlCommand();
-                            myOscommand.Connection = myCOnn;
+                            myOscommand.Connection = myConn;
                             myOscommand.CommandText = "SHOW TABLES IN " + dbName;
 
                             //Create a data reader and execute the SqlCommand
@@ -342,7 +342,7 @@ namespace Monitor
 
 
                             myOscommand.Dispose();
-                            myCOnn.Close();
+                            myConn.Close();
                             return flag;
                         }
                         catch (SocketException socketEx)
@@ -360,7 +360,7 @@ namespace Monitor
                 }
                 else
                 {
-                    myCOnn = new MySqlConnection();
+                    myConn = new MySqlConnection();
                     string connString = string.Empty;
                     if (dbPort == string.Empty || dbPort == "3306")
                     {
@@ -370,14 +370,14 @@ namespace Monitor
                     {
                         connString = "Server=" + dbHostName + ";Port=" + dbPort + ";User id=" + dbUserName + ";Pwd=" + dbPassword + ";Database=" + dbName + ";Connection Timeout = 30;";
                     }
-                    myCOnn.ConnectionString = connString;
+                    myConn.ConnectionString = connString;
 
                     myOscommand = new MySqlCommand();
-                    myOscommand.Connection = myCOnn;
+                    myOscommand.Connection = myConn;
                     myOscommand.CommandText = "SHOW TABLES IN " + dbName;
 
                     //Open Connection
-                    myCOnn.Open();
+                    myConn.Open();
                     //Create a data reader and execute the SqlCommand
                     MySqlDataReader myReader = myOscommand.ExecuteReader();
 
@@ -398,7 +398,7 @@ namespace Monitor
 
 
                     myOscommand.Dispose();
-                    myCOnn.Close();
+                    myConn.Close();
                     return flag;
                 }
             }
@@ -685,16 +685,16 @@ namespace Monitor
                 conn.Close();
 
                 conn.Open();
-                OdbcCommand oradbcCmd = new OdbcCommand();
-                oradbcCmd.Connection = conn;
-                oradbcCmd.CommandText = "SELECT MAX(MessageID) FROM message_schema WHERE MessageDate=? AND Subject=? AND TradingPartnerID=?";
-                oradbcCmd.Parameters.AddWithValue("@messageDate", date);
-                oradbcCmd.Parameters.AddWithValue("@subject", "Order " + orderId);
-                oradbcCmd.Parameters.AddWithValue("@tpID", tpID ?? string.Empty);
+                OdbcCommand messageIdCmd = new OdbcCommand();
+                messageIdCmd.Connection = conn;
+                messageIdCmd.CommandText = "SELECT MAX(MessageID) FROM message_schema WHERE MessageDate=? AND Subject=? AND TradingPartnerID=?";
+                messageIdCmd.Parameters.AddWithValue("@messageDate", date);
+                messageIdCmd.Parameters.AddWithValue("@subject", "Order " + orderId);
+                messageIdCmd.Parameters.AddWithValue("@tpID", tpID ?? string.Empty);
 
-                object obj = oradbcCmd.ExecuteScalar();
+                object obj = messageIdCmd.ExecuteScalar();
 
-                oradbcCmd.Dispose();
+                messageIdCmd.Dispose();
                 conn.Close();
 
                 string attachQuery = string.Empty;
@@ -704,15 +704,15 @@ namespace Monitor
                     attachQuery = "INSERT INTO mail_attachment (MessageID,AttachName,AttachFile,Status) VALUES ("
                         + obj.ToString() + ",?,?,'10')";
                 }
-                OdbcCommand attachAdbcCmd = new OdbcCommand();
+                OdbcCommand attachOdbcCmd = new OdbcCommand();
                 conn.Open();
-                attachAdbcCmd.Connection = conn;
-                attachAdbcCmd.CommandText = attachQuery;
+                attachOdbcCmd.Connection = conn;
+                attachOdbcCmd.CommandText = attachQuery;
 
-                attachAdbcCmd.Parameters.AddWithValue("@attachName", fileName);
-                attachAdbcCmd.Parameters.Add(fileAttachment);
+                attachOdbcCmd.Parameters.AddWithValue("@attachName", fileName);
+                attachOdbcCmd.Parameters.Add(fileAttachment);
 
-                attachAdbcCmd.ExecuteNonQuery();
+                attachOdbcCmd.ExecuteNonQuery();
 
                 conn.Close();
 

@@ -120,7 +120,7 @@ namespace Monitor
                 // The same 24-hour timestamp becomes MessageDate and the new LastUpdatedDate, so
                 // the next poll starts from this save time.
                 string date = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                OdbcParameter _parameter = new OdbcParameter("parameterName",
+                OdbcParameter attachFileParameter = new OdbcParameter("parameterName",
                                                                  reader.ReadBytes((int)(m_stream.Length)));
 
                 // ODBC binds parameters by position to the ? markers, so the AddWithValue calls
@@ -161,7 +161,7 @@ namespace Monitor
 
                 cmd2.Parameters.AddWithValue("MessageID", Convert.ToString(obj));
                 cmd2.Parameters.AddWithValue("AttachName", attachName);
-                cmd2.Parameters.Add(_parameter);
+                cmd2.Parameters.Add(attachFileParameter);
                 cmd2.ExecuteNonQuery();
                 //Close the database connection
                 con.Close();
