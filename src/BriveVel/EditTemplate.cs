@@ -73,15 +73,15 @@ namespace BriveVel
             ValidateControlls();
             if (string.IsNullOrEmpty(textBoxKeyword.Text.Trim()))
             {
-                MessageBox.Show("Please enter keyword", "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);//[Bug 1049]
+                MessageBox.Show("Please enter keyword", "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
             if (!radioButtonContains.Checked && !radioButtonMatches.Checked)
             {
-                MessageBox.Show("Please either select Contains/Matches", "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);//[Bug 1049]
+                MessageBox.Show("Please either select Contains/Matches", "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            //[Bug 1121] to avoid similar pair for MYOB
+            // to avoid similar pair for MYOB
             #region to avoid similar pair for MYOB
             List<String[]> keywordCheckList = new List<String[]>();
             // Takes the keyword (column 0) and operator (hidden column 6) of every row, so a
@@ -121,7 +121,6 @@ namespace BriveVel
                     {                        
                         if (keywordCheckList[c][0].ToString().ToLower().Equals(textBoxKeyword.Text.Trim().ToLower()) && keywordCheckList[c][1].ToString().ToLower().Equals(checkoperator))
                         {
-                            //[Bug 1121]
                             MessageBox.Show("Please enter unique Keyword/operator pair.");
                             return;
                         }
@@ -324,14 +323,12 @@ namespace BriveVel
                 cellStyle.Font = new System.Drawing.Font(new System.Drawing.FontFamily("Verdana"), 8.25f);
                 cellStyle.ForeColor = System.Drawing.Color.Black;
 
-                //[Bug 923]
                 if (ConnectedSoft == "QuickBooks")
                 {
                     customerList = new QBCustomerListCollection();
                     employeeList = new QBEmployeeListCollection();
                     vendorList = new QBVendorListCollection();
 
-                    //Bug 1058
                     if (custList == null)
                     {
                         custList = customerList.GetAllCustomerList(CommonUtilities.GetInstance().CompanyFile);
@@ -359,7 +356,6 @@ namespace BriveVel
                                 custList.Add(vendorItem);
                             }
                         }
-                        //[Bug 511]                            
                         custList.Insert(0, "<None>");
                     }
                 }
@@ -367,7 +363,6 @@ namespace BriveVel
                 // Columns must exist before rows are added, since each row's cells are matched to
                 // columns by position.
                 FillDataGridViewHeaderData(headerRow);
-                //[BUG 656]
                 if (CommonUtilities.GetInstance().IsRecordExistForCodingTemplateName(CommonUtilities.GetInstance().CodingTemplateName))
                 {
                     FillDataGridViewRowDataFromXML(dataGridViewPreviewCodingTemplate);
@@ -602,7 +597,6 @@ namespace BriveVel
                 // makes the grid's billable column read-only.
                 checkBoxBilling.Enabled = false;
 
-                //change for Bug613
                 List<string> templist = MYOBEntities.MYOBAccounts.GetInstance().GetAccountList();
                 // Items are appended after accounts, so one combo offers both. The same combined
                 // list is stored as AccountItemList.
@@ -615,7 +609,6 @@ namespace BriveVel
                 comboBoxAccount.DataSource = templist;
 
                 CommonUtilities.GetInstance().AccountItemList = templist;
-                //change for Bug613 -End
 
                 comboBoxTemplate.DataSource = CommonUtilities.GetInstance().CodingTemplateList;
                 comboBoxTemplate.SelectedItem = CommonUtilities.GetInstance().SelectedCodingTemplate;
@@ -633,7 +626,6 @@ namespace BriveVel
         {
             try
             {
-                //[Bug 670]
                 Object cellValue = null;
                 for (int irow = 0; irow < dataGridViewPreviewCodingTemplate.Rows.Count; irow++)
                 {
@@ -648,7 +640,6 @@ namespace BriveVel
                                 case 0: textCell = new DataGridViewTextBoxCell();
                                     textCell.Style = cellStyle;
                                     dr.Cells.Add(textCell); break;
-                                //[Bug 670]
                                 //Name is used because for single record from tc csv file,
                                 //Either customer OR vendor OR employee will be available.
                                 case 1: cellValue = dataGridViewPreviewCodingTemplate.Rows[irow].Cells[4].FormattedValue.ToString();
@@ -825,7 +816,6 @@ namespace BriveVel
                                 checkColumn.ReadOnly = true;
                             }
                             break;
-                        //[Bug 1128]
                         case 6: textColumn = new DataGridViewTextBoxColumn();
                             textColumn.HeaderText = headerRow[i].ToString();
                             textColumn.ReadOnly = true;
@@ -840,7 +830,6 @@ namespace BriveVel
                             break;
                     }
                 }
-                //[BUG 656]
 
                 for (int i = 0; i < headerRow.Length; i++)
                 {
@@ -919,7 +908,6 @@ namespace BriveVel
                         comboBoxCustomer.SelectedItem = dataGridViewEditTemplate.Rows[rowIndex].Cells[4].FormattedValue.ToString();
                     }
 
-                    //Bug 819
                     if (dataGridViewEditTemplate.Rows[rowIndex].Cells[5].FormattedValue.ToString().Equals("True"))
                     {
                         // Only the formatted text "True" counts as billable.
@@ -930,7 +918,6 @@ namespace BriveVel
                         checkBoxBilling.Checked = false;
                     }
 
-                    //Bug 819
                     if (dataGridViewEditTemplate.Rows[rowIndex].Cells[6].FormattedValue.ToString().ToLower().Equals("contains"))
                     {
                         radioButtonContains.Checked = true;
@@ -999,7 +986,6 @@ namespace BriveVel
                         {
                             if (keywordCheckList[c][0].ToString().ToLower().Equals(textBoxKeyword.Text.Trim().ToLower()) && keywordCheckList[c][1].ToString().ToLower().Equals(checkoperator))
                             {
-                                //Bug 1121
                                 MessageBox.Show("Please enter unique Keyword/operator pair.");
                                 return;
                             }
@@ -1020,7 +1006,6 @@ namespace BriveVel
                 dataGridViewEditTemplate.Rows[rowIndex].Cells[2].Value = comboBoxAccount.SelectedItem;
                 dataGridViewEditTemplate.Rows[rowIndex].Cells[3].Value = comboBoxTaxCode.SelectedItem;
                 dataGridViewEditTemplate.Rows[rowIndex].Cells[4].Value = comboBoxCustomer.SelectedItem;
-                //Bug819
                 if (ConnectedSoft == "QuickBooks")
                 {
                     dataGridViewEditTemplate.Rows[rowIndex].Cells[5].Value = checkBoxBilling.Checked;
@@ -1298,7 +1283,6 @@ namespace BriveVel
 
         /// <summary>
         /// this event is used for right mouse button click event. 
-        /// [Bug 670]
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -1322,7 +1306,6 @@ namespace BriveVel
 
         /// <summary>
         /// Delete rows selected in gridview
-        /// [Bug 670]
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>

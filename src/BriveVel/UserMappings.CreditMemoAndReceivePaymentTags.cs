@@ -5,7 +5,7 @@ namespace BriveVel
     public partial class UserMappings
     {
         #region Private Method
-        //2013/03/23    #issue623 - add member to support credit memo
+        //2013/03/23 - add member to support credit memo
         private void addCreditMemo()
         {
             m_Mappings.Add("CustomerRefFullName", string.Empty);
@@ -257,7 +257,7 @@ namespace BriveVel
         /// entries describe how the payment is applied to one transaction, and the entries before
         /// them describe the payment header.
         /// </summary>
-        private void addReceivePaymentTag()//2014/04/11  #issue 657 - add method to support mapping receive payment
+        private void addReceivePaymentTag()//2014/04/11 - add method to support mapping receive payment
         {
             m_Mappings.Add("CustomerRefFullName", string.Empty);
             m_Mappings.Add("ARAccountRefFullName", string.Empty);
