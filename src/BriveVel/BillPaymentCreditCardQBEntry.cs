@@ -520,11 +520,11 @@ namespace BriveVel
             // The first child is captured before anything is inserted. TxnID then goes ahead of
             // all fields, and EditSequence goes directly after TxnID, giving the order TxnID,
             // EditSequence, then the rest.
-            XmlNode editelement = itemDoc.SelectSingleNode("/QBXML/QBXMLMsgsRq/BillPaymentCreditCardModRq/BillPaymentCreditCardMod").FirstChild;
+            XmlNode firstChild = itemDoc.SelectSingleNode("/QBXML/QBXMLMsgsRq/BillPaymentCreditCardModRq/BillPaymentCreditCardMod").FirstChild;
             XmlElement tnxid = itemDoc.CreateElement("TxnID");
             // listID is the existing transaction's TxnID. editSequence must be the value
             // QuickBooks currently holds for that transaction.
-            itemDoc.SelectSingleNode("/QBXML/QBXMLMsgsRq/BillPaymentCreditCardModRq/BillPaymentCreditCardMod").InsertBefore(tnxid, editelement).InnerText = listID;
+            itemDoc.SelectSingleNode("/QBXML/QBXMLMsgsRq/BillPaymentCreditCardModRq/BillPaymentCreditCardMod").InsertBefore(tnxid, firstChild).InnerText = listID;
 
             XmlElement editseq = itemDoc.CreateElement("EditSequence");
             itemDoc.SelectSingleNode("/QBXML/QBXMLMsgsRq/BillPaymentCreditCardModRq/BillPaymentCreditCardMod").InsertAfter(editseq, tnxid).InnerText = editSequence;

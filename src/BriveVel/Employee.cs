@@ -364,10 +364,10 @@ namespace BriveVel
             // every serialized field. EditSequence is then placed right after ListID, which makes
             // these two the leading elements of EmployeeMod. If the serialized content is empty,
             // FirstChild is null and InsertBefore appends ListID at the end instead.
-            XmlNode FirstChild1 = inputXMLDoc.SelectSingleNode("/QBXML/QBXMLMsgsRq/EmployeeModRq/EmployeeMod").FirstChild;
+            XmlNode firstChild = inputXMLDoc.SelectSingleNode("/QBXML/QBXMLMsgsRq/EmployeeModRq/EmployeeMod").FirstChild;
 
             XmlElement Listcode = inputXMLDoc.CreateElement("ListID");
-            inputXMLDoc.SelectSingleNode("/QBXML/QBXMLMsgsRq/EmployeeModRq/EmployeeMod").InsertBefore(Listcode, FirstChild1).InnerText = listID;
+            inputXMLDoc.SelectSingleNode("/QBXML/QBXMLMsgsRq/EmployeeModRq/EmployeeMod").InsertBefore(Listcode, firstChild).InnerText = listID;
 
             XmlElement EditSequencecode = inputXMLDoc.CreateElement("EditSequence");
             inputXMLDoc.SelectSingleNode("/QBXML/QBXMLMsgsRq/EmployeeModRq/EmployeeMod").InsertAfter(EditSequencecode, Listcode).InnerText = editSequence;

@@ -849,11 +849,11 @@ namespace BriveVel
             // EditSequence gets editSequence. Because requestText was captured above, the text
             // handed back to the caller lacks these two elements, while the request actually sent
             // includes them.
-            XmlNode secondNode = doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/InvoiceModRq/InvoiceMod").FirstChild;
-            XmlElement editSequenceTemNodeElement = doc.CreateElement("TxnID");
-            doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/InvoiceModRq/InvoiceMod").InsertBefore(editSequenceTemNodeElement, secondNode).InnerText = listID;
-            XmlElement txnIDNodeElement = doc.CreateElement("EditSequence");
-            doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/InvoiceModRq/InvoiceMod").InsertAfter(txnIDNodeElement, editSequenceTemNodeElement).InnerText = editSequence;
+            XmlNode firstChild = doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/InvoiceModRq/InvoiceMod").FirstChild;
+            XmlElement txnIDElement = doc.CreateElement("TxnID");
+            doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/InvoiceModRq/InvoiceMod").InsertBefore(txnIDElement, firstChild).InnerText = listID;
+            XmlElement editSequenceElement = doc.CreateElement("EditSequence");
+            doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/InvoiceModRq/InvoiceMod").InsertAfter(editSequenceElement, txnIDElement).InnerText = editSequence;
 
 
             string invoiceFile = string.Empty;

@@ -288,15 +288,15 @@ namespace BriveVel
             // The serialized fields are already in place, so ListID has to be inserted ahead of
             // the first of them, with EditSequence right after it; QuickBooks expects both at the
             // start of a Mod request.
-            XmlNode oLastNode = doc1.SelectSingleNode("/QBXML/QBXMLMsgsRq/ItemDiscountModRq/ItemDiscountMod").FirstChild;
+            XmlNode firstChild = doc1.SelectSingleNode("/QBXML/QBXMLMsgsRq/ItemDiscountModRq/ItemDiscountMod").FirstChild;
             //ItemDiscountMod.ListID
-            XmlElement oNewItemsNode = doc1.CreateElement("ListID");
+            XmlElement listIDElement = doc1.CreateElement("ListID");
             // editSequence has to match the value QuickBooks currently holds for this ListID, or
             // the modify is rejected.
-            doc1.SelectSingleNode("/QBXML/QBXMLMsgsRq/ItemDiscountModRq/ItemDiscountMod").InsertBefore(oNewItemsNode, oLastNode).InnerText = listID;
+            doc1.SelectSingleNode("/QBXML/QBXMLMsgsRq/ItemDiscountModRq/ItemDiscountMod").InsertBefore(listIDElement, firstChild).InnerText = listID;
             //ItemDiscountMod.EditSequence
-            XmlElement oNewItemsNode1 = doc1.CreateElement("EditSequence");
-            doc1.SelectSingleNode("/QBXML/QBXMLMsgsRq/ItemDiscountModRq/ItemDiscountMod").InsertAfter(oNewItemsNode1, oNewItemsNode).InnerText = editSequence;
+            XmlElement editSequenceElement = doc1.CreateElement("EditSequence");
+            doc1.SelectSingleNode("/QBXML/QBXMLMsgsRq/ItemDiscountModRq/ItemDiscountMod").InsertAfter(editSequenceElement, listIDElement).InnerText = editSequence;
 
             string inputXMLDocPath = string.Empty;
             string responseXML = string.Empty;

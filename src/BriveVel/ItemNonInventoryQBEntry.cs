@@ -255,9 +255,9 @@ namespace BriveVel
 
             // ListID has to be the first child of ItemNonInventoryMod, so it goes in before the
             // current first child, and EditSequence directly after it.
-            XmlNode bracod = doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/ItemNonInventoryModRq/ItemNonInventoryMod").FirstChild;
+            XmlNode firstChild = doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/ItemNonInventoryModRq/ItemNonInventoryMod").FirstChild;
             XmlElement childToInsertforlistid = doc.CreateElement("ListID");
-            XmlElement qbRefNode = (XmlElement) doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/ItemNonInventoryModRq/ItemNonInventoryMod").InsertBefore(childToInsertforlistid, bracod);
+            XmlElement qbRefNode = (XmlElement) doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/ItemNonInventoryModRq/ItemNonInventoryMod").InsertBefore(childToInsertforlistid, firstChild);
             qbRefNode.InnerText =listID;
 
 

@@ -521,14 +521,14 @@ namespace BriveVel
 
 
             //add TxnID and EditSequence at the start
-            XmlNode stdPrimaryEmail = doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/ReceivePaymentModRq/ReceivePaymentMod").FirstChild;
-            XmlElement stdListID = doc.CreateElement("TxnID");
+            XmlNode firstChild = doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/ReceivePaymentModRq/ReceivePaymentMod").FirstChild;
+            XmlElement txnIDElement = doc.CreateElement("TxnID");
             doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/ReceivePaymentModRq/ReceivePaymentMod")
-                .InsertBefore(stdListID, stdPrimaryEmail)
+                .InsertBefore(txnIDElement, firstChild)
                 .InnerText = listID;
-            XmlElement stdEditsequenceEmail = doc.CreateElement("EditSequence");
+            XmlElement editSequenceElement = doc.CreateElement("EditSequence");
             doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/ReceivePaymentModRq/ReceivePaymentMod")
-                .InsertAfter(stdEditsequenceEmail, stdListID)
+                .InsertAfter(editSequenceElement, txnIDElement)
                 .InnerText = editSequence;
 
 

@@ -652,12 +652,12 @@ namespace BriveVel.CreditCardModule
 
             // Captured after requestText, so the text handed back to the caller never carries the
             // TxnID or EditSequence inserted below, while the document actually sent does.
-            XmlNode node2ndIndex = doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/CreditCardCreditModRq/CreditCardCreditMod").FirstChild;
+            XmlNode firstChild = doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/CreditCardCreditModRq/CreditCardCreditMod").FirstChild;
             XmlNode oDAddedElement = doc.CreateElement("TxnID");
             // TxnID is inserted before whatever element came first, making it the first child of
             // the Mod element; InsertBefore returns the inserted node, so InnerText sets the new
             // TxnID to listID.
-            doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/CreditCardCreditModRq/CreditCardCreditMod").InsertBefore(oDAddedElement, node2ndIndex).InnerText = listID;
+            doc.SelectSingleNode("/QBXML/QBXMLMsgsRq/CreditCardCreditModRq/CreditCardCreditMod").InsertBefore(oDAddedElement, firstChild).InnerText = listID;
             XmlNode oDAddedEditSequenceElement = doc.CreateElement("EditSequence");
             // EditSequence goes directly after TxnID, giving the order TxnID, EditSequence, then
             // the serialized fields. If the serialized body was empty, FirstChild is null and
