@@ -52,18 +52,18 @@ namespace BriveVel
                     // The cast to object lets the ?? operator mix a string with string.Empty.
                     // Every column was added with the string type, so any non-string value is
                     // converted to text when it is stored.
-                    lineRow["ItemRefFullName"] = (object)creditMemo.ItemRefFullName[lineIndex] ?? string.Empty;
-                    lineRow["Desc"] = (object)creditMemo.Desc[lineIndex] ?? string.Empty;
+                    lineRow["ItemRefFullName"] = creditMemo.ItemRefFullName[lineIndex] ?? string.Empty;
+                    lineRow["Desc"] = creditMemo.Desc[lineIndex] ?? string.Empty;
                     // A nullable value without HasValue becomes empty text. The cast to object is
                     // what lets the conditional return a number on one branch and a string on the
                     // other.
                     lineRow["Quantity"] = creditMemo.Quantity[lineIndex].HasValue ? (object)creditMemo.Quantity[lineIndex].Value : string.Empty;
-                    lineRow["UOM"] = (object)creditMemo.UOM[lineIndex] ?? string.Empty;
+                    lineRow["UOM"] = creditMemo.UOM[lineIndex] ?? string.Empty;
                     lineRow["Rate"] = creditMemo.Rate[lineIndex].HasValue ? (object)creditMemo.Rate[lineIndex].Value : string.Empty;
                     lineRow["Amount"] = creditMemo.Amount[lineIndex].HasValue ? (object)creditMemo.Amount[lineIndex].Value : string.Empty;
-                    lineRow["InventorySiteRefFullName"] = (object)creditMemo.InventorySiteRefFullName[lineIndex] ?? string.Empty;
-                    lineRow["ServiceDate"] = (object)creditMemo.ServiceDate[lineIndex] ?? string.Empty;
-                    lineRow["SalesTaxCodeFullName"] = (object)creditMemo.SalesTaxCodeRefFullName[lineIndex] ?? string.Empty;
+                    lineRow["InventorySiteRefFullName"] = creditMemo.InventorySiteRefFullName[lineIndex] ?? string.Empty;
+                    lineRow["ServiceDate"] = creditMemo.ServiceDate[lineIndex] ?? string.Empty;
+                    lineRow["SalesTaxCodeFullName"] = creditMemo.SalesTaxCodeRefFullName[lineIndex] ?? string.Empty;
                     creditMemoTable.Rows.Add(lineRow);
                 }
 
@@ -88,15 +88,15 @@ namespace BriveVel
                         FillCreditMemoHeader(groupRow, creditMemo);
                         // GroupItemRefFullName is indexed by the group, while the remaining
                         // group-line fields are indexed by the line within it.
-                        groupRow["GroupItemFullName"] = (object)creditMemo.GroupItemRefFullName[groupIndex] ?? string.Empty;
-                        groupRow["GroupLineItemFullName"] = (object)creditMemo.GroupLineItemRefFullName[groupLineIndex] ?? string.Empty;
-                        groupRow["GroupLineDesc"] = (object)creditMemo.GroupLineDesc[groupLineIndex] ?? string.Empty;
+                        groupRow["GroupItemFullName"] = creditMemo.GroupItemRefFullName[groupIndex] ?? string.Empty;
+                        groupRow["GroupLineItemFullName"] = creditMemo.GroupLineItemRefFullName[groupLineIndex] ?? string.Empty;
+                        groupRow["GroupLineDesc"] = creditMemo.GroupLineDesc[groupLineIndex] ?? string.Empty;
                         groupRow["GroupLineQuantity"] = creditMemo.GroupLineQuantity[groupLineIndex].HasValue ? (object)creditMemo.GroupLineQuantity[groupLineIndex].Value : string.Empty;
-                        groupRow["GroupLineUOM"] = (object)creditMemo.GroupLineUOM[groupLineIndex] ?? string.Empty;
+                        groupRow["GroupLineUOM"] = creditMemo.GroupLineUOM[groupLineIndex] ?? string.Empty;
                         groupRow["GroupLineRate"] = creditMemo.GroupLineRate[groupLineIndex].HasValue ? (object)creditMemo.GroupLineRate[groupLineIndex].Value : string.Empty;
                         groupRow["GroupLineAmount"] = creditMemo.GroupLineAmount[groupLineIndex].HasValue ? (object)creditMemo.GroupLineAmount[groupLineIndex].Value : string.Empty;
-                        groupRow["GroupLineServiceDate"] = (object)creditMemo.GroupLineServiceDate[groupLineIndex] ?? string.Empty;
-                        groupRow["GroupLineSalesTaxCodeFullName"] = (object)creditMemo.GroupLineSalesTaxCodeRefFullName[groupLineIndex] ?? string.Empty;
+                        groupRow["GroupLineServiceDate"] = creditMemo.GroupLineServiceDate[groupLineIndex] ?? string.Empty;
+                        groupRow["GroupLineSalesTaxCodeFullName"] = creditMemo.GroupLineSalesTaxCodeRefFullName[groupLineIndex] ?? string.Empty;
                         creditMemoTable.Rows.Add(groupRow);
                     }
                 }
@@ -206,11 +206,11 @@ namespace BriveVel
                     paymentRow["DepositToAccountRefFullName"] = payment.DepositToAccountRefFullName;
                     paymentRow["UnusedPayment"] = payment.UnusedPayment;
                     paymentRow["UnusedCredits"] = payment.UnusedCredits;
-                    paymentRow["AppliedToTxnRetTxnID"] = (object)payment.ATRTxnID[appliedIndex] ?? string.Empty;
-                    paymentRow["AppliedToTxnRetRefNumber"] = (object)payment.ATRRefNumber[appliedIndex] ?? string.Empty;
+                    paymentRow["AppliedToTxnRetTxnID"] = payment.ATRTxnID[appliedIndex] ?? string.Empty;
+                    paymentRow["AppliedToTxnRetRefNumber"] = payment.ATRRefNumber[appliedIndex] ?? string.Empty;
                     paymentRow["AppliedToTxnRetAmount"] = payment.ATRAmount[appliedIndex].HasValue ? (object)payment.ATRAmount[appliedIndex].Value : string.Empty;
                     paymentRow["AppliedToTxnDiscountAmount"] = payment.ATRDiscountAmount[appliedIndex].HasValue ? (object)payment.ATRDiscountAmount[appliedIndex].Value : string.Empty;
-                    paymentRow["AppliedToTxnDiscountAccountFullName"] = (object)payment.ATRDiscountAmountName[appliedIndex] ?? string.Empty;
+                    paymentRow["AppliedToTxnDiscountAccountFullName"] = payment.ATRDiscountAmountName[appliedIndex] ?? string.Empty;
                     paymentsTable.Rows.Add(paymentRow);
                 }
             }
@@ -254,13 +254,13 @@ namespace BriveVel
                     // columns of this row stay DBNull.
                     DataRow expenseRow = billTable.NewRow();
                     FillBillHeader(expenseRow, bill);
-                    expenseRow["ExpAccountFullName"] = (object)bill.AccountRefFullName[expenseIndex] ?? string.Empty;
+                    expenseRow["ExpAccountFullName"] = bill.AccountRefFullName[expenseIndex] ?? string.Empty;
                     expenseRow["ExpAmount"] = bill.ExpAmount[expenseIndex].HasValue ? (object)bill.ExpAmount[expenseIndex].Value : string.Empty;
-                    expenseRow["ExpMemo"] = (object)bill.ExpMemo[expenseIndex] ?? string.Empty;
-                    expenseRow["ExpCustomerFullName"] = (object)bill.ExpCustomerRefFullName[expenseIndex] ?? string.Empty;
-                    expenseRow["ExpClassFullName"] = (object)bill.ExpclassRefFullName[expenseIndex] ?? string.Empty;
-                    expenseRow["ExpSalesTaxFullName"] = (object)bill.ExpSalesTaxFullName[expenseIndex] ?? string.Empty;
-                    expenseRow["ExpBillableStatus"] = (object)bill.ExpBillableStatus[expenseIndex] ?? string.Empty;
+                    expenseRow["ExpMemo"] = bill.ExpMemo[expenseIndex] ?? string.Empty;
+                    expenseRow["ExpCustomerFullName"] = bill.ExpCustomerRefFullName[expenseIndex] ?? string.Empty;
+                    expenseRow["ExpClassFullName"] = bill.ExpclassRefFullName[expenseIndex] ?? string.Empty;
+                    expenseRow["ExpSalesTaxFullName"] = bill.ExpSalesTaxFullName[expenseIndex] ?? string.Empty;
+                    expenseRow["ExpBillableStatus"] = bill.ExpBillableStatus[expenseIndex] ?? string.Empty;
                     billTable.Rows.Add(expenseRow);
                 }
 
@@ -273,16 +273,16 @@ namespace BriveVel
                     // can be told by which set of columns is filled.
                     DataRow itemRow = billTable.NewRow();
                     FillBillHeader(itemRow, bill);
-                    itemRow["ItemFullName"] = (object)bill.ItemRefFullName[itemIndex] ?? string.Empty;
-                    itemRow["Desc"] = (object)bill.Desc[itemIndex] ?? string.Empty;
+                    itemRow["ItemFullName"] = bill.ItemRefFullName[itemIndex] ?? string.Empty;
+                    itemRow["Desc"] = bill.Desc[itemIndex] ?? string.Empty;
                     itemRow["Quantity"] = bill.Quantity[itemIndex].HasValue ? (object)bill.Quantity[itemIndex].Value : string.Empty;
-                    itemRow["UOM"] = (object)bill.UOM[itemIndex] ?? string.Empty;
+                    itemRow["UOM"] = bill.UOM[itemIndex] ?? string.Empty;
                     itemRow["Cost"] = bill.Cost[itemIndex].HasValue ? (object)bill.Cost[itemIndex].Value : string.Empty;
                     itemRow["ItemAmount"] = bill.ItemAmount[itemIndex].HasValue ? (object)bill.ItemAmount[itemIndex].Value : string.Empty;
-                    itemRow["ItemCustomerFullName"] = (object)bill.ItemCustomerRefFullName[itemIndex] ?? string.Empty;
-                    itemRow["ItemClassFullName"] = (object)bill.ItemClassRefFullName[itemIndex] ?? string.Empty;
-                    itemRow["ItemSalesTaxFullName"] = (object)bill.ItemSalesTaxFullName[itemIndex] ?? string.Empty;
-                    itemRow["ItemBillableStatus"] = (object)bill.ItemBillableStatus[itemIndex] ?? string.Empty;
+                    itemRow["ItemCustomerFullName"] = bill.ItemCustomerRefFullName[itemIndex] ?? string.Empty;
+                    itemRow["ItemClassFullName"] = bill.ItemClassRefFullName[itemIndex] ?? string.Empty;
+                    itemRow["ItemSalesTaxFullName"] = bill.ItemSalesTaxFullName[itemIndex] ?? string.Empty;
+                    itemRow["ItemBillableStatus"] = bill.ItemBillableStatus[itemIndex] ?? string.Empty;
                     billTable.Rows.Add(itemRow);
                 }
 
@@ -301,17 +301,17 @@ namespace BriveVel
                         FillBillHeader(groupRow, bill);
                         // ItemGroupRefFullName is indexed by the group, and the group-line fields
                         // by the line within it.
-                        groupRow["ItemGroupFullName"] = (object)bill.ItemGroupRefFullName[groupIndex] ?? string.Empty;
-                        groupRow["GroupLineItemFullName"] = (object)bill.GroupLineItemRefFullName[groupLineIndex] ?? string.Empty;
-                        groupRow["GroupLineDesc"] = (object)bill.GroupLineDesc[groupLineIndex] ?? string.Empty;
+                        groupRow["ItemGroupFullName"] = bill.ItemGroupRefFullName[groupIndex] ?? string.Empty;
+                        groupRow["GroupLineItemFullName"] = bill.GroupLineItemRefFullName[groupLineIndex] ?? string.Empty;
+                        groupRow["GroupLineDesc"] = bill.GroupLineDesc[groupLineIndex] ?? string.Empty;
                         groupRow["GroupLineQuantity"] = bill.GroupLineQuantity[groupLineIndex].HasValue ? (object)bill.GroupLineQuantity[groupLineIndex].Value : string.Empty;
-                        groupRow["GroupLineUOM"] = (object)bill.GroupLineUOM[groupLineIndex] ?? string.Empty;
+                        groupRow["GroupLineUOM"] = bill.GroupLineUOM[groupLineIndex] ?? string.Empty;
                         groupRow["GroupLineCost"] = bill.GroupLineCost[groupLineIndex].HasValue ? (object)bill.GroupLineCost[groupLineIndex].Value : string.Empty;
                         groupRow["GroupLineAmount"] = bill.GroupLineAmount[groupLineIndex].HasValue ? (object)bill.GroupLineAmount[groupLineIndex].Value : string.Empty;
-                        groupRow["GroupLineCustomerFullName"] = (object)bill.GroupLineCustomerRefFullName[groupLineIndex] ?? string.Empty;
-                        groupRow["GroupLineClassFullName"] = (object)bill.GroupLineClassRefFullName[groupLineIndex] ?? string.Empty;
-                        groupRow["GroupLineSalesTaxFullName"] = (object)bill.GroupLineSalesTaxFullName[groupLineIndex] ?? string.Empty;
-                        groupRow["GroupLineBillableStatus"] = (object)bill.GroupLineBillableStatus[groupLineIndex] ?? string.Empty;
+                        groupRow["GroupLineCustomerFullName"] = bill.GroupLineCustomerRefFullName[groupLineIndex] ?? string.Empty;
+                        groupRow["GroupLineClassFullName"] = bill.GroupLineClassRefFullName[groupLineIndex] ?? string.Empty;
+                        groupRow["GroupLineSalesTaxFullName"] = bill.GroupLineSalesTaxFullName[groupLineIndex] ?? string.Empty;
+                        groupRow["GroupLineBillableStatus"] = bill.GroupLineBillableStatus[groupLineIndex] ?? string.Empty;
                         billTable.Rows.Add(groupRow);
                     }
                 }
