@@ -101,8 +101,7 @@ namespace BriveVel
                             // The exact-match loop means a lookup whose case differs from the
                             // stored value name returns empty, though the registry itself ignores
                             // case.
-                            string strRegistryValue = sk1.GetValue(name).ToString();
-                            return strRegistryValue;
+                            return sk1.GetValue(name).ToString();
                         }
                     }
                 }

@@ -573,21 +573,18 @@ namespace BriveVel
                                     }
                                     else if (Convert.ToString(result) == "Ignore")
                                     {
-                                        string item1 = dr["SalesOrPurchasePrice"].ToString();
-                                        SalesOrPurchaseObj.Price = item1;
+                                        SalesOrPurchaseObj.Price = dr["SalesOrPurchasePrice"].ToString();
 
                                     }
                                     else if (Convert.ToString(result) == "Abort")
                                     {
                                         isIgnoreAll = true;
-                                        string item2 = dr["SalesOrPurchasePrice"].ToString();
-                                        SalesOrPurchaseObj.Price = item2;
+                                        SalesOrPurchaseObj.Price = dr["SalesOrPurchasePrice"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string item3 = dr["SalesOrPurchasePrice"].ToString();
-                                    SalesOrPurchaseObj.Price = item3;
+                                    SalesOrPurchaseObj.Price = dr["SalesOrPurchasePrice"].ToString();
                                 }
 
                             }
@@ -817,21 +814,18 @@ namespace BriveVel
                                     }
                                     else if (Convert.ToString(result) == "Ignore")
                                     {
-                                        string item5 = dr["SalesAndPurchaseSalesPrice"].ToString();
-                                        SalesAndPurchaseObj.SalesPrice = item5;
+                                        SalesAndPurchaseObj.SalesPrice = dr["SalesAndPurchaseSalesPrice"].ToString();
 
                                     }
                                     else if (Convert.ToString(result) == "Abort")
                                     {
                                         isIgnoreAll = true;
-                                        string item6 = dr["SalesAndPurchaseSalesPrice"].ToString();
-                                        SalesAndPurchaseObj.SalesPrice = item6;
+                                        SalesAndPurchaseObj.SalesPrice = dr["SalesAndPurchaseSalesPrice"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string item7 = dr["SalesAndPurchaseSalesPrice"].ToString();
-                                    SalesAndPurchaseObj.SalesPrice = item7;
+                                    SalesAndPurchaseObj.SalesPrice = dr["SalesAndPurchaseSalesPrice"].ToString();
                                 }
                             }
                             else
@@ -988,21 +982,18 @@ namespace BriveVel
                                     }
                                     else if (Convert.ToString(result) == "Ignore")
                                     {
-                                        string item9 = dr["SalesAndPurchasePurchaseCost"].ToString();
-                                        SalesAndPurchaseObj.PurchaseCost = item9;
+                                        SalesAndPurchaseObj.PurchaseCost = dr["SalesAndPurchasePurchaseCost"].ToString();
 
                                     }
                                     else if (Convert.ToString(result) == "Abort")
                                     {
                                         isIgnoreAll = true;
-                                        string item10 = dr["SalesAndPurchasePurchaseCost"].ToString();
-                                        SalesAndPurchaseObj.PurchaseCost = item10;
+                                        SalesAndPurchaseObj.PurchaseCost = dr["SalesAndPurchasePurchaseCost"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string item11 = dr["SalesAndPurchasePurchaseCost"].ToString();
-                                    SalesAndPurchaseObj.PurchaseCost = item11;
+                                    SalesAndPurchaseObj.PurchaseCost = dr["SalesAndPurchasePurchaseCost"].ToString();
                                 }
                             }
                             else
