@@ -113,7 +113,7 @@ namespace BriveVel
                         // copied as is, and an over-long value asks the user what to do.
                         if (dr["Name"].ToString() != string.Empty)
                         {
-                            if (dr["Name"].ToString().Length > 31)
+                            if (dr["Name"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 // Dialog results: Cancel skips the row, No abandons the whole
                                 // import by returning null, Ignore truncates to the limit, and
@@ -131,7 +131,7 @@ namespace BriveVel
                                         return null;
                                     }
                                     else if (System.Convert.ToString(result) == "Ignore")
-                                        itemOtherCharge.Name = dr["Name"].ToString().Substring(0, 31);
+                                        itemOtherCharge.Name = dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                     else if (System.Convert.ToString(result) == "Abort")
                                     {
                                         isIgnoreAll = true;
@@ -210,7 +210,7 @@ namespace BriveVel
                     {
                         if (dr["ParentFullName"].ToString() != string.Empty)
                         {
-                            if (dr["ParentFullName"].ToString().Length > 31)
+                            if (dr["ParentFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -232,7 +232,7 @@ namespace BriveVel
                                         if (itemOtherCharge.ParentRef.FullName == null)
                                             itemOtherCharge.ParentRef.FullName = null;
                                         else
-                                            itemOtherCharge.ParentRef = new ParentRef(dr["ParentFullName"].ToString().Substring(0, 31));
+                                            itemOtherCharge.ParentRef = new ParentRef(dr["ParentFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
 
                                     }
                                     else if (System.Convert.ToString(result) == "Abort")

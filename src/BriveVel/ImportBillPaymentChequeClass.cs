@@ -546,7 +546,7 @@ namespace BriveVel
                                     // Memos longer than 4000 characters prompt the user, and the
                                     // full memo is included in the message text. Ignore keeps the
                                     // first 4000 characters.
-                                    if (dr["Memo"].ToString().Length > 4000)
+                                    if (dr["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -562,7 +562,7 @@ namespace BriveVel
                                             }
                                             if (Convert.ToString(result) == "Ignore")
                                             {
-                                                string TempMemo = dr["Memo"].ToString().Substring(0, 4000);
+                                                string TempMemo = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                                 billPaymentCheckQBEntry.Memo = TempMemo;
                                             }
                                             if (Convert.ToString(result) == "Abort")
@@ -1562,7 +1562,7 @@ namespace BriveVel
                         {
                             if (dr["Memo"].ToString() != string.Empty)
                             {
-                                if (dr["Memo"].ToString().Length > 4000)
+                                if (dr["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -1578,7 +1578,7 @@ namespace BriveVel
                                         }
                                         if (Convert.ToString(result) == "Ignore")
                                         {
-                                            string TempMemo = dr["Memo"].ToString().Substring(0, 4000);
+                                            string TempMemo = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                             billPaymentCheckQBEntry.Memo = TempMemo;
                                         }
                                         if (Convert.ToString(result) == "Abort")

@@ -487,7 +487,7 @@ namespace BriveVel
                             {
                                 // The memo limit is 4000 characters. The warning shows the whole
                                 // memo, so the dialog can be very large.
-                                if (drow["Memo"].ToString().Length > 4000)
+                                if (drow["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (isIgnoreAll == false)
                                     {
@@ -506,7 +506,7 @@ namespace BriveVel
                                         }
                                         if (System.Convert.ToString(DialogResult) == "Ignore")
                                         {
-                                            string strMemo = drow["Memo"].ToString().Substring(0, 4000);
+                                            string strMemo = drow["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                             BillPaymentCreditCardQBEntry.Memo = strMemo;
                                         }
                                         if (System.Convert.ToString(DialogResult) == "Abort")
@@ -1354,7 +1354,7 @@ namespace BriveVel
 
                         if (dt.Columns.Contains("Memo") && drow["Memo"].ToString() != string.Empty)
                         {
-                            if (drow["Memo"].ToString().Length > 4000)
+                            if (drow["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -1373,7 +1373,7 @@ namespace BriveVel
                                     }
                                     if (System.Convert.ToString(DialogResult) == "Ignore")
                                     {
-                                        string strMemo = drow["Memo"].ToString().Substring(0, 4000);
+                                        string strMemo = drow["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                         BillPaymentCreditCardQBEntry.Memo = strMemo;
                                     }
                                     if (System.Convert.ToString(DialogResult) == "Abort")

@@ -79,8 +79,8 @@ namespace BriveVel
                         // This replaces the entry made above, so the statement-feature default set
                         // on it is lost. A new entry is made again below when no match exists.
                         cccEntry = creditCardChargeEntryCollections.FindCreditCardChargeEntry(dr_CCC["RefNumber"].ToString());
-                        if (cccEntry == null && dr_CCC["RefNumber"].ToString().Length > 21)
-                            cccEntry = creditCardChargeEntryCollections.FindCreditCardChargeEntry(dr_CCC["RefNumber"].ToString().Substring(0, 21));
+                        if (cccEntry == null && dr_CCC["RefNumber"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
+                            cccEntry = creditCardChargeEntryCollections.FindCreditCardChargeEntry(dr_CCC["RefNumber"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21));
 
                         // The first row of a reference number fills the header fields and its
                         // lines. Later rows with the same number only add lines (the else branch).
@@ -313,7 +313,7 @@ namespace BriveVel
                                     string refnum = dr_CCC["RefNumber"].ToString();
                                     // The reference number is limited to 21 characters. Ignore
                                     // keeps the first 21.
-                                    if (refnum.Length > 21)
+                                    if (refnum.Length > QBLengthConstants.MAXLENGTH_21)
                                     {
                                         if (isIgnoreAll != true)
                                         {
@@ -329,7 +329,7 @@ namespace BriveVel
                                             }
                                             else if (result3.ToString() == "Ignore")
                                             {
-                                                cccEntry.RefNumber = dr_CCC["RefNumber"].ToString().Substring(0, 21);
+                                                cccEntry.RefNumber = dr_CCC["RefNumber"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                             }
                                             else if (result3.ToString() == "Abort")
                                             {
@@ -357,7 +357,7 @@ namespace BriveVel
                             {
                                 // The memo is limited to 4000 characters. Ignore keeps the first
                                 // 4000.
-                                if (dr_CCC["Memo"].ToString().Length > 4000)
+                                if (dr_CCC["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -373,7 +373,7 @@ namespace BriveVel
                                         }
                                         else if (result3.ToString() == "Ignore")
                                         {
-                                            string memo = dr_CCC["Memo"].ToString().Substring(0, 4000);
+                                            string memo = dr_CCC["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                             cccEntry.Memo = memo;
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -734,7 +734,7 @@ namespace BriveVel
                             }
                             if (dt.Columns.Contains("ExpenseMemo") && dr_CCC["ExpenseMemo"].ToString() != string.Empty)
                             {
-                                if (dr_CCC["ExpenseMemo"].ToString().Length > 4000)
+                                if (dr_CCC["ExpenseMemo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -750,7 +750,7 @@ namespace BriveVel
                                         }
                                         else if (result3.ToString() == "Ignore")
                                         {
-                                            string memo = dr_CCC["ExpenseMemo"].ToString().Substring(0, 4000);
+                                            string memo = dr_CCC["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                             exp_Add.Memo = memo;
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -997,7 +997,7 @@ namespace BriveVel
                             }
                             if (dt.Columns.Contains("Description") && dr_CCC["Description"].ToString() != string.Empty)
                             {
-                                if (dr_CCC["Description"].ToString().Length > 4000)
+                                if (dr_CCC["Description"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -1013,7 +1013,7 @@ namespace BriveVel
                                         }
                                         else if (result3.ToString() == "Ignore")
                                         {
-                                            string desc = dr_CCC["Description"].ToString().Substring(0, 4000);
+                                            string desc = dr_CCC["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                             item_Add.Desc = desc;
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -1045,7 +1045,7 @@ namespace BriveVel
                             {
                                 // The unit of measure is limited to 31 characters. Ignore keeps
                                 // the first 31.
-                                if (dr_CCC["UnitOfMeasure"].ToString().Length > 31)
+                                if (dr_CCC["UnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -1061,7 +1061,7 @@ namespace BriveVel
                                         }
                                         else if (result3.ToString() == "Ignore")
                                         {
-                                            string uom = dr_CCC["UnitOfMeasure"].ToString().Substring(0, 31);
+                                            string uom = dr_CCC["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                             item_Add.UnitOfMeasure = uom;
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -1625,7 +1625,7 @@ namespace BriveVel
                             }
                             if (dt.Columns.Contains("ExpenseMemo") && dr_CCC["ExpenseMemo"].ToString() != string.Empty)
                             {
-                                if (dr_CCC["ExpenseMemo"].ToString().Length > 4000)
+                                if (dr_CCC["ExpenseMemo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -1641,7 +1641,7 @@ namespace BriveVel
                                         }
                                         else if (result3.ToString() == "Ignore")
                                         {
-                                            string memo = dr_CCC["ExpenseMemo"].ToString().Substring(0, 4000);
+                                            string memo = dr_CCC["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                             exp_Add.Memo = memo;
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -1881,7 +1881,7 @@ namespace BriveVel
                             }
                             if (dt.Columns.Contains("Description") && dr_CCC["Description"].ToString() != string.Empty)
                             {
-                                if (dr_CCC["Description"].ToString().Length > 4000)
+                                if (dr_CCC["Description"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -1897,7 +1897,7 @@ namespace BriveVel
                                         }
                                         else if (result3.ToString() == "Ignore")
                                         {
-                                            string desc = dr_CCC["Description"].ToString().Substring(0, 4000);
+                                            string desc = dr_CCC["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                             item_Add.Desc = desc;
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -1926,7 +1926,7 @@ namespace BriveVel
                             }
                             if (dt.Columns.Contains("UnitOfMeasure") && dr_CCC["UnitOfMeasure"].ToString() != string.Empty)
                             {
-                                if (dr_CCC["UnitOfMeasure"].ToString().Length > 31)
+                                if (dr_CCC["UnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -1942,7 +1942,7 @@ namespace BriveVel
                                         }
                                         else if (result3.ToString() == "Ignore")
                                         {
-                                            string uom = dr_CCC["UnitOfMeasure"].ToString().Substring(0, 31);
+                                            string uom = dr_CCC["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                             item_Add.UnitOfMeasure = uom;
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -2551,7 +2551,7 @@ namespace BriveVel
                             {
                                 //field.length checking
                                 string refnum = dr_CCC["RefNumber"].ToString();
-                                if (refnum.Length > 21)
+                                if (refnum.Length > QBLengthConstants.MAXLENGTH_21)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -2567,7 +2567,7 @@ namespace BriveVel
                                         }
                                         else if (result3.ToString() == "Ignore")
                                         {
-                                            cccEntry.RefNumber = dr_CCC["RefNumber"].ToString().Substring(0, 21);
+                                            cccEntry.RefNumber = dr_CCC["RefNumber"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                         }
                                         else if (result3.ToString() == "Abort")
                                         {
@@ -2591,7 +2591,7 @@ namespace BriveVel
 
                         if (dt.Columns.Contains("Memo") && dr_CCC["Memo"].ToString() != string.Empty)
                         {
-                            if (dr_CCC["Memo"].ToString().Length > 4000)
+                            if (dr_CCC["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                             {
                                 if (isIgnoreAll != true)
                                 {
@@ -2607,7 +2607,7 @@ namespace BriveVel
                                     }
                                     else if (result3.ToString() == "Ignore")
                                     {
-                                        string memo = dr_CCC["Memo"].ToString().Substring(0, 4000);
+                                        string memo = dr_CCC["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                         cccEntry.Memo = memo;
                                     }
                                     else if (result3.ToString() == "Abort")
@@ -2932,7 +2932,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("ExpenseMemo") && dr_CCC["ExpenseMemo"].ToString() != string.Empty)
                         {
-                            if (dr_CCC["ExpenseMemo"].ToString().Length > 4000)
+                            if (dr_CCC["ExpenseMemo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                             {
                                 if (isIgnoreAll != true)
                                 {
@@ -2948,7 +2948,7 @@ namespace BriveVel
                                     }
                                     else if (result3.ToString() == "Ignore")
                                     {
-                                        string memo = dr_CCC["ExpenseMemo"].ToString().Substring(0, 4000);
+                                        string memo = dr_CCC["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                         exp_Add.Memo = memo;
                                     }
                                     else if (result3.ToString() == "Abort")
@@ -3188,7 +3188,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("Description") && dr_CCC["Description"].ToString() != string.Empty)
                         {
-                            if (dr_CCC["Description"].ToString().Length > 4000)
+                            if (dr_CCC["Description"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                             {
                                 if (isIgnoreAll != true)
                                 {
@@ -3204,7 +3204,7 @@ namespace BriveVel
                                     }
                                     else if (result3.ToString() == "Ignore")
                                     {
-                                        string desc = dr_CCC["Description"].ToString().Substring(0, 4000);
+                                        string desc = dr_CCC["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                         item_Add.Desc = desc;
                                     }
                                     else if (result3.ToString() == "Abort")
@@ -3233,7 +3233,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("UnitOfMeasure") && dr_CCC["UnitOfMeasure"].ToString() != string.Empty)
                         {
-                            if (dr_CCC["UnitOfMeasure"].ToString().Length > 31)
+                            if (dr_CCC["UnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll != true)
                                 {
@@ -3249,7 +3249,7 @@ namespace BriveVel
                                     }
                                     else if (result3.ToString() == "Ignore")
                                     {
-                                        string uom = dr_CCC["UnitOfMeasure"].ToString().Substring(0, 31);
+                                        string uom = dr_CCC["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                         item_Add.UnitOfMeasure = uom;
                                     }
                                     else if (result3.ToString() == "Abort")

@@ -301,7 +301,7 @@ namespace BriveVel
                                 if (dr["RefNumber"].ToString() != string.Empty)
                                 {
                                     string refNumberString = dr["RefNumber"].ToString();
-                                    if (refNumberString.Length > 21)
+                                    if (refNumberString.Length > QBLengthConstants.MAXLENGTH_21)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -341,7 +341,7 @@ namespace BriveVel
                             {
                                 if (dr["Memo"].ToString() != string.Empty)
                                 {
-                                    if (dr["Memo"].ToString().Length > 4000)
+                                    if (dr["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -357,7 +357,7 @@ namespace BriveVel
                                             }
                                             else if (Convert.ToString(result) == "Ignore")
                                             {
-                                                string str = dr["Memo"].ToString().Substring(0, 4000);
+                                                string str = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                                 creditcardCreditEntry.Memo = str;
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -719,7 +719,7 @@ namespace BriveVel
                             {
                                 if (dr["ExpenseMemo"].ToString() != string.Empty)
                                 {
-                                    if (dr["ExpenseMemo"].ToString().Length > 4000)
+                                    if (dr["ExpenseMemo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -735,7 +735,7 @@ namespace BriveVel
                                             }
                                             else if (Convert.ToString(result) == "Ignore")
                                             {
-                                                string str = dr["ExpenseMemo"].ToString().Substring(0, 4000);
+                                                string str = dr["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                                 expenseLineAdd.Memo = str;
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -1026,7 +1026,7 @@ namespace BriveVel
                             {
                                 if (dr["Description"].ToString() != string.Empty)
                                 {
-                                    if (dr["Description"].ToString().Length > 4000)
+                                    if (dr["Description"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -1042,7 +1042,7 @@ namespace BriveVel
                                             }
                                             else if (Convert.ToString(result) == "Ignore")
                                             {
-                                                string str = dr["Description"].ToString().Substring(0, 4000);
+                                                string str = dr["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                                 ItemLineAdd.Desc = str;
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -1084,7 +1084,7 @@ namespace BriveVel
                             {
                                 if (dr["UnitOfMeasure"].ToString() != string.Empty)
                                 {
-                                    if (dr["UnitOfMeasure"].ToString().Length > 31)
+                                    if (dr["UnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -1100,7 +1100,7 @@ namespace BriveVel
                                             }
                                             else if (Convert.ToString(result) == "Ignore")
                                             {
-                                                string str = dr["UnitOfMeasure"].ToString().Substring(0, 31);
+                                                string str = dr["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                                 ItemLineAdd.UnitOfMeasure = str;
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -1734,7 +1734,7 @@ namespace BriveVel
                             {
                                 if (dr["ExpenseMemo"].ToString() != string.Empty)
                                 {
-                                    if (dr["ExpenseMemo"].ToString().Length > 4000)
+                                    if (dr["ExpenseMemo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -1750,7 +1750,7 @@ namespace BriveVel
                                             }
                                             else if (Convert.ToString(result) == "Ignore")
                                             {
-                                                string str = dr["ExpenseMemo"].ToString().Substring(0, 4000);
+                                                string str = dr["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                                 expenseLineAdd.Memo = str;
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -2033,7 +2033,7 @@ namespace BriveVel
                             {
                                 if (dr["Description"].ToString() != string.Empty)
                                 {
-                                    if (dr["Description"].ToString().Length > 4000)
+                                    if (dr["Description"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -2049,7 +2049,7 @@ namespace BriveVel
                                             }
                                             else if (Convert.ToString(result) == "Ignore")
                                             {
-                                                string str = dr["Description"].ToString().Substring(0, 4000);
+                                                string str = dr["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                                 ItemLineAdd.Desc = str;
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -2090,7 +2090,7 @@ namespace BriveVel
                             {
                                 if (dr["UnitOfMeasure"].ToString() != string.Empty)
                                 {
-                                    if (dr["UnitOfMeasure"].ToString().Length > 31)
+                                    if (dr["UnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -2106,7 +2106,7 @@ namespace BriveVel
                                             }
                                             else if (Convert.ToString(result) == "Ignore")
                                             {
-                                                string str = dr["UnitOfMeasure"].ToString().Substring(0, 31);
+                                                string str = dr["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                                 ItemLineAdd.UnitOfMeasure = str;
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -2767,7 +2767,7 @@ namespace BriveVel
                             if (dr["RefNumber"].ToString() != string.Empty)
                             {
                                 string refNumberString = dr["RefNumber"].ToString();
-                                if (refNumberString.Length > 21)
+                                if (refNumberString.Length > QBLengthConstants.MAXLENGTH_21)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -2783,7 +2783,7 @@ namespace BriveVel
                                         }
                                         else if (Convert.ToString(result) == "Ignore")
                                         {
-                                            creditcardCreditEntry.RefNumber = dr["RefNumber"].ToString().Substring(0, 21);
+                                            creditcardCreditEntry.RefNumber = dr["RefNumber"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                         }
                                         else if (Convert.ToString(result) == "Abort")
                                         {
@@ -2807,7 +2807,7 @@ namespace BriveVel
                         {
                             if (dr["Memo"].ToString() != string.Empty)
                             {
-                                if (dr["Memo"].ToString().Length > 4000)
+                                if (dr["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -2823,7 +2823,7 @@ namespace BriveVel
                                         }
                                         else if (Convert.ToString(result) == "Ignore")
                                         {
-                                            string str = dr["Memo"].ToString().Substring(0, 4000);
+                                            string str = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                             creditcardCreditEntry.Memo = str;
                                         }
                                         else if (Convert.ToString(result) == "Abort")
@@ -3185,7 +3185,7 @@ namespace BriveVel
                         {
                             if (dr["ExpenseMemo"].ToString() != string.Empty)
                             {
-                                if (dr["ExpenseMemo"].ToString().Length > 4000)
+                                if (dr["ExpenseMemo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -3201,7 +3201,7 @@ namespace BriveVel
                                         }
                                         else if (Convert.ToString(result) == "Ignore")
                                         {
-                                            string str = dr["ExpenseMemo"].ToString().Substring(0, 4000);
+                                            string str = dr["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                             expenseLineAdd.Memo = str;
                                         }
                                         else if (Convert.ToString(result) == "Abort")
@@ -3492,7 +3492,7 @@ namespace BriveVel
                         {
                             if (dr["Description"].ToString() != string.Empty)
                             {
-                                if (dr["Description"].ToString().Length > 4000)
+                                if (dr["Description"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -3508,7 +3508,7 @@ namespace BriveVel
                                         }
                                         else if (Convert.ToString(result) == "Ignore")
                                         {
-                                            string str = dr["Description"].ToString().Substring(0, 4000);
+                                            string str = dr["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                             ItemLineAdd.Desc = str;
                                         }
                                         else if (Convert.ToString(result) == "Abort")
@@ -3550,7 +3550,7 @@ namespace BriveVel
                         {
                             if (dr["UnitOfMeasure"].ToString() != string.Empty)
                             {
-                                if (dr["UnitOfMeasure"].ToString().Length > 31)
+                                if (dr["UnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -3566,7 +3566,7 @@ namespace BriveVel
                                         }
                                         else if (Convert.ToString(result) == "Ignore")
                                         {
-                                            string str = dr["UnitOfMeasure"].ToString().Substring(0, 31);
+                                            string str = dr["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                             ItemLineAdd.UnitOfMeasure = str;
                                         }
                                         else if (Convert.ToString(result) == "Abort")

@@ -696,7 +696,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("BillCity") && dr["BillCity"].ToString() != string.Empty)
                     {
                         // City allows 31 characters.
-                        if (dr["BillCity"].ToString().Length > 31)
+                        if (dr["BillCity"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -713,7 +713,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    objBill.City = dr["BillCity"].ToString().Substring(0, 31);
+                                    objBill.City = dr["BillCity"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -734,7 +734,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("BillState") && dr["BillState"].ToString() != string.Empty)
                     {
                         // State allows 21 characters.
-                        if (dr["BillState"].ToString().Length > 21)
+                        if (dr["BillState"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -751,7 +751,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    objBill.State = dr["BillState"].ToString().Substring(0, 21);
+                                    objBill.State = dr["BillState"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -810,7 +810,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("BillCountry") && dr["BillCountry"].ToString() != string.Empty)
                     {
                         // Country allows 31 characters.
-                        if (dr["BillCountry"].ToString().Length > 31)
+                        if (dr["BillCountry"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -827,7 +827,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    objBill.Country = dr["BillCountry"].ToString().Substring(0, 31);
+                                    objBill.Country = dr["BillCountry"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -1083,7 +1083,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("ShipCity") && dr["ShipCity"].ToString() != string.Empty)
                     {
-                        if (dr["ShipCity"].ToString().Length > 31)
+                        if (dr["ShipCity"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1100,7 +1100,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    objShip.City = dr["ShipCity"].ToString().Substring(0, 31);
+                                    objShip.City = dr["ShipCity"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -1120,7 +1120,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("ShipState") && dr["ShipState"].ToString() != string.Empty)
                     {
-                        if (dr["ShipState"].ToString().Length > 21)
+                        if (dr["ShipState"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1137,7 +1137,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    objShip.State = dr["ShipState"].ToString().Substring(0, 21);
+                                    objShip.State = dr["ShipState"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -1194,7 +1194,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("ShipCountry") && dr["ShipCountry"].ToString() != string.Empty)
                     {
-                        if (dr["ShipCountry"].ToString().Length > 31)
+                        if (dr["ShipCountry"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1211,7 +1211,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    objShip.Country = dr["ShipCountry"].ToString().Substring(0, 31);
+                                    objShip.Country = dr["ShipCountry"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -1278,7 +1278,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("Phone") && dr["Phone"].ToString() != string.Empty)
                     {
                         // Phone, AltPhone and Fax each allow 21 characters.
-                        if (dr["Phone"].ToString().Length > 21)
+                        if (dr["Phone"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1295,7 +1295,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    customerEntriy.Phone = dr["Phone"].ToString().Substring(0, 21);
+                                    customerEntriy.Phone = dr["Phone"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -1315,7 +1315,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("AltPhone") && dr["AltPhone"].ToString() != string.Empty)
                     {
-                        if (dr["AltPhone"].ToString().Length > 21)
+                        if (dr["AltPhone"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1332,7 +1332,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    customerEntriy.AltPhone = dr["AltPhone"].ToString().Substring(0, 21);
+                                    customerEntriy.AltPhone = dr["AltPhone"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -1352,7 +1352,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("Fax") && dr["Fax"].ToString() != string.Empty)
                     {
-                        if (dr["Fax"].ToString().Length > 21)
+                        if (dr["Fax"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1369,7 +1369,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    customerEntriy.Fax = dr["Fax"].ToString().Substring(0, 21);
+                                    customerEntriy.Fax = dr["Fax"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -1567,7 +1567,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("TermFullName") && dr["TermFullName"].ToString() != string.Empty)
                     {
                         // TermFullName allows 31 characters.
-                        if (dr["TermFullName"].ToString().Length > 31)
+                        if (dr["TermFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1591,7 +1591,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        customerEntriy.TermsRef = new TermsRef(dr["TermFullName"].ToString().Substring(0, 31));
+                                        customerEntriy.TermsRef = new TermsRef(dr["TermFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                     }
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
@@ -1901,7 +1901,7 @@ namespace BriveVel
                     {
                         // ItemSalesTaxFullName allows 31 characters. The reference is built with
                         // an empty first argument and the name as the second.
-                        if (dr["ItemSalesTaxFullName"].ToString().Length > 31)
+                        if (dr["ItemSalesTaxFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1925,7 +1925,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        customerEntriy.ItemSalesTaxRef = new ItemSalesTaxRef(string.Empty, dr["ItemSalesTaxFullName"].ToString().Substring(0, 31));
+                                        customerEntriy.ItemSalesTaxRef = new ItemSalesTaxRef(string.Empty, dr["ItemSalesTaxFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                     }
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
@@ -1964,7 +1964,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("SalesTaxCountry") && dr["SalesTaxCountry"].ToString() != string.Empty)
                     {
                         // SalesTaxCountry allows 31 characters.
-                        if (dr["SalesTaxCountry"].ToString().Length > 31)
+                        if (dr["SalesTaxCountry"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1981,7 +1981,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    customerEntriy.SalesTaxCountry = dr["SalesTaxCountry"].ToString().Substring(0, 31);
+                                    customerEntriy.SalesTaxCountry = dr["SalesTaxCountry"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -2131,7 +2131,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("PreferredPaymentMethodFullName") && dr["PreferredPaymentMethodFullName"].ToString() != string.Empty)
                     {
                         // PreferredPaymentMethodFullName allows 31 characters.
-                        if (dr["PreferredPaymentMethodFullName"].ToString().Length > 31)
+                        if (dr["PreferredPaymentMethodFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -2155,7 +2155,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        customerEntriy.PreferredPaymentMethodRef = new PreferredPaymentMethodRef(dr["PreferredPaymentMethodFullName"].ToString().Substring(0, 31));
+                                        customerEntriy.PreferredPaymentMethodRef = new PreferredPaymentMethodRef(dr["PreferredPaymentMethodFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                     }
                                 }
                                 else if (Convert.ToString(result1) == "Abort")

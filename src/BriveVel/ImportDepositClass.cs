@@ -641,7 +641,7 @@ namespace BriveVel
                     {
                         // Payment method names are limited to 31 characters. Ignore truncates to
                         // 31.
-                        if (row["PaymentMethodRefFullName"].ToString().Length > 31)
+                        if (row["PaymentMethodRefFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -664,7 +664,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        DepositLineEntry.PaymentMethodRef = new QuickBookEntities.PaymentMethodRef(row["PaymentMethodRefFullName"].ToString().Substring(0, 31));
+                                        DepositLineEntry.PaymentMethodRef = new QuickBookEntities.PaymentMethodRef(row["PaymentMethodRefFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                     }
                                 }
                                 else if (Convert.ToString(result) == "Abort")

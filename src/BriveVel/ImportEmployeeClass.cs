@@ -403,7 +403,7 @@ namespace BriveVel
                     // City is limited to 31 characters.
                     if (dt.Columns.Contains("EmployeeCity") && drBill["EmployeeCity"].ToString() != string.Empty)
                     {
-                        if (drBill["EmployeeCity"].ToString().Length > 31)
+                        if (drBill["EmployeeCity"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -418,7 +418,7 @@ namespace BriveVel
                                 else if (Convert.ToString(result) == "No")
                                     return null;
                                 else if (Convert.ToString(result) == "Ignore")
-                                    address.City = drBill["EmployeeCity"].ToString().Substring(0, 31);
+                                    address.City = drBill["EmployeeCity"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 else if (Convert.ToString(result) == "Abort")
                                 {
                                     isIgnoreAll = true;
@@ -439,7 +439,7 @@ namespace BriveVel
                     // State is limited to 21 characters.
                     if (dt.Columns.Contains("EmployeeState") && drBill["EmployeeState"].ToString() != string.Empty)
                     {
-                        if (drBill["EmployeeState"].ToString().Length > 21)
+                        if (drBill["EmployeeState"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -454,7 +454,7 @@ namespace BriveVel
                                 else if (Convert.ToString(result) == "No")
                                     return null;
                                 else if (Convert.ToString(result) == "Ignore")
-                                    address.State = drBill["EmployeeState"].ToString().Substring(0, 21);
+                                    address.State = drBill["EmployeeState"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 else if (Convert.ToString(result) == "Abort")
                                 {
                                     isIgnoreAll = true;
@@ -551,7 +551,7 @@ namespace BriveVel
                     // The text is passed through as it is and is not checked as a number.
                     if (dt.Columns.Contains("Phone") && drBill["Phone"].ToString() != string.Empty)
                     {
-                        if (drBill["Phone"].ToString().Length > 21)
+                        if (drBill["Phone"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -566,7 +566,7 @@ namespace BriveVel
                                 else if (Convert.ToString(result) == "No")
                                     return null;
                                 else if (Convert.ToString(result) == "Ignore")
-                                    empEntry.Phone = drBill["Phone"].ToString().Substring(0, 21);
+                                    empEntry.Phone = drBill["Phone"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 else if (Convert.ToString(result) == "Abort")
                                 {
                                     isIgnoreAll = true;
@@ -584,7 +584,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("Mobile") && drBill["Mobile"].ToString() != string.Empty)
                     {
-                        if (drBill["Mobile"].ToString().Length > 21)
+                        if (drBill["Mobile"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -599,7 +599,7 @@ namespace BriveVel
                                 else if (Convert.ToString(result) == "No")
                                     return null;
                                 else if (Convert.ToString(result) == "Ignore")
-                                    empEntry.Mobile = drBill["Mobile"].ToString().Substring(0, 21);
+                                    empEntry.Mobile = drBill["Mobile"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 else if (Convert.ToString(result) == "Abort")
                                 {
                                     isIgnoreAll = true;
@@ -617,7 +617,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("Pager") && drBill["Pager"].ToString() != string.Empty)
                     {
-                        if (drBill["Pager"].ToString().Length > 21)
+                        if (drBill["Pager"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -632,7 +632,7 @@ namespace BriveVel
                                 else if (Convert.ToString(result) == "No")
                                     return null;
                                 else if (Convert.ToString(result) == "Ignore")
-                                    empEntry.Pager = drBill["Pager"].ToString().Substring(0, 21);
+                                    empEntry.Pager = drBill["Pager"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 else if (Convert.ToString(result) == "Abort")
                                 {
                                     isIgnoreAll = true;
@@ -686,7 +686,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("AltPhone") && drBill["AltPhone"].ToString() != string.Empty)
                     {
-                        if (drBill["AltPhone"].ToString().Length > 21)
+                        if (drBill["AltPhone"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -701,7 +701,7 @@ namespace BriveVel
                                 else if (Convert.ToString(result) == "No")
                                     return null;
                                 else if (Convert.ToString(result) == "Ignore")
-                                    empEntry.AltPhone = drBill["AltPhone"].ToString().Substring(0, 21);
+                                    empEntry.AltPhone = drBill["AltPhone"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 else if (Convert.ToString(result) == "Abort")
                                 {
                                     isIgnoreAll = true;
@@ -719,7 +719,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("Fax") && drBill["Fax"].ToString() != string.Empty)
                     {
-                        if (drBill["Fax"].ToString().Length > 21)
+                        if (drBill["Fax"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -734,7 +734,7 @@ namespace BriveVel
                                 else if (Convert.ToString(result) == "No")
                                     return null;
                                 else if (Convert.ToString(result) == "Ignore")
-                                    empEntry.Fax = drBill["Fax"].ToString().Substring(0, 21);
+                                    empEntry.Fax = drBill["Fax"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 else if (Convert.ToString(result) == "Abort")
                                 {
                                     isIgnoreAll = true;
@@ -1104,7 +1104,7 @@ namespace BriveVel
                     // the one that remains.
                     if (dt.Columns.Contains("BillingRateFullName") && drBill["BillingRateFullName"].ToString() != string.Empty)
                     {
-                        if (drBill["BillingRateFullName"].ToString().Length > 31)
+                        if (drBill["BillingRateFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1126,7 +1126,7 @@ namespace BriveVel
                                     if (empEntry.BillingRateRef.FullName == null)
                                         empEntry.BillingRateRef.FullName = null;
                                     else
-                                        empEntry.BillingRateRef = new BillingRateRef(drBill["BillingRateFullName"].ToString().Substring(0, 31));
+                                        empEntry.BillingRateRef = new BillingRateRef(drBill["BillingRateFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                 }
                                 else if (Convert.ToString(result) == "Abort")
                                 {
@@ -1281,7 +1281,7 @@ namespace BriveVel
                     {
                         // The wage item full name is limited to 31 characters. As with the billing
                         // rate, the reference is rebuilt from the truncated text under "Ignore".
-                        if (drBill["EmployeePayrollEarningsPayrollItemWageFullName"].ToString().Length > 31)
+                        if (drBill["EmployeePayrollEarningsPayrollItemWageFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1301,7 +1301,7 @@ namespace BriveVel
                                     if (er.PayrollItemWageRef.FullName == null)
                                         er.PayrollItemWageRef.FullName = null;
                                     else
-                                        er.PayrollItemWageRef = new PayrollItemWageRef(drBill["EmployeePayrollEarningsPayrollItemWageFullName"].ToString().Substring(0, 31));
+                                        er.PayrollItemWageRef = new PayrollItemWageRef(drBill["EmployeePayrollEarningsPayrollItemWageFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                 }
                                 else if (Convert.ToString(result) == "Abort")
                                 {

@@ -270,7 +270,7 @@ namespace BriveVel
                             {
                                 string strInvRefName = dr["InventorySiteRefFullName"].ToString();
                                 // The inventory site name limit is 31 characters.
-                                if (strInvRefName.Length > 31)
+                                if (strInvRefName.Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -287,7 +287,7 @@ namespace BriveVel
                                             if (InventoryAdjustmentEntry.InventorySiteRef.FullName == null)
                                                 InventoryAdjustmentEntry.InventorySiteRef.FullName = null;
                                             else
-                                                InventoryAdjustmentEntry.InventorySiteRef = new InventorySiteRef(dr["InventorySiteRefFullName"].ToString().Substring(0, 31));
+                                                InventoryAdjustmentEntry.InventorySiteRef = new InventorySiteRef(dr["InventorySiteRefFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
                                         if (Convert.ToString(result) == "Abort")
                                         {
@@ -407,7 +407,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("Memo") && dr["Memo"].ToString() != string.Empty)
                             {
                                 // Memo is limited to 4000 characters. Ignore keeps the first 4000.
-                                if (dr["Memo"].ToString().Length > 4000)
+                                if (dr["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -420,7 +420,7 @@ namespace BriveVel
                                             return null;
                                         else if (Convert.ToString(result) == "Ignore")
                                         {
-                                            string strMemo = dr["Memo"].ToString().Substring(0, 4000);
+                                            string strMemo = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                             InventoryAdjustmentEntry.Memo = strMemo;
                                         }
                                         if (Convert.ToString(result) == "Abort")
@@ -1119,7 +1119,7 @@ namespace BriveVel
                         if (dt.Columns.Contains("InventorySiteRefFullName") && dr["InventorySiteRefFullName"].ToString() != string.Empty)
                         {
                             string strInvRefName = dr["InventorySiteRefFullName"].ToString();
-                            if (strInvRefName.Length > 31)
+                            if (strInvRefName.Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -1136,7 +1136,7 @@ namespace BriveVel
                                         if (InventoryAdjustmentEntry.InventorySiteRef.FullName == null)
                                             InventoryAdjustmentEntry.InventorySiteRef.FullName = null;
                                         else
-                                            InventoryAdjustmentEntry.InventorySiteRef = new InventorySiteRef(dr["InventorySiteRefFullName"].ToString().Substring(0, 31));
+                                            InventoryAdjustmentEntry.InventorySiteRef = new InventorySiteRef(dr["InventorySiteRefFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                     }
                                     if (Convert.ToString(result) == "Abort")
                                     {
@@ -1255,7 +1255,7 @@ namespace BriveVel
 
                         if (dt.Columns.Contains("Memo") && dr["Memo"].ToString() != string.Empty)
                         {
-                            if (dr["Memo"].ToString().Length > 4000)
+                            if (dr["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -1268,7 +1268,7 @@ namespace BriveVel
                                         return null;
                                     else if (Convert.ToString(result) == "Ignore")
                                     {
-                                        string strMemo = dr["Memo"].ToString().Substring(0, 4000);
+                                        string strMemo = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                         InventoryAdjustmentEntry.Memo = strMemo;
                                     }
                                     if (Convert.ToString(result) == "Abort")

@@ -120,7 +120,7 @@ namespace BriveVel
                     // full value and sets isIgnoreAll.
                     if (dt.Columns.Contains("Name") && dr["Name"].ToString() != string.Empty)
                     {
-                        if (dr["Name"].ToString().Length > 31)
+                        if (dr["Name"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (isIgnoreAll == false)
                             {
@@ -141,7 +141,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result) == "Ignore")
                                 {
-                                    item.Name = dr["Name"].ToString().Substring(0, 31);
+                                    item.Name = dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 else if (Convert.ToString(result) == "Abort")
                                 {

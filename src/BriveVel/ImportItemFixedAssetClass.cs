@@ -116,7 +116,7 @@ namespace BriveVel
                     //Name
                     if (dt.Columns.Contains("Name") && dr["Name"].ToString() != string.Empty)
                     {
-                        if (dr["Name"].ToString().Length > 31)
+                        if (dr["Name"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!this.isIgnoreAll)
                             {
@@ -144,7 +144,7 @@ namespace BriveVel
                                 {
                                     // Ignore truncates to the limit. For example, a 40-character
                                     // name becomes its first 31 characters.
-                                    newEntry.Name = dr["Name"].ToString().Substring(0, 31);
+                                    newEntry.Name = dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 else if (Convert.ToString(result) == "Abort")
                                 {

@@ -121,9 +121,9 @@ namespace BriveVel
                             // same Name only add member lines. Header fields on those later rows
                             // are never read.
                             itemGroupQBEntry =ItemGroupMapCol.FindItemGroupEntry(dr["Name"].ToString());
-                            if (itemGroupQBEntry == null && dr["Name"].ToString().Length > 31)
+                            if (itemGroupQBEntry == null && dr["Name"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
-                                itemGroupQBEntry = ItemGroupMapCol.FindItemGroupEntry(dr["Name"].ToString().Substring(0, 31));
+                                itemGroupQBEntry = ItemGroupMapCol.FindItemGroupEntry(dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                             }
                             //If Doesnot Exist Code to Add to List
                             if (itemGroupQBEntry == null)
@@ -135,7 +135,7 @@ namespace BriveVel
                                     // 31 characters is the limit used for the group name; for
                                     // example, a 40-character name becomes its first 31 characters
                                     // on Ignore.
-                                    if (dr["Name"].ToString().Length > 31)
+                                    if (dr["Name"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -161,7 +161,7 @@ namespace BriveVel
                                             }
                                             if (System.Convert.ToString(result) == "Ignore")
                                             {
-                                        itemGroupQBEntry.Name = dr["Name"].ToString().Substring(0, 31);
+                                        itemGroupQBEntry.Name = dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                             }
                                             if (System.Convert.ToString(result) == "Abort")
                                             {
@@ -286,7 +286,7 @@ namespace BriveVel
                             // For UnitOfMeasureFullName of type String
                             if (dt.Columns.Contains("UnitOfMeasureSetFullName") && dr["UnitOfMeasureSetFullName"].ToString() != string.Empty)
                             {
-                                if (dr["UnitOfMeasureSetFullName"].ToString().Length > 31)
+                                if (dr["UnitOfMeasureSetFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -313,7 +313,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                itemGroupQBEntry.UnitOfMeasureSetRef = new UnitOfMeasureSetRef(dr["UnitOfMeasureSetFullName"].ToString().Substring(0, 31));
+                                                itemGroupQBEntry.UnitOfMeasureSetRef = new UnitOfMeasureSetRef(dr["UnitOfMeasureSetFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
                                         }
                                         if (System.Convert.ToString(result) == "Abort")
@@ -509,7 +509,7 @@ namespace BriveVel
                         // For ItemGroupLineUnitOfMeasure of type string
                         if (dt.Columns.Contains("ItemGroupLineUnitOfMeasure") && dr["ItemGroupLineUnitOfMeasure"].ToString() != string.Empty)
                         {
-                            if (dr["ItemGroupLineUnitOfMeasure"].ToString().Length > 31)
+                            if (dr["ItemGroupLineUnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -526,7 +526,7 @@ namespace BriveVel
                                     }
                                     if (System.Convert.ToString(result) == "Ignore")
                                     {
-                                        itemGroupLine.UnitOfMeasure = dr["ItemGroupLineUnitOfMeasure"].ToString().Substring(0, 31);
+                                        itemGroupLine.UnitOfMeasure = dr["ItemGroupLineUnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                     }
                                     if (System.Convert.ToString(result) == "Abort")
                                     {
@@ -660,7 +660,7 @@ namespace BriveVel
                         // For ItemGroupLineUnitOfMeasure of type string
                         if (dt.Columns.Contains("ItemGroupLineUnitOfMeasure") && dr["ItemGroupLineUnitOfMeasure"].ToString() != string.Empty)
                         {
-                            if (dr["ItemGroupLineUnitOfMeasure"].ToString().Length > 31)
+                            if (dr["ItemGroupLineUnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -677,7 +677,7 @@ namespace BriveVel
                                     }
                                     if (System.Convert.ToString(result) == "Ignore")
                                     {
-                                        itemGroupLine.UnitOfMeasure = dr["ItemGroupLineUnitOfMeasure"].ToString().Substring(0, 31);
+                                        itemGroupLine.UnitOfMeasure = dr["ItemGroupLineUnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                     }
                                     if (System.Convert.ToString(result) == "Abort")
                                     {

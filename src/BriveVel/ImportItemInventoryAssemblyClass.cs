@@ -169,7 +169,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("Name") && dr["Name"].ToString() != string.Empty)
                             {
                                 //To Check Maximumlength for column
-                                if (dr["Name"].ToString().Length > 31)
+                                if (dr["Name"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     // Dialog outcomes used throughout this method: Cancel skips
                                     // the whole row with continue, leaving no entry. No returns
@@ -190,7 +190,7 @@ namespace BriveVel
                                         {
                                             // Truncates to the 31-character limit, e.g. a
                                             // 40-character name keeps its first 31 characters.
-                                            itemInventoryAssemblyQBEntry.Name = (dr["Name"].ToString()).Substring(0, 31);
+                                            itemInventoryAssemblyQBEntry.Name = (dr["Name"].ToString()).Substring(0, QBLengthConstants.MAXLENGTH_31);
                                         }
                                         else if (Convert.ToString(result) == "Abort")
                                         {
@@ -267,7 +267,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("ParentFullName") && dr["ParentFullName"].ToString() != string.Empty)
                             {
                                 //To Check Maximumlength for column
-                                if (dr["ParentFullName"].ToString().Length > 31)
+                                if (dr["ParentFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -292,7 +292,7 @@ namespace BriveVel
                                                 // Truncation takes only the first 31 characters of
                                                 // the full path, so a deep colon-separated name can
                                                 // be cut mid-segment.
-                                                itemInventoryAssemblyQBEntry.ParentRef = new ParentRef(dr["ParentFullName"].ToString().Substring(0, 31));
+                                                itemInventoryAssemblyQBEntry.ParentRef = new ParentRef(dr["ParentFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                             }
                                         }
                                         else if (Convert.ToString(result) == "Abort")
@@ -328,7 +328,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("UnitOfMeasureSetFullName") && dr["UnitOfMeasureSetFullName"].ToString() != string.Empty)
                             {
                                 //To Check Maximumlength for column
-                                if (dr["UnitOfMeasureSetFullName"].ToString().Length > 31)
+                                if (dr["UnitOfMeasureSetFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -347,7 +347,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                itemInventoryAssemblyQBEntry.UnitOfMeasureSetRef = new UnitOfMeasureSetRef(dr["UnitOfMeasureSetFullName"].ToString().Substring(0, 31));
+                                                itemInventoryAssemblyQBEntry.UnitOfMeasureSetRef = new UnitOfMeasureSetRef(dr["UnitOfMeasureSetFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                             }
                                         }
                                         else if (Convert.ToString(result) == "Abort")

@@ -131,7 +131,7 @@ namespace BriveVel
                         // Names longer than 31 characters prompt the user unless "ignore all" is
                         // already set. Once it is set, the full over-length value passes through
                         // unchanged.
-                        if (dr["Name"].ToString().Length > 31)
+                        if (dr["Name"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -157,7 +157,7 @@ namespace BriveVel
                                 {
                                     // For example, a 40-character name is cut to its first 31
                                     // characters.
-                                    ItemInventoryQBEntryAdd.Name = dr["Name"].ToString().Substring(0, 31);
+                                    ItemInventoryQBEntryAdd.Name = dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 if (Convert.ToString(rslt) == "Abort")
                                 {
@@ -250,7 +250,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("ParentFullName") && dr["ParentFullName"].ToString() != string.Empty)
                     {
                         // Parent full names share the 31-character limit used for Name.
-                        if (dr["ParentFullName"].ToString().Length > 31)
+                        if (dr["ParentFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -273,7 +273,7 @@ namespace BriveVel
                                     if (ItemInventoryQBEntryAdd.ParentRef.FullName == null)
                                         ItemInventoryQBEntryAdd.ParentRef.FullName = null;
                                     else
-                                        ItemInventoryQBEntryAdd.ParentRef = new QuickBookEntities.ParentRef(dr["ParentFullName"].ToString().Substring(0, 31));
+                                        ItemInventoryQBEntryAdd.ParentRef = new QuickBookEntities.ParentRef(dr["ParentFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                 }
                                 if (Convert.ToString(rslt) == "Abort")
                                 {
@@ -299,7 +299,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("ManufacturerPartNumber") && dr["ManufacturerPartNumber"].ToString() != string.Empty)
                     {
-                        if (dr["ManufacturerPartNumber"].ToString().Length > 31)
+                        if (dr["ManufacturerPartNumber"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -316,7 +316,7 @@ namespace BriveVel
                                 }
                                 if (Convert.ToString(rslt) == "Ignore")
                                 {
-                                    ItemInventoryQBEntryAdd.ManufacturerPartNumber = dr["ManufacturerPartNumber"].ToString().Substring(0, 31);
+                                    ItemInventoryQBEntryAdd.ManufacturerPartNumber = dr["ManufacturerPartNumber"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 if (Convert.ToString(rslt) == "Abort")
                                 {
@@ -336,7 +336,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("UnitOfMeasureSetFullName") && dr["UnitOfMeasureSetFullName"].ToString() != string.Empty)
                     {
-                        if (dr["UnitOfMeasureSetFullName"].ToString().Length > 31)
+                        if (dr["UnitOfMeasureSetFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -357,7 +357,7 @@ namespace BriveVel
                                     if (ItemInventoryQBEntryAdd.UnitOfMeasureSetRef.FullName == null)
                                         ItemInventoryQBEntryAdd.UnitOfMeasureSetRef.FullName = null;
                                     else
-                                        ItemInventoryQBEntryAdd.UnitOfMeasureSetRef = new QuickBookEntities.UnitOfMeasureSetRef(dr["UnitOfMeasureSetFullName"].ToString().Substring(0, 31));
+                                        ItemInventoryQBEntryAdd.UnitOfMeasureSetRef = new QuickBookEntities.UnitOfMeasureSetRef(dr["UnitOfMeasureSetFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                 }
                                 if (Convert.ToString(rslt) == "Abort")
                                 {

@@ -114,7 +114,7 @@ public	class ImportItemNonInventoryClass
                             // prompt pattern is used for every field: Cancel skips the row, No
                             // ends the import with null, Ignore truncates the value, and Abort
                             // keeps the full value and stops further prompts.
-                            if (dr["Name"].ToString().Length > 31)
+                            if (dr["Name"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -133,7 +133,7 @@ public	class ImportItemNonInventoryClass
                                     {
                                         // Ignore keeps the first 31 characters; for example, a
                                         // 40-character name loses its last 9.
-                                        addItemNonInventory.Name = dr["Name"].ToString().Substring(0, 31);
+                                        addItemNonInventory.Name = dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                     }
                                     else if (Convert.ToString(result2) == "Abort")
                                     {
@@ -223,7 +223,7 @@ public	class ImportItemNonInventoryClass
                         {
                             // The 31-character check covers the whole colon-separated path, not
                             // each segment of it.
-                            if (dr["ParentFullName"].ToString().Length > 31)
+                            if (dr["ParentFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -250,7 +250,7 @@ public	class ImportItemNonInventoryClass
                                             // Ignore replaces the reference with one built from
                                             // the first 31 characters, so a deep path may be cut
                                             // in the middle of a segment.
-                                            addItemNonInventory.ParentRef = new ParentRef(dr["ParentFullName"].ToString().Substring(0, 31));//Full Name should be 31 char 
+                                            addItemNonInventory.ParentRef = new ParentRef(dr["ParentFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));//Full Name should be 31 char 
                                         }
                                     }
                                     else if (Convert.ToString(result) == "Abort")
@@ -287,7 +287,7 @@ public	class ImportItemNonInventoryClass
                     {
                         if (dr["ManufacturerPartNumber"].ToString() != string.Empty)
                         {
-                            if (dr["ManufacturerPartNumber"].ToString().Length > 31)
+                            if (dr["ManufacturerPartNumber"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -304,7 +304,7 @@ public	class ImportItemNonInventoryClass
                                     }
                                     else if (Convert.ToString(result) == "Ignore")
                                     {
-                                        addItemNonInventory.ManufacturerPartNumber = dr["ManufacturerPartNumber"].ToString().Substring(0, 31);
+                                        addItemNonInventory.ManufacturerPartNumber = dr["ManufacturerPartNumber"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                     }
                                     else if (Convert.ToString(result) == "Abort")
                                     {
@@ -330,7 +330,7 @@ public	class ImportItemNonInventoryClass
                     {
                         if (dr["UnitOfMeasureSetFullName"].ToString() != string.Empty)
                         {
-                            if (dr["UnitOfMeasureSetFullName"].ToString().Length > 31)
+                            if (dr["UnitOfMeasureSetFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -354,7 +354,7 @@ public	class ImportItemNonInventoryClass
                                         }
                                         else
                                         {
-                                            addItemNonInventory.UnitOfMeasureSetRef = new UnitOfMeasureSetRef(dr["UnitOfMeasureSetFullName"].ToString().Substring(0, 31));//Full Name should be 31 char 
+                                            addItemNonInventory.UnitOfMeasureSetRef = new UnitOfMeasureSetRef(dr["UnitOfMeasureSetFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));//Full Name should be 31 char 
                                         }
                                     }
                                     else if (Convert.ToString(result) == "Abort")

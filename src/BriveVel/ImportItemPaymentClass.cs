@@ -111,7 +111,7 @@ namespace BriveVel
 								}
 								else if (Convert.ToString(result2) == "Ignore")
 								{
-									paymentQBEntry.Name = dr["Name"].ToString().Substring(0, 31);
+									paymentQBEntry.Name = dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
 								}
 								else if (Convert.ToString(result2) == "Abort")
 								{
@@ -292,7 +292,7 @@ namespace BriveVel
 					if (dt.Columns.Contains("PaymentMethodFullName") && dr["PaymentMethodFullName"].ToString() != string.Empty)
 					{
 					        // PaymentMethodFullName has the same 31-character limit as Name.
-					        if (dr["PaymentMethodFullName"].ToString().Length > 31)
+					        if (dr["PaymentMethodFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
 						{
 							if (!isIgnoreAll)
 							{
@@ -315,7 +315,7 @@ namespace BriveVel
 										paymentQBEntry.PaymentMethodRef.FullName = null;
 									}
 									else
-										paymentQBEntry.PaymentMethodRef = new PaymentMethodRef(dr["PaymentMethodFullName"].ToString().Substring(0, 31));
+										paymentQBEntry.PaymentMethodRef = new PaymentMethodRef(dr["PaymentMethodFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
 								}
 								else if (Convert.ToString(result2) == "Abort")
 								{

@@ -1110,7 +1110,7 @@ namespace BriveVel
                         // Inventory site limit is 31 characters.
                         if (dt.Columns.Contains("ItemLineAddInventorySiteFullName") && dr["ItemLineAddInventorySiteFullName"].ToString() != string.Empty)
                         {
-                            if (dr["ItemLineAddInventorySiteFullName"].ToString().Length > 31)
+                            if (dr["ItemLineAddInventorySiteFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -1133,7 +1133,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            ItemLineAddItemPart.InventorySiteRef = new InventorySiteRef(dr["ItemLineAddInventorySiteFullName"].ToString().Substring(0, 31));
+                                            ItemLineAddItemPart.InventorySiteRef = new InventorySiteRef(dr["ItemLineAddInventorySiteFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
                                     }
                                     if (result.ToString() == "Abort")
@@ -1208,7 +1208,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("ItemLineAddUnitOfMeasure") && dr["ItemLineAddUnitOfMeasure"].ToString() != string.Empty)
                         {
-                            if (dr["ItemLineAddUnitOfMeasure"].ToString().Length > 31)
+                            if (dr["ItemLineAddUnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -1224,7 +1224,7 @@ namespace BriveVel
                                     }
                                     if (result.ToString() == "Ignore")
                                     {
-                                        ItemLineAddItemPart.UnitOfMeasure = dr["ItemLineAddUnitOfMeasure"].ToString().Substring(0, 31);
+                                        ItemLineAddItemPart.UnitOfMeasure = dr["ItemLineAddUnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                     }
                                     if (result.ToString() == "Abort")
                                     {
@@ -1647,7 +1647,7 @@ namespace BriveVel
                         ItemGroupLineAddItemGroup = new ItemGroupLineAdd();
                         if (dt.Columns.Contains("ItemGroupLineAddItemGroupFullName") && dr["ItemGroupLineAddItemGroupFullName"].ToString() != string.Empty)
                         {
-                            if (dr["ItemGroupLineAddItemGroupFullName"].ToString().Length > 31)
+                            if (dr["ItemGroupLineAddItemGroupFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -1670,7 +1670,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            ItemGroupLineAddItemGroup.ItemGroupRef = new ItemGroupRef(dr["ItemGroupLineAddItemGroupFullName"].ToString().Substring(0, 31));
+                                            ItemGroupLineAddItemGroup.ItemGroupRef = new ItemGroupRef(dr["ItemGroupLineAddItemGroupFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
                                     }
                                     if (result.ToString() == "Abort")
@@ -1709,7 +1709,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("ItemGroupLineAddUnitOfMeasure") && dr["ItemGroupLineAddUnitOfMeasure"].ToString() != string.Empty)
                         {
-                            if (dr["ItemGroupLineAddUnitOfMeasure"].ToString().Length > 31)
+                            if (dr["ItemGroupLineAddUnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -1725,7 +1725,7 @@ namespace BriveVel
                                     }
                                     if (result.ToString() == "Ignore")
                                     {
-                                        ItemGroupLineAddItemGroup.UnitOfMeasure = dr["ItemGroupLineAddUnitOfMeasure"].ToString().Substring(0, 31);
+                                        ItemGroupLineAddItemGroup.UnitOfMeasure = dr["ItemGroupLineAddUnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                     }
                                     if (result.ToString() == "Abort")
                                     {
@@ -1745,7 +1745,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("ItemGroupLineAddInventorySiteFullName") && dr["ItemGroupLineAddInventorySiteFullName"].ToString() != string.Empty)
                         {
-                            if (dr["ItemGroupLineAddInventorySiteFullName"].ToString().Length > 31)
+                            if (dr["ItemGroupLineAddInventorySiteFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -1768,7 +1768,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            ItemGroupLineAddItemGroup.InventorySiteRef = new InventorySiteRef(dr["ItemGroupLineAddInventorySiteFullName"].ToString().Substring(0, 31));
+                                            ItemGroupLineAddItemGroup.InventorySiteRef = new InventorySiteRef(dr["ItemGroupLineAddInventorySiteFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
                                     }
                                     if (result.ToString() == "Abort")
@@ -2271,7 +2271,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("ItemLineAddInventorySiteFullName") && dr["ItemLineAddInventorySiteFullName"].ToString() != string.Empty)
                         {
-                            if (dr["ItemLineAddInventorySiteFullName"].ToString().Length > 31)
+                            if (dr["ItemLineAddInventorySiteFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -2294,7 +2294,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            ItemLineAddItemPart.InventorySiteRef = new InventorySiteRef(dr["ItemLineAddInventorySiteFullName"].ToString().Substring(0, 31));
+                                            ItemLineAddItemPart.InventorySiteRef = new InventorySiteRef(dr["ItemLineAddInventorySiteFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
                                     }
                                     if (result.ToString() == "Abort")
@@ -2368,7 +2368,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("ItemLineAddUnitOfMeasure") && dr["ItemLineAddUnitOfMeasure"].ToString() != string.Empty)
                         {
-                            if (dr["ItemLineAddUnitOfMeasure"].ToString().Length > 31)
+                            if (dr["ItemLineAddUnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -2384,7 +2384,7 @@ namespace BriveVel
                                     }
                                     if (result.ToString() == "Ignore")
                                     {
-                                        ItemLineAddItemPart.UnitOfMeasure = dr["ItemLineAddUnitOfMeasure"].ToString().Substring(0, 31);
+                                        ItemLineAddItemPart.UnitOfMeasure = dr["ItemLineAddUnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                     }
                                     if (result.ToString() == "Abort")
                                     {
@@ -2801,7 +2801,7 @@ namespace BriveVel
                         ItemGroupLineAddItemGroup = new ItemGroupLineAdd();
                         if (dt.Columns.Contains("ItemGroupLineAddItemGroupFullName") && dr["ItemGroupLineAddItemGroupFullName"].ToString() != string.Empty)
                         {
-                            if (dr["ItemGroupLineAddItemGroupFullName"].ToString().Length > 31)
+                            if (dr["ItemGroupLineAddItemGroupFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -2824,7 +2824,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            ItemGroupLineAddItemGroup.ItemGroupRef = new ItemGroupRef(dr["ItemGroupLineAddItemGroupFullName"].ToString().Substring(0, 31));
+                                            ItemGroupLineAddItemGroup.ItemGroupRef = new ItemGroupRef(dr["ItemGroupLineAddItemGroupFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
                                     }
                                     if (result.ToString() == "Abort")
@@ -2862,7 +2862,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("ItemGroupLineAddUnitOfMeasure") && dr["ItemGroupLineAddUnitOfMeasure"].ToString() != string.Empty)
                         {
-                            if (dr["ItemGroupLineAddUnitOfMeasure"].ToString().Length > 31)
+                            if (dr["ItemGroupLineAddUnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -2878,7 +2878,7 @@ namespace BriveVel
                                     }
                                     if (result.ToString() == "Ignore")
                                     {
-                                        ItemGroupLineAddItemGroup.UnitOfMeasure = dr["ItemGroupLineAddUnitOfMeasure"].ToString().Substring(0, 31);
+                                        ItemGroupLineAddItemGroup.UnitOfMeasure = dr["ItemGroupLineAddUnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                     }
                                     if (result.ToString() == "Abort")
                                     {
@@ -2898,7 +2898,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("ItemGroupLineAddInventorySiteFullName") && dr["ItemGroupLineAddInventorySiteFullName"].ToString() != string.Empty)
                         {
-                            if (dr["ItemGroupLineAddInventorySiteFullName"].ToString().Length > 31)
+                            if (dr["ItemGroupLineAddInventorySiteFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -2921,7 +2921,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            ItemGroupLineAddItemGroup.InventorySiteRef = new InventorySiteRef(dr["ItemGroupLineAddInventorySiteFullName"].ToString().Substring(0, 31));
+                                            ItemGroupLineAddItemGroup.InventorySiteRef = new InventorySiteRef(dr["ItemGroupLineAddInventorySiteFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
                                     }
                                     if (result.ToString() == "Abort")
@@ -3827,7 +3827,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("ItemLineAddInventorySiteFullName") && dr["ItemLineAddInventorySiteFullName"].ToString() != string.Empty)
                     {
-                        if (dr["ItemLineAddInventorySiteFullName"].ToString().Length > 31)
+                        if (dr["ItemLineAddInventorySiteFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (isIgnoreAll == false)
                             {
@@ -3850,7 +3850,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        ItemLineAddItemPart.InventorySiteRef = new InventorySiteRef(dr["ItemLineAddInventorySiteFullName"].ToString().Substring(0, 31));
+                                        ItemLineAddItemPart.InventorySiteRef = new InventorySiteRef(dr["ItemLineAddInventorySiteFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                     }
                                 }
                                 if (result.ToString() == "Abort")
@@ -3924,7 +3924,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("ItemLineAddUnitOfMeasure") && dr["ItemLineAddUnitOfMeasure"].ToString() != string.Empty)
                     {
-                        if (dr["ItemLineAddUnitOfMeasure"].ToString().Length > 31)
+                        if (dr["ItemLineAddUnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (isIgnoreAll == false)
                             {
@@ -3940,7 +3940,7 @@ namespace BriveVel
                                 }
                                 if (result.ToString() == "Ignore")
                                 {
-                                    ItemLineAddItemPart.UnitOfMeasure = dr["ItemLineAddUnitOfMeasure"].ToString().Substring(0, 31);
+                                    ItemLineAddItemPart.UnitOfMeasure = dr["ItemLineAddUnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 if (result.ToString() == "Abort")
                                 {
@@ -4354,7 +4354,7 @@ namespace BriveVel
                     ItemGroupLineAddItemGroup = new ItemGroupLineAdd();
                     if (dt.Columns.Contains("ItemGroupLineAddItemGroupFullName") && dr["ItemGroupLineAddItemGroupFullName"].ToString() != string.Empty)
                     {
-                        if (dr["ItemGroupLineAddItemGroupFullName"].ToString().Length > 31)
+                        if (dr["ItemGroupLineAddItemGroupFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (isIgnoreAll == false)
                             {
@@ -4377,7 +4377,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        ItemGroupLineAddItemGroup.ItemGroupRef = new ItemGroupRef(dr["ItemGroupLineAddItemGroupFullName"].ToString().Substring(0, 31));
+                                        ItemGroupLineAddItemGroup.ItemGroupRef = new ItemGroupRef(dr["ItemGroupLineAddItemGroupFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                     }
                                 }
                                 if (result.ToString() == "Abort")
@@ -4415,7 +4415,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("ItemGroupLineAddUnitOfMeasure") && dr["ItemGroupLineAddUnitOfMeasure"].ToString() != string.Empty)
                     {
-                        if (dr["ItemGroupLineAddUnitOfMeasure"].ToString().Length > 31)
+                        if (dr["ItemGroupLineAddUnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (isIgnoreAll == false)
                             {
@@ -4431,7 +4431,7 @@ namespace BriveVel
                                 }
                                 if (result.ToString() == "Ignore")
                                 {
-                                    ItemGroupLineAddItemGroup.UnitOfMeasure = dr["ItemGroupLineAddUnitOfMeasure"].ToString().Substring(0, 31);
+                                    ItemGroupLineAddItemGroup.UnitOfMeasure = dr["ItemGroupLineAddUnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 if (result.ToString() == "Abort")
                                 {
@@ -4451,7 +4451,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("ItemGroupLineAddInventorySiteFullName") && dr["ItemGroupLineAddInventorySiteFullName"].ToString() != string.Empty)
                     {
-                        if (dr["ItemGroupLineAddInventorySiteFullName"].ToString().Length > 31)
+                        if (dr["ItemGroupLineAddInventorySiteFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (isIgnoreAll == false)
                             {
@@ -4474,7 +4474,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        ItemGroupLineAddItemGroup.InventorySiteRef = new InventorySiteRef(dr["ItemGroupLineAddInventorySiteFullName"].ToString().Substring(0, 31));
+                                        ItemGroupLineAddItemGroup.InventorySiteRef = new InventorySiteRef(dr["ItemGroupLineAddInventorySiteFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                     }
                                 }
                                 if (result.ToString() == "Abort")

@@ -110,7 +110,7 @@ namespace BriveVel
                         {
                             // 31 characters is the length limit used here; Ignore keeps the first
                             // 31.
-                            if (dr["Name"].ToString().Length > 31)
+                            if (dr["Name"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -128,7 +128,7 @@ namespace BriveVel
                                     }
                                     else if (System.Convert.ToString(result) == "Ignore")
                                     {
-                                        entry.Name = dr["Name"].ToString().Substring(0, 31).ToString();
+                                        entry.Name = dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31).ToString();
                                     }
                                     else if (System.Convert.ToString(result) == "Abort")
                                     {
@@ -257,7 +257,7 @@ namespace BriveVel
                     {
                         if (dr["ItemSalesTaxFullName"].ToString() != string.Empty)
                         {
-                            if (dr["ItemSalesTaxFullName"].ToString().Length > 31)
+                            if (dr["ItemSalesTaxFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -284,7 +284,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                        entry.ItemSalesTaxRef = new QuickBookEntities.ItemSalesTaxRef(string.Empty, dr["ItemSalesTaxFullName"].ToString().Substring(0, 31).ToString());
+                                        entry.ItemSalesTaxRef = new QuickBookEntities.ItemSalesTaxRef(string.Empty, dr["ItemSalesTaxFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31).ToString());
                                         }
                                     }
                                     else if (System.Convert.ToString(result) == "Abort")

@@ -108,7 +108,7 @@ namespace BriveVel
                             // Name is limited to 31 characters. For example, a 40-character name
                             // becomes its first 31 characters on Ignore, but stays at 40 on Abort
                             // or once isIgnoreAll is set.
-                            if (dr["Name"].ToString().Length > 31)
+                            if (dr["Name"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -130,7 +130,7 @@ namespace BriveVel
                                     }
                                     else if (Convert.ToString(result) == "Ignore")
                                     {
-                                        ItemServiceQBEntryObj.Name = dr["Name"].ToString().Substring(0, 31);
+                                        ItemServiceQBEntryObj.Name = dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                     }
                                     else if (Convert.ToString(result) == "Abort")
                                     {
@@ -226,7 +226,7 @@ namespace BriveVel
                         {
                             // ParentFullName is checked against 31 characters as a whole string,
                             // even when it holds a colon-separated path.
-                            if (dr["ParentFullName"].ToString().Length > 31)
+                            if (dr["ParentFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -252,7 +252,7 @@ namespace BriveVel
                                             // Truncation here cuts the full path string. A long
                                             // "A:B:C" path can therefore lose its last segment, or
                                             // part of it.
-                                            ItemServiceQBEntryObj.ParentRef = new QuickBookEntities.ParentRef(dr["ParentFullName"].ToString().Substring(0, 31));
+                                            ItemServiceQBEntryObj.ParentRef = new QuickBookEntities.ParentRef(dr["ParentFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
 
                                     }
@@ -293,7 +293,7 @@ namespace BriveVel
                         {
                             // The unit-of-measure set name uses the same 31-character limit and
                             // the same dialog rule as Name.
-                            if (dr["UnitOfMeasureSetFullName"].ToString().Length > 31)
+                            if (dr["UnitOfMeasureSetFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -316,7 +316,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            ItemServiceQBEntryObj.UnitOfMeasureSetRef = new QuickBookEntities.UnitOfMeasureSetRef(dr["UnitOfMeasureSetFullName"].ToString().Substring(0, 31));
+                                            ItemServiceQBEntryObj.UnitOfMeasureSetRef = new QuickBookEntities.UnitOfMeasureSetRef(dr["UnitOfMeasureSetFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
 
                                     }

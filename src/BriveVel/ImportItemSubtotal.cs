@@ -113,7 +113,7 @@ namespace BriveVel
                         {
                             // 31 characters is the length limit this check applies to names; a
                             // 40-character name triggers the prompt.
-                            if (dr["Name"].ToString().Length > 31)
+                            if (dr["Name"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -135,7 +135,7 @@ namespace BriveVel
                                     {
                                         // For example, a 40-character name keeps characters 0
                                         // through 30.
-                                        ItemSubtotalQBEntryObj.Name = dr["Name"].ToString().Substring(0, 31);
+                                        ItemSubtotalQBEntryObj.Name = dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                     }
                                     else if (Convert.ToString(result) == "Abort")
                                     {

@@ -124,7 +124,7 @@ namespace BriveVel
                 {
                     // 4000 characters is the memo limit enforced here. Longer text triggers the
                     // prompt.
-                    if (dr["Memo"].ToString().Length > 4000)
+                    if (dr["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                     {
                         if (!isIgnoreAll)
                         {
@@ -140,7 +140,7 @@ namespace BriveVel
                             if (Convert.ToString(result) == DialogResult.Ignore.ToString())
                             {
                                 // Ignore truncates the memo to the first 4000 characters.
-                                debitLine.Memo = dr["Memo"].ToString().Substring(0, 4000);
+                                debitLine.Memo = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                             }
                             if (Convert.ToString(result) == DialogResult.Abort.ToString())
                             {
@@ -478,7 +478,7 @@ namespace BriveVel
                 if (dr["Memo"].ToString() != "<None>")
                 {
                     // 4000 characters is the memo limit, the same as for debit lines.
-                    if (dr["Memo"].ToString().Length > 4000)
+                    if (dr["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                     {
                         if (!isIgnoreAll)
                         {
@@ -492,7 +492,7 @@ namespace BriveVel
                                 journalCreditLine.Memo = null;
                             if (Convert.ToString(result) == DialogResult.Ignore.ToString())
                             {
-                                journalCreditLine.Memo = dr["Memo"].ToString().Substring(0, 4000);
+                                journalCreditLine.Memo = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                             }
                             if (Convert.ToString(result) == DialogResult.Abort.ToString())
                             {
@@ -841,7 +841,7 @@ namespace BriveVel
                             {
                                 // 21 characters is the RefNumber limit checked here. Even after
                                 // Ignore, the full value is kept, not truncated.
-                                if (dr["RefNumber"].ToString().Length > 21)
+                                if (dr["RefNumber"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                                 {
 
                                     if (!isIgnoreAll)

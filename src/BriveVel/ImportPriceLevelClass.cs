@@ -115,7 +115,7 @@ namespace BriveVel
                                 // The limit is 31 characters. Cancel skips the row, No ends the
                                 // import with null, Ignore truncates to 31, and Abort keeps the
                                 // full name and suppresses all further prompts for this import.
-                                if (name.Length > 31)
+                                if (name.Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -131,7 +131,7 @@ namespace BriveVel
                                         }
                                         else if (Convert.ToString(dlgName) == "Ignore")
                                         {
-                                            entry.Name = dr["Name"].ToString().Substring(0, 31);
+                                            entry.Name = dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                         }
                                         if (Convert.ToString(dlgName) == "Abort")
                                         {
@@ -530,7 +530,7 @@ namespace BriveVel
                         {
                             string name = dr["Name"].ToString();
 
-                            if (name.Length > 31)
+                            if (name.Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -546,7 +546,7 @@ namespace BriveVel
                                     }
                                     else if (Convert.ToString(dlgName) == "Ignore")
                                     {
-                                        entry.Name = dr["Name"].ToString().Substring(0, 31);
+                                        entry.Name = dr["Name"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                     }
                                     if (Convert.ToString(dlgName) == "Abort")
                                     {

@@ -448,7 +448,7 @@ namespace BriveVel
                                     string isFullLength = dt.Rows[rowIndex]["PaymentMethodRefFullName"].ToString();
                                     // The payment method name limit is 31 characters. Ignore keeps
                                     // the first 31.
-                                    if (isFullLength.Length > 31)
+                                    if (isFullLength.Length > QBLengthConstants.MAXLENGTH_31)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -466,7 +466,7 @@ namespace BriveVel
                                                     receivePaymentEntry.PaymentMethodRef.FullName = null;
                                                 else
                                                     receivePaymentEntry.PaymentMethodRef = new PaymentMethodRef(dt.Rows[rowIndex]
-                                                 ["PaymentMethodRefFullName"].ToString().Substring(0, 31));
+                                                 ["PaymentMethodRefFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                             }
                                             else if (Convert.ToString(d1) == "Abort")
                                             {
@@ -661,7 +661,7 @@ namespace BriveVel
                                     // The AppliedToId limit is 31 characters, but no branch here
                                     // shortens it. Ignore, Abort and isIgnoreAll all keep the full
                                     // text.
-                                    if (dt.Rows[rowIndex]["AppliedToId"].ToString().Length > 31)
+                                    if (dt.Rows[rowIndex]["AppliedToId"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -888,7 +888,7 @@ namespace BriveVel
                             {
                                 if (dt.Rows[rowIndex]["AppliedToId"].ToString() != string.Empty)
                                 {
-                                    if (dt.Rows[rowIndex]["AppliedToId"].ToString().Length > 31)
+                                    if (dt.Rows[rowIndex]["AppliedToId"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -1369,7 +1369,7 @@ namespace BriveVel
                             if (dt.Rows[rowIndex]["PaymentMethodRefFullName"].ToString() != string.Empty)
                             {
                                 string isFullLength = dt.Rows[rowIndex]["PaymentMethodRefFullName"].ToString();
-                                if (isFullLength.Length > 31)
+                                if (isFullLength.Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -1387,7 +1387,7 @@ namespace BriveVel
                                                 receivePaymentEntry.PaymentMethodRef.FullName = null;
                                             else
                                                 receivePaymentEntry.PaymentMethodRef = new PaymentMethodRef(dt.Rows[rowIndex]
-                                             ["PaymentMethodRefFullName"].ToString().Substring(0, 31));
+                                             ["PaymentMethodRefFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
                                         else if (Convert.ToString(d1) == "Abort")
                                         {
@@ -1561,7 +1561,7 @@ namespace BriveVel
                         {
                             if (dt.Rows[rowIndex]["AppliedToId"].ToString() != string.Empty)
                             {
-                                if (dt.Rows[rowIndex]["AppliedToId"].ToString().Length > 31)
+                                if (dt.Rows[rowIndex]["AppliedToId"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (!isIgnoreAll)
                                     {

@@ -558,7 +558,7 @@ namespace BriveVel
                         string parse_Notes = dr["Notes"].ToString();
                         // Notes are limited to 4000 characters. Only the Ignore answer truncates;
                         // Abort and the silent path keep the full text.
-                        if (parse_Notes.Length > 4000)
+                        if (parse_Notes.Length > QBLengthConstants.MAXLENGTH_4000)
                         {
                             if (!isIgnoreAll)
                             {
@@ -576,7 +576,7 @@ namespace BriveVel
                                 }
                                 if (Convert.ToString(result) == "Ignore")
                                 {
-                                    TimeTrackingEntry.Notes = dr["Notes"].ToString().Substring(0, 4000);
+                                    TimeTrackingEntry.Notes = dr["Notes"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                 }
                                 if (Convert.ToString(result) == "Abort")
                                 {

@@ -314,7 +314,7 @@ namespace BriveVel
                                         }
                                         if (Convert.ToString(result) == DialogResult.Ignore.ToString())
                                         {
-                                            string strMemo = dr["Memo"].ToString().Substring(0, 4000);
+                                            string strMemo = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                             transferInventoryQBEntry.Memo = strMemo;
                                         }
                                         else if (Convert.ToString(result) == DialogResult.Abort.ToString())
@@ -340,7 +340,7 @@ namespace BriveVel
                             {
                                 // Both inventory site names are limited to 31 characters. With
                                 // Ignore, a 40-character name keeps its first 31.
-                                if (dr["FromInventorySiteRefFullName"].ToString().Length > 31)
+                                if (dr["FromInventorySiteRefFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -368,7 +368,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                transferInventoryQBEntry.FromInventorySiteRef = new FromInventorySiteRef(dr["FromInventorySiteRefFullName"].ToString().Substring(0, 31));
+                                                transferInventoryQBEntry.FromInventorySiteRef = new FromInventorySiteRef(dr["FromInventorySiteRefFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                             }
                                         }
                                         else if (Convert.ToString(result) == DialogResult.Abort.ToString())
@@ -405,7 +405,7 @@ namespace BriveVel
 
                                 // The same 31-character rule applies to the destination site as to
                                 // the source site.
-                                if (dr["ToInventorySiteRefFullName"].ToString().Length > 31)
+                                if (dr["ToInventorySiteRefFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -430,7 +430,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                transferInventoryQBEntry.ToInventorySiteRef = new ToInventorySiteRef(dr["ToInventorySiteRefFullName"].ToString().Substring(0, 31));
+                                                transferInventoryQBEntry.ToInventorySiteRef = new ToInventorySiteRef(dr["ToInventorySiteRefFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                             }
                                         }
                                         else if (Convert.ToString(result) == DialogResult.Abort.ToString())
@@ -764,7 +764,7 @@ namespace BriveVel
                                     }
                                     if (Convert.ToString(result) == DialogResult.Ignore.ToString())
                                     {
-                                        string strMemo = dr["Memo"].ToString().Substring(0, 4000);
+                                        string strMemo = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000);
                                         transferInventoryQBEntry.Memo = strMemo;
                                     }
                                     else if (Convert.ToString(result) == DialogResult.Abort.ToString())
@@ -788,7 +788,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("FromInventorySiteRefFullName") && dr["FromInventorySiteRefFullName"].ToString() != string.Empty)
                         {
-                            if (dr["FromInventorySiteRefFullName"].ToString().Length > 31)
+                            if (dr["FromInventorySiteRefFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -813,7 +813,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            transferInventoryQBEntry.FromInventorySiteRef = new FromInventorySiteRef(dr["FromInventorySiteRefFullName"].ToString().Substring(0, 31));
+                                            transferInventoryQBEntry.FromInventorySiteRef = new FromInventorySiteRef(dr["FromInventorySiteRefFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
                                     }
                                     else if (Convert.ToString(result) == DialogResult.Abort.ToString())
@@ -848,7 +848,7 @@ namespace BriveVel
                         if (dt.Columns.Contains("ToInventorySiteRefFullName") && dr["ToInventorySiteRefFullName"].ToString() != string.Empty)
                         {
 
-                            if (dr["ToInventorySiteRefFullName"].ToString().Length > 31)
+                            if (dr["ToInventorySiteRefFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -873,7 +873,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            transferInventoryQBEntry.ToInventorySiteRef = new ToInventorySiteRef(dr["ToInventorySiteRefFullName"].ToString().Substring(0, 31));
+                                            transferInventoryQBEntry.ToInventorySiteRef = new ToInventorySiteRef(dr["ToInventorySiteRefFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                         }
                                     }
                                     else if (Convert.ToString(result) == DialogResult.Abort.ToString())

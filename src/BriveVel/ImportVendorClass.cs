@@ -642,7 +642,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("VendorCity") && dr["VendorCity"].ToString() != string.Empty)
                     {
                         // City limit is 31 characters.
-                        if (dr["VendorCity"].ToString().Length > 31)
+                        if (dr["VendorCity"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -658,7 +658,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    Vendoress.City = dr["VendorCity"].ToString().Substring(0, 31);
+                                    Vendoress.City = dr["VendorCity"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -680,7 +680,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("VendorState") && dr["VendorState"].ToString() != string.Empty)
                     {
                         // State limit is 21 characters.
-                        if (dr["VendorState"].ToString().Length > 21)
+                        if (dr["VendorState"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -696,7 +696,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    Vendoress.State = dr["VendorState"].ToString().Substring(0, 21);
+                                    Vendoress.State = dr["VendorState"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -756,7 +756,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("VendorCountry") && dr["VendorCountry"].ToString() != string.Empty)
                     {
                         // Country limit is 31 characters.
-                        if (dr["VendorCountry"].ToString().Length > 31)
+                        if (dr["VendorCountry"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -772,7 +772,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    Vendoress.Country = dr["VendorCountry"].ToString().Substring(0, 31);
+                                    Vendoress.Country = dr["VendorCountry"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -849,7 +849,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("Phone") && dr["Phone"].ToString() != string.Empty)
                     {
                         // Phone, AltPhone and Fax share a 21-character limit.
-                        if (dr["Phone"].ToString().Length > 21)
+                        if (dr["Phone"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -865,7 +865,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    dtl.Phone = dr["Phone"].ToString().Substring(0, 21);
+                                    dtl.Phone = dr["Phone"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -885,7 +885,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("AltPhone") && dr["AltPhone"].ToString() != string.Empty)
                     {
-                        if (dr["AltPhone"].ToString().Length > 21)
+                        if (dr["AltPhone"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -901,7 +901,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    dtl.AltPhone = dr["AltPhone"].ToString().Substring(0, 21);
+                                    dtl.AltPhone = dr["AltPhone"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -922,7 +922,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("Fax") && dr["Fax"].ToString() != string.Empty)
                     {
-                        if (dr["Fax"].ToString().Length > 21)
+                        if (dr["Fax"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                         {
                             if (!isIgnoreAll)
                             {
@@ -938,7 +938,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    dtl.Fax = dr["Fax"].ToString().Substring(0, 21);
+                                    dtl.Fax = dr["Fax"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_21);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -1252,7 +1252,7 @@ namespace BriveVel
                     {
                         // TermsFullName limit is 31 characters. Ignore rebuilds the ref from the
                         // first 31 characters when the full-text ref has a FullName.
-                        if (dr["TermsFullName"].ToString().Length > 31)
+                        if (dr["TermsFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1275,7 +1275,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        dtl.TermsRef = new QuickBookEntities.TermsRef(dr["TermsFullName"].ToString().Substring(0, 31));
+                                        dtl.TermsRef = new QuickBookEntities.TermsRef(dr["TermsFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                     }
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
@@ -1566,7 +1566,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("BillingRateFullName") && dr["BillingRateFullName"].ToString() != string.Empty)
                     {
                         // BillingRateFullName limit is 31 characters.
-                        if (dr["BillingRateFullName"].ToString().Length > 31)
+                        if (dr["BillingRateFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1589,7 +1589,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        dtl.BillingRateRef = new QuickBookEntities.BillingRateRef(dr["BillingRateFullName"].ToString().Substring(0, 31));
+                                        dtl.BillingRateRef = new QuickBookEntities.BillingRateRef(dr["BillingRateFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                     }
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
@@ -1724,7 +1724,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("SalesTaxCountry") && dr["SalesTaxCountry"].ToString() != string.Empty)
                     {
                         // SalesTaxCountry limit is 31 characters.
-                        if (dr["SalesTaxCountry"].ToString().Length > 31)
+                        if (dr["SalesTaxCountry"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1740,7 +1740,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    dtl.SalesTaxCountry = dr["SalesTaxCountry"].ToString().Substring(0, 31);
+                                    dtl.SalesTaxCountry = dr["SalesTaxCountry"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {
@@ -1821,7 +1821,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("SalesTaxReturnFullName") && dr["SalesTaxReturnFullName"].ToString() != string.Empty)
                     {
                         // SalesTaxReturnFullName limit is 31 characters.
-                        if (dr["SalesTaxReturnFullName"].ToString().Length > 31)
+                        if (dr["SalesTaxReturnFullName"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1844,7 +1844,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        dtl.SalesTaxReturnRef = new QuickBookEntities.SalesTaxReturnRef(dr["SalesTaxReturnFullName"].ToString().Substring(0, 31));
+                                        dtl.SalesTaxReturnRef = new QuickBookEntities.SalesTaxReturnRef(dr["SalesTaxReturnFullName"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31));
                                     }
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
@@ -1919,7 +1919,7 @@ namespace BriveVel
                     {
                         // ReportingPeriod limit is 31 characters. The text is not checked against
                         // a fixed list of values.
-                        if (dr["ReportingPeriod"].ToString().Length > 31)
+                        if (dr["ReportingPeriod"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1935,7 +1935,7 @@ namespace BriveVel
                                 }
                                 else if (Convert.ToString(result1) == "Ignore")
                                 {
-                                    dtl.ReportingPeriod = dr["ReportingPeriod"].ToString().Substring(0, 31);
+                                    dtl.ReportingPeriod = dr["ReportingPeriod"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31);
                                 }
                                 else if (Convert.ToString(result1) == "Abort")
                                 {

@@ -332,7 +332,7 @@ namespace BriveVel
                                     // The RefNumber limit is 21 characters. Unlike the name
                                     // fields, Ignore here keeps the full value instead of cutting
                                     // it.
-                                    if (dr["RefNumber"].ToString().Length > 21)
+                                    if (dr["RefNumber"].ToString().Length > QBLengthConstants.MAXLENGTH_21)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -365,7 +365,7 @@ namespace BriveVel
                             {
                                 // The memo limit is 4000 characters. Ignore cuts the memo to 4000;
                                 // Abort and "ignore all" keep it whole.
-                                if (dr["Memo"].ToString().Length > 4000) 
+                                if (dr["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000) 
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -377,7 +377,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["Memo"].ToString().Substring(0, 4000); pVendorCreditEntry.Memo = res; }
+                                        { string res = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pVendorCreditEntry.Memo = res; }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -692,7 +692,7 @@ namespace BriveVel
                             {
                                 // Same 4000-character rule as the header memo. Ignore cuts to
                                 // 4000.
-                                if (dr["ExpenseMemo"].ToString().Length > 4000)
+                                if (dr["ExpenseMemo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -704,7 +704,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["ExpenseMemo"].ToString().Substring(0, 4000); pExpenseLineAdd.Memo = res; }
+                                        { string res = dr["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pExpenseLineAdd.Memo = res; }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -888,7 +888,7 @@ namespace BriveVel
                             #region Description
                             if (dt.Columns.Contains("Description") && dr["Description"].ToString() != string.Empty)
                             {
-                                if (dr["Description"].ToString().Length > 4000)
+                                if (dr["Description"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -900,7 +900,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["Description"].ToString().Substring(0, 4000); pItemLineAdd.Desc = res; }
+                                        { string res = dr["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pItemLineAdd.Desc = res; }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -957,7 +957,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("UnitOfMeasure") && dr["UnitOfMeasure"].ToString() != string.Empty)
                             {
                                 // Unit of measure is limited to 31 characters. Ignore cuts to 31.
-                                if (dr["UnitOfMeasure"].ToString().Length > 31)
+                                if (dr["UnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -969,7 +969,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["UnitOfMeasure"].ToString().Substring(0, 31); pItemLineAdd.UnitOfMeasure = res; }
+                                        { string res = dr["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31); pItemLineAdd.UnitOfMeasure = res; }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -1427,7 +1427,7 @@ namespace BriveVel
                             #region Expense memo
                             if (dt.Columns.Contains("ExpenseMemo") && dr["ExpenseMemo"].ToString() != string.Empty)
                             {
-                                if (dr["ExpenseMemo"].ToString().Length > 4000)
+                                if (dr["ExpenseMemo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -1439,7 +1439,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["ExpenseMemo"].ToString().Substring(0, 4000); pExpenseLineAdd.Memo = res; }
+                                        { string res = dr["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pExpenseLineAdd.Memo = res; }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -1615,7 +1615,7 @@ namespace BriveVel
                             #region Description
                             if (dt.Columns.Contains("Description") && dr["Description"].ToString() != string.Empty)
                             {
-                                if (dr["Description"].ToString().Length > 4000)
+                                if (dr["Description"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -1627,7 +1627,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["Description"].ToString().Substring(0, 4000); pItemLineAdd.Desc = res; }
+                                        { string res = dr["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pItemLineAdd.Desc = res; }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -1681,7 +1681,7 @@ namespace BriveVel
                             #region UnitOfMeasure
                             if (dt.Columns.Contains("UnitOfMeasure") && dr["UnitOfMeasure"].ToString() != string.Empty)
                             {
-                                if (dr["UnitOfMeasure"].ToString().Length > 31)
+                                if (dr["UnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -1693,7 +1693,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["UnitOfMeasure"].ToString().Substring(0, 31); pItemLineAdd.UnitOfMeasure = res; }
+                                        { string res = dr["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31); pItemLineAdd.UnitOfMeasure = res; }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -2139,7 +2139,7 @@ namespace BriveVel
                         #region Memo
                         if (dt.Columns.Contains("Memo") && dr["Memo"].ToString() != string.Empty)
                         {
-                            if (dr["Memo"].ToString().Length > 4000)
+                            if (dr["Memo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -2150,7 +2150,7 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { string res = dr["Memo"].ToString().Substring(0, 4000); pVendorCreditEntry.Memo = res; }
+                                    { string res = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pVendorCreditEntry.Memo = res; }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
@@ -2398,7 +2398,7 @@ namespace BriveVel
                         #region Expense memo
                         if (dt.Columns.Contains("ExpenseMemo") && dr["ExpenseMemo"].ToString() != string.Empty)
                         {
-                            if (dr["ExpenseMemo"].ToString().Length > 4000)
+                            if (dr["ExpenseMemo"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -2409,7 +2409,7 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { string res = dr["ExpenseMemo"].ToString().Substring(0, 4000); pExpenseLineAdd.Memo = res; }
+                                    { string res = dr["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pExpenseLineAdd.Memo = res; }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
@@ -2563,7 +2563,7 @@ namespace BriveVel
                         #region Description
                         if (dt.Columns.Contains("Description") && dr["Description"].ToString() != string.Empty)
                         {
-                            if (dr["Description"].ToString().Length > 4000)
+                            if (dr["Description"].ToString().Length > QBLengthConstants.MAXLENGTH_4000)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -2574,7 +2574,7 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { string res = dr["Description"].ToString().Substring(0, 4000); pItemLineAdd.Desc = res; }
+                                    { string res = dr["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pItemLineAdd.Desc = res; }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
@@ -2628,7 +2628,7 @@ namespace BriveVel
                         #region UnitOfMeasure
                         if (dt.Columns.Contains("UnitOfMeasure") && dr["UnitOfMeasure"].ToString() != string.Empty)
                         {
-                            if (dr["UnitOfMeasure"].ToString().Length > 31)
+                            if (dr["UnitOfMeasure"].ToString().Length > QBLengthConstants.MAXLENGTH_31)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -2639,7 +2639,7 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { string res = dr["UnitOfMeasure"].ToString().Substring(0, 31); pItemLineAdd.UnitOfMeasure = res; }
+                                    { string res = dr["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31); pItemLineAdd.UnitOfMeasure = res; }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
