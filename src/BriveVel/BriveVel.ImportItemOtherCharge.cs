@@ -317,7 +317,7 @@ namespace BriveVel
                         {
                             // Tax code names are limited to 3 characters here, matching the length
                             // check on the default tax code in the second pass.
-                            if (dr["SalesTaxCodeFullName"].ToString().Length > 3)
+                            if (dr["SalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -335,7 +335,7 @@ namespace BriveVel
                                         if (itemOtherCharge.SalesTaxCodeRef.FullName == null)
                                             itemOtherCharge.SalesTaxCodeRef.FullName = null;
                                         else
-                                            itemOtherCharge.SalesTaxCodeRef = new SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                            itemOtherCharge.SalesTaxCodeRef = new SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
 
                                     }
                                     else if (System.Convert.ToString(result) == "Abort")
@@ -887,7 +887,7 @@ namespace BriveVel
                     {
                         if (dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString() != string.Empty)
                         {
-                            if (dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString().Length > 3)
+                            if (dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -905,7 +905,7 @@ namespace BriveVel
                                         if (salesAndPurchase.PurchaseTaxCodeRef.FullName == null)
                                             salesAndPurchase.PurchaseTaxCodeRef.FullName = null;
                                         else
-                                            salesAndPurchase.PurchaseTaxCodeRef = new PurchaseTaxCodeRef(dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString().Substring(0, 3));
+                                            salesAndPurchase.PurchaseTaxCodeRef = new PurchaseTaxCodeRef(dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                     }
                                     else if (System.Convert.ToString(result) == "Abort")
                                     {

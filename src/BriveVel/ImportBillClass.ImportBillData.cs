@@ -1530,7 +1530,7 @@ namespace BriveVel
                                     if (dt.Columns.Contains("OverrideItemAccountFullName") && dr["OverrideItemAccountFullName"].ToString() != string.Empty)
                                     {
                                         String OverrideItemAccountFullName = dr["OverrideItemAccountFullName"].ToString();
-                                        if (OverrideItemAccountFullName.Length > 1000)
+                                        if (OverrideItemAccountFullName.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                         {
                                             if (!isIgnoreAll)
                                             {
@@ -1551,7 +1551,7 @@ namespace BriveVel
                                                     if (ItemLineAdd.OverrideItemAccountRef.FullName == null)
                                                         ItemLineAdd.OverrideItemAccountRef.FullName = null;
                                                     else
-                                                        ItemLineAdd.OverrideItemAccountRef = new OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, 1000));
+                                                        ItemLineAdd.OverrideItemAccountRef = new OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                                 }
                                                 else if (Convert.ToString(result) == "Abort")
                                                 {
@@ -2471,7 +2471,7 @@ namespace BriveVel
                                     if (dt.Columns.Contains("OverrideItemAccountFullName") && dr["OverrideItemAccountFullName"].ToString() != string.Empty)
                                     {
                                         String OverrideItemAccountFullName = dr["OverrideItemAccountFullName"].ToString();
-                                        if (OverrideItemAccountFullName.Length > 1000)
+                                        if (OverrideItemAccountFullName.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                         {
                                             if (!isIgnoreAll)
                                             {
@@ -2492,7 +2492,7 @@ namespace BriveVel
                                                     if (ItemLineAdd.OverrideItemAccountRef.FullName == null)
                                                         ItemLineAdd.OverrideItemAccountRef.FullName = null;
                                                     else
-                                                        ItemLineAdd.OverrideItemAccountRef = new OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, 1000));
+                                                        ItemLineAdd.OverrideItemAccountRef = new OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                                 }
                                                 else if (Convert.ToString(result) == "Abort")
                                                 {

@@ -95,7 +95,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("AccountFullName") && dr_CCC["AccountFullName"].ToString() != string.Empty)
                             {
                                 string fullName = dr_CCC["AccountFullName"].ToString();
-                                if (fullName.Length > 1000)
+                                if (fullName.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                 {
                                     // Prompt answers are handled the same way for every field.
                                     // Cancel skips this row only. No abandons the whole import by
@@ -126,7 +126,7 @@ namespace BriveVel
                                             {
                                                 // Ignore keeps the first 1000 characters of the
                                                 // account name.
-                                                cccEntry.AccountRef = new AccountRef(dr_CCC["AccountFullName"].ToString().Substring(0, 1000));
+                                                cccEntry.AccountRef = new AccountRef(dr_CCC["AccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                             }
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -467,7 +467,7 @@ namespace BriveVel
                                 string fullName = dr_CCC["SalesTaxCodeFullName"].ToString();
                                 // Sales tax code names longer than 3 characters are flagged.
                                 // Ignore keeps the first 3.
-                                if (fullName.Length > 3)
+                                if (fullName.Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -490,7 +490,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                cccEntry.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["SalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                                cccEntry.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                             }
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -595,7 +595,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("ExpenseAccountFullName") && dr_CCC["ExpenseAccountFullName"].ToString() != string.Empty)
                             {
                                 string fullName = dr_CCC["ExpenseAccountFullName"].ToString();
-                                if (fullName.Length > 1000)
+                                if (fullName.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -618,7 +618,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                exp_Add.AccountRef = new AccountRef(dr_CCC["ExpenseAccountFullName"].ToString().Substring(0, 1000));
+                                                exp_Add.AccountRef = new AccountRef(dr_CCC["ExpenseAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                             }
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -884,7 +884,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("ExpenseSalesTaxCodeFullName") && dr_CCC["ExpenseSalesTaxCodeFullName"].ToString() != string.Empty)
                             {
                                 string fullName = dr_CCC["ExpenseSalesTaxCodeFullName"].ToString();
-                                if (fullName.Length > 3)
+                                if (fullName.Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -907,7 +907,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                exp_Add.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["ExpenseSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                                exp_Add.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["ExpenseSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                             }
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -1340,7 +1340,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("ItemSalesTaxCodeFullName") && dr_CCC["ItemSalesTaxCodeFullName"].ToString() != string.Empty)
                             {
                                 string fullName = dr_CCC["ItemSalesTaxCodeFullName"].ToString();
-                                if (fullName.Length > 3)
+                                if (fullName.Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -1363,7 +1363,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                item_Add.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["ItemSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                                item_Add.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["ItemSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                             }
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -1409,7 +1409,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("OverrideItemAccountFullName") && dr_CCC["OverrideItemAccountFullName"].ToString() != string.Empty)
                             {
                                 string fullName = dr_CCC["OverrideItemAccountFullName"].ToString();
-                                if (fullName.Length > 1000)
+                                if (fullName.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -1432,7 +1432,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                item_Add.OverrideItemAccountRef = new OverrideItemAccountRef(dr_CCC["OverrideItemAccountFullName"].ToString().Substring(0, 1000));
+                                                item_Add.OverrideItemAccountRef = new OverrideItemAccountRef(dr_CCC["OverrideItemAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                             }
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -1501,7 +1501,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("ExpenseAccountFullName") && dr_CCC["ExpenseAccountFullName"].ToString() != string.Empty)
                             {
                                 string fullName = dr_CCC["ExpenseAccountFullName"].ToString();
-                                if (fullName.Length > 1000)
+                                if (fullName.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -1524,7 +1524,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                exp_Add.AccountRef = new AccountRef(dr_CCC["ExpenseAccountFullName"].ToString().Substring(0, 1000));
+                                                exp_Add.AccountRef = new AccountRef(dr_CCC["ExpenseAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                             }
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -1775,7 +1775,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("ExpenseSalesTaxCodeFullName") && dr_CCC["ExpenseSalesTaxCodeFullName"].ToString() != string.Empty)
                             {
                                 string fullName = dr_CCC["ExpenseSalesTaxCodeFullName"].ToString();
-                                if (fullName.Length > 3)
+                                if (fullName.Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -1798,7 +1798,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                exp_Add.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["ExpenseSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                                exp_Add.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["ExpenseSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                             }
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -2216,7 +2216,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("ItemSalesTaxCodeFullName") && dr_CCC["ItemSalesTaxCodeFullName"].ToString() != string.Empty)
                             {
                                 string fullName = dr_CCC["ItemSalesTaxCodeFullName"].ToString();
-                                if (fullName.Length > 3)
+                                if (fullName.Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -2239,7 +2239,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                item_Add.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["ItemSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                                item_Add.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["ItemSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                             }
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -2286,7 +2286,7 @@ namespace BriveVel
                             if (dt.Columns.Contains("OverrideItemAccountFullName") && dr_CCC["OverrideItemAccountFullName"].ToString() != string.Empty)
                             {
                                 string fullName = dr_CCC["OverrideItemAccountFullName"].ToString();
-                                if (fullName.Length > 1000)
+                                if (fullName.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                 {
                                     if (isIgnoreAll != true)
                                     {
@@ -2309,7 +2309,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                item_Add.OverrideItemAccountRef = new OverrideItemAccountRef(dr_CCC["OverrideItemAccountFullName"].ToString().Substring(0, 1000));
+                                                item_Add.OverrideItemAccountRef = new OverrideItemAccountRef(dr_CCC["OverrideItemAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                             }
                                         }
                                         else if (result3.ToString() == "Abort")
@@ -2357,7 +2357,7 @@ namespace BriveVel
                         if (dt.Columns.Contains("AccountFullName") && dr_CCC["AccountFullName"].ToString() != string.Empty)
                         {
                             string fullName = dr_CCC["AccountFullName"].ToString();
-                            if (fullName.Length > 1000)
+                            if (fullName.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                             {
                                 if (isIgnoreAll != true)
                                 {
@@ -2380,7 +2380,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            cccEntry.AccountRef = new AccountRef(dr_CCC["AccountFullName"].ToString().Substring(0, 1000));
+                                            cccEntry.AccountRef = new AccountRef(dr_CCC["AccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                         }
                                     }
                                     else if (result3.ToString() == "Abort")
@@ -2689,7 +2689,7 @@ namespace BriveVel
                         if (dt.Columns.Contains("SalesTaxCodeFullName") && dr_CCC["SalesTaxCodeFullName"].ToString() != string.Empty)
                         {
                             string fullName = dr_CCC["SalesTaxCodeFullName"].ToString();
-                            if (fullName.Length > 3)
+                            if (fullName.Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (isIgnoreAll != true)
                                 {
@@ -2712,7 +2712,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            cccEntry.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["SalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                            cccEntry.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                         }
                                     }
                                     else if (result3.ToString() == "Abort")
@@ -2808,7 +2808,7 @@ namespace BriveVel
                         if (dt.Columns.Contains("ExpenseAccountFullName") && dr_CCC["ExpenseAccountFullName"].ToString() != string.Empty)
                         {
                             string fullName = dr_CCC["ExpenseAccountFullName"].ToString();
-                            if (fullName.Length > 1000)
+                            if (fullName.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                             {
                                 if (isIgnoreAll != true)
                                 {
@@ -2831,7 +2831,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            exp_Add.AccountRef = new AccountRef(dr_CCC["ExpenseAccountFullName"].ToString().Substring(0, 1000));
+                                            exp_Add.AccountRef = new AccountRef(dr_CCC["ExpenseAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                         }
                                     }
                                     else if (result3.ToString() == "Abort")
@@ -3082,7 +3082,7 @@ namespace BriveVel
                         if (dt.Columns.Contains("ExpenseSalesTaxCodeFullName") && dr_CCC["ExpenseSalesTaxCodeFullName"].ToString() != string.Empty)
                         {
                             string fullName = dr_CCC["ExpenseSalesTaxCodeFullName"].ToString();
-                            if (fullName.Length > 3)
+                            if (fullName.Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (isIgnoreAll != true)
                                 {
@@ -3105,7 +3105,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            exp_Add.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["ExpenseSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                            exp_Add.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["ExpenseSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                         }
                                     }
                                     else if (result3.ToString() == "Abort")
@@ -3523,7 +3523,7 @@ namespace BriveVel
                         if (dt.Columns.Contains("ItemSalesTaxCodeFullName") && dr_CCC["ItemSalesTaxCodeFullName"].ToString() != string.Empty)
                         {
                             string fullName = dr_CCC["ItemSalesTaxCodeFullName"].ToString();
-                            if (fullName.Length > 3)
+                            if (fullName.Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (isIgnoreAll != true)
                                 {
@@ -3546,7 +3546,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            item_Add.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["ItemSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                            item_Add.SalesTaxCodeRef = new SalesTaxCodeRef(dr_CCC["ItemSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                         }
                                     }
                                     else if (result3.ToString() == "Abort")
@@ -3592,7 +3592,7 @@ namespace BriveVel
                         if (dt.Columns.Contains("OverrideItemAccountFullName") && dr_CCC["OverrideItemAccountFullName"].ToString() != string.Empty)
                         {
                             string fullName = dr_CCC["OverrideItemAccountFullName"].ToString();
-                            if (fullName.Length > 1000)
+                            if (fullName.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                             {
                                 if (isIgnoreAll != true)
                                 {
@@ -3615,7 +3615,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            item_Add.OverrideItemAccountRef = new OverrideItemAccountRef(dr_CCC["OverrideItemAccountFullName"].ToString().Substring(0, 1000));
+                                            item_Add.OverrideItemAccountRef = new OverrideItemAccountRef(dr_CCC["OverrideItemAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                         }
                                     }
                                     else if (result3.ToString() == "Abort")

@@ -104,7 +104,7 @@ namespace BriveVel
                                 if (dr["AccountFullName"].ToString() != string.Empty)
                                 {
                                     string AccountFullNameString = dr["AccountFullName"].ToString();
-                                    if (AccountFullNameString.Length > 1000)
+                                    if (AccountFullNameString.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -127,7 +127,7 @@ namespace BriveVel
                                                 }
                                                 else
                                                 {
-                                                    creditcardCreditEntry.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString().Substring(0, 1000));
+                                                    creditcardCreditEntry.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                                 }
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -449,7 +449,7 @@ namespace BriveVel
                                 if (dr["SalesTaxCodeRefFullName"].ToString() != string.Empty)
                                 {
                                     string salestaxString = dr["SalesTaxCodeRefFullName"].ToString();
-                                    if (salestaxString.Length > 3)
+                                    if (salestaxString.Length > QBLengthConstants.TAXCODE3)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -472,7 +472,7 @@ namespace BriveVel
                                                 }
                                                 else
                                                 {
-                                                    creditcardCreditEntry.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeRefFullName"].ToString().Substring(0, 3));
+                                                    creditcardCreditEntry.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeRefFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                                 }
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -581,7 +581,7 @@ namespace BriveVel
                                 if (dr["ExpenseAccountFullName"].ToString() != string.Empty)
                                 {
                                     string ExpenseAccountFullNameString = dr["ExpenseAccountFullName"].ToString();
-                                    if (ExpenseAccountFullNameString.Length > 1000)
+                                    if (ExpenseAccountFullNameString.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -604,7 +604,7 @@ namespace BriveVel
                                                 }
                                                 else
                                                 {
-                                                    expenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["ExpenseAccountFullName"].ToString().Substring(0, 1000));
+                                                    expenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["ExpenseAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                                 }
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -892,7 +892,7 @@ namespace BriveVel
                                 if (dr["ExpenseSalesTaxCodeFullName"].ToString() != string.Empty)
                                 {
                                     string expensesalestaxString = dr["ExpenseSalesTaxCodeFullName"].ToString();
-                                    if (expensesalestaxString.Length > 3)
+                                    if (expensesalestaxString.Length > QBLengthConstants.TAXCODE3)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -915,7 +915,7 @@ namespace BriveVel
                                                 }
                                                 else
                                                 {
-                                                    expenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ExpenseSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                                    expenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ExpenseSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                                 }
 
                                             }
@@ -1408,7 +1408,7 @@ namespace BriveVel
                                 if (dr["ItemSalesTaxCodeFullName"].ToString() != string.Empty)
                                 {
                                     string itemsalestaxString = dr["ItemSalesTaxCodeFullName"].ToString();
-                                    if (itemsalestaxString.Length > 3)
+                                    if (itemsalestaxString.Length > QBLengthConstants.TAXCODE3)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -1431,7 +1431,7 @@ namespace BriveVel
                                                 }
                                                 else
                                                 {
-                                                    ItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                                    ItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                                 }
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -1497,7 +1497,7 @@ namespace BriveVel
                                 if (dr["OverrideItemAccountFullName"].ToString() != string.Empty)
                                 {
                                     string OverrideItemAccountFullNameString = dr["OverrideItemAccountFullName"].ToString();
-                                    if (OverrideItemAccountFullNameString.Length > 1000)
+                                    if (OverrideItemAccountFullNameString.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -1520,7 +1520,7 @@ namespace BriveVel
                                                 }
                                                 else
                                                 {
-                                                    ItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, 1000));
+                                                    ItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                                 }
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -1596,7 +1596,7 @@ namespace BriveVel
                                 if (dr["ExpenseAccountFullName"].ToString() != string.Empty)
                                 {
                                     string ExpenseAccountFullNameString = dr["ExpenseAccountFullName"].ToString();
-                                    if (ExpenseAccountFullNameString.Length > 1000)
+                                    if (ExpenseAccountFullNameString.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -1619,7 +1619,7 @@ namespace BriveVel
                                                 }
                                                 else
                                                 {
-                                                    expenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["ExpenseAccountFullName"].ToString().Substring(0, 1000));
+                                                    expenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["ExpenseAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                                 }
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -1906,7 +1906,7 @@ namespace BriveVel
                                 if (dr["ExpenseSalesTaxCodeFullName"].ToString() != string.Empty)
                                 {
                                     string expensesalestaxString = dr["ExpenseSalesTaxCodeFullName"].ToString();
-                                    if (expensesalestaxString.Length > 3)
+                                    if (expensesalestaxString.Length > QBLengthConstants.TAXCODE3)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -1929,7 +1929,7 @@ namespace BriveVel
                                                 }
                                                 else
                                                 {
-                                                    expenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ExpenseSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                                    expenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ExpenseSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                                 }
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -2410,7 +2410,7 @@ namespace BriveVel
                                 if (dr["ItemSalesTaxCodeFullName"].ToString() != string.Empty)
                                 {
                                     string itemsalestaxString = dr["ItemSalesTaxCodeFullName"].ToString();
-                                    if (itemsalestaxString.Length > 3)
+                                    if (itemsalestaxString.Length > QBLengthConstants.TAXCODE3)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -2433,7 +2433,7 @@ namespace BriveVel
                                                 }
                                                 else
                                                 {
-                                                    ItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                                    ItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                                 }
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -2491,7 +2491,7 @@ namespace BriveVel
                                 if (dr["OverrideItemAccountFullName"].ToString() != string.Empty)
                                 {
                                     string OverrideItemAccountFullNameString = dr["OverrideItemAccountFullName"].ToString();
-                                    if (OverrideItemAccountFullNameString.Length > 1000)
+                                    if (OverrideItemAccountFullNameString.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -2514,7 +2514,7 @@ namespace BriveVel
                                                 }
                                                 else
                                                 {
-                                                    ItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, 1000));
+                                                    ItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                                 }
                                             }
                                             else if (Convert.ToString(result) == "Abort")
@@ -2571,7 +2571,7 @@ namespace BriveVel
                             if (dr["AccountFullName"].ToString() != string.Empty)
                             {
                                 string AccountFullNameString = dr["AccountFullName"].ToString();
-                                if (AccountFullNameString.Length > 1000)
+                                if (AccountFullNameString.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -2594,7 +2594,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                creditcardCreditEntry.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString().Substring(0, 1000));
+                                                creditcardCreditEntry.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                             }
                                         }
                                         else if (Convert.ToString(result) == "Abort")
@@ -2915,7 +2915,7 @@ namespace BriveVel
                             if (dr["SalesTaxCodeRefFullName"].ToString() != string.Empty)
                             {
                                 string salestaxString = dr["SalesTaxCodeRefFullName"].ToString();
-                                if (salestaxString.Length > 3)
+                                if (salestaxString.Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -2938,7 +2938,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                creditcardCreditEntry.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeRefFullName"].ToString().Substring(0, 3));
+                                                creditcardCreditEntry.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeRefFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                             }
                                         }
                                         else if (Convert.ToString(result) == "Abort")
@@ -3047,7 +3047,7 @@ namespace BriveVel
                             if (dr["ExpenseAccountFullName"].ToString() != string.Empty)
                             {
                                 string ExpenseAccountFullNameString = dr["ExpenseAccountFullName"].ToString();
-                                if (ExpenseAccountFullNameString.Length > 1000)
+                                if (ExpenseAccountFullNameString.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -3070,7 +3070,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                expenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["ExpenseAccountFullName"].ToString().Substring(0, 1000));
+                                                expenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["ExpenseAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                             }
                                         }
                                         else if (Convert.ToString(result) == "Abort")
@@ -3358,7 +3358,7 @@ namespace BriveVel
                             if (dr["ExpenseSalesTaxCodeFullName"].ToString() != string.Empty)
                             {
                                 string expensesalestaxString = dr["ExpenseSalesTaxCodeFullName"].ToString();
-                                if (expensesalestaxString.Length > 3)
+                                if (expensesalestaxString.Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -3381,7 +3381,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                expenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ExpenseSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                                expenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ExpenseSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                             }
 
                                         }
@@ -3874,7 +3874,7 @@ namespace BriveVel
                             if (dr["ItemSalesTaxCodeFullName"].ToString() != string.Empty)
                             {
                                 string itemsalestaxString = dr["ItemSalesTaxCodeFullName"].ToString();
-                                if (itemsalestaxString.Length > 3)
+                                if (itemsalestaxString.Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -3897,7 +3897,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                ItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                                ItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                             }
                                         }
                                         else if (Convert.ToString(result) == "Abort")
@@ -3963,7 +3963,7 @@ namespace BriveVel
                             if (dr["OverrideItemAccountFullName"].ToString() != string.Empty)
                             {
                                 string OverrideItemAccountFullNameString = dr["OverrideItemAccountFullName"].ToString();
-                                if (OverrideItemAccountFullNameString.Length > 1000)
+                                if (OverrideItemAccountFullNameString.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -3986,7 +3986,7 @@ namespace BriveVel
                                             }
                                             else
                                             {
-                                                ItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, 1000));
+                                                ItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                             }
                                         }
                                         else if (Convert.ToString(result) == "Abort")

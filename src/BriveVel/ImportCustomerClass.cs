@@ -1814,7 +1814,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("SalesTaxCodeFullName") && dr["SalesTaxCodeFullName"].ToString() != string.Empty)
                     {
                         // SalesTaxCodeFullName allows 3 characters.
-                        if (dr["SalesTaxCodeFullName"].ToString().Length > 3)
+                        if (dr["SalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1838,7 +1838,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        customerEntriy.SalesTaxCodeRef = new SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                        customerEntriy.SalesTaxCodeRef = new SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                     }
                                 }
                                 else if (Convert.ToString(result1) == "Abort")

@@ -127,7 +127,7 @@ namespace BriveVel
                             {
                                 string strAccountRefName = dr["AccountRefFullName"].ToString();
                                 // The account full name limit checked here is 1000 characters.
-                                if (strAccountRefName.Length > 1000)
+                                if (strAccountRefName.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -144,7 +144,7 @@ namespace BriveVel
                                             if (InventoryAdjustmentEntry.AccountRef.FullName == null)
                                                 InventoryAdjustmentEntry.AccountRef.FullName = null;
                                             else
-                                                InventoryAdjustmentEntry.AccountRef = new AccountRef(dr["AccountRefFullName"].ToString().Substring(0, 1000));
+                                                InventoryAdjustmentEntry.AccountRef = new AccountRef(dr["AccountRefFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                         }
                                         if (Convert.ToString(result) == "Abort")
                                         {
@@ -987,7 +987,7 @@ namespace BriveVel
                         if (dt.Columns.Contains("AccountRefFullName") && dr["AccountRefFullName"].ToString() != string.Empty)
                         {
                             string strAccountRefName = dr["AccountRefFullName"].ToString();
-                            if (strAccountRefName.Length > 1000)
+                            if (strAccountRefName.Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -1004,7 +1004,7 @@ namespace BriveVel
                                         if (InventoryAdjustmentEntry.AccountRef.FullName == null)
                                             InventoryAdjustmentEntry.AccountRef.FullName = null;
                                         else
-                                            InventoryAdjustmentEntry.AccountRef = new AccountRef(dr["AccountRefFullName"].ToString().Substring(0, 1000));
+                                            InventoryAdjustmentEntry.AccountRef = new AccountRef(dr["AccountRefFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                                     }
                                     if (Convert.ToString(result) == "Abort")
                                     {

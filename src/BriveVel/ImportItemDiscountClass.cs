@@ -338,7 +338,7 @@ namespace BriveVel
                     // required of defaultSettings.TaxCode.
                     if (dt.Columns.Contains("SalesTaxCodeFullName") && dr["SalesTaxCodeFullName"].ToString() != string.Empty)
                     {
-                        if (dr["SalesTaxCodeFullName"].ToString().Length > 3)
+                        if (dr["SalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                         {
                             if (isIgnoreAll == false)
                             {
@@ -362,7 +362,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        item.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                        item.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                     }
 
                                 }

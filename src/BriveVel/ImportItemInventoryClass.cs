@@ -446,7 +446,7 @@ namespace BriveVel
                     {
                         // Sales tax code names are limited to 3 characters. For example, "GST"
                         // passes, and on Ignore "GSTX" becomes "GST".
-                        if (dr["SalesTaxCodeFullName"].ToString().Length > 3)
+                        if (dr["SalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                         {
                             if (!isIgnoreAll)
                             {
@@ -467,7 +467,7 @@ namespace BriveVel
                                     if (ItemInventoryQBEntryAdd.SalesTaxCodeRef.FullName == null)
                                         ItemInventoryQBEntryAdd.SalesTaxCodeRef.FullName = null;
                                     else
-                                        ItemInventoryQBEntryAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                        ItemInventoryQBEntryAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                 }
                                 if (Convert.ToString(rslt) == "Abort")
                                 {
@@ -799,7 +799,7 @@ namespace BriveVel
                     if (dt.Columns.Contains("PurchaseTaxCodeFullName") && dr["PurchaseTaxCodeFullName"].ToString() != string.Empty)
                     {
                         // Purchase tax codes share the 3-character limit used for sales tax codes.
-                        if (dr["PurchaseTaxCodeFullName"].ToString().Length > 3)
+                        if (dr["PurchaseTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                         {
                             if (!isIgnoreAll)
                             {
@@ -820,7 +820,7 @@ namespace BriveVel
                                     if (ItemInventoryQBEntryAdd.PurchaseTaxCodeRef.FullName == null)
                                         ItemInventoryQBEntryAdd.PurchaseTaxCodeRef.FullName = null;
                                     else
-                                        ItemInventoryQBEntryAdd.PurchaseTaxCodeRef = new QuickBookEntities.PurchaseTaxCodeRef(dr["PurchaseTaxCodeFullName"].ToString().Substring(0, 3));
+                                        ItemInventoryQBEntryAdd.PurchaseTaxCodeRef = new QuickBookEntities.PurchaseTaxCodeRef(dr["PurchaseTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                 }
                                 if (Convert.ToString(rslt) == "Abort")
                                 {

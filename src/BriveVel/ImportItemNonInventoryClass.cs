@@ -452,7 +452,7 @@ public	class ImportItemNonInventoryClass
                     {
                         if (dr["SalesTaxCodeFullName"].ToString() != string.Empty)
                         {
-                            if (dr["SalesTaxCodeFullName"].ToString().Length > 3)
+                            if (dr["SalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -476,7 +476,7 @@ public	class ImportItemNonInventoryClass
                                         }
                                         else
                                         {
-                                            addItemNonInventory.SalesTaxCodeRef = new SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                            addItemNonInventory.SalesTaxCodeRef = new SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                         }
                                     }
                                     else if (Convert.ToString(result) == "Abort")
@@ -1081,7 +1081,7 @@ public	class ImportItemNonInventoryClass
                     {
                         if (dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString() != string.Empty)
                         {
-                            if (dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString().Length > 3)
+                            if (dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -1105,7 +1105,7 @@ public	class ImportItemNonInventoryClass
                                         }
                                         else
                                         {
-                                            addSalesPurchase.PurchaseTaxCodeRef = new PurchaseTaxCodeRef(dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString().Substring(0, 3));
+                                            addSalesPurchase.PurchaseTaxCodeRef = new PurchaseTaxCodeRef(dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                         }
                                     }
                                     else if (Convert.ToString(result2) == "Abort")

@@ -539,7 +539,7 @@ namespace BriveVel
                         // first 3.
                         if (dt.Columns.Contains("SalesTaxCodeFullName") && dr["SalesTaxCodeFullName"].ToString() != string.Empty)
                         {
-                            if (dr["SalesTaxCodeFullName"].ToString().Length > 3)
+                            if (dr["SalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -562,7 +562,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            ItemReceiptQBEntryItem.SalesTaxCodeRef = new SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                            ItemReceiptQBEntryItem.SalesTaxCodeRef = new SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                         }
                                     }
                                     if (result.ToString() == "Abort")
@@ -1495,7 +1495,7 @@ namespace BriveVel
                         // Item-line sales tax code allows 3 characters; Ignore keeps the first 3.
                         if (dt.Columns.Contains("ItemLineAddSalesTaxCodeFullName") && dr["ItemLineAddSalesTaxCodeFullName"].ToString() != string.Empty)
                         {
-                            if (dr["ItemLineAddSalesTaxCodeFullName"].ToString().Length > 3)
+                            if (dr["ItemLineAddSalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -1518,7 +1518,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            ItemLineAddItemPart.SalesTaxCodeRef = new SalesTaxCodeRef(dr["ItemLineAddSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                            ItemLineAddItemPart.SalesTaxCodeRef = new SalesTaxCodeRef(dr["ItemLineAddSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                         }
                                     }
                                     if (result.ToString() == "Abort")
@@ -2652,7 +2652,7 @@ namespace BriveVel
                         }
                         if (dt.Columns.Contains("ItemLineAddSalesTaxCodeFullName") && dr["ItemLineAddSalesTaxCodeFullName"].ToString() != string.Empty)
                         {
-                            if (dr["ItemLineAddSalesTaxCodeFullName"].ToString().Length > 3)
+                            if (dr["ItemLineAddSalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (isIgnoreAll == false)
                                 {
@@ -2675,7 +2675,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            ItemLineAddItemPart.SalesTaxCodeRef = new SalesTaxCodeRef(dr["ItemLineAddSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                            ItemLineAddItemPart.SalesTaxCodeRef = new SalesTaxCodeRef(dr["ItemLineAddSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                         }
                                     }
                                     if (result.ToString() == "Abort")
@@ -3289,7 +3289,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("SalesTaxCodeFullName") && dr["SalesTaxCodeFullName"].ToString() != string.Empty)
                     {
-                        if (dr["SalesTaxCodeFullName"].ToString().Length > 3)
+                        if (dr["SalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                         {
                             if (isIgnoreAll == false)
                             {
@@ -3312,7 +3312,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        ItemReceiptQBEntryItem.SalesTaxCodeRef = new SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                        ItemReceiptQBEntryItem.SalesTaxCodeRef = new SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                     }
                                 }
                                 if (result.ToString() == "Abort")
@@ -4208,7 +4208,7 @@ namespace BriveVel
                     }
                     if (dt.Columns.Contains("ItemLineAddSalesTaxCodeFullName") && dr["ItemLineAddSalesTaxCodeFullName"].ToString() != string.Empty)
                     {
-                        if (dr["ItemLineAddSalesTaxCodeFullName"].ToString().Length > 3)
+                        if (dr["ItemLineAddSalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                         {
                             if (isIgnoreAll == false)
                             {
@@ -4231,7 +4231,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        ItemLineAddItemPart.SalesTaxCodeRef = new SalesTaxCodeRef(dr["ItemLineAddSalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                        ItemLineAddItemPart.SalesTaxCodeRef = new SalesTaxCodeRef(dr["ItemLineAddSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                     }
                                 }
                                 if (result.ToString() == "Abort")

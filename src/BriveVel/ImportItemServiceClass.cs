@@ -419,7 +419,7 @@ namespace BriveVel
                         {
                             // Sales tax codes are limited to 3 characters. For example, "GSTX"
                             // becomes "GST" on Ignore.
-                            if (dr["SalesTaxCodeFullName"].ToString().Length > 3)
+                            if (dr["SalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -442,7 +442,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            ItemServiceQBEntryObj.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                            ItemServiceQBEntryObj.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                         }
 
                                     }
@@ -1033,7 +1033,7 @@ namespace BriveVel
                         if (dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString() != string.Empty)
                         {
                             // Purchase tax codes are limited to 3 characters.
-                            if (dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString().Length > 3)
+                            if (dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -1056,7 +1056,7 @@ namespace BriveVel
                                         }
                                         else
                                         {
-                                            SalesAndPurchaseObj.PurchaseTaxCodeRef = new QuickBookEntities.PurchaseTaxCodeRef(dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString().Substring(0, 3));
+                                            SalesAndPurchaseObj.PurchaseTaxCodeRef = new QuickBookEntities.PurchaseTaxCodeRef(dr["SalesAndPurchasePurchaseTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
 
                                         }
 

@@ -187,7 +187,7 @@ namespace BriveVel
                 if (dr["AccountFullName"].ToString() != string.Empty)
                 {
                     // 1000 characters is the account name limit enforced here.
-                    if (dr["AccountFullName"].ToString().Length > 1000)
+                    if (dr["AccountFullName"].ToString().Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                     {
                         if (!isIgnoreAll)
                         {
@@ -204,12 +204,12 @@ namespace BriveVel
                             {
                                 // Ignore and Abort both truncate the name to 1000 characters and
                                 // pass an empty ListID.
-                                debitLine.AccountRef = new QuickBookEntities.AccountRef(string.Empty, dr["AccountFullName"].ToString().Substring(0, 1000));
+                                debitLine.AccountRef = new QuickBookEntities.AccountRef(string.Empty, dr["AccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                             }
                             if (Convert.ToString(result) == DialogResult.Abort.ToString())
                             {
                                 isIgnoreAll = true;
-                                debitLine.AccountRef = new QuickBookEntities.AccountRef(string.Empty, dr["AccountFullName"].ToString().Substring(0, 1000));                                
+                                debitLine.AccountRef = new QuickBookEntities.AccountRef(string.Empty, dr["AccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));                                
                             }
                             if (Convert.ToString(result) == DialogResult.No.ToString())
                             {
@@ -533,7 +533,7 @@ namespace BriveVel
                 // of creating an empty reference.
                 if (dr["AccountFullName"].ToString() != string.Empty)
                 {
-                    if (dr["AccountFullName"].ToString().Length > 1000)
+                    if (dr["AccountFullName"].ToString().Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                     {
                         if (!isIgnoreAll)
                         {
@@ -546,7 +546,7 @@ namespace BriveVel
                                 journalCreditLine.AccountRef = null;
                             if (Convert.ToString(result) == DialogResult.Ignore.ToString())
                             {
-                                journalCreditLine.AccountRef = new QuickBookEntities.AccountRef(string.Empty, dr["AccountFullName"].ToString().Substring(0, 1000));
+                                journalCreditLine.AccountRef = new QuickBookEntities.AccountRef(string.Empty, dr["AccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000));
                             }
                             if (Convert.ToString(result) == DialogResult.Abort.ToString())
                             {

@@ -1666,7 +1666,7 @@ namespace BriveVel
                     {
                         // SalesTaxCodeFullName limit is 3 characters. With Ignore, "Taxable"
                         // becomes "Tax".
-                        if (dr["SalesTaxCodeFullName"].ToString().Length > 3)
+                        if (dr["SalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                         {
                             if (!isIgnoreAll)
                             {
@@ -1689,7 +1689,7 @@ namespace BriveVel
                                     }
                                     else
                                     {
-                                        dtl.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, 3));
+                                        dtl.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3));
                                     }
                                 }
                                 else if (Convert.ToString(result1) == "Abort")

@@ -200,7 +200,7 @@ namespace BriveVel
                                 {
                                     // Same length rule and dialog protocol as the vendor name,
                                     // with a limit of 1000 characters.
-                                    if (dr["APAccountFullName"].ToString().Length > 1000)
+                                    if (dr["APAccountFullName"].ToString().Length > QBLengthConstants.APACCOUNTFULLNAME1000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -212,7 +212,7 @@ namespace BriveVel
                                             else if (Convert.ToString(result3) == "No")
                                             { return null; }
                                             else if (Convert.ToString(result3) == "Ignore")
-                                            { pVendorCreditEntry.APAccountRef = new QuickBookEntities.APAccountRef(dr["APAccountFullName"].ToString()); if (pVendorCreditEntry.APAccountRef.FullName == null) { pVendorCreditEntry.APAccountRef.FullName = null; } else { pVendorCreditEntry.APAccountRef = new QuickBookEntities.APAccountRef(dr["APAccountFullName"].ToString().Substring(0, 1000)); } }
+                                            { pVendorCreditEntry.APAccountRef = new QuickBookEntities.APAccountRef(dr["APAccountFullName"].ToString()); if (pVendorCreditEntry.APAccountRef.FullName == null) { pVendorCreditEntry.APAccountRef.FullName = null; } else { pVendorCreditEntry.APAccountRef = new QuickBookEntities.APAccountRef(dr["APAccountFullName"].ToString().Substring(0, QBLengthConstants.APACCOUNTFULLNAME1000)); } }
                                             else if (Convert.ToString(result3) == "Abort")
                                             {
                                                 isIgnoreAll = true;
@@ -468,7 +468,7 @@ namespace BriveVel
                                 // Tax code names are limited to 3 characters. Ignore keeps the
                                 // first 3. Here a ref with a null FullName is dropped entirely,
                                 // whereas most other refs keep it.
-                                if (dr["VendorCreditSalesTaxCodeName"].ToString().Length > 3)
+                                if (dr["VendorCreditSalesTaxCodeName"].ToString().Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -480,7 +480,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { pVendorCreditEntry.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["VendorCreditSalesTaxCodeName"].ToString()); if (pVendorCreditEntry.SalesTaxCodeRef.FullName == null) { pVendorCreditEntry.SalesTaxCodeRef = null; } else { pVendorCreditEntry.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["VendorCreditSalesTaxCodeName"].ToString().Substring(0, 3)); } }
+                                        { pVendorCreditEntry.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["VendorCreditSalesTaxCodeName"].ToString()); if (pVendorCreditEntry.SalesTaxCodeRef.FullName == null) { pVendorCreditEntry.SalesTaxCodeRef = null; } else { pVendorCreditEntry.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["VendorCreditSalesTaxCodeName"].ToString().Substring(0, QBLengthConstants.TAXCODE3)); } }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -570,7 +570,7 @@ namespace BriveVel
                             {
                                 if (dr["AccountFullName"].ToString() != string.Empty)
                                 {
-                                    if (dr["AccountFullName"].ToString().Length > 1000)
+                                    if (dr["AccountFullName"].ToString().Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -582,7 +582,7 @@ namespace BriveVel
                                             else if (Convert.ToString(result3) == "No")
                                             { return null; }
                                             else if (Convert.ToString(result3) == "Ignore")
-                                            { pExpenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString()); if (pExpenseLineAdd.AccountRef.FullName == null) { pExpenseLineAdd.AccountRef.FullName = null; } else { pExpenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString().Substring(0, 1000)); } }
+                                            { pExpenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString()); if (pExpenseLineAdd.AccountRef.FullName == null) { pExpenseLineAdd.AccountRef.FullName = null; } else { pExpenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000)); } }
                                             else if (Convert.ToString(result3) == "Abort")
                                             {
                                                 isIgnoreAll = true;
@@ -804,7 +804,7 @@ namespace BriveVel
                             // line's tax code ref. It is capped at 3 characters.
                             if (dt.Columns.Contains("SalesTaxCodeFullName") && dr["SalesTaxCodeFullName"].ToString() != string.Empty)
                             {
-                                if (dr["SalesTaxCodeFullName"].ToString().Length > 3)
+                                if (dr["SalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -816,7 +816,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { pExpenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString()); if (pExpenseLineAdd.SalesTaxCodeRef.FullName == null) { pExpenseLineAdd.SalesTaxCodeRef.FullName = null; } else { pExpenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, 3)); } }
+                                        { pExpenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString()); if (pExpenseLineAdd.SalesTaxCodeRef.FullName == null) { pExpenseLineAdd.SalesTaxCodeRef.FullName = null; } else { pExpenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3)); } }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -1194,7 +1194,7 @@ namespace BriveVel
                             {
                                 // The item tax code is capped at 3 characters. It also drives the
                                 // rate lookup made before the item fields.
-                                if (dr["ItemSalesTaxCodeFullName"].ToString().Length > 3)
+                                if (dr["ItemSalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -1206,7 +1206,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { pItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString()); if (pItemLineAdd.SalesTaxCodeRef.FullName == null) { pItemLineAdd.SalesTaxCodeRef.FullName = null; } else { pItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString().Substring(0, 3)); } }
+                                        { pItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString()); if (pItemLineAdd.SalesTaxCodeRef.FullName == null) { pItemLineAdd.SalesTaxCodeRef.FullName = null; } else { pItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3)); } }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -1243,7 +1243,7 @@ namespace BriveVel
                             #region OverrideItemAccountFullName
                             if (dt.Columns.Contains("OverrideItemAccountFullName") && dr["OverrideItemAccountFullName"].ToString() != string.Empty)
                             {
-                                if (dr["OverrideItemAccountFullName"].ToString().Length > 1000)
+                                if (dr["OverrideItemAccountFullName"].ToString().Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -1255,7 +1255,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { pItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString()); if (pItemLineAdd.OverrideItemAccountRef.FullName == null) { pItemLineAdd.OverrideItemAccountRef.FullName = null; } else { pItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, 1000)); } }
+                                        { pItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString()); if (pItemLineAdd.OverrideItemAccountRef.FullName == null) { pItemLineAdd.OverrideItemAccountRef.FullName = null; } else { pItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000)); } }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -1322,7 +1322,7 @@ namespace BriveVel
                             {
                                 if (dr["AccountFullName"].ToString() != string.Empty)
                                 {
-                                    if (dr["AccountFullName"].ToString().Length > 1000)
+                                    if (dr["AccountFullName"].ToString().Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                     {
                                         if (!isIgnoreAll)
                                         {
@@ -1334,7 +1334,7 @@ namespace BriveVel
                                             else if (Convert.ToString(result3) == "No")
                                             { return null; }
                                             else if (Convert.ToString(result3) == "Ignore")
-                                            { pExpenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString()); if (pExpenseLineAdd.AccountRef.FullName == null) { pExpenseLineAdd.AccountRef.FullName = null; } else { pExpenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString().Substring(0, 1000)); } }
+                                            { pExpenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString()); if (pExpenseLineAdd.AccountRef.FullName == null) { pExpenseLineAdd.AccountRef.FullName = null; } else { pExpenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000)); } }
                                             else if (Convert.ToString(result3) == "Abort")
                                             {
                                                 isIgnoreAll = true;
@@ -1535,7 +1535,7 @@ namespace BriveVel
                             #region Expense SalesTaxCodeFullName
                             if (dt.Columns.Contains("SalesTaxCodeFullName") && dr["SalesTaxCodeFullName"].ToString() != string.Empty)
                             {
-                                if (dr["SalesTaxCodeFullName"].ToString().Length > 3)
+                                if (dr["SalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -1547,7 +1547,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { pExpenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString()); if (pExpenseLineAdd.SalesTaxCodeRef.FullName == null) { pExpenseLineAdd.SalesTaxCodeRef.FullName = null; } else { pExpenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, 3)); } }
+                                        { pExpenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString()); if (pExpenseLineAdd.SalesTaxCodeRef.FullName == null) { pExpenseLineAdd.SalesTaxCodeRef.FullName = null; } else { pExpenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3)); } }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -1906,7 +1906,7 @@ namespace BriveVel
                             #region ItemSalesTaxCodeFullName
                             if (dt.Columns.Contains("ItemSalesTaxCodeFullName") && dr["ItemSalesTaxCodeFullName"].ToString() != string.Empty)
                             {
-                                if (dr["ItemSalesTaxCodeFullName"].ToString().Length > 3)
+                                if (dr["ItemSalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -1918,7 +1918,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { pItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString()); if (pItemLineAdd.SalesTaxCodeRef.FullName == null) { pItemLineAdd.SalesTaxCodeRef.FullName = null; } else { pItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString().Substring(0, 3)); } }
+                                        { pItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString()); if (pItemLineAdd.SalesTaxCodeRef.FullName == null) { pItemLineAdd.SalesTaxCodeRef.FullName = null; } else { pItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3)); } }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -1955,7 +1955,7 @@ namespace BriveVel
                             #region OverrideItemAccountFullName
                             if (dt.Columns.Contains("OverrideItemAccountFullName") && dr["OverrideItemAccountFullName"].ToString() != string.Empty)
                             {
-                                if (dr["OverrideItemAccountFullName"].ToString().Length > 1000)
+                                if (dr["OverrideItemAccountFullName"].ToString().Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                                 {
                                     if (!isIgnoreAll)
                                     {
@@ -1967,7 +1967,7 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { pItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString()); if (pItemLineAdd.OverrideItemAccountRef.FullName == null) { pItemLineAdd.OverrideItemAccountRef.FullName = null; } else { pItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, 1000)); } }
+                                        { pItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString()); if (pItemLineAdd.OverrideItemAccountRef.FullName == null) { pItemLineAdd.OverrideItemAccountRef.FullName = null; } else { pItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000)); } }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
@@ -2047,7 +2047,7 @@ namespace BriveVel
                         #region APAccount Fullname
                         if (dt.Columns.Contains("APAccountFullName") && dr["APAccountFullName"].ToString() != string.Empty)
                         {
-                            if (dr["APAccountFullName"].ToString().Length > 1000)
+                            if (dr["APAccountFullName"].ToString().Length > QBLengthConstants.APACCOUNTFULLNAME1000)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -2058,7 +2058,7 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { pVendorCreditEntry.APAccountRef = new QuickBookEntities.APAccountRef(dr["APAccountFullName"].ToString()); if (pVendorCreditEntry.APAccountRef.FullName == null) { pVendorCreditEntry.APAccountRef.FullName = null; } else { pVendorCreditEntry.APAccountRef = new QuickBookEntities.APAccountRef(dr["APAccountFullName"].ToString().Substring(0, 1000)); } }
+                                    { pVendorCreditEntry.APAccountRef = new QuickBookEntities.APAccountRef(dr["APAccountFullName"].ToString()); if (pVendorCreditEntry.APAccountRef.FullName == null) { pVendorCreditEntry.APAccountRef.FullName = null; } else { pVendorCreditEntry.APAccountRef = new QuickBookEntities.APAccountRef(dr["APAccountFullName"].ToString().Substring(0, QBLengthConstants.APACCOUNTFULLNAME1000)); } }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
@@ -2226,7 +2226,7 @@ namespace BriveVel
                         #region SalesTaxCodeName
                         if (dt.Columns.Contains("VendorCreditSalesTaxCodeName") && dr["VendorCreditSalesTaxCodeName"].ToString() != string.Empty)
                         {
-                            if (dr["VendorCreditSalesTaxCodeName"].ToString().Length > 3)
+                            if (dr["VendorCreditSalesTaxCodeName"].ToString().Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -2237,7 +2237,7 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { pVendorCreditEntry.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["VendorCreditSalesTaxCodeName"].ToString()); if (pVendorCreditEntry.SalesTaxCodeRef.FullName == null) { pVendorCreditEntry.SalesTaxCodeRef = null; } else { pVendorCreditEntry.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["VendorCreditSalesTaxCodeName"].ToString().Substring(0, 3)); } }
+                                    { pVendorCreditEntry.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["VendorCreditSalesTaxCodeName"].ToString()); if (pVendorCreditEntry.SalesTaxCodeRef.FullName == null) { pVendorCreditEntry.SalesTaxCodeRef = null; } else { pVendorCreditEntry.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["VendorCreditSalesTaxCodeName"].ToString().Substring(0, QBLengthConstants.TAXCODE3)); } }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
@@ -2309,7 +2309,7 @@ namespace BriveVel
                         #region Account  Fullname
                         if (dt.Columns.Contains("AccountFullName") && dr["AccountFullName"].ToString() != string.Empty)
                         {
-                            if (dr["AccountFullName"].ToString().Length > 1000)
+                            if (dr["AccountFullName"].ToString().Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -2320,7 +2320,7 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { pExpenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString()); if (pExpenseLineAdd.AccountRef.FullName == null) { pExpenseLineAdd.AccountRef.FullName = null; } else { pExpenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString().Substring(0, 1000)); } }
+                                    { pExpenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString()); if (pExpenseLineAdd.AccountRef.FullName == null) { pExpenseLineAdd.AccountRef.FullName = null; } else { pExpenseLineAdd.AccountRef = new QuickBookEntities.AccountRef(dr["AccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000)); } }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
@@ -2493,7 +2493,7 @@ namespace BriveVel
                         #region Expense SalesTaxCodeFullName
                         if (dt.Columns.Contains("SalesTaxCodeFullName") && dr["SalesTaxCodeFullName"].ToString() != string.Empty)
                         {
-                            if (dr["SalesTaxCodeFullName"].ToString().Length > 3)
+                            if (dr["SalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -2504,7 +2504,7 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { pExpenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString()); if (pExpenseLineAdd.SalesTaxCodeRef.FullName == null) { pExpenseLineAdd.SalesTaxCodeRef.FullName = null; } else { pExpenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, 3)); } }
+                                    { pExpenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString()); if (pExpenseLineAdd.SalesTaxCodeRef.FullName == null) { pExpenseLineAdd.SalesTaxCodeRef.FullName = null; } else { pExpenseLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["SalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3)); } }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
@@ -2832,7 +2832,7 @@ namespace BriveVel
                         #region ItemSalesTaxCodeFullName
                         if (dt.Columns.Contains("ItemSalesTaxCodeFullName") && dr["ItemSalesTaxCodeFullName"].ToString() != string.Empty)
                         {
-                            if (dr["ItemSalesTaxCodeFullName"].ToString().Length > 3)
+                            if (dr["ItemSalesTaxCodeFullName"].ToString().Length > QBLengthConstants.TAXCODE3)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -2843,7 +2843,7 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { pItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString()); if (pItemLineAdd.SalesTaxCodeRef.FullName == null) { pItemLineAdd.SalesTaxCodeRef.FullName = null; } else { pItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString().Substring(0, 3)); } }
+                                    { pItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString()); if (pItemLineAdd.SalesTaxCodeRef.FullName == null) { pItemLineAdd.SalesTaxCodeRef.FullName = null; } else { pItemLineAdd.SalesTaxCodeRef = new QuickBookEntities.SalesTaxCodeRef(dr["ItemSalesTaxCodeFullName"].ToString().Substring(0, QBLengthConstants.TAXCODE3)); } }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
@@ -2877,7 +2877,7 @@ namespace BriveVel
                         #region OverrideItemAccountFullName
                         if (dt.Columns.Contains("OverrideItemAccountFullName") && dr["OverrideItemAccountFullName"].ToString() != string.Empty)
                         {
-                            if (dr["OverrideItemAccountFullName"].ToString().Length > 1000)
+                            if (dr["OverrideItemAccountFullName"].ToString().Length > QBLengthConstants.ACCOUNTFULLNAME1000)
                             {
                                 if (!isIgnoreAll)
                                 {
@@ -2888,7 +2888,7 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { pItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString()); if (pItemLineAdd.OverrideItemAccountRef.FullName == null) { pItemLineAdd.OverrideItemAccountRef.FullName = null; } else { pItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, 1000)); } }
+                                    { pItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString()); if (pItemLineAdd.OverrideItemAccountRef.FullName == null) { pItemLineAdd.OverrideItemAccountRef.FullName = null; } else { pItemLineAdd.OverrideItemAccountRef = new QuickBookEntities.OverrideItemAccountRef(dr["OverrideItemAccountFullName"].ToString().Substring(0, QBLengthConstants.ACCOUNTFULLNAME1000)); } }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
