@@ -377,21 +377,21 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pVendorCreditEntry.Memo = res; }
+                                        { pVendorCreditEntry.Memo = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string res = dr["Memo"].ToString(); pVendorCreditEntry.Memo = res;
+                                            pVendorCreditEntry.Memo = dr["Memo"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string res = dr["Memo"].ToString(); pVendorCreditEntry.Memo = res;
+                                        pVendorCreditEntry.Memo = dr["Memo"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string res = dr["Memo"].ToString(); pVendorCreditEntry.Memo = res;
+                                    pVendorCreditEntry.Memo = dr["Memo"].ToString();
                                 }
                             }
                             #endregion
@@ -622,16 +622,16 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string expamt = dr["ExpenseAmount"].ToString(); pExpenseLineAdd.Amount = expamt; }
+                                        { pExpenseLineAdd.Amount = dr["ExpenseAmount"].ToString(); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string expamt = dr["ExpenseAmount"].ToString(); pExpenseLineAdd.Amount = expamt;
+                                            pExpenseLineAdd.Amount = dr["ExpenseAmount"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string expamt = dr["ExpenseAmount"].ToString(); pExpenseLineAdd.Amount = expamt;
+                                        pExpenseLineAdd.Amount = dr["ExpenseAmount"].ToString();
                                     }
                                 }
                                 else
@@ -704,21 +704,21 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pExpenseLineAdd.Memo = res; }
+                                        { pExpenseLineAdd.Memo = dr["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string res = dr["ExpenseMemo"].ToString(); pExpenseLineAdd.Memo = res;
+                                            pExpenseLineAdd.Memo = dr["ExpenseMemo"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string res = dr["ExpenseMemo"].ToString(); pExpenseLineAdd.Memo = res;
+                                        pExpenseLineAdd.Memo = dr["ExpenseMemo"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string res = dr["ExpenseMemo"].ToString(); pExpenseLineAdd.Memo = res;
+                                    pExpenseLineAdd.Memo = dr["ExpenseMemo"].ToString();
                                 }
                             }
                             #endregion
@@ -900,21 +900,21 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pItemLineAdd.Desc = res; }
+                                        { pItemLineAdd.Desc = dr["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string res = dr["Description"].ToString(); pItemLineAdd.Desc = res;
+                                            pItemLineAdd.Desc = dr["Description"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string res = dr["Description"].ToString(); pItemLineAdd.Desc = res;
+                                        pItemLineAdd.Desc = dr["Description"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string res = dr["Description"].ToString(); pItemLineAdd.Desc = res;
+                                    pItemLineAdd.Desc = dr["Description"].ToString();
                                 }
                             }
                             #endregion
@@ -926,7 +926,7 @@ namespace BriveVel
                                 // raises the dialog; on Ignore or Abort it is kept as typed.
                                 if (int.TryParse(dr["Quantity"].ToString(), out dlritem))
                                 {
-                                    string qty = dr["Quantity"].ToString(); pItemLineAdd.Quantity = qty;
+                                    pItemLineAdd.Quantity = dr["Quantity"].ToString();
                                 }
                                 else
                                 {
@@ -939,16 +939,16 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string qty = dr["Quantity"].ToString(); pItemLineAdd.Quantity = qty; }
+                                        { pItemLineAdd.Quantity = dr["Quantity"].ToString(); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string qty = dr["Quantity"].ToString(); pItemLineAdd.Quantity = qty;
+                                            pItemLineAdd.Quantity = dr["Quantity"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string qty = dr["Quantity"].ToString(); pItemLineAdd.Quantity = qty;
+                                        pItemLineAdd.Quantity = dr["Quantity"].ToString();
                                     }
                                 }
                             }
@@ -969,19 +969,19 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31); pItemLineAdd.UnitOfMeasure = res; }
+                                        { pItemLineAdd.UnitOfMeasure = dr["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string res = dr["UnitOfMeasure"].ToString(); pItemLineAdd.UnitOfMeasure = res;
+                                            pItemLineAdd.UnitOfMeasure = dr["UnitOfMeasure"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string res = dr["UnitOfMeasure"].ToString(); pItemLineAdd.UnitOfMeasure = res;
+                                        pItemLineAdd.UnitOfMeasure = dr["UnitOfMeasure"].ToString();
                                     }
                                 }
-                                else { string res = dr["UnitOfMeasure"].ToString(); pItemLineAdd.UnitOfMeasure = res; }
+                                else { pItemLineAdd.UnitOfMeasure = dr["UnitOfMeasure"].ToString(); }
                             }
                             #endregion
                             #region Cost
@@ -999,16 +999,16 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string qty = dr["Cost"].ToString(); pItemLineAdd.Cost = qty; }
+                                        { pItemLineAdd.Cost = dr["Cost"].ToString(); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string qty = dr["Cost"].ToString(); pItemLineAdd.Cost = qty;
+                                            pItemLineAdd.Cost = dr["Cost"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string qty = dr["Cost"].ToString(); pItemLineAdd.Cost = qty;
+                                        pItemLineAdd.Cost = dr["Cost"].ToString();
                                     }
                                 }
                                 else
@@ -1069,16 +1069,16 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string expamt = dr["ItemAmount"].ToString(); pItemLineAdd.Amount = expamt; }
+                                        { pItemLineAdd.Amount = dr["ItemAmount"].ToString(); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string expamt = dr["ItemAmount"].ToString(); pItemLineAdd.Amount = expamt;
+                                            pItemLineAdd.Amount = dr["ItemAmount"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string expamt = dr["ItemAmount"].ToString(); pItemLineAdd.Amount = expamt;
+                                        pItemLineAdd.Amount = dr["ItemAmount"].ToString();
                                     }
                                 }
                                 else
@@ -1372,16 +1372,16 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string expamt = dr["ExpenseAmount"].ToString(); pExpenseLineAdd.Amount = expamt; }
+                                        { pExpenseLineAdd.Amount = dr["ExpenseAmount"].ToString(); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string expamt = dr["ExpenseAmount"].ToString(); pExpenseLineAdd.Amount = expamt;
+                                            pExpenseLineAdd.Amount = dr["ExpenseAmount"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string expamt = dr["ExpenseAmount"].ToString(); pExpenseLineAdd.Amount = expamt;
+                                        pExpenseLineAdd.Amount = dr["ExpenseAmount"].ToString();
                                     }
                                 }
                                 else
@@ -1439,21 +1439,21 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pExpenseLineAdd.Memo = res; }
+                                        { pExpenseLineAdd.Memo = dr["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string res = dr["ExpenseMemo"].ToString(); pExpenseLineAdd.Memo = res;
+                                            pExpenseLineAdd.Memo = dr["ExpenseMemo"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string res = dr["ExpenseMemo"].ToString(); pExpenseLineAdd.Memo = res;
+                                        pExpenseLineAdd.Memo = dr["ExpenseMemo"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string res = dr["ExpenseMemo"].ToString(); pExpenseLineAdd.Memo = res;
+                                    pExpenseLineAdd.Memo = dr["ExpenseMemo"].ToString();
                                 }
                             }
                             #endregion
@@ -1627,21 +1627,21 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pItemLineAdd.Desc = res; }
+                                        { pItemLineAdd.Desc = dr["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string res = dr["Description"].ToString(); pItemLineAdd.Desc = res;
+                                            pItemLineAdd.Desc = dr["Description"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string res = dr["Description"].ToString(); pItemLineAdd.Desc = res;
+                                        pItemLineAdd.Desc = dr["Description"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string res = dr["Description"].ToString(); pItemLineAdd.Desc = res;
+                                    pItemLineAdd.Desc = dr["Description"].ToString();
                                 }
                             }
                             #endregion
@@ -1651,7 +1651,7 @@ namespace BriveVel
                                 int dlritem = 0;
                                 if (int.TryParse(dr["Quantity"].ToString(), out dlritem))
                                 {
-                                    string qty = dr["Quantity"].ToString(); pItemLineAdd.Quantity = qty;
+                                    pItemLineAdd.Quantity = dr["Quantity"].ToString();
                                 }
                                 else
                                 {
@@ -1664,16 +1664,16 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string qty = dr["Quantity"].ToString(); pItemLineAdd.Quantity = qty; }
+                                        { pItemLineAdd.Quantity = dr["Quantity"].ToString(); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string qty = dr["Quantity"].ToString(); pItemLineAdd.Quantity = qty;
+                                            pItemLineAdd.Quantity = dr["Quantity"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string qty = dr["Quantity"].ToString(); pItemLineAdd.Quantity = qty;
+                                        pItemLineAdd.Quantity = dr["Quantity"].ToString();
                                     }
                                 }
                             }
@@ -1693,19 +1693,19 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string res = dr["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31); pItemLineAdd.UnitOfMeasure = res; }
+                                        { pItemLineAdd.UnitOfMeasure = dr["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string res = dr["UnitOfMeasure"].ToString(); pItemLineAdd.UnitOfMeasure = res;
+                                            pItemLineAdd.UnitOfMeasure = dr["UnitOfMeasure"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string res = dr["UnitOfMeasure"].ToString(); pItemLineAdd.UnitOfMeasure = res;
+                                        pItemLineAdd.UnitOfMeasure = dr["UnitOfMeasure"].ToString();
                                     }
                                 }
-                                else { string res = dr["UnitOfMeasure"].ToString(); pItemLineAdd.UnitOfMeasure = res; }
+                                else { pItemLineAdd.UnitOfMeasure = dr["UnitOfMeasure"].ToString(); }
                             }
                             #endregion
                             #region Cost
@@ -1723,16 +1723,16 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string qty = dr["Cost"].ToString(); pItemLineAdd.Cost = qty; }
+                                        { pItemLineAdd.Cost = dr["Cost"].ToString(); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string qty = dr["Cost"].ToString(); pItemLineAdd.Cost = qty;
+                                            pItemLineAdd.Cost = dr["Cost"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string qty = dr["Cost"].ToString(); pItemLineAdd.Cost = qty;
+                                        pItemLineAdd.Cost = dr["Cost"].ToString();
                                     }
                                 }
                                 else
@@ -1785,16 +1785,16 @@ namespace BriveVel
                                         else if (Convert.ToString(result3) == "No")
                                         { return null; }
                                         else if (Convert.ToString(result3) == "Ignore")
-                                        { string expamt = dr["ItemAmount"].ToString(); pItemLineAdd.Amount = expamt; }
+                                        { pItemLineAdd.Amount = dr["ItemAmount"].ToString(); }
                                         else if (Convert.ToString(result3) == "Abort")
                                         {
                                             isIgnoreAll = true;
-                                            string expamt = dr["ItemAmount"].ToString(); pItemLineAdd.Amount = expamt;
+                                            pItemLineAdd.Amount = dr["ItemAmount"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        string expamt = dr["ItemAmount"].ToString(); pItemLineAdd.Amount = expamt;
+                                        pItemLineAdd.Amount = dr["ItemAmount"].ToString();
                                     }
                                 }
                                 else
@@ -2150,21 +2150,21 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { string res = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pVendorCreditEntry.Memo = res; }
+                                    { pVendorCreditEntry.Memo = dr["Memo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
-                                        string res = dr["Memo"].ToString(); pVendorCreditEntry.Memo = res;
+                                        pVendorCreditEntry.Memo = dr["Memo"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string res = dr["Memo"].ToString(); pVendorCreditEntry.Memo = res;
+                                    pVendorCreditEntry.Memo = dr["Memo"].ToString();
                                 }
                             }
                             else
                             {
-                                string res = dr["Memo"].ToString(); pVendorCreditEntry.Memo = res;
+                                pVendorCreditEntry.Memo = dr["Memo"].ToString();
                             }
                         }
                         #endregion
@@ -2352,16 +2352,16 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { string expamt = dr["ExpenseAmount"].ToString(); pExpenseLineAdd.Amount = expamt; }
+                                    { pExpenseLineAdd.Amount = dr["ExpenseAmount"].ToString(); }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
-                                        string expamt = dr["ExpenseAmount"].ToString(); pExpenseLineAdd.Amount = expamt;
+                                        pExpenseLineAdd.Amount = dr["ExpenseAmount"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string expamt = dr["ExpenseAmount"].ToString(); pExpenseLineAdd.Amount = expamt;
+                                    pExpenseLineAdd.Amount = dr["ExpenseAmount"].ToString();
                                 }
                             }
                             else
@@ -2409,21 +2409,21 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { string res = dr["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pExpenseLineAdd.Memo = res; }
+                                    { pExpenseLineAdd.Memo = dr["ExpenseMemo"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
-                                        string res = dr["ExpenseMemo"].ToString(); pExpenseLineAdd.Memo = res;
+                                        pExpenseLineAdd.Memo = dr["ExpenseMemo"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string res = dr["ExpenseMemo"].ToString(); pExpenseLineAdd.Memo = res;
+                                    pExpenseLineAdd.Memo = dr["ExpenseMemo"].ToString();
                                 }
                             }
                             else
                             {
-                                string res = dr["ExpenseMemo"].ToString(); pExpenseLineAdd.Memo = res;
+                                pExpenseLineAdd.Memo = dr["ExpenseMemo"].ToString();
                             }
                         }
                         #endregion
@@ -2574,21 +2574,21 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { string res = dr["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); pItemLineAdd.Desc = res; }
+                                    { pItemLineAdd.Desc = dr["Description"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_4000); }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
-                                        string res = dr["Description"].ToString(); pItemLineAdd.Desc = res;
+                                        pItemLineAdd.Desc = dr["Description"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string res = dr["Description"].ToString(); pItemLineAdd.Desc = res;
+                                    pItemLineAdd.Desc = dr["Description"].ToString();
                                 }
                             }
                             else
                             {
-                                string res = dr["Description"].ToString(); pItemLineAdd.Desc = res;
+                                pItemLineAdd.Desc = dr["Description"].ToString();
                             }
                         }
                         #endregion
@@ -2598,7 +2598,7 @@ namespace BriveVel
                             int dlritem = 0;
                             if (int.TryParse(dr["Quantity"].ToString(), out dlritem))
                             {
-                                string qty = dr["Quantity"].ToString(); pItemLineAdd.Quantity = qty;
+                                pItemLineAdd.Quantity = dr["Quantity"].ToString();
                             }
                             else
                             {
@@ -2611,16 +2611,16 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { string qty = dr["Quantity"].ToString(); pItemLineAdd.Quantity = qty; }
+                                    { pItemLineAdd.Quantity = dr["Quantity"].ToString(); }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
-                                        string qty = dr["Quantity"].ToString(); pItemLineAdd.Quantity = qty;
+                                        pItemLineAdd.Quantity = dr["Quantity"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string qty = dr["Quantity"].ToString(); pItemLineAdd.Quantity = qty;
+                                    pItemLineAdd.Quantity = dr["Quantity"].ToString();
                                 }
                             }
                         }
@@ -2639,19 +2639,19 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { string res = dr["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31); pItemLineAdd.UnitOfMeasure = res; }
+                                    { pItemLineAdd.UnitOfMeasure = dr["UnitOfMeasure"].ToString().Substring(0, QBLengthConstants.MAXLENGTH_31); }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
-                                        string res = dr["UnitOfMeasure"].ToString(); pItemLineAdd.UnitOfMeasure = res;
+                                        pItemLineAdd.UnitOfMeasure = dr["UnitOfMeasure"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string res = dr["UnitOfMeasure"].ToString(); pItemLineAdd.UnitOfMeasure = res;
+                                    pItemLineAdd.UnitOfMeasure = dr["UnitOfMeasure"].ToString();
                                 }
                             }
-                            else { string res = dr["UnitOfMeasure"].ToString(); pItemLineAdd.UnitOfMeasure = res; }
+                            else { pItemLineAdd.UnitOfMeasure = dr["UnitOfMeasure"].ToString(); }
                         }
                         #endregion
                         #region Cost
@@ -2669,16 +2669,16 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { string qty = dr["Cost"].ToString(); pItemLineAdd.Cost = qty; }
+                                    { pItemLineAdd.Cost = dr["Cost"].ToString(); }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
-                                        string qty = dr["Cost"].ToString(); pItemLineAdd.Cost = qty;
+                                        pItemLineAdd.Cost = dr["Cost"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string qty = dr["Cost"].ToString(); pItemLineAdd.Cost = qty;
+                                    pItemLineAdd.Cost = dr["Cost"].ToString();
                                 }
                             }
                             else
@@ -2725,16 +2725,16 @@ namespace BriveVel
                                     else if (Convert.ToString(result3) == "No")
                                     { return null; }
                                     else if (Convert.ToString(result3) == "Ignore")
-                                    { string expamt = dr["ItemAmount"].ToString(); pItemLineAdd.Amount = expamt; }
+                                    { pItemLineAdd.Amount = dr["ItemAmount"].ToString(); }
                                     else if (Convert.ToString(result3) == "Abort")
                                     {
                                         isIgnoreAll = true;
-                                        string expamt = dr["ItemAmount"].ToString(); pItemLineAdd.Amount = expamt;
+                                        pItemLineAdd.Amount = dr["ItemAmount"].ToString();
                                     }
                                 }
                                 else
                                 {
-                                    string expamt = dr["ItemAmount"].ToString(); pItemLineAdd.Amount = expamt;
+                                    pItemLineAdd.Amount = dr["ItemAmount"].ToString();
                                 }
                             }
                             else
