@@ -590,9 +590,8 @@ namespace TransactionImporter
                     // The name is trimmed so that stored names never carry outer spaces. The
                     // duplicate check below compares trimmed text too.
                     map.Name = textBoxMappingName.Text.Trim();
-                    // Casting to object and calling ToString stores the import type's enum name as
-                    // text.
-                    map.ImType = ((object)BriveVel.CommonUtilities.GetInstance().SelectedImportType).ToString();
+                    // ToString stores the import type's enum name as text.
+                    map.ImType = BriveVel.CommonUtilities.GetInstance().SelectedImportType.ToString();
                     map.MappingType = ConnectedSoft;
 
 

@@ -128,7 +128,7 @@ namespace TransactionImporter
             {
                 // The lookup is keyed on the label's display text, not on the import type, so the
                 // strings set in SetLinks must match the cases in GetLinks exactly.
-                string getLink = GetLinks(this.linkLabelImportType.Text.ToString());
+                string getLink = GetLinks(this.linkLabelImportType.Text);
                 // An unmatched label yields an empty string here, which still reaches
                 // Process.Start and lands in the empty catch.
                 System.Diagnostics.Process.Start("IExplore.exe", getLink);
@@ -599,7 +599,7 @@ namespace TransactionImporter
                 }
                 else if (GetInstance().Mode.ToString().Equals("Select"))
                 {
-                    type = this.textBoxImportType.Text.ToString();
+                    type = this.textBoxImportType.Text;
                 }
                 for (int k = 0; k < functionNodeList.Count; k++)
                 {
@@ -638,7 +638,7 @@ namespace TransactionImporter
                 // The selection can be null while the combo is being reset, which is why it is
                 // checked first.
                 object item = ((ComboBox)sender).SelectedItem;
-                if (item != (object)null)
+                if (item != null)
                 {
                     string selectedValue = ((ComboBox)sender).SelectedItem.ToString();
                     // comboBoxSelected is set by EditingControlShowing; only the function column
@@ -701,7 +701,7 @@ namespace TransactionImporter
                 {
 
                     ComboBox cb = e.Control as ComboBox;
-                    if (cb != (object)null)
+                    if (cb != null)
                     {
                         this.comboBoxSelected = grid.CurrentCell.ColumnIndex.ToString();
                         // Removing before adding keeps exactly one subscription when the same
@@ -760,7 +760,7 @@ namespace TransactionImporter
                 }
                 else if (operation.Equals("Edit"))
                 {
-                    if (this.textBoxImportType.Text.ToString().Equals(importType))
+                    if (this.textBoxImportType.Text.Equals(importType))
                     {
                         isResized = true;
                     }

@@ -257,9 +257,9 @@ namespace TransactionImporter
             }
             // The links for a preset import type are set only when Select mode has filled the text
             // box before the form loads.
-            if (!string.IsNullOrEmpty(textBoxImportType.Text.ToString().Trim()))
+            if (!string.IsNullOrEmpty(textBoxImportType.Text.Trim()))
             {
-                SetLinks(textBoxImportType.Text.ToString());
+                SetLinks(textBoxImportType.Text);
             }
         }
 
@@ -339,7 +339,7 @@ namespace TransactionImporter
                         }
                         else if(Mappings.GetInstance().Mode.ToString().Equals(BriveVel.MappingMode.Select.ToString()))
                         {
-                            functionNames = GetFunctions(textBoxImportType.Text.ToString());  
+                            functionNames = GetFunctions(textBoxImportType.Text);  
                         }
                     }
                     catch (NullReferenceException)

@@ -606,7 +606,7 @@ namespace TransactionImporter
 
                 filename = fileInfo.Name;
                 today = DateTime.Now.ToString("yyyy-MM-dd HH:mm");
-                OdbcParameter parameter = new OdbcParameter("parameterName".ToString(), fileBinaryReader.ReadBytes((int)fileStream.Length));
+                OdbcParameter parameter = new OdbcParameter("parameterName", fileBinaryReader.ReadBytes((int)fileStream.Length));
                 fileBinaryReader.Close();
 
                 string insertQuery = string.Format(Queries.SQ001,
@@ -617,7 +617,7 @@ namespace TransactionImporter
                     EscapeSqlValue(RefMessageID),
                     EscapeSqlValue(subjectLine),
                     string.Empty,
-                    (int)1, 0);
+                    1, 0);
                 DBConnection.MySqlDataAcess.ExecuteNonQuery(insertQuery);
 
                 /* Add email attachment details to the database */

@@ -471,7 +471,7 @@ namespace TransactionImporter
                     {
                         checkBoxPaidStatus.Checked = true;
                         // If the stored value is not in the list, the selection does not change.
-                        comboBoxPaidStatus.SelectedItem = (object)exportSettings.PaidStatusValue;
+                        comboBoxPaidStatus.SelectedItem = exportSettings.PaidStatusValue;
                     }
                 }
                 else

@@ -850,7 +850,7 @@ namespace TransactionImporter
                     {
                         BriveVel.CommonUtilities.GetInstance().SelectedMappingName = string.Empty;
                     }
-                    if (XmlPreviewValidate(textBoxFileName.Text.ToString()))
+                    if (XmlPreviewValidate(textBoxFileName.Text))
                     {
                             XmlPreview(textBoxFileName.Text);
 
