@@ -208,7 +208,7 @@ namespace TransactionImporter
                 XmlDocument inputXMLDoc = new XmlDocument();
                 RequestProcessor2 rp = new RequestProcessor2Class();
 
-                string ticket = null;
+                string requestXml = null;
 
                 inputXMLDoc.AppendChild(inputXMLDoc.CreateXmlDeclaration("1.0", null, null));
                 inputXMLDoc.AppendChild(inputXMLDoc.CreateProcessingInstruction("qbxml", "version=\"" + CommonUtilities.GetInstance().SuportedVersion + "\""));
@@ -218,15 +218,15 @@ namespace TransactionImporter
                 XmlElement qbXMLMsgsRq = (XmlElement)qbXML.AppendChild(inputXMLDoc.CreateElement("QBXMLMsgsRq"));
                 qbXMLMsgsRq.SetAttribute("onError", "continueOnError");
 
-                XmlElement customerQueryRq = (XmlElement)qbXMLMsgsRq.AppendChild(inputXMLDoc.CreateElement(queryReq));
+                XmlElement itemQueryRq = (XmlElement)qbXMLMsgsRq.AppendChild(inputXMLDoc.CreateElement(queryReq));
 
                 // OwnerID 0 asks the package to include public custom fields as DataExtRet
                 // elements. ParseItemResponse needs these to find a part number held in a custom
                 // field.
-                XmlElement accountFilter = (XmlElement)customerQueryRq.AppendChild(inputXMLDoc.CreateElement("OwnerID"));
-                accountFilter.InnerText = "0";
+                XmlElement ownerID = (XmlElement)itemQueryRq.AppendChild(inputXMLDoc.CreateElement("OwnerID"));
+                ownerID.InnerText = "0";
 
-                ticket = inputXMLDoc.OuterXml;
+                requestXml = inputXMLDoc.OuterXml;
 
                 // Each call opens and closes its own connection. GetItemName therefore calls this
                 // only twice per preview, not once per row.
@@ -236,7 +236,7 @@ namespace TransactionImporter
 
                 try
                 {
-                    responseData = rp.ProcessRequest(sessionId, ticket);
+                    responseData = rp.ProcessRequest(sessionId, requestXml);
 
                     inputXMLDoc.LoadXml(responseData);
 
@@ -293,7 +293,7 @@ namespace TransactionImporter
                 XmlDocument inputXMLDoc = new XmlDocument();
                 RequestProcessor2 rp = new RequestProcessor2Class();
 
-                string ticket = null;
+                string requestXml = null;
 
                 string responseData = null;
                 inputXMLDoc.AppendChild(inputXMLDoc.CreateXmlDeclaration("1.0", null, null));
@@ -304,12 +304,12 @@ namespace TransactionImporter
                 XmlElement qbXMLMsgsRq = (XmlElement)qbXML.AppendChild(inputXMLDoc.CreateElement("QBXMLMsgsRq"));
                 qbXMLMsgsRq.SetAttribute("onError", "continueOnError");
 
-                XmlElement customerQueryRq = (XmlElement)qbXMLMsgsRq.AppendChild(inputXMLDoc.CreateElement(queryReq));
+                XmlElement itemQueryRq = (XmlElement)qbXMLMsgsRq.AppendChild(inputXMLDoc.CreateElement(queryReq));
 
-                XmlElement accountFilter = (XmlElement)customerQueryRq.AppendChild(inputXMLDoc.CreateElement("OwnerID"));
-                accountFilter.InnerText = "0";
+                XmlElement ownerID = (XmlElement)itemQueryRq.AppendChild(inputXMLDoc.CreateElement("OwnerID"));
+                ownerID.InnerText = "0";
 
-                ticket = inputXMLDoc.OuterXml;
+                requestXml = inputXMLDoc.OuterXml;
 
                 rp.OpenConnection2("", "ZaldaBex", QBXMLRPConnectionType.localQBD);
 
@@ -317,7 +317,7 @@ namespace TransactionImporter
 
                 try
                 {
-                    responseData = rp.ProcessRequest(sessionId, ticket);
+                    responseData = rp.ProcessRequest(sessionId, requestXml);
                     ItemName = ParseItemResponse(responseData, queryReq, value);
                 }
                 catch (COMException ex)
