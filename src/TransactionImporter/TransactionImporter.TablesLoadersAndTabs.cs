@@ -561,15 +561,15 @@ namespace TransactionImporter
             {
                 //for getting the version release as number format which will displayed properly in all the platform which doesnt support international
 
-                int c = Assembly.GetExecutingAssembly().GetName().Version.Major;
-                int b = Assembly.GetExecutingAssembly().GetName().Version.Minor;
-                int a = Assembly.GetExecutingAssembly().GetName().Version.Revision;
+                int major = Assembly.GetExecutingAssembly().GetName().Version.Major;
+                int minor = Assembly.GetExecutingAssembly().GetName().Version.Minor;
+                int revision = Assembly.GetExecutingAssembly().GetName().Version.Revision;
 
-                decimal i = Convert.ToDecimal(a);
-                i = Math.Round(i, 2);
-                string j = c.ToString() + "." + b.ToString() + "." + i.ToString();
+                decimal roundedRevision = Convert.ToDecimal(revision);
+                roundedRevision = Math.Round(roundedRevision, 2);
+                string version = major.ToString() + "." + minor.ToString() + "." + roundedRevision.ToString();
 
-                labelBN.Text = j;
+                labelBN.Text = version;
                 labelProductName.Text = "Weltevia Axis";
             }
             if (tabControltabHolder.SelectedTab == tabControltabHolder.TabPages["TabPageExport"])
