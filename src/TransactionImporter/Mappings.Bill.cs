@@ -36,17 +36,17 @@ namespace TransactionImporter
                     {
                         if (mySavedMapping != null)
                         {
-                            bool res = false;
+                            bool columnFound = false;
                             for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                             {
                                 if (GridColumn(i) != string.Empty)
-                                    res = ColList.Contains(GridColumn(i));
+                                    columnFound = ColList.Contains(GridColumn(i));
                                 else
-                                    res = true;
-                                if (!res)
+                                    columnFound = true;
+                                if (!columnFound)
                                     break;
                             }
-                            if (!res)
+                            if (!columnFound)
                             {
                                 MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"), "Zed Axis",
                                 MessageBoxButtons.OK, MessageBoxIcon.Warning);

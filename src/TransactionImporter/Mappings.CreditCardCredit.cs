@@ -45,7 +45,7 @@ namespace TransactionImporter
                     {
                         // Starts false, so a grid with no rows at all fails the check and
                         // shows the warning.
-                        bool bSucc = false;
+                        bool columnFound = false;
                         // Stops at the first grid column name that is missing from the sheet.
                         // For example, with grid columns "Date", "" and "Amt" on a sheet that
                         // has only "Date", the loop passes "Date", passes the empty entry, then
@@ -56,20 +56,20 @@ namespace TransactionImporter
                             // column to look for.
                             if (GridColumn(i) != string.Empty)
                             {
-                                bSucc = columnName.Contains(GridColumn(i));
+                                columnFound = columnName.Contains(GridColumn(i));
                             }
                             else
                             {
-                              bSucc = true;
+                              columnFound = true;
                             }
-                            if (!bSucc)
+                            if (!columnFound)
                             {
                                 break;
                             }
 
                         }
                         // The warning leaves the grid untouched and the form open.
-                        if (!bSucc)
+                        if (!columnFound)
                         {
                             MessageBox.Show(BriveVel.MessageCodes.GetValue("Weltevia Axis MSG028"),"Weltevia Axis", MessageBoxButtons.OK,MessageBoxIcon.Warning);
                             return;

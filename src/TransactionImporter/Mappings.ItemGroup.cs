@@ -46,21 +46,21 @@ namespace TransactionImporter
                     Collection<string> colNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                     if (colNames != null && selectedMapping != null)
                     {
-                        bool x = false;
+                        bool columnFound = false;
                         // Each non-empty grid column must appear among the sheet's headers; an
-                        // empty entry counts as present. The loop stops on the first miss, so x is
+                        // empty entry counts as present. The loop stops on the first miss, so columnFound is
                         // false only if some mapped column is absent. If the grid has no
-                        // rows, x stays false and the warning is shown.
+                        // rows, columnFound stays false and the warning is shown.
                         for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
                             if (GridColumn(i) != string.Empty)
-                                x = colNames.Contains(GridColumn(i));
+                                columnFound = colNames.Contains(GridColumn(i));
                             else
-                                x = true;
-                            if (!x)
+                                columnFound = true;
+                            if (!columnFound)
                                 break;
                         }
-                        if (!x)
+                        if (!columnFound)
                         {
                             MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             return;

@@ -50,7 +50,7 @@ namespace TransactionImporter
                     {
                         // Starts as false. If the grid has no rows the loop never
                         // runs, the flag stays false and the warning below is shown.
-                        bool strMarchstatus = false;
+                        bool columnFound = false;
                         for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
                             // An empty or "<None>" column, or a non-empty constant, means the field
@@ -58,22 +58,22 @@ namespace TransactionImporter
                             // name must appear exactly in the sheet's header list.
                             if (GridColumn(i) != string.Empty)
                             {
-                                strMarchstatus = m_ExcellColumnName.Contains(GridColumn(i));
+                                columnFound = m_ExcellColumnName.Contains(GridColumn(i));
                             }
                             else
                             {
-                                strMarchstatus = true;
+                                columnFound = true;
                             }
                             // Stops at the first chosen column that is missing from the sheet. One
                             // missing column is enough to block the update.
-                            if (!strMarchstatus)
+                            if (!columnFound)
                             {
                                 break;
                             }
                         }
                         // The update is refused while the mapping points at absent columns.
                         // Nothing is saved and the form stays open.
-                        if (!strMarchstatus)
+                        if (!columnFound)
                         {
                             MessageBox.Show(MessageCodes.GetValue("Weltevia Axis MSG028"),
                          "Weltevia Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -55,7 +55,7 @@ namespace TransactionImporter
                     {
                         if (uM != null)
                         {
-                            bool blnVal = false;
+                            bool columnFound = false;
                             // The loop stops at the first grid column name the sheet does not
                             // contain. Empty entries count as present because they map nothing. If
                             // the grid has no rows at all, the flag keeps its initial false
@@ -66,20 +66,20 @@ namespace TransactionImporter
                                 {
                                     // A grid column name must match a sheet header exactly, as
                                     // Contains compares whole strings.
-                                    blnVal = Excellcol.Contains(GridColumn(i));
+                                    columnFound = Excellcol.Contains(GridColumn(i));
                                 }
                                 else
                                 {
-                                    blnVal = true;
+                                    columnFound = true;
                                 }
-                                if (!blnVal)
+                                if (!columnFound)
                                 {
                                     break;
                                 }
                             }
                             // A stored column the sheet lacks blocks the whole save. The grid has
                             // not been changed yet at this point.
-                            if (!blnVal)
+                            if (!columnFound)
                             {
                                 MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                 return;

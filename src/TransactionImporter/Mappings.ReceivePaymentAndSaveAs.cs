@@ -48,20 +48,20 @@ namespace TransactionImporter
                     {
                         // The flag starts false. A grid with no rows at all fails this
                         // check, and the warning below is shown.
-                        bool ss = false;
+                        bool columnFound = false;
                         for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
                             // An empty entry means the field takes no column, so it always counts
                             // as present. The loop stops at the first column name that the test
                             // sheet lacks.
                             if (GridColumn(i) != string.Empty)
-                                ss = oColumnNames.Contains(GridColumn(i));
+                                columnFound = oColumnNames.Contains(GridColumn(i));
                             else
-                                ss = true;
-                            if (ss == false)
+                                columnFound = true;
+                            if (columnFound == false)
                                 break;
                         }
-                        if (ss == false)//This mapping file is not valid for selected file
+                        if (columnFound == false)//This mapping file is not valid for selected file
                         {
                             MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             return;

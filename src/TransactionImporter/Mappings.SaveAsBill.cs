@@ -21,7 +21,7 @@ namespace TransactionImporter
         /// </summary>
         protected void SaveAsBill()
         {
-            bool cc;
+            bool columnFound;
             string textKey = string.Empty;
 
             // Index 0 of the combo box is treated as "no existing mapping chosen". In that case
@@ -58,23 +58,23 @@ namespace TransactionImporter
                 Collection<string> nm = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 if(nm!=null && tempBill!=null)
                 {
-                    cc = false;
+                    columnFound = false;
                      // Every non-empty column chosen in the grid must exist in the test
                      // sheet. An empty entry counts as present, and the loop stops at the first
-                     // missing column. With zero grid rows, cc stays false, so an empty grid
+                     // missing column. With zero grid rows, columnFound stays false, so an empty grid
                      // is also rejected with MSG028.
                      for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         if(GridColumn(i) != string.Empty )
-                            cc = nm.Contains(GridColumn(i));
+                            columnFound = nm.Contains(GridColumn(i));
                         else
-                            cc = true;
+                            columnFound = true;
                         
-                        if (!cc)
+                        if (!columnFound)
                             break;
                     }
 
-                    if(!cc)
+                    if(!columnFound)
                     {
                         MessageBox.Show(BriveVel.MessageCodes.GetValue("Weltevia Axis MSG028"), "Weltevia Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;

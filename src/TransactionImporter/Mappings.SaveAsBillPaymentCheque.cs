@@ -47,23 +47,23 @@ namespace TransactionImporter
                 GetInstance();
                 Collection<string> excelColumnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
 
-                bool b;
+                bool columnFound;
                 // Every non-empty column name chosen in the grid must exist in the current
                 // sheet; empty entries count as present. The loop stops at the first missing
-                // column. With zero grid rows, b stays false and the warning is shown.
+                // column. With zero grid rows, columnFound stays false and the warning is shown.
                 if (excelColumnNames != null && Mapping1 != null)
                 {
-                    b = false;
+                    columnFound = false;
                     for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         if (GridColumn(i) != string.Empty)
-                            b = excelColumnNames.Contains(GridColumn(i));
+                            columnFound = excelColumnNames.Contains(GridColumn(i));
                         else
-                            b = true;
-                        if (b == false)
+                            columnFound = true;
+                        if (columnFound == false)
                             break;
                     }
-                    if (b == false)
+                    if (columnFound == false)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;

@@ -55,28 +55,28 @@ namespace TransactionImporter
                 // mapping is selected.
                 if ((sheetColumns != null) && (objMappings != null))
                 {
-                    bool bret = false;
+                    bool columnFound = false;
                     // An empty mapping counts as present. The loop stops at the first mapped
-                    // column missing from the sheet, so bret is false only if some column is
+                    // column missing from the sheet, so columnFound is false only if some column is
                     // missing.
                     for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         if (GridColumn(i) != string.Empty)
                         {
-                            bret = sheetColumns.Contains(GridColumn(i));
+                            columnFound = sheetColumns.Contains(GridColumn(i));
                         }
                         else
                         {
-                            bret = true;
+                            columnFound = true;
                         }
-                        if (!bret)
+                        if (!columnFound)
                         {
                             break;
                         }
                     }
                     // A missing sheet column aborts the whole save before any grid cell is
                     // changed.
-                    if (!bret)
+                    if (!columnFound)
                     {
 
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"),

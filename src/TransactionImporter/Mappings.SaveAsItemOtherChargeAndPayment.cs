@@ -57,23 +57,23 @@ namespace TransactionImporter
                 // empty entry counts as present, so unmapped fields never fail it.
                 if (columns != null && oUserMapsRef != null)
                 {
-                    bool from = false;
+                    bool columnFound = false;
                     // The loop stops at the first mapped column missing from the sheet. That
-                    // leaves from false, and the warning below blocks the save.
+                    // leaves columnFound false, and the warning below blocks the save.
                     for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         if (GridColumn(i) != string.Empty)
                         {
-                            from = columns.Contains(GridColumn(i));
+                            columnFound = columns.Contains(GridColumn(i));
                         }
                         else
                         {
-                            from = true;
+                            columnFound = true;
                         }
-                        if (!from)
+                        if (!columnFound)
                             break;
                     }
-                    if (!from)
+                    if (!columnFound)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;
@@ -619,21 +619,21 @@ namespace TransactionImporter
                 // stops at the first one missing, and the warning blocks the save.
                 if (columns != null && oUserMapsRef != null)
                 {
-                    bool from = false;
+                    bool columnFound = false;
                     for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         if (GridColumn(i) != string.Empty)
                         {
-                            from = columns.Contains(GridColumn(i));
+                            columnFound = columns.Contains(GridColumn(i));
                         }
                         else
                         {
-                            from = true;
+                            columnFound = true;
                         }
-                        if (!from)
+                        if (!columnFound)
                             break;
                     }
-                    if (!from)
+                    if (!columnFound)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;

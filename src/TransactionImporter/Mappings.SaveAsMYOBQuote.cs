@@ -49,7 +49,7 @@ namespace TransactionImporter
                 {
                     // Starts false, so a grid with zero rows fails the check and
                     // shows MSG028.
-                    bool result1 = false;
+                    bool columnFound = false;
                     for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         // An empty entry means the field is unmapped and always passes. A
@@ -57,18 +57,18 @@ namespace TransactionImporter
                         // Collection.Contains compares strings by value and case.
                         if (GridColumn(i) != String.Empty)
                         {
-                            result1 = columnNames.Contains(GridColumn(i));
+                            columnFound = columnNames.Contains(GridColumn(i));
                         }
                         else
                         {
-                            result1 = true;
+                            columnFound = true;
                         }
                         // Stops at the first missing column. The flag then holds false and the
                         // save is refused.
-                        if (result1 == false)
+                        if (columnFound == false)
                             break;
                     }
-                    if (result1 == false)
+                    if (columnFound == false)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Weltevia Axis MSG028"), "Weltevia Axis", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;

@@ -47,7 +47,7 @@ namespace TransactionImporter
                 // skipped.
                 if (values != null && pobjUserMappings != null)
                 {
-                    bool reValue = false;
+                    bool columnFound = false;
 
                     for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
@@ -55,19 +55,19 @@ namespace TransactionImporter
                         {
                             // The match is exact, so a difference in case or spacing counts as
                             // missing.
-                            reValue = values.Contains(GridColumn(i));
+                            columnFound = values.Contains(GridColumn(i));
                         }
                         else
                         {
-                            reValue = true;
+                            columnFound = true;
                         }
-                        if (reValue == false)
+                        if (columnFound == false)
                         {
                             break;
                         }
                     }
 
-                    if (reValue == false)
+                    if (columnFound == false)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Weltevia Axis MSG028"), "Weltevia Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;

@@ -56,24 +56,24 @@ namespace TransactionImporter
                     {
                         // Checks that every column chosen in the grid still exists in
                         // the sheet. An empty entry counts as a match because it maps no column.
-                        // If the grid has no rows, the loop never runs, retflag stays false
+                        // If the grid has no rows, the loop never runs, columnFound stays false
                         // and the warning below is shown.
-                        bool retflag = false;
+                        bool columnFound = false;
                         for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
                             if (GridColumn(i) != string.Empty)
-                                retflag = ExcelColumnNames.Contains(GridColumn(i));
+                                columnFound = ExcelColumnNames.Contains(GridColumn(i));
                             else
-                                retflag = true;
+                                columnFound = true;
 
-                            // Stops at the first column the sheet lacks, so retflag holds the
+                            // Stops at the first column the sheet lacks, so columnFound holds the
                             // result for that entry and is not overwritten by later matches.
-                            if (!retflag) break;
+                            if (!columnFound) break;
                         }
                         // Skipped entirely when the sheet has no column list or no mapping is
                         // selected, so a missing-column check only happens when both are
                         // available.
-                        if (!retflag)
+                        if (!columnFound)
                         {
                             MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"), ApplicationConstants.PRODUCTNAME, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             return;

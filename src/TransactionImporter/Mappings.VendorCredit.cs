@@ -55,29 +55,29 @@ namespace TransactionImporter
                 Collection<string> ExcelColumns = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 if (ExcelColumns != null && mapping != null)
                 {
-                    bool test = false;
+                    bool columnFound = false;
                     // The loop stops at the first non-empty grid column that is missing from the
                     // sheet. An empty entry counts as a match, so unmapped fields never block the
-                    // save. If the grid has no rows, test stays false and the warning below
+                    // save. If the grid has no rows, columnFound stays false and the warning below
                     // is shown.
                     for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         if (GridColumn(i) != string.Empty)
                         {
-                            test = ExcelColumns.Contains(GridColumn(i));
+                            columnFound = ExcelColumns.Contains(GridColumn(i));
                         }
                         else
                         {
-                            test = true;
+                            columnFound = true;
                         }
-                        if (!test)
+                        if (!columnFound)
                         {
                             break;
                         }
                     }
                     // A grid column is missing from the current sheet, so the update stops
                     // before any grid value is written into the mapping.
-                    if (!test)
+                    if (!columnFound)
                     {
                         MessageBox.Show(MessageCodes.GetValue("Zed Axis MSG028"), "Zed Axis", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;
