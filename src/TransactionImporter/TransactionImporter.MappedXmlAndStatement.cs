@@ -341,8 +341,8 @@ namespace TransactionImporter
                                 // the rest is "FullName". This keeps a child from matching keys
                                 // that only end with its name.
                                 int len = startwith.Length;
-                                string x = element.Key.ToString().Substring(len);
-                                if (x.Equals(node.ChildNodes[j].Name))
+                                string restOfKey = element.Key.ToString().Substring(len);
+                                if (restOfKey.Equals(node.ChildNodes[j].Name))
                                 {
                                     XmlElement element1 = requestXmlDoc.CreateElement(node.ChildNodes[j].Name);
                                     if (element.Value != null)
@@ -360,8 +360,8 @@ namespace TransactionImporter
                             else if (element.Key.ToString().Contains(parentNode1.ParentNode.Name))
                             {
                                 int len = startwith.Length;
-                                string x = element.Key.ToString().Substring(len);
-                                if (x.Equals(node.ChildNodes[j].Name))
+                                string restOfKey = element.Key.ToString().Substring(len);
+                                if (restOfKey.Equals(node.ChildNodes[j].Name))
                                 {
                                     XmlElement element1 = requestXmlDoc.CreateElement(node.ChildNodes[j].Name);
                                     if (element.Value != null)
