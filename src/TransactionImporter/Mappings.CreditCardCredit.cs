@@ -40,8 +40,8 @@ namespace TransactionImporter
                     GetInstance();
                     // Column names are read from the test sheet. If this returns null, the column
                     // check is skipped and the grid is processed anyway.
-                    Collection<string> columnName = BriveVel.ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
-                    if (columnName != null && map != null)
+                    Collection<string> columnNames = BriveVel.ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
+                    if (columnNames != null && map != null)
                     {
                         // Starts false, so a grid with no rows at all fails the check and
                         // shows the warning.
@@ -56,7 +56,7 @@ namespace TransactionImporter
                             // column to look for.
                             if (GridColumn(i) != string.Empty)
                             {
-                                columnFound = columnName.Contains(GridColumn(i));
+                                columnFound = columnNames.Contains(GridColumn(i));
                             }
                             else
                             {

@@ -47,10 +47,10 @@ namespace TransactionImporter
                 {
                     Mappings.GetInstance();
                     // Column names are read from the sheet named by TestSheetName.
-                    Collection<string> c = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
+                    Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                     // When no column names can be read, the whole column check is skipped and the
                     // save goes ahead on the grid alone.
-                    if (c != null && selMapping != null)
+                    if (columnNames != null && selMapping != null)
                     {
                         // ret starts false. If the sheet's column list is available and the grid
                         // has no rows, the loop never runs, ret stays false, and the save stops
@@ -66,7 +66,7 @@ namespace TransactionImporter
                                 // current header names. The loop stops at the first grid column
                                 // name the sheet no longer has, so one missing column blocks the
                                 // whole save.
-                                ret = c.Contains(GridColumn(iMapping));
+                                ret = columnNames.Contains(GridColumn(iMapping));
                             }
                             else
                             {

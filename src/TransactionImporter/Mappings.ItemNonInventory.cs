@@ -334,8 +334,8 @@ namespace TransactionImporter
             ExcellUtility objExcel = ExcellUtility.GetInstance();
             // Column names come from the test sheet. Each column chosen in the grid must still
             // exist there before the mapping is updated.
-            Collection<string> Mappings = objExcel.GetColumnNames(TestSheetName);
-            if (Mappings != null && objMappings != null)
+            Collection<string> columnNames = objExcel.GetColumnNames(TestSheetName);
+            if (columnNames != null && objMappings != null)
             {
                 bool flag = false;
                 // The check uses the columns chosen in the grid, which the loop below stores.
@@ -344,7 +344,7 @@ namespace TransactionImporter
                 for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                 {
                     if (GridColumn(i) != string.Empty)
-                        flag = Mappings.Contains(GridColumn(i));
+                        flag = columnNames.Contains(GridColumn(i));
                     else
                         flag = true;
 

@@ -36,10 +36,10 @@ namespace TransactionImporter
                         if (mappingConfiguration != null)
                          {
                             ExcellUtility Excelobj = ExcellUtility.GetInstance();
-                            Collection<string> SheetNames = ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
+                            Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(this.TestSheetName);
                             // If the sheet's column list is null, the column check is skipped
                             // entirely and the update goes ahead.
-                            if (SheetNames != null && mappingConfiguration!=null)
+                            if (columnNames != null && mappingConfiguration!=null)
                             {
                                 bool matchFlag=false;
                                 // Every non-empty grid column name must exist in the test sheet,
@@ -49,7 +49,7 @@ namespace TransactionImporter
                                 {
                                     if (GridColumn(i) != string.Empty)
                                     {
-                                        matchFlag = SheetNames.Contains(GridColumn(i));
+                                        matchFlag = columnNames.Contains(GridColumn(i));
                                     }
                                     else
                                     {

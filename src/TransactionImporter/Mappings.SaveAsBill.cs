@@ -55,8 +55,8 @@ namespace TransactionImporter
                 // Called before the sheet's column names are read. The result is ignored here, so
                 // it is needed only for its side effects.
                 GetInstance();
-                Collection<string> nm = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
-                if(nm!=null && tempBill!=null)
+                Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
+                if(columnNames!=null && tempBill!=null)
                 {
                     columnFound = false;
                      // Every non-empty column chosen in the grid must exist in the test
@@ -66,7 +66,7 @@ namespace TransactionImporter
                      for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                     {
                         if(GridColumn(i) != string.Empty )
-                            columnFound = nm.Contains(GridColumn(i));
+                            columnFound = columnNames.Contains(GridColumn(i));
                         else
                             columnFound = true;
                         

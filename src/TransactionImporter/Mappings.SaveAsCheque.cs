@@ -38,8 +38,8 @@ namespace TransactionImporter
                 // Every non-empty column chosen in the grid must exist in the test sheet; an
                 // empty entry counts as a match. The first missing column stops the scan and
                 // cancels the save.
-                Collection<string> col = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
-                if (col != null && um != null)
+                Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
+                if (columnNames != null && um != null)
                 {
                     // Starts false, so a grid with no rows also fails the check and
                     // shows the warning.
@@ -48,7 +48,7 @@ namespace TransactionImporter
                     {
                         if (GridColumn(i) != string.Empty)
                         {
-                            IsEqual = col.Contains(GridColumn(i));
+                            IsEqual = columnNames.Contains(GridColumn(i));
                         }
                         else
                         {

@@ -43,10 +43,10 @@ namespace TransactionImporter
                 GetInstance();
                 // These are the column headers of the test sheet. Each non-empty column chosen
                 // in the grid must be one of them before the layout can be saved.
-                Collection<string> coll = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
+                Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 // When the sheet gives no column list, or no mapping is selected, the column check
                 // is skipped.
-                if (coll != null && userSelectedMapping != null)
+                if (columnNames != null && userSelectedMapping != null)
                 {
                     bool containsColumn = false;
                     // The loop stops at the first mapped column the sheet lacks, so containsColumn
@@ -57,7 +57,7 @@ namespace TransactionImporter
                         {
                             // The match uses Collection.Contains, so it is exact and
                             // case-sensitive against the header text.
-                            containsColumn = coll.Contains(GridColumn(i));
+                            containsColumn = columnNames.Contains(GridColumn(i));
                         }
                         else
                         {

@@ -41,11 +41,11 @@ namespace TransactionImporter
                 UserMappings newUserMappings = new UserMappings();//Create list for saveas
                 ExcellUtility objExcellUtility = ExcellUtility.GetInstance();
 
-                Collection<string> values = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
+                Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
                 // Every non-empty mapped column name must appear in the test sheet's columns. The
                 // loop stops at the first missing one. If either list is null, the check is
                 // skipped.
-                if (values != null && pobjUserMappings != null)
+                if (columnNames != null && pobjUserMappings != null)
                 {
                     bool columnFound = false;
 
@@ -55,7 +55,7 @@ namespace TransactionImporter
                         {
                             // The match is exact, so a difference in case or spacing counts as
                             // missing.
-                            columnFound = values.Contains(GridColumn(i));
+                            columnFound = columnNames.Contains(GridColumn(i));
                         }
                         else
                         {

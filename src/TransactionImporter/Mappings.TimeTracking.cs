@@ -42,19 +42,19 @@ namespace TransactionImporter
                 if (userMapping != null)
                 {
                     GetInstance();
-                    Collection<string> fullMappings = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
+                    Collection<string> columnNames = ExcellUtility.GetInstance().GetColumnNames(TestSheetName);
 
                     // Every non-empty column name chosen in the grid must still exist in the
                     // test sheet. An empty entry counts as a match, so unmapped fields never block
                     // saving.
-                    if (fullMappings != null && userMapping != null)
+                    if (columnNames != null && userMapping != null)
                     {
                         bool isMatching = false;
 
                         for (int i = 0; i < dataGridViewMapping.Rows.Count; i++)
                         {
                             if (GridColumn(i) != string.Empty)
-                                isMatching = fullMappings.Contains(GridColumn(i));
+                                isMatching = columnNames.Contains(GridColumn(i));
                             else
                                 isMatching = true;
 
