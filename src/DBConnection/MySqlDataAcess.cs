@@ -415,7 +415,7 @@ public static void StoreStatusDetailsRegistry(string connectedSoftware, bool isA
     }
     catch (System.UnauthorizedAccessException ex)
     {
-        MessageBox.Show("Unauthorized user do not have permission to access registry.Need administrative privileges." + ex.Message.ToString());
+        MessageBox.Show("Unauthorized user do not have permission to access registry.Need administrative privileges." + ex.Message);
 
 
     }
@@ -599,7 +599,7 @@ public static void StoreTransactionOptionStatus(string connectedSoftware, bool i
     }
     catch (System.UnauthorizedAccessException ex)
     {
-        MessageBox.Show("Unauthorized user do not have permission to access registry.Need administrative privileges." + ex.Message.ToString());
+        MessageBox.Show("Unauthorized user do not have permission to access registry.Need administrative privileges." + ex.Message);
     }
     catch (System.Security.SecurityException)
     {
@@ -857,7 +857,7 @@ public static void SetVendorPartNumberLookupStatus(string connectedSoftware, boo
     }
     catch (System.UnauthorizedAccessException ex)
     {
-        MessageBox.Show("Unauthorized user do not have permission to access registry.Need administrative privileges." + ex.Message.ToString());
+        MessageBox.Show("Unauthorized user do not have permission to access registry.Need administrative privileges." + ex.Message);
     }
     catch (System.Security.SecurityException)
     {

@@ -283,11 +283,11 @@ namespace FinancialEntities
                     MYOB.GetInstance().addressLine3 = eBaySalesStreams[10].Trim().Replace("'", string.Empty) + "," + eBaySalesStreams[11].Trim().Replace("'", string.Empty) + "," + eBaySalesStreams[12].Trim().Replace("'", string.Empty);
                     MYOB.GetInstance().addressLine4 = eBaySalesStreams[13].Trim().Replace("'", "''");
 
-                    if (eBaySalesStreams[15].Trim().ToString() != string.Empty)
+                    if (eBaySalesStreams[15].Trim() != string.Empty)
                     {
                         MYOB.GetInstance().freightIncTaxAmount = eBaySalesStreams[15].Trim().Replace("'", string.Empty);
                     }
-                    if (eBaySalesStreams[18].Trim().ToString() != string.Empty)
+                    if (eBaySalesStreams[18].Trim() != string.Empty)
                     {
                         MYOB.GetInstance().freightIncTaxAmount = eBaySalesStreams[18].Trim().Replace("'", string.Empty);
                     }

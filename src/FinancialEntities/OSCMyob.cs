@@ -262,7 +262,7 @@ namespace FinancialEntities
                         {
                             GetInstance().PaymentMethod = osCommerceSalesStreams[10].Trim().Replace("'", string.Empty);
                         }
-                        if (osCommerceSalesStreams[12].Trim().ToString() != string.Empty)
+                        if (osCommerceSalesStreams[12].Trim() != string.Empty)
                         {
                             GetInstance().freightIncTaxAmount = osCommerceSalesStreams[12].Trim().Replace("'", string.Empty);
                         }

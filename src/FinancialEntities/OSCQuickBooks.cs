@@ -493,7 +493,7 @@ namespace FinancialEntities
                                 foreach (XmlNode oNodeList in pxmldoc.SelectNodes("/QBXML/QBXMLMsgsRs/ItemQueryRs"))
                                 {
                                     //Get the status Code, Info, and Severity
-                                    statusSeverity = oNodeList.Attributes["statusSeverity"].Value.ToString();
+                                    statusSeverity = oNodeList.Attributes["statusSeverity"].Value;
                                 }
                                 pxmldoc.RemoveAll();
 
@@ -853,8 +853,8 @@ namespace FinancialEntities
             }
             catch (Exception exCreateItem)
             {
-                CommonUtilities.WriteErrorLog(exCreateItem.Message.ToString());
-                CommonUtilities.WriteErrorLog(exCreateItem.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(exCreateItem.Message);
+                CommonUtilities.WriteErrorLog(exCreateItem.StackTrace);
             }
 
         }
@@ -926,7 +926,7 @@ namespace FinancialEntities
                         foreach (XmlNode oNodeList in pxmldoc.SelectNodes("/QBXML/QBXMLMsgsRs/ItemQueryRs"))
                         {
                             //Get the status Code, Info, and Severity
-                            statusSeverity = oNodeList.Attributes["statusSeverity"].Value.ToString();
+                            statusSeverity = oNodeList.Attributes["statusSeverity"].Value;
                         }
                         pxmldoc.RemoveAll();
 
@@ -1206,8 +1206,8 @@ namespace FinancialEntities
             }
             catch (Exception exCreateItem)
             {
-                CommonUtilities.WriteErrorLog(exCreateItem.Message.ToString());
-                CommonUtilities.WriteErrorLog(exCreateItem.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(exCreateItem.Message);
+                CommonUtilities.WriteErrorLog(exCreateItem.StackTrace);
             }
 
         }
@@ -1684,7 +1684,7 @@ namespace FinancialEntities
                 {
                     if (oNodeList2.SelectSingleNode("RefNumber") != null)
                     {
-                        string pstrTxnNo = oNodeList2.SelectSingleNode("RefNumber").InnerText.ToString();
+                        string pstrTxnNo = oNodeList2.SelectSingleNode("RefNumber").InnerText;
                     }
                 }
             
@@ -1722,7 +1722,7 @@ namespace FinancialEntities
                     {
 
                         //Get the status Code, Info, and Severity
-                        string statusSeverity = oNodeList.Attributes["statusSeverity"].Value.ToString();
+                        string statusSeverity = oNodeList.Attributes["statusSeverity"].Value;
 
                         // Only Error severity is added to the status message; Warn responses are
                         // counted as success.
@@ -1731,12 +1731,12 @@ namespace FinancialEntities
                             string strrequestID = string.Empty;
                             try
                             {
-                                strrequestID = oNodeList.Attributes["requestID"].Value.ToString();
+                                strrequestID = oNodeList.Attributes["requestID"].Value;
                             }
                             catch { }
                             statusMessage = statusMessage + "\n ";
                             statusMessage = statusMessage + "\nThe Error location is " + strrequestID + "\n";
-                            statusMessage = statusMessage + oNodeList.Attributes["statusMessage"].Value.ToString();
+                            statusMessage = statusMessage + oNodeList.Attributes["statusMessage"].Value;
                         }
                     }
                 }

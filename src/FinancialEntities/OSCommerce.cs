@@ -91,8 +91,8 @@ namespace FinancialEntities
             }
             catch (Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
                 return false;
             }
             myConnection.Close();
@@ -145,8 +145,8 @@ namespace FinancialEntities
             }
             catch (Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
                 return false;
             }
         }
@@ -197,8 +197,8 @@ namespace FinancialEntities
             }
             catch (Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
                 return false;
             }
         }
@@ -411,8 +411,8 @@ namespace FinancialEntities
             }
             catch (Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
             }
 
         }
@@ -1097,8 +1097,8 @@ namespace FinancialEntities
             }
             catch (Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
                 return false;
             }
             return false;

@@ -475,7 +475,7 @@ namespace FinancialEntities
                                 string statusSeverity = string.Empty;
                                 foreach (XmlNode oNode in outputXMLDoc.SelectNodes("/QBXML/QBXMLMsgsRs/ItemQueryRs"))
                                 {
-                                    statusSeverity = oNode.Attributes["statusSeverity"].Value.ToString();
+                                    statusSeverity = oNode.Attributes["statusSeverity"].Value;
                                 }
                                 outputXMLDoc.RemoveAll();
 
@@ -547,7 +547,7 @@ namespace FinancialEntities
                                         if (stream[4].Trim() != string.Empty)
                                         {
                                             XmlElement Desc = outputXMLDocNonInventoryPart.CreateElement("Desc");
-                                            Desc.InnerText = stream[4].Trim().ToString();
+                                            Desc.InnerText = stream[4].Trim();
                                             SalesOrPurchaseNonInventoryPart.AppendChild(Desc);
                                             sp = true;
                                         }
@@ -823,8 +823,8 @@ namespace FinancialEntities
             }
             catch (Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
             }
 
         }
@@ -1474,7 +1474,7 @@ namespace FinancialEntities
             {
                 if (aNode.SelectSingleNode("RefNumber") != null)
                 {
-                    strRefNumber = aNode.SelectSingleNode("RefNumber").InnerText.ToString();
+                    strRefNumber = aNode.SelectSingleNode("RefNumber").InnerText;
                 }
             }
 
@@ -1507,18 +1507,18 @@ namespace FinancialEntities
                     outputXMLDoc.LoadXml(response);
                     foreach (XmlNode oNode in outputXMLDoc.SelectNodes("/QBXML/QBXMLMsgsRs/" + txnName + "AddRs"))
                     {
-                        string statusSeverity = oNode.Attributes["statusSeverity"].Value.ToString();
+                        string statusSeverity = oNode.Attributes["statusSeverity"].Value;
                         if (statusSeverity == "Error")
                         {
                             string statusID = string.Empty;
                             try
                             {
-                                statusID = oNode.Attributes["requestID"].Value.ToString();
+                                statusID = oNode.Attributes["requestID"].Value;
                             }
                             catch { }
                             statusMessage = statusMessage + "\n ";
                             statusMessage = statusMessage + "\nThe Error location is " + statusID + "\n";
-                            statusMessage = statusMessage + oNode.Attributes["statusMessage"].Value.ToString();
+                            statusMessage = statusMessage + oNode.Attributes["statusMessage"].Value;
                         }
                     }
                 }
@@ -1608,7 +1608,7 @@ namespace FinancialEntities
 
                         foreach (XmlNode oNode in outputXMLDoc.SelectNodes("/QBXML/QBXMLMsgsRs/CustomerQueryRs"))
                         {
-                            statusSeverity = oNode.Attributes["statusSeverity"].Value.ToString();
+                            statusSeverity = oNode.Attributes["statusSeverity"].Value;
                         }
                         outputXMLDoc.RemoveAll();
                         #region Create New Customer in QB
@@ -1717,12 +1717,12 @@ namespace FinancialEntities
                                     outputXMLDocAdd2.LoadXml(responseReqAdd);
                                     foreach (XmlNode oNode in outputXMLDocAdd2.SelectNodes("/QBXML/QBXMLMsgsRs/CustomerAddRs"))
                                     {
-                                        string statusSeverityAdd = oNode.Attributes["statusSeverity"].Value.ToString();
+                                        string statusSeverityAdd = oNode.Attributes["statusSeverity"].Value;
                                         if (statusSeverityAdd == "Error")
                                         {
                                             string ErroMessage = "New Customer could not be created into QuickBooks \n ";
 
-                                            ErroMessage = ErroMessage + oNode.Attributes["statusMessage"].Value.ToString() + "\n";
+                                            ErroMessage = ErroMessage + oNode.Attributes["statusMessage"].Value + "\n";
                                             CommonUtilities.WriteErrorLog(ErroMessage);
                                         }
                                     }
@@ -1882,11 +1882,11 @@ namespace FinancialEntities
             {
                 if (oNode.SelectSingleNode("TxnID") != null)
                 {
-                    idKey = oNode.SelectSingleNode("TxnID").InnerText.ToString();
+                    idKey = oNode.SelectSingleNode("TxnID").InnerText;
                 }
                 if (oNode.SelectSingleNode("EditSequence") != null)
                 {
-                    editSequenceValue = oNode.SelectSingleNode("EditSequence").InnerText.ToString();
+                    editSequenceValue = oNode.SelectSingleNode("EditSequence").InnerText;
                 }
             }
             if (idKey != string.Empty && editSequenceValue != string.Empty)
@@ -1996,7 +1996,7 @@ namespace FinancialEntities
             {
                 if (aNode.SelectSingleNode("RefNumber") != null)
                 {
-                    strRefNumber = aNode.SelectSingleNode("RefNumber").InnerText.ToString();
+                    strRefNumber = aNode.SelectSingleNode("RefNumber").InnerText;
                 }
             }
             if (strRefNumber != string.Empty)
@@ -2055,7 +2055,7 @@ namespace FinancialEntities
                         string statusSeverity = string.Empty;
                         try
                         {
-                            statusSeverity = oNode.Attributes["statusSeverity"].Value.ToString();
+                            statusSeverity = oNode.Attributes["statusSeverity"].Value;
                         }
                         catch { }
                         if (statusSeverity == "Error")
@@ -2063,12 +2063,12 @@ namespace FinancialEntities
                             string statusID = string.Empty;
                             try
                             {
-                                statusID = oNode.Attributes["requestID"].Value.ToString();
+                                statusID = oNode.Attributes["requestID"].Value;
                             }
                             catch { }
                             statusMessage = statusMessage + "\n ";
                             statusMessage = statusMessage + "\nThe Error location is " + statusID + "\n";
-                            statusMessage = statusMessage + oNode.Attributes["statusMessage"].Value.ToString();
+                            statusMessage = statusMessage + oNode.Attributes["statusMessage"].Value;
                         }
                     }
                 }

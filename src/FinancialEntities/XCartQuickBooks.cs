@@ -219,7 +219,7 @@ namespace FinancialEntities
                     // there is one.
                     foreach (XmlNode responseNode in rspXmlDocforCustomer.SelectNodes("/QBXML/QBXMLMsgsRs/CustomerQueryRs"))
                     {
-                        statusSeverity = responseNode.Attributes["statusSeverity"].Value.ToString();
+                        statusSeverity = responseNode.Attributes["statusSeverity"].Value;
                     }
                     rspXmlDocforCustomer.RemoveAll();
                     if (statusSeverity == "Error" || statusSeverity == "Warn")
@@ -262,11 +262,11 @@ namespace FinancialEntities
                                 rspXmlDocCustomerAdd.LoadXml(respforCustomer);
                                 foreach (XmlNode responseNode in rspXmlDocCustomerAdd.SelectNodes("/QBXML/QBXMLMsgsRs/CustomerAddRs"))
                                 {
-                                    string addstatusSeverity = responseNode.Attributes["statusSeverity"].Value.ToString();
+                                    string addstatusSeverity = responseNode.Attributes["statusSeverity"].Value;
                                     if (addstatusSeverity == "Error")
                                     {
                                         string addstatusMessage = "New Customer could not be created into QuickBooks \n ";
-                                        addstatusMessage += responseNode.Attributes["statusMessage"].Value.ToString() + "\n";
+                                        addstatusMessage += responseNode.Attributes["statusMessage"].Value + "\n";
                                         ErrorSummary empsummary = new ErrorSummary(addstatusMessage);
                                         empsummary.ShowDialog();
                                     }
@@ -574,7 +574,7 @@ namespace FinancialEntities
                                 string statusSeverity = string.Empty;
                                 foreach (XmlNode responseNode in rspXmlDocforItem.SelectNodes("/QBXML/QBXMLMsgsRs/ItemQueryRs"))
                                 {
-                                    statusSeverity = responseNode.Attributes["statusSeverity"].Value.ToString();
+                                    statusSeverity = responseNode.Attributes["statusSeverity"].Value;
                                 }
                                 rspXmlDocforItem.RemoveAll();
                                 if (statusSeverity == "Error" || statusSeverity == "Warn")
@@ -875,8 +875,8 @@ namespace FinancialEntities
             }
             catch (Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
             }
         }
 
@@ -931,7 +931,7 @@ namespace FinancialEntities
                         string statusSeverity = string.Empty;
                         foreach (XmlNode responseNode in rspXmlDocforItem.SelectNodes("/QBXML/QBXMLMsgsRs/ItemQueryRs"))
                         {
-                            statusSeverity = responseNode.Attributes["statusSeverity"].Value.ToString();
+                            statusSeverity = responseNode.Attributes["statusSeverity"].Value;
                         }
                         rspXmlDocforItem.RemoveAll();
                         if (statusSeverity == "Error" || statusSeverity == "Warn")
@@ -1146,8 +1146,8 @@ namespace FinancialEntities
             }
             catch (Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
             }
         }
 
@@ -1593,17 +1593,17 @@ namespace FinancialEntities
 
                     foreach (XmlNode invoiceNode in newDoc.SelectNodes("/QBXML/QBXMLMsgsRs/" + qbxmlMsgsRqOpen + "AddRs"))
                     {
-                        string statusSeverity = invoiceNode.Attributes["statusSeverity"].Value.ToString();
+                        string statusSeverity = invoiceNode.Attributes["statusSeverity"].Value;
                         if (statusSeverity == "Error")
                         {
                             string requestId = string.Empty;
                             // A missing requestID is tolerated, and the location is then left
                             // blank.
-                            try { requestId = invoiceNode.Attributes["requestID"].Value.ToString(); }
+                            try { requestId = invoiceNode.Attributes["requestID"].Value; }
                             catch { }
                             statusMessage += "\n ";
                             statusMessage += "\nThe Error location is " + requestId + "\n";
-                            statusMessage += invoiceNode.Attributes["statusMessage"].Value.ToString();
+                            statusMessage += invoiceNode.Attributes["statusMessage"].Value;
                         }
                     }
 

@@ -113,8 +113,8 @@ namespace FinancialEntities
             }
             catch (Exception ex)
             {
-                BriveVel.CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                BriveVel.CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                BriveVel.CommonUtilities.WriteErrorLog(ex.Message);
+                BriveVel.CommonUtilities.WriteErrorLog(ex.StackTrace);
                 return false;
             }
             conn.Close();

@@ -184,7 +184,7 @@ namespace FinancialEntities
 					string strAddResult = string.Empty; 
 					foreach(XmlNode oNode in customerQueryRsXML.SelectNodes("/QBXML/QBXMLMsgsRs/CustomerQueryRs"))
 					{
-						strAddResult = oNode.Attributes["statusSeverity"].Value.ToString();
+						strAddResult = oNode.Attributes["statusSeverity"].Value;
 					}
 					customerQueryRsXML.RemoveAll();
 					// A query answered with "Error" or "Warn" is taken to mean the customer does
@@ -237,14 +237,14 @@ namespace FinancialEntities
 
 								foreach(XmlNode oNode in customerAddRsXML.SelectNodes("/QBXML/QBXMLMsgsRs/CustomerAddRs"))
 								{
-									string strcustomerResult = oNode.Attributes["statusSeverity"].Value.ToString();
+									string strcustomerResult = oNode.Attributes["statusSeverity"].Value;
 									// A failed customer add shows a modal dialog and stops that
 									// step. The transaction is still attempted afterwards and will
 									// be rejected if the customer is missing.
 									if(strcustomerResult == "Error")
 									{
 										string strResult = "New Customer could not be created into QuickBooks \n ";
-										strResult = strResult + oNode.Attributes["statusMessage"].Value.ToString() +"\n";
+										strResult = strResult + oNode.Attributes["statusMessage"].Value +"\n";
 
 										ErrorSummary dlgErrorSummary = new ErrorSummary(strResult);
 										dlgErrorSummary.ShowDialog(); 
@@ -558,7 +558,7 @@ namespace FinancialEntities
                                 // the last one is kept.
                                 foreach(XmlNode oNode in ItemQueryQueryRsXML.SelectNodes("/QBXML/QBXMLMsgsRs/ItemQueryRs"))
                                 {
-                                    strAddResult = oNode.Attributes["statusSeverity"].Value.ToString();
+                                    strAddResult = oNode.Attributes["statusSeverity"].Value;
                                 }
                                 ItemQueryQueryRsXML.RemoveAll();
                                 // "Error" or "Warn" on the query response is treated as "item not
@@ -871,8 +871,8 @@ namespace FinancialEntities
              }
              catch (Exception ex)
              {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
              }
         }
         /// <summary>
@@ -930,7 +930,7 @@ namespace FinancialEntities
                         string strAddResult = string.Empty;
                         foreach (XmlNode oNode in ItemQueryQueryRsXML.SelectNodes("/QBXML/QBXMLMsgsRs/ItemQueryRs"))
                         {
-                            strAddResult = oNode.Attributes["statusSeverity"].Value.ToString();
+                            strAddResult = oNode.Attributes["statusSeverity"].Value;
                         }
                         ItemQueryQueryRsXML.RemoveAll();
                         if (strAddResult == "Error" || strAddResult == "Warn")
@@ -1171,8 +1171,8 @@ namespace FinancialEntities
             }
             catch (Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
             }
 
         }
@@ -1666,7 +1666,7 @@ namespace FinancialEntities
             {
                 if (oRefNode.SelectSingleNode("RefNumber") != null)
                 {
-                    messageListID = oRefNode.SelectSingleNode("RefNumber").InnerText.ToString();
+                    messageListID = oRefNode.SelectSingleNode("RefNumber").InnerText;
                 }
             }
             
@@ -1701,20 +1701,20 @@ namespace FinancialEntities
                     // status text.
                     foreach (XmlNode oNode in responseXmlDoc.SelectNodes("/QBXML/QBXMLMsgsRs/" + strElementName + "AddRs"))
                     {
-                        string resultValue = oNode.Attributes["statusSeverity"].Value.ToString();
+                        string resultValue = oNode.Attributes["statusSeverity"].Value;
                         if (resultValue == "Error")
                         {
                             string strReference = string.Empty;
                             try
                             {
-                                strReference = oNode.Attributes["requestID"].Value.ToString();
+                                strReference = oNode.Attributes["requestID"].Value;
                             }
                             catch
                             {
                             }
                             statusMessage = statusMessage + ("\n ");
                             statusMessage = statusMessage + ("\nThe Error location is " + strReference + "\n");
-                            statusMessage = statusMessage + (oNode.Attributes["statusMessage"].Value.ToString());
+                            statusMessage = statusMessage + (oNode.Attributes["statusMessage"].Value);
                            
                         }
                     }

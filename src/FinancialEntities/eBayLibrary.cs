@@ -144,8 +144,8 @@ namespace FinancialEntities
             }
             catch (System.Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
                 return string.Empty;
             }
         }
@@ -298,8 +298,8 @@ namespace FinancialEntities
             }
             catch (Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
                 return string.Empty;
             }
         }
@@ -789,8 +789,8 @@ namespace FinancialEntities
             }
             catch (Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
             }
 
         }

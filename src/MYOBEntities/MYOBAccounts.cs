@@ -330,7 +330,7 @@ namespace MYOBEntities
             catch (Exception ex)
             {
                 // Only the message is logged, and the exception is not rethrown.
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
                 strResult = MessageCodes.GetValue("Zed Axis MSG094").ToString();
             }
             return strResult;
@@ -416,7 +416,7 @@ namespace MYOBEntities
             }
             catch (Exception ex)
             {
-                CommonUtilities.WriteErrorLog(ex.Message.ToString());
+                CommonUtilities.WriteErrorLog(ex.Message);
                 strResult = MessageCodes.GetValue("Zed Axis MSG094").ToString();
             }
             return strResult;

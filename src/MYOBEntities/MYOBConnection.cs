@@ -226,11 +226,11 @@ namespace MYOBEntities
             }
             catch (OdbcException ode)
             {
-                result = ode.Message.ToString();
+                result = ode.Message;
             }
             catch (Exception e)
             {
-                result = e.Message.ToString();
+                result = e.Message;
             }
             return result;
         }
@@ -376,11 +376,11 @@ namespace MYOBEntities
             }
             catch (OdbcException ode)
             {
-                result = ode.Message.ToString();
+                result = ode.Message;
             }
             catch (Exception e)
             {
-                result = e.Message.ToString();
+                result = e.Message;
             }
             return result;
         }
@@ -410,11 +410,11 @@ namespace MYOBEntities
             }
             catch (OdbcException ode)
             {
-                return ode.Message.ToString();
+                return ode.Message;
             }
             catch (Exception e)
             {
-                return e.Message.ToString();
+                return e.Message;
             }
         }
         /// <summary>
@@ -557,19 +557,19 @@ namespace MYOBEntities
                 }
                 if (msg == string.Empty)
                 {
-                    if (!ode.Message.ToString().Contains("Ex-Tax Amount and Inc-Tax Amount are invalid or blank."))
+                    if (!ode.Message.Contains("Ex-Tax Amount and Inc-Tax Amount are invalid or blank."))
                     {
                         // Keeps only the text between the first and second hyphen. For "ERROR
                         // [HY000] xyz - Card ID is required" the result is " Card ID is required",
                         // leading space included. Anything after a second hyphen is dropped.
-                        if (ode.Message.ToString().Contains("-"))
+                        if (ode.Message.Contains("-"))
                         {
-                            String[] erroectionmsg = ode.Message.ToString().Split(Convert.ToChar("-"));
+                            String[] erroectionmsg = ode.Message.Split(Convert.ToChar("-"));
                             msg = erroectionmsg[1];
                         }
                         else
                         {
-                            msg = ode.Message.ToString();
+                            msg = ode.Message;
                         }
                     }
                     else
@@ -583,7 +583,7 @@ namespace MYOBEntities
             }
             catch (Exception e)
             {
-                return e.Message.ToString();
+                return e.Message;
             }
         }
         /// <summary>
@@ -697,9 +697,9 @@ namespace MYOBEntities
                 }
                 if (msg == string.Empty)
                 {
-                    if (ode.Message.ToString().Contains("-"))
+                    if (ode.Message.Contains("-"))
                     {
-                        String[] erroectionmsg = ode.Message.ToString().Split(Convert.ToChar("-"));
+                        String[] erroectionmsg = ode.Message.Split(Convert.ToChar("-"));
                         msg = erroectionmsg[1];
                     }
                 }
@@ -707,7 +707,7 @@ namespace MYOBEntities
             }
             catch (Exception e)
             {
-                return e.Message.ToString();
+                return e.Message;
             }
         }
 
@@ -1240,7 +1240,7 @@ namespace MYOBEntities
                 string filename = fileInfo.Name;
                 // The whole file is loaded into one byte array. The length is cast to int, so this
                 // only works for files under about 2 GB.
-                OdbcParameter fileparameter = new OdbcParameter("parameterName".ToString(), br.ReadBytes((int)fs.Length));
+                OdbcParameter fileparameter = new OdbcParameter("parameterName", br.ReadBytes((int)fs.Length));
                 br.Close();
                 // Looks up the message id to store with the file. The insert query below is built
                 // only when that id is not null.

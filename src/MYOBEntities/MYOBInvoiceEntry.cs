@@ -466,8 +466,8 @@ namespace MYOBEntities
             }
             catch (Exception ex)
             {
-                BriveVel.CommonUtilities.WriteErrorLog(ex.Message.ToString());
-                BriveVel.CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                BriveVel.CommonUtilities.WriteErrorLog(ex.Message);
+                BriveVel.CommonUtilities.WriteErrorLog(ex.StackTrace);
             }
             return strValue;
         }

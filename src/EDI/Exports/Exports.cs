@@ -28,7 +28,7 @@ namespace EDI.Exports
                     BinaryReader reader = new BinaryReader(file);
                     string fileName = myFile.Name;
                     string sentDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm");
-                    OdbcParameter parameter = new OdbcParameter("parameterName".ToString(), reader.ReadBytes((int)file.Length));
+                    OdbcParameter parameter = new OdbcParameter("parameterName", reader.ReadBytes((int)file.Length));
                     // Stores a new outbox message with the date as both message and archive date
                     // and empty addresses and body.
                     string strQuery = string.Format(SQLQueries.Queries.SQ001, sentDate, sentDate, string.Empty, string.Empty, EscapeSql(RefMessageID), EscapeSql(subjectLine), string.Empty, "1", 0);

@@ -178,7 +178,7 @@ namespace EDI.Message
                         // three children are skipped as non-field data. Each later non-empty child
                         // maps a field, shown by its element name, to an attachment header, shown
                         // by its text.
-                        if ((selectedNode.FirstChild.Name == "name") && (selectedNode.FirstChild.InnerText.ToString() == dtMapping))
+                        if ((selectedNode.FirstChild.Name == "name") && (selectedNode.FirstChild.InnerText == dtMapping))
                         {
 
                             for (int nodeCnt = 3; nodeCnt < selectedNode.ChildNodes.Count; nodeCnt++)
@@ -189,8 +189,8 @@ namespace EDI.Message
 
                                     // mapHeaders and nodeHeaders are filled in step, so index i in
                                     // both describes the same field.
-                                    mapHeaders.Add(selectedNode.ChildNodes[nodeCnt].InnerText.ToString().Trim());
-                                    nodeHeaders.Add(selectedNode.ChildNodes[nodeCnt].Name.ToString().Trim());
+                                    mapHeaders.Add(selectedNode.ChildNodes[nodeCnt].InnerText.Trim());
+                                    nodeHeaders.Add(selectedNode.ChildNodes[nodeCnt].Name.Trim());
 
                                 }
 
@@ -213,14 +213,14 @@ namespace EDI.Message
 
                     foreach (XmlNode selectedNode in ChildNodeList)
                     {
-                        if ((selectedNode.FirstChild.Name == "name") && (selectedNode.FirstChild.InnerText.ToString() == dtMapping))
+                        if ((selectedNode.FirstChild.Name == "name") && (selectedNode.FirstChild.InnerText == dtMapping))
                         {
                             for (int nodeCnt = 3; nodeCnt < selectedNode.ChildNodes.Count; nodeCnt++)
                             {
                                 if (selectedNode.ChildNodes[nodeCnt].InnerText != string.Empty)
                                 {
-                                    fieldName = selectedNode.ChildNodes[nodeCnt].Name.ToString().Trim();
-                                    fieldValue = selectedNode.ChildNodes[nodeCnt].InnerText.ToString().Trim();
+                                    fieldName = selectedNode.ChildNodes[nodeCnt].Name.Trim();
+                                    fieldValue = selectedNode.ChildNodes[nodeCnt].InnerText.Trim();
                                     // Hashtable.Add throws on a duplicate field name, for example
                                     // when two matching ConstantMappings entries share a field.
                                     ConstantMappingData.Add(fieldName, fieldValue);
@@ -293,7 +293,7 @@ namespace EDI.Message
             {
                 CommonUtilities.WriteErrorLog("GetHeaderColumns() method failed.");
                 CommonUtilities.WriteErrorLog(ex.Message);
-                CommonUtilities.WriteErrorLog(ex.StackTrace.ToString());
+                CommonUtilities.WriteErrorLog(ex.StackTrace);
                 return lstHeaders;
             }
         }

@@ -50,7 +50,7 @@ namespace EDI.Message
                     BinaryReader reader = new BinaryReader(file);
                     // The cast to int limits a file to 2 GB; the bytes go in as a bound parameter
                     // for the "?" placeholder.
-                    OdbcParameter parameter = new OdbcParameter("parameterName".ToString(), reader.ReadBytes((int)file.Length));
+                    OdbcParameter parameter = new OdbcParameter("parameterName", reader.ReadBytes((int)file.Length));
                     // The "?" is filled into the query so the blob binds as a parameter instead of
                     // being put into the SQL text.
                     string strQuery = string.Format(SQLQueries.Queries.SQ028, message.MailAttachment[i].MessageID, EscapeSql(message.MailAttachment[i].AttachName), "?", message.MailAttachment[i].Status);
