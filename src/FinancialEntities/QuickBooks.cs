@@ -889,7 +889,7 @@ namespace FinancialEntities
                         {
                             decimal Amt = Convert.ToDecimal(stream[6].Trim());
                             decimal TaxRate = Convert.ToDecimal(TaxRateValue);
-                            newAmt = Amt / (decimal)(1 + (TaxRate / 100));
+                            newAmt = Amt / (1 + (TaxRate / 100));
                             // Rate keeps 5 decimals to limit rounding drift when it is multiplied
                             // by the quantity.
                             sla.Rate = Math.Round(newAmt, 5).ToString();
@@ -940,7 +940,7 @@ namespace FinancialEntities
                         {
                             decimal Amt = Convert.ToDecimal(stream[6].Trim());
                             decimal TaxRate = Convert.ToDecimal(TaxRateValue);
-                            newAmt = Amt / (decimal)(1 + (TaxRate / 100));
+                            newAmt = Amt / (1 + (TaxRate / 100));
                             soa.Rate = Math.Round(newAmt, 5).ToString();
                         }
                         else
@@ -989,7 +989,7 @@ namespace FinancialEntities
                         {
                             decimal Amt = Convert.ToDecimal(stream[6].Trim());
                             decimal TaxRate = Convert.ToDecimal(TaxRateValue);
-                            newAmt = Amt / (decimal)(1 + (TaxRate / 100));
+                            newAmt = Amt / (1 + (TaxRate / 100));
                             iva.Rate = Math.Round(newAmt, 5).ToString();
                         }
                         else
@@ -1050,7 +1050,7 @@ namespace FinancialEntities
                         {
                             decimal Amt = Convert.ToDecimal(serviceCost.Trim());
                             decimal TaxRate = Convert.ToDecimal(TaxRate1);
-                            newAmt = Amt / (decimal)(1 + (TaxRate / 100));
+                            newAmt = Amt / (1 + (TaxRate / 100));
                             // Amounts are given 2 decimals. For example, 11.00 at 10 percent gives
                             // 10.00.
                             ss.Amount = string.Format("{0:0.00}", newAmt);
@@ -1082,7 +1082,7 @@ namespace FinancialEntities
                         {
                             decimal Amt = Convert.ToDecimal(serviceCost.Trim());
                             decimal TaxRate = Convert.ToDecimal(TaxRate1);
-                            newAmt = Amt / (decimal)(1 + (TaxRate / 100));
+                            newAmt = Amt / (1 + (TaxRate / 100));
                             ssa.Amount = string.Format("{0:0.00}", newAmt);
                         }
                         else
@@ -1112,7 +1112,7 @@ namespace FinancialEntities
                         {
                             decimal Amt = Convert.ToDecimal(serviceCost.Trim());
                             decimal TaxRate = Convert.ToDecimal(TaxRate1);
-                            newAmt = Amt / (decimal)(1 + (TaxRate / 100));
+                            newAmt = Amt / (1 + (TaxRate / 100));
                             sia.Amount = string.Format("{0:0.00}", newAmt);
                         }
                         else
@@ -1163,7 +1163,7 @@ namespace FinancialEntities
                         {
                             decimal Amt = Convert.ToDecimal(AmountAdjusted.Trim());
                             decimal TaxRate = Convert.ToDecimal(TaxRate2);
-                            newAmt = Amt / (decimal)(1 + (TaxRate / 100));
+                            newAmt = Amt / (1 + (TaxRate / 100));
                             // The adjustment keeps the sign it has in the attachment. No sign is
                             // forced here, so a discount has to arrive as a negative value to
                             // reduce the total.
@@ -1196,7 +1196,7 @@ namespace FinancialEntities
                         {
                             decimal Amt = Convert.ToDecimal(AmountAdjusted.Trim());
                             decimal TaxRate = Convert.ToDecimal(TaxRate2);
-                            newAmt = Amt / (decimal)(1 + (TaxRate / 100));
+                            newAmt = Amt / (1 + (TaxRate / 100));
                             bi.Amount = string.Format("{0:0.00}", newAmt);
                         }
                         else
@@ -1226,7 +1226,7 @@ namespace FinancialEntities
                         {
                             decimal Amt = Convert.ToDecimal(AmountAdjusted.Trim());
                             decimal TaxRate = Convert.ToDecimal(TaxRate2);
-                            newAmt = Amt / (decimal)(1 + (TaxRate / 100));
+                            newAmt = Amt / (1 + (TaxRate / 100));
                             bi.Amount = string.Format("{0:0.00}", newAmt);
                         }
                         else
