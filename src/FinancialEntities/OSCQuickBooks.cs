@@ -1443,10 +1443,9 @@ namespace FinancialEntities
                     #region
                     SalesReceiptLineAdd ServiceChargeline = new SalesReceiptLineAdd();
                     ServiceChargeline.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
-                    decimal xyz = Convert.ToDecimal(serviceCost);
                     // The amount is formatted with two decimals, for example 5 becomes "5.00" and
                     // 4.567 becomes "4.57".
-                    ServiceChargeline.Amount = string.Format("{0:0.00}", xyz);
+                    ServiceChargeline.Amount = string.Format("{0:0.00}", Convert.ToDecimal(serviceCost));
                     m_salesReceiptAdd.SalesReceiptLineAdd.Add(ServiceChargeline);
                     #endregion
                 }
@@ -1455,8 +1454,7 @@ namespace FinancialEntities
                     #region
                     SalesOrderLineAdd ServiceChargeline = new SalesOrderLineAdd();
                     ServiceChargeline.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
-                    decimal xyz = Convert.ToDecimal(serviceCost);
-                    ServiceChargeline.Amount = string.Format("{0:0.00}", xyz);
+                    ServiceChargeline.Amount = string.Format("{0:0.00}", Convert.ToDecimal(serviceCost));
                     m_salesOrderAdd.SalesOrderLineAdd.Add(ServiceChargeline);
                     #endregion
                 }
@@ -1465,8 +1463,7 @@ namespace FinancialEntities
                     #region
                     InvoiceLineAdd ServiceChargeline = new InvoiceLineAdd();
                     ServiceChargeline.ItemRef = new QuickBookEntities.ItemRef(ShippingItem);
-                    decimal xyz = Convert.ToDecimal(serviceCost);
-                    ServiceChargeline.Amount = string.Format("{0:0.00}", xyz);
+                    ServiceChargeline.Amount = string.Format("{0:0.00}", Convert.ToDecimal(serviceCost));
                     m_invoiceAdd.InvoiceLineAdd.Add(ServiceChargeline);
                     #endregion
                 }

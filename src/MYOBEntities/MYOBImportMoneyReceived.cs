@@ -2178,7 +2178,6 @@ namespace MYOBEntities
             try
             {
                 double taxpercentagerate;
-                double taxthreshold;
                 double extaxamount;
                 string exTaxAmount = string.Empty;
                 string taxamount = string.Empty;

@@ -566,8 +566,7 @@ namespace EDI.Message
         /// <returns></returns>
         public string UpdateMail(int result)
         {
-            string output = string.Empty;
-            return output;
+            return string.Empty;
         }
     }
 }
