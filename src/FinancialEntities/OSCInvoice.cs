@@ -57,7 +57,7 @@ namespace FinancialEntities
                 {
                     if (Convert.ToDateTime(m_TxnDate) <= DateTime.MinValue)
                         return null;
-                    return Convert.ToString(m_TxnDate);
+                    return m_TxnDate;
                 }
                 catch
                 {

@@ -55,7 +55,7 @@ namespace FinancialEntities
                 {
                     if (Convert.ToDateTime(m_TxnDate) <= DateTime.MinValue)
                         return null;
-                    return Convert.ToString(m_TxnDate);
+                    return m_TxnDate;
                 }
                 catch
                 {
@@ -87,7 +87,7 @@ namespace FinancialEntities
                 {
                     if (Convert.ToDateTime(m_ShipDate) <= DateTime.MinValue)
                         return null;
-                    return Convert.ToString(m_ShipDate);
+                    return m_ShipDate;
                 }
                 catch
                 {

@@ -538,7 +538,7 @@ namespace MYOBEntities
                 {
                     Con.Close();
                 }
-                return Convert.ToString("true");
+                return "true";
             }
             catch (OdbcException ode)
             {
@@ -686,7 +686,7 @@ namespace MYOBEntities
                 {
                     Con.Close();
                 }
-                return Convert.ToString("true");
+                return "true";
             }
             catch (OdbcException ode)
             {

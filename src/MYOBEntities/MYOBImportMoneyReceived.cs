@@ -968,9 +968,9 @@ namespace MYOBEntities
                                     else
                                     {
                                         if (regionaldateformat != string.Empty)
-                                            MYOBMoneyReceivedEntryData.ReceiptDate = Convert.ToDateTime(test).ToString(regionaldateformat);
+                                            MYOBMoneyReceivedEntryData.ReceiptDate = test.ToString(regionaldateformat);
                                         else
-                                            MYOBMoneyReceivedEntryData.ReceiptDate = Convert.ToDateTime(test).ToString("dd/MM/yyyy");
+                                            MYOBMoneyReceivedEntryData.ReceiptDate = test.ToString("dd/MM/yyyy");
                                     }
                                 }
                                 else
@@ -978,9 +978,9 @@ namespace MYOBEntities
                                     // This branch follows a successful parse with the regional
                                     // pattern, so test already holds the parsed date.
                                     if (regionaldateformat != string.Empty)
-                                        MYOBMoneyReceivedEntryData.ReceiptDate = Convert.ToDateTime(test).ToString(regionaldateformat);
+                                        MYOBMoneyReceivedEntryData.ReceiptDate = test.ToString(regionaldateformat);
                                     else
-                                        MYOBMoneyReceivedEntryData.ReceiptDate = Convert.ToDateTime(test).ToString("dd/MM/yyyy");
+                                        MYOBMoneyReceivedEntryData.ReceiptDate = test.ToString("dd/MM/yyyy");
                                 }
                             }
                             else
@@ -1822,17 +1822,17 @@ namespace MYOBEntities
                                     else
                                     {
                                         if (regionaldateformat != string.Empty)
-                                            MYOBMoneyReceivedEntryData.ExpiryDate = Convert.ToDateTime(test).ToString(regionaldateformat);
+                                            MYOBMoneyReceivedEntryData.ExpiryDate = test.ToString(regionaldateformat);
                                         else
-                                            MYOBMoneyReceivedEntryData.ExpiryDate = Convert.ToDateTime(test).ToString("MM/dd/yyyy");
+                                            MYOBMoneyReceivedEntryData.ExpiryDate = test.ToString("MM/dd/yyyy");
                                     }
                                 }
                                 else
                                 {
                                     if (regionaldateformat != string.Empty)
-                                        MYOBMoneyReceivedEntryData.ExpiryDate = Convert.ToDateTime(test).ToString(regionaldateformat);
+                                        MYOBMoneyReceivedEntryData.ExpiryDate = test.ToString(regionaldateformat);
                                     else
-                                        MYOBMoneyReceivedEntryData.ExpiryDate = Convert.ToDateTime(test).ToString("MM/dd/yyyy");
+                                        MYOBMoneyReceivedEntryData.ExpiryDate = test.ToString("MM/dd/yyyy");
                                 }
                             }
                             else

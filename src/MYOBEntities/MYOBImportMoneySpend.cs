@@ -1056,20 +1056,20 @@ namespace MYOBEntities
                               {
                                   // Output uses the regional pattern when one was derived,
                                   // otherwise "dd/MM/yyyy".
-                                  myobMoneySpendEntry.PaymentDate = Convert.ToDateTime(dt1).ToString(myDateFormat);
+                                  myobMoneySpendEntry.PaymentDate = dt1.ToString(myDateFormat);
                               }
                              else
                               {
-                               myobMoneySpendEntry.PaymentDate = Convert.ToDateTime(dt1).ToString("dd/MM/yyyy");
+                               myobMoneySpendEntry.PaymentDate = dt1.ToString("dd/MM/yyyy");
                               }
                           }
                             else if (myDateFormat != string.Empty)
                             {
-                               myobMoneySpendEntry.PaymentDate = Convert.ToDateTime(dt1).ToString(myDateFormat);
+                               myobMoneySpendEntry.PaymentDate = dt1.ToString(myDateFormat);
                             }
                             else
                             {
-                                  myobMoneySpendEntry.PaymentDate = Convert.ToDateTime(dt1).ToString("dd/MM/yyyy");
+                                  myobMoneySpendEntry.PaymentDate = dt1.ToString("dd/MM/yyyy");
                             }
                         }
                         else if (myDateFormat != string.Empty)

@@ -42,7 +42,7 @@ namespace QuickBookEntities
                 {
                     if (Convert.ToDateTime(m_SalesDate) <= DateTime.MinValue)
                         return null;
-                    return Convert.ToString(m_SalesDate);
+                    return m_SalesDate;
                 }
                 catch
                 {
