@@ -1500,14 +1500,14 @@ namespace FinancialEntities
             // processed. The two statuses are always set together.
             if (failedRecords > 0)
             {
-                new EDI.Message.MessageController().ChangeMessageStatus(m_messageId, 7);
-                new EDI.Message.MessageController().ChangeAttachmentStatus(m_messageId, 7);
+                new EDI.Message.MessageController().ChangeMessageStatus(m_messageId, (int)EDI.Constant.Constants.MessageStatus.Error);
+                new EDI.Message.MessageController().ChangeAttachmentStatus(m_messageId, (int)EDI.Constant.Constants.MessageStatus.Error);
                 CommonUtilities.WriteErrorLog(outputMessage);
             }
             else
             {
-                new EDI.Message.MessageController().ChangeMessageStatus(m_messageId, 5);
-                new EDI.Message.MessageController().ChangeAttachmentStatus(m_messageId, 5);
+                new EDI.Message.MessageController().ChangeMessageStatus(m_messageId, (int)EDI.Constant.Constants.MessageStatus.Imported);
+                new EDI.Message.MessageController().ChangeAttachmentStatus(m_messageId, (int)EDI.Constant.Constants.MessageStatus.Imported);
             }
         }
         /// <summary>

@@ -1579,14 +1579,14 @@ namespace FinancialEntities
 			// status 5.
 			if (failureCount > 0)
 			{
-				new EDI.Message.MessageController().ChangeMessageStatus(m_messageId, 7);
-				new EDI.Message.MessageController().ChangeAttachmentStatus(m_messageId, 7);
+				new EDI.Message.MessageController().ChangeMessageStatus(m_messageId, (int)EDI.Constant.Constants.MessageStatus.Error);
+				new EDI.Message.MessageController().ChangeAttachmentStatus(m_messageId, (int)EDI.Constant.Constants.MessageStatus.Error);
 				CommonUtilities.WriteErrorLog(statusMessage);
 			}
 			else
 			{
-				new EDI.Message.MessageController().ChangeMessageStatus(m_messageId, 5);
-				new EDI.Message.MessageController().ChangeAttachmentStatus(m_messageId, 5);
+				new EDI.Message.MessageController().ChangeMessageStatus(m_messageId, (int)EDI.Constant.Constants.MessageStatus.Imported);
+				new EDI.Message.MessageController().ChangeAttachmentStatus(m_messageId, (int)EDI.Constant.Constants.MessageStatus.Imported);
 			}			
 		}
 		

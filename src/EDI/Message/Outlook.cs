@@ -537,7 +537,7 @@ namespace EDI.Message
         internal DataSet ShowInbox()
         {
             MessageController messageController = new MessageController();
-            return messageController.ShowMessages((int)PROCESS_TYPE.INBOX, 5, 7, 10);
+            return messageController.ShowMessages((int)PROCESS_TYPE.INBOX, (int)Enums.MessageStatus.Processed, (int)Enums.MessageStatus.Failed, (int)EDI.Constant.StatusType.Processing);
         }
 
         /// <summary>
