@@ -753,22 +753,22 @@ namespace FinancialEntities
                 cmdGetMessageID.Dispose();
                 connection.Close();
 
-                string instertQuery = string.Empty;
+                string insertQuery = string.Empty;
 
                 // With no result the insert text stays empty.
                 if (messageIDResult != null)
                 {
-                    instertQuery = "INSERT INTO mail_attachment (MessageID,AttachName,AttachFile,Status) VALUES (" + messageIDResult.ToString() + ",?,?,'10')";
+                    insertQuery = "INSERT INTO mail_attachment (MessageID,AttachName,AttachFile,Status) VALUES (" + messageIDResult.ToString() + ",?,?,'10')";
                 }
-                OdbcCommand injectCommand = new OdbcCommand();
+                OdbcCommand insertCommand = new OdbcCommand();
                 connection.Open();
-                injectCommand.Connection = connection;
-                injectCommand.CommandText = instertQuery;
+                insertCommand.Connection = connection;
+                insertCommand.CommandText = insertQuery;
                 // Adding order matters here: AttachName first, then the AttachFile bytes built
                 // earlier.
-                injectCommand.Parameters.AddWithValue("attachName", attachmentName);
-                injectCommand.Parameters.Add(parameterName);
-                injectCommand.ExecuteNonQuery();
+                insertCommand.Parameters.AddWithValue("attachName", attachmentName);
+                insertCommand.Parameters.Add(parameterName);
+                insertCommand.ExecuteNonQuery();
                 connection.Close();
                 // The reader and stream are closed only after the insert, since the parameter
                 // already holds the copied bytes.

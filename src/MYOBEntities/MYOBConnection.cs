@@ -1112,29 +1112,29 @@ namespace MYOBEntities
                     Streams.InvoiceListController MyobInvoiceControllerObj1 = new Streams.InvoiceListController();
                     // A single line object is reused for every row, so a missing column carries
                     // the previous row's value forward.
-                    Streams.MYOBInvoiceList MyobsalesordeListColl1 = new Streams.MYOBInvoiceList();
+                    Streams.MYOBInvoiceList MyobInvoiceListColl1 = new Streams.MYOBInvoiceList();
                     for (int j = 0; j < MyobInvoiceOR2Data.Tables[0].Rows.Count; j++)
                     {
                         if (MyobInvoiceOR2Data.Tables[0].Columns.Contains(BriveVel.MyobInvoiceColumns.InvoiceNumber.ToString()))
                         {
-                            MyobsalesordeListColl1.InvoiceNumber = MyobInvoiceOR2Data.Tables[0].Rows[j][BriveVel.MyobInvoiceColumns.InvoiceNumber.ToString()].ToString();
+                            MyobInvoiceListColl1.InvoiceNumber = MyobInvoiceOR2Data.Tables[0].Rows[j][BriveVel.MyobInvoiceColumns.InvoiceNumber.ToString()].ToString();
                         }
                         if (MyobInvoiceOR2Data.Tables[0].Columns.Contains(BriveVel.MyobInvoiceColumns.LineNumber.ToString()))
                         {
                             // LineNumber and Quantity must be convertible to Int32. A null or
                             // non-numeric value ends the invoice with an empty result.
-                            MyobsalesordeListColl1.LineNumber = Convert.ToInt32(MyobInvoiceOR2Data.Tables[0].Rows[j][BriveVel.MyobInvoiceColumns.LineNumber.ToString()]);
+                            MyobInvoiceListColl1.LineNumber = Convert.ToInt32(MyobInvoiceOR2Data.Tables[0].Rows[j][BriveVel.MyobInvoiceColumns.LineNumber.ToString()]);
                         }
                         if (MyobInvoiceOR2Data.Tables[0].Columns.Contains(BriveVel.MyobInvoiceColumns.ItemNumber.ToString()))
                         {
-                            MyobsalesordeListColl1.ItemNumber = MyobInvoiceOR2Data.Tables[0].Rows[j][BriveVel.MyobInvoiceColumns.ItemNumber.ToString()].ToString();
+                            MyobInvoiceListColl1.ItemNumber = MyobInvoiceOR2Data.Tables[0].Rows[j][BriveVel.MyobInvoiceColumns.ItemNumber.ToString()].ToString();
                         }
                         if (MyobInvoiceOR2Data.Tables[0].Columns.Contains(BriveVel.MyobInvoiceColumns.Quantity.ToString()))
                         {
-                            MyobsalesordeListColl1.Quantity = Convert.ToInt32(MyobInvoiceOR2Data.Tables[0].Rows[j][BriveVel.MyobInvoiceColumns.Quantity.ToString()]);
+                            MyobInvoiceListColl1.Quantity = Convert.ToInt32(MyobInvoiceOR2Data.Tables[0].Rows[j][BriveVel.MyobInvoiceColumns.Quantity.ToString()]);
                         }
-                        MyobInvoiceControllerObj1.Add(MyobsalesordeListColl1);
-                        transactionCode = MyobInvoiceControllerObj1.ConvertToOR2ISISstreams(MyobsalesordeListColl1, FilePath);
+                        MyobInvoiceControllerObj1.Add(MyobInvoiceListColl1);
+                        transactionCode = MyobInvoiceControllerObj1.ConvertToOR2ISISstreams(MyobInvoiceListColl1, FilePath);
                     }
                 }
                 // Written after all lines. Its code is the one returned.
@@ -1193,25 +1193,25 @@ namespace MYOBEntities
                     Streams.PurchaseOrderListController MyobPurchaseOrderControllerObj1 = new Streams.PurchaseOrderListController();
                     // One line object is reused for every row, so a missing column keeps the
                     // previous row's value.
-                    Streams.MyobPurchaseOrderList MyobsalesordeListColl1 = new Streams.MyobPurchaseOrderList();
+                    Streams.MyobPurchaseOrderList MyobPurchaseOrderListColl1 = new Streams.MyobPurchaseOrderList();
                     for (int j = 0; j < MyobPurchaseOrderPT2Data.Tables[0].Rows.Count; j++)
                     {
                         if (MyobPurchaseOrderPT2Data.Tables[0].Columns.Contains(BriveVel.MyobPurchaseOrderColumns.PurchaseNumber.ToString()))
                         {
-                            MyobsalesordeListColl1.PurchaseNumber = MyobPurchaseOrderPT2Data.Tables[0].Rows[j][BriveVel.MyobPurchaseOrderColumns.PurchaseNumber.ToString()].ToString();
+                            MyobPurchaseOrderListColl1.PurchaseNumber = MyobPurchaseOrderPT2Data.Tables[0].Rows[j][BriveVel.MyobPurchaseOrderColumns.PurchaseNumber.ToString()].ToString();
                         }
                         if (MyobPurchaseOrderPT2Data.Tables[0].Columns.Contains(BriveVel.MyobPurchaseOrderColumns.ItemNumber.ToString()))
                         {
-                            MyobsalesordeListColl1.ItemNumber = MyobPurchaseOrderPT2Data.Tables[0].Rows[j][BriveVel.MyobPurchaseOrderColumns.ItemNumber.ToString()].ToString();
+                            MyobPurchaseOrderListColl1.ItemNumber = MyobPurchaseOrderPT2Data.Tables[0].Rows[j][BriveVel.MyobPurchaseOrderColumns.ItemNumber.ToString()].ToString();
                         }
                         if (MyobPurchaseOrderPT2Data.Tables[0].Columns.Contains(BriveVel.MyobPurchaseOrderColumns.Quantity.ToString()))
                         {
                             // Quantity is copied as text with no numeric conversion, unlike the
                             // sales-order and invoice line quantities.
-                            MyobsalesordeListColl1.Quantity = MyobPurchaseOrderPT2Data.Tables[0].Rows[j][BriveVel.MyobPurchaseOrderColumns.Quantity.ToString()].ToString();
+                            MyobPurchaseOrderListColl1.Quantity = MyobPurchaseOrderPT2Data.Tables[0].Rows[j][BriveVel.MyobPurchaseOrderColumns.Quantity.ToString()].ToString();
                         }
-                        MyobPurchaseOrderControllerObj1.Add(MyobsalesordeListColl1);
-                        transactionCode = MyobPurchaseOrderControllerObj1.ConvertToPT2ISISstreams(MyobsalesordeListColl1, FilePath);
+                        MyobPurchaseOrderControllerObj1.Add(MyobPurchaseOrderListColl1);
+                        transactionCode = MyobPurchaseOrderControllerObj1.ConvertToPT2ISISstreams(MyobPurchaseOrderListColl1, FilePath);
                     }
                 }
                 return transactionCode;

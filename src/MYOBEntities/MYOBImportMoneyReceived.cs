@@ -911,13 +911,13 @@ namespace MYOBEntities
                             // user asked.
                             if (!DateTime.TryParse(strdate, out dtCheck))
                             {
-                                DateTime test = new DateTime();
+                                DateTime parsedDate = new DateTime();
                                 bool parsed = false;
                                 try
                                 {
                                     // With an empty regional pattern, ParseExact throws, and the
                                     // catch moves on to the "dd/MM/yy" attempt.
-                                    test = DateTime.ParseExact(strdate, regionaldateformat, System.Globalization.CultureInfo.InvariantCulture);
+                                    parsedDate = DateTime.ParseExact(strdate, regionaldateformat, System.Globalization.CultureInfo.InvariantCulture);
                                     parsed = true;
                                 }
                                 catch
@@ -928,7 +928,7 @@ namespace MYOBEntities
                                 {
                                     try
                                     {
-                                        test = DateTime.ParseExact(strdate, "dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture);
+                                        parsedDate = DateTime.ParseExact(strdate, "dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture);
                                         parsed = true;
                                     }
                                     catch
@@ -968,19 +968,19 @@ namespace MYOBEntities
                                     else
                                     {
                                         if (regionaldateformat != string.Empty)
-                                            MYOBMoneyReceivedEntryData.ReceiptDate = test.ToString(regionaldateformat);
+                                            MYOBMoneyReceivedEntryData.ReceiptDate = parsedDate.ToString(regionaldateformat);
                                         else
-                                            MYOBMoneyReceivedEntryData.ReceiptDate = test.ToString("dd/MM/yyyy");
+                                            MYOBMoneyReceivedEntryData.ReceiptDate = parsedDate.ToString("dd/MM/yyyy");
                                     }
                                 }
                                 else
                                 {
                                     // This branch follows a successful parse with the regional
-                                    // pattern, so test already holds the parsed date.
+                                    // pattern, so parsedDate already holds the parsed date.
                                     if (regionaldateformat != string.Empty)
-                                        MYOBMoneyReceivedEntryData.ReceiptDate = test.ToString(regionaldateformat);
+                                        MYOBMoneyReceivedEntryData.ReceiptDate = parsedDate.ToString(regionaldateformat);
                                     else
-                                        MYOBMoneyReceivedEntryData.ReceiptDate = test.ToString("dd/MM/yyyy");
+                                        MYOBMoneyReceivedEntryData.ReceiptDate = parsedDate.ToString("dd/MM/yyyy");
                                 }
                             }
                             else
@@ -1767,11 +1767,11 @@ namespace MYOBEntities
                             // regional pattern is empty.
                             if (!DateTime.TryParse(strdate, out dtCheck))
                             {
-                                DateTime test = new DateTime();
+                                DateTime parsedDate = new DateTime();
                                 bool parsed = false;
                                 try
                                 {
-                                    test = DateTime.ParseExact(strdate, regionaldateformat, System.Globalization.CultureInfo.InvariantCulture);
+                                    parsedDate = DateTime.ParseExact(strdate, regionaldateformat, System.Globalization.CultureInfo.InvariantCulture);
                                     parsed = true;
                                 }
                                 catch
@@ -1782,7 +1782,7 @@ namespace MYOBEntities
                                 {
                                     try
                                     {
-                                        test = DateTime.ParseExact(strdate, "dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture);
+                                        parsedDate = DateTime.ParseExact(strdate, "dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture);
                                         parsed = true;
                                     }
                                     catch
@@ -1822,17 +1822,17 @@ namespace MYOBEntities
                                     else
                                     {
                                         if (regionaldateformat != string.Empty)
-                                            MYOBMoneyReceivedEntryData.ExpiryDate = test.ToString(regionaldateformat);
+                                            MYOBMoneyReceivedEntryData.ExpiryDate = parsedDate.ToString(regionaldateformat);
                                         else
-                                            MYOBMoneyReceivedEntryData.ExpiryDate = test.ToString("MM/dd/yyyy");
+                                            MYOBMoneyReceivedEntryData.ExpiryDate = parsedDate.ToString("MM/dd/yyyy");
                                     }
                                 }
                                 else
                                 {
                                     if (regionaldateformat != string.Empty)
-                                        MYOBMoneyReceivedEntryData.ExpiryDate = test.ToString(regionaldateformat);
+                                        MYOBMoneyReceivedEntryData.ExpiryDate = parsedDate.ToString(regionaldateformat);
                                     else
-                                        MYOBMoneyReceivedEntryData.ExpiryDate = test.ToString("MM/dd/yyyy");
+                                        MYOBMoneyReceivedEntryData.ExpiryDate = parsedDate.ToString("MM/dd/yyyy");
                                 }
                             }
                             else
@@ -2181,8 +2181,8 @@ namespace MYOBEntities
                 double extaxamount;
                 string exTaxAmount = string.Empty;
                 string taxamount = string.Empty;
-                object s=null;
-                object th = null;
+                object taxRate=null;
+                object taxThreshold = null;
                 object sCode = null;
                 object scId=null;
                 object Code=null;
@@ -2204,7 +2204,7 @@ namespace MYOBEntities
                         sCode = MYOBConnection.GetInstance().GetSingleValues(strCode);
 
                         string strTax = string.Format("SELECT TAXTHRESHOLD FROM TAXCODES WHERE TAXCODE = '{0}'", EscapeSqlValues(Code));
-                        th = MYOBConnection.GetInstance().GetSingleValues(strTax);
+                        taxThreshold = MYOBConnection.GetInstance().GetSingleValues(strTax);
                      
                         if (sCode.Equals("C"))
                         {
@@ -2214,23 +2214,23 @@ namespace MYOBEntities
 
                             string str = string.Format("select sum(TaxPercentageRate) from TaxCodeConsolidations t JOIN TaxCodes c ON t.ElementTaxCodeID = c.TaxCodeID where consolidatedTaxcodeId = '{0}'", scId);
                             
-                            s = MYOBConnection.GetInstance().GetSingleValues(str);
+                            taxRate = MYOBConnection.GetInstance().GetSingleValues(str);
                         }
                         else
                         {
                             string strTaxPercentageRate = string.Format("SELECT TAXPERCENTAGERATE FROM TAXCODES WHERE TAXCODE = '{0}'", EscapeSqlValues(Code));
-                            s = MYOBConnection.GetInstance().GetSingleValues(strTaxPercentageRate);
+                            taxRate = MYOBConnection.GetInstance().GetSingleValues(strTaxPercentageRate);
                         }
                     }                    
                 }
-                if (Convert.ToDouble(s) != 0 || s != null)
+                if (Convert.ToDouble(taxRate) != 0 || taxRate != null)
                 {
                     // Only a zero threshold leads to the calculation. Any non-zero threshold
                     // returns the inclusive amount unchanged and unformatted.
-                    if (Convert.ToDouble(th) == 0) //TAXTHRESHOLD
+                    if (Convert.ToDouble(taxThreshold) == 0) //TAXTHRESHOLD
                     {
                         // taxpercentagerate actually holds the tax amount, not a rate.
-                        taxpercentagerate = Convert.ToDouble(taxamount) * (Convert.ToDouble(s) / (100 + Convert.ToDouble(s)));
+                        taxpercentagerate = Convert.ToDouble(taxamount) * (Convert.ToDouble(taxRate) / (100 + Convert.ToDouble(taxRate)));
                         extaxamount = Convert.ToDouble(taxamount) - taxpercentagerate;
                         // The result is the absolute value in the same six-digit, two-decimal
                         // format as IncTaxAmount, so a negative receipt yields a positive ex-tax

@@ -2034,8 +2034,8 @@ namespace MYOBEntities
                 double nExTaxAmtResult=0;
                 string exTaxAmt = string.Empty;
                 string incTaxAmt = string.Empty;
-                object cmpCnt = null;
-                object cmpThreCnt = null;
+                object taxRate = null;
+                object taxThreshold = null;
                 if (drow.Table.Columns.Contains("IncTaxAmount"))
                 {
                     incTaxAmt = drow["IncTaxAmount"].ToString();
@@ -2047,19 +2047,19 @@ namespace MYOBEntities
                     object taxCode = drow["TaxCode"].ToString();
                     if (taxCode != null) {
                         string strSQl = FormatSql(@"SELECT TAXPERCENTAGERATE FROM TAXCODES WHERE TAXCODE = '{0}'", taxCode);
-                        cmpCnt = MYOBConnection.GetInstance().GetSingleValues(strSQl);
+                        taxRate = MYOBConnection.GetInstance().GetSingleValues(strSQl);
                         string strSQl1 = FormatSql(@"SELECT TAXTHRESHOLD FROM TAXCODES WHERE TAXCODE = '{0}'", taxCode);
-                        cmpThreCnt = MYOBConnection.GetInstance().GetSingleValues(strSQl1);
+                        taxThreshold = MYOBConnection.GetInstance().GetSingleValues(strSQl1);
                     }
                 }
-                if (Convert.ToDouble(cmpCnt) != 0 || cmpCnt != null) {
+                if (Convert.ToDouble(taxRate) != 0 || taxRate != null) {
                     // A nonzero TAXTHRESHOLD skips the calculation and returns IncTaxAmount
                     // unchanged and unformatted.
-                    if (Convert.ToDouble(cmpThreCnt) == 0)
+                    if (Convert.ToDouble(taxThreshold) == 0)
                     {
                         // A blank or non-numeric IncTaxAmount throws here, which makes the result
                         // an empty string.
-                        nIncTaxRate = Convert.ToDouble(incTaxAmt) * (Convert.ToDouble(cmpCnt) / (100 + Convert.ToDouble(cmpCnt)));
+                        nIncTaxRate = Convert.ToDouble(incTaxAmt) * (Convert.ToDouble(taxRate) / (100 + Convert.ToDouble(taxRate)));
                         nExTaxAmtResult = Convert.ToDouble(incTaxAmt) - nIncTaxRate;
                         // As with the other amounts, the sign is dropped. For example, an ex-tax
                         // amount of -100 becomes "000100.00".
