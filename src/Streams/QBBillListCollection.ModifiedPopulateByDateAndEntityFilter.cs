@@ -48,7 +48,7 @@ namespace Streams
                 outputXMLDocQB.LoadXml(ResponseXML);
                 XmlFileData = ResponseXML;
                 //Get NodeList of bill(BillRet) from "outputXMLDocQB(Response XML)"
-                XmlNodeList bilRetNodeList = outputXMLDocQB.GetElementsByTagName(((object)BriveVel.QBBillList.BillRet).ToString());
+                XmlNodeList bilRetNodeList = outputXMLDocQB.GetElementsByTagName(BriveVel.QBBillList.BillRet.ToString());
 
                 // Bills are added in the order their BillRet elements appear in the reply.
                 foreach (XmlNode bilRetNode in bilRetNodeList)
@@ -64,7 +64,7 @@ namespace Streams
                         int ItemLinecount = 0;
                         int GroupLineCount = 0;
                         int GroupItemLineCount = 0;
-                        int GroupItemLineSize = Math.Max(bilRetNode.ChildNodes.Count, bilRetNode.SelectNodes(((object)BriveVel.QBBillList.ItemGroupLineRet).ToString() + "/" + ((object)BriveVel.QBBillList.ItemLineRet).ToString()).Count);
+                        int GroupItemLineSize = Math.Max(bilRetNode.ChildNodes.Count, bilRetNode.SelectNodes(BriveVel.QBBillList.ItemGroupLineRet.ToString() + "/" + BriveVel.QBBillList.ItemLineRet.ToString()).Count);
                         billList = new BillList();
                         // Every line array is sized to the number of direct children of BillRet,
                         // and the GroupLine* arrays also to at least the number of item lines
@@ -108,29 +108,29 @@ namespace Streams
                         //Get the values and store them in the bill's list
                         foreach (XmlNode oBilRetNodeChild in bilRetNode.ChildNodes)
                         {
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.TxnID).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.TxnID.ToString()))
                             {
                                 billList.TxnID = oBilRetNodeChild.InnerText;
                             }
                             // Only the FullName child of each reference element is kept. Other
                             // children of the reference are ignored.
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.VendorRef).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.VendorRef.ToString()))
                             {
                                 foreach (XmlNode oVendorRefChild in oBilRetNodeChild.ChildNodes)
                                 {
 
-                                    if (oVendorRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                    if (oVendorRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                     {
                                         billList.VendorRefFullName = oVendorRefChild.InnerText;
 
                                     }
                                 }
                             }
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.APAccountRef).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.APAccountRef.ToString()))
                             {
                                 foreach (XmlNode oAPAccountRefChild in oBilRetNodeChild.ChildNodes)
                                 {
-                                    if (oAPAccountRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                    if (oAPAccountRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                     {
                                         billList.APAccountRefFullName = oAPAccountRefChild.InnerText;
 
@@ -139,7 +139,7 @@ namespace Streams
 
                             }
                             //To resolve reversal of date issue in Duplicate Bill.
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.TxnDate).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.TxnDate.ToString()))
                             {
 
                                 try
@@ -166,7 +166,7 @@ namespace Streams
                                 }
 
                             }
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.DueDate).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.DueDate.ToString()))
                             {
                                 try
                                 {
@@ -188,71 +188,71 @@ namespace Streams
                                 }
                             }
 
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.AmountDue).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.AmountDue.ToString()))
                             {
                                 // Convert.ToDecimal uses the invariant culture and has no catch
                                 // here. Text that is not a number throws out of the whole method,
                                 // and that stops the load partway.
                                 billList.AmountDue = Convert.ToDecimal(oBilRetNodeChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.CurrencyRef).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.CurrencyRef.ToString()))
                             {
                                 foreach (XmlNode currencyRefChild in oBilRetNodeChild.ChildNodes)
                                 {
-                                    if (currencyRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                    if (currencyRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                     {
                                         billList.CurrencyRefFullName = currencyRefChild.InnerText;
                                     }
                                 }
                             }
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.ExchangeRate).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.ExchangeRate.ToString()))
                             {
                                 billList.ExchangeRate = Convert.ToDecimal(oBilRetNodeChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.AmountDueInHomeCurrency).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.AmountDueInHomeCurrency.ToString()))
                             {
                                 billList.AmountDueInHomecurrency = Convert.ToDecimal(oBilRetNodeChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.RefNumber).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.RefNumber.ToString()))
                             {
                                 billList.RefNumber = oBilRetNodeChild.InnerText;
                             }
 
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.TermsRef).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.TermsRef.ToString()))
                             {
 
                                 foreach (XmlNode termsRefChild in oBilRetNodeChild.ChildNodes)
                                 {
 
-                                    if (termsRefChild.Name.Equals(((object)BriveVel.QBInvoicesList.FullName).ToString()))
+                                    if (termsRefChild.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         billList.TermsRefFullName = termsRefChild.InnerText;
                                     }
                                 }
                             }
 
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.Memo).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.Memo.ToString()))
                             {
                                 billList.Memo = oBilRetNodeChild.InnerText;
                             }
 
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.IsTaxIncluded).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.IsTaxIncluded.ToString()))
                             {
                                 billList.IsTaxIncluded = oBilRetNodeChild.InnerText;
                             }
 
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.SalesTaxCodeRef).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.SalesTaxCodeRef.ToString()))
                             {
                                 foreach (XmlNode OTax in oBilRetNodeChild.ChildNodes)
                                 {
-                                    if (OTax.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                    if (OTax.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                     {
                                         billList.SalesTaxCodeRefFullName = OTax.InnerText;
                                     }
                                 }
                             }
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.IsPaid).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.IsPaid.ToString()))
                             {
                                 billList.IsPaid = oBilRetNodeChild.InnerText;
 
@@ -260,28 +260,28 @@ namespace Streams
 
                             // If a bill has more than one LinkedTxn, each one overwrites this
                             // field, so only the last TxnID is kept.
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.LinkedTxn).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.LinkedTxn.ToString()))
                             {
                                 foreach (XmlNode OlinkedTxn in oBilRetNodeChild.ChildNodes)
                                 {
-                                    if (OlinkedTxn.Name.Equals(((object)BriveVel.QBBillList.TxnID).ToString()))
+                                    if (OlinkedTxn.Name.Equals(BriveVel.QBBillList.TxnID.ToString()))
                                     {
                                         billList.LinkedTxnID = OlinkedTxn.InnerText;
                                     }
                                 }
                             }
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.OpenAmount).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.OpenAmount.ToString()))
                             {
                                 billList.OpenAmount = Convert.ToDecimal(oBilRetNodeChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
                             //BillRet-> ExpenseLineRet
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.ExpenseLineRet).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.ExpenseLineRet.ToString()))
                             {
 
                                 foreach (XmlNode LineRetChild in oBilRetNodeChild.ChildNodes)
                                 {
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.TxnLineID).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.TxnLineID.ToString()))
                                     {
                                         // Line IDs longer than 36 characters are cut to their
                                         // first 36 characters and trimmed. Shorter IDs are stored
@@ -296,11 +296,11 @@ namespace Streams
                                             billList.TxnLineID[expueLinecount] = LineRetChild.InnerText;
                                         }
                                     }
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.AccountRef).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.AccountRef.ToString()))
                                     {
                                         foreach (XmlNode oAccountRefChild in LineRetChild.ChildNodes)
                                         {
-                                            if (oAccountRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                            if (oAccountRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                             {
                                                 billList.AccountRefFullName[expueLinecount] = oAccountRefChild.InnerText;
 
@@ -308,49 +308,49 @@ namespace Streams
                                         }
 
                                     }
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.Amount).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                     {
                                         billList.ExpAmount[expueLinecount] = Convert.ToDecimal(LineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.Memo).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.Memo.ToString()))
                                     {
                                         billList.ExpMemo[expueLinecount] = LineRetChild.InnerText;
                                     }
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.CustomerRef).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                     {
                                         foreach (XmlNode CustomerRefChild in LineRetChild.ChildNodes)
                                         {
 
-                                            if (CustomerRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                            if (CustomerRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                             {
                                                 billList.ExpCustomerRefFullName[expueLinecount] = CustomerRefChild.InnerText;
                                             }
                                         }
                                     }
 
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.ClassRef).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.ClassRef.ToString()))
                                     {
                                         foreach (XmlNode ClassRefChild in LineRetChild.ChildNodes)
                                         {
 
-                                            if (ClassRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                            if (ClassRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                             {
                                                 billList.ExpclassRefFullName[expueLinecount] = ClassRefChild.InnerText;
                                             }
                                         }
                                     }
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.SalesTaxCodeRef).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.SalesTaxCodeRef.ToString()))
                                     {
                                         foreach (XmlNode TaxChild in LineRetChild.ChildNodes)
                                         {
-                                            if (TaxChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                            if (TaxChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                             {
                                                 billList.ExpSalesTaxFullName[expueLinecount] = TaxChild.InnerText;
                                             }
                                         }
                                     }
 
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.BillableStatus).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.BillableStatus.ToString()))
                                     {
                                         billList.ExpBillableStatus[expueLinecount] = LineRetChild.InnerText;
                                     }
@@ -362,11 +362,11 @@ namespace Streams
                             }
                            
                             //BillRet -> ItemLineRet
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.ItemLineRet).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.ItemLineRet.ToString()))
                             {
                                 foreach (XmlNode LineRetChild in oBilRetNodeChild.ChildNodes)
                                 {
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.TxnLineID).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.TxnLineID.ToString()))
                                     {
                                         if (LineRetChild.InnerText.Length > 36)
                                         {
@@ -378,74 +378,74 @@ namespace Streams
                                         }
                                     }
 
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.ItemRef).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.ItemRef.ToString()))
                                     {
                                         foreach (XmlNode ItemRefChild in LineRetChild.ChildNodes)
                                         {
 
-                                            if (ItemRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                            if (ItemRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                             {
                                                 billList.ItemRefFullName[ItemLinecount] = ItemRefChild.InnerText;
                                             }
                                         }
                                     }
 
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.Desc).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.Desc.ToString()))
                                     {
                                         billList.Desc[ItemLinecount] = LineRetChild.InnerText;
                                     }
 
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.Quantity).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
                                     {
                                         billList.Quantity[ItemLinecount] = Convert.ToDecimal(LineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.UnitOfMeasure).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                     {
                                         billList.UOM[ItemLinecount] = LineRetChild.InnerText;
                                     }
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.Cost).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                     {
                                         billList.Cost[ItemLinecount] = Convert.ToDecimal(LineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.Amount).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                     {
                                         billList.ItemAmount[ItemLinecount] = Convert.ToDecimal(LineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                     }
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.CustomerRef).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                     {
                                         foreach (XmlNode CustomerRefChild in LineRetChild.ChildNodes)
                                         {
-                                            if (CustomerRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                            if (CustomerRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                             {
                                                 billList.ItemCustomerRefFullName[ItemLinecount] = CustomerRefChild.InnerText;
                                             }
                                         }
                                     }
 
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.ClassRef).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.ClassRef.ToString()))
                                     {
                                         foreach (XmlNode ClassRefChild in LineRetChild.ChildNodes)
                                         {
 
-                                            if (ClassRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                            if (ClassRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                             {
                                                 billList.ItemClassRefFullName[ItemLinecount] = ClassRefChild.InnerText;
                                             }
                                         }
                                     }
 
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.SalesTaxCodeRef).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.SalesTaxCodeRef.ToString()))
                                     {
                                         foreach (XmlNode TaxChild in LineRetChild.ChildNodes)
                                         {
-                                            if (TaxChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                            if (TaxChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                             {
                                                 billList.ItemSalesTaxFullName[ItemLinecount] = TaxChild.InnerText;
                                             }
                                         }
                                     }
 
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.BillableStatus).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.BillableStatus.ToString()))
                                     {
                                         billList.ItemBillableStatus[ItemLinecount] = LineRetChild.InnerText;
                                     }
@@ -457,7 +457,7 @@ namespace Streams
                             }
 
                             //BillRet-> ItemGroupLineRet
-                            if (oBilRetNodeChild.Name.Equals(((object)BriveVel.QBBillList.ItemGroupLineRet).ToString()))
+                            if (oBilRetNodeChild.Name.Equals(BriveVel.QBBillList.ItemGroupLineRet.ToString()))
                             {
                                 // This index continues from the previous group's last item line.
                                 // It indexes the GroupLine* arrays for the item lines
@@ -465,7 +465,7 @@ namespace Streams
                                 int LineRetCount = GroupItemLineCount;
                                 foreach (XmlNode LineRetChild in oBilRetNodeChild.ChildNodes)
                                 {
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.TxnLineID).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.TxnLineID.ToString()))
                                     {
                                         if (LineRetChild.InnerText.Length > 36)
                                         {
@@ -477,22 +477,22 @@ namespace Streams
                                         }
                                     }
 
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.ItemGroupRef).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.ItemGroupRef.ToString()))
                                     {
                                         foreach (XmlNode ItemRefChild in LineRetChild.ChildNodes)
                                         {
-                                            if (ItemRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                            if (ItemRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                             {
                                                 billList.ItemGroupRefFullName[GroupLineCount] = ItemRefChild.InnerText;
                                             }
                                         }
                                     }
                                     //BillRet-> ItemGroupLineRet -> ItemLineRet
-                                    if (LineRetChild.Name.Equals(((object)BriveVel.QBBillList.ItemLineRet).ToString()))
+                                    if (LineRetChild.Name.Equals(BriveVel.QBBillList.ItemLineRet.ToString()))
                                     {
                                         foreach (XmlNode ItemLineRetChild in LineRetChild.ChildNodes)
                                         {
-                                            if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.TxnLineID).ToString()))
+                                            if (ItemLineRetChild.Name.Equals(BriveVel.QBBillList.TxnLineID.ToString()))
                                             {
                                                 if (ItemLineRetChild.InnerText.Length > 36)
                                                 {
@@ -504,74 +504,74 @@ namespace Streams
                                                 }
                                             }
 
-                                            if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.ItemRef).ToString()))
+                                            if (ItemLineRetChild.Name.Equals(BriveVel.QBBillList.ItemRef.ToString()))
                                             {
                                                 foreach (XmlNode ItemRefChild in ItemLineRetChild.ChildNodes)
                                                 {
 
-                                                    if (ItemRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                                    if (ItemRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                                     {
                                                         billList.GroupLineItemRefFullName[LineRetCount] = ItemRefChild.InnerText;
                                                     }
                                                 }
                                             }
 
-                                            if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.Desc).ToString()))
+                                            if (ItemLineRetChild.Name.Equals(BriveVel.QBBillList.Desc.ToString()))
                                             {
                                                 billList.GroupLineDesc[LineRetCount] = ItemLineRetChild.InnerText;
                                             }
 
-                                            if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.Quantity).ToString()))
+                                            if (ItemLineRetChild.Name.Equals(BriveVel.QBBillList.Quantity.ToString()))
                                             {
                                                 billList.GroupLineQuantity[LineRetCount] = Convert.ToDecimal(ItemLineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
-                                            if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.UnitOfMeasure).ToString()))
+                                            if (ItemLineRetChild.Name.Equals(BriveVel.QBBillList.UnitOfMeasure.ToString()))
                                             {
                                                 billList.GroupLineUOM[LineRetCount] = ItemLineRetChild.InnerText;
                                             }
-                                            if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.Cost).ToString()))
+                                            if (ItemLineRetChild.Name.Equals(BriveVel.QBBillList.Cost.ToString()))
                                             {
                                                 billList.GroupLineCost[LineRetCount] = Convert.ToDecimal(ItemLineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
-                                            if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.Amount).ToString()))
+                                            if (ItemLineRetChild.Name.Equals(BriveVel.QBBillList.Amount.ToString()))
                                             {
                                                 billList.GroupLineAmount[LineRetCount] = Convert.ToDecimal(ItemLineRetChild.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                                             }
-                                            if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.CustomerRef).ToString()))
+                                            if (ItemLineRetChild.Name.Equals(BriveVel.QBBillList.CustomerRef.ToString()))
                                             {
                                                 foreach (XmlNode OnsiteEditRefChild in ItemLineRetChild.ChildNodes)
                                                 {
 
-                                                    if (OnsiteEditRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                                    if (OnsiteEditRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                                     {
                                                         billList.GroupLineCustomerRefFullName[LineRetCount] = OnsiteEditRefChild.InnerText;
                                                     }
                                                 }
                                             }
 
-                                            if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.ClassRef).ToString()))
+                                            if (ItemLineRetChild.Name.Equals(BriveVel.QBBillList.ClassRef.ToString()))
                                             {
                                                 foreach (XmlNode OnsiteIDRefChild in ItemLineRetChild.ChildNodes)
                                                 {
 
-                                                    if (OnsiteIDRefChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                                    if (OnsiteIDRefChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                                     {
                                                         billList.GroupLineClassRefFullName[LineRetCount] = OnsiteIDRefChild.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.SalesTaxCodeRef).ToString()))
+                                            if (ItemLineRetChild.Name.Equals(BriveVel.QBBillList.SalesTaxCodeRef.ToString()))
                                             {
                                                 foreach (XmlNode refNumberChild in ItemLineRetChild.ChildNodes)
                                                 {
 
-                                                    if (refNumberChild.Name.Equals(((object)BriveVel.QBBillList.FullName).ToString()))
+                                                    if (refNumberChild.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                                     {
                                                         billList.GroupLineSalesTaxFullName[LineRetCount] = refNumberChild.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (ItemLineRetChild.Name.Equals(((object)BriveVel.QBBillList.BillableStatus).ToString()))
+                                            if (ItemLineRetChild.Name.Equals(BriveVel.QBBillList.BillableStatus.ToString()))
                                             {
                                                 billList.GroupLineBillableStatus[LineRetCount] = ItemLineRetChild.InnerText;
                                             }

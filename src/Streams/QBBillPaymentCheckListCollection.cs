@@ -84,15 +84,15 @@ namespace Streams
                     // child, so i can never run past the end. Example: a payment with 12 children,
                     // 3 of them AppliedToTxnRet, gets arrays of length 12 with slots 0 to 2 filled
                     // and slots 3 to 11 left null, so readers must skip null slots.
-                    objBillPayCheckList.ATRRefNumber = new string[((XmlNode)node).ChildNodes.Count]; //22-Jun-2013
+                    objBillPayCheckList.ATRRefNumber = new string[node.ChildNodes.Count]; //22-Jun-2013
                     // Slot k of ATRTxnID and slot k of ATRRefNumber come from the same
                     // AppliedToTxnRet block, so the two arrays must be read in step. A block that
                     // lacks one of the two values leaves that slot null while the other array's
                     // slot is filled.
-                    objBillPayCheckList.ATRTxnID = new string[((XmlNode)node).ChildNodes.Count]; //28-Jun-2013
+                    objBillPayCheckList.ATRTxnID = new string[node.ChildNodes.Count]; //28-Jun-2013
 
                     //there are number of child nodes inside each node of BillPayCheckRet, here looping through them
-                    foreach (XmlNode nodeBillPayCheckRetChildNodes in ((XmlNode)node).ChildNodes)
+                    foreach (XmlNode nodeBillPayCheckRetChildNodes in node.ChildNodes)
                     {
                         // Each child is tested against every name with separate if statements. The
                         // names are distinct, so at most one branch runs. If a tag appears twice,
@@ -372,11 +372,11 @@ namespace Streams
                     objBillPayCheckList = new BillPaymentsCheckList(); //it represents each node of BillPayCheckRet
                     // Sized by the payment's child count, which always covers every
                     // AppliedToTxnRet block. Unused slots stay null.
-                    objBillPayCheckList.ATRRefNumber = new string[((XmlNode)node).ChildNodes.Count]; //22-Jun-2013
-                    objBillPayCheckList.ATRTxnID = new string[((XmlNode)node).ChildNodes.Count]; //28-Jun-2013
+                    objBillPayCheckList.ATRRefNumber = new string[node.ChildNodes.Count]; //22-Jun-2013
+                    objBillPayCheckList.ATRTxnID = new string[node.ChildNodes.Count]; //28-Jun-2013
 
                     //there are number of child nodes inside each node of BillPayCheckRet, here looping through them
-                    foreach (XmlNode nodeBillPayCheckRetChildNodes in ((XmlNode)node).ChildNodes)
+                    foreach (XmlNode nodeBillPayCheckRetChildNodes in node.ChildNodes)
                     {
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.TxnID)))
                         {
@@ -615,11 +615,11 @@ namespace Streams
                     objBillPayCheckList = new BillPaymentsCheckList(); //it represents each node of BillPayCheckRet
                     // Child count is an upper bound on AppliedToTxnRet blocks, so i stays in
                     // range. Slots past the last block stay null.
-                    objBillPayCheckList.ATRRefNumber = new string[((XmlNode)node).ChildNodes.Count]; //22-Jun-2013
-                    objBillPayCheckList.ATRTxnID = new string[((XmlNode)node).ChildNodes.Count]; //28-Jun-2013
+                    objBillPayCheckList.ATRRefNumber = new string[node.ChildNodes.Count]; //22-Jun-2013
+                    objBillPayCheckList.ATRTxnID = new string[node.ChildNodes.Count]; //28-Jun-2013
 
                     //there are number of child nodes inside each node of BillPayCheckRet, here looping through them
-                    foreach (XmlNode nodeBillPayCheckRetChildNodes in ((XmlNode)node).ChildNodes)
+                    foreach (XmlNode nodeBillPayCheckRetChildNodes in node.ChildNodes)
                     {
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.TxnID)))
                         {
@@ -861,11 +861,11 @@ namespace Streams
                     objBillPayCheckList = new BillPaymentsCheckList(); //it represents each node of BillPayCheckRet
                     // Child-count sizing gives one slot per possible AppliedToTxnRet block. Slots
                     // that are not used stay null.
-                    objBillPayCheckList.ATRRefNumber = new string[((XmlNode)node).ChildNodes.Count]; //22-Jun-2013
-                    objBillPayCheckList.ATRTxnID = new string[((XmlNode)node).ChildNodes.Count]; //28-Jun-2013
+                    objBillPayCheckList.ATRRefNumber = new string[node.ChildNodes.Count]; //22-Jun-2013
+                    objBillPayCheckList.ATRTxnID = new string[node.ChildNodes.Count]; //28-Jun-2013
 
                     //there are number of child nodes inside each node of BillPayCheckRet, here looping through them
-                    foreach (XmlNode nodeBillPayCheckRetChildNodes in ((XmlNode)node).ChildNodes)
+                    foreach (XmlNode nodeBillPayCheckRetChildNodes in node.ChildNodes)
                     {
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.TxnID)))
                         {
@@ -1102,11 +1102,11 @@ namespace Streams
                     objBillPayCheckList = new BillPaymentsCheckList(); //it represents each node of BillPayCheckRet
                     // One slot per child element, which is always enough for the AppliedToTxnRet
                     // blocks. The rest stay null.
-                    objBillPayCheckList.ATRRefNumber = new string[((XmlNode)node).ChildNodes.Count]; //22-Jun-2013
-                    objBillPayCheckList.ATRTxnID = new string[((XmlNode)node).ChildNodes.Count]; //28-Jun-2013
+                    objBillPayCheckList.ATRRefNumber = new string[node.ChildNodes.Count]; //22-Jun-2013
+                    objBillPayCheckList.ATRTxnID = new string[node.ChildNodes.Count]; //28-Jun-2013
 
                     //there are number of child nodes inside each node of BillPayCheckRet, here looping through them
-                    foreach (XmlNode nodeBillPayCheckRetChildNodes in ((XmlNode)node).ChildNodes)
+                    foreach (XmlNode nodeBillPayCheckRetChildNodes in node.ChildNodes)
                     {
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.TxnID)))
                         {
@@ -1341,11 +1341,11 @@ namespace Streams
 
                     objBillPayCheckList = new BillPaymentsCheckList(); //it represents each node of BillPayCheckRet
                     // Child count bounds i, so no store goes past the end. Unused slots are null.
-                    objBillPayCheckList.ATRRefNumber = new string[((XmlNode)node).ChildNodes.Count]; //22-Jun-2013
-                    objBillPayCheckList.ATRTxnID = new string[((XmlNode)node).ChildNodes.Count]; //28-Jun-2013
+                    objBillPayCheckList.ATRRefNumber = new string[node.ChildNodes.Count]; //22-Jun-2013
+                    objBillPayCheckList.ATRTxnID = new string[node.ChildNodes.Count]; //28-Jun-2013
 
                     //there are number of child nodes inside each node of BillPayCheckRet, here looping through them
-                    foreach (XmlNode nodeBillPayCheckRetChildNodes in ((XmlNode)node).ChildNodes)
+                    foreach (XmlNode nodeBillPayCheckRetChildNodes in node.ChildNodes)
                     {
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.TxnID)))
                         {
@@ -1578,11 +1578,11 @@ namespace Streams
                     objBillPayCheckList = new BillPaymentsCheckList(); //it represents each node of BillPayCheckRet
                     // Arrays as long as the child list. Slots without an AppliedToTxnRet block
                     // stay null.
-                    objBillPayCheckList.ATRRefNumber = new string[((XmlNode)node).ChildNodes.Count]; //22-Jun-2013
-                    objBillPayCheckList.ATRTxnID = new string[((XmlNode)node).ChildNodes.Count]; //28-Jun-2013
+                    objBillPayCheckList.ATRRefNumber = new string[node.ChildNodes.Count]; //22-Jun-2013
+                    objBillPayCheckList.ATRTxnID = new string[node.ChildNodes.Count]; //28-Jun-2013
 
                     //there are number of child nodes inside each node of BillPayCheckRet, here looping through them
-                    foreach (XmlNode nodeBillPayCheckRetChildNodes in ((XmlNode)node).ChildNodes)
+                    foreach (XmlNode nodeBillPayCheckRetChildNodes in node.ChildNodes)
                     {
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.TxnID)))
                         {
@@ -1816,11 +1816,11 @@ namespace Streams
 
                     objBillPayCheckList = new BillPaymentsCheckList(); //it represents each node of BillPayCheckRet
                     // Enough slots for every AppliedToTxnRet block. Extra slots stay null.
-                    objBillPayCheckList.ATRRefNumber = new string[((XmlNode)node).ChildNodes.Count]; //22-Jun-2013
-                    objBillPayCheckList.ATRTxnID = new string[((XmlNode)node).ChildNodes.Count]; //28-Jun-2013
+                    objBillPayCheckList.ATRRefNumber = new string[node.ChildNodes.Count]; //22-Jun-2013
+                    objBillPayCheckList.ATRTxnID = new string[node.ChildNodes.Count]; //28-Jun-2013
 
                     //there are number of child nodes inside each node of BillPayCheckRet, here looping through them
-                    foreach (XmlNode nodeBillPayCheckRetChildNodes in ((XmlNode)node).ChildNodes)
+                    foreach (XmlNode nodeBillPayCheckRetChildNodes in node.ChildNodes)
                     {
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.TxnID)))
                         {
@@ -2052,11 +2052,11 @@ namespace Streams
 
                     objBillPayCheckList = new BillPaymentsCheckList(); //it represents each node of BillPayCheckRet
                     // Child count caps the number of AppliedToTxnRet blocks, so i stays in range.
-                    objBillPayCheckList.ATRRefNumber = new string[((XmlNode)node).ChildNodes.Count]; //22-Jun-2013
-                    objBillPayCheckList.ATRTxnID = new string[((XmlNode)node).ChildNodes.Count]; //28-Jun-2013
+                    objBillPayCheckList.ATRRefNumber = new string[node.ChildNodes.Count]; //22-Jun-2013
+                    objBillPayCheckList.ATRTxnID = new string[node.ChildNodes.Count]; //28-Jun-2013
 
                     //there are number of child nodes inside each node of BillPayCheckRet, here looping through them
-                    foreach (XmlNode nodeBillPayCheckRetChildNodes in ((XmlNode)node).ChildNodes)
+                    foreach (XmlNode nodeBillPayCheckRetChildNodes in node.ChildNodes)
                     {
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.TxnID)))
                         {
@@ -2287,11 +2287,11 @@ namespace Streams
 
                     objBillPayCheckList = new BillPaymentsCheckList(); //it represents each node of BillPayCheckRet
                     // One slot per child element, so i never passes the end.
-                    objBillPayCheckList.ATRRefNumber = new string[((XmlNode)node).ChildNodes.Count]; //22-Jun-2013
-                    objBillPayCheckList.ATRTxnID = new string[((XmlNode)node).ChildNodes.Count]; //28-Jun-2013
+                    objBillPayCheckList.ATRRefNumber = new string[node.ChildNodes.Count]; //22-Jun-2013
+                    objBillPayCheckList.ATRTxnID = new string[node.ChildNodes.Count]; //28-Jun-2013
 
                     //there are number of child nodes inside each node of BillPayCheckRet, here looping through them
-                    foreach (XmlNode nodeBillPayCheckRetChildNodes in ((XmlNode)node).ChildNodes)
+                    foreach (XmlNode nodeBillPayCheckRetChildNodes in node.ChildNodes)
                     {
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.TxnID)))
                         {
@@ -3007,11 +3007,11 @@ namespace Streams
 
                     objBillPayCheckList = new BillPaymentsCheckList(); //it represents each node of BillPayCheckRet
                     // One slot per child, so i cannot pass the end.
-                    objBillPayCheckList.ATRRefNumber = new string[((XmlNode)node).ChildNodes.Count]; //22-Jun-2013
-                    objBillPayCheckList.ATRTxnID = new string[((XmlNode)node).ChildNodes.Count]; //28-Jun-2013
+                    objBillPayCheckList.ATRRefNumber = new string[node.ChildNodes.Count]; //22-Jun-2013
+                    objBillPayCheckList.ATRTxnID = new string[node.ChildNodes.Count]; //28-Jun-2013
 
                     //there are number of child nodes inside each node of BillPayCheckRet, here looping through them
-                    foreach (XmlNode nodeBillPayCheckRetChildNodes in ((XmlNode)node).ChildNodes)
+                    foreach (XmlNode nodeBillPayCheckRetChildNodes in node.ChildNodes)
                     {
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.TxnID)))
                         {
@@ -3243,11 +3243,11 @@ namespace Streams
 
                     objBillPayCheckList = new BillPaymentsCheckList(); //it represents each node of BillPayCheckRet
                     // Sized so every AppliedToTxnRet block has a slot. The rest stay null.
-                    objBillPayCheckList.ATRRefNumber = new string[((XmlNode)node).ChildNodes.Count]; //22-Jun-2013
-                    objBillPayCheckList.ATRTxnID = new string[((XmlNode)node).ChildNodes.Count]; //28-Jun-2013
+                    objBillPayCheckList.ATRRefNumber = new string[node.ChildNodes.Count]; //22-Jun-2013
+                    objBillPayCheckList.ATRTxnID = new string[node.ChildNodes.Count]; //28-Jun-2013
 
                     //there are number of child nodes inside each node of BillPayCheckRet, here looping through them
-                    foreach (XmlNode nodeBillPayCheckRetChildNodes in ((XmlNode)node).ChildNodes)
+                    foreach (XmlNode nodeBillPayCheckRetChildNodes in node.ChildNodes)
                     {
                         if (nodeBillPayCheckRetChildNodes.Name.Equals(Convert.ToString(BillPayCheck.TxnID)))
                         {

@@ -57,7 +57,7 @@ namespace Streams
                 XmlFileData = input;
 
                 //Query and insert results recursively
-                XmlNodeList XItemNonInventoryRetNodeList = outputXMLDoc.GetElementsByTagName(((BriveVel.QBCheckList)(BriveVel.QBCheckList.CheckRet)).ToString());
+                XmlNodeList XItemNonInventoryRetNodeList = outputXMLDoc.GetElementsByTagName(BriveVel.QBCheckList.CheckRet.ToString());
                 // Cancellation is checked once per cheque, before it is parsed, so a cheque that
                 // is already being parsed is always finished before the check runs again.
                 foreach (XmlNode resultNode in XItemNonInventoryRetNodeList)
@@ -122,33 +122,33 @@ namespace Streams
                         foreach (XmlNode childNode in resultNode.ChildNodes)
                         {
                             //Transaction details
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.TxnID)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.TxnID.ToString()))
                             {
                                 // TxnID is written only when the element is present; a cheque
                                 // without one keeps a null TxnID.
                                 iItemNonInventory.TxnID = childNode.InnerText;
                             }
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.AccountRef)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.AccountRef.ToString()))
                             {
                                 foreach (XmlNode node in childNode.ChildNodes)
                                 {
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                     {
                                         iItemNonInventory.AccountFullName = node.InnerText;
                                     }
                                 }
                             }
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.PayeeEntityRef)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.PayeeEntityRef.ToString()))
                             {
                                 foreach (XmlNode node in childNode.ChildNodes)
                                 {
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                     {
                                         iItemNonInventory.PayeeEntityFullName = node.InnerText;
                                     }
                                 }
                             }
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.RefNumber)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.RefNumber.ToString()))
                             {
                                 iItemNonInventory.RefNumber = childNode.InnerText;
                             }
@@ -156,7 +156,7 @@ namespace Streams
                             // English name is exactly "United States", and as day-first text
                             // otherwise. For example, 2015-03-07 becomes "03/07/2015" or
                             // "07/03/2015".
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.TxnDate)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.TxnDate.ToString()))
                             {
                                 try
                                 {
@@ -179,93 +179,93 @@ namespace Streams
                                     iItemNonInventory.TxnDate = childNode.InnerText;
                                 }
                             }
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.Amount)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.Amount.ToString()))
                             {
                                 // Unlike TxnDate, the amount fields have no fallback. Text that
                                 // Convert.ToDecimal rejects throws out of the whole load, and the
                                 // cheque being parsed is never added.
                                 iItemNonInventory.Amount = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.CurrencyRef)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.CurrencyRef.ToString()))
                             {
                                 foreach (XmlNode node in childNode.ChildNodes)
                                 {
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                     {
                                         iItemNonInventory.CurrencyFullName = node.InnerText;
                                     }
                                 }
                             }
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.ExchangeRate)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.ExchangeRate.ToString()))
                             {
                                 iItemNonInventory.ExchangeRate = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.AmountInHomeCurrency)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.AmountInHomeCurrency.ToString()))
                             {
                                 iItemNonInventory.AmountInHomeCurrency = Convert.ToDecimal(childNode.InnerText, CultureInfo.InvariantCulture);
                             }
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.Memo)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.Memo.ToString()))
                             {
                                 iItemNonInventory.Memo = childNode.InnerText;
                             }
                             // Up to five address lines are copied. Any Addr element that is absent
                             // leaves its Address property null.
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.Address)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.Address.ToString()))
                             {
                                 foreach (XmlNode node in childNode.ChildNodes)
                                 {
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Addr1).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.Addr1.ToString()))
                                     {
                                         iItemNonInventory.Address1 = node.InnerText;
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Addr2).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.Addr2.ToString()))
                                     {
                                         iItemNonInventory.Address2 = node.InnerText;
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Addr3).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.Addr3.ToString()))
                                     {
                                         iItemNonInventory.Address3 = node.InnerText;
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Addr4).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.Addr4.ToString()))
                                     {
                                         iItemNonInventory.Address4 = node.InnerText;
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Addr5).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.Addr5.ToString()))
                                     {
                                         iItemNonInventory.Address5 = node.InnerText;
                                     }
                                 }
                             }
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.IsToBePrinted)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.IsToBePrinted.ToString()))
                             {
                                 iItemNonInventory.IsToBePrinted = childNode.InnerText;
                             }
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.IsTaxIncluded)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.IsTaxIncluded.ToString()))
                             {
                                 iItemNonInventory.IsTaxIncluded = childNode.InnerText;
                             }
                             // LinkedTxnID and LinkedRefNumber are single fields, so when a cheque
                             // has several LinkedTxn elements, only the last one's values are kept.
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.LinkedTxn)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.LinkedTxn.ToString()))
                             {
                                 foreach (XmlNode node in childNode.ChildNodes)
                                 {
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.TxnID).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.TxnID.ToString()))
                                     {
                                         iItemNonInventory.LinkedTxnID = node.InnerText;
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.RefNumber).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.RefNumber.ToString()))
                                     {
                                         iItemNonInventory.LinkedRefNumber = node.InnerText;
                                     }
                                 }
                             }
                             //Expense Line
-                            if (childNode.Name.Equals(((BriveVel.QBBillList)(BriveVel.QBBillList.ExpenseLineRet)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBBillList.ExpenseLineRet.ToString()))
                             {
                                 foreach (XmlNode node in childNode.ChildNodes)
                                 {
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.TxnLineID).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.TxnLineID.ToString()))
                                     {
                                         // TxnLineID values longer than 36 characters are cut to
                                         // their first 36 and trimmed. For example, a 40-character
@@ -280,55 +280,55 @@ namespace Streams
                                             iItemNonInventory.ExpTxnLineID[itrfExp] = node.InnerText;
                                         }
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.AccountRef).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.AccountRef.ToString()))
                                     {
                                         foreach (XmlNode cnode in node.ChildNodes)
                                         {
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                             {
                                                 iItemNonInventory.ExpAccountfullName[itrfExp] = cnode.InnerText;
                                             }
                                         }
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Amount).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.Amount.ToString()))
                                     {
                                         iItemNonInventory.ExpAmount[itrfExp] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Memo).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.Memo.ToString()))
                                     {
                                         iItemNonInventory.ExpMemo[itrfExp] = node.InnerText;
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.CustomerRef).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.CustomerRef.ToString()))
                                     {
                                         foreach (XmlNode cnode in node.ChildNodes)
                                         {
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                             {
                                                 iItemNonInventory.ExpCustomerFullName[itrfExp] = cnode.InnerText;
                                             }
                                         }
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.ClassRef).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.ClassRef.ToString()))
                                     {
                                         foreach (XmlNode cnode in node.ChildNodes)
                                         {
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                             {
                                                 iItemNonInventory.ExpClassName[itrfExp] = cnode.InnerText;
                                             }
                                         }
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.SalesTaxCodeRef).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.SalesTaxCodeRef.ToString()))
                                     {
                                         foreach (XmlNode cnode in node.ChildNodes)
                                         {
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                             {
                                                 iItemNonInventory.ExpSalesTaxCodefullName[itrfExp] = cnode.InnerText;
                                             }
                                         }
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.BillableStatus).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.BillableStatus.ToString()))
                                     {
                                         iItemNonInventory.ExpBillableStatus[itrfExp] = node.InnerText;
                                     }
@@ -339,11 +339,11 @@ namespace Streams
                                 itrfExp++;
                             }
                             //ItemLine
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.ItemLineRet)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.ItemLineRet.ToString()))
                             {
                                 foreach (XmlNode node in childNode.ChildNodes)
                                 {
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.TxnLineID).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.TxnLineID.ToString()))
                                     {
                                         if (node.InnerText.Length > 36)
                                         {
@@ -354,70 +354,70 @@ namespace Streams
                                             iItemNonInventory.ItemTxnLineID[itrfItem] = node.InnerText;
                                         }
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.ItemRef).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.ItemRef.ToString()))
                                     {
                                         foreach (XmlNode cnode in node.ChildNodes)
                                         {
                                             // The FullName tag here is taken from QBBillList. It
                                             // matches only while that enum and QBCheckList render
                                             // FullName the same way.
-                                            if (cnode.Name.Equals(((BriveVel.QBBillList)BriveVel.QBBillList.FullName).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                             {
                                                 iItemNonInventory.ItemFullName[itrfItem] = cnode.InnerText;
                                             }
                                         }
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Desc).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.Desc.ToString()))
                                     {
                                         iItemNonInventory.Desc[itrfItem] = node.InnerText;
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Quantity).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.Quantity.ToString()))
                                     {
                                         iItemNonInventory.Quantity[itrfItem] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.UnitOfMeasure).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.UnitOfMeasure.ToString()))
                                     {
                                         iItemNonInventory.UOM[itrfItem] = node.InnerText;
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Cost).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.Cost.ToString()))
                                     {
                                         iItemNonInventory.Cost[itrfItem] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Amount).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.Amount.ToString()))
                                     {
                                         iItemNonInventory.ItemAmount[itrfItem] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.CustomerRef).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.CustomerRef.ToString()))
                                     {
                                         foreach (XmlNode cnode in node.ChildNodes)
                                         {
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                             {
                                                 iItemNonInventory.ItemCustomerFullName[itrfItem] = cnode.InnerText;
                                             }
                                         }
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.ClassRef).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.ClassRef.ToString()))
                                     {
                                         foreach (XmlNode cnode in node.ChildNodes)
                                         {
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                             {
                                                 iItemNonInventory.ItemClassFullName[itrfItem] = cnode.InnerText;
                                             }
                                         }
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.SalesTaxCodeRef).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.SalesTaxCodeRef.ToString()))
                                     {
                                         foreach (XmlNode cnode in node.ChildNodes)
                                         {
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                             {
                                                 iItemNonInventory.ItemSalesTaxCodeFullName[itrfItem] = cnode.InnerText;
                                             }
                                         }
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.BillableStatus).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.BillableStatus.ToString()))
                                     {
                                         iItemNonInventory.ItemBillableStatus[itrfItem] = node.InnerText;
                                     }
@@ -427,13 +427,13 @@ namespace Streams
                                 itrfItem++;
                             }
                             //Item Group Line
-                            if (childNode.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.ItemGroupLineRet)).ToString()))
+                            if (childNode.Name.Equals(BriveVel.QBCheckList.ItemGroupLineRet.ToString()))
                             {
                                 // The group-line counter runs on across the groups of the cheque,
                                 // so the lines of a second group follow those of the first.
                                 foreach (XmlNode node in childNode.ChildNodes)
                                 {
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.TxnLineID).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.TxnLineID.ToString()))
                                     {
                                         if (node.InnerText.Length > 36)
                                         {
@@ -447,22 +447,22 @@ namespace Streams
                                             iItemNonInventory.GroupTxnLineID[itrfGroup] = node.InnerText;
                                         }
                                     }
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.ItemGroupRef).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.ItemGroupRef.ToString()))
                                     {
                                         foreach (XmlNode cnode in node.ChildNodes)
                                         {
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                             {
                                                 iItemNonInventory.ItemGroupFullName[itrfGroup] = cnode.InnerText;
                                             }
                                         }
                                     }
                                     //Group Line
-                                    if (node.Name.Equals(((BriveVel.QBCheckList)(BriveVel.QBCheckList.ItemLineRet)).ToString()))
+                                    if (node.Name.Equals(BriveVel.QBCheckList.ItemLineRet.ToString()))
                                     {
                                         foreach (XmlNode cnode in node.ChildNodes)
                                         {
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.TxnLineID).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.TxnLineID.ToString()))
                                             {
                                                 if (cnode.InnerText.Length > 36)
                                                 {
@@ -473,70 +473,70 @@ namespace Streams
                                                     iItemNonInventory.GroupLineTxnLineID[itrfGroupLine] = cnode.InnerText;
                                                 }
                                             }
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.ItemRef).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.ItemRef.ToString()))
                                             {
                                                 foreach (XmlNode ccnode in cnode.ChildNodes)
                                                 {
-                                                    if (ccnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                                    if (ccnode.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                                     {
                                                         iItemNonInventory.GroupLineItemFullName[itrfGroupLine] = ccnode.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Desc).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.Desc.ToString()))
                                             {
                                                 iItemNonInventory.GroupLineDesc[itrfGroupLine] = cnode.InnerText;
                                             }
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Quantity).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.Quantity.ToString()))
                                             {
                                                 iItemNonInventory.GroupLineQuantity[itrfGroupLine] = Convert.ToDecimal(cnode.InnerText, CultureInfo.InvariantCulture);
                                             }
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.UnitOfMeasure).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.UnitOfMeasure.ToString()))
                                             {
                                                 iItemNonInventory.GroupLineUOM[itrfGroupLine] = cnode.InnerText;
                                             }
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Cost).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.Cost.ToString()))
                                             {
                                                 iItemNonInventory.GroupLineCost[itrfGroupLine] = Convert.ToDecimal(cnode.InnerText, CultureInfo.InvariantCulture);
                                             }
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.Amount).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.Amount.ToString()))
                                             {
                                                 iItemNonInventory.GroupLineAmount[itrfGroupLine] = Convert.ToDecimal(cnode.InnerText, CultureInfo.InvariantCulture);
                                             }
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.CustomerRef).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.CustomerRef.ToString()))
                                             {
                                                 foreach (XmlNode ccnode in cnode.ChildNodes)
                                                 {
-                                                    if (ccnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                                    if (ccnode.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                                     {
                                                         iItemNonInventory.GroupLineCustomerFullName[itrfGroupLine] = ccnode.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.ClassRef).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.ClassRef.ToString()))
                                             {
                                                 foreach (XmlNode ccnode in cnode.ChildNodes)
                                                 {
                                                     // FullName is compared through QBBillList here too,
                                                     // so this depends on that enum rendering the same
                                                     // tag as QBCheckList.
-                                                    if (ccnode.Name.Equals(((BriveVel.QBBillList)BriveVel.QBBillList.FullName).ToString()))
+                                                    if (ccnode.Name.Equals(BriveVel.QBBillList.FullName.ToString()))
                                                     {
                                                         iItemNonInventory.GroupLineClassFullName[itrfGroupLine] = ccnode.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.SalesTaxCodeRef).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.SalesTaxCodeRef.ToString()))
                                             {
                                                 foreach (XmlNode ccnode in cnode.ChildNodes)
                                                 {
-                                                    if (ccnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.FullName).ToString()))
+                                                    if (ccnode.Name.Equals(BriveVel.QBCheckList.FullName.ToString()))
                                                     {
                                                         iItemNonInventory.GroupLineSalesTaxCodeFullName[itrfGroupLine] = ccnode.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (cnode.Name.Equals(((BriveVel.QBCheckList)BriveVel.QBCheckList.BillableStatus).ToString()))
+                                            if (cnode.Name.Equals(BriveVel.QBCheckList.BillableStatus.ToString()))
                                             {
                                                 iItemNonInventory.GroupLineBillableStatus[itrfGroupLine] = cnode.InnerText;
                                             }

@@ -16,7 +16,7 @@ namespace Streams
         {
             Interop.QBXMLRP2.IRequestProcessor4 myRequestProcessor = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor;
             XmlDocument inputXMLDoc = new XmlDocument();
-            inputXMLDoc.AppendChild(inputXMLDoc.CreateXmlDeclaration("1.0", (string)null, (string)null));
+            inputXMLDoc.AppendChild(inputXMLDoc.CreateXmlDeclaration("1.0", null, null));
             inputXMLDoc.AppendChild(inputXMLDoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\""));
             XmlElement qbXML = inputXMLDoc.CreateElement("QBXML");
             inputXMLDoc.AppendChild(qbXML);
@@ -249,7 +249,7 @@ namespace Streams
 
            Interop.QBXMLRP2.IRequestProcessor4 myRequestProcessor = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor;
             XmlDocument inputXMLDoc = new XmlDocument();
-            inputXMLDoc.AppendChild(inputXMLDoc.CreateXmlDeclaration("1.0", (string)null, (string)null));
+            inputXMLDoc.AppendChild(inputXMLDoc.CreateXmlDeclaration("1.0", null, null));
            inputXMLDoc.AppendChild(inputXMLDoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\""));
             XmlElement qbXML = inputXMLDoc.CreateElement("QBXML");
             inputXMLDoc.AppendChild(qbXML);
@@ -477,7 +477,7 @@ namespace Streams
 
             Interop.QBXMLRP2.IRequestProcessor4 myRequestProcessor = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor;
             XmlDocument inputXMLDoc = new XmlDocument();
-            inputXMLDoc.AppendChild(inputXMLDoc.CreateXmlDeclaration("1.0", (string)null, (string)null));
+            inputXMLDoc.AppendChild(inputXMLDoc.CreateXmlDeclaration("1.0", null, null));
             inputXMLDoc.AppendChild(inputXMLDoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\""));
             XmlElement qbXML = inputXMLDoc.CreateElement("QBXML");
             inputXMLDoc.AppendChild(qbXML);
@@ -673,7 +673,7 @@ namespace Streams
 
              Interop.QBXMLRP2.IRequestProcessor4 myRequestProcessor = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor;
             XmlDocument inputXMLDoc = new XmlDocument();
-            inputXMLDoc.AppendChild(inputXMLDoc.CreateXmlDeclaration("1.0", (string)null, (string)null));
+            inputXMLDoc.AppendChild(inputXMLDoc.CreateXmlDeclaration("1.0", null, null));
             inputXMLDoc.AppendChild(inputXMLDoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\""));
             XmlElement qbXML = inputXMLDoc.CreateElement("QBXML");
             inputXMLDoc.AppendChild(qbXML);
@@ -873,7 +873,7 @@ namespace Streams
         {
             Interop.QBXMLRP2.IRequestProcessor4 myRequestProcessor = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor;
             XmlDocument inputXMLDoc = new XmlDocument();
-            inputXMLDoc.AppendChild(inputXMLDoc.CreateXmlDeclaration("1.0", (string)null, (string)null));
+            inputXMLDoc.AppendChild(inputXMLDoc.CreateXmlDeclaration("1.0", null, null));
             inputXMLDoc.AppendChild(inputXMLDoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\""));
             XmlElement qbXML = inputXMLDoc.CreateElement("QBXML");
             inputXMLDoc.AppendChild(qbXML);

@@ -48,7 +48,7 @@ namespace Streams
                 XmlFileData = resString;
                 // GetElementsByTagName matches InvoiceRet elements at any depth of the response,
                 // in document order.
-                XmlNodeList CustMsgNodeList = inXmlDoc.GetElementsByTagName(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.InvoiceRet).ToString());
+                XmlNodeList CustMsgNodeList = inXmlDoc.GetElementsByTagName(BriveVel.QBInvoicesList.InvoiceRet.ToString());
       
                 foreach (XmlNode CustomerMsgNodes in CustMsgNodeList)
                 {
@@ -77,39 +77,39 @@ namespace Streams
                         foreach (XmlNode resNode in CustomerMsgNodes.ChildNodes)
                         {
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.TxnID).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.TxnID.ToString()))
                             {
                                 InvoicesListItem.TxnID = resNode.InnerText;
                             }
 
                             // This matches any element whose name ends with the TxnNumber name,
                             // not only an exact match.
-                            if (resNode.Name.EndsWith(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.TxnNumber).ToString()))
+                            if (resNode.Name.EndsWith(BriveVel.QBInvoicesList.TxnNumber.ToString()))
                             {
                                 InvoicesListItem.TxnNumber = resNode.InnerText;
                             }
                             // Reference elements are walked one level down. Only the ListID and
                             // FullName children are read here, and the other refs below keep only
                             // FullName.
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.CustomerRef).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.CustomerRef.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ListID).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.ListID.ToString()))
                                     {
                                         InvoicesListItem.CustomerListID = nestedNode.InnerText;
                                     }
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListItem.CustomerFullName = nestedNode.InnerText;
                                     }
                                 }
                             }
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ClassRef).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.ClassRef.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListItem.ClassFullName = nestedNode.InnerText;
                                     }
@@ -117,11 +117,11 @@ namespace Streams
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ARAccountRef).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.ARAccountRef.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListItem.ARAccountFullName = nestedNode.InnerText;
                                     }
@@ -129,18 +129,18 @@ namespace Streams
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.TemplateRef).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.TemplateRef.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListItem.TemplateFullName = nestedNode.InnerText;
                                     }
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.TxnDate).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.TxnDate.ToString()))
                             {
                               
                                 try
@@ -167,96 +167,96 @@ namespace Streams
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.RefNumber).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.RefNumber.ToString()))
                             {
                                 InvoicesListItem.RefNumber = resNode.InnerText;
                             }
 
                             // The bill address and ship address share child element names. They
                             // are told apart only by which parent element is being walked.
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.BillAddress).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.BillAddress.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Addr1).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Addr1.ToString()))
                                     {
                                         InvoicesListItem.Addr1 = nestedNode.InnerText;
                                     }
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Addr2).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Addr2.ToString()))
                                     {
                                         InvoicesListItem.Addr2 = nestedNode.InnerText;
                                     }
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.City).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.City.ToString()))
                                     {
                                         InvoicesListItem.City = nestedNode.InnerText;
                                     }
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.State).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.State.ToString()))
                                     {
                                         InvoicesListItem.State = nestedNode.InnerText;
                                     }
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.PostalCode).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.PostalCode.ToString()))
                                     {
                                         InvoicesListItem.PostalCode = nestedNode.InnerText;
                                     }
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Country).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Country.ToString()))
                                     {
                                         InvoicesListItem.Country = nestedNode.InnerText;
                                     }
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ShipAddress).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.ShipAddress.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Addr1).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Addr1.ToString()))
                                     {
                                         InvoicesListItem.shipAddr1 = nestedNode.InnerText;
                                     }
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Addr2).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Addr2.ToString()))
                                     {
                                         InvoicesListItem.ShipAddr2 = nestedNode.InnerText;
                                     }
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.City).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.City.ToString()))
                                     {
                                         InvoicesListItem.ShipCity = nestedNode.InnerText;
                                     }
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.State).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.State.ToString()))
                                     {
                                         InvoicesListItem.ShipState = nestedNode.InnerText;
                                     }
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.PostalCode).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.PostalCode.ToString()))
                                     {
                                         InvoicesListItem.ShipPostalCode = nestedNode.InnerText;
                                     }
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Country).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Country.ToString()))
                                     {
                                         InvoicesListItem.ShipCountry = nestedNode.InnerText;
                                     }
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.IsPending).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.IsPending.ToString()))
                             {
                                 InvoicesListItem.ISPending = resNode.InnerText;
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.IsFinanceCharge).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.IsFinanceCharge.ToString()))
                             {
                                 InvoicesListItem.IsFinanceCharge = resNode.InnerText;
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.PONumber).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.PONumber.ToString()))
                             {
                                 InvoicesListItem.PONumber = resNode.InnerText;
                             }
 
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.TermsRef).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.TermsRef.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListItem.TermsFullName = nestedNode.InnerText;
                                     }
@@ -264,7 +264,7 @@ namespace Streams
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.DueDate).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.DueDate.ToString()))
                             {
                                 try
                                 {
@@ -287,11 +287,11 @@ namespace Streams
                             }
 
                            
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.SalesRepRef).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.SalesRepRef.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListItem.SalesRepFullName = nestedNode.InnerText;
                                     }
@@ -300,12 +300,12 @@ namespace Streams
                             }
 
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FOB).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.FOB.ToString()))
                             {
                                 InvoicesListItem.FOB = resNode.InnerText;
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ShipDate).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.ShipDate.ToString()))
                             {
                                 try
                                 {
@@ -327,11 +327,11 @@ namespace Streams
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ShipMethodRef).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.ShipMethodRef.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListItem.ShipMethodFullName = nestedNode.InnerText;
                                     }
@@ -339,16 +339,16 @@ namespace Streams
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Memo).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.Memo.ToString()))
                             {
                                 InvoicesListItem.Memo = resNode.InnerText;
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ItemSalesTaxRef).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.ItemSalesTaxRef.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListItem.ItemSalesTaxFullName = nestedNode.InnerText;
                                     }
@@ -356,12 +356,12 @@ namespace Streams
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.SalesTaxPercentage).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.SalesTaxPercentage.ToString()))
                             {
                                 InvoicesListItem.SalesTaxPercentage = resNode.InnerText;
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.AppliedAmount).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.AppliedAmount.ToString()))
                             {
                                 // There is no try here, unlike the line quantities. A value that
                                 // does not convert to decimal throws out of the whole method, and
@@ -369,18 +369,18 @@ namespace Streams
                                 InvoicesListItem.AppliedAmount = System.Convert.ToDecimal(resNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.BalanceRemaining).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                             {
                                 // This has the same unguarded conversion as AppliedAmount. A bad
                                 // value ends the whole load with an exception.
                                 InvoicesListItem.BalanceRemaining = System.Convert.ToDecimal(resNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.CurrencyRef).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListItem.CurrencyFullName = nestedNode.InnerText;
                                     }
@@ -388,30 +388,30 @@ namespace Streams
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ExchangeRate).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
                             {
                                 // This is an unguarded decimal conversion. A non-numeric exchange
                                 // rate throws out of the method.
                                 InvoicesListItem.ExchangeRate = System.Convert.ToDecimal(resNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
                                 // This is an unguarded decimal conversion, like the other header
                                 // amounts.
                                 InvoicesListItem.BalanceRemainingInHomeCurrency = System.Convert.ToDecimal(resNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.IsPaid).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
                             {
                                 InvoicesListItem.IsPaid = resNode.InnerText;
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.CustomerMsgRef).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.CustomerMsgRef.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListItem.CustomerMsgFullName = nestedNode.InnerText;
                                     }
@@ -419,26 +419,26 @@ namespace Streams
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.IsToBePrinted).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.IsToBePrinted.ToString()))
                             {
                                 InvoicesListItem.IsToBePrinted = resNode.InnerText;
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.IsToBeEmailed).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.IsToBeEmailed.ToString()))
                             {
                                 InvoicesListItem.IsToBeEmailed = resNode.InnerText;
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.IsTaxIncluded).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.IsTaxIncluded.ToString()))
                             {
                                 InvoicesListItem.IsTaxIncluded = resNode.InnerText;
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.CustomerSalesTaxCodeRef).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.CustomerSalesTaxCodeRef.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListItem.CustomerSalesTaxCodeFullName = nestedNode.InnerText;
                                     }
@@ -446,14 +446,14 @@ namespace Streams
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.SuggestedDiscountAmount).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
                                 // This is an unguarded decimal conversion. Failure propagates to
                                 // the caller.
                                 InvoicesListItem.SuggestedDiscountAmount = System.Convert.ToDecimal(resNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.SuggestedDiscountDate).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
                                 try
                                 {
@@ -475,18 +475,18 @@ namespace Streams
                                 }
                             }
 
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Other).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.Other.ToString()))
                             {
                                 InvoicesListItem.Other = resNode.InnerText;
                             }
 
                             // If an invoice has several LinkedTxn elements, each one overwrites
                             // LinkTxnID. Only the last linked transaction's ID is kept.
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.LinkedTxn).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.LinkedTxn.ToString()))
                             {
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.TxnID).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.TxnID.ToString()))
                                     {
                                         InvoicesListItem.LinkTxnID = nestedNode.InnerText;
                                     }
@@ -496,12 +496,12 @@ namespace Streams
 
 
                             // Invoice Items
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.InvoiceLineRet).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineRet.ToString()))
                             {
 
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.TxnLineID).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
                                     {
                                         // Line IDs longer than 36 characters are cut to their
                                         // first 36 characters and then trimmed. For example, a
@@ -520,11 +520,11 @@ namespace Streams
                                     }
 
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ItemRef).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.ItemRef.ToString()))
                                     {
                                         foreach (XmlNode nestedNode1 in nestedNode.ChildNodes)
                                         {
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 // Item full names longer than 159 characters are cut
                                                 // to their first 159 characters and trimmed. For
@@ -542,12 +542,12 @@ namespace Streams
                                         }
                                     }
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Desc).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Desc.ToString()))
                                     {
                                         InvoicesListItem.Desc[i] = nestedNode.InnerText;
                                     }
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Quantity).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Quantity.ToString()))
                                     {
                                         // A quantity that fails to convert is skipped silently, so
                                         // the slot keeps whatever value it already held.
@@ -560,16 +560,16 @@ namespace Streams
                                         }
                                     }
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.UnitOfMeasure).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
                                     {
                                         InvoicesListItem.UOM[i] = nestedNode.InnerText;
                                     }
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.OverrideUOMSetRef).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.OverrideUOMSetRef.ToString()))
                                     {
                                         foreach (XmlNode nestedNode1 in nestedNode.ChildNodes)
                                         {
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 InvoicesListItem.OverrideUOMFullName[i] = nestedNode1.InnerText;
                                             }
@@ -577,7 +577,7 @@ namespace Streams
                                     }
 
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Rate).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Rate.ToString()))
                                     {
                                         // A rate that fails to convert leaves the slot at its
                                         // existing value.
@@ -590,7 +590,7 @@ namespace Streams
                                         }
                                     }
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Amount).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Amount.ToString()))
                                     {
                                         // An amount that fails to convert leaves the slot at its
                                         // existing value.
@@ -605,18 +605,18 @@ namespace Streams
 
 
                                     // Invoice items - Inventory site ref & Service date
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.InventorySiteRef).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.InventorySiteRef.ToString()))
                                     {
                                         foreach (XmlNode nestedNode1 in nestedNode.ChildNodes)
                                         {
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 InvoicesListItem.InventorySiteRefFullName[i] = nestedNode1.InnerText;
                                             }
                                         }
                                     }
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ServiceDate).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.ServiceDate.ToString()))
                                     {
                                         try
                                         {
@@ -642,23 +642,23 @@ namespace Streams
                                     
 
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.SalesTaxCodeRef).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.SalesTaxCodeRef.ToString()))
                                     {
                                         foreach (XmlNode nestedNode1 in nestedNode.ChildNodes)
                                         {
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 InvoicesListItem.SalesTaxCodeFullName[i] = nestedNode1.InnerText;
                                             }
                                         }
                                     }
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Other1).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                     {
                                         InvoicesListItem.Other1[i] = nestedNode.InnerText;
                                     }
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Other2).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                     {
                                         InvoicesListItem.Other2[i] = nestedNode.InnerText;
                                     }
@@ -676,7 +676,7 @@ namespace Streams
                             // Each InvoiceLineGroupRet fills slot j of the group arrays. The
                             // InvoiceLineRet elements nested inside it go to the GroupLine arrays,
                             // not the per-line arrays.
-                            if (resNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.InvoiceLineGroupRet).ToString()))
+                            if (resNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
 
                                 // k counts the grouped lines inside the groups and carries on from
@@ -685,7 +685,7 @@ namespace Streams
 
                                 foreach (XmlNode nestedNode in resNode.ChildNodes)
                                 {
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.TxnLineID).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
                                     {
                                         // Group line IDs use the same 36-character cut as single
                                         // line IDs.
@@ -699,11 +699,11 @@ namespace Streams
                                         }
                                     }
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ItemGroupRef).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.ItemGroupRef.ToString()))
                                     {
                                         foreach (XmlNode nestedNode1 in nestedNode.ChildNodes)
                                         {
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 InvoicesListItem.ItemGroupFullName[j] = nestedNode1.InnerText;
                                             }
@@ -711,12 +711,12 @@ namespace Streams
                                         }
                                     }
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Desc).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Desc.ToString()))
                                     {
                                         InvoicesListItem.GroupDesc[j] = nestedNode.InnerText;
                                     }
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Quantity).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.Quantity.ToString()))
                                     {
                                         // A group quantity that fails to convert is ignored, and
                                         // the slot at j is left unchanged.
@@ -729,25 +729,25 @@ namespace Streams
                                         }
                                     }
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.UnitOfMeasure).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
                                     {
                                         InvoicesListItem.GroupUOM[j] = nestedNode.InnerText;
                                     }
 
 
 
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.IsPrintItemsInGroup).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.IsPrintItemsInGroup.ToString()))
                                     {
                                         InvoicesListItem.IsPrintItemsInGroup[j] = nestedNode.InnerText;
                                     }
 
                                     // Only InvoiceLineRet elements that are direct children of the
                                     // group are read as grouped lines.
-                                    if (nestedNode.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.InvoiceLineRet).ToString()))
+                                    if (nestedNode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineRet.ToString()))
                                     {
                                         foreach (XmlNode nestedNode1 in nestedNode.ChildNodes)
                                         {
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.TxnLineID).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
                                             {
                                                 // Grouped-line IDs use the same 36-character cut.
                                                 // They are indexed by k, not by the group index j.
@@ -762,23 +762,23 @@ namespace Streams
                                             }
 
 
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ItemRef).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.ItemRef.ToString()))
                                             {
                                                 foreach (XmlNode nestedNode2 in nestedNode1.ChildNodes)
                                                 {
-                                                    if (nestedNode2.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                                    if (nestedNode2.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                                     {
                                                         InvoicesListItem.GroupLineItemFullName[k] = nestedNode2.InnerText;
                                                     }
                                                 }
                                             }
 
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Desc).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.Desc.ToString()))
                                             {
                                                 InvoicesListItem.GroupLineDesc[k] = nestedNode1.InnerText;
                                             }
 
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Quantity).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.Quantity.ToString()))
                                             {
                                                 // A grouped-line quantity that fails to convert is
                                                 // ignored, and slot k is left unchanged.
@@ -791,17 +791,17 @@ namespace Streams
                                                 }
                                             }
 
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.UnitOfMeasure).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
                                             {
                                                 InvoicesListItem.GroupLineUOM[k] = nestedNode1.InnerText;
                                             }
 
 
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.OverrideUOMSetRef).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.OverrideUOMSetRef.ToString()))
                                             {
                                                 foreach (XmlNode nestedNode2 in nestedNode1.ChildNodes)
                                                 {
-                                                    if (nestedNode2.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                                    if (nestedNode2.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                                     {
                                                         InvoicesListItem.GroupLineOverrideUOM[k] = nestedNode2.InnerText;
                                                     }
@@ -810,7 +810,7 @@ namespace Streams
 
 
 
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Rate).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.Rate.ToString()))
                                             {
                                                 // A grouped-line rate that fails to convert is
                                                 // ignored.
@@ -823,7 +823,7 @@ namespace Streams
                                                 }
                                             }
 
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Amount).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.Amount.ToString()))
                                             {
                                                 // A grouped-line amount that fails to convert is
                                                 // ignored.
@@ -837,7 +837,7 @@ namespace Streams
                                             }
 
 
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.ServiceDate).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.ServiceDate.ToString()))
                                             {
                                                 try
                                                 {
@@ -861,11 +861,11 @@ namespace Streams
                                                 
                                             }
 
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.SalesTaxCodeRef).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.SalesTaxCodeRef.ToString()))
                                             {
                                                 foreach (XmlNode nestedNode2 in nestedNode1.ChildNodes)
                                                 {
-                                                    if (nestedNode2.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.FullName).ToString()))
+                                                    if (nestedNode2.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                                     {
                                                         InvoicesListItem.GroupLineSalesTaxCodeFullName[k] = nestedNode2.InnerText;
                                                     }
@@ -875,12 +875,12 @@ namespace Streams
                                             // These write at index i, the count of plain lines
                                             // seen so far in this invoice, not at the grouped-line
                                             // index k.
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Other1).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
                                                 InvoicesListItem.Other1[i] = nestedNode1.InnerText;
                                             }
 
-                                            if (nestedNode1.Name.Equals(((BriveVel.QBInvoicesList)BriveVel.QBInvoicesList.Other2).ToString()))
+                                            if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
                                                 InvoicesListItem.Other2[i] = nestedNode1.InnerText;
                                             }

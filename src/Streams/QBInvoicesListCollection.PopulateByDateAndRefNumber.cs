@@ -49,7 +49,7 @@ namespace Streams
                 XmlFileData = resXmlData;
                 // GetElementsByTagName matches InvoiceRet elements at any depth, not only direct
                 // children of the response root.
-                XmlNodeList custRetNodeList = xDoc.GetElementsByTagName(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.InvoiceRet)).ToString());
+                XmlNodeList custRetNodeList = xDoc.GetElementsByTagName(BriveVel.QBInvoicesList.InvoiceRet.ToString());
 
                 foreach (XmlNode custRetNode in custRetNodeList)
                 {
@@ -70,55 +70,55 @@ namespace Streams
                         // fields.
                         foreach (XmlNode node in custRetNode.ChildNodes)
                         {
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.TxnID)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.TxnID.ToString()))
                             {
                                 InvoicesListObj.TxnID = node.InnerText;
                             }
                             // Any element whose name ends with TxnNumber matches here, not only an
                             // exact match.
-                            if (node.Name.EndsWith(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.TxnNumber)).ToString()))
+                            if (node.Name.EndsWith(BriveVel.QBInvoicesList.TxnNumber.ToString()))
                             {
                                 InvoicesListObj.TxnNumber = node.InnerText;
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.CustomerRef)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.CustomerRef.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ListID)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.ListID.ToString()))
                                     {
                                         InvoicesListObj.CustomerListID = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListObj.CustomerFullName = xmlnode.InnerText;
                                     }
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ClassRef)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.ClassRef.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListObj.ClassFullName = xmlnode.InnerText;
                                     }
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ARAccountRef)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.ARAccountRef.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListObj.ARAccountFullName = xmlnode.InnerText;
                                     }
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.TemplateRef)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.TemplateRef.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListObj.TemplateFullName = xmlnode.InnerText;
                                     }
@@ -127,7 +127,7 @@ namespace Streams
                             // The date is parsed with the current culture. If it parses, it is
                             // rewritten as MM/dd/yyyy or dd/MM/yyyy; for the 7th of March that
                             // gives 03/07 or 07/03. If it does not parse, the raw text is kept.
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.TxnDate)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.TxnDate.ToString()))
                             {
                                 try
                                 {
@@ -148,88 +148,88 @@ namespace Streams
                                     InvoicesListObj.TxnDate = node.InnerText;
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.RefNumber)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.RefNumber.ToString()))
                             {
                                 InvoicesListObj.RefNumber = node.InnerText;
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.BillAddress)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.BillAddress.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Addr1)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Addr1.ToString()))
                                     {
                                         InvoicesListObj.Addr1 = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Addr2)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Addr2.ToString()))
                                     {
                                         InvoicesListObj.Addr2 = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.City)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.City.ToString()))
                                     {
                                         InvoicesListObj.City = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.State)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.State.ToString()))
                                     {
                                         InvoicesListObj.State = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.PostalCode)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.PostalCode.ToString()))
                                     {
                                         InvoicesListObj.PostalCode = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Country)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Country.ToString()))
                                     {
                                         InvoicesListObj.Country = xmlnode.InnerText;
                                     }
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ShipAddress)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.ShipAddress.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Addr1)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Addr1.ToString()))
                                     {
                                         InvoicesListObj.shipAddr1 = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Addr2)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Addr2.ToString()))
                                     {
                                         InvoicesListObj.ShipAddr2 = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.City)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.City.ToString()))
                                     {
                                         InvoicesListObj.ShipCity = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.State)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.State.ToString()))
                                     {
                                         InvoicesListObj.ShipState = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.PostalCode)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.PostalCode.ToString()))
                                     {
                                         InvoicesListObj.ShipPostalCode = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Country)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Country.ToString()))
                                     {
                                         InvoicesListObj.ShipCountry = xmlnode.InnerText;
                                     }
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.IsPending)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.IsPending.ToString()))
                             {
                                 InvoicesListObj.ISPending = node.InnerText;
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.IsFinanceCharge)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.IsFinanceCharge.ToString()))
                             {
                                 InvoicesListObj.IsFinanceCharge = node.InnerText;
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.PONumber)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.PONumber.ToString()))
                             {
                                 InvoicesListObj.PONumber = node.InnerText;
                             }
                             
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.TermsRef)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.TermsRef.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListObj.TermsFullName = xmlnode.InnerText;
                                     }
@@ -237,7 +237,7 @@ namespace Streams
                             }
                             // Follows the same parse-and-reformat rule as TxnDate, with the raw
                             // text kept if parsing fails.
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.DueDate)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.DueDate.ToString()))
                             {
                                 
                                 try
@@ -259,22 +259,22 @@ namespace Streams
                                     InvoicesListObj.DueDate = node.InnerText;
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.SalesRepRef)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.SalesRepRef.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListObj.SalesRepFullName = xmlnode.InnerText;
                                     }
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FOB)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.FOB.ToString()))
                             {
                                 InvoicesListObj.FOB = node.InnerText;
                             }
                             // Follows the same parse-and-reformat rule as TxnDate.
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ShipDate)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.ShipDate.ToString()))
                             {
                                 
                                 
@@ -296,105 +296,105 @@ namespace Streams
                                     InvoicesListObj.ShipDate = node.InnerText;
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ShipMethodRef)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.ShipMethodRef.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListObj.ShipMethodFullName = xmlnode.InnerText;
                                     }
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Memo)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.Memo.ToString()))
                             {
                                 InvoicesListObj.Memo = node.InnerText;
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ItemSalesTaxRef)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.ItemSalesTaxRef.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListObj.ItemSalesTaxFullName = xmlnode.InnerText;
                                     }
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.SalesTaxPercentage)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.SalesTaxPercentage.ToString()))
                             {
                                 InvoicesListObj.SalesTaxPercentage = node.InnerText;
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.AppliedAmount)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.AppliedAmount.ToString()))
                             {
                                 // Convert.ToDecimal uses the invariant culture. Text that does not
                                 // parse throws out of this method, because these header amounts
                                 // have no catch.
                                 InvoicesListObj.AppliedAmount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.BalanceRemaining)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.BalanceRemaining.ToString()))
                             {
                                 InvoicesListObj.BalanceRemaining = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.CurrencyRef)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.CurrencyRef.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListObj.CurrencyFullName = xmlnode.InnerText;
                                     }
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ExchangeRate)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.ExchangeRate.ToString()))
                             {
                                 InvoicesListObj.ExchangeRate = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.BalanceRemainingInHomeCurrency.ToString()))
                             {
                                 InvoicesListObj.BalanceRemainingInHomeCurrency = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.IsPaid)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.IsPaid.ToString()))
                             {
                                 InvoicesListObj.IsPaid = node.InnerText;
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.CustomerMsgRef)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.CustomerMsgRef.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListObj.CustomerMsgFullName = xmlnode.InnerText;
                                     }
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.IsToBePrinted)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.IsToBePrinted.ToString()))
                             {
                                 InvoicesListObj.IsToBePrinted = node.InnerText;
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.IsToBeEmailed)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.IsToBeEmailed.ToString()))
                             {
                                 InvoicesListObj.IsToBeEmailed = node.InnerText;
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.IsTaxIncluded)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.IsTaxIncluded.ToString()))
                             {
                                 InvoicesListObj.IsTaxIncluded = node.InnerText;
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.CustomerSalesTaxCodeRef)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.CustomerSalesTaxCodeRef.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                     {
                                         InvoicesListObj.CustomerSalesTaxCodeFullName = xmlnode.InnerText;
                                     }
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.SuggestedDiscountAmount)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountAmount.ToString()))
                             {
                                 InvoicesListObj.SuggestedDiscountAmount = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                             }
                             // Follows the same parse-and-reformat rule as TxnDate.
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.SuggestedDiscountDate)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.SuggestedDiscountDate.ToString()))
                             {
                                 
                                 try
@@ -416,17 +416,17 @@ namespace Streams
                                     InvoicesListObj.SuggestedDiscountDate = node.InnerText;
                                 }
                             }
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Other)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.Other.ToString()))
                             {
                                 InvoicesListObj.Other = node.InnerText;
                             }
                             // Only a single LinkTxnID is kept. If there are several LinkedTxn
                             // elements, the last one overwrites the earlier ones.
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.LinkedTxn)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.LinkedTxn.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.TxnID)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.TxnID.ToString()))
                                     {
                                         InvoicesListObj.LinkTxnID = xmlnode.InnerText;
                                     }
@@ -434,11 +434,11 @@ namespace Streams
                             }
                             // Each InvoiceLineRet fills slot i of the line arrays, and i advances
                             // once per line element even if none of its children match.
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.InvoiceLineRet)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineRet.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.TxnLineID)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
                                     {
                                         // The line ID is cut to its first 36 characters and then
                                         // trimmed. For example, a 40-character value keeps
@@ -453,11 +453,11 @@ namespace Streams
                                             InvoicesListObj.TxnLineID[i] = xmlnode.InnerText;
                                         }
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ItemRef)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.ItemRef.ToString()))
                                     {
                                         foreach (XmlNode xmlchildnode in xmlnode.ChildNodes)
                                         {
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 // Item names longer than 159 characters are cut to
                                                 // 159 and trimmed. Shorter names are stored as they
@@ -473,11 +473,11 @@ namespace Streams
                                             }
                                         }
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Desc)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Desc.ToString()))
                                     {
                                         InvoicesListObj.Desc[i] = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Quantity)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Quantity.ToString()))
                                     {
                                         // A quantity that fails to parse is skipped, so the slot
                                         // keeps whatever the InvoicesList constructor put there.
@@ -489,22 +489,22 @@ namespace Streams
                                         {
                                         }
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.UnitOfMeasure)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
                                     {
                                         InvoicesListObj.UOM[i] = xmlnode.InnerText;
                                     }
                                     
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.OverrideUOMSetRef)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.OverrideUOMSetRef.ToString()))
                                     {
                                         foreach (XmlNode xmlchildnode in xmlnode.ChildNodes)
                                         {
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 InvoicesListObj.OverrideUOMFullName[i] = xmlchildnode.InnerText;
                                             }
                                         }
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Rate)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Rate.ToString()))
                                     {
                                         // A rate that does not parse is ignored, the same as
                                         // Quantity.
@@ -514,7 +514,7 @@ namespace Streams
                                         }
                                         catch { }
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Amount)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Amount.ToString()))
                                     {
                                         try
                                         {
@@ -524,11 +524,11 @@ namespace Streams
                                         {
                                         }
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.InventorySiteRef)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.InventorySiteRef.ToString()))
                                     {
                                         foreach (XmlNode xmlchildnode in xmlnode.ChildNodes)
                                         {
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 InvoicesListObj.InventorySiteRefFullName[i] = xmlchildnode.InnerText;
                                             }
@@ -536,7 +536,7 @@ namespace Streams
                                     }
                                     // Follows the same date rule as the header dates, applied to
                                     // slot i.
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ServiceDate)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.ServiceDate.ToString()))
                                     {
 
                                         try
@@ -557,21 +557,21 @@ namespace Streams
                                             InvoicesListObj.ServiceDate[i] = xmlnode.InnerText;
                                         }
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.SalesTaxCodeRef)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.SalesTaxCodeRef.ToString()))
                                     {
                                         foreach (XmlNode xmlchildnode in xmlnode.ChildNodes)
                                         {
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 InvoicesListObj.SalesTaxCodeFullName[i] = xmlchildnode.InnerText;
                                             }
                                         }
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Other1)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                     {
                                         InvoicesListObj.Other1[i] = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Other2)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                     {
                                         InvoicesListObj.Other2[i] = xmlnode.InnerText;
                                     }
@@ -580,11 +580,11 @@ namespace Streams
                             }
                             // Each group fills slot j of the group arrays. k counts the lines
                             // inside the groups and carries on from the previous group.
-                            if (node.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.InvoiceLineGroupRet)).ToString()))
+                            if (node.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineGroupRet.ToString()))
                             {
                                 foreach (XmlNode xmlnode in node.ChildNodes)
                                 {
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.TxnLineID)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
                                     {
                                         // Applies the same 36-character cut and trim as the single
                                         // line IDs.
@@ -598,21 +598,21 @@ namespace Streams
                                         }
                                     }
 
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ItemGroupRef)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.ItemGroupRef.ToString()))
                                     {
                                         foreach (XmlNode xmlchildnode in xmlnode.ChildNodes)
                                         {
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                             {
                                                 InvoicesListObj.ItemGroupFullName[j] = xmlchildnode.InnerText;
                                             }
                                         }
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Desc)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Desc.ToString()))
                                     {
                                         InvoicesListObj.GroupDesc[j] = xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Quantity)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.Quantity.ToString()))
                                     {
                                         try
                                         {
@@ -622,22 +622,22 @@ namespace Streams
                                         {
                                         }
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.UnitOfMeasure)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
                                     {
                                         InvoicesListObj.GroupUOM[j]=xmlnode.InnerText;
                                     }
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.IsPrintItemsInGroup)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.IsPrintItemsInGroup.ToString()))
                                     {
                                         InvoicesListObj.IsPrintItemsInGroup[j] = xmlnode.InnerText;
                                     }
                                     // A line nested in a group fills slot k of the GroupLine
                                     // arrays, so each group's lines follow those of the earlier
                                     // groups.
-                                    if (xmlnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.InvoiceLineRet)).ToString()))
+                                    if (xmlnode.Name.Equals(BriveVel.QBInvoicesList.InvoiceLineRet.ToString()))
                                     {
                                         foreach (XmlNode xmlchildnode in xmlnode.ChildNodes)
                                         {
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.TxnLineID)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.TxnLineID.ToString()))
                                             {
                                                 if (xmlchildnode.InnerText.Length > 36)
                                                 {
@@ -648,21 +648,21 @@ namespace Streams
                                                     InvoicesListObj.GroupLineTxnLineID[k] = xmlchildnode.InnerText;
                                                 }
                                             }
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ItemRef)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.ItemRef.ToString()))
                                             {
                                                 foreach (XmlNode xmlchildnode2 in xmlchildnode.ChildNodes)
                                                 {
-                                                    if (xmlchildnode2.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                                    if (xmlchildnode2.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                                     {
                                                         InvoicesListObj.GroupLineItemFullName[k] = xmlchildnode2.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Desc)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.Desc.ToString()))
                                             {
                                                 InvoicesListObj.GroupLineDesc[k] = xmlchildnode.InnerText;
                                             }
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Quantity)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.Quantity.ToString()))
                                             {
                                                 try
                                                 {
@@ -672,23 +672,23 @@ namespace Streams
                                                 {
                                                 }
                                             }
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.UnitOfMeasure)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.UnitOfMeasure.ToString()))
                                             {
                                                 InvoicesListObj.GroupLineUOM[k] = xmlchildnode.InnerText;
                                             }
                                             
                                             
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.OverrideUOMSetRef)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.OverrideUOMSetRef.ToString()))
                                             {
                                                 foreach (XmlNode xmlchildnode2 in xmlchildnode.ChildNodes)
                                                 {
-                                                    if (xmlchildnode2.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                                    if (xmlchildnode2.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                                     {
                                                         InvoicesListObj.GroupLineOverrideUOM[k] = xmlchildnode2.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Rate)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.Rate.ToString()))
                                             {
                                                 try
                                                 {
@@ -697,7 +697,7 @@ namespace Streams
                                                 catch
                                                 { }
                                             }
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Amount)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.Amount.ToString()))
                                             {
                                                 try
                                                 {
@@ -709,7 +709,7 @@ namespace Streams
                                             }
                                             // Follows the same date rule as the header dates,
                                             // applied to slot k.
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.ServiceDate)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.ServiceDate.ToString()))
                                             {
                                                 
                                                 try
@@ -730,11 +730,11 @@ namespace Streams
                                                     InvoicesListObj.GroupLineServiceDate[k] = xmlchildnode.InnerText;
                                                 }
                                             }
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.SalesTaxCodeRef)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.SalesTaxCodeRef.ToString()))
                                             {
                                                 foreach (XmlNode xmlchildnode2 in xmlchildnode.ChildNodes)
                                                 {
-                                                    if (xmlchildnode2.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.FullName)).ToString()))
+                                                    if (xmlchildnode2.Name.Equals(BriveVel.QBInvoicesList.FullName.ToString()))
                                                     {
                                                         InvoicesListObj.GroupLineSalesTaxCodeFullName[k] = xmlchildnode2.InnerText;
                                                     }
@@ -743,11 +743,11 @@ namespace Streams
                                             // These write slot i of Other1 and Other2, the arrays
                                             // used for ungrouped lines, rather than a GroupLine
                                             // array indexed by k.
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Other1)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
                                                 InvoicesListObj.Other1[i] = xmlchildnode.InnerText;
                                             }
-                                            if (xmlchildnode.Name.Equals(((BriveVel.QBInvoicesList)(BriveVel.QBInvoicesList.Other2)).ToString()))
+                                            if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
                                                 InvoicesListObj.Other2[i] = xmlchildnode.InnerText;
                                             }
