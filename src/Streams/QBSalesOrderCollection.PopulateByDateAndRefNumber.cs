@@ -116,57 +116,57 @@ namespace Streams
                             // string, so each comparison is just against the member's name.
                             // Element names are matched case-sensitively, and the enum names must
                             // be spelled exactly like the XML tags.
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.RefNumber.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.RefNumber.ToString()))
                             {
                                 ObjSalesOrder.RefNumber = subNode.InnerText;
                             }
                             // Reference elements carry a ListID and FullName pair. Only the
                             // children that are needed are read, and any others are ignored.
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.CustomerRef.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.CustomerRef.ToString()))
                             {
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ListID.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.ListID.ToString()))
                                     {
                                         ObjSalesOrder.CustomerListID = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                     {
                                         ObjSalesOrder.CustomerFullName = SubSubNode.InnerText;
                                     }
                                 }
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TemplateRef.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.TemplateRef.ToString()))
                             {
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                     {
                                         ObjSalesOrder.TemplateRefFullName = SubSubNode.InnerText;
                                     }
                                 }
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TermsRef.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.TermsRef.ToString()))
                             {
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                     {
                                         ObjSalesOrder.TermsRefFullName = SubSubNode.InnerText;
                                     }
                                 }
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.CurrencyRef.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.CurrencyRef.ToString()))
                             {
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                     {
                                         ObjSalesOrder.CurrencyRefFullName = SubSubNode.InnerText;
                                     }
                                 }
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ShipDate.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.ShipDate.ToString()))
                             {
                                 try
                                 {
@@ -179,19 +179,19 @@ namespace Streams
 
                                 ObjSalesOrder.ShipDate = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.DueDate.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.DueDate.ToString()))
                             {
                                 ObjSalesOrder.DueDate = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnID.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.TxnID.ToString()))
                             {
                                 ObjSalesOrder.TxnID = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ExchangeRate.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.ExchangeRate.ToString()))
                             {
                                 ObjSalesOrder.ExchangeRate = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TotalAmountInHomeCurrency.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.TotalAmountInHomeCurrency.ToString()))
                             {
                                 ObjSalesOrder.TotalAmountInHomeCurrency = subNode.InnerText;
                             }
@@ -200,7 +200,7 @@ namespace Streams
                             // Convert.ToDateTime uses the current culture, so ambiguous day/month
                             // text depends on the machine's settings. Text that cannot be parsed
                             // is stored as it is.
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnDate.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.TxnDate.ToString()))
                             {
                                 try
                                 {
@@ -215,177 +215,177 @@ namespace Streams
                             // shipping address below fills the Ship-prefixed fields. The same tag
                             // names therefore go to different properties depending on the parent
                             // element.
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.BillAddress.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.BillAddress.ToString()))
                             {
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Addr1.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Addr1.ToString()))
                                     {
                                         ObjSalesOrder.Addr1 = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Addr2.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Addr2.ToString()))
                                     {
                                         ObjSalesOrder.Addr2 = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Addr3.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Addr3.ToString()))
                                     {
                                         ObjSalesOrder.Addr3 = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.City.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.City.ToString()))
                                     {
                                         ObjSalesOrder.City = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.State.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.State.ToString()))
                                     {
                                         ObjSalesOrder.State = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.PostalCode.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.PostalCode.ToString()))
                                     {
                                         ObjSalesOrder.PostalCode = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Country.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Country.ToString()))
                                     {
                                         ObjSalesOrder.Country = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Note.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Note.ToString()))
                                     {
                                         ObjSalesOrder.Note = SubSubNode.InnerText;
                                     }
                                 }
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ShipAddress.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.ShipAddress.ToString()))
                             {
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Addr1.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Addr1.ToString()))
                                     {
                                         ObjSalesOrder.ShipToAdd1 = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Addr2.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Addr2.ToString()))
                                     {
                                         ObjSalesOrder.ShipToAdd2 = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Addr3.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Addr3.ToString()))
                                     {
                                         ObjSalesOrder.ShipToAdd3 = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.City.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.City.ToString()))
                                     {
                                         ObjSalesOrder.ShipCity = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.State.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.State.ToString()))
                                     {
                                         ObjSalesOrder.ShipState = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.PostalCode.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.PostalCode.ToString()))
                                     {
                                         ObjSalesOrder.ShipPostalCode = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Country.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Country.ToString()))
                                     {
                                         ObjSalesOrder.ShipCountry = SubSubNode.InnerText;
                                     }
                                 }
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ShipMethodRef.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.ShipMethodRef.ToString()))
                             {
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                     {
                                         ObjSalesOrder.ShipMethodFullName = SubSubNode.InnerText;
                                     }
                                 }
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.CustomerMsgRef.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.CustomerMsgRef.ToString()))
                             {
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                     {
                                         ObjSalesOrder.CustomerMsgRefFullName = SubSubNode.InnerText;
                                     }
                                 }
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.CustomerSalesTaxCodeRef.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.CustomerSalesTaxCodeRef.ToString()))
                             {
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                     {
                                         ObjSalesOrder.CustomerSalesTaxCodeRefFullName = SubSubNode.InnerText;
                                     }
                                 }
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.PONumber.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.PONumber.ToString()))
                             {
                                 ObjSalesOrder.PONumber = subNode.InnerText;
                             }
                             // Only the TxnID of a linked transaction is kept. If several LinkedTxn
                             // elements are present, each one overwrites the last, so the final one
                             // wins.
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.LinkedTxn.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.LinkedTxn.ToString()))
                             {
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnID.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.TxnID.ToString()))
                                     {
                                         ObjSalesOrder.LinkedTxn = SubSubNode.InnerText;
                                     }
                                 }
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FOB.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.FOB.ToString()))
                             {
                                 ObjSalesOrder.FOB = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Memo.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.Memo.ToString()))
                             {
                                 ObjSalesOrder.Memo = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Subtotal.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.Subtotal.ToString()))
                             {
                                 ObjSalesOrder.SubTotal = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesTaxPercentage.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.SalesTaxPercentage.ToString()))
                             {
                                 ObjSalesOrder.SalesTaxPercentage = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesTaxTotal.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.SalesTaxTotal.ToString()))
                             {
                                 ObjSalesOrder.SalesTaxTotal = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TotalAmount.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.TotalAmount.ToString()))
                             {
                                 ObjSalesOrder.TotalAmount = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsManuallyClosed.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.IsManuallyClosed.ToString()))
                             {
                                 ObjSalesOrder.IsManuallyClosed = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsFullyInvoiced.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.IsFullyInvoiced.ToString()))
                             {
                                 ObjSalesOrder.IsFullyInvoiced = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsToBePrinted.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.IsToBePrinted.ToString()))
                             {
                                 ObjSalesOrder.IsToBePrinted = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsToBeEmailed.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.IsToBeEmailed.ToString()))
                             {
                                 ObjSalesOrder.IsToBeEmailed = subNode.InnerText;
                             }
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Other.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.Other.ToString()))
                             {
                                 ObjSalesOrder.Other = subNode.InnerText;
                             }
                             // Each plain line element fills slot i of the line arrays. i moves
                             // forward once per line, whether or not the line had any recognised
                             // fields, so arrays from the same line stay aligned by index.
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesOrderLineRet.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.SalesOrderLineRet.ToString()))
                             {
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnLineID.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.TxnLineID.ToString()))
                                     {
                                         // Line IDs longer than 36 characters are cut to the first
                                         // 36 and trimmed. A 40-character value keeps characters 0
@@ -395,11 +395,11 @@ namespace Streams
                                         else
                                             ObjSalesOrder.TxnLineID[i] = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ItemRef.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.ItemRef.ToString()))
                                     {
                                         foreach (XmlNode node1 in SubSubNode.ChildNodes)
                                         {
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                             {
                                                 // Item names longer than 159 characters are cut to
                                                 // the first 159 and trimmed. Shorter names are
@@ -411,11 +411,11 @@ namespace Streams
                                             }
                                         }
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Desc.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Desc.ToString()))
                                     {
                                         ObjSalesOrder.Desc[i] = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Quantity.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Quantity.ToString()))
                                     {
                                         // A quantity that cannot be parsed leaves the slot null
                                         // rather than stopping the import. Parsing follows the
@@ -423,35 +423,35 @@ namespace Streams
                                         try { ObjSalesOrder.Quantity[i] = Convert.ToDecimal(SubSubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                         catch { }
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.UnitOfMeasure.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.UnitOfMeasure.ToString()))
                                     {
                                         ObjSalesOrder.UOM[i] = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.OverrideUOMSetRef.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.OverrideUOMSetRef.ToString()))
                                     {
                                         foreach (XmlNode node1 in SubSubNode.ChildNodes)
                                         {
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                             {
                                                 ObjSalesOrder.OverrideUOMFullName[i] = node1.InnerText;
                                             }
                                         }
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Rate.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Rate.ToString()))
                                     {
                                         try { ObjSalesOrder.Rate[i] = Convert.ToDecimal(SubSubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                         catch { }
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Amount.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Amount.ToString()))
                                     {
                                         try { ObjSalesOrder.Amount[i] = Convert.ToDecimal(SubSubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                         catch { }
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.InventorySiteRef.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.InventorySiteRef.ToString()))
                                     {
                                         foreach (XmlNode node1 in SubSubNode.ChildNodes)
                                         {
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                             {
                                                 ObjSalesOrder.InventorySiteRefFullName[i] = node1.InnerText;
                                             }
@@ -461,7 +461,7 @@ namespace Streams
                                     // strSetting is exactly "United States", and day-first
                                     // otherwise. For example, 3 Feb 2024 becomes "02/03/2024" or
                                     // "03/02/2024". Unparsable text is stored as it is.
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ServiceDate.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.ServiceDate.ToString()))
                                     {
                                         try
                                         {
@@ -476,40 +476,40 @@ namespace Streams
                                             ObjSalesOrder.ServiceDate[i] = SubSubNode.InnerText;
                                         }
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesTaxCodeRef.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.SalesTaxCodeRef.ToString()))
                                     {
                                         foreach (XmlNode node1 in SubSubNode.ChildNodes)
                                         {
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                             {
                                                 ObjSalesOrder.SalesTaxCodeFullName[i] = node1.InnerText;
                                             }
                                         }
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Other1.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Other1.ToString()))
                                     {
                                         ObjSalesOrder.Other1[i] = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Other2.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Other2.ToString()))
                                     {
                                         ObjSalesOrder.Other2[i] = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Invoiced.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Invoiced.ToString()))
                                     {
                                         ObjSalesOrder.Invoiced[i] = SubSubNode.InnerText;
                                     }
                                     // The line-level closed flag has the same tag name as the
                                     // header flag. Because this check is inside the line loop, it
                                     // goes to LineIsManuallyClosed and not to IsManuallyClosed.
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsManuallyClosed.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.IsManuallyClosed.ToString()))
                                     {
                                         ObjSalesOrder.LineIsManuallyClosed[i] = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ClassRef.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.ClassRef.ToString()))
                                     {
                                         foreach (XmlNode node1 in SubSubNode.ChildNodes)
                                         {
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                             {
                                                 ObjSalesOrder.LineClass[i] = node1.InnerText;
                                             }
@@ -523,14 +523,14 @@ namespace Streams
 
                             // A group element fills slot n of the group arrays. Its nested lines
                             // are counted separately by j.
-                            if (subNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString())).ToString()))
+                            if (subNode.Name.Equals(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString()))
                             {
                                 // j carries on across the groups of the order. Nested lines from
                                 // each group are therefore written after those of the earlier
                                 // groups in the GroupLine arrays.
                                 foreach (XmlNode SubSubNode in subNode.ChildNodes)
                                 {
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnLineID.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.TxnLineID.ToString()))
                                     {
                                         // Group line IDs use the same 36-character cut as plain
                                         // line IDs.
@@ -539,86 +539,86 @@ namespace Streams
                                         else
                                             ObjSalesOrder.GroupTxnLineID[n] = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ItemGroupRef.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.ItemGroupRef.ToString()))
                                     {
                                         foreach (XmlNode node1 in SubSubNode.ChildNodes)
                                         {
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                             {
                                                 ObjSalesOrder.ItemGroupFullName[n] = node1.InnerText;
                                             }
                                         }
 
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Desc.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Desc.ToString()))
                                     {
                                         ObjSalesOrder.GroupDesc[n] = SubSubNode.InnerText;
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Quantity.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.Quantity.ToString()))
                                     {
                                         // A group quantity that cannot be parsed leaves the slot
                                         // null.
                                         try { ObjSalesOrder.GroupQuantity[n] = Convert.ToDecimal(SubSubNode.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                         catch { }
                                     }
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.IsPrintItemsInGroup.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.IsPrintItemsInGroup.ToString()))
                                     {
                                         ObjSalesOrder.IsPrintItemsInGroup[n] = SubSubNode.InnerText;
                                     }
                                     // A line nested inside a group is read into the GroupLine
                                     // arrays at index j, not into the plain line arrays.
-                                    if (SubSubNode.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesOrderLineRet.ToString())).ToString()))
+                                    if (SubSubNode.Name.Equals(QBXmlSalesOrderList.SalesOrderLineRet.ToString()))
                                     {
                                         foreach (XmlNode node1 in SubSubNode.ChildNodes)
                                         {
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.TxnLineID.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.TxnLineID.ToString()))
                                             {
                                                 if (node1.InnerText.Length > 36)
                                                     ObjSalesOrder.GroupLineTxnLineID[j] = node1.InnerText.Remove(36, node1.InnerText.Length - 36).Trim();
                                                 else
                                                     ObjSalesOrder.GroupLineTxnLineID[j] = node1.InnerText;
                                             }
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ItemRef.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.ItemRef.ToString()))
                                             {
                                                 foreach (XmlNode node2 in node1.ChildNodes)
                                                 {
-                                                    if (node2.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                                    if (node2.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                                     {
                                                         ObjSalesOrder.GroupLineItemFullName[j] = node2.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Desc.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.Desc.ToString()))
                                             {
                                                 ObjSalesOrder.GroupLineDesc[j] = node1.InnerText;
                                             }
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Quantity.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.Quantity.ToString()))
                                             {
                                                 // Parsing failures in nested group lines leave the
                                                 // slot null, the same as for plain lines.
                                                 try { ObjSalesOrder.GroupLineQuantity[j] = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                                 catch { }
                                             }
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.UnitOfMeasure.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.UnitOfMeasure.ToString()))
                                             {
                                                 ObjSalesOrder.GroupLineUOM[j] = node1.InnerText;
                                             }
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.OverrideUOMSetRef.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.OverrideUOMSetRef.ToString()))
                                             {
                                                 foreach (XmlNode node2 in node1.ChildNodes)
                                                 {
-                                                    if (node2.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                                    if (node2.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                                     {
                                                         ObjSalesOrder.GroupLineOverrideUOM[j] = node2.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Rate.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.Rate.ToString()))
                                             {
                                                 try { ObjSalesOrder.GroupLineRate[j] = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                                 catch { }
                                             }
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Amount.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.Amount.ToString()))
                                             {
                                                 try { ObjSalesOrder.GroupLineAmount[j] = Convert.ToDecimal(node1.InnerText, System.Globalization.CultureInfo.InvariantCulture); }
                                                 catch { }
@@ -627,7 +627,7 @@ namespace Streams
                                             // as plain lines: month-first only for "United
                                             // States", day-first otherwise, and the raw text if
                                             // the date cannot be parsed.
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.ServiceDate.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.ServiceDate.ToString()))
                                             {
                                                 try
                                                 {
@@ -642,21 +642,21 @@ namespace Streams
                                                     ObjSalesOrder.GroupLineServiceDate[j] = node1.InnerText;
                                                 }
                                             }
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.SalesTaxCodeRef.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.SalesTaxCodeRef.ToString()))
                                             {
                                                 foreach (XmlNode node2 in node1.ChildNodes)
                                                 {
-                                                    if (node2.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.FullName.ToString())).ToString()))
+                                                    if (node2.Name.Equals(QBXmlSalesOrderList.FullName.ToString()))
                                                     {
                                                         ObjSalesOrder.GroupLineSalesTaxCodeFullName[j] = node2.InnerText;
                                                     }
                                                 }
                                             }
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Other1.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.Other1.ToString()))
                                             {
                                                 ObjSalesOrder.Other1[j] = node1.InnerText;
                                             }
-                                            if (node1.Name.Equals(((QBXmlSalesOrderList)Enum.Parse(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Other2.ToString())).ToString()))
+                                            if (node1.Name.Equals(QBXmlSalesOrderList.Other2.ToString()))
                                             {
                                                 ObjSalesOrder.Other2[j] = node1.InnerText;
                                             }
