@@ -13,7 +13,6 @@ namespace Streams
 {
     public partial class QBCommonUtilities
     {
-        //Axis 11 Release 2 Changes
         private static string m_GeneralDetailReportType;
         /// <summary>
         /// Account full name used as the ReportAccountFilter when GeneralDetailReportValue is
@@ -46,7 +45,7 @@ namespace Streams
             #region CustomerQueryRq
             XmlDocument pxmldoc = new XmlDocument();
             pxmldoc.AppendChild(pxmldoc.CreateXmlDeclaration("1.0", null, null));
-            //Version of qb which we are using, its dynamic to the version user is using. Added for axis 10.
+            //Version of qb which we are using, its dynamic to the version user is using.
             pxmldoc.AppendChild(pxmldoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\""));
             XmlElement qbXML = pxmldoc.CreateElement("QBXML");
             pxmldoc.AppendChild(qbXML);
@@ -64,7 +63,7 @@ namespace Streams
             CustomerQueryRq.AppendChild(CustActiveStatus).InnerText = "All";
             XmlElement CustFromModifiedDate = pxmldoc.CreateElement("FromModifiedDate");
             #region Time Format Change
-            /* TimeFormat Fixed CR for Axis 4.3
+            /* TimeFormat fix
              * Reason : To Avoid Faliure when importing data to other QuickBooks
              * Support Time Zone */
             System.TimeZone zone = System.TimeZone.CurrentTimeZone;
@@ -262,7 +261,7 @@ namespace Streams
             #region CustomerQueryRq
             XmlDocument pxmldoc = new XmlDocument();
             pxmldoc.AppendChild(pxmldoc.CreateXmlDeclaration("1.0", null, null));
-            //Version of qb which we are using, its dynamic to the version user is using. Added for axis 10.
+            //Version of qb which we are using, its dynamic to the version user is using.
             pxmldoc.AppendChild(pxmldoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\""));
             XmlElement qbXML = pxmldoc.CreateElement("QBXML");
             pxmldoc.AppendChild(qbXML);
@@ -276,7 +275,7 @@ namespace Streams
             CustomerQueryRq.AppendChild(CustActiveStatus).InnerText = "All";
             XmlElement CustFromModifiedDate = pxmldoc.CreateElement("FromModifiedDate");
             #region Time Format Change
-            /* TimeFormat Fixed CR for Axis 4.3
+            /* TimeFormat fix
              * Reason : To Avoid Faliure when importing data to other QuickBooks
              * Support Time Zone */
             System.TimeZone zone = System.TimeZone.CurrentTimeZone;
@@ -298,7 +297,7 @@ namespace Streams
             #endregion
             XmlElement CustToModifiedDate = pxmldoc.CreateElement("ToModifiedDate");
             #region Time Format Change
-            /* TimeFormat Fixed CR for Axis 4.3
+            /* TimeFormat fix
              * Reason : To Avoid Faliure when importing data to other QuickBooks
              * Support Time Zone */
             TimeSpan toDateTimeSpan = zone.GetUtcOffset(ToDate);
@@ -440,13 +439,13 @@ namespace Streams
             #endregion
         }
 
-        //Axis 11 Release 2 changes: To remove name color and set the account type to All or Bank or income
+        //To remove name color and set the account type to All or Bank or income
         public static string GetListFromQuickBookByDateGeneralReport(string TransTypeReq, string QBFileName, DateTime FromDate, DateTime ToDate)
         {
             #region GeneralDetailReportQueryRq
             XmlDocument pxmldoc = new XmlDocument();
             pxmldoc.AppendChild(pxmldoc.CreateXmlDeclaration("1.0", null, null));
-            //Version of qb which we are using, its dynamic to the version user is using. Added for axis 10.
+            //Version of qb which we are using, its dynamic to the version user is using.
             pxmldoc.AppendChild(pxmldoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\""));
             XmlElement qbXML = pxmldoc.CreateElement("QBXML");
             pxmldoc.AppendChild(qbXML);
@@ -511,7 +510,7 @@ namespace Streams
                 ToDateUTCFormatTime = "+" + toDateTimeSpan.ToString().Substring(0, toDateTimeSpan.ToString().Length - 3);
             }
 
-            //Axis 11:Create new node To reportDate
+            //Create new node To reportDate
             XmlElement CustToModifiedDate = pxmldoc.CreateElement("ToReportDate");
             // ToReportDate is appended after FromReportDate. Children go out in append order, so
             // keep that order when adding elements.
@@ -648,7 +647,7 @@ namespace Streams
             #region CustomerQueryRq
             XmlDocument pxmldoc = new XmlDocument();
             pxmldoc.AppendChild(pxmldoc.CreateXmlDeclaration("1.0", null, null));
-            //Version of qb which we are using, its dynamic to the version user is using. Added for axis 10.
+            //Version of qb which we are using, its dynamic to the version user is using.
             pxmldoc.AppendChild(pxmldoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\""));
             XmlElement qbXML = pxmldoc.CreateElement("QBXML");
             pxmldoc.AppendChild(qbXML);
@@ -664,7 +663,7 @@ namespace Streams
             XmlElement ModifiedDateRangeFilter = pxmldoc.CreateElement("ModifiedDateRangeFilter");
             CustomerQueryRq.AppendChild(ModifiedDateRangeFilter);
             #region Time Format Change
-            /* TimeFormat Fixed CR for Axis 4.3
+            /* TimeFormat fix
              * Reason : To Avoid Faliure when importing data to other QuickBooks
              * Support Time Zone */
             TimeZone zone = TimeZone.CurrentTimeZone;

@@ -237,7 +237,6 @@ namespace  Streams {
                                 {
                                     if (InvoiceLineRetNodechild.Name.Equals(QBCreditCardChargeList.TxnLineID.ToString()))
                                     {
-                                        //Bug_12120
                                          if (InvoiceLineRetNodechild.InnerText.Length > 36)
                                              creditCardChargeList.ExpTxnLineID[expLineCounter] = InvoiceLineRetNodechild.InnerText.Remove(36, InvoiceLineRetNodechild.InnerText.Length - 36).Trim();
                                          else
@@ -315,7 +314,6 @@ namespace  Streams {
                                 {
                                     if (InvoiceLineRetNodechild.Name.Equals(QBCreditCardChargeList.TxnLineID.ToString()))
                                     {
-                                        //Bug_12120
                                          if (InvoiceLineRetNodechild.InnerText.Length > 36)
                                              creditCardChargeList.ItemTxnLineID[itemLineCounter] = InvoiceLineRetNodechild.InnerText.Remove(36, InvoiceLineRetNodechild.InnerText.Length - 36).Trim();
                                          else
@@ -406,7 +404,6 @@ namespace  Streams {
                                 {
                                     if (InvoiceLineRetNodechild.Name.Equals(QBCreditCardChargeList.TxnLineID.ToString()))
                                     {
-                                        //Bug_12120
                                          if (InvoiceLineRetNodechild.InnerText.Length > 36)
                                              creditCardChargeList.GroupTxnLineID[itemGroupLineCounter] = InvoiceLineRetNodechild.InnerText.Remove(36, InvoiceLineRetNodechild.InnerText.Length - 36).Trim();
                                          else
@@ -431,7 +428,6 @@ namespace  Streams {
                                         {
                                             if (InvoiceLineRetNodechildEntity.Name.Equals(QBCreditCardChargeList.TxnLineID.ToString()))
                                             {
-                                                //Bug_12120
                                                  if (InvoiceLineRetNodechildEntity.InnerText.Length > 36)
                                                      creditCardChargeList.GroupLineTxnLineID[grouplineCounter] = InvoiceLineRetNodechildEntity.InnerText.Remove(36, InvoiceLineRetNodechildEntity.InnerText.Length - 36).Trim();
                                                  else

@@ -468,7 +468,7 @@ namespace Streams
                                         }
                                     }
 
-                                    #region For Rate Field Issue BugID: 441-443/Version 8.0 
+                                    #region For Rate Field
 
                                     // Rate parse failures leave the slot null in the same way, so
                                     // a line can carry an Amount without a Rate.
@@ -506,7 +506,7 @@ namespace Streams
                                             }
                                         }
                                     }
-                                    #region For ServiceDate Field. BugID-435/ QBXML SalesOrder List
+                                    #region For ServiceDate Field. QBXML SalesOrder List
                                     if (qbXmlSubNodeChild.Name.Equals(QBXmlSalesOrderList.ServiceDate.ToString()))
                                     {
                                         // A parseable service date is reformatted as a day-first
@@ -702,7 +702,7 @@ namespace Streams
                                                 {
                                                 }
                                             }
-                                            #region For ServiceDate Field. BugID-435/ QBXML SalesOrder Group
+                                            #region For ServiceDate Field. QBXML SalesOrder Group
                                             if (qbXmlSubNodeChildOfGroup.Name.Equals(QBXmlSalesOrderList.ServiceDate.ToString()))
                                             {
                                                 // Nested service dates follow the same rule as
