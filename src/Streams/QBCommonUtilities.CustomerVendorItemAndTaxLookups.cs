@@ -39,8 +39,8 @@ namespace Streams
             QBXMLMsgsRq.AppendChild(CustListQueryRq);
             CustListQueryRq.SetAttribute("requestID", "1");
 
-            XmlElement ClassFilter = inputxmldoc.CreateElement("FullName");
-            XmlElement FullName = (XmlElement)CustListQueryRq.AppendChild(ClassFilter);
+            XmlElement NameFilter = inputxmldoc.CreateElement("FullName");
+            XmlElement FullName = (XmlElement)CustListQueryRq.AppendChild(NameFilter);
             FullName.InnerText = name;
 
             string qbXMLMsgs = inputxmldoc.OuterXml;
@@ -246,12 +246,12 @@ namespace Streams
             QBXML.AppendChild(QBXMLMsgsRq);
             QBXMLMsgsRq.SetAttribute("onError", "stopOnError");
 
-            XmlElement CustListQueryRq = inputxmldoc.CreateElement("VendorQueryRq");
-            QBXMLMsgsRq.AppendChild(CustListQueryRq);
-            CustListQueryRq.SetAttribute("requestID", "1");
+            XmlElement VendorListQueryRq = inputxmldoc.CreateElement("VendorQueryRq");
+            QBXMLMsgsRq.AppendChild(VendorListQueryRq);
+            VendorListQueryRq.SetAttribute("requestID", "1");
 
-            XmlElement CustListFilter = inputxmldoc.CreateElement("ListID");
-            XmlElement ListID = (XmlElement)CustListQueryRq.AppendChild(CustListFilter);
+            XmlElement VendorListFilter = inputxmldoc.CreateElement("ListID");
+            XmlElement ListID = (XmlElement)VendorListQueryRq.AppendChild(VendorListFilter);
             ListID.InnerText = listID;
 
             string qbXMLMsgs = inputxmldoc.OuterXml;
@@ -342,13 +342,13 @@ namespace Streams
             QBXML.AppendChild(QBXMLMsgsRq);
             QBXMLMsgsRq.SetAttribute("onError", "stopOnError");
 
-            XmlElement CustListQueryRq = inputxmldoc.CreateElement("ItemServiceQueryRq");
-            QBXMLMsgsRq.AppendChild(CustListQueryRq);
-            CustListQueryRq.SetAttribute("requestID", "1");
+            XmlElement ItemServiceQueryRq = inputxmldoc.CreateElement("ItemServiceQueryRq");
+            QBXMLMsgsRq.AppendChild(ItemServiceQueryRq);
+            ItemServiceQueryRq.SetAttribute("requestID", "1");
 
-            XmlElement CustListFilter = inputxmldoc.CreateElement("FullName");
-            XmlElement ListID = (XmlElement)CustListQueryRq.AppendChild(CustListFilter);
-            ListID.InnerText = ItemServiceName;
+            XmlElement NameFilter = inputxmldoc.CreateElement("FullName");
+            XmlElement FullName = (XmlElement)ItemServiceQueryRq.AppendChild(NameFilter);
+            FullName.InnerText = ItemServiceName;
 
             string qbXMLMsgs = inputxmldoc.OuterXml;
 

@@ -21,36 +21,36 @@ namespace Streams
         /// </summary>
         public static string ModifiedGetListFromQuickBook(string TransTypeReq, string QBFileName, DateTime FromDate, DateTime ToDate, string FromRefNum, string ToRefNum, string entityFilter)
         {
-            XmlDocument xmldocForIIF = new XmlDocument();
+            XmlDocument requestXmlDoc = new XmlDocument();
 
             //Step 1: Add the prolog processing instructions
             //Add the xml declaration section
             XmlDeclaration xmldecl;
-            xmldecl = xmldocForIIF.CreateXmlDeclaration("1.0", null, null);
-            xmldocForIIF.AppendChild(xmldecl);
+            xmldecl = requestXmlDoc.CreateXmlDeclaration("1.0", null, null);
+            requestXmlDoc.AppendChild(xmldecl);
 
             //Add the qbxml processing instructions
             XmlProcessingInstruction qbDecl;
-            qbDecl = xmldocForIIF.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\"");
-            xmldocForIIF.AppendChild(qbDecl);
+            qbDecl = requestXmlDoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\"");
+            requestXmlDoc.AppendChild(qbDecl);
 
             //Step 2: Add the root element                 
-            XmlElement qbXML = xmldocForIIF.CreateElement("QBXML");
-            xmldocForIIF.AppendChild(qbXML);
+            XmlElement qbXML = requestXmlDoc.CreateElement("QBXML");
+            requestXmlDoc.AppendChild(qbXML);
 
             //Step 3: Create QBXMLMsgsRq elment and add it into the root element
-            XmlElement qbXMLMsgsRq = xmldocForIIF.CreateElement("QBXMLMsgsRq");
+            XmlElement qbXMLMsgsRq = requestXmlDoc.CreateElement("QBXMLMsgsRq");
             qbXML.AppendChild(qbXMLMsgsRq);
             qbXMLMsgsRq.SetAttribute("onError", "stopOnError");
 
             //Step 4: Create XXX Element and add it into QBXMLMsgsRq Element
-            XmlElement Elem_XXX = xmldocForIIF.CreateElement(TransTypeReq);
+            XmlElement Elem_XXX = requestXmlDoc.CreateElement(TransTypeReq);
             qbXMLMsgsRq.AppendChild(Elem_XXX);
             Elem_XXX.SetAttribute("requestID", "1");
 
             //Step 6: Add ModifiedDateRangeFilter to XXX Element
-            XmlElement txnDateRangeFilterElem = xmldocForIIF.CreateElement("ModifiedDateRangeFilter");
-            Elem_XXX.AppendChild(txnDateRangeFilterElem);
+            XmlElement modifiedDateRangeFilterElem = requestXmlDoc.CreateElement("ModifiedDateRangeFilter");
+            Elem_XXX.AppendChild(modifiedDateRangeFilterElem);
 
             //QB With TimeZone Conversions
             TimeZone CurTimeZone = TimeZone.CurrentTimeZone;
@@ -74,11 +74,11 @@ namespace Streams
             {
                 fromSpan = "+" + FromCurTimeZone.ToString().Substring(0, FromCurTimeZone.ToString().Length - 3);
             }
-            XmlElement fromTxnDateElem = xmldocForIIF.CreateElement("FromModifiedDate");
+            XmlElement fromModifiedDateElem = requestXmlDoc.CreateElement("FromModifiedDate");
             // The local wall-clock time plus its own UTC offset, such as
             // "2020-03-01T00:00:00+05:30", lets the modified-date filter compare against an
             // absolute moment rather than an unzoned time.
-            txnDateRangeFilterElem.AppendChild(fromTxnDateElem).InnerText = FromDate.ToString("yyyy-MM-ddTHH:mm:ss") + fromSpan.ToString();
+            modifiedDateRangeFilterElem.AppendChild(fromModifiedDateElem).InnerText = FromDate.ToString("yyyy-MM-ddTHH:mm:ss") + fromSpan.ToString();
 
             // This is worked out separately from the From offset because ToDate can fall on the
             // other side of a daylight-saving change.
@@ -98,34 +98,34 @@ namespace Streams
             {
                 toSpan = "+" + ToCurTimeZone.ToString().Substring(0, ToCurTimeZone.ToString().Length - 3); ;
             }
-            XmlElement toTxnDateElem = xmldocForIIF.CreateElement("ToModifiedDate");
-            txnDateRangeFilterElem.AppendChild(toTxnDateElem).InnerText = ToDate.ToString("yyyy-MM-ddTHH:mm:ss") + toSpan.ToString();
+            XmlElement toModifiedDateElem = requestXmlDoc.CreateElement("ToModifiedDate");
+            modifiedDateRangeFilterElem.AppendChild(toModifiedDateElem).InnerText = ToDate.ToString("yyyy-MM-ddTHH:mm:ss") + toSpan.ToString();
             // "All" is the marker for no entity restriction. Any other value, including an empty
             // string, is sent as a FullName filter.
             if (entityFilter !="All")
             {
-                XmlElement entityelement = xmldocForIIF.CreateElement("EntityFilter");
+                XmlElement entityelement = requestXmlDoc.CreateElement("EntityFilter");
                 Elem_XXX.AppendChild(entityelement);
-                XmlElement entityname = xmldocForIIF.CreateElement("FullName");
+                XmlElement entityname = requestXmlDoc.CreateElement("FullName");
                 entityelement.AppendChild(entityname).InnerText = entityFilter;
             }
            
             //Step 7: Add RefNumberRangeFilter to XXX Element
-            XmlElement refNumberRangeFilterElem = xmldocForIIF.CreateElement("RefNumberRangeFilter");
+            XmlElement refNumberRangeFilterElem = requestXmlDoc.CreateElement("RefNumberRangeFilter");
             Elem_XXX.AppendChild(refNumberRangeFilterElem);
 
             //Step 8: Add FromRefNumber
-            XmlElement fromRefNumberElem = xmldocForIIF.CreateElement("FromRefNumber");
+            XmlElement fromRefNumberElem = requestXmlDoc.CreateElement("FromRefNumber");
             refNumberRangeFilterElem.AppendChild(fromRefNumberElem).InnerText = FromRefNum;
 
-            XmlElement toRefNumberElem = xmldocForIIF.CreateElement("ToRefNumber");
+            XmlElement toRefNumberElem = requestXmlDoc.CreateElement("ToRefNumber");
             refNumberRangeFilterElem.AppendChild(toRefNumberElem).InnerText = ToRefNum;
 
             // Time-tracking queries get no IncludeLineItems element. Every other request type asks
             // for line items.
             if (TransTypeReq != "TimeTrackingQueryRq")
             {
-                XmlElement IncludeLineItems = xmldocForIIF.CreateElement("IncludeLineItems");
+                XmlElement IncludeLineItems = requestXmlDoc.CreateElement("IncludeLineItems");
                 Elem_XXX.AppendChild(IncludeLineItems).InnerText = "1";
             }
 
@@ -133,25 +133,25 @@ namespace Streams
             // No other type gets this element.
             if (TransTypeReq == "ItemInventoryQueryRq")
             {
-                XmlElement OwnerID = xmldocForIIF.CreateElement("OwnerID");
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
                 Elem_XXX.AppendChild(OwnerID).InnerText = "0";
             }
 
             if (TransTypeReq == "ItemNonInventoryQueryRq")
             {
-                XmlElement OwnerID = xmldocForIIF.CreateElement("OwnerID");
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
                 Elem_XXX.AppendChild(OwnerID).InnerText = "0";
             }
 
             if (TransTypeReq == "ItemServiceQueryRq")
             {
-                XmlElement OwnerID = xmldocForIIF.CreateElement("OwnerID");
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
                 Elem_XXX.AppendChild(OwnerID).InnerText = "0";
             }
           
 
             // The request is serialised once here, and this same text is what gets sent.
-            string inputString = xmldocForIIF.OuterXml;
+            string inputString = requestXmlDoc.OuterXml;
 
             //Step 11: execute the request and get response
             string ticket = string.Empty;
@@ -216,7 +216,7 @@ namespace Streams
                 }
                 // Each call overwrites the same two files, so only the latest request and response
                 // are kept.
-                xmldocForIIF.Save(lOGS + @"\ExportRequest.xml");
+                requestXmlDoc.Save(lOGS + @"\ExportRequest.xml");
                 if (responseString != string.Empty)
                 {
                     XmlDocument doocc = new XmlDocument();
@@ -274,36 +274,36 @@ namespace Streams
         /// </summary>
         public static string ModifiedGetListFromQuickBook(string TransTypeReq, string QBFileName, DateTime FromDate, DateTime ToDate, string FromRefNum, string ToRefNum)
         {
-            XmlDocument xmldocForIIF = new XmlDocument();
+            XmlDocument requestXmlDoc = new XmlDocument();
 
             //Step 1: Add the prolog processing instructions
             //Add the xml declaration section
             XmlDeclaration xmldecl;
-            xmldecl = xmldocForIIF.CreateXmlDeclaration("1.0", null, null);
-            xmldocForIIF.AppendChild(xmldecl);
+            xmldecl = requestXmlDoc.CreateXmlDeclaration("1.0", null, null);
+            requestXmlDoc.AppendChild(xmldecl);
 
             //Add the qbxml processing instructions
             XmlProcessingInstruction qbDecl;
-            qbDecl = xmldocForIIF.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\"");
-            xmldocForIIF.AppendChild(qbDecl);
+            qbDecl = requestXmlDoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\"");
+            requestXmlDoc.AppendChild(qbDecl);
 
             //Step 2: Add the root element                 
-            XmlElement qbXML = xmldocForIIF.CreateElement("QBXML");
-            xmldocForIIF.AppendChild(qbXML);
+            XmlElement qbXML = requestXmlDoc.CreateElement("QBXML");
+            requestXmlDoc.AppendChild(qbXML);
 
             //Step 3: Create QBXMLMsgsRq elment and add it into the root element
-            XmlElement qbXMLMsgsRq = xmldocForIIF.CreateElement("QBXMLMsgsRq");
+            XmlElement qbXMLMsgsRq = requestXmlDoc.CreateElement("QBXMLMsgsRq");
             qbXML.AppendChild(qbXMLMsgsRq);
             qbXMLMsgsRq.SetAttribute("onError", "stopOnError");
 
             //Step 4: Create XXX Element and add it into QBXMLMsgsRq Element
-            XmlElement Elem_XXX = xmldocForIIF.CreateElement(TransTypeReq);
+            XmlElement Elem_XXX = requestXmlDoc.CreateElement(TransTypeReq);
             qbXMLMsgsRq.AppendChild(Elem_XXX);
             Elem_XXX.SetAttribute("requestID", "1");
 
             //Step 6: Add ModifiedDateRangeFilter to XXX Element
-            XmlElement txnDateRangeFilterElem = xmldocForIIF.CreateElement("ModifiedDateRangeFilter");
-            Elem_XXX.AppendChild(txnDateRangeFilterElem);
+            XmlElement modifiedDateRangeFilterElem = requestXmlDoc.CreateElement("ModifiedDateRangeFilter");
+            Elem_XXX.AppendChild(modifiedDateRangeFilterElem);
 
             //QB With TimeZone Conversions
             TimeZone CurTimeZone = TimeZone.CurrentTimeZone;
@@ -325,10 +325,10 @@ namespace Streams
             {
                 fromSpan = "+" + FromCurTimeZone.ToString().Substring(0, FromCurTimeZone.ToString().Length - 3);
             }
-            XmlElement fromTxnDateElem = xmldocForIIF.CreateElement("FromModifiedDate");
+            XmlElement fromModifiedDateElem = requestXmlDoc.CreateElement("FromModifiedDate");
             // The output is local time followed by its UTC offset, which the modified-date filter
             // needs in order to read the value as an exact instant.
-            txnDateRangeFilterElem.AppendChild(fromTxnDateElem).InnerText = FromDate.ToString("yyyy-MM-ddTHH:mm:ss") + fromSpan.ToString();
+            modifiedDateRangeFilterElem.AppendChild(fromModifiedDateElem).InnerText = FromDate.ToString("yyyy-MM-ddTHH:mm:ss") + fromSpan.ToString();
 
             // This is computed on its own because the end date may have a different
             // daylight-saving offset from the start date.
@@ -347,47 +347,47 @@ namespace Streams
                 toSpan = "+" + ToCurTimeZone.ToString().Substring(0, ToCurTimeZone.ToString().Length - 3); ;
             }
 
-            XmlElement toTxnDateElem = xmldocForIIF.CreateElement("ToModifiedDate");
-            txnDateRangeFilterElem.AppendChild(toTxnDateElem).InnerText = ToDate.ToString("yyyy-MM-ddTHH:mm:ss") + toSpan.ToString();
+            XmlElement toModifiedDateElem = requestXmlDoc.CreateElement("ToModifiedDate");
+            modifiedDateRangeFilterElem.AppendChild(toModifiedDateElem).InnerText = ToDate.ToString("yyyy-MM-ddTHH:mm:ss") + toSpan.ToString();
 
             //Step 7: Add RefNumberRangeFilter to XXX Element
-            XmlElement refNumberRangeFilterElem = xmldocForIIF.CreateElement("RefNumberRangeFilter");
+            XmlElement refNumberRangeFilterElem = requestXmlDoc.CreateElement("RefNumberRangeFilter");
             Elem_XXX.AppendChild(refNumberRangeFilterElem);
 
             //Step 8: Add FromRefNumber
-            XmlElement fromRefNumberElem = xmldocForIIF.CreateElement("FromRefNumber");
+            XmlElement fromRefNumberElem = requestXmlDoc.CreateElement("FromRefNumber");
             refNumberRangeFilterElem.AppendChild(fromRefNumberElem).InnerText = FromRefNum;
 
-            XmlElement toRefNumberElem = xmldocForIIF.CreateElement("ToRefNumber");
+            XmlElement toRefNumberElem = requestXmlDoc.CreateElement("ToRefNumber");
             refNumberRangeFilterElem.AppendChild(toRefNumberElem).InnerText = ToRefNum;
 
             // The time-tracking query is the one type sent without IncludeLineItems.
             if (TransTypeReq != "TimeTrackingQueryRq")
             {
-                XmlElement IncludeLineItems = xmldocForIIF.CreateElement("IncludeLineItems");
+                XmlElement IncludeLineItems = requestXmlDoc.CreateElement("IncludeLineItems");
                 Elem_XXX.AppendChild(IncludeLineItems).InnerText = "1";
             }
 
             // OwnerID 0 is added only for the inventory, non-inventory and service item queries.
             if (TransTypeReq == "ItemInventoryQueryRq")
             {
-                XmlElement OwnerID = xmldocForIIF.CreateElement("OwnerID");
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
                 Elem_XXX.AppendChild(OwnerID).InnerText = "0";
             }
 
             if (TransTypeReq == "ItemNonInventoryQueryRq")
             {
-                XmlElement OwnerID = xmldocForIIF.CreateElement("OwnerID");
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
                 Elem_XXX.AppendChild(OwnerID).InnerText = "0";
             }
 
             if (TransTypeReq == "ItemServiceQueryRq")
             {
-                XmlElement OwnerID = xmldocForIIF.CreateElement("OwnerID");
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
                 Elem_XXX.AppendChild(OwnerID).InnerText = "0";
             }
 
-            string inputString = xmldocForIIF.OuterXml;
+            string inputString = requestXmlDoc.OuterXml;
 
             //Step 11: execute the request and get response
 
@@ -447,7 +447,7 @@ namespace Streams
                     Directory.CreateDirectory(lOGS);
                 }
                 // Each call overwrites ExportRequest.xml and ExportResponse.xml.
-                xmldocForIIF.Save(lOGS + @"\ExportRequest.xml");
+                requestXmlDoc.Save(lOGS + @"\ExportRequest.xml");
                 if (responseString != string.Empty)
                 {
                     XmlDocument doocc = new XmlDocument();
@@ -500,95 +500,95 @@ namespace Streams
         /// </summary>
         public static string GetListFromQuickBookTxnDate(string TransTypeReq, string QBFileName, DateTime FromDate, DateTime ToDate, string FromRefNum, string ToRefNum, string entityFilter)
         {
-            XmlDocument xmldocForIIF = new XmlDocument();
+            XmlDocument requestXmlDoc = new XmlDocument();
 
             //Step 1: Add the prolog processing instructions
             //Add the xml declaration section
             XmlDeclaration xmldecl;
-            xmldecl = xmldocForIIF.CreateXmlDeclaration("1.0", null, null);
-            xmldocForIIF.AppendChild(xmldecl);
+            xmldecl = requestXmlDoc.CreateXmlDeclaration("1.0", null, null);
+            requestXmlDoc.AppendChild(xmldecl);
 
             //Add the qbxml processing instructions
             XmlProcessingInstruction qbDecl;
-            qbDecl = xmldocForIIF.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\"");
-            xmldocForIIF.AppendChild(qbDecl);
+            qbDecl = requestXmlDoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\"");
+            requestXmlDoc.AppendChild(qbDecl);
 
             //Step 2: Add the root element                 
-            XmlElement qbXML = xmldocForIIF.CreateElement("QBXML");
-            xmldocForIIF.AppendChild(qbXML);
+            XmlElement qbXML = requestXmlDoc.CreateElement("QBXML");
+            requestXmlDoc.AppendChild(qbXML);
 
             //Step 3: Create QBXMLMsgsRq elment and add it into the root element
-            XmlElement qbXMLMsgsRq = xmldocForIIF.CreateElement("QBXMLMsgsRq");
+            XmlElement qbXMLMsgsRq = requestXmlDoc.CreateElement("QBXMLMsgsRq");
             qbXML.AppendChild(qbXMLMsgsRq);
             qbXMLMsgsRq.SetAttribute("onError", "stopOnError");
 
             //Step 4: Create XXX Element and add it into QBXMLMsgsRq Element
-            XmlElement Elem_XXX = xmldocForIIF.CreateElement(TransTypeReq);
+            XmlElement Elem_XXX = requestXmlDoc.CreateElement(TransTypeReq);
             qbXMLMsgsRq.AppendChild(Elem_XXX);
             Elem_XXX.SetAttribute("requestID", "1");
 
             //Step 6: Add TxnDateRangeFilter to XXX Element
-            XmlElement txnDateRangeFilterElem = xmldocForIIF.CreateElement("TxnDateRangeFilter");
+            XmlElement txnDateRangeFilterElem = requestXmlDoc.CreateElement("TxnDateRangeFilter");
             Elem_XXX.AppendChild(txnDateRangeFilterElem);
 
             // "yyyy-MM-dd" drops the time, so the whole of FromDate's day is included whatever its
             // hour. For example, 2020-03-01 15:00 is sent as "2020-03-01".
-            XmlElement fromTxnDateElem = xmldocForIIF.CreateElement("FromTxnDate");
+            XmlElement fromTxnDateElem = requestXmlDoc.CreateElement("FromTxnDate");
             txnDateRangeFilterElem.AppendChild(fromTxnDateElem).InnerText = FromDate.ToString("yyyy-MM-dd");
 
             // ToDate is also cut to its date, so the range ends with that calendar day.
-            XmlElement toTxnDateElem = xmldocForIIF.CreateElement("ToTxnDate");
+            XmlElement toTxnDateElem = requestXmlDoc.CreateElement("ToTxnDate");
             txnDateRangeFilterElem.AppendChild(toTxnDateElem).InnerText = ToDate.ToString("yyyy-MM-dd");
 
             // Passing "All" leaves out the EntityFilter element, and any other string is sent as
             // the entity's FullName.
             if (entityFilter != "All")
             {
-                XmlElement entityelement = xmldocForIIF.CreateElement("EntityFilter");
+                XmlElement entityelement = requestXmlDoc.CreateElement("EntityFilter");
                 Elem_XXX.AppendChild(entityelement);
-                XmlElement entityname = xmldocForIIF.CreateElement("FullName");
+                XmlElement entityname = requestXmlDoc.CreateElement("FullName");
                 entityelement.AppendChild(entityname).InnerText = entityFilter;
             }
            
 
             //Step 7: Add RefNumberRangeFilter to XXX Element
-            XmlElement refNumberRangeFilterElem = xmldocForIIF.CreateElement("RefNumberRangeFilter");
+            XmlElement refNumberRangeFilterElem = requestXmlDoc.CreateElement("RefNumberRangeFilter");
             Elem_XXX.AppendChild(refNumberRangeFilterElem);
 
             //Step 8: Add FromRefNumber
-            XmlElement fromRefNumberElem = xmldocForIIF.CreateElement("FromRefNumber");
+            XmlElement fromRefNumberElem = requestXmlDoc.CreateElement("FromRefNumber");
             refNumberRangeFilterElem.AppendChild(fromRefNumberElem).InnerText = FromRefNum;
 
-            XmlElement toRefNumberElem = xmldocForIIF.CreateElement("ToRefNumber");
+            XmlElement toRefNumberElem = requestXmlDoc.CreateElement("ToRefNumber");
             refNumberRangeFilterElem.AppendChild(toRefNumberElem).InnerText = ToRefNum;
 
             // Only time-tracking queries leave out IncludeLineItems.
             if (TransTypeReq != "TimeTrackingQueryRq")
             {
-                XmlElement IncludeLineItems = xmldocForIIF.CreateElement("IncludeLineItems");
+                XmlElement IncludeLineItems = requestXmlDoc.CreateElement("IncludeLineItems");
                 Elem_XXX.AppendChild(IncludeLineItems).InnerText = "1";
             }
 
             // The item queries send OwnerID 0 to ask for custom fields.
             if (TransTypeReq == "ItemInventoryQueryRq")
             {
-                XmlElement OwnerID = xmldocForIIF.CreateElement("OwnerID");
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
                 Elem_XXX.AppendChild(OwnerID).InnerText = "0";
             }
 
             if (TransTypeReq == "ItemNonInventoryQueryRq")
             {
-                XmlElement OwnerID = xmldocForIIF.CreateElement("OwnerID");
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
                 Elem_XXX.AppendChild(OwnerID).InnerText = "0";
             }
 
             if (TransTypeReq == "ItemServiceQueryRq")
             {
-                XmlElement OwnerID = xmldocForIIF.CreateElement("OwnerID");
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
                 Elem_XXX.AppendChild(OwnerID).InnerText = "0";
             }
            
-            string inputString = xmldocForIIF.OuterXml;
+            string inputString = requestXmlDoc.OuterXml;
 
             //Step 11: execute the request and get response
             string ticket = string.Empty;
@@ -648,7 +648,7 @@ namespace Streams
                 }
                 // The same fixed file names are used on every call, so earlier logs are
                 // overwritten.
-                xmldocForIIF.Save(lOGS + @"\ExportRequest.xml");
+                requestXmlDoc.Save(lOGS + @"\ExportRequest.xml");
                 if (responseString != string.Empty)
                 {
                     XmlDocument doocc = new XmlDocument();
@@ -700,84 +700,84 @@ namespace Streams
         /// </summary>
         public static string GetListFromQuickBookTxnDate(string TransTypeReq, string QBFileName, DateTime FromDate, DateTime ToDate, string FromRefNum, string ToRefNum)
         {
-            XmlDocument xmldocForIIF = new XmlDocument();
+            XmlDocument requestXmlDoc = new XmlDocument();
 
             //Step 1: Add the prolog processing instructions
             //Add the xml declaration section
             XmlDeclaration xmldecl;
-            xmldecl = xmldocForIIF.CreateXmlDeclaration("1.0", null, null);
-            xmldocForIIF.AppendChild(xmldecl);
+            xmldecl = requestXmlDoc.CreateXmlDeclaration("1.0", null, null);
+            requestXmlDoc.AppendChild(xmldecl);
 
             //Add the qbxml processing instructions
             XmlProcessingInstruction qbDecl;
-            qbDecl = xmldocForIIF.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\"");
-            xmldocForIIF.AppendChild(qbDecl);
+            qbDecl = requestXmlDoc.CreateProcessingInstruction("qbxml", "version=\"" + BriveVel.CommonUtilities.GetInstance().SuportedVersion + "\"");
+            requestXmlDoc.AppendChild(qbDecl);
 
             //Step 2: Add the root element                 
-            XmlElement qbXML = xmldocForIIF.CreateElement("QBXML");
-            xmldocForIIF.AppendChild(qbXML);
+            XmlElement qbXML = requestXmlDoc.CreateElement("QBXML");
+            requestXmlDoc.AppendChild(qbXML);
 
             //Step 3: Create QBXMLMsgsRq elment and add it into the root element
-            XmlElement qbXMLMsgsRq = xmldocForIIF.CreateElement("QBXMLMsgsRq");
+            XmlElement qbXMLMsgsRq = requestXmlDoc.CreateElement("QBXMLMsgsRq");
             qbXML.AppendChild(qbXMLMsgsRq);
             qbXMLMsgsRq.SetAttribute("onError", "stopOnError");
 
             //Step 4: Create XXX Element and add it into QBXMLMsgsRq Element
-            XmlElement Elem_XXX = xmldocForIIF.CreateElement(TransTypeReq);
+            XmlElement Elem_XXX = requestXmlDoc.CreateElement(TransTypeReq);
             qbXMLMsgsRq.AppendChild(Elem_XXX);
             Elem_XXX.SetAttribute("requestID", "1");
 
             //Step 6: Add TxnDateRangeFilter to XXX Element
-            XmlElement txnDateRangeFilterElem = xmldocForIIF.CreateElement("TxnDateRangeFilter");
+            XmlElement txnDateRangeFilterElem = requestXmlDoc.CreateElement("TxnDateRangeFilter");
             Elem_XXX.AppendChild(txnDateRangeFilterElem);
 
             // The time of day in FromDate is dropped, so the filter starts at the beginning of
             // that date.
-            XmlElement fromTxnDateElem = xmldocForIIF.CreateElement("FromTxnDate");
+            XmlElement fromTxnDateElem = requestXmlDoc.CreateElement("FromTxnDate");
             txnDateRangeFilterElem.AppendChild(fromTxnDateElem).InnerText = FromDate.ToString("yyyy-MM-dd");
 
             // ToDate is sent as a date only, so the whole day is included.
-            XmlElement toTxnDateElem = xmldocForIIF.CreateElement("ToTxnDate");
+            XmlElement toTxnDateElem = requestXmlDoc.CreateElement("ToTxnDate");
             txnDateRangeFilterElem.AppendChild(toTxnDateElem).InnerText = ToDate.ToString("yyyy-MM-dd");
 
             //Step 7: Add RefNumberRangeFilter to XXX Element
-            XmlElement refNumberRangeFilterElem = xmldocForIIF.CreateElement("RefNumberRangeFilter");
+            XmlElement refNumberRangeFilterElem = requestXmlDoc.CreateElement("RefNumberRangeFilter");
             Elem_XXX.AppendChild(refNumberRangeFilterElem);
 
             //Step 8: Add FromRefNumber
-            XmlElement fromRefNumberElem = xmldocForIIF.CreateElement("FromRefNumber");
+            XmlElement fromRefNumberElem = requestXmlDoc.CreateElement("FromRefNumber");
             refNumberRangeFilterElem.AppendChild(fromRefNumberElem).InnerText = FromRefNum;
 
-            XmlElement toRefNumberElem = xmldocForIIF.CreateElement("ToRefNumber");
+            XmlElement toRefNumberElem = requestXmlDoc.CreateElement("ToRefNumber");
             refNumberRangeFilterElem.AppendChild(toRefNumberElem).InnerText = ToRefNum;
 
             // IncludeLineItems is sent for every type except time tracking.
             if (TransTypeReq != "TimeTrackingQueryRq")
             {
-                XmlElement IncludeLineItems = xmldocForIIF.CreateElement("IncludeLineItems");
+                XmlElement IncludeLineItems = requestXmlDoc.CreateElement("IncludeLineItems");
                 Elem_XXX.AppendChild(IncludeLineItems).InnerText = "1";
             }
 
             // OwnerID 0 is added only for the three item query types.
             if (TransTypeReq == "ItemInventoryQueryRq")
             {
-                XmlElement OwnerID = xmldocForIIF.CreateElement("OwnerID");
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
                 Elem_XXX.AppendChild(OwnerID).InnerText = "0";
             }
 
             if (TransTypeReq == "ItemNonInventoryQueryRq")
             {
-                XmlElement OwnerID = xmldocForIIF.CreateElement("OwnerID");
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
                 Elem_XXX.AppendChild(OwnerID).InnerText = "0";
             }
 
             if (TransTypeReq == "ItemServiceQueryRq")
             {
-                XmlElement OwnerID = xmldocForIIF.CreateElement("OwnerID");
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
                 Elem_XXX.AppendChild(OwnerID).InnerText = "0";
             }
 
-            string inputString = xmldocForIIF.OuterXml;
+            string inputString = requestXmlDoc.OuterXml;
             //Step 11: execute the request and get response
             string ticket = string.Empty;
             string responseString = string.Empty;
@@ -835,7 +835,7 @@ namespace Streams
                     Directory.CreateDirectory(lOGS);
                 }
                 // Writing to fixed names replaces the logs from the previous call.
-                xmldocForIIF.Save(lOGS + @"\ExportRequest.xml");
+                requestXmlDoc.Save(lOGS + @"\ExportRequest.xml");
                 if (responseString != string.Empty)
                 {
                     XmlDocument doocc = new XmlDocument();

@@ -17,83 +17,83 @@ namespace Streams
                                        DateTime ToDate, string FromRefnum, string ToRefnum,
                                        string paidStatus, string entityFilter)
         {
-            XmlDocument createinvoicerq = new XmlDocument();
+            XmlDocument requestXmlDoc = new XmlDocument();
 
         
 
             //Create the xml document containing the query qbXML
-            createinvoicerq.AppendChild(createinvoicerq.CreateXmlDeclaration("1.0", null, null));
-            createinvoicerq.AppendChild(createinvoicerq.CreateProcessingInstruction("qbxml", "version=\"" + CommonUtilities.GetInstance().SuportedVersion + "\""));
-            XmlElement inner = createinvoicerq.CreateElement("QBXML");
-            createinvoicerq.AppendChild(inner);
-            XmlElement outter = createinvoicerq.CreateElement("QBXMLMsgsRq");
-            inner.AppendChild(outter);
+            requestXmlDoc.AppendChild(requestXmlDoc.CreateXmlDeclaration("1.0", null, null));
+            requestXmlDoc.AppendChild(requestXmlDoc.CreateProcessingInstruction("qbxml", "version=\"" + CommonUtilities.GetInstance().SuportedVersion + "\""));
+            XmlElement qbXML = requestXmlDoc.CreateElement("QBXML");
+            requestXmlDoc.AppendChild(qbXML);
+            XmlElement qbXMLMsgsRq = requestXmlDoc.CreateElement("QBXMLMsgsRq");
+            qbXML.AppendChild(qbXMLMsgsRq);
             // With stopOnError, the request processor stops at the first failing request. This
             // document contains only one request, requestID 1.
-            outter.SetAttribute("onError", "stopOnError");
+            qbXMLMsgsRq.SetAttribute("onError", "stopOnError");
 
             // TransTypeReq is used as the element name and must end in "Rq". The status lookup
             // below derives the response element name from it.
-            XmlElement invoiceQueryRq = createinvoicerq.CreateElement(TransTypeReq);
-            outter.AppendChild(invoiceQueryRq);
-            invoiceQueryRq.SetAttribute("requestID", "1");
-            XmlElement queryFilter = createinvoicerq.CreateElement("TxnDateRangeFilter");
-            invoiceQueryRq.AppendChild(queryFilter);
-            XmlElement fromDate = createinvoicerq.CreateElement("FromTxnDate");
+            XmlElement queryRq = requestXmlDoc.CreateElement(TransTypeReq);
+            qbXMLMsgsRq.AppendChild(queryRq);
+            queryRq.SetAttribute("requestID", "1");
+            XmlElement queryFilter = requestXmlDoc.CreateElement("TxnDateRangeFilter");
+            queryRq.AppendChild(queryFilter);
+            XmlElement fromDate = requestXmlDoc.CreateElement("FromTxnDate");
             // qbXML date-only filters take the form yyyy-MM-dd, so any time-of-day part of
             // FromDate and ToDate is dropped.
             queryFilter.AppendChild(fromDate).InnerText = FromDate.ToString("yyyy-MM-dd");
-            XmlElement toDate = createinvoicerq.CreateElement("ToTxnDate");
+            XmlElement toDate = requestXmlDoc.CreateElement("ToTxnDate");
             queryFilter.AppendChild(toDate).InnerText = ToDate.ToString("yyyy-MM-dd");
             // "All" is the value meaning no customer or vendor filter. Any other value, including
             // an empty string, is sent as a FullName filter.
             if (entityFilter != "All")
             {
-                XmlElement entityFilterEle = createinvoicerq.CreateElement("EntityFilter");
-                invoiceQueryRq.AppendChild(entityFilterEle);
-                XmlElement entityFilterVal = createinvoicerq.CreateElement("FullName");
+                XmlElement entityFilterEle = requestXmlDoc.CreateElement("EntityFilter");
+                queryRq.AppendChild(entityFilterEle);
+                XmlElement entityFilterVal = requestXmlDoc.CreateElement("FullName");
                 entityFilterEle.AppendChild(entityFilterVal).InnerText = entityFilter;
             }
             // qbXML is validated against an ordered schema, so the date, entity, reference-number
             // and paid-status filters must stay in this order.
-            XmlElement refFilter = createinvoicerq.CreateElement("RefNumberRangeFilter");
-            invoiceQueryRq.AppendChild(refFilter);
-            XmlElement fromref = createinvoicerq.CreateElement("FromRefNumber");
+            XmlElement refFilter = requestXmlDoc.CreateElement("RefNumberRangeFilter");
+            queryRq.AppendChild(refFilter);
+            XmlElement fromref = requestXmlDoc.CreateElement("FromRefNumber");
             refFilter.AppendChild(fromref).InnerText = FromRefnum;
-            XmlElement toref = createinvoicerq.CreateElement("ToRefNumber");
+            XmlElement toref = requestXmlDoc.CreateElement("ToRefNumber");
             refFilter.AppendChild(toref).InnerText = ToRefnum;
-            XmlElement paidstatus = createinvoicerq.CreateElement("PaidStatus");
-            invoiceQueryRq.AppendChild(paidstatus).InnerText = paidStatus;
+            XmlElement paidstatus = requestXmlDoc.CreateElement("PaidStatus");
+            queryRq.AppendChild(paidstatus).InnerText = paidStatus;
             // Time tracking queries are sent without IncludeLineItems. Every other request type
             // asks for line items.
             if (TransTypeReq != "TimeTrackingQueryRq")
             {
-                XmlElement InclLineItems = createinvoicerq.CreateElement("IncludeLineItems");
-                invoiceQueryRq.AppendChild(InclLineItems).InnerText = "1";
+                XmlElement InclLineItems = requestXmlDoc.CreateElement("IncludeLineItems");
+                queryRq.AppendChild(InclLineItems).InnerText = "1";
             }
             // For the three item query types, OwnerID 0 asks for the file's custom fields to be
             // returned with each item.
             if (TransTypeReq == "ItemInventoryQueryRq")
             {
-                XmlElement OwnerID = createinvoicerq.CreateElement("OwnerID");
-                invoiceQueryRq.AppendChild(OwnerID).InnerText = "0";
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
+                queryRq.AppendChild(OwnerID).InnerText = "0";
             }
             if (TransTypeReq == "ItemNonInventoryQueryRq")
             {
-                XmlElement OwnerID = createinvoicerq.CreateElement("OwnerID");
-                invoiceQueryRq.AppendChild(OwnerID).InnerText = "0";
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
+                queryRq.AppendChild(OwnerID).InnerText = "0";
             }
             if (TransTypeReq == "ItemServiceQueryRq")
             {
-                XmlElement OwnerID = createinvoicerq.CreateElement("OwnerID");
-                invoiceQueryRq.AppendChild(OwnerID).InnerText = "0";
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
+                queryRq.AppendChild(OwnerID).InnerText = "0";
             }           
 
             // The request is serialized once here. The same document is later saved as
             // ExportRequest.xml, so the log matches what was sent.
-            string requestinvoice = createinvoicerq.OuterXml;
-            string strInvoice = string.Empty;
-            string responinvoice = string.Empty;
+            string requestXml = requestXmlDoc.OuterXml;
+            string ticket = string.Empty;
+            string responseXml = string.Empty;
 
             try
             {
@@ -106,9 +106,9 @@ namespace Streams
             // BeginSession and ProcessRequest are outside any try block, so a failure to open the
             // file or to process the request reaches the caller, and nothing is logged for that
             // call.
-            strInvoice = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            responinvoice = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(strInvoice, requestinvoice);
-            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(strInvoice);
+            ticket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
+            responseXml = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, requestXml);
+            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
 
 
             try
@@ -170,23 +170,23 @@ namespace Streams
 
                 // ExportRequest.xml and ExportResponse.xml are overwritten on every call, so only
                 // the most recent query is kept on disk.
-                createinvoicerq.Save(strLogXML + "\\ExportRequest.xml");
+                requestXmlDoc.Save(strLogXML + "\\ExportRequest.xml");
                 // An empty response means nothing came back to log or parse. Both the request and
                 // response blocks below check for it.
-                if (responinvoice != string.Empty)
+                if (responseXml != string.Empty)
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.LoadXml(responinvoice);
+                    doc.LoadXml(responseXml);
                     doc.Save(strLogXML + "\\ExportResponse.xml");
                 }
 
 
                 string txtError = string.Empty;
                 string ReqID = string.Empty;
-                if (responinvoice != string.Empty)
+                if (responseXml != string.Empty)
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.LoadXml(responinvoice);
+                    doc.LoadXml(responseXml);
 
                     // The response element name comes from the request name, so "InvoiceQueryRq"
                     // becomes "InvoiceQueryRs". Replace changes every "Rq" in the string, not just
@@ -231,7 +231,7 @@ namespace Streams
                 }
             }
             catch { }
-            return responinvoice;
+            return responseXml;
         }
 
         /// <summary>
@@ -242,66 +242,66 @@ namespace Streams
                                      DateTime ToDate, string FromRefnum, string ToRefnum,
                                      string paidStatus)
         {
-            XmlDocument createinvoicerq = new XmlDocument();
+            XmlDocument requestXmlDoc = new XmlDocument();
 
 
 
             //Create the xml document containing the query qbXML
-            createinvoicerq.AppendChild(createinvoicerq.CreateXmlDeclaration("1.0", null, null));
+            requestXmlDoc.AppendChild(requestXmlDoc.CreateXmlDeclaration("1.0", null, null));
             // The qbXML version comes from the shared SuportedVersion, and the request fails if
             // the company file's processor does not accept it.
-            createinvoicerq.AppendChild(createinvoicerq.CreateProcessingInstruction("qbxml", "version=\"" + CommonUtilities.GetInstance().SuportedVersion + "\""));
-            XmlElement inner = createinvoicerq.CreateElement("QBXML");
-            createinvoicerq.AppendChild(inner);
-            XmlElement outter = createinvoicerq.CreateElement("QBXMLMsgsRq");
-            inner.AppendChild(outter);
-            outter.SetAttribute("onError", "stopOnError");
+            requestXmlDoc.AppendChild(requestXmlDoc.CreateProcessingInstruction("qbxml", "version=\"" + CommonUtilities.GetInstance().SuportedVersion + "\""));
+            XmlElement qbXML = requestXmlDoc.CreateElement("QBXML");
+            requestXmlDoc.AppendChild(qbXML);
+            XmlElement qbXMLMsgsRq = requestXmlDoc.CreateElement("QBXMLMsgsRq");
+            qbXML.AppendChild(qbXMLMsgsRq);
+            qbXMLMsgsRq.SetAttribute("onError", "stopOnError");
 
-            XmlElement invoiceQueryRq = createinvoicerq.CreateElement(TransTypeReq);
-            outter.AppendChild(invoiceQueryRq);
-            invoiceQueryRq.SetAttribute("requestID", "1");
-            XmlElement queryFilter = createinvoicerq.CreateElement("TxnDateRangeFilter");
-            invoiceQueryRq.AppendChild(queryFilter);
-            XmlElement fromDate = createinvoicerq.CreateElement("FromTxnDate");
+            XmlElement queryRq = requestXmlDoc.CreateElement(TransTypeReq);
+            qbXMLMsgsRq.AppendChild(queryRq);
+            queryRq.SetAttribute("requestID", "1");
+            XmlElement queryFilter = requestXmlDoc.CreateElement("TxnDateRangeFilter");
+            queryRq.AppendChild(queryFilter);
+            XmlElement fromDate = requestXmlDoc.CreateElement("FromTxnDate");
             queryFilter.AppendChild(fromDate).InnerText = FromDate.ToString("yyyy-MM-dd");
-            XmlElement toDate = createinvoicerq.CreateElement("ToTxnDate");
+            XmlElement toDate = requestXmlDoc.CreateElement("ToTxnDate");
             queryFilter.AppendChild(toDate).InnerText = ToDate.ToString("yyyy-MM-dd");
             // With no EntityFilter, the reference-number range follows directly after the date
             // filter, as the schema order requires.
-            XmlElement refFilter = createinvoicerq.CreateElement("RefNumberRangeFilter");
-            invoiceQueryRq.AppendChild(refFilter);
-            XmlElement fromref = createinvoicerq.CreateElement("FromRefNumber");
+            XmlElement refFilter = requestXmlDoc.CreateElement("RefNumberRangeFilter");
+            queryRq.AppendChild(refFilter);
+            XmlElement fromref = requestXmlDoc.CreateElement("FromRefNumber");
             refFilter.AppendChild(fromref).InnerText = FromRefnum;
-            XmlElement toref = createinvoicerq.CreateElement("ToRefNumber");
+            XmlElement toref = requestXmlDoc.CreateElement("ToRefNumber");
             refFilter.AppendChild(toref).InnerText = ToRefnum;
-            XmlElement paidstatus = createinvoicerq.CreateElement("PaidStatus");
-            invoiceQueryRq.AppendChild(paidstatus).InnerText = paidStatus;
+            XmlElement paidstatus = requestXmlDoc.CreateElement("PaidStatus");
+            queryRq.AppendChild(paidstatus).InnerText = paidStatus;
             if (TransTypeReq != "TimeTrackingQueryRq")
             {
-                XmlElement InclLineItems = createinvoicerq.CreateElement("IncludeLineItems");
-                invoiceQueryRq.AppendChild(InclLineItems).InnerText = "1";
+                XmlElement InclLineItems = requestXmlDoc.CreateElement("IncludeLineItems");
+                queryRq.AppendChild(InclLineItems).InnerText = "1";
             }
             if (TransTypeReq == "ItemInventoryQueryRq")
             {
-                XmlElement OwnerID = createinvoicerq.CreateElement("OwnerID");
-                invoiceQueryRq.AppendChild(OwnerID).InnerText = "0";
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
+                queryRq.AppendChild(OwnerID).InnerText = "0";
             }
 
             if (TransTypeReq == "ItemNonInventoryQueryRq")
             {
-                XmlElement OwnerID = createinvoicerq.CreateElement("OwnerID");
-                invoiceQueryRq.AppendChild(OwnerID).InnerText = "0";
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
+                queryRq.AppendChild(OwnerID).InnerText = "0";
             }
             if (TransTypeReq == "ItemServiceQueryRq")
             {
-                XmlElement OwnerID = createinvoicerq.CreateElement("OwnerID");
-                invoiceQueryRq.AppendChild(OwnerID).InnerText = "0";
+                XmlElement OwnerID = requestXmlDoc.CreateElement("OwnerID");
+                queryRq.AppendChild(OwnerID).InnerText = "0";
             }
             
 
-            string requestinvoice = createinvoicerq.OuterXml;
-            string strInvoice = string.Empty;
-            string responinvoice = string.Empty;
+            string requestXml = requestXmlDoc.OuterXml;
+            string ticket = string.Empty;
+            string responseXml = string.Empty;
 
             try
             {
@@ -310,9 +310,9 @@ namespace Streams
                 CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
             } catch { }
 
-            strInvoice = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            responinvoice = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(strInvoice, requestinvoice);
-            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(strInvoice);
+            ticket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
+            responseXml = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, requestXml);
+            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
 
 
             try
@@ -365,21 +365,21 @@ namespace Streams
 
 
 
-                createinvoicerq.Save(strLogXML + "\\ExportRequest.xml");
-                if (responinvoice != string.Empty)
+                requestXmlDoc.Save(strLogXML + "\\ExportRequest.xml");
+                if (responseXml != string.Empty)
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.LoadXml(responinvoice);
+                    doc.LoadXml(responseXml);
                     doc.Save(strLogXML + "\\ExportResponse.xml");
                 }
 
 
                 string txtError = string.Empty;
                 string ReqID = string.Empty;
-                if (responinvoice != string.Empty)
+                if (responseXml != string.Empty)
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.LoadXml(responinvoice);
+                    doc.LoadXml(responseXml);
 
                     // The response node name is the request name with "Rq" replaced by "Rs".
                     foreach (XmlNode oNode in doc.SelectNodes("/QBXML/QBXMLMsgsRs/" + TransTypeReq.Replace("Rq", "Rs")))
@@ -419,7 +419,7 @@ namespace Streams
                 }
             }
             catch { }
-            return responinvoice;
+            return responseXml;
         }
 
         /// <summary>
@@ -430,26 +430,26 @@ namespace Streams
                                                                   DateTime ToDate, string FromRefnum, string ToRefnum,
                                                                   string paidStatus, string entityFilter)
         {
-            XmlDocument createinvoicerq = new XmlDocument();
+            XmlDocument requestXmlDoc = new XmlDocument();
 
 
 
             //Create the xml document containing the query qbXML
-            createinvoicerq.AppendChild(createinvoicerq.CreateXmlDeclaration("1.0", null, null));
-            createinvoicerq.AppendChild(createinvoicerq.CreateProcessingInstruction("qbxml", "version=\"" + CommonUtilities.GetInstance().SuportedVersion + "\""));
-            XmlElement inner = createinvoicerq.CreateElement("QBXML");
-            createinvoicerq.AppendChild(inner);
-            XmlElement outter = createinvoicerq.CreateElement("QBXMLMsgsRq");
-            inner.AppendChild(outter);
-            outter.SetAttribute("onError", "stopOnError");
+            requestXmlDoc.AppendChild(requestXmlDoc.CreateXmlDeclaration("1.0", null, null));
+            requestXmlDoc.AppendChild(requestXmlDoc.CreateProcessingInstruction("qbxml", "version=\"" + CommonUtilities.GetInstance().SuportedVersion + "\""));
+            XmlElement qbXML = requestXmlDoc.CreateElement("QBXML");
+            requestXmlDoc.AppendChild(qbXML);
+            XmlElement qbXMLMsgsRq = requestXmlDoc.CreateElement("QBXMLMsgsRq");
+            qbXML.AppendChild(qbXMLMsgsRq);
+            qbXMLMsgsRq.SetAttribute("onError", "stopOnError");
 
-            XmlElement invoiceQueryRq = createinvoicerq.CreateElement(TransTypeReq);
-            outter.AppendChild(invoiceQueryRq);
-            invoiceQueryRq.SetAttribute("requestID", "1");
+            XmlElement queryRq = requestXmlDoc.CreateElement(TransTypeReq);
+            qbXMLMsgsRq.AppendChild(queryRq);
+            queryRq.SetAttribute("requestID", "1");
             // ModifiedDateRangeFilter takes full timestamps with an offset rather than plain
             // dates.
-            XmlElement queryFilter = createinvoicerq.CreateElement("ModifiedDateRangeFilter");
-            invoiceQueryRq.AppendChild(queryFilter);
+            XmlElement queryFilter = requestXmlDoc.CreateElement("ModifiedDateRangeFilter");
+            queryRq.AppendChild(queryFilter);
 
             TimeZone localZone = TimeZone.CurrentTimeZone;
             // The offset is taken for FromDate itself, not for today, so a range that crosses a
@@ -473,7 +473,7 @@ namespace Streams
             {
                 fromTimeOffset = "+" + currentOffset.ToString().Substring(0, currentOffset.ToString().Length - 3);
             }
-            XmlElement fromDate = createinvoicerq.CreateElement("FromModifiedDate");
+            XmlElement fromDate = requestXmlDoc.CreateElement("FromModifiedDate");
             // The result is a local time with its UTC offset, for example
             // "2014-03-01T08:15:00+05:30". The format has no milliseconds, so the range is only
             // precise to the second.
@@ -494,30 +494,30 @@ namespace Streams
             {
                 toTimeOffset = "+" + currentToOffset.ToString().Substring(0, currentToOffset.ToString().Length - 3);
             }
-            XmlElement toDate = createinvoicerq.CreateElement("ToModifiedDate");
+            XmlElement toDate = requestXmlDoc.CreateElement("ToModifiedDate");
             queryFilter.AppendChild(toDate).InnerText = ToDate.ToString("yyyy-MM-ddTHH:mm:ss") + toTimeOffset.ToString();
 
 
             // "All" means no FullName filter is sent.
             if (entityFilter != "All")
             {
-                XmlElement entityFilterEle = createinvoicerq.CreateElement("EntityFilter");
-                invoiceQueryRq.AppendChild(entityFilterEle);
-                XmlElement entityFilterVal = createinvoicerq.CreateElement("FullName");
+                XmlElement entityFilterEle = requestXmlDoc.CreateElement("EntityFilter");
+                queryRq.AppendChild(entityFilterEle);
+                XmlElement entityFilterVal = requestXmlDoc.CreateElement("FullName");
                 entityFilterEle.AppendChild(entityFilterVal).InnerText = entityFilter;
             }
-            XmlElement refFilter = createinvoicerq.CreateElement("RefNumberRangeFilter");
-            invoiceQueryRq.AppendChild(refFilter);
-            XmlElement fromref = createinvoicerq.CreateElement("FromRefNumber");
+            XmlElement refFilter = requestXmlDoc.CreateElement("RefNumberRangeFilter");
+            queryRq.AppendChild(refFilter);
+            XmlElement fromref = requestXmlDoc.CreateElement("FromRefNumber");
             refFilter.AppendChild(fromref).InnerText = FromRefnum;
-            XmlElement toref = createinvoicerq.CreateElement("ToRefNumber");
+            XmlElement toref = requestXmlDoc.CreateElement("ToRefNumber");
             refFilter.AppendChild(toref).InnerText = ToRefnum;
-            XmlElement paidstatus = createinvoicerq.CreateElement("PaidStatus");
-            invoiceQueryRq.AppendChild(paidstatus).InnerText = paidStatus;
+            XmlElement paidstatus = requestXmlDoc.CreateElement("PaidStatus");
+            queryRq.AppendChild(paidstatus).InnerText = paidStatus;
 
-            string requestinvoice = createinvoicerq.OuterXml;
-            string strInvoice = string.Empty;
-            string responinvoice = string.Empty;
+            string requestXml = requestXmlDoc.OuterXml;
+            string ticket = string.Empty;
+            string responseXml = string.Empty;
 
             try
             {
@@ -526,9 +526,9 @@ namespace Streams
                 CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
             } catch { }
 
-            strInvoice = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            responinvoice = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(strInvoice, requestinvoice);
-            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(strInvoice);
+            ticket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
+            responseXml = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, requestXml);
+            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
 
 
             try
@@ -579,21 +579,21 @@ namespace Streams
 
 
 
-                createinvoicerq.Save(strLogXML + "\\ExportRequest.xml");
-                if (responinvoice != string.Empty)
+                requestXmlDoc.Save(strLogXML + "\\ExportRequest.xml");
+                if (responseXml != string.Empty)
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.LoadXml(responinvoice);
+                    doc.LoadXml(responseXml);
                     doc.Save(strLogXML + "\\ExportResponse.xml");
                 }
 
 
                 string txtError = string.Empty;
                 string ReqID = string.Empty;
-                if (responinvoice != string.Empty)
+                if (responseXml != string.Empty)
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.LoadXml(responinvoice);
+                    doc.LoadXml(responseXml);
 
                     foreach (XmlNode oNode in doc.SelectNodes("/QBXML/QBXMLMsgsRs/" + TransTypeReq.Replace("Rq", "Rs")))
                     {
@@ -630,7 +630,7 @@ namespace Streams
                 }
             }
             catch { }
-            return responinvoice;
+            return responseXml;
         }
 
         /// <summary>
@@ -640,24 +640,24 @@ namespace Streams
                                                                   DateTime ToDate, string FromRefnum, string ToRefnum,
                                                                   string paidStatus)
         {
-            XmlDocument createinvoicerq = new XmlDocument();
+            XmlDocument requestXmlDoc = new XmlDocument();
 
 
 
             //Create the xml document containing the query qbXML
-            createinvoicerq.AppendChild(createinvoicerq.CreateXmlDeclaration("1.0", null, null));
-            createinvoicerq.AppendChild(createinvoicerq.CreateProcessingInstruction("qbxml", "version=\"" + CommonUtilities.GetInstance().SuportedVersion + "\""));
-            XmlElement inner = createinvoicerq.CreateElement("QBXML");
-            createinvoicerq.AppendChild(inner);
-            XmlElement outter = createinvoicerq.CreateElement("QBXMLMsgsRq");
-            inner.AppendChild(outter);
-            outter.SetAttribute("onError", "stopOnError");
+            requestXmlDoc.AppendChild(requestXmlDoc.CreateXmlDeclaration("1.0", null, null));
+            requestXmlDoc.AppendChild(requestXmlDoc.CreateProcessingInstruction("qbxml", "version=\"" + CommonUtilities.GetInstance().SuportedVersion + "\""));
+            XmlElement qbXML = requestXmlDoc.CreateElement("QBXML");
+            requestXmlDoc.AppendChild(qbXML);
+            XmlElement qbXMLMsgsRq = requestXmlDoc.CreateElement("QBXMLMsgsRq");
+            qbXML.AppendChild(qbXMLMsgsRq);
+            qbXMLMsgsRq.SetAttribute("onError", "stopOnError");
 
-            XmlElement invoiceQueryRq = createinvoicerq.CreateElement(TransTypeReq);
-            outter.AppendChild(invoiceQueryRq);
-            invoiceQueryRq.SetAttribute("requestID", "1");
-            XmlElement queryFilter = createinvoicerq.CreateElement("ModifiedDateRangeFilter");
-            invoiceQueryRq.AppendChild(queryFilter);
+            XmlElement queryRq = requestXmlDoc.CreateElement(TransTypeReq);
+            qbXMLMsgsRq.AppendChild(queryRq);
+            queryRq.SetAttribute("requestID", "1");
+            XmlElement queryFilter = requestXmlDoc.CreateElement("ModifiedDateRangeFilter");
+            queryRq.AppendChild(queryFilter);
 
             TimeZone localZone = TimeZone.CurrentTimeZone;
             // The offset belongs to FromDate itself, so across a daylight-saving change the start
@@ -680,7 +680,7 @@ namespace Streams
             {
                 fromTimeOffset = "+" + currentOffset.ToString().Substring(0, currentOffset.ToString().Length - 3);
             }
-            XmlElement fromDate = createinvoicerq.CreateElement("FromModifiedDate");
+            XmlElement fromDate = requestXmlDoc.CreateElement("FromModifiedDate");
             // This produces local time plus offset to the second, for example
             // "2014-03-01T08:15:00-05:00".
             queryFilter.AppendChild(fromDate).InnerText = FromDate.ToString("yyyy-MM-ddTHH:mm:ss") + fromTimeOffset.ToString();
@@ -698,20 +698,20 @@ namespace Streams
             {
                 toTimeOffset = "+" + currentToOffset.ToString().Substring(0, currentToOffset.ToString().Length - 3);
             }
-            XmlElement toDate = createinvoicerq.CreateElement("ToModifiedDate");
+            XmlElement toDate = requestXmlDoc.CreateElement("ToModifiedDate");
             queryFilter.AppendChild(toDate).InnerText = ToDate.ToString("yyyy-MM-ddTHH:mm:ss") + toTimeOffset.ToString();
-            XmlElement refFilter = createinvoicerq.CreateElement("RefNumberRangeFilter");
-            invoiceQueryRq.AppendChild(refFilter);
-            XmlElement fromref = createinvoicerq.CreateElement("FromRefNumber");
+            XmlElement refFilter = requestXmlDoc.CreateElement("RefNumberRangeFilter");
+            queryRq.AppendChild(refFilter);
+            XmlElement fromref = requestXmlDoc.CreateElement("FromRefNumber");
             refFilter.AppendChild(fromref).InnerText = FromRefnum;
-            XmlElement toref = createinvoicerq.CreateElement("ToRefNumber");
+            XmlElement toref = requestXmlDoc.CreateElement("ToRefNumber");
             refFilter.AppendChild(toref).InnerText = ToRefnum;
-            XmlElement paidstatus = createinvoicerq.CreateElement("PaidStatus");
-            invoiceQueryRq.AppendChild(paidstatus).InnerText = paidStatus;
+            XmlElement paidstatus = requestXmlDoc.CreateElement("PaidStatus");
+            queryRq.AppendChild(paidstatus).InnerText = paidStatus;
 
-            string requestinvoice = createinvoicerq.OuterXml;
-            string strInvoice = string.Empty;
-            string responinvoice = string.Empty;
+            string requestXml = requestXmlDoc.OuterXml;
+            string ticket = string.Empty;
+            string responseXml = string.Empty;
 
             try
             {
@@ -720,9 +720,9 @@ namespace Streams
                 CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
             } catch { }
 
-            strInvoice = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            responinvoice = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(strInvoice, requestinvoice);
-            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(strInvoice);
+            ticket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
+            responseXml = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, requestXml);
+            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
 
 
             try
@@ -773,21 +773,21 @@ namespace Streams
 
 
 
-                createinvoicerq.Save(strLogXML + "\\ExportRequest.xml");
-                if (responinvoice != string.Empty)
+                requestXmlDoc.Save(strLogXML + "\\ExportRequest.xml");
+                if (responseXml != string.Empty)
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.LoadXml(responinvoice);
+                    doc.LoadXml(responseXml);
                     doc.Save(strLogXML + "\\ExportResponse.xml");
                 }
 
 
                 string txtError = string.Empty;
                 string ReqID = string.Empty;
-                if (responinvoice != string.Empty)
+                if (responseXml != string.Empty)
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.LoadXml(responinvoice);
+                    doc.LoadXml(responseXml);
 
                     foreach (XmlNode oNode in doc.SelectNodes("/QBXML/QBXMLMsgsRs/" + TransTypeReq.Replace("Rq", "Rs")))
                     {
@@ -824,7 +824,7 @@ namespace Streams
                 }
             }
             catch { }
-            return responinvoice;
+            return responseXml;
         }
         
         /// <summary>
@@ -833,36 +833,36 @@ namespace Streams
         /// </summary>
         public static string GetItemList(string QBFileName, string fullName)
         {
-            XmlDocument createinvoicerq = new XmlDocument();
+            XmlDocument requestXmlDoc = new XmlDocument();
 
 
 
             //Create the xml document containing the ItemQueryRq qbXML
-            createinvoicerq.AppendChild(createinvoicerq.CreateXmlDeclaration("1.0", null, null));
-            createinvoicerq.AppendChild(createinvoicerq.CreateProcessingInstruction("qbxml", "version=\"" + CommonUtilities.GetInstance().SuportedVersion + "\""));
-            XmlElement inner = createinvoicerq.CreateElement("QBXML");
-            createinvoicerq.AppendChild(inner);
-            XmlElement outter = createinvoicerq.CreateElement("QBXMLMsgsRq");
-            inner.AppendChild(outter);
-            outter.SetAttribute("onError", "stopOnError");
+            requestXmlDoc.AppendChild(requestXmlDoc.CreateXmlDeclaration("1.0", null, null));
+            requestXmlDoc.AppendChild(requestXmlDoc.CreateProcessingInstruction("qbxml", "version=\"" + CommonUtilities.GetInstance().SuportedVersion + "\""));
+            XmlElement qbXML = requestXmlDoc.CreateElement("QBXML");
+            requestXmlDoc.AppendChild(qbXML);
+            XmlElement qbXMLMsgsRq = requestXmlDoc.CreateElement("QBXMLMsgsRq");
+            qbXML.AppendChild(qbXMLMsgsRq);
+            qbXMLMsgsRq.SetAttribute("onError", "stopOnError");
 
-            XmlElement invoiceQueryRq = createinvoicerq.CreateElement("ItemQueryRq");
-            outter.AppendChild(invoiceQueryRq);
-            invoiceQueryRq.SetAttribute("requestID", "1");
+            XmlElement queryRq = requestXmlDoc.CreateElement("ItemQueryRq");
+            qbXMLMsgsRq.AppendChild(queryRq);
+            queryRq.SetAttribute("requestID", "1");
             
-            XmlElement fullname = createinvoicerq.CreateElement("FullName");
-            invoiceQueryRq.AppendChild(fullname).InnerText = fullName;
-            XmlElement incRet = createinvoicerq.CreateElement("IncludeRetElement");
+            XmlElement fullname = requestXmlDoc.CreateElement("FullName");
+            queryRq.AppendChild(fullname).InnerText = fullName;
+            XmlElement incRet = requestXmlDoc.CreateElement("IncludeRetElement");
             // This element is sent empty, as the code builds it.
-            invoiceQueryRq.AppendChild(incRet).InnerText = "";
-            XmlElement ownerId = createinvoicerq.CreateElement("OwnerID");
+            queryRq.AppendChild(incRet).InnerText = "";
+            XmlElement ownerId = requestXmlDoc.CreateElement("OwnerID");
             // OwnerID 0 asks for the item's custom fields in the response.
-            invoiceQueryRq.AppendChild(ownerId).InnerText = "0";
+            queryRq.AppendChild(ownerId).InnerText = "0";
 
 
-            string requestinvoice = createinvoicerq.OuterXml;
-            string strInvoice = string.Empty;
-            string responinvoice = string.Empty;
+            string requestXml = requestXmlDoc.OuterXml;
+            string ticket = string.Empty;
+            string responseXml = string.Empty;
 
             try
             {
@@ -871,9 +871,9 @@ namespace Streams
                 CommonUtilities.GetInstance().QBRequestProcessor.EndSession(CommonUtilities.GetInstance().QBSessionTicket);
             } catch { }
 
-            strInvoice = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
-            responinvoice = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(strInvoice, requestinvoice);
-            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(strInvoice);
+            ticket = CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, QBFileMode.qbFileOpenDoNotCare);
+            responseXml = CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(ticket, requestXml);
+            CommonUtilities.GetInstance().QBRequestProcessor.EndSession(ticket);
 
 
             try
@@ -924,11 +924,11 @@ namespace Streams
 
 
 
-                createinvoicerq.Save(strLogXML + "\\ExportRequest.xml");
-                if (responinvoice != string.Empty)
+                requestXmlDoc.Save(strLogXML + "\\ExportRequest.xml");
+                if (responseXml != string.Empty)
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.LoadXml(responinvoice);
+                    doc.LoadXml(responseXml);
                     doc.Save(strLogXML + "\\ExportResponse.xml");
                 }
 
@@ -936,7 +936,7 @@ namespace Streams
             }
             catch { }
             // If logging fails, the raw response is still returned.
-            return responinvoice;
+            return responseXml;
         }
 
     }
