@@ -173,23 +173,23 @@ namespace Streams
             // swallowed, and the response is still returned.
             try
             {
-                string lOGS = System.Configuration.ConfigurationManager.AppSettings.Get("LOGS");
-                string strFilterDirectorySeparator = lOGS;
+                string logsPath = System.Configuration.ConfigurationManager.AppSettings.Get("LOGS");
+                string strFilterDirectorySeparator = logsPath;
                 // A LOGS value that starts with a separator is taken as relative to the install
                 // folder, then moved from under Program Files to the shared documents folder so
                 // that it can be written to.
                 if (strFilterDirectorySeparator.StartsWith(Path.DirectorySeparatorChar.ToString()))
                 {
-                    lOGS = System.Windows.Forms.Application.StartupPath + lOGS;
+                    logsPath = System.Windows.Forms.Application.StartupPath + logsPath;
                     try
                     {
                         if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Documents and Settings\All Users\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Documents and Settings\All Users\Documents");
                         }
                         else
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Users\Public\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Users\Public\Documents");
                         }
 
                     }
@@ -197,31 +197,31 @@ namespace Streams
                 }
                 // The rewrite is applied again for a folder that does not exist yet. Replace does
                 // nothing on a path that has already been rewritten.
-                if (!Directory.Exists(lOGS))
+                if (!Directory.Exists(logsPath))
                 {
                     try
                     {
                         if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Documents and Settings\All Users\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Documents and Settings\All Users\Documents");
                         }
                         else
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Users\Public\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Users\Public\Documents");
                         }
 
                     }
                     catch { }
-                    Directory.CreateDirectory(lOGS);
+                    Directory.CreateDirectory(logsPath);
                 }
                 // Each call overwrites the same two files, so only the latest request and response
                 // are kept.
-                requestXmlDoc.Save(lOGS + @"\ExportRequest.xml");
+                requestXmlDoc.Save(logsPath + @"\ExportRequest.xml");
                 if (responseString != string.Empty)
                 {
-                    XmlDocument doocc = new XmlDocument();
-                    doocc.LoadXml(responseString);
-                    doocc.Save(lOGS + @"\ExportResponse.xml");
+                    XmlDocument responseDoc = new XmlDocument();
+                    responseDoc.LoadXml(responseString);
+                    responseDoc.Save(logsPath + @"\ExportResponse.xml");
                 }
 
 
@@ -408,51 +408,51 @@ namespace Streams
             // the return value.
             try
             {
-                string lOGS = System.Configuration.ConfigurationManager.AppSettings.Get("LOGS");
-                string strFilterDirectorySeparator = lOGS;
+                string logsPath = System.Configuration.ConfigurationManager.AppSettings.Get("LOGS");
+                string strFilterDirectorySeparator = logsPath;
                 // A leading separator means the path is relative to the install folder. It is then
                 // moved out of Program Files into the public documents folder.
                 if (strFilterDirectorySeparator.StartsWith(Path.DirectorySeparatorChar.ToString()))
                 {
-                    lOGS = System.Windows.Forms.Application.StartupPath + lOGS;
+                    logsPath = System.Windows.Forms.Application.StartupPath + logsPath;
                     try
                     {
                         if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Documents and Settings\All Users\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Documents and Settings\All Users\Documents");
                         }
                         else
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Users\Public\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Users\Public\Documents");
                         }
 
                     }
                     catch { }
                 }
-                if (!Directory.Exists(lOGS))
+                if (!Directory.Exists(logsPath))
                 {
                     try
                     {
                         if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Documents and Settings\All Users\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Documents and Settings\All Users\Documents");
                         }
                         else
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Users\Public\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Users\Public\Documents");
                         }
 
                     }
                     catch { }
-                    Directory.CreateDirectory(lOGS);
+                    Directory.CreateDirectory(logsPath);
                 }
                 // Each call overwrites ExportRequest.xml and ExportResponse.xml.
-                requestXmlDoc.Save(lOGS + @"\ExportRequest.xml");
+                requestXmlDoc.Save(logsPath + @"\ExportRequest.xml");
                 if (responseString != string.Empty)
                 {
-                    XmlDocument doocc = new XmlDocument();
-                    doocc.LoadXml(responseString);
-                    doocc.Save(lOGS + @"\ExportResponse.xml");
+                    XmlDocument responseDoc = new XmlDocument();
+                    responseDoc.LoadXml(responseString);
+                    responseDoc.Save(logsPath + @"\ExportResponse.xml");
                 }
 
                 string message = string.Empty;
@@ -608,52 +608,52 @@ namespace Streams
             // regardless.
             try
             {
-                string lOGS = System.Configuration.ConfigurationManager.AppSettings.Get("LOGS");
-                string strFilterDirectorySeparator = lOGS;
+                string logsPath = System.Configuration.ConfigurationManager.AppSettings.Get("LOGS");
+                string strFilterDirectorySeparator = logsPath;
                 // A LOGS setting that starts with a separator is resolved against the startup
                 // folder and moved from Program Files to the public documents folder.
                 if (strFilterDirectorySeparator.StartsWith(Path.DirectorySeparatorChar.ToString()))
                 {
-                    lOGS = System.Windows.Forms.Application.StartupPath + lOGS;
+                    logsPath = System.Windows.Forms.Application.StartupPath + logsPath;
                     try
                     {
                         if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Documents and Settings\All Users\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Documents and Settings\All Users\Documents");
                         }
                         else
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Users\Public\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Users\Public\Documents");
                         }
 
                     }
                     catch { }
                 }
-                if (!Directory.Exists(lOGS))
+                if (!Directory.Exists(logsPath))
                 {
                     try
                     {
                         if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Documents and Settings\All Users\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Documents and Settings\All Users\Documents");
                         }
                         else
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Users\Public\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Users\Public\Documents");
                         }
 
                     }
                     catch { }
-                    Directory.CreateDirectory(lOGS);
+                    Directory.CreateDirectory(logsPath);
                 }
                 // The same fixed file names are used on every call, so earlier logs are
                 // overwritten.
-                requestXmlDoc.Save(lOGS + @"\ExportRequest.xml");
+                requestXmlDoc.Save(logsPath + @"\ExportRequest.xml");
                 if (responseString != string.Empty)
                 {
-                    XmlDocument doocc = new XmlDocument();
-                    doocc.LoadXml(responseString);
-                    doocc.Save(lOGS + @"\ExportResponse.xml");
+                    XmlDocument responseDoc = new XmlDocument();
+                    responseDoc.LoadXml(responseString);
+                    responseDoc.Save(logsPath + @"\ExportResponse.xml");
                 }
 
                 string message = string.Empty;
@@ -796,51 +796,51 @@ namespace Streams
             // still returned.
             try
             {
-                string lOGS = System.Configuration.ConfigurationManager.AppSettings.Get("LOGS");
-                string strFilterDirectorySeparator = lOGS;
+                string logsPath = System.Configuration.ConfigurationManager.AppSettings.Get("LOGS");
+                string strFilterDirectorySeparator = logsPath;
                 // A separator at the start of LOGS makes the path relative to the install folder,
                 // and it is redirected out of Program Files.
                 if (strFilterDirectorySeparator.StartsWith(Path.DirectorySeparatorChar.ToString()))
                 {
-                    lOGS = System.Windows.Forms.Application.StartupPath + lOGS;
+                    logsPath = System.Windows.Forms.Application.StartupPath + logsPath;
                     try
                     {
                         if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Documents and Settings\All Users\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Documents and Settings\All Users\Documents");
                         }
                         else
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Users\Public\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Users\Public\Documents");
                         }
 
                     }
                     catch { }
                 }
-                if (!Directory.Exists(lOGS))
+                if (!Directory.Exists(logsPath))
                 {
                     try
                     {
                         if (BriveVel.CommonUtilities.GetInstance().OSName.Contains("XP"))
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Documents and Settings\All Users\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Documents and Settings\All Users\Documents");
                         }
                         else
                         {
-                            lOGS = lOGS.Replace("Program Files", @"Users\Public\Documents");
+                            logsPath = logsPath.Replace("Program Files", @"Users\Public\Documents");
                         }
 
                     }
                     catch { }
-                    Directory.CreateDirectory(lOGS);
+                    Directory.CreateDirectory(logsPath);
                 }
                 // Writing to fixed names replaces the logs from the previous call.
-                requestXmlDoc.Save(lOGS + @"\ExportRequest.xml");
+                requestXmlDoc.Save(logsPath + @"\ExportRequest.xml");
                 if (responseString != string.Empty)
                 {
-                    XmlDocument doocc = new XmlDocument();
-                    doocc.LoadXml(responseString);
-                    doocc.Save(lOGS + @"\ExportResponse.xml");
+                    XmlDocument responseDoc = new XmlDocument();
+                    responseDoc.LoadXml(responseString);
+                    responseDoc.Save(logsPath + @"\ExportResponse.xml");
                 }
 
                 string message = string.Empty;

@@ -630,11 +630,11 @@ namespace Streams
                                             }
                                             if (innerTextGroupLineObject.Name.Equals(QBCreditMemoList.SalesTaxCodeRef.ToString()))
                                             {
-                                                foreach (XmlNode innertextLinSalesTaxCodeRefnftttobject in innerTextGroupLineObject.ChildNodes)
+                                                foreach (XmlNode salesTaxCodeRefChild in innerTextGroupLineObject.ChildNodes)
                                                 {
-                                                    if (innertextLinSalesTaxCodeRefnftttobject.Name.Equals(QBCreditMemoList.FullName.ToString()))
+                                                    if (salesTaxCodeRefChild.Name.Equals(QBCreditMemoList.FullName.ToString()))
                                                     {
-                                                        InfoCreditMemo.GroupLineSalesTaxCodeRefFullName[k] = innertextLinSalesTaxCodeRefnftttobject.InnerText;
+                                                        InfoCreditMemo.GroupLineSalesTaxCodeRefFullName[k] = salesTaxCodeRefChild.InnerText;
                                                     }
                                                 }
                                             }

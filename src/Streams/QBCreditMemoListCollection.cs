@@ -42,11 +42,11 @@ namespace Streams
             XmlDocument QBResponseXmldoc = new XmlDocument();
 
             //To Get Local Settings Information
-            string SMarketTemp = string.Empty;
+            string regionName = string.Empty;
             // This is the region's English name, which is the country name in English, not in the framework's
             // display language. Date formatting below is chosen by an exact match with "United
             // States", so any other region gets day-first dates.
-            SMarketTemp = RegionInfo.CurrentRegion.EnglishName;
+            regionName = RegionInfo.CurrentRegion.EnglishName;
 
             //Parse QBResponse
             if (QBResponse != string.Empty)
@@ -179,7 +179,7 @@ namespace Streams
                                     // rewritten in a fixed pattern. A date of 5 March becomes
                                     // "03/05/yyyy" for "United States" and "05/03/yyyy" otherwise.
                                     OrderDate = Convert.ToDateTime(XmlNodeChild.InnerText);
-                                    if (SMarketTemp == "United States")
+                                    if (regionName == "United States")
                                     {
                                         creditMemoList.TxnDate = OrderDate.ToString("MM/dd/yyyy");
                                     }
@@ -306,7 +306,7 @@ namespace Streams
                                     // Same parse-then-reformat rule as TxnDate, with the raw text
                                     // kept if parsing fails.
                                     InvoiceDueDate = Convert.ToDateTime(XmlNodeChild.InnerText);
-                                    if (SMarketTemp == "United States")
+                                    if (regionName == "United States")
                                     {
                                         creditMemoList.DueDate = InvoiceDueDate.ToString("MM/dd/yyyy");
                                     }
@@ -347,7 +347,7 @@ namespace Streams
                                     // Same parse-then-reformat rule as TxnDate, with the raw text
                                     // kept if parsing fails.
                                     OrderShipDate = Convert.ToDateTime(XmlNodeChild.InnerText);
-                                    if (SMarketTemp == "United States")
+                                    if (regionName == "United States")
                                     {
                                         creditMemoList.ShipDate = OrderShipDate.ToString("MM/dd/yyyy");
                                     }
@@ -617,7 +617,7 @@ namespace Streams
                                             // Line service dates follow the same region rule as
                                             // TxnDate and keep the raw text if parsing fails.
                                             ServiceDateObj = Convert.ToDateTime(XmlNodeChildItems.InnerText);
-                                            if (SMarketTemp == "United States")
+                                            if (regionName == "United States")
                                             {
                                                 creditMemoList.ServiceDate[indexAssignCM] = ServiceDateObj.ToString("MM/dd/yyyy");
                                             }
@@ -783,7 +783,7 @@ namespace Streams
                                                     // Same region-based date rewrite as the other dates,
                                                     // falling back to the raw text.
                                                     ItemGroupLineServiceDate = Convert.ToDateTime(XmlNodeChildItemsInItemGroup.InnerText);
-                                                    if (SMarketTemp == "United States")
+                                                    if (regionName == "United States")
                                                     {
                                                         creditMemoList.GroupLineServiceDate[CreditMemoLineRetCnt_3] = ItemGroupLineServiceDate.ToString("MM/dd/yyyy");
                                                     }

@@ -147,13 +147,13 @@ namespace Streams
                                     // Dates are parsed with the current culture and rewritten
                                     // month-first for the United States and day-first elsewhere.
                                     // For example, 2014-03-05 becomes 03/05/2014 or 05/03/2014.
-                                    DateTime transAccDatee = Convert.ToDateTime(ChildNode.InnerText);
+                                    DateTime txnDate = Convert.ToDateTime(ChildNode.InnerText);
                                     if (RegionQBConnection == "United States")
                                     {
-                                        objSalesReceiptList.TxnDate = transAccDatee.ToString("MM/dd/yyyy");
+                                        objSalesReceiptList.TxnDate = txnDate.ToString("MM/dd/yyyy");
                                     }
                                     else
-                                        objSalesReceiptList.TxnDate = transAccDatee.ToString("dd/MM/yyyy");
+                                        objSalesReceiptList.TxnDate = txnDate.ToString("dd/MM/yyyy");
                                 }
                                 catch
                                 {
@@ -233,13 +233,13 @@ namespace Streams
                             {
                                 try
                                 {
-                                    DateTime transAccDatee = Convert.ToDateTime(ChildNode.InnerText);
+                                    DateTime txnDate = Convert.ToDateTime(ChildNode.InnerText);
                                     if (RegionQBConnection == "United States")
                                     {
-                                        objSalesReceiptList.DueDate = transAccDatee.ToString("MM/dd/yyyy");
+                                        objSalesReceiptList.DueDate = txnDate.ToString("MM/dd/yyyy");
                                     }
                                     else
-                                        objSalesReceiptList.DueDate = transAccDatee.ToString("dd/MM/yyyy");
+                                        objSalesReceiptList.DueDate = txnDate.ToString("dd/MM/yyyy");
                                 }
                                 catch
                                 {
@@ -264,13 +264,13 @@ namespace Streams
                             {
                                 try
                                 {
-                                    DateTime transAccDatee = Convert.ToDateTime(ChildNode.InnerText);
+                                    DateTime txnDate = Convert.ToDateTime(ChildNode.InnerText);
                                     if (RegionQBConnection == "United States")
                                     {
-                                        objSalesReceiptList.ShipDate = transAccDatee.ToString("MM/dd/yyyy");
+                                        objSalesReceiptList.ShipDate = txnDate.ToString("MM/dd/yyyy");
                                     }
                                     else
-                                        objSalesReceiptList.ShipDate = transAccDatee.ToString("dd/MM/yyyy");
+                                        objSalesReceiptList.ShipDate = txnDate.ToString("dd/MM/yyyy");
                                 }
                                 catch
                                 {
@@ -484,13 +484,13 @@ namespace Streams
                                     {
                                         try
                                         {
-                                            DateTime transAccDatee = Convert.ToDateTime(TempNode.InnerText);
+                                            DateTime txnDate = Convert.ToDateTime(TempNode.InnerText);
                                             if (RegionQBConnection == "United States")
                                             {
-                                                objSalesReceiptList.ServiceDate[Counter] = transAccDatee.ToString("MM/dd/yyyy");
+                                                objSalesReceiptList.ServiceDate[Counter] = txnDate.ToString("MM/dd/yyyy");
                                             }
                                             else
-                                                objSalesReceiptList.ServiceDate[Counter] = transAccDatee.ToString("dd/MM/yyyy");
+                                                objSalesReceiptList.ServiceDate[Counter] = txnDate.ToString("dd/MM/yyyy");
                                         }
                                         catch
                                         {
@@ -649,13 +649,13 @@ namespace Streams
                                                 {
                                                     // Nested service dates use the same regional
                                                     // formatting and fallback as other dates.
-                                                    DateTime transAccDatee = Convert.ToDateTime(TempNode1.InnerText);
+                                                    DateTime txnDate = Convert.ToDateTime(TempNode1.InnerText);
                                                     if (RegionQBConnection == "United States")
                                                     {
-                                                        objSalesReceiptList.GroupLineServiceDate[LineCounter] = transAccDatee.ToString("MM/dd/yyyy");
+                                                        objSalesReceiptList.GroupLineServiceDate[LineCounter] = txnDate.ToString("MM/dd/yyyy");
                                                     }
                                                     else
-                                                        objSalesReceiptList.GroupLineServiceDate[LineCounter] = transAccDatee.ToString("dd/MM/yyyy");
+                                                        objSalesReceiptList.GroupLineServiceDate[LineCounter] = txnDate.ToString("dd/MM/yyyy");
                                                 }
                                                 catch
                                                 {

@@ -24,7 +24,7 @@ namespace Streams
             TransactionImporter.TransactionImporter objCurrency = (TransactionImporter.TransactionImporter)System.Windows.Forms.Application.OpenForms["TransactionImporter"];
             // This worker's CancellationPending flag is checked once per receipt, so cancelling
             // stops loading between receipts and never partway through one.
-            BackgroundWorker threadDateCalulate = objCurrency.backgroundWorkerQBItemLoader;
+            BackgroundWorker loaderWorker = objCurrency.backgroundWorkerQBItemLoader;
             string currentyear = string.Empty;
             // The region's English name picks the date layout for every date field below; only the
             // exact text "United States" gives month-first output, and every other value gives
@@ -50,7 +50,7 @@ namespace Streams
                     // When cancellation is pending, the method returns null at once. Receipts
                     // already added stay in this collection, but the caller gets null instead of
                     // the collection.
-                    if (threadDateCalulate.CancellationPending == false)
+                    if (loaderWorker.CancellationPending == false)
                     {
                         // These counters are slot indexes into the per-line and per-group arrays.
                         // They restart at zero for every receipt.
