@@ -40,8 +40,7 @@ namespace Streams
             CustListQueryRq.SetAttribute("requestID", "1");
 
             XmlElement NameFilter = inputxmldoc.CreateElement("FullName");
-            XmlElement FullName = (XmlElement)CustListQueryRq.AppendChild(NameFilter);
-            FullName.InnerText = name;
+            CustListQueryRq.AppendChild(NameFilter).InnerText = name;
 
             string qbXMLMsgs = inputxmldoc.OuterXml;
 
@@ -156,8 +155,7 @@ namespace Streams
             CustListQueryRq.SetAttribute("requestID", "1");
 
             XmlElement CustListFilter = inputxmldoc.CreateElement("ListID");
-            XmlElement ListID = (XmlElement)CustListQueryRq.AppendChild(CustListFilter);
-            ListID.InnerText = listID;
+            CustListQueryRq.AppendChild(CustListFilter).InnerText = listID;
 
             string qbXMLMsgs = inputxmldoc.OuterXml;
 
@@ -251,8 +249,7 @@ namespace Streams
             VendorListQueryRq.SetAttribute("requestID", "1");
 
             XmlElement VendorListFilter = inputxmldoc.CreateElement("ListID");
-            XmlElement ListID = (XmlElement)VendorListQueryRq.AppendChild(VendorListFilter);
-            ListID.InnerText = listID;
+            VendorListQueryRq.AppendChild(VendorListFilter).InnerText = listID;
 
             string qbXMLMsgs = inputxmldoc.OuterXml;
 
@@ -347,8 +344,7 @@ namespace Streams
             ItemServiceQueryRq.SetAttribute("requestID", "1");
 
             XmlElement NameFilter = inputxmldoc.CreateElement("FullName");
-            XmlElement FullName = (XmlElement)ItemServiceQueryRq.AppendChild(NameFilter);
-            FullName.InnerText = ItemServiceName;
+            ItemServiceQueryRq.AppendChild(NameFilter).InnerText = ItemServiceName;
 
             string qbXMLMsgs = inputxmldoc.OuterXml;
 
@@ -748,8 +744,7 @@ namespace Streams
             if (TransTypeReq != "TimeTrackingQueryRq" && TransTypeReq != "PriceLevelQueryRq")
             {
                 XmlElement IncludeLineItems = inputxmldoc.CreateElement("IncludeLineItems");
-                XmlElement includeLineItems = (XmlElement)TxnQueryRq.AppendChild(IncludeLineItems);
-                includeLineItems.InnerText = "1";
+                TxnQueryRq.AppendChild(IncludeLineItems).InnerText = "1";
             }
 
             // OwnerID "0" is added only for the inventory, non-inventory and service item queries,
@@ -758,20 +753,17 @@ namespace Streams
             if (TransTypeReq == "ItemInventoryQueryRq")
             {
                 XmlElement ownerID = inputxmldoc.CreateElement("OwnerID");
-                XmlElement ownerId = (XmlElement)TxnQueryRq.AppendChild(ownerID);
-                ownerId.InnerText = "0";
+                TxnQueryRq.AppendChild(ownerID).InnerText = "0";
             }
             if (TransTypeReq == "ItemNonInventoryQueryRq")
             {
                 XmlElement ownerID = inputxmldoc.CreateElement("OwnerID");
-                XmlElement ownerId = (XmlElement)TxnQueryRq.AppendChild(ownerID);
-                ownerId.InnerText = "0";
+                TxnQueryRq.AppendChild(ownerID).InnerText = "0";
             }
             if (TransTypeReq == "ItemServiceQueryRq")
             {
                 XmlElement ownerID = inputxmldoc.CreateElement("OwnerID");
-                XmlElement ownerId = (XmlElement)TxnQueryRq.AppendChild(ownerID);
-                ownerId.InnerText = "0";
+                TxnQueryRq.AppendChild(ownerID).InnerText = "0";
             }
 
             string qbXMLMsgs = inputxmldoc.OuterXml;
