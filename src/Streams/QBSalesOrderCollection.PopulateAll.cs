@@ -52,7 +52,7 @@ namespace Streams
 
                 // GetElementsByTagName matches at any depth, so every element with this name in
                 // the response is read as one sales order, in document order.
-                foreach (var nodeSalesOrderRet in XMLNodeList)
+                foreach (XmlNode nodeSalesOrderRet in XMLNodeList)
                 {
                     // Checked once per order, so a cancel takes effect only between orders.
                     // Returning null instead of the partial collection tells the caller the load
@@ -68,28 +68,28 @@ namespace Streams
                     // Lines nested in groups can outnumber the order's children, so the group,
                     // GroupLine, Other1 and Other2 arrays, which are indexed by nested line here or
                     // in the export, get a slot for each of them.
-                    int groupLineSize = Math.Max(((XmlNode)nodeSalesOrderRet).ChildNodes.Count, ((XmlNode)nodeSalesOrderRet).SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
+                    int groupLineSize = Math.Max(nodeSalesOrderRet.ChildNodes.Count, nodeSalesOrderRet.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                     // Every per-line array is sized to the number of direct children of this sales
                     // order node. A plain order line or a group header each take up one child, so
                     // these slots always cover every plain line or group read from this order. An
                     // order with 12 child elements, for example, gets arrays of length 12, whatever
                     // mix of header fields and lines those children are.
-                    objSalesOrderList.TxnLineID = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.ItemFullName = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.Desc = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.Quantity = new decimal?[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.UOM = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.OverrideUOMFullName = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.Rate = new decimal?[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.Amount = new decimal?[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.InventorySiteRefFullName = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.ServiceDate = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.SalesTaxCodeFullName = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.Other1 = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.Other2 = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.Invoiced = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.LineIsManuallyClosed = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
-                    objSalesOrderList.LineClass = new string[((XmlNode)nodeSalesOrderRet).ChildNodes.Count];
+                    objSalesOrderList.TxnLineID = new string[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.ItemFullName = new string[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.Desc = new string[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.Quantity = new decimal?[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.UOM = new string[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.OverrideUOMFullName = new string[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.Rate = new decimal?[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.Amount = new decimal?[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.InventorySiteRefFullName = new string[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.ServiceDate = new string[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.SalesTaxCodeFullName = new string[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.Other1 = new string[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.Other2 = new string[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.Invoiced = new string[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.LineIsManuallyClosed = new string[nodeSalesOrderRet.ChildNodes.Count];
+                    objSalesOrderList.LineClass = new string[nodeSalesOrderRet.ChildNodes.Count];
                     objSalesOrderList.GroupTxnLineID = new string[groupLineSize];
                     objSalesOrderList.ItemGroupFullName = new string[groupLineSize];
                     objSalesOrderList.GroupDesc = new string[groupLineSize];
@@ -110,7 +110,7 @@ namespace Streams
                     // Each child is tested against every known field name in turn rather than with
                     // else-if, so at most one branch matches a given child. A field that appears
                     // more than once keeps the last value read.
-                    foreach (XmlNode nodeSalesOrderDetail in ((XmlNode)nodeSalesOrderRet).ChildNodes)
+                    foreach (XmlNode nodeSalesOrderDetail in nodeSalesOrderRet.ChildNodes)
                     {
                         if (nodeSalesOrderDetail.Name.Equals(QBXmlSalesOrderList.RefNumber.ToString()))
                         {
