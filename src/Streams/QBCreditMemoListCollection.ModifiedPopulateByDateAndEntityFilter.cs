@@ -69,7 +69,6 @@ namespace Streams
                         // line nested in the memo's groups.
                         qbCMLObj.Amount = new decimal?[qbCreditMemoNode.ChildNodes.Count];
                         qbCMLObj.Desc = new string[qbCreditMemoNode.ChildNodes.Count];
-                        //Bug 486
                         qbCMLObj.GroupItemRefFullName = new string[qbCreditMemoNode.ChildNodes.Count];
                         qbCMLObj.GroupLineRate = new decimal?[groupLineSize];
                         qbCMLObj.GroupLineSalesTaxCodeRefFullName = new string[groupLineSize];
@@ -325,7 +324,7 @@ namespace Streams
                             {
                                 // Kept as text, unlike the totals, so the value is passed on
                                 // exactly as received.
-                                qbCMLObj.SalesTaxPercentage = qbCreditMemoChildNode.InnerText; //Bug 520 - Sales tax percentage is Float;Hence modified
+                                qbCMLObj.SalesTaxPercentage = qbCreditMemoChildNode.InnerText; //Sales tax percentage is Float;Hence modified
                             }
                             if (qbCreditMemoChildNode.Name.Equals(QBCreditMemoList.TotalAmount.ToString()))
                             {
@@ -418,7 +417,6 @@ namespace Streams
                                 {
                                     if (qbCreditMemoLineRetNode.Name.Equals(QBCreditMemoList.TxnLineID.ToString()))
                                     {
-                                        //Bug 640
                                         if (qbCreditMemoLineRetNode.InnerText.Length > 36)
                                         {
                                             // The ID is cut to its first 36 characters, then
@@ -438,7 +436,6 @@ namespace Streams
                                         {
                                             if (qbItemRefNode.Name.Equals(QBCreditMemoList.FullName.ToString()))
                                             {
-                                                //Bug 640
                                                 if (qbItemRefNode.InnerText.Length > 25)
                                                 {
                                                     // The item name is cut to its first 25 characters,
@@ -464,7 +461,7 @@ namespace Streams
                                             // If the quantity is not a decimal, the exception is
                                             // swallowed and the slot stays null. The rest of the
                                             // line still loads.
-                                            qbCMLObj.Quantity[itemLinkCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture); //Bug 520
+                                            qbCMLObj.Quantity[itemLinkCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -481,7 +478,7 @@ namespace Streams
                                         {
                                             // Same as quantity: an unparsable rate leaves the slot
                                             // null.
-                                            qbCMLObj.Rate[itemLinkCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture); //Bug 520
+                                            qbCMLObj.Rate[itemLinkCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -494,7 +491,7 @@ namespace Streams
                                         {
                                             // Same as quantity: an unparsable amount leaves the
                                             // slot null.
-                                            qbCMLObj.Amount[itemLinkCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture); //Bug 520
+                                            qbCMLObj.Amount[itemLinkCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         catch
                                         {
@@ -558,7 +555,6 @@ namespace Streams
                                 {
                                     if (qbCreditMemoLineGroupRetNode.Name.Equals(QBCreditMemoList.TxnLineID.ToString()))
                                     {
-                                        //Bug 640
                                         if (qbCreditMemoLineGroupRetNode.InnerText.Length > 36)
                                         {
                                             // Same 36-character cut as line IDs, applied to the
@@ -591,7 +587,6 @@ namespace Streams
                                         {
                                             if (qbCreditMemoLineRetNode.Name.Equals(QBCreditMemoList.TxnLineID.ToString()))
                                             {
-                                                //Bug 640
                                                 if (qbCreditMemoLineRetNode.InnerText.Length > 36)
                                                 {
                                                     // Same 36-character cut and trim as top-level line
@@ -623,7 +618,7 @@ namespace Streams
                                                 {
                                                     // An unparsable quantity leaves the slot null,
                                                     // matching the top-level lines.
-                                                    qbCMLObj.GroupLineQuantity[grouplineCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture); //Bug 520
+                                                    qbCMLObj.GroupLineQuantity[grouplineCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -638,7 +633,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    qbCMLObj.GroupLineRate[grouplineCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture); //Bug 520
+                                                    qbCMLObj.GroupLineRate[grouplineCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {
@@ -649,7 +644,7 @@ namespace Streams
                                             {
                                                 try
                                                 {
-                                                    qbCMLObj.GroupLineAmount[grouplineCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture); //Bug 520
+                                                    qbCMLObj.GroupLineAmount[grouplineCount] = Convert.ToDecimal(qbCreditMemoLineRetNode.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 catch
                                                 {

@@ -42,7 +42,7 @@ namespace Streams
             string IsUnited = string.Empty; 
             int g = 0;
             int m = 0;
-            #region Bug 466-UI gets stuck while importing transaction
+            #region UI gets stuck while importing transaction
             // The importer form is looked up by name from the open forms so its background
             // worker's cancel flag can be polled. This lookup expects that form to be open.
             TransactionImporter.TransactionImporter TransactionImporterInstance = (TransactionImporter.TransactionImporter)Application.OpenForms["TransactionImporter"];
