@@ -218,7 +218,7 @@ namespace TransactionImporter
                                         // counted.
                                         string result = objMyob.Parse(strTransData);
                                         // A result with no "\n" shows no summary and leaves both
-                                        // counters at zero, so the message gets status 5 below.
+                                        // counters at zero, so the message gets the Imported status below.
                                         // Example: "true\nItem X ignored.\nBad date" splits into
                                         // three non-empty lines and gives 2 defaults and 1
                                         // condition.
@@ -252,20 +252,20 @@ namespace TransactionImporter
                                             BriveVel.CommonUtilities.GetInstance().DisplaySummary(nConditionCount, nDefaultCount, MsgBuilderSummary, dtResolutionPath, 0);
                                         }
                                         // A single condition line is enough to give the message
-                                        // status 7 and to write the whole summary to the error
+                                        // the Error status and to write the whole summary to the error
                                         // log.
                                         if (nConditionCount > 0)
                                         {
-                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
-                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
+                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
+                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
                                             BriveVel.CommonUtilities.WriteErrorLog(MsgBuilderSummary.ToString());
                                         }
                                         else
                                         {
                                             // The message and its attachment are both moved to
-                                            // status 5 only when no condition was found.
-                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 5);
-                                            new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, 5);
+                                            // the Imported status only when no condition was found.
+                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
+                                            new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
                                         }
                                         // The inbox is reloaded after the MYOB import, whatever
                                         // status was set above.
@@ -358,18 +358,18 @@ namespace TransactionImporter
                                             }
                                             BriveVel.CommonUtilities.GetInstance().DisplaySummary(nConditionCount, nDefaultCount, MsgBuilderSummary, dtResolutionPath, 0);
                                         }
-                                        // Any condition line gives status 7. Otherwise the message
-                                        // and attachment get status 5.
+                                        // Any condition line gives the Error status. Otherwise the message
+                                        // and attachment get the Imported status.
                                         if (nConditionCount > 0)
                                         {
-                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
-                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
+                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
+                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
                                             BriveVel.CommonUtilities.WriteErrorLog(MsgBuilderSummary.ToString());
                                         }
                                         else
                                         {
-                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 5);
-                                            new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, 5);
+                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
+                                            new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
                                         }
                                         this.inboxToolStripMenuItem_Click(sender, e);
                                     }
@@ -460,18 +460,18 @@ namespace TransactionImporter
                                             }
                                             BriveVel.CommonUtilities.GetInstance().DisplaySummary(nConditionCount, nDefaultCount, MsgBuilderSummary, dtResolutionPath, 0);
                                         }
-                                        // Any condition line gives status 7. Otherwise the message
-                                        // and attachment get status 5.
+                                        // Any condition line gives the Error status. Otherwise the message
+                                        // and attachment get the Imported status.
                                         if (nConditionCount > 0)
                                         {
-                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
-                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
+                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
+                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
                                             BriveVel.CommonUtilities.WriteErrorLog(MsgBuilderSummary.ToString());
                                         }
                                         else
                                         {
-                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 5);
-                                            new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, 5);
+                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
+                                            new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
                                         }
                                         this.inboxToolStripMenuItem_Click(sender, e);
                                     }
@@ -563,18 +563,18 @@ namespace TransactionImporter
                                             }
                                             BriveVel.CommonUtilities.GetInstance().DisplaySummary(nConditionCount, nDefaultCount, MsgBuilderSummary, dtResolutionPath, 0);
                                         }
-                                        // Any condition line gives status 7. Otherwise the message
-                                        // and attachment get status 5.
+                                        // Any condition line gives the Error status. Otherwise the message
+                                        // and attachment get the Imported status.
                                         if (nConditionCount > 0)
                                         {
-                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
-                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
+                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
+                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
                                             BriveVel.CommonUtilities.WriteErrorLog(MsgBuilderSummary.ToString());
                                         }
                                         else
                                         {
-                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 5);
-                                            new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, 5);
+                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
+                                            new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
                                         }
                                         this.inboxToolStripMenuItem_Click(sender, e);
                                     }
@@ -659,18 +659,18 @@ namespace TransactionImporter
                                                         MsgBuilderSummary.Append("Record insertion failed");
                                                         BriveVel.CommonUtilities.GetInstance().DisplaySummary(nConditionCount, nDefaultCount, MsgBuilderSummary, dtResolutionPath, 0);
                                                     }
-                                                    // Any condition gives status 7. Otherwise the
-                                                    // message and attachment get status 5.
+                                                    // Any condition gives the Error status. Otherwise the
+                                                    // message and attachment get the Imported status.
                                                     if (nConditionCount > 0)
                                                     {
-                                                        new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
-                                                        new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
+                                                        new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
+                                                        new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
                                                         BriveVel.CommonUtilities.WriteErrorLog(MsgBuilderSummary.ToString());
                                                     }
                                                     else
                                                     {
-                                                        new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 5);
-                                                        new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, 5);
+                                                        new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
+                                                        new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
                                                     }
                                                     this.inboxToolStripMenuItem_Click(sender, e);
                                                 }
@@ -736,17 +736,17 @@ namespace TransactionImporter
                                                         BriveVel.CommonUtilities.GetInstance().DisplaySummary(nConditionCount, nDefaultCount, MsgBuilderSummary, dtResolutionPath, 0);
                                                     }
                                                     // A result without "\n" leaves the counters at zero,
-                                                    // so the message still gets status 5 here.
+                                                    // so the message still gets the Imported status here.
                                                     if (nConditionCount > 0)
                                                     {
-                                                        new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
-                                                        new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
+                                                        new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
+                                                        new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
                                                         BriveVel.CommonUtilities.WriteErrorLog(MsgBuilderSummary.ToString());
                                                     }
                                                     else
                                                     {
-                                                        new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 5);
-                                                        new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, 5);
+                                                        new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
+                                                        new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
                                                     }
                                                     this.inboxToolStripMenuItem_Click(sender, e);
                                                 }
@@ -823,14 +823,14 @@ namespace TransactionImporter
                                                         // result leaves the message status unchanged.
                                                         if (nConditionCount > 0)
                                                         {
-                                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
-                                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 7);
+                                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
+                                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Error);
                                                             BriveVel.CommonUtilities.WriteErrorLog(MsgBuilderSummary.ToString());
                                                         }
                                                         else
                                                         {
-                                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, 5);
-                                                            new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, 5);
+                                                            new EDI.Message.MessageController().ChangeMessageStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
+                                                            new EDI.Message.MessageController().ChangeAttachmentStatus(nMessageID, (int)EDI.Constant.Constants.MessageStatus.Imported);
                                                         }
                                                     }
 
