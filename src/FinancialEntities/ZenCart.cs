@@ -154,7 +154,7 @@ namespace FinancialEntities
                     }
                     dbName = ds.Tables[0].Rows[0]["OSCDatabase"].ToString();
                 }
-                if (ds.Tables[0].Rows[0][2].ToString() == "5")
+                if (ds.Tables[0].Rows[0][2].ToString() == "8")
                 {
                     int orderstatusID = GetStatusID(ds.Tables[0].Rows[0]["OSCWebStoreUrl"].ToString(), ds.Tables[0].Rows[0]["OSCDatabase"].ToString(), ds.Tables[0].Rows[0]["UserName"].ToString(), dbPassword, dbPort);
 

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.Odbc;
 using System.IO;
 using System.Xml;
 using BriveVel;
@@ -137,6 +138,40 @@ namespace TransactionImporter.Tests
             XmlDocument stored = Query("SalesOrderQueryRq");
             Assert.Equal("Jane Doe", stored.SelectSingleNode("//SalesOrderRet/CustomerRef/FullName").InnerText);
             Assert.Equal(new[] { "WIDGET" }, Lines(stored, "//SalesOrderLineRet/ItemRef/FullName"));
+        }
+
+        [Fact]
+        public void ZenCartPartnersOrderIsSetBackToPendingInItsStore()
+        {
+            // A Zen Cart store with a delivered order 7, and its trading partner as the dialog adds it.
+            using (Fixtures.MariaDb db = new Fixtures.MariaDb())
+            {
+                string store = db.Database + "_store";
+                Fixtures.MariaDb.ServerCommand("CREATE DATABASE `" + store + "`");
+                try
+                {
+                    foreach (string sql in new[] {
+                        "CREATE TABLE `{0}`.orders (orders_id INT, orders_status INT, last_modified DATETIME)",
+                        "CREATE TABLE `{0}`.orders_status (orders_status_id INT, orders_status_name TEXT)",
+                        "INSERT INTO `{0}`.orders VALUES (7, 3, NULL)",
+                        "INSERT INTO `{0}`.orders_status VALUES (1, 'Pending'), (3, 'Delivered')" })
+                        Fixtures.MariaDb.ServerCommand(string.Format(sql, store));
+                    DBConnection.MySqlDataAcess.ExecuteNonQuery("INSERT INTO trading_partner_schema (TPName, MailProtocolID, UserName, Password, OSCWebStoreUrl, OSCDatabase, eBayAuthToken) VALUES ('Shop', 8, '"
+                        + Fixtures.MariaDb.User + "', '" + Fixtures.MariaDb.Password + "', '" + Fixtures.MariaDb.Server + "', '" + store + "', '" + Fixtures.MariaDb.Port + "')");
+                    string partner = DBConnection.MySqlDataAcess.ExecuteScaler("SELECT TradingPartnerID FROM trading_partner_schema").ToString();
+
+                    Assert.True(FinancialEntities.ZenCart.GetInstance().UpdatePendingStatus("7", partner));
+                    using (OdbcConnection connection = new OdbcConnection(Fixtures.MariaDb.OdbcConnectionString(store)))
+                    {
+                        connection.Open();
+                        Assert.Equal("1", new OdbcCommand("SELECT orders_status FROM orders WHERE orders_id = 7", connection).ExecuteScalar().ToString());
+                    }
+                }
+                finally
+                {
+                    Fixtures.MariaDb.ServerCommand("DROP DATABASE `" + store + "`");
+                }
+            }
         }
 
         [Fact]
