@@ -37,6 +37,7 @@ namespace FinancialEntities
         private string sshUserName = String.Empty;
         private string sshPassword = String.Empty;
         Session session;
+        JSch jsch = new JSch();
 
         #endregion
 
@@ -161,6 +162,10 @@ namespace FinancialEntities
                     Status = UpdateZencartPendingStatus(orderID, orderstatusID, ds.Tables[0].Rows[0]["OSCWebStoreUrl"].ToString(), ds.Tables[0].Rows[0]["OSCDatabase"].ToString(), ds.Tables[0].Rows[0]["UserName"].ToString(), ds.Tables[0].Rows[0]["Password"].ToString(), dbPort);
                 }
             }
+            if (session != null)
+            {
+                session.disconnect();
+            }
             return Status;
         }
 
@@ -257,6 +262,16 @@ namespace FinancialEntities
             try
             {
                 int orderstatusID = 0;
+                // With SSH the store is reached through the tunnel from localhost:dbPort, which stays open for the update.
+                if (!String.IsNullOrEmpty(sshHostName))
+                {
+                    session = jsch.getSession(sshUserName, sshHostName, 22);
+                    session.setPassword(sshPassword);
+                    session.setUserInfo(new TradingPartnerDetails.MyUserInfo());
+                    session.connect();
+                    session.setPortForwardingL(Convert.ToInt32(dbPort), dbHostName, Convert.ToInt32(sshPortNo));
+                    oscommerceServer = "localhost";
+                }
                 MySqlConnection conn = new MySqlConnection();
                 try
                 {
