@@ -190,7 +190,7 @@ namespace FinancialEntities
                         conn.Open();
                         cmd = new MySqlCommand();
                         cmd.Connection = conn;
-                        cmd.CommandText = string.Format(SQLQueries.Queries.UpdatePendingStatus, "", orderID, orderstatusID.ToString());
+                        cmd.CommandText = string.Format(SQLQueries.Queries.UpdatePendingStatus, dbPrefix.Trim(), orderID, orderstatusID.ToString());
                         cmd.ExecuteNonQuery();
                         conn.Close();
                         cmd.Dispose();
