@@ -1464,7 +1464,9 @@ namespace FinancialEntities
             }
             // The whole file is sent as one request, after every line has been read. A file that
             // holds several XCart1 headers therefore books only the last header's values, and
-            // every XCart2 line since the last header is added to that one transaction.
+            // every XCart2 line since the last header is added to that one transaction. The
+            // shipping line, from the last header's cost, comes after the item lines.
+            AddXCart2Shipping();
             if (!ExportToQuickBooks(ref outputMessage, appName))
             {
                 failedRecords++;

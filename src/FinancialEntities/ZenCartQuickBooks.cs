@@ -1543,6 +1543,8 @@ namespace FinancialEntities
                 
                 
 			}
+            // The shipping line, from the last header's cost, comes after the item lines.
+            AddZenCart2Shipping();
             // The whole attachment is exported as one transaction, so the counts are either 1
             // failure or 1 success.
             if (!ExportToQuickBooks(ref statusMessage, appName))

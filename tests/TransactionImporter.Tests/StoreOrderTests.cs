@@ -124,16 +124,30 @@ namespace TransactionImporter.Tests
             Assert.Equal("WIDGET", stored.SelectSingleNode("//InvoiceRet/InvoiceLineRet/ItemRef/FullName").InnerText);
         }
 
+        /// <summary>A ZenCart order of one product with 9.50 shipping, in the lines Send/Receive writes for it.</summary>
+        private static string ZenCartOrder()
+        {
+            return "ZenCart|Shop|601\n"
+                + AutomaticSendRecieve.StreamLine(new[] { "ZenCart1", "601", "Jane Doe", "7 High St", "Newtown", "Sydney", "2042", "NSW", "Australia",
+                    "0299990000", "Credit Card", "2024-03-05 10:00:00", "9.50", "Courier", "53.50", "AUD", "jane@example.com" })
+                + AutomaticSendRecieve.StreamLine(new[] { "ZenCart2", "601", "22.00", "WIDGET", "22.00", "44.00", "10", "2", "Widget" });
+        }
+
+        /// <summary>An X-Cart order of one product with 9.50 shipping, in the lines Send/Receive writes for it.</summary>
+        private static string XCartOrder()
+        {
+            return "XCart|Shop|701\n"
+                + AutomaticSendRecieve.StreamLine(new[] { "XCart1", "701", "Jane Doe", "7 High St", "Sydney", "2042", "NSW", "Australia",
+                    "0299990000", "Credit Card", "2024-03-05 10:00:00", "53.50", "9.50" })
+                + AutomaticSendRecieve.StreamLine(new[] { "XCart2", "701", "17", "2", "22.00", "WIDGET", "Widget" });
+        }
+
         [Fact]
         public void ZenCartOrderBecomesASalesOrderForItsCustomer()
         {
             CommonUtilities.GetInstance().EDIClickedItem = "Sales Order";
-            string order = "ZenCart|Shop|601\n"
-                + AutomaticSendRecieve.StreamLine(new[] { "ZenCart1", "601", "Jane Doe", "7 High St", "Newtown", "Sydney", "2042", "NSW", "Australia",
-                    "0299990000", "Credit Card", "2024-03-05 10:00:00", "9.50", "Courier", "53.50", "AUD", "jane@example.com" })
-                + AutomaticSendRecieve.StreamLine(new[] { "ZenCart2", "601", "22.00", "WIDGET", "22.00", "44.00", "10", "2", "Widget" });
             using (new Fixtures.DialogCloser())
-                new FinancialEntities.ZenCartQuickBooks(0).Parse(order, m_CompanyFile);
+                new FinancialEntities.ZenCartQuickBooks(0).Parse(ZenCartOrder(), m_CompanyFile);
 
             XmlDocument stored = Query("SalesOrderQueryRq");
             Assert.Equal("Jane Doe", stored.SelectSingleNode("//SalesOrderRet/CustomerRef/FullName").InnerText);
@@ -178,16 +192,40 @@ namespace TransactionImporter.Tests
         public void XCartOrderBecomesAnInvoiceForItsCustomer()
         {
             CommonUtilities.GetInstance().EDIClickedItem = "Invoice";
-            string order = "XCart|Shop|701\n"
-                + AutomaticSendRecieve.StreamLine(new[] { "XCart1", "701", "Jane Doe", "7 High St", "Sydney", "2042", "NSW", "Australia",
-                    "0299990000", "Credit Card", "2024-03-05 10:00:00", "53.50", "9.50" })
-                + AutomaticSendRecieve.StreamLine(new[] { "XCart2", "701", "17", "2", "22.00", "WIDGET", "Widget" });
             using (new Fixtures.DialogCloser())
-                new FinancialEntities.XCartQuickBooks(0).Parse(order, m_CompanyFile);
+                new FinancialEntities.XCartQuickBooks(0).Parse(XCartOrder(), m_CompanyFile);
 
             XmlDocument stored = Query("InvoiceQueryRq");
             Assert.Equal("Jane Doe", stored.SelectSingleNode("//InvoiceRet/CustomerRef/FullName").InnerText);
             Assert.Equal(new[] { "WIDGET" }, Lines(stored, "//InvoiceLineRet/ItemRef/FullName"));
+        }
+
+        [Fact]
+        public void XCartOrderEndsWithItsShippingLine()
+        {
+            CommonUtilities.GetInstance().EDIClickedItem = "Sales Receipt";
+            FinancialEntities.XCartQuickBooks importer = new FinancialEntities.XCartQuickBooks(0);
+            importer.ShippingItem = "Shipping";
+            using (new Fixtures.DialogCloser())
+                importer.Parse(XCartOrder(), m_CompanyFile);
+
+            XmlDocument stored = Query("SalesReceiptQueryRq");
+            Assert.Equal(new[] { "WIDGET", "Shipping" }, Lines(stored, "//SalesReceiptLineRet/ItemRef/FullName"));
+            Assert.Equal("9.50", stored.SelectSingleNode("//SalesReceiptLineRet[ItemRef/FullName='Shipping']/Amount").InnerText);
+        }
+
+        [Fact]
+        public void ZenCartOrderEndsWithItsShippingLine()
+        {
+            CommonUtilities.GetInstance().EDIClickedItem = "Sales Receipt";
+            FinancialEntities.ZenCartQuickBooks importer = new FinancialEntities.ZenCartQuickBooks(0);
+            importer.ShippingItem = "Shipping";
+            using (new Fixtures.DialogCloser())
+                importer.Parse(ZenCartOrder(), m_CompanyFile);
+
+            XmlDocument stored = Query("SalesReceiptQueryRq");
+            Assert.Equal(new[] { "WIDGET", "Shipping" }, Lines(stored, "//SalesReceiptLineRet/ItemRef/FullName"));
+            Assert.Equal("9.50", stored.SelectSingleNode("//SalesReceiptLineRet[ItemRef/FullName='Shipping']/Amount").InnerText);
         }
 
         [Fact]
