@@ -554,12 +554,12 @@ namespace FinancialEntities
                             decimal tmpTaxRate = System.Convert.ToDecimal(taxRate);
 
                             tmpIncTaxPrice = System.Convert.ToDecimal(price) * (100 / (100 + tmpTaxRate));
-                            tmpIncTaxTotal = System.Convert.ToDecimal(tmpIncTaxTotal) * (100 / (100 + tmpTaxRate));
+                            tmpExTaxTotal = System.Convert.ToDecimal(tmpIncTaxTotal) * (100 / (100 + tmpTaxRate));
 
                             tmpIncTaxPrice = Math.Round(tmpIncTaxPrice, 2);
-                            tmpIncTaxTotal = Math.Round(tmpIncTaxTotal, 2);
+                            tmpExTaxTotal = Math.Round(tmpExTaxTotal, 2);
 
-                            tmpGSTAmt = tmpIncTaxPrice - tmpIncTaxTotal;
+                            tmpGSTAmt = tmpIncTaxTotal - tmpExTaxTotal;
                         }
                     }
                     catch (Exception ex)
@@ -569,7 +569,7 @@ namespace FinancialEntities
                     }
                     if (objInvoiceReceive.myobItems.Count == 1)
                     {
-                        strInvoiceReceipt = string.Format("INSERT INTO IMPORT_ITEM_SALES(AddressLine1,AddressLine2,AddressLine3,AddressLine4,CardID,InvoiceNumber,SaleDate,CustomersNumber,ItemNumber,Description,Quantity,ShippingDate,SaleStatus,Inclusive,IncTaxPrice,TaxCode,FreightIncTaxAmount,IncTaxTotal,ExTaxPrice,ExTaxTotal,GSTAmount,FreightTaxCode) VALUES('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','I','1','{12}','GST','{13}','{14}','{15}','{16}','{17}','GST')",
+                        strInvoiceReceipt = string.Format("INSERT INTO IMPORT_ITEM_SALES(AddressLine1,AddressLine2,AddressLine3,AddressLine4,CardID,InvoiceNumber,SaleDate,CustomersNumber,ItemNumber,Description,Quantity,ShippingDate,SaleStatus,Inclusive,IncTaxPrice,TaxCode,FreightIncTaxAmount,IncTaxTotal,ExTaxPrice,ExTaxTotal,GSTAmount,FreightTaxCode) VALUES('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','I','1','{12}','GST','{13}','{14}','{15}','{16}','{18}','GST')",
                                objInvoiceReceive.addressLine1, objInvoiceReceive.addressLine2, objInvoiceReceive.addressLine3, objInvoiceReceive.addressLine4, objInvoiceReceive.CustomersCardID, objInvoiceReceive.InvoiceNumber, objInvoiceReceive.SaleDate, objInvoiceReceive.CustomersNumber, objItems.ItemNumber, objItems.Description,
                                objItems.Quantity.ToString(), objInvoiceReceive.ShippingDate, price, objInvoiceReceive.freightIncTaxAmount, tmpIncTaxTotal, tmpIncTaxPrice, tmpExTaxTotal, tmpExTaxPrice, tmpGSTAmt);
                         result += MYOBEntities.MYOBConnection.GetInstance().MYOBExecuteNonQuery(strInvoiceReceipt);
@@ -584,14 +584,14 @@ namespace FinancialEntities
                         if (lineCount == 1)
                         {
 
-                            newQuery = string.Format("INSERT INTO IMPORT_ITEM_SALES(AddressLine1,AddressLine2,AddressLine3,AddressLine4,CardID,InvoiceNumber,SaleDate,CustomersNumber,ItemNumber,Description,Quantity,ShippingDate,SaleStatus,Inclusive,IncTaxPrice,TaxCode,FreightIncTaxAmount,IncTaxTotal,ExTaxPrice,ExTaxTotal,GSTAmount,FreightTaxCode) VALUES(('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','I','1','{12}','GST','{13}','{14}','{15}','{16}','{17}','GST')",
+                            newQuery = string.Format("INSERT INTO IMPORT_ITEM_SALES(AddressLine1,AddressLine2,AddressLine3,AddressLine4,CardID,InvoiceNumber,SaleDate,CustomersNumber,ItemNumber,Description,Quantity,ShippingDate,SaleStatus,Inclusive,IncTaxPrice,TaxCode,FreightIncTaxAmount,IncTaxTotal,ExTaxPrice,ExTaxTotal,GSTAmount,FreightTaxCode) VALUES(('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','I','1','{12}','GST','{13}','{14}','{15}','{16}','{18}','GST')",
                                 objInvoiceReceive.addressLine1, objInvoiceReceive.addressLine2, objInvoiceReceive.addressLine3, objInvoiceReceive.addressLine4, objInvoiceReceive.CustomersCardID, objInvoiceReceive.InvoiceNumber, objInvoiceReceive.SaleDate, objInvoiceReceive.CustomersNumber, objItems.ItemNumber, objItems.Description,
                                 objItems.Quantity.ToString(), objInvoiceReceive.ShippingDate, price, objInvoiceReceive.freightIncTaxAmount, tmpIncTaxTotal, tmpIncTaxPrice, tmpExTaxTotal, tmpExTaxPrice, tmpGSTAmt);
 
                         }
                         else if (lineCount > 1)
                         {
-                            strInvoiceReceiveItems = string.Format("('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','I','1','{12}','GST','{13}','{14}','{15}','{16}','{17}','GST')",
+                            strInvoiceReceiveItems = string.Format("('{0}','{1}','{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','I','1','{12}','GST','{13}','{14}','{15}','{16}','{18}','GST')",
                                 string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, objInvoiceReceive.InvoiceNumber, string.Empty, string.Empty, objItems.ItemNumber, objItems.Description,
                                 objItems.Quantity.ToString(), string.Empty, price, string.Empty, tmpIncTaxTotal, tmpIncTaxPrice, tmpExTaxTotal, tmpExTaxPrice, tmpGSTAmt);
                             newQuery = newQuery + "," + strInvoiceReceiveItems;

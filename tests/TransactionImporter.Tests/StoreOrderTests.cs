@@ -252,5 +252,16 @@ namespace TransactionImporter.Tests
                 Assert.Equal(30m, Convert.ToDecimal(myob.Rows("SELECT ExTaxPrice FROM IMPORT_ITEM_SALES WHERE ItemNumber = 'BOOK'")[0]));
             }
         }
+
+        [Fact]
+        public void EBayOrderBecomesAMyobInvoiceSaleWithItsTotalsAndTax()
+        {
+            using (Fixtures.MyobCompany myob = new Fixtures.MyobCompany())
+            {
+                FinancialEntities.MYOB.GetInstance().Parse(EBayOrder());
+                Assert.Equal(new[] { "44.00 20.00 40.00 4.00" },
+                    myob.Rows("SELECT IncTaxTotal, ExTaxPrice, ExTaxTotal, GSTAmount FROM IMPORT_ITEM_SALES"));
+            }
+        }
     }
 }
