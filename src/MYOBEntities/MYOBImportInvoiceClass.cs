@@ -17,6 +17,13 @@ namespace MYOBEntities
        /// of GetInstance.
        /// </summary>
        public bool isIgnoreAll = false;
+
+       /// <summary>
+       /// The number of the last "CUS" card ID generated here. The new cards wait in
+       /// IMPORT_CUSTOMER_CARDS, not in CARDS, so the next card of the same run counts on from this
+       /// number when it is above the highest one in CARDS.
+       /// </summary>
+       private int m_LastCardNumber;
         #endregion
 
         /// <summary>
@@ -321,8 +328,9 @@ strLastNameCard, strFirstNameCard, strCardId, strAddress1Line1, strAddress1Line2
                             else if (dr["CardId"] == null || dr["CardId"].ToString() == string.Empty)
                             {
                                 // The next number comes from the highest existing customer card
-                                // ID, so it follows the last one issued. Two imports running at
-                                // once can read the same maximum.
+                                // ID, or from m_LastCardNumber when that is higher, so it follows
+                                // the last one issued. Two imports running at once can read the
+                                // same maximum.
                                 object objCustomerCard = MYOBConnection.GetInstance().GetSingleValues("SELECT MAX(CARDIDENTIFICATION) FROM CARDS WHERE CARDTYPEID = 'C'");
                                 if (objCustomerCard != null)
                                 {
@@ -334,8 +342,9 @@ strLastNameCard, strFirstNameCard, strCardId, strAddress1Line1, strAddress1Line2
                                         // A maximum that is not purely digits after the prefix
                                         // fails to parse. The catch below then skips the rest of
                                         // the numbering.
-                                        int iCardId = Convert.ToInt32(strCardId);
+                                        int iCardId = Math.Max(Convert.ToInt32(strCardId), m_LastCardNumber);
                                         iCardId++;
+                                        m_LastCardNumber = iCardId;
                                         string strNewCardID = string.Empty;
                                         // Pads the number to six digits after "CUS". For example,
                                         // 42 + 1 = 43 gives "CUS000043", and 1234 gives
@@ -392,8 +401,9 @@ strLastNameCard, strFirstNameCard, strCardId, strAddress1Line1, strAddress1Line2
                                 {
                                     // Same prefix stripping and parsing as above.
                                     strCardId = objCustomerCard.ToString().Replace("CUS", string.Empty);
-                                    int iCardId = Convert.ToInt32(strCardId);
+                                    int iCardId = Math.Max(Convert.ToInt32(strCardId), m_LastCardNumber);
                                     iCardId++;
+                                    m_LastCardNumber = iCardId;
                                     string strNewCardID = string.Empty;
                                     // Same six-digit padding as above: 7 gives "CUS000007", and
                                     // 99999 gives "CUS099999".
@@ -562,8 +572,9 @@ strLastNameCard, strFirstNameCard, strCardId, strAddress1Line1, strAddress1Line2
                             }
                             else if (dr["CardId"] == null || dr["CardId"].ToString() == string.Empty)
                             {
-                                // The next card number is one past the highest customer card ID,
-                                // with the "CUS" prefix.
+                                // The next card number is one past the highest customer card ID
+                                // (or m_LastCardNumber when that is higher), with the "CUS"
+                                // prefix.
                                 object objCustomerCard = MYOBConnection.GetInstance().GetSingleValues("SELECT MAX(CARDIDENTIFICATION) FROM CARDS WHERE CARDTYPEID = 'C'");
                                 if (objCustomerCard != null)
                                 {
@@ -572,8 +583,9 @@ strLastNameCard, strFirstNameCard, strCardId, strAddress1Line1, strAddress1Line2
                                         // For example, a maximum of "CUS000999" gives 999 + 1 =
                                         // 1000, written as "CUS001000".
                                         strCardId = objCustomerCard.ToString().Replace("CUS", string.Empty);
-                                        int iCardId = Convert.ToInt32(strCardId);
+                                        int iCardId = Math.Max(Convert.ToInt32(strCardId), m_LastCardNumber);
                                         iCardId++;
+                                        m_LastCardNumber = iCardId;
                                         string strNewCardID = string.Empty;
                                         // Pads to six digits after the prefix, the same as in
                                         // CreateCustomerByFirstName.
@@ -623,8 +635,9 @@ strLastNameCard, strFirstNameCard, strCardId, strAddress1Line1, strAddress1Line2
                                 try
                                 {
                                     strCardId = objCustomerCard.ToString().Replace("CUS", string.Empty);
-                                    int iCardId = Convert.ToInt32(strCardId);
+                                    int iCardId = Math.Max(Convert.ToInt32(strCardId), m_LastCardNumber);
                                     iCardId++;
+                                    m_LastCardNumber = iCardId;
                                     string strNewCardID = string.Empty;
                                     // For example, 9 + 1 = 10 crosses into the next band and gives
                                     // "CUS000010".

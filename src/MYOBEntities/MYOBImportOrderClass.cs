@@ -13,6 +13,13 @@ namespace MYOBEntities
 
         public bool isIgnoreAll;
 
+        /// <summary>
+        /// The number of the last "CUS" customer code generated here. The new cards wait in
+        /// IMPORT_CUSTOMER_CARDS, not in CARDS, so the next code of the same run counts on from this
+        /// number when it is above the highest one in CARDS.
+        /// </summary>
+        private int m_LastCardNumber;
+
         public MYOBImportOrderClass()
         { }
 
@@ -262,8 +269,8 @@ namespace MYOBEntities
                         else if (dr["CardId"] == null || dr["CardId"].ToString() == string.Empty)
                         {
                             // Generates the next customer code from the highest existing customer
-                            // card id. Codes use a "CUS" prefix followed by a six-digit,
-                            // zero-padded number.
+                            // card id, or from m_LastCardNumber when that is higher. Codes use a
+                            // "CUS" prefix followed by a six-digit, zero-padded number.
                             object obj1 = MYOBConnection.GetInstance().GetSingleValues("SELECT MAX(CARDIDENTIFICATION) FROM CARDS WHERE CARDTYPEID = 'C'");
                             if (obj1 != null)
                             {
@@ -276,8 +283,9 @@ namespace MYOBEntities
                                     // If the remainder is not a whole number, Convert.ToInt32
                                     // throws. The inner catch then leaves CardId holding the text
                                     // with "CUS" removed.
-                                    int newIdValue = Convert.ToInt32(CardId);
+                                    int newIdValue = Math.Max(Convert.ToInt32(CardId), m_LastCardNumber);
                                     newIdValue++;
+                                    m_LastCardNumber = newIdValue;
 
                                     string paddString = string.Empty;
                                     // Each branch pads the number to six digits. For example, 7
@@ -332,8 +340,9 @@ namespace MYOBEntities
                             try
                             {
                                 CardId = obj1.ToString().Replace("CUS", string.Empty);
-                                int newIdValue = Convert.ToInt32(CardId);
+                                int newIdValue = Math.Max(Convert.ToInt32(CardId), m_LastCardNumber);
                                 newIdValue++;
+                                m_LastCardNumber = newIdValue;
 
                                 string paddString = string.Empty;
                                 if (newIdValue >= 0 && newIdValue < 10)
@@ -472,8 +481,9 @@ namespace MYOBEntities
                                 try
                                 {
                                     CardId = obj1.ToString().Replace("CUS", string.Empty);
-                                    int newIdValue = Convert.ToInt32(CardId);
+                                    int newIdValue = Math.Max(Convert.ToInt32(CardId), m_LastCardNumber);
                                     newIdValue++;
+                                    m_LastCardNumber = newIdValue;
 
                                     string paddString = string.Empty;
                                     if (newIdValue >= 0 && newIdValue < 10)
@@ -526,8 +536,9 @@ namespace MYOBEntities
                             try
                             {
                                 CardId = obj1.ToString().Replace("CUS", string.Empty);
-                                int newIdValue = Convert.ToInt32(CardId);
+                                int newIdValue = Math.Max(Convert.ToInt32(CardId), m_LastCardNumber);
                                 newIdValue++;
+                                m_LastCardNumber = newIdValue;
 
                                 string paddString = string.Empty;
                                 if (newIdValue >= 0 && newIdValue < 10)
