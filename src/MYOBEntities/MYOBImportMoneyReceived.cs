@@ -17,6 +17,13 @@ namespace MYOBEntities
         private DataRow m_LastCustomerRow;
 
         /// <summary>
+        /// The number of the last "CUS" card ID generated here. The new cards wait in
+        /// IMPORT_CUSTOMER_CARDS, not in CARDS, so the next card of the same run counts on from this
+        /// number when it is above the highest one in CARDS.
+        /// </summary>
+        private int m_LastCardNumber;
+
+        /// <summary>
         /// Builds a date format from the current culture's short date pattern by splitting on "/",
         /// widening day and month to two digits and a two-digit year to four. For example,
         /// "d/M/yyyy" becomes "dd/MM/yyyy". A pattern with another separator, such as "yyyy-MM-dd",
@@ -262,8 +269,9 @@ namespace MYOBEntities
                                         // leaves cardId as that stripped text rather than a
                                         // CUS-prefixed id.
                                         cardId = objId.ToString().Replace("CUS", string.Empty);
-                                        int id = Convert.ToInt32(cardId);
+                                        int id = Math.Max(Convert.ToInt32(cardId), m_LastCardNumber);
                                         id = id + 1;
+                                        m_LastCardNumber = id;
                                         string cardid = string.Empty;
                                         if (id >= 0 && id < 10)
                                             cardid = "CUS00000" + id.ToString();
@@ -296,8 +304,9 @@ namespace MYOBEntities
                                 try
                                 {
                                     cardId = objId.ToString().Replace("CUS", string.Empty);
-                                    int id = Convert.ToInt32(cardId);
+                                    int id = Math.Max(Convert.ToInt32(cardId), m_LastCardNumber);
                                     id = id + 1;
+                                    m_LastCardNumber = id;
                                     string cardid = string.Empty;
                                     if (id >= 0 && id < 10)
                                         cardid = "CUS00000" + id.ToString();
@@ -405,8 +414,9 @@ namespace MYOBEntities
                                             try
                                             {
                                                 cardId = objId.ToString().Replace("CUS", string.Empty);
-                                                int id = Convert.ToInt32(cardId);
+                                                int id = Math.Max(Convert.ToInt32(cardId), m_LastCardNumber);
                                                 id = id + 1;
+                                                m_LastCardNumber = id;
                                                 string cardid = string.Empty;
                                                 if (id >= 0 && id < 10)
                                                     cardid = "CUS00000" + id.ToString();
@@ -437,8 +447,9 @@ namespace MYOBEntities
                                         try
                                         {
                                             cardId = objId.ToString().Replace("CUS", string.Empty);
-                                            int id = Convert.ToInt32(cardId);
+                                            int id = Math.Max(Convert.ToInt32(cardId), m_LastCardNumber);
                                             id = id + 1;
+                                            m_LastCardNumber = id;
                                             string cardid = string.Empty;
                                             if (id >= 0 && id < 10)
                                                 cardid = "CUS00000" + id.ToString();
@@ -559,8 +570,9 @@ namespace MYOBEntities
                                     try
                                     {
                                         cardId = objId.ToString().Replace("CUS", string.Empty);
-                                        int id = Convert.ToInt32(cardId);
+                                        int id = Math.Max(Convert.ToInt32(cardId), m_LastCardNumber);
                                         id = id + 1;
+                                        m_LastCardNumber = id;
                                         string cardid = string.Empty;
                                         if (id >= 0 && id < 10)
                                             cardid = "CUS00000" + id.ToString();
@@ -591,8 +603,9 @@ namespace MYOBEntities
                                 try
                                 {
                                     cardId = objId.ToString().Replace("CUS", string.Empty);
-                                    int id = Convert.ToInt32(cardId);
+                                    int id = Math.Max(Convert.ToInt32(cardId), m_LastCardNumber);
                                     id = id + 1;
+                                    m_LastCardNumber = id;
                                     string cardid = string.Empty;
                                     if (id >= 0 && id < 10)
                                         cardid = "CUS00000" + id.ToString();

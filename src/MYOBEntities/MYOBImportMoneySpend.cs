@@ -36,6 +36,13 @@ namespace MYOBEntities
         /// The last row handled by CreateCustomerByFirstNameLastName, so one row queues at most one card.
         /// </summary>
         private DataRow m_LastCustomerRow;
+
+        /// <summary>
+        /// The number of the last "CUS" card ID generated here. The new cards wait in
+        /// IMPORT_CUSTOMER_CARDS, not in CARDS, so the next card of the same run counts on from this
+        /// number when it is above the highest one in CARDS.
+        /// </summary>
+        private int m_LastCardNumber;
         #endregion
 
         #region Constructor
@@ -296,7 +303,7 @@ namespace MYOBEntities
                             {
                                 // Card IDs are generated from the highest existing customer card
                                 // identification in CARDS, which is a text comparison of values
-                                // such as "CUS000041".
+                                // such as "CUS000041", or from m_LastCardNumber when that is higher.
                                 object newCsId = MYOBConnection.GetInstance().GetSingleValues("SELECT MAX(CARDIDENTIFICATION) FROM CARDS WHERE CARDTYPEID = 'C'");
                                 if (newCsId != null)
                                 {
@@ -309,8 +316,9 @@ namespace MYOBEntities
                                         // A value that is not numeric after stripping throws here.
                                         // The inner catch then leaves cardId holding the stripped
                                         // text.
-                                        int newCardId = Convert.ToInt32(cardId);
+                                        int newCardId = Math.Max(Convert.ToInt32(cardId), m_LastCardNumber);
                                         newCardId = newCardId + 1;
+                                        m_LastCardNumber = newCardId;
                                         string id = string.Empty;
                                         if (newCardId >= 0 && newCardId < 10)
                                         {
@@ -359,8 +367,9 @@ namespace MYOBEntities
                                 try
                                 {
                                     cardId = newCsId.ToString().Replace("CUS", string.Empty);
-                                    int newCardId = Convert.ToInt32(cardId);
+                                    int newCardId = Math.Max(Convert.ToInt32(cardId), m_LastCardNumber);
                                     newCardId = newCardId + 1;
+                                    m_LastCardNumber = newCardId;
                                     string id = string.Empty;
                                     if (newCardId >= 0 && newCardId < 10)
                                     {
@@ -477,8 +486,9 @@ namespace MYOBEntities
                                         try
                                         {
                                             cardId = newCsId.ToString().Replace("CUS", string.Empty);
-                                            int newCardId = Convert.ToInt32(cardId);
+                                            int newCardId = Math.Max(Convert.ToInt32(cardId), m_LastCardNumber);
                                             newCardId = newCardId + 1;
+                                            m_LastCardNumber = newCardId;
                                             string id = string.Empty;
                                             if (newCardId >= 0 && newCardId < 10)
                                             {
@@ -522,8 +532,9 @@ namespace MYOBEntities
                                     try
                                     {
                                         cardId = newCsId.ToString().Replace("CUS", string.Empty);
-                                        int newCardId = Convert.ToInt32(cardId);
+                                        int newCardId = Math.Max(Convert.ToInt32(cardId), m_LastCardNumber);
                                         newCardId = newCardId + 1;
+                                        m_LastCardNumber = newCardId;
                                         string id = string.Empty;
                                         if (newCardId >= 0 && newCardId < 10)
                                         {
@@ -656,8 +667,9 @@ namespace MYOBEntities
                                     try
                                     {
                                         cardId = newCsId.ToString().Replace("CUS", string.Empty);
-                                        int newCardId = Convert.ToInt32(cardId);
+                                        int newCardId = Math.Max(Convert.ToInt32(cardId), m_LastCardNumber);
                                         newCardId = newCardId + 1;
+                                        m_LastCardNumber = newCardId;
                                         string id = string.Empty;
                                         if (newCardId >= 0 && newCardId < 10)
                                         {
@@ -701,8 +713,9 @@ namespace MYOBEntities
                                 try
                                 {
                                     cardId = newCsId.ToString().Replace("CUS", string.Empty);
-                                    int newCardId = Convert.ToInt32(cardId);
+                                    int newCardId = Math.Max(Convert.ToInt32(cardId), m_LastCardNumber);
                                     newCardId = newCardId + 1;
+                                    m_LastCardNumber = newCardId;
                                     string id = string.Empty;
                                     if (newCardId >= 0 && newCardId < 10)
                                     {

@@ -17,6 +17,13 @@ namespace MYOBEntities
         public bool isIgnoreAll = false;
 
         /// <summary>
+        /// The number of the last "CUS" card ID generated here. The new cards wait in
+        /// IMPORT_CUSTOMER_CARDS, not in CARDS, so the next card of the same run counts on from this
+        /// number when it is above the highest one in CARDS.
+        /// </summary>
+        private int m_LastCardNumber;
+
+        /// <summary>
         /// Creates the instance lazily on first use, so nothing is built until a caller asks for
         /// it.
         /// </summary>
@@ -274,9 +281,9 @@ namespace MYOBEntities
                             }
                             else if ((dr["CardId"] == null) || (dr["CardId"].ToString() == string.Empty))
                             {
-                                // Takes the highest customer card ID (type 'C') and builds the
-                                // next one from it. Two rows handled before either is committed
-                                // can read the same maximum.
+                                // Takes the highest customer card ID (type 'C'), or
+                                // m_LastCardNumber when that is higher, and builds the next one
+                                // from it.
                                 object newCardRecordID = MYOBConnection.GetInstance().GetSingleValues("SELECT MAX(CARDIDENTIFICATION) FROM CARDS WHERE CARDTYPEID = 'C'");
                                 if (newCardRecordID != null)
                                 {
@@ -289,8 +296,9 @@ namespace MYOBEntities
                                         // If the maximum is DBNull, ToString gives "", so
                                         // Convert.ToInt32 throws. The catch then leaves CardId as
                                         // the stripped text, here an empty string.
-                                        int c = Convert.ToInt32(CardId);
+                                        int c = Math.Max(Convert.ToInt32(CardId), m_LastCardNumber);
                                         c = c + 1;
+                                        m_LastCardNumber = c;
                                         string strCardId = string.Empty;
                                         // Pads the number to six digits after "CUS", e.g. 42 gives
                                         // "CUS000042" and 123456 gives "CUS123456".
@@ -343,8 +351,9 @@ namespace MYOBEntities
                                 try
                                 {
                                     CardId = newCardRecordID.ToString().Replace("CUS", string.Empty);
-                                    int c = Convert.ToInt32(CardId);
+                                    int c = Math.Max(Convert.ToInt32(CardId), m_LastCardNumber);
                                     c = c + 1;
+                                    m_LastCardNumber = c;
                                     string NewCardId = string.Empty;
                                     if (c >= 0 && c < 10)
                                     {
@@ -486,8 +495,9 @@ namespace MYOBEntities
                                             try
                                             {
                                                 CardId = newCardRecordID.ToString().Replace("CUS", string.Empty);
-                                                int c = Convert.ToInt32(CardId);
+                                                int c = Math.Max(Convert.ToInt32(CardId), m_LastCardNumber);
                                                 c = c + 1;
+                                                m_LastCardNumber = c;
                                                 string strCardId = string.Empty;
                                                 if (c >= 0 && c < 10)
                                                 {
@@ -534,8 +544,9 @@ namespace MYOBEntities
                                         try
                                         {
                                             CardId = newCardRecordID.ToString().Replace("CUS", string.Empty);
-                                            int c = Convert.ToInt32(CardId);
+                                            int c = Math.Max(Convert.ToInt32(CardId), m_LastCardNumber);
                                             c = c + 1;
+                                            m_LastCardNumber = c;
                                             string NewCardId = string.Empty;
                                             if (c >= 0 && c < 10)
                                             {
@@ -685,8 +696,9 @@ namespace MYOBEntities
                                         // Same derivation as elsewhere, e.g. "CUS000099" gives 99,
                                         // then 100, then "CUS000100".
                                         CardId = newCardRecordID.ToString().Replace("CUS", string.Empty);
-                                        int c = Convert.ToInt32(CardId);
+                                        int c = Math.Max(Convert.ToInt32(CardId), m_LastCardNumber);
                                         c = c + 1;
+                                        m_LastCardNumber = c;
                                         string NewCardId = string.Empty;
                                         if (c >= 0 && c < 10)
                                         {
@@ -733,8 +745,9 @@ namespace MYOBEntities
                                 try
                                 {
                                     CardId = newCardRecordID.ToString().Replace("CUS", string.Empty);
-                                    int c = Convert.ToInt32(CardId);
+                                    int c = Math.Max(Convert.ToInt32(CardId), m_LastCardNumber);
                                     c = c + 1;
+                                    m_LastCardNumber = c;
                                     string NewCardId = string.Empty;
                                     if (c >= 0 && c < 10)
                                     {
