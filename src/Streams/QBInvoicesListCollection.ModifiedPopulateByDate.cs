@@ -731,11 +731,11 @@ namespace Streams
 												}
 												if (GroupInvoiceLineRetNode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
 												{
-													InvoicesListObj.Other1[Count] = GroupInvoiceLineRetNode.InnerText;
+													InvoicesListObj.GroupLineOther1[j] = GroupInvoiceLineRetNode.InnerText;
 												}
 												if (GroupInvoiceLineRetNode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
 												{
-													InvoicesListObj.Other2[Count] = GroupInvoiceLineRetNode.InnerText;
+													InvoicesListObj.GroupLineOther2[j] = GroupInvoiceLineRetNode.InnerText;
 												}
 											}
 											// j advances once per nested InvoiceLineRet, so the

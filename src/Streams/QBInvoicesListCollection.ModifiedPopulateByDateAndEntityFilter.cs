@@ -803,16 +803,14 @@ namespace Streams
 
                                             if (QBIvoicesNodeInfo3.Name == QBInvoicesList.Other1.ToString())
                                             {
-                                                // Other1 and Other2 on nested group lines are
-                                                // written at slot Count, which is the plain-line
-                                                // index, not at i or Count1. They share storage with
-                                                // the plain-line Other1 and Other2 values and can
-                                                // overwrite them.
-                                                InvoicesList.Other1[Count] = QBIvoicesNodeInfo3.InnerText;
+                                                // Other1 and Other2 on nested group lines go to the
+                                                // GroupLine arrays at slot i, like the line's other
+                                                // fields.
+                                                InvoicesList.GroupLineOther1[i] = QBIvoicesNodeInfo3.InnerText;
                                             }
                                             if (QBIvoicesNodeInfo3.Name == QBInvoicesList.Other2.ToString())
                                             {
-                                                InvoicesList.Other2[Count] = QBIvoicesNodeInfo3.InnerText;
+                                                InvoicesList.GroupLineOther2[i] = QBIvoicesNodeInfo3.InnerText;
                                             }
                                         }
                                         i++;

@@ -732,15 +732,13 @@ namespace Streams
                                         }
                                         if (thisNode3.Name.Equals(QBInvoicesList.Other1.ToString()))
                                         {
-                                            // Other1 and Other2 of a line inside a group are
-                                            // written at index i, the plain-line counter, not k;
-                                            // they land on, and overwrite, the plain-line slot
-                                            // that comes next after the lines read so far.
-                                            DT_ILToBeAdded.Other1[i] = thisNode3.InnerText;
+                                            // Other1 and Other2 of a line inside a group go to the
+                                            // GroupLine arrays at index k, like its other fields.
+                                            DT_ILToBeAdded.GroupLineOther1[k] = thisNode3.InnerText;
                                         }
                                         if (thisNode3.Name.Equals(QBInvoicesList.Other2.ToString()))
                                         {
-                                            DT_ILToBeAdded.Other2[i] = thisNode3.InnerText;
+                                            DT_ILToBeAdded.GroupLineOther2[k] = thisNode3.InnerText;
                                         }
 
                                     }

@@ -785,11 +785,11 @@ namespace Streams
                                             }
                                             if (nodeGroupInvoiceLine.Name.Equals(QBInvoicesList.Other1.ToString()))
                                             {
-                                                objInvoicesList.Other1[txnLineCounter] = nodeGroupInvoiceLine.InnerText;
+                                                objInvoicesList.GroupLineOther1[txnLineCounter2] = nodeGroupInvoiceLine.InnerText;
                                             }
                                             if (nodeGroupInvoiceLine.Name.Equals(QBInvoicesList.Other2.ToString()))
                                             {
-                                                objInvoicesList.Other2[txnLineCounter] = nodeGroupInvoiceLine.InnerText;
+                                                objInvoicesList.GroupLineOther2[txnLineCounter2] = nodeGroupInvoiceLine.InnerText;
                                             }
                                         }
                                         // The nested line index advances once for each

@@ -832,18 +832,16 @@ namespace Streams
                                                 }
                                             }
 
-                                            // Inside a group line, Other1 and Other2 are written
-                                            // with groupCount, the plain-line index, not with i.
-                                            // They land in the slot after the last plain line read
-                                            // so far.
+                                            // Inside a group line, Other1 and Other2 go to the
+                                            // GroupLine arrays at i, like its other fields.
                                             if (rrSubNode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
-                                                newInvoice.Other1[groupCount] = rrSubNode.InnerText;
+                                                newInvoice.GroupLineOther1[i] = rrSubNode.InnerText;
                                             }
 
                                             if (rrSubNode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
-                                                newInvoice.Other2[groupCount] = rrSubNode.InnerText;
+                                                newInvoice.GroupLineOther2[i] = rrSubNode.InnerText;
                                             }
                                         }
 

@@ -665,9 +665,9 @@ namespace Streams
                                             }
 
                                             if (item.Name.Equals(QBInvoicesList.Other1.ToString()))
-                                                InvoicesList.Other1[intItemNo] = item.InnerText;
+                                                InvoicesList.GroupLineOther1[intGroupLine] = item.InnerText;
                                             if (item.Name.Equals(QBInvoicesList.Other2.ToString()))
-                                                InvoicesList.Other2[intItemNo] = item.InnerText;
+                                                InvoicesList.GroupLineOther2[intGroupLine] = item.InnerText;
                                         }
                                         // Only InvoiceLineRet elements nested in the group advance
                                         // the group-line index. Other group children such as Desc

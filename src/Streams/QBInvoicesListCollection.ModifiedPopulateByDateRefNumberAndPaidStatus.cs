@@ -837,11 +837,11 @@ namespace Streams
 
                                             if (SubItemNode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
-                                                QBInvoicesListInfo.Other1[LineRetCount] = SubItemNode.InnerText;
+                                                QBInvoicesListInfo.GroupLineOther1[GroupLineCount] = SubItemNode.InnerText;
                                             }
                                             if (SubItemNode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
-                                                QBInvoicesListInfo.Other2[LineRetCount] = SubItemNode.InnerText;
+                                                QBInvoicesListInfo.GroupLineOther2[GroupLineCount] = SubItemNode.InnerText;
 
                                             }
                                         }

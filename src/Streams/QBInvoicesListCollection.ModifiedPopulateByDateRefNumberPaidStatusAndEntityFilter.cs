@@ -599,8 +599,8 @@ namespace Streams
                                                         data.GroupLineSalesTaxCodeFullName[innerCounter] = innerSubNode2.InnerText;
                                                 }
                                             }
-                                            if (innerSubNode1.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString())) data.Other1[counter] = innerSubNode1.InnerText;
-                                            if (innerSubNode1.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString())) data.Other2[counter] = innerSubNode1.InnerText;
+                                            if (innerSubNode1.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString())) data.GroupLineOther1[innerCounter] = innerSubNode1.InnerText;
+                                            if (innerSubNode1.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString())) data.GroupLineOther2[innerCounter] = innerSubNode1.InnerText;
                                         }
                                         // Advances once per nested line, so each nested line keeps
                                         // its own slot across the groups of the invoice.

@@ -788,16 +788,15 @@ namespace Streams
                                                     }
                                                 }
                                             }
-                                            // These writes use i, the top-level line index, not j,
-                                            // so they land in the same Other1 and Other2 arrays
-                                            // that top-level lines fill.
+                                            // These write the GroupLine Other1 and Other2 arrays
+                                            // at j, like the nested line's other fields.
                                             if (node7.Name.Equals(QBInvoicesList.Other1.ToString()))
                                             {
-                                                PassInvList.Other1[i] = node7.InnerText;
+                                                PassInvList.GroupLineOther1[j] = node7.InnerText;
                                             }
                                             if (node7.Name.Equals(QBInvoicesList.Other2.ToString()))
                                             {
-                                                PassInvList.Other2[i] = node7.InnerText;
+                                                PassInvList.GroupLineOther2[j] = node7.InnerText;
                                             }
                                         }
                                         // j moves on once per nested line element inside the

@@ -815,12 +815,12 @@ namespace Streams
                                                     /* Other1 */
                                                     if (oGroupLineRef.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                                     {
-                                                        objInvoiceData.Other1[Count] = oGroupLineRef.InnerText;
+                                                        objInvoiceData.GroupLineOther1[LineCount] = oGroupLineRef.InnerText;
                                                     }
                                                     /* Other2 */
                                                     if (oGroupLineRef.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                                     {
-                                                        objInvoiceData.Other2[Count] = oGroupLineRef.InnerText;
+                                                        objInvoiceData.GroupLineOther2[LineCount] = oGroupLineRef.InnerText;
                                                     }
                                                 }
                                                 // Advances once per line inside the group, whether

@@ -872,17 +872,16 @@ namespace Streams
                                                 }
                                             }
 
-                                            // These write at index i, the count of plain lines
-                                            // seen so far in this invoice, not at the grouped-line
-                                            // index k.
+                                            // These write at the grouped-line index k, into the
+                                            // GroupLine Other1 and Other2 arrays.
                                             if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
-                                                InvoicesListItem.Other1[i] = nestedNode1.InnerText;
+                                                InvoicesListItem.GroupLineOther1[k] = nestedNode1.InnerText;
                                             }
 
                                             if (nestedNode1.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
-                                                InvoicesListItem.Other2[i] = nestedNode1.InnerText;
+                                                InvoicesListItem.GroupLineOther2[k] = nestedNode1.InnerText;
                                             }
 
 

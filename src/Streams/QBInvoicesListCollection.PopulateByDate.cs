@@ -658,14 +658,13 @@ namespace Streams
                                             }
                                             else if (grandchildInvoiceLinesNode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
-                                                // This write uses Count, the detail-line index, not
-                                                // gLCount. The value lands in the detail-line Other1
-                                                // array at the slot of the next detail line.
-                                                InvoicesList.Other1[Count] = grandchildInvoiceLinesNode.InnerText;
+                                                // This write goes to the GroupLine Other1 array at
+                                                // gLCount, like the nested line's other fields.
+                                                InvoicesList.GroupLineOther1[gLCount] = grandchildInvoiceLinesNode.InnerText;
                                             }
                                             else if (grandchildInvoiceLinesNode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
-                                                InvoicesList.Other2[Count] = grandchildInvoiceLinesNode.InnerText;
+                                                InvoicesList.GroupLineOther2[gLCount] = grandchildInvoiceLinesNode.InnerText;
                                             }
                                         }
                                         // gLCount advances once per InvoiceLineRet nested in this

@@ -688,16 +688,14 @@ namespace Streams
                                             }
                                             if (GroupInvoiceLineRef.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
-                                                // Inside a group, Other1 and Other2 are written at
-                                                // the detail index i rather than at k. They
-                                                // therefore go into the top-level Other1 and Other2
-                                                // arrays, at the position that the next top-level
-                                                // line would use.
-                                                inovicelist.Other1[i] = GroupInvoiceLineRef.InnerText;
+                                                // Inside a group, Other1 and Other2 are written to the
+                                                // GroupLine Other1 and Other2 arrays at k, like the
+                                                // nested line's other fields.
+                                                inovicelist.GroupLineOther1[k] = GroupInvoiceLineRef.InnerText;
                                             }
                                             if (GroupInvoiceLineRef.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
-                                                inovicelist.Other2[i] = GroupInvoiceLineRef.InnerText;
+                                                inovicelist.GroupLineOther2[k] = GroupInvoiceLineRef.InnerText;
                                             }
                                         }
                                         // k advances once per nested line, in the order the lines

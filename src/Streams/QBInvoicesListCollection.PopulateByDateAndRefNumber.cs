@@ -740,16 +740,15 @@ namespace Streams
                                                     }
                                                 }
                                             }
-                                            // These write slot i of Other1 and Other2, the arrays
-                                            // used for ungrouped lines, rather than a GroupLine
-                                            // array indexed by k.
+                                            // These write slot k of the GroupLine Other1 and Other2
+                                            // arrays, like the nested line's other fields.
                                             if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
-                                                InvoicesListObj.Other1[i] = xmlchildnode.InnerText;
+                                                InvoicesListObj.GroupLineOther1[k] = xmlchildnode.InnerText;
                                             }
                                             if (xmlchildnode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
-                                                InvoicesListObj.Other2[i] = xmlchildnode.InnerText;
+                                                InvoicesListObj.GroupLineOther2[k] = xmlchildnode.InnerText;
                                             }
                                         }
                                         // k advances once per nested line, even if none of its

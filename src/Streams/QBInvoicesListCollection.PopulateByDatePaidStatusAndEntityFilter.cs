@@ -663,11 +663,11 @@ namespace Streams
                                             }
                                             if (resultNode2.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
-                                                InvoicesListObject.Other1[x] = resultNode2.InnerText;
+                                                InvoicesListObject.GroupLineOther1[l] = resultNode2.InnerText;
                                             }
                                             if (resultNode2.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
-                                                InvoicesListObject.Other2[x] = resultNode2.InnerText;
+                                                InvoicesListObject.GroupLineOther2[l] = resultNode2.InnerText;
                                             }
                                         }
                                         // Advances once per line inside the group.

@@ -783,17 +783,14 @@ namespace Streams
                                             }
                                             if (InvoiceLineRetNode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
-                                                // This writes into the top-level Other1 array at the
-                                                // plain-line index count, not at lineCount. It can
-                                                // overwrite the value stored for a plain line with
-                                                // the same index.
-                                                InvItem.Other1[count] = InvoiceLineRetNode.InnerText;
+                                                // This writes into the GroupLine Other1 array at
+                                                // lineCount, like the nested line's other fields.
+                                                InvItem.GroupLineOther1[lineCount] = InvoiceLineRetNode.InnerText;
                                             }
                                             if (InvoiceLineRetNode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
-                                                // Like Other1 above, this uses count, so it shares
-                                                // slots with plain-line Other2 values.
-                                                InvItem.Other2[count] = InvoiceLineRetNode.InnerText;
+                                                // Like Other1 above, this uses lineCount.
+                                                InvItem.GroupLineOther2[lineCount] = InvoiceLineRetNode.InnerText;
                                             }
                                         }
                                         // lineCount advances per nested line, across all groups of

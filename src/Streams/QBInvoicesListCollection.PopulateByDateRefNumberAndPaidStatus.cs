@@ -611,9 +611,9 @@ namespace Streams
                                             }
                                         }
                                         if (GroupLineRetNode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
-                                            InvoiceLst.Other1[i] = GroupLineRetNode.InnerText;
+                                            InvoiceLst.GroupLineOther1[j] = GroupLineRetNode.InnerText;
                                         if (GroupLineRetNode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
-                                            InvoiceLst.Other2[i] = GroupLineRetNode.InnerText;
+                                            InvoiceLst.GroupLineOther2[j] = GroupLineRetNode.InnerText;
                                     }
                                     // `j` only goes up for InvoiceLineRet children of the group.
                                     // Other group children, such as Desc or Quantity, fill the

@@ -852,12 +852,12 @@ namespace Streams
                                                 }
                                                 if (Node3.Name.Equals(QBInvoicesList.Other1.ToString()))
                                                 {
-                                                    InvoicesList.Other1[QBInvoicesLineCount] = Node3.InnerText;
+                                                    InvoicesList.GroupLineOther1[GroupLineCount] = Node3.InnerText;
                                                 }
 
                                                 if (Node3.Name.Equals(QBInvoicesList.Other2.ToString()))
                                                 {
-                                                    InvoicesList.Other2[QBInvoicesLineCount] = Node3.InnerText;
+                                                    InvoicesList.GroupLineOther2[GroupLineCount] = Node3.InnerText;
                                                 }
                                             }
                                             // Moves to the next nested slot only at the end of a

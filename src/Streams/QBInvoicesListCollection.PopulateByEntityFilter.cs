@@ -726,11 +726,11 @@ namespace Streams
                                             }
                                             if (node2.Name.Equals(QBInvoicesList.Other1.ToString()))
                                             {
-                                                varInvoices.Other1[iCount] = node2.InnerText;
+                                                varInvoices.GroupLineOther1[pcount] = node2.InnerText;
                                             }
                                             if (node2.Name.Equals(QBInvoicesList.Other2.ToString()))
                                             {
-                                                varInvoices.Other2[iCount] = node2.InnerText;
+                                                varInvoices.GroupLineOther2[pcount] = node2.InnerText;
                                             }
                                         }
                                         // pcount moves on once per nested InvoiceLineRet inside a

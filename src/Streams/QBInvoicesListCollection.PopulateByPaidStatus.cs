@@ -740,15 +740,14 @@ namespace Streams
                                                     }
                                                 }
                                                 // Other1 and Other2 from nested lines are written to
-                                                // the per-line arrays at lineIndex, not to a group
-                                                // array at grouplineIndex1.
+                                                // the GroupLine arrays at grouplineIndex1.
                                                 if (InvoicelineNode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                                 {
-                                                    indInvoicesList.Other1[lineIndex] = InvoicelineNode.InnerText;
+                                                    indInvoicesList.GroupLineOther1[grouplineIndex1] = InvoicelineNode.InnerText;
                                                 }
                                                 if (InvoicelineNode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                                 {
-                                                    indInvoicesList.Other2[lineIndex] = InvoicelineNode.InnerText;
+                                                    indInvoicesList.GroupLineOther2[grouplineIndex1] = InvoicelineNode.InnerText;
                                                 }
                                             }
                                             //Increment the index variable

@@ -900,13 +900,13 @@ namespace Streams
 
                                                 if (InvoiceLineRetNode.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                                 {
-                                                    objQBInvoicesList.Other1[f] = InvoiceLineRetNode.InnerText;
+                                                    objQBInvoicesList.GroupLineOther1[gg] = InvoiceLineRetNode.InnerText;
                                                 }
                                                 //Other2
 
                                                 if (InvoiceLineRetNode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                                 {
-                                                    objQBInvoicesList.Other2[f] = InvoiceLineRetNode.InnerText;
+                                                    objQBInvoicesList.GroupLineOther2[gg] = InvoiceLineRetNode.InnerText;
                                                 }
 
                                             }

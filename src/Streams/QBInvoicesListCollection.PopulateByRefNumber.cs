@@ -701,11 +701,11 @@ namespace Streams
                                             }
                                             if (QBObject2.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
-                                                QBInvoicesListEntry.Other1[cnt] = QBObject2.InnerText;
+                                                QBInvoicesListEntry.GroupLineOther1[linecnt] = QBObject2.InnerText;
                                             }
                                             if (QBObject2.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
-                                                QBInvoicesListEntry.Other2[cnt] = QBObject2.InnerText;
+                                                QBInvoicesListEntry.GroupLineOther2[linecnt] = QBObject2.InnerText;
                                             }
 
                                         }

@@ -776,11 +776,11 @@ namespace Streams
 											}
 											if (child.Name.Equals(QBInvoicesList.Other1.ToString()))
 											{
-												objInvoicesList.Other1[count] = child.InnerText;
+												objInvoicesList.GroupLineOther1[grlinecount] = child.InnerText;
 											}
 											if (child.Name.Equals(QBInvoicesList.Other2.ToString()))
 											{
-												objInvoicesList.Other2[count] = child.InnerText;
+												objInvoicesList.GroupLineOther2[grlinecount] = child.InnerText;
 											}
 										}
 										// The counter advances once per nested line element, in

@@ -609,10 +609,10 @@ namespace Streams
                                             }
 
                                             if (childnode1.Name.Equals(QBInvoicesList.Other1.ToString()))
-                                            { objInvoicesList.Other1[QtyIndex] = childnode1.InnerText; }
+                                            { objInvoicesList.GroupLineOther1[LineIndex] = childnode1.InnerText; }
 
                                             if (childnode1.Name.Equals(QBInvoicesList.Other2.ToString()))
-                                            { objInvoicesList.Other2[QtyIndex] = childnode1.InnerText; }
+                                            { objInvoicesList.GroupLineOther2[LineIndex] = childnode1.InnerText; }
                                         }
                                         // Advances once per nested line element, so the GroupLine
                                         // arrays stay aligned within a group.

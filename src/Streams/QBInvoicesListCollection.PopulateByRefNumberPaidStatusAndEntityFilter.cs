@@ -676,11 +676,11 @@ namespace Streams
 
                                             if (grandChild.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString()))
                                             {
-                                                Iteminfo.Other1[colCount] = grandChild.InnerText;
+                                                Iteminfo.GroupLineOther1[lineCount] = grandChild.InnerText;
                                             }
                                             if (grandChild.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             {
-                                                Iteminfo.Other2[colCount] = grandChild.InnerText;
+                                                Iteminfo.GroupLineOther2[lineCount] = grandChild.InnerText;
                                             }
                                         }
                                         // Counts every nested line of this group, including lines

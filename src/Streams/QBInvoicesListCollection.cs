@@ -595,9 +595,9 @@ namespace Streams
                                                 }
 
                                             if (SubNode2.Name.Equals(QBInvoicesList.Other1.ToString()))
-                                                invoicesListObj.Other1[i] = SubNode2.InnerText;
+                                                invoicesListObj.GroupLineOther1[k] = SubNode2.InnerText;
                                             if (SubNode2.Name.Equals(QBInvoicesList.Other2.ToString()))
-                                                invoicesListObj.Other2[i] = SubNode2.InnerText;
+                                                invoicesListObj.GroupLineOther2[k] = SubNode2.InnerText;
                                         }
                                         // k moves on once per line inside the group, in the same
                                         // way as i for plain lines.

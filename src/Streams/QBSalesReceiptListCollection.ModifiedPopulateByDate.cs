@@ -73,6 +73,8 @@ namespace Streams
 
                         objSalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
                         objSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineOther1 = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineOther2 = new string[groupLineSize];
                         objSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         objSalesReceiptList.GroupLineRate = new Nullable<decimal>[groupLineSize];
                         objSalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
@@ -675,9 +677,9 @@ namespace Streams
                                             #endregion
 
                                             if (TempNode1.Name.Equals(Convert.ToString(QBSalesReceiptList.Other1)))
-                                                objSalesReceiptList.Other1[Counter] = TempNode1.InnerText;
+                                                objSalesReceiptList.GroupLineOther1[LineCounter] = TempNode1.InnerText;
                                             if (TempNode1.Name.Equals(Convert.ToString(QBSalesReceiptList.Other2)))
-                                                objSalesReceiptList.Other2[Counter] = TempNode1.InnerText;
+                                                objSalesReceiptList.GroupLineOther2[LineCounter] = TempNode1.InnerText;
                                         }
                                         // LineCounter advances once per line inside the group,
                                         // keeping group-line slots in document order.

@@ -91,6 +91,8 @@ namespace Streams
                         item.GroupTxnLineID = new string[oNode.ChildNodes.Count];
                         item.GroupLineItemFullName = new string[groupLineSize];
                         item.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        item.GroupLineOther1 = new string[groupLineSize];
+                        item.GroupLineOther2 = new string[groupLineSize];
                         item.GroupLineOverrideUOM = new string[groupLineSize];
                         item.GroupLineRate = new decimal?[groupLineSize];
                         item.GroupLineServiceDate = new string[groupLineSize];
@@ -781,11 +783,11 @@ namespace Streams
                                             }
                                             if (childNode2.Name.Equals(QBSalesReceiptList.Other1.ToString()))
                                             {
-                                                item.Other1[iOLineCnt] = childNode2.InnerText;
+                                                item.GroupLineOther1[iGORCnt] = childNode2.InnerText;
                                             }
                                             if (childNode2.Name.Equals(QBSalesReceiptList.Other2.ToString()))
                                             {
-                                                item.Other2[iOLineCnt] = childNode2.InnerText;
+                                                item.GroupLineOther2[iGORCnt] = childNode2.InnerText;
                                             }
                                         }
                                         // The counter moves forward once per nested line, whether

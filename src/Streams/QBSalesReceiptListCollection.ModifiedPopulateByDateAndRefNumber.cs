@@ -82,6 +82,8 @@ namespace Streams
                         SalesReceiptListInfo.GroupTxnLineID = new string[myNode.ChildNodes.Count];
                         SalesReceiptListInfo.GroupLineItemFullName = new string[groupLineSize];
                         SalesReceiptListInfo.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        SalesReceiptListInfo.GroupLineOther1 = new string[groupLineSize];
+                        SalesReceiptListInfo.GroupLineOther2 = new string[groupLineSize];
                         SalesReceiptListInfo.GroupLineOverrideUOM = new string[groupLineSize];
                         SalesReceiptListInfo.GroupLineRate = new decimal?[groupLineSize];
                         SalesReceiptListInfo.GroupLineServiceDate = new string[groupLineSize];
@@ -757,11 +759,11 @@ namespace Streams
                                             }
                                             if (node1.Name.Equals(BriveVel.QBSalesReceiptList.Other1.ToString()))
                                             {
-                                                SalesReceiptListInfo.Other1[LineCtr] = node1.InnerText;
+                                                SalesReceiptListInfo.GroupLineOther1[GroupLineCtr1] = node1.InnerText;
                                             }
                                             if (node1.Name.Equals(BriveVel.QBSalesReceiptList.Other2.ToString()))
                                             {
-                                                SalesReceiptListInfo.Other2[LineCtr] = node1.InnerText;
+                                                SalesReceiptListInfo.GroupLineOther2[GroupLineCtr1] = node1.InnerText;
                                             }
 
                                         }

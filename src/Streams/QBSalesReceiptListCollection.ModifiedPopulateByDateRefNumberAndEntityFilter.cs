@@ -81,6 +81,8 @@ namespace Streams
                         othSalesReceiptList.GroupTxnLineID = new string[getAllReports.ChildNodes.Count];
                         othSalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
                         othSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        othSalesReceiptList.GroupLineOther1 = new string[groupLineSize];
+                        othSalesReceiptList.GroupLineOther2 = new string[groupLineSize];
                         othSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         othSalesReceiptList.GroupLineRate = new decimal?[groupLineSize];
 
@@ -761,17 +763,16 @@ namespace Streams
                                                     }
                                                 }
                                             }
-                                            // These writes use the plain-line counter
-                                            // salesReceiptLine, not the member counter, so they
-                                            // land in the same Other1 and Other2 arrays as plain
-                                            // lines.
+                                            // These writes use the member counter
+                                            // salesReceiptLineRet, like the member line's other
+                                            // fields.
                                             if (getChildchildInformation.Name.Equals(QBSalesReceiptList.Other1.ToString()))
                                             {
-                                                othSalesReceiptList.Other1[salesReceiptLine] = getChildchildInformation.InnerText;
+                                                othSalesReceiptList.GroupLineOther1[salesReceiptLineRet] = getChildchildInformation.InnerText;
                                             }
                                             if (getChildchildInformation.Name.Equals(QBSalesReceiptList.Other2.ToString()))
                                             {
-                                                othSalesReceiptList.Other2[salesReceiptLine] = getChildchildInformation.InnerText;
+                                                othSalesReceiptList.GroupLineOther2[salesReceiptLineRet] = getChildchildInformation.InnerText;
                                             }
 
                                         }

@@ -75,6 +75,8 @@ namespace Streams
                         SalesReceiptListCollection.GroupTxnLineID = new string[ReceiptNodes.ChildNodes.Count];
                         SalesReceiptListCollection.GroupLineItemFullName = new string[groupLineSize];
                         SalesReceiptListCollection.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        SalesReceiptListCollection.GroupLineOther1 = new string[groupLineSize];
+                        SalesReceiptListCollection.GroupLineOther2 = new string[groupLineSize];
                         SalesReceiptListCollection.GroupLineOverrideUOM = new string[groupLineSize];
                         SalesReceiptListCollection.GroupLineRate = new decimal?[groupLineSize];
                         SalesReceiptListCollection.GroupLineServiceDate = new string[groupLineSize];
@@ -772,17 +774,16 @@ namespace Streams
                                                     }
                                                 }
                                             }
-                                            // These writes use lnIndex, not GroupLineIndex, so
-                                            // they land in the plain-line Other1 and Other2 arrays
-                                            // at the current plain-line position.
+                                            // These writes use GroupLineIndex, like the nested
+                                            // line's other fields.
                                             if (invadChildNode.Name.Equals(BriveVel.QBSalesReceiptList.Other1.ToString()))
                                             {
-                                                SalesReceiptListCollection.Other1[lnIndex] = invadChildNode.InnerText;
+                                                SalesReceiptListCollection.GroupLineOther1[GroupLineIndex] = invadChildNode.InnerText;
                                             }
 
                                             if (invadChildNode.Name.Equals(BriveVel.QBSalesReceiptList.Other2.ToString()))
                                             {
-                                                SalesReceiptListCollection.Other2[lnIndex] = invadChildNode.InnerText;
+                                                SalesReceiptListCollection.GroupLineOther2[GroupLineIndex] = invadChildNode.InnerText;
                                             }
                                         }
                                         // The index advances once per nested line, after all its

@@ -75,6 +75,8 @@ namespace Streams
                         _SalesReceiptList.GroupTxnLineID = new string[SalesReceptListNodes.ChildNodes.Count];
                         _SalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
                         _SalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        _SalesReceiptList.GroupLineOther1 = new string[groupLineSize];
+                        _SalesReceiptList.GroupLineOther2 = new string[groupLineSize];
                         _SalesReceiptList.GroupLineOverrideUOM=new string[groupLineSize];
                         _SalesReceiptList.GroupLineRate = new decimal?[groupLineSize];
                         _SalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
@@ -776,13 +778,12 @@ namespace Streams
                                             if (ans1.Name.Equals(BriveVel.QBSalesReceiptList.Other1.ToString()))
                                             {
                                                 // Other1 and Other2 inside a group line are written
-                                                // at the top-level line index itxncount, not at sc,
-                                                // so they share slots with ordinary lines.
-                                                _SalesReceiptList.Other1[itxncount] = ans1.InnerText;
+                                                // to the GroupLine arrays at sc.
+                                                _SalesReceiptList.GroupLineOther1[sc] = ans1.InnerText;
                                             }
                                             if (ans1.Name.Equals(BriveVel.QBSalesReceiptList.Other2.ToString()))
                                             {
-                                                _SalesReceiptList.Other2[itxncount] = ans1.InnerText;
+                                                _SalesReceiptList.GroupLineOther2[sc] = ans1.InnerText;
                                             }
                                         }
                                         // sc moves forward once per nested line element, whatever

@@ -65,6 +65,8 @@ namespace Streams
                         salesReceiptList.GroupTxnLineID = new string[node.ChildNodes.Count];
                         salesReceiptList.GroupLineItemFullName = new string[groupLineSize];
                         salesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        salesReceiptList.GroupLineOther1 = new string[groupLineSize];
+                        salesReceiptList.GroupLineOther2 = new string[groupLineSize];
                         salesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         salesReceiptList.GroupLineRate = new decimal?[groupLineSize];
                         salesReceiptList.GroupLineServiceDate = new string[groupLineSize];
@@ -724,11 +726,11 @@ namespace Streams
                                             }
                                             if (childData.Name.Equals(BriveVel.QBSalesReceiptList.Other1.ToString()))
                                             {
-                                                salesReceiptList.Other1[z] = childData.InnerText;
+                                                salesReceiptList.GroupLineOther1[nm] = childData.InnerText;
                                             }
                                             if (childData.Name.Equals(BriveVel.QBSalesReceiptList.Other2.ToString()))
                                             {
-                                                salesReceiptList.Other2[z] = childData.InnerText;
+                                                salesReceiptList.GroupLineOther2[nm] = childData.InnerText;
                                             }
                                         }
                                         nm = nm + 1;

@@ -85,6 +85,8 @@ namespace Streams
                         // v8.0
                         S.GroupLineItemFullName = new string[groupLineSize];
                         S.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        S.GroupLineOther1 = new string[groupLineSize];
+                        S.GroupLineOther2 = new string[groupLineSize];
                         S.GroupLineOverrideUOM = new string[groupLineSize];
                         S.GroupLineRate = new decimal?[groupLineSize];
                         S.GroupLineServiceDate =  new string[groupLineSize];
@@ -945,17 +947,17 @@ namespace Streams
 
                                             if (nd.Name.Equals(QBSalesReceiptList.Other1.ToString()))
                                             {
-                                                // This writes into the top-level Other1 array at the
-                                                // current top-level line index, not at grpLineCount.
-                                                S.Other1[linecount] = nd.InnerText;
+                                                // This writes into the GroupLine Other1 array at
+                                                // grpLineCount.
+                                                S.GroupLineOther1[grpLineCount] = nd.InnerText;
                                             }
 
 
                                             if (nd.Name.Equals(QBSalesReceiptList.Other2.ToString()))
                                             {
-                                                // This writes into the top-level Other2 array at the
-                                                // current top-level line index, not at grpLineCount.
-                                                S.Other2[linecount] = nd.InnerText;
+                                                // This writes into the GroupLine Other2 array at
+                                                // grpLineCount.
+                                                S.GroupLineOther2[grpLineCount] = nd.InnerText;
                                             }
                                         }
 

@@ -74,6 +74,8 @@ namespace Streams
                         oSalesReceiptList.GroupTxnLineID = new string[node.ChildNodes.Count];
                         oSalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
                         oSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineOther1 = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineOther2 = new string[groupLineSize];
                         oSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         oSalesReceiptList.GroupLineRate = new Decimal?[groupLineSize];
                         oSalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
@@ -763,11 +765,11 @@ namespace Streams
                                             }
                                             if (oLineRet.Name.Equals(BriveVel.QBSalesReceiptList.Other1.ToString()))
                                             {
-                                                oSalesReceiptList.Other1[TxnLineCnt] = oLineRet.InnerText;
+                                                oSalesReceiptList.GroupLineOther1[GroupLineCnt] = oLineRet.InnerText;
                                             }
                                             if (oLineRet.Name.Equals(BriveVel.QBSalesReceiptList.Other2.ToString()))
                                             {
-                                                oSalesReceiptList.Other2[TxnLineCnt] = oLineRet.InnerText;
+                                                oSalesReceiptList.GroupLineOther2[GroupLineCnt] = oLineRet.InnerText;
                                             }                                            
                                         }
                                         // The index advances once per nested line element within

@@ -79,6 +79,8 @@ namespace Streams
                         SalesReceiptListDataObj.GroupTxnLineID = new string[outerNode.ChildNodes.Count];
                         SalesReceiptListDataObj.GroupLineItemFullName = new string[groupLineSize];
                         SalesReceiptListDataObj.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        SalesReceiptListDataObj.GroupLineOther1 = new string[groupLineSize];
+                        SalesReceiptListDataObj.GroupLineOther2 = new string[groupLineSize];
                         SalesReceiptListDataObj.GroupLineOverrideUOM = new string[groupLineSize];
                         SalesReceiptListDataObj.GroupLineRate = new decimal?[groupLineSize];
                         SalesReceiptListDataObj.GroupLineServiceDate = new string[groupLineSize];
@@ -719,11 +721,11 @@ namespace Streams
                                             }
                                             if (grouplineChildChildNode.Name.Equals(QBSalesReceiptList.Other1.ToString()))
                                             {
-                                                SalesReceiptListDataObj.Other1[noOfSalesReceiptloops] = grouplineChildChildNode.InnerText;
+                                                SalesReceiptListDataObj.GroupLineOther1[noOfSprLineloops] = grouplineChildChildNode.InnerText;
                                             }
                                             if (grouplineChildChildNode.Name.Equals(QBSalesReceiptList.Other2.ToString()))
                                             {
-                                                SalesReceiptListDataObj.Other2[noOfSalesReceiptloops] = grouplineChildChildNode.InnerText;
+                                                SalesReceiptListDataObj.GroupLineOther2[noOfSprLineloops] = grouplineChildChildNode.InnerText;
                                             }
                                         }
                                         // Advances once per line nested in the current group,

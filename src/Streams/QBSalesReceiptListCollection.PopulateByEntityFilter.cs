@@ -79,6 +79,8 @@ namespace Streams
                         objSalesReceiptList.GroupTxnLineID = new string[nodeListSalesReceiptItem.ChildNodes.Count];
                         objSalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
                         objSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineOther1 = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineOther2 = new string[groupLineSize];
 
                         objSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         objSalesReceiptList.GroupLineRate = new decimal?[groupLineSize];
@@ -799,11 +801,11 @@ namespace Streams
 
                                             if (salesReceiptLineGroupRet1.Name.Equals(BriveVel.QBSalesReceiptList.Other1.ToString()))
                                             {
-                                                objSalesReceiptList.Other1[j] = salesReceiptLineGroupRet1.InnerText;
+                                                objSalesReceiptList.GroupLineOther1[k] = salesReceiptLineGroupRet1.InnerText;
                                             }
                                             if (salesReceiptLineGroupRet1.Name.Equals(BriveVel.QBSalesReceiptList.Other2.ToString()))
                                             {
-                                                objSalesReceiptList.Other2[j] = salesReceiptLineGroupRet1.InnerText;
+                                                objSalesReceiptList.GroupLineOther2[k] = salesReceiptLineGroupRet1.InnerText;
                                             }
                                         }
                                         // k advances once per nested line inside the group,

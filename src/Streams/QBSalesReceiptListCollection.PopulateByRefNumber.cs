@@ -77,6 +77,8 @@ namespace Streams
                         salesReceiptList.GroupTxnLineID = new string[SalesReceiptNode.ChildNodes.Count];
                         salesReceiptList.GroupLineItemFullName = new string[groupLineSize];
                         salesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        salesReceiptList.GroupLineOther1 = new string[groupLineSize];
+                        salesReceiptList.GroupLineOther2 = new string[groupLineSize];
 
                         salesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         salesReceiptList.GroupLineRate = new decimal?[groupLineSize];
@@ -751,11 +753,11 @@ namespace Streams
                                             }
                                             if (SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.Name.Equals(QBSalesReceiptList.Other1.ToString()))
                                             {
-                                                salesReceiptList.Other1[linecounter] = SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.InnerText;
+                                                salesReceiptList.GroupLineOther1[grouplineitemcounter] = SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.InnerText;
                                             }
                                             if (SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.Name.Equals(QBSalesReceiptList.Other2.ToString()))
                                             {
-                                                salesReceiptList.Other2[linecounter] = SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.InnerText;
+                                                salesReceiptList.GroupLineOther2[grouplineitemcounter] = SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.InnerText;
                                             }
                                         }
                                         // Advances once per nested SalesReceiptLineRet inside the

@@ -85,6 +85,8 @@ namespace Streams
                         SalesReceiptList.GroupTxnLineID = new string[QBSalesReceiptListNodes.ChildNodes.Count];
                         SalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
                         SalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        SalesReceiptList.GroupLineOther1 = new string[groupLineSize];
+                        SalesReceiptList.GroupLineOther2 = new string[groupLineSize];
                         SalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         SalesReceiptList.GroupLineRate = new decimal?[groupLineSize];                        
                         SalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
@@ -740,11 +742,11 @@ namespace Streams
                                             }
                                             if (QBSalesReceiptListInGroupLineNode.Name.Equals(BriveVel.QBSalesReceiptList.Other1.ToString()))
                                             {
-                                                SalesReceiptList.Other1[i] = QBSalesReceiptListInGroupLineNode.InnerText;
+                                                SalesReceiptList.GroupLineOther1[j] = QBSalesReceiptListInGroupLineNode.InnerText;
                                             }
                                             if (QBSalesReceiptListInGroupLineNode.Name.Equals(BriveVel.QBSalesReceiptList.Other2.ToString()))
                                             {
-                                                SalesReceiptList.Other2[i] = QBSalesReceiptListInGroupLineNode.InnerText;
+                                                SalesReceiptList.GroupLineOther2[j] = QBSalesReceiptListInGroupLineNode.InnerText;
                                             }
                                         }
                                         // j advances after every line inside the group, so the

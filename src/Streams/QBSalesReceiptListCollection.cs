@@ -80,6 +80,8 @@ namespace Streams
                         oSalesReceiptList.GroupTxnLineID = new string[myNode.ChildNodes.Count];
                         oSalesReceiptList.GroupLineItemFullName = new string[groupLineSize];
                         oSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineOther1 = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineOther2 = new string[groupLineSize];
                         oSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         oSalesReceiptList.GroupLineRate = new decimal?[groupLineSize];
                         oSalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
@@ -745,17 +747,16 @@ namespace Streams
                                                     }
                                                 }
                                             }
-                                            // These writes use count, the receipt-level item-line
-                                            // index, not count1, so they land in the item-line
-                                            // Other1/Other2 arrays at the next unfilled item-line
-                                            // position.
+                                            // These writes use count1, like the nested line's
+                                            // other fields, so they land in the GroupLine
+                                            // Other1/Other2 arrays.
                                             if (myNodeCols.Name.Equals(EnumQBSalesReceiptList.Other1.ToString()))
                                             {
-                                                oSalesReceiptList.Other1[count] = myNodeCols.InnerText;
+                                                oSalesReceiptList.GroupLineOther1[count1] = myNodeCols.InnerText;
                                             };
                                             if (myNodeCols.Name.Equals(EnumQBSalesReceiptList.Other2.ToString()))
                                             {
-                                                oSalesReceiptList.Other2[count] = myNodeCols.InnerText;
+                                                oSalesReceiptList.GroupLineOther2[count1] = myNodeCols.InnerText;
                                             };
                                         }
                                         // count1 advances once per nested line, whether or not any

@@ -44,6 +44,8 @@ namespace Streams
         private string[] m_GroupLineOverrideUOM = new string[200];
         private decimal?[] m_GroupLineRate = new decimal?[200];
         private string[] m_GroupLineServiceDate = new string[200];
+        private string[] m_GroupLineOther1 = new string[200];
+        private string[] m_GroupLineOther2 = new string[200];
         private decimal?[] m_GroupQuantity = new decimal?[200];
         private string[] m_IsPrintItemsInGroup = new string[200];
         private string[] m_Other1 = new string[200];
@@ -295,6 +297,18 @@ namespace Streams
         {
             get { return m_GroupLineServiceDate; }
             set { m_GroupLineServiceDate = value; }
+        }
+
+        public string[] GroupLineOther1
+        {
+            get { return m_GroupLineOther1; }
+            set { m_GroupLineOther1 = value; }
+        }
+
+        public string[] GroupLineOther2
+        {
+            get { return m_GroupLineOther2; }
+            set { m_GroupLineOther2 = value; }
         }
 
         public decimal?[] GroupQuantity

@@ -304,6 +304,35 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void AGroupLinesOther1AndOther2StayOffTheItemLineAfterTheGroup()
+        {
+            // An invoice and a sales receipt whose item group's line carries Other1 and Other2, then an item line with neither.
+            string file = Path.Combine(m_Folder, "groupother.qbw");
+            File.Copy(m_File, file);
+            string lines = "LineGroupAdd><ItemGroupRef><FullName>Kit A</FullName></ItemGroupRef><{0}LineAdd><ItemRef><FullName>WIDGET</FullName></ItemRef><Quantity>1</Quantity><Other1>G1</Other1><Other2>G2</Other2></{0}LineAdd></{0}LineGroupAdd>"
+                + "<{0}LineAdd><ItemRef><FullName>Labour</FullName></ItemRef><Quantity>1</Quantity></{0}LineAdd>";
+            ExportCompany.Send(file, "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><TxnDate>2024-03-25</TxnDate><RefNumber>1101</RefNumber><Invoice" + string.Format(lines, "Invoice") + "</InvoiceAdd></InvoiceAddRq>"
+                + "<SalesReceiptAddRq><SalesReceiptAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>7101</RefNumber><SalesReceipt" + string.Format(lines, "SalesReceipt") + "</SalesReceiptAdd></SalesReceiptAddRq>");
+
+            GenerateExportData tables = GenerateExportData.GetInstance();
+            foreach (Action<QBInvoicesListCollection> load in new Action<QBInvoicesListCollection>[] {
+                invoices => invoices.PopulateInvoicesList(file, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), "1101", "1101"),
+                invoices => invoices.ModifiedPopulateInvoicesList(file, DateTime.Today.AddDays(-1), DateTime.Now.AddDays(1), "1101", "1101", "Bolt Ltd", false),
+                invoices => invoices.PopulateInvoicesListEntityFilter(file, "Bolt Ltd"),
+                invoices => invoices.PopulateInvoicesList(file, "All", "Bolt Ltd", false) })
+            {
+                QBInvoicesListCollection invoices = new QBInvoicesListCollection();
+                load(invoices);
+                DataRow labour = tables.CreateInvoiceDataTable(invoices).Rows.Cast<DataRow>().Single(row => Convert.ToString(row["RefNumber"]) == "1101" && Convert.ToString(row["ItemRefFullName"]) == "Labour");
+                Assert.Equal(string.Empty, Convert.ToString(labour["Other1"]) + Convert.ToString(labour["Other2"]));
+            }
+            QBSalesReceiptListCollection receipts = new QBSalesReceiptListCollection();
+            receipts.PopulateSalesReceiptListEntityFilter(file, "Bolt Ltd");
+            DataRow receiptLabour = tables.CreateSalesReceiptDataTable(receipts).Rows.Cast<DataRow>().Single(row => Convert.ToString(row["RefNumber"]) == "7101" && Convert.ToString(row["ItemRefFullName"]) == "Labour");
+            Assert.Equal(string.Empty, Convert.ToString(receiptLabour["Other1"]) + Convert.ToString(receiptLabour["Other2"]));
+        }
+
+        [Fact]
         public void RefNumberRangeNameAndPaidStatusChooseTheInvoices()
         {
             QBInvoicesListCollection range = new QBInvoicesListCollection();
