@@ -228,7 +228,7 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
-        public void ABillsAndAChecksItemGroupsKeepEveryLineAndTheirDotAmountsUnderACommaCulture()
+        public void ABillsChecksChargesAndCreditMemosItemGroupsKeepEveryLineAndTheirDotAmountsUnderACommaCulture()
         {
             // A transaction with two item groups, each with its own item lines, in a copy of the company.
             string file = Path.Combine(m_Folder, "groups.qbw");
@@ -237,7 +237,9 @@ namespace TransactionImporter.Tests
                 + "<ItemLineAdd><ItemRef><FullName>" + item + "</FullName></ItemRef><Quantity>1</Quantity><Amount>" + amount + "</Amount></ItemLineAdd></ItemGroupLineAdd>";
             string groups = group("Kit A", "WIDGET", "12.50") + group("Kit B", "Labour", "7.25");
             ExportCompany.Send(file, "<BillAddRq><BillAdd><VendorRef><FullName>Supply Co</FullName></VendorRef><RefNumber>B-9</RefNumber>" + groups + "</BillAdd></BillAddRq>"
-                + "<CheckAddRq><CheckAdd><AccountRef><FullName>Checking</FullName></AccountRef><RefNumber>609</RefNumber>" + groups + "</CheckAdd></CheckAddRq>");
+                + "<CheckAddRq><CheckAdd><AccountRef><FullName>Checking</FullName></AccountRef><RefNumber>609</RefNumber>" + groups + "</CheckAdd></CheckAddRq>"
+                + "<CreditCardChargeAddRq><CreditCardChargeAdd><AccountRef><FullName>Visa</FullName></AccountRef><RefNumber>809</RefNumber>" + groups + "</CreditCardChargeAdd></CreditCardChargeAddRq>"
+                + "<CreditMemoAddRq><CreditMemoAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>3009</RefNumber>" + groups.Replace("ItemGroupLineAdd", "CreditMemoLineGroupAdd").Replace("ItemLineAdd", "CreditMemoLineAdd") + "</CreditMemoAdd></CreditMemoAddRq>");
 
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
@@ -247,7 +249,12 @@ namespace TransactionImporter.Tests
                 bills.PopulateBillList(file);
                 QBCheckListCollection checks = new QBCheckListCollection();
                 checks.PopulateCheckList(file);
-                foreach (DataTable table in new[] { GenerateExportData.GetInstance().CreateBillDataTable(bills), GenerateExportData.GetInstance().CreateCheckDataTable(checks) })
+                QBCreditCardChargeListCollection charges = new QBCreditCardChargeListCollection();
+                charges.PopulateCreditCardChargeList(file);
+                QBCreditMemoListCollection memos = new QBCreditMemoListCollection();
+                memos.PopulateCreditMemoList(file);
+                foreach (DataTable table in new[] { GenerateExportData.GetInstance().CreateBillDataTable(bills), GenerateExportData.GetInstance().CreateCheckDataTable(checks),
+                    GenerateExportData.GetInstance().CreateCreditCardChargeDataTable(charges), GenerateExportData.GetInstance().CreateCreditMemoDataTable(memos) })
                 {
                     List<DataRow> rows = table.Rows.Cast<DataRow>().Where(row => Convert.ToString(row["GroupLineItemFullName"]) != string.Empty).ToList();
                     Assert.Equal(new[] { "Labour", "WIDGET" }, rows.Select(row => Convert.ToString(row["GroupLineItemFullName"])).Distinct().OrderBy(item => item));
@@ -344,6 +351,14 @@ namespace TransactionImporter.Tests
             Assert.Equal(new[] { "1001" }, RefNumbers(paid.PopulateInvoicesList(m_File, "PaidOnly")));
             QBInvoicesListCollection unpaid = new QBInvoicesListCollection();
             Assert.Equal(new[] { "1002", "1003" }, RefNumbers(unpaid.PopulateInvoicesList(m_File, "NotPaidOnly")));
+        }
+
+        [Fact]
+        public void CreditCardBillPaymentsOfANameAreLoaded()
+        {
+            QBBillPaymentCreditCardCollection payments = new QBBillPaymentCreditCardCollection();
+            payments.PopulateBillPaymentCreditCardEntityFilter(m_File, "Supply Co");
+            Assert.Equal(new[] { "802" }, payments.Select(payment => payment.RefNumber));
         }
 
         [Fact]
