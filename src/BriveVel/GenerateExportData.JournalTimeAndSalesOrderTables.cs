@@ -534,15 +534,15 @@ namespace BriveVel
                         if (SOList.GroupLineSalesTaxCodeFullName[reCount] == null)
                         { row1["GroupLineSalesTaxCodeFullName"] = String.Empty; }
                         else { row1["GroupLineSalesTaxCodeFullName"] = SOList.GroupLineSalesTaxCodeFullName[reCount]; }
-                        // Other1 and Other2 are shared with the item rows but indexed here by
-                        // reCount. When present, they must also be long enough to cover every
-                        // group line position.
-                        if (SOList.Other1 == null)
+                        // The group line's Other1 and Other2 come from the GroupLine arrays,
+                        // indexed by reCount. When present, they must also be long enough to
+                        // cover every group line position.
+                        if (SOList.GroupLineOther1 == null)
                         { row1["Other1"] = String.Empty; }
-                        else { row1["Other1"] = SOList.Other1[reCount]; }
-                        if (SOList.Other2 == null)
+                        else { row1["Other1"] = SOList.GroupLineOther1[reCount]; }
+                        if (SOList.GroupLineOther2 == null)
                         { row1["Other2"] = String.Empty; }
-                        else { row1["Other2"] = SOList.Other2[reCount]; }
+                        else { row1["Other2"] = SOList.GroupLineOther2[reCount]; }
                         dt.Rows.Add(row1);
                     }
                     // reCount advances for skipped slots too, so every group array stays aligned

@@ -61,8 +61,8 @@ namespace Streams
                         count = 0;
                         groupCount = 0;
                         int groupCount1 = 0;
-                        // Lines nested in groups can outnumber the order's children, so the group,
-                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // Lines nested in groups can outnumber the order's children, so the group
+                        // and GroupLine arrays, which are indexed by nested line
                         // here or in the export, get a slot for each of them.
                         int groupLineSize = Math.Max(SalesOrderNode.ChildNodes.Count, SalesOrderNode.SelectNodes(BriveVel.QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + BriveVel.QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         //Initializing the string array 
@@ -99,8 +99,8 @@ namespace Streams
                         aSalesOrderList.GroupLineAmount = new decimal?[groupLineSize];
                         aSalesOrderList.GroupLineServiceDate = new string[groupLineSize];
                         aSalesOrderList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
-                        aSalesOrderList.Other1 = new string[groupLineSize];
-                        aSalesOrderList.Other2 = new string[groupLineSize];
+                        aSalesOrderList.GroupLineOther1 = new string[groupLineSize];
+                        aSalesOrderList.GroupLineOther2 = new string[groupLineSize];
 
                         foreach (XmlNode myNode in SalesOrderNode.ChildNodes)
                         {
@@ -696,11 +696,11 @@ namespace Streams
                                             }
                                             if (subNode1.Name.Equals(BriveVel.QBXmlSalesOrderList.Other1.ToString()))
                                             {
-                                                aSalesOrderList.Other1[groupCount1] = subNode1.InnerText;
+                                                aSalesOrderList.GroupLineOther1[groupCount1] = subNode1.InnerText;
                                             }
                                             if (subNode1.Name.Equals(BriveVel.QBXmlSalesOrderList.Other2.ToString()))
                                             {
-                                                aSalesOrderList.Other2[groupCount1] = subNode1.InnerText;
+                                                aSalesOrderList.GroupLineOther2[groupCount1] = subNode1.InnerText;
                                             }
                                         }
                                         groupCount1++;

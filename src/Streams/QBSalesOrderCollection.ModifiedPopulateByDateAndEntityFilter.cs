@@ -75,8 +75,8 @@ namespace Streams
                         headerCountSalesOrder = 0;
                         lineGroupCountSalesOrder = 0;
                         int recordCountLine = 0;
-                        // Lines nested in groups can outnumber the order's children, so the group,
-                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // Lines nested in groups can outnumber the order's children, so the group
+                        // and GroupLine arrays, which are indexed by nested line
                         // here or in the export, get a slot for each of them.
                         int groupLineSize = Math.Max(CustomNode1.ChildNodes.Count, CustomNode1.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
 
@@ -121,8 +121,8 @@ namespace Streams
                         objSalesOrder.GroupLineAmount = new Nullable<decimal>[groupLineSize];
                         objSalesOrder.GroupLineServiceDate = new string[groupLineSize];
                         objSalesOrder.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
-                        objSalesOrder.Other1 = new string[groupLineSize];
-                        objSalesOrder.Other2 = new string[groupLineSize];
+                        objSalesOrder.GroupLineOther1 = new string[groupLineSize];
+                        objSalesOrder.GroupLineOther2 = new string[groupLineSize];
          
                         #endregion
 
@@ -558,8 +558,8 @@ namespace Streams
                                         }
                                     }
 
-                                    // Line-level Other1 and Other2 are written into the same
-                                    // arrays that group lines use.
+                                    // Line-level Other1 and Other2 are written into their own
+                                    // arrays; group lines use the GroupLine ones.
                                     if (ChildNode2.Name.Equals(QBXmlSalesOrderList.Other1.ToString()))
                                     {
                                         objSalesOrder.Other1[headerCountSalesOrder] = ChildNode2.InnerText;
@@ -796,16 +796,16 @@ namespace Streams
                                             }
 
 
-                                            // Group line Other1 and Other2 share the Other1 and
-                                            // Other2 arrays with top-level lines, indexed by
+                                            // Group line Other1 and Other2 go into the GroupLine
+                                            // Other1 and Other2 arrays, indexed by
                                             // recordCountLine.
                                             if (ChildNode3.Name.Equals(QBXmlSalesOrderList.Other1.ToString()))
                                             {
-                                                objSalesOrder.Other1[recordCountLine] = ChildNode3.InnerText;
+                                                objSalesOrder.GroupLineOther1[recordCountLine] = ChildNode3.InnerText;
                                             }
                                             if (ChildNode3.Name.Equals(QBXmlSalesOrderList.Other2.ToString()))
                                             {
-                                                objSalesOrder.Other2[recordCountLine] = ChildNode3.InnerText;
+                                                objSalesOrder.GroupLineOther2[recordCountLine] = ChildNode3.InnerText;
                                             }
 
 

@@ -78,8 +78,8 @@ namespace Streams
                         g = 0;
                         m = 0;
                         int outercounter = 0;
-                        // Lines nested in groups can outnumber the order's children, so the group,
-                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // Lines nested in groups can outnumber the order's children, so the group
+                        // and GroupLine arrays, which are indexed by nested line
                         // here or in the export, get a slot for each of them.
                         int groupLineSize = Math.Max(qbXmlNode.ChildNodes.Count, qbXmlNode.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         #region Create DynamicArray for Line and Group Field
@@ -121,8 +121,8 @@ namespace Streams
                         coll.GroupLineAmount = new decimal?[groupLineSize];
                         coll.GroupLineServiceDate = new string[groupLineSize];                        
                         coll.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
-                        coll.Other1 = new string[groupLineSize];
-                        coll.Other2 = new string[groupLineSize];
+                        coll.GroupLineOther1 = new string[groupLineSize];
+                        coll.GroupLineOther2 = new string[groupLineSize];
                         #endregion
                         // Children are matched by element name with independent if statements, so
                         // their order in the response does not matter. A repeated header element
@@ -734,11 +734,11 @@ namespace Streams
                                             }                                                 
                                             if (qbXmlSubNodeChildOfGroup.Name.Equals(QBXmlSalesOrderList.Other1.ToString()))
                                             {
-                                                coll.Other1[outercounter] = qbXmlSubNodeChildOfGroup.InnerText;
+                                                coll.GroupLineOther1[outercounter] = qbXmlSubNodeChildOfGroup.InnerText;
                                             }
                                             if (qbXmlSubNodeChildOfGroup.Name.Equals(QBXmlSalesOrderList.Other2.ToString()))
                                             {
-                                                coll.Other2[outercounter] = qbXmlSubNodeChildOfGroup.InnerText;
+                                                coll.GroupLineOther2[outercounter] = qbXmlSubNodeChildOfGroup.InnerText;
                                             }
                                         }
                                         // outercounter advances after each nested line, so the

@@ -64,8 +64,8 @@ namespace Streams
                         i = 0;
                         j = 0;
                         k = 0;
-                        // Lines nested in groups can outnumber the order's children, so the group,
-                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // Lines nested in groups can outnumber the order's children, so the group
+                        // and GroupLine arrays, which are indexed by nested line
                         // here or in the export, get a slot for each of them.
                         int groupLineSize = Math.Max(SalesOrderNodeList.ChildNodes.Count, SalesOrderNodeList.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Every line array is sized by the number of direct children of the order.
@@ -102,8 +102,8 @@ namespace Streams
                         QBSalesOrderDetails.GroupLineAmount = new decimal?[groupLineSize];
                         QBSalesOrderDetails.GroupLineServiceDate = new string[groupLineSize];
                         QBSalesOrderDetails.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
-                        QBSalesOrderDetails.Other1 = new string[groupLineSize];
-                        QBSalesOrderDetails.Other2 = new string[groupLineSize];
+                        QBSalesOrderDetails.GroupLineOther1 = new string[groupLineSize];
+                        QBSalesOrderDetails.GroupLineOther2 = new string[groupLineSize];
                         // Child elements are matched by name in any order. An element that is
                         // repeated overwrites the earlier value for header fields.
                         foreach (XmlNode SalesOrderChildNode in SalesOrderNodeList.ChildNodes)
@@ -726,11 +726,11 @@ namespace Streams
                                             }
                                             if (GropuSalesChildNode.Name.Equals(QBXmlSalesOrderList.Other1.ToString()))
                                             {
-                                                QBSalesOrderDetails.Other1[k] = GropuSalesChildNode.InnerText;
+                                                QBSalesOrderDetails.GroupLineOther1[k] = GropuSalesChildNode.InnerText;
                                             }
                                             if (GropuSalesChildNode.Name.Equals(QBXmlSalesOrderList.Other2.ToString()))
                                             {
-                                                QBSalesOrderDetails.Other2[k] = GropuSalesChildNode.InnerText;
+                                                QBSalesOrderDetails.GroupLineOther2[k] = GropuSalesChildNode.InnerText;
                                             }
                                         }
                                         // The counter advances once per line inside the group, so

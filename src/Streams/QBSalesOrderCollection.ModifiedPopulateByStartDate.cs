@@ -64,8 +64,8 @@ namespace Streams
                         i = 0;
                         j = 0;
                         int k = 0;
-                        // Lines nested in groups can outnumber the order's children, so the group,
-                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // Lines nested in groups can outnumber the order's children, so the group
+                        // and GroupLine arrays, which are indexed by nested line
                         // here or in the export, get a slot for each of them.
                         int groupLineSize = Math.Max(childrenNode.ChildNodes.Count, childrenNode.SelectNodes(BriveVel.QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + BriveVel.QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Each per-line array is sized by the number of direct children of the
@@ -104,11 +104,10 @@ namespace Streams
                         Item.GroupLineAmount = new decimal?[groupLineSize];
                         Item.GroupLineServiceDate = new string[groupLineSize];
                         Item.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
-                        // Other1 and Other2 are assigned fresh arrays a second time here, at the
-                        // group-line size, so the arrays created earlier are replaced before any
-                        // value is stored.
-                        Item.Other1 = new string[groupLineSize];
-                        Item.Other2 = new string[groupLineSize];
+                        // Nested lines keep Other1 and Other2 in GroupLine arrays of their own,
+                        // at the group-line size, apart from the plain lines' arrays.
+                        Item.GroupLineOther1 = new string[groupLineSize];
+                        Item.GroupLineOther2 = new string[groupLineSize];
 
                         // Children are matched by element name, not by position, so the order of
                         // elements inside a SalesOrderRet does not matter. If a name repeats, the
@@ -729,15 +728,15 @@ namespace Streams
                                                 }
                                             }
                                             // Nested Other1 and Other2 values are written to the
-                                            // shared Other1 and Other2 arrays at slot k, the same
-                                            // arrays that plain lines fill at slot i.
+                                            // GroupLine Other1 and Other2 arrays at slot k, not
+                                            // to the arrays that plain lines fill at slot i.
                                             if (childSalesOrderLineNode.Name.Equals(BriveVel.QBXmlSalesOrderList.Other1.ToString()))
                                             {
-                                                Item.Other1[k] = childSalesOrderLineNode.InnerText;
+                                                Item.GroupLineOther1[k] = childSalesOrderLineNode.InnerText;
                                             }
                                             if (childSalesOrderLineNode.Name.Equals(BriveVel.QBXmlSalesOrderList.Other2.ToString()))
                                             {
-                                                Item.Other2[k] = childSalesOrderLineNode.InnerText;
+                                                Item.GroupLineOther2[k] = childSalesOrderLineNode.InnerText;
                                             }
                                         }
                                         // k advances once per nested SalesOrderLineRet. Group

@@ -60,8 +60,8 @@ namespace Streams
                        i = 0;
                        j = 0;
                        int irefNumberSubGroup = 0;
-                       // Lines nested in groups can outnumber the order's children, so the group,
-                       // GroupLine, Other1 and Other2 arrays, which are indexed by nested line here
+                       // Lines nested in groups can outnumber the order's children, so the group
+                       // and GroupLine arrays, which are indexed by nested line here
                        // or in the export, get a slot for each of them.
                        int groupLineSize = Math.Max(SalesOrderNodeChildList.ChildNodes.Count, SalesOrderNodeChildList.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                        // Every per-line array is sized to the number of direct children of the
@@ -100,8 +100,8 @@ namespace Streams
                        SalesOrderList.GroupLineAmount = new decimal?[groupLineSize];
                        SalesOrderList.GroupLineServiceDate = new string[groupLineSize];
                        SalesOrderList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
-                       SalesOrderList.Other1 = new string[groupLineSize];
-                       SalesOrderList.Other2 = new string[groupLineSize];
+                       SalesOrderList.GroupLineOther1 = new string[groupLineSize];
+                       SalesOrderList.GroupLineOther2 = new string[groupLineSize];
 
                        // Header fields, address blocks, lines and groups are all direct children
                        // of the order. Each child is tested against every known name, and children
@@ -694,11 +694,11 @@ namespace Streams
 
                                            if (BillLineRetChild1.Name.Equals(QBXmlSalesOrderList.Other1.ToString()))
                                            {
-                                               SalesOrderList.Other1[irefNumberSubGroup] = BillLineRetChild1.InnerText;
+                                               SalesOrderList.GroupLineOther1[irefNumberSubGroup] = BillLineRetChild1.InnerText;
                                            }
                                            if (BillLineRetChild1.Name.Equals(QBXmlSalesOrderList.Other2.ToString()))
                                            {
-                                               SalesOrderList.Other2[irefNumberSubGroup] = BillLineRetChild1.InnerText;
+                                               SalesOrderList.GroupLineOther2[irefNumberSubGroup] = BillLineRetChild1.InnerText;
                                            }
                                        }
                                        // The nested index advances once per member line, after

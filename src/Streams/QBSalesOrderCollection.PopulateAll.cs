@@ -65,8 +65,8 @@ namespace Streams
                     index = 0;
                     indexGroupHeader = 0;
                     indexGroup = 0;
-                    // Lines nested in groups can outnumber the order's children, so the group,
-                    // GroupLine, Other1 and Other2 arrays, which are indexed by nested line here or
+                    // Lines nested in groups can outnumber the order's children, so the group
+                    // and GroupLine arrays, which are indexed by nested line here or
                     // in the export, get a slot for each of them.
                     int groupLineSize = Math.Max(nodeSalesOrderRet.ChildNodes.Count, nodeSalesOrderRet.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                     // Every per-line array is sized to the number of direct children of this sales
@@ -105,8 +105,8 @@ namespace Streams
                     objSalesOrderList.GroupLineAmount = new decimal?[groupLineSize];
                     objSalesOrderList.GroupLineServiceDate = new string[groupLineSize];
                     objSalesOrderList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
-                    objSalesOrderList.Other1 = new string[groupLineSize];
-                    objSalesOrderList.Other2 = new string[groupLineSize];
+                    objSalesOrderList.GroupLineOther1 = new string[groupLineSize];
+                    objSalesOrderList.GroupLineOther2 = new string[groupLineSize];
                     // Each child is tested against every known field name in turn rather than with
                     // else-if, so at most one branch matches a given child. A field that appears
                     // more than once keeps the last value read.
@@ -763,12 +763,12 @@ namespace Streams
 
                                         if (GroupLineMain.Name.Equals(QBXmlSalesOrderList.Other1.ToString()))
                                         {
-                                            objSalesOrderList.Other1[indexGroup] = GroupLineMain.InnerText;
+                                            objSalesOrderList.GroupLineOther1[indexGroup] = GroupLineMain.InnerText;
                                         }
 
                                         if (GroupLineMain.Name.Equals(QBXmlSalesOrderList.Other2.ToString()))
                                         {
-                                            objSalesOrderList.Other2[indexGroup] = GroupLineMain.InnerText;
+                                            objSalesOrderList.GroupLineOther2[indexGroup] = GroupLineMain.InnerText;
                                         }
                                     }
                                     // Moves to the next group-line slot once each

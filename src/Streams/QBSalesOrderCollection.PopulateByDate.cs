@@ -68,8 +68,8 @@ namespace Streams
                         i = 0;
                         j = 0;
                         k = 0;
-                        // Lines nested in groups can outnumber the order's children, so the group,
-                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // Lines nested in groups can outnumber the order's children, so the group
+                        // and GroupLine arrays, which are indexed by nested line
                         // here or in the export, get a slot for each of them.
                         int groupLineSize = Math.Max(XN1.ChildNodes.Count, XN1.SelectNodes(BriveVel.QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + BriveVel.QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Every per-line array is sized by the number of direct children of this
@@ -116,8 +116,8 @@ namespace Streams
                         SOlist.GroupLineAmount = new decimal?[groupLineSize];
                         SOlist.GroupLineServiceDate = new string[groupLineSize];
                         SOlist.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
-                        SOlist.Other1 = new string[groupLineSize];
-                        SOlist.Other2 = new string[groupLineSize];
+                        SOlist.GroupLineOther1 = new string[groupLineSize];
+                        SOlist.GroupLineOther2 = new string[groupLineSize];
 
 
                         // Element names are matched exactly and are case sensitive. Any child with
@@ -751,11 +751,11 @@ namespace Streams
                                             }
                                             if (XN4.Name.Equals(BriveVel.QBXmlSalesOrderList.Other1.ToString()))
                                             {
-                                                SOlist.Other1[k] = XN4.InnerText;
+                                                SOlist.GroupLineOther1[k] = XN4.InnerText;
                                             }
                                             if (XN4.Name.Equals(BriveVel.QBXmlSalesOrderList.Other2.ToString()))
                                             {
-                                                SOlist.Other2[k] = XN4.InnerText;
+                                                SOlist.GroupLineOther2[k] = XN4.InnerText;
                                             }
                                         }
                                         // The index k moves on once for each nested

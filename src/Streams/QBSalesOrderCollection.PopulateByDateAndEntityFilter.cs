@@ -74,8 +74,8 @@ namespace Streams
                         inventoryCount = 0;
                         inventoryGroupCount = 0;
                         groupLineCount = 0;
-                        // Lines nested in groups can outnumber the order's children, so the group,
-                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // Lines nested in groups can outnumber the order's children, so the group
+                        // and GroupLine arrays, which are indexed by nested line
                         // here or in the export, get a slot for each of them.
                         int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Every line and group of an order is a direct child of SalesOrderRet, so
@@ -116,8 +116,8 @@ namespace Streams
                         SalesOrderLst.GroupLineAmount = new Decimal?[groupLineSize];
                         SalesOrderLst.GroupLineServiceDate = new String[groupLineSize];
                         SalesOrderLst.GroupLineSalesTaxCodeFullName = new String[groupLineSize];
-                        SalesOrderLst.Other1 = new String[groupLineSize];
-                        SalesOrderLst.Other2 = new String[groupLineSize];
+                        SalesOrderLst.GroupLineOther1 = new String[groupLineSize];
+                        SalesOrderLst.GroupLineOther2 = new String[groupLineSize];
 
 
                         // Children are matched by name and not by position, so tag order in the
@@ -742,16 +742,16 @@ namespace Streams
                                                     }
                                                 }
                                             }
-                                            // These write into the same Other1 and Other2 arrays
-                                            // used by plain lines, indexed by the group line
-                                            // position.
+                                            // These write into the GroupLine Other1 and Other2
+                                            // arrays, not those of plain lines, indexed by the
+                                            // group line position.
                                             if (node3.Name.Equals(System.Enum.GetName(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Other1)))
                                             {
-                                                SalesOrderLst.Other1[groupLineCount] = node3.InnerText;
+                                                SalesOrderLst.GroupLineOther1[groupLineCount] = node3.InnerText;
                                             }
                                             if (node3.Name.Equals(System.Enum.GetName(typeof(QBXmlSalesOrderList), QBXmlSalesOrderList.Other2)))
                                             {
-                                                SalesOrderLst.Other2[groupLineCount] = node3.InnerText;
+                                                SalesOrderLst.GroupLineOther2[groupLineCount] = node3.InnerText;
                                             }
 
                                         }

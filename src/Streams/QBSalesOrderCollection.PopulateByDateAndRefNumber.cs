@@ -65,8 +65,8 @@ namespace Streams
                         i = 0;
                         n = 0;
                         int j = 0;
-                        // Lines nested in groups can outnumber the order's children, so the group,
-                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // Lines nested in groups can outnumber the order's children, so the group
+                        // and GroupLine arrays, which are indexed by nested line
                         // here or in the export, get a slot for each of them.
                         int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
 
@@ -106,8 +106,8 @@ namespace Streams
                         ObjSalesOrder.GroupLineAmount = new Nullable<decimal>[groupLineSize];
                         ObjSalesOrder.GroupLineServiceDate = new string[groupLineSize];
                         ObjSalesOrder.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
-                        ObjSalesOrder.Other1 = new string[groupLineSize];
-                        ObjSalesOrder.Other2 = new string[groupLineSize];
+                        ObjSalesOrder.GroupLineOther1 = new string[groupLineSize];
+                        ObjSalesOrder.GroupLineOther2 = new string[groupLineSize];
 
                         //Identify The Node Type
                         foreach (XmlNode subNode in node.ChildNodes)
@@ -654,11 +654,11 @@ namespace Streams
                                             }
                                             if (node1.Name.Equals(QBXmlSalesOrderList.Other1.ToString()))
                                             {
-                                                ObjSalesOrder.Other1[j] = node1.InnerText;
+                                                ObjSalesOrder.GroupLineOther1[j] = node1.InnerText;
                                             }
                                             if (node1.Name.Equals(QBXmlSalesOrderList.Other2.ToString()))
                                             {
-                                                ObjSalesOrder.Other2[j] = node1.InnerText;
+                                                ObjSalesOrder.GroupLineOther2[j] = node1.InnerText;
                                             }
                                         }
                                         // j moves forward once per nested line, so a group's

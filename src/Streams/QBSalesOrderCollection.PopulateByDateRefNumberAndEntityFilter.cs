@@ -83,8 +83,8 @@ namespace Streams
                         i = 0;
                         j = 0;
                         k = 0;
-                        // Lines nested in groups can outnumber the order's children, so the group,
-                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // Lines nested in groups can outnumber the order's children, so the group
+                        // and GroupLine arrays, which are indexed by nested line
                         // here or in the export, get a slot for each of them.
                         int groupLineSize = Math.Max(node.ChildNodes.Count, node.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Every per-line array is sized to the order's direct child count. That
@@ -124,8 +124,8 @@ namespace Streams
                         objSalesOrderList.GroupLineAmount = new Decimal?[groupLineSize];
                         objSalesOrderList.GroupLineServiceDate = new String[groupLineSize];
                         objSalesOrderList.GroupLineSalesTaxCodeFullName = new String[groupLineSize];
-                        objSalesOrderList.Other1 = new String[groupLineSize];
-                        objSalesOrderList.Other2 = new String[groupLineSize];
+                        objSalesOrderList.GroupLineOther1 = new String[groupLineSize];
+                        objSalesOrderList.GroupLineOther2 = new String[groupLineSize];
                         // Child elements are matched by name only, so their order inside
                         // SalesOrderRet does not matter. When a header element repeats, the last
                         // one wins.
@@ -696,11 +696,11 @@ namespace Streams
                                         }
                                         if (subNode2.Name.Equals(QBXmlSalesOrderList.Other1.ToString()))
                                         {
-                                            objSalesOrderList.Other1[k] = subNode2.InnerText;
+                                            objSalesOrderList.GroupLineOther1[k] = subNode2.InnerText;
                                         }
                                         if (subNode2.Name.Equals(QBXmlSalesOrderList.Other2.ToString()))
                                         {
-                                            objSalesOrderList.Other2[k] = subNode2.InnerText;
+                                            objSalesOrderList.GroupLineOther2[k] = subNode2.InnerText;
                                         }
                                     }
                                     // The index k advances once per nested SalesOrderLineRet

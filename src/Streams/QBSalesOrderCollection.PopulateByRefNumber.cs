@@ -64,8 +64,8 @@ namespace Streams
                         LineIndex = 0;
                         LineGroupIndex = 0;
                         int LineGroupLineIndex = 0;
-                        // Lines nested in groups can outnumber the order's children, so the group,
-                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // Lines nested in groups can outnumber the order's children, so the group
+                        // and GroupLine arrays, which are indexed by nested line
                         // here or in the export, get a slot for each of them.
                         int groupLineSize = Math.Max(SalesOrderNodes.ChildNodes.Count, SalesOrderNodes.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Every per-line array has one slot per direct child of the order element.
@@ -110,8 +110,8 @@ namespace Streams
                         iIF.GroupLineAmount = new decimal?[groupLineSize];
                         iIF.GroupLineServiceDate = new string[groupLineSize];
                         iIF.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
-                        iIF.Other1 = new string[groupLineSize];
-                        iIF.Other2 = new string[groupLineSize];
+                        iIF.GroupLineOther1 = new string[groupLineSize];
+                        iIF.GroupLineOther2 = new string[groupLineSize];
 
                         // Each child is tested against every known element name. A child can match
                         // at most one name, and unknown names are skipped.
@@ -706,16 +706,16 @@ namespace Streams
                                                     }
                                                 }
                                             }
-                                            // Nested lines write Other1 and Other2 into the same
-                                            // arrays that plain lines use, indexed by the
-                                            // nested-line position.
+                                            // Nested lines write Other1 and Other2 into the
+                                            // GroupLine arrays, not those of plain lines, indexed
+                                            // by the nested-line position.
                                             if (childNode.Name.Equals(QBXmlSalesOrderList.Other1.ToString()))
                                             {
-                                                iIF.Other1[LineGroupLineIndex] = childNode.InnerText;
+                                                iIF.GroupLineOther1[LineGroupLineIndex] = childNode.InnerText;
                                             }
                                             if (childNode.Name.Equals(QBXmlSalesOrderList.Other2.ToString()))
                                             {
-                                                iIF.Other2[LineGroupLineIndex] = childNode.InnerText;
+                                                iIF.GroupLineOther2[LineGroupLineIndex] = childNode.InnerText;
                                             }
                                         }
                                         // The index advances once per nested line element, whether

@@ -71,8 +71,8 @@ namespace Streams
                         Line = 0;
                         Group = 0;
                         int GL = 0;
-                        // Lines nested in groups can outnumber the order's children, so the group,
-                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // Lines nested in groups can outnumber the order's children, so the group
+                        // and GroupLine arrays, which are indexed by nested line
                         // here or in the export, get a slot for each of them.
                         int groupLineSize = Math.Max(QBXmlSalesOrderNode.ChildNodes.Count, QBXmlSalesOrderNode.SelectNodes(QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
                         // Each array is sized by the number of direct children of the order node.
@@ -111,8 +111,8 @@ namespace Streams
                         mSalesOrderList.GroupLineAmount = new decimal?[groupLineSize];
                         mSalesOrderList.GroupLineServiceDate = new string[groupLineSize];
                         mSalesOrderList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
-                        mSalesOrderList.Other1 = new string[groupLineSize];
-                        mSalesOrderList.Other2 = new string[groupLineSize];
+                        mSalesOrderList.GroupLineOther1 = new string[groupLineSize];
+                        mSalesOrderList.GroupLineOther2 = new string[groupLineSize];
                         // Child elements are matched by name against the enum member names.
                         // Element order in the response does not matter, and unknown elements are
                         // ignored. If an element repeats, the last one wins.
@@ -724,11 +724,11 @@ namespace Streams
                                             }
                                             if (SOLNode.Name.Equals(QBXmlSalesOrderList.Other1.ToString()))
                                             {
-                                                mSalesOrderList.Other1[GL] = SOLNode.InnerText;
+                                                mSalesOrderList.GroupLineOther1[GL] = SOLNode.InnerText;
                                             }
                                             if (SOLNode.Name.Equals(QBXmlSalesOrderList.Other2.ToString()))
                                             {
-                                                mSalesOrderList.Other2[GL] = SOLNode.InnerText;
+                                                mSalesOrderList.GroupLineOther2[GL] = SOLNode.InnerText;
                                             }
                                         }
                                         // GL advances once per nested line element, keeping its

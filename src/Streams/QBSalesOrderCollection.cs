@@ -73,8 +73,8 @@ namespace Streams
                         count = 0;
                         groupcount = 0;
                         int linecount = 0;
-                        // Lines nested in groups can outnumber the order's children, so the group,
-                        // GroupLine, Other1 and Other2 arrays, which are indexed by nested line
+                        // Lines nested in groups can outnumber the order's children, so the group
+                        // and GroupLine arrays, which are indexed by nested line
                         // here or in the export, get a slot for each of them.
                         int groupLineSize = Math.Max(SalesOrderRet.ChildNodes.Count, SalesOrderRet.SelectNodes(BriveVel.QBXmlSalesOrderList.SalesOrderLineGroupRet.ToString() + "/" + BriveVel.QBXmlSalesOrderList.SalesOrderLineRet.ToString()).Count);
 
@@ -119,8 +119,8 @@ namespace Streams
                         c.GroupLineAmount = new decimal?[groupLineSize];
                         c.GroupLineServiceDate = new string[groupLineSize];
                         c.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
-                        c.Other1 = new string[groupLineSize];
-                        c.Other2 = new string[groupLineSize];
+                        c.GroupLineOther1 = new string[groupLineSize];
+                        c.GroupLineOther2 = new string[groupLineSize];
 
                         // Walks the direct children of the order once. Each child name is compared
                         // with every known tag, so the order of the tests below does not matter
@@ -728,11 +728,11 @@ namespace Streams
                                             }
                                             if (node.Name.Equals(BriveVel.QBXmlSalesOrderList.Other1.ToString()))
                                             {
-                                                c.Other1[linecount] = node.InnerText;
+                                                c.GroupLineOther1[linecount] = node.InnerText;
                                             }
                                             if (node.Name.Equals(BriveVel.QBXmlSalesOrderList.Other2.ToString()))
                                             {
-                                                c.Other2[linecount] = node.InnerText;
+                                                c.GroupLineOther2[linecount] = node.InnerText;
                                             }
                                         }
                                         // Advances once per nested line inside this group.

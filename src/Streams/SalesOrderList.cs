@@ -39,6 +39,8 @@ namespace Streams
         private decimal?[] m_GroupLineAmount = new decimal?[200];
         private string[] m_GroupLineServiceDate = new string[200];
         private string[] m_GroupLineSalesTaxCodeFullName = new string[200];
+        private string[] m_GroupLineOther1 = new string[200];
+        private string[] m_GroupLineOther2 = new string[200];
         private string m_RefNumber;
         private string m_CustomerListID;
         private string m_CustomerFullName;
@@ -275,6 +277,18 @@ namespace Streams
         {
             get { return m_GroupLineSalesTaxCodeFullName; }
             set { m_GroupLineSalesTaxCodeFullName = value; }
+        }
+
+        public string[] GroupLineOther1
+        {
+            get { return m_GroupLineOther1; }
+            set { m_GroupLineOther1 = value; }
+        }
+
+        public string[] GroupLineOther2
+        {
+            get { return m_GroupLineOther2; }
+            set { m_GroupLineOther2 = value; }
         }
 
         public string RefNumber

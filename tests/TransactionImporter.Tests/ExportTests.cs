@@ -313,13 +313,15 @@ namespace TransactionImporter.Tests
         [Fact]
         public void AGroupLinesOther1AndOther2StayOffTheItemLineAfterTheGroup()
         {
-            // An invoice and a sales receipt whose item group's line carries Other1 and Other2, then an item line with neither.
+            // An invoice, a sales receipt and a sales order whose item group's line carries Other1 and Other2, then an item line with
+            // neither, or with an Other1 of its own on the order.
             string file = Path.Combine(m_Folder, "groupother.qbw");
             File.Copy(m_File, file);
             string lines = "LineGroupAdd><ItemGroupRef><FullName>Kit A</FullName></ItemGroupRef><{0}LineAdd><ItemRef><FullName>WIDGET</FullName></ItemRef><Quantity>1</Quantity><Other1>G1</Other1><Other2>G2</Other2></{0}LineAdd></{0}LineGroupAdd>"
-                + "<{0}LineAdd><ItemRef><FullName>Labour</FullName></ItemRef><Quantity>1</Quantity></{0}LineAdd>";
-            ExportCompany.Send(file, "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><TxnDate>2024-03-25</TxnDate><RefNumber>1101</RefNumber><Invoice" + string.Format(lines, "Invoice") + "</InvoiceAdd></InvoiceAddRq>"
-                + "<SalesReceiptAddRq><SalesReceiptAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>7101</RefNumber><SalesReceipt" + string.Format(lines, "SalesReceipt") + "</SalesReceiptAdd></SalesReceiptAddRq>");
+                + "<{0}LineAdd><ItemRef><FullName>Labour</FullName></ItemRef><Quantity>1</Quantity>{1}</{0}LineAdd>";
+            ExportCompany.Send(file, "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><TxnDate>2024-03-25</TxnDate><RefNumber>1101</RefNumber><Invoice" + string.Format(lines, "Invoice", "") + "</InvoiceAdd></InvoiceAddRq>"
+                + "<SalesReceiptAddRq><SalesReceiptAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>7101</RefNumber><SalesReceipt" + string.Format(lines, "SalesReceipt", "") + "</SalesReceiptAdd></SalesReceiptAddRq>"
+                + "<SalesOrderAddRq><SalesOrderAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>5201</RefNumber><SalesOrder" + string.Format(lines, "SalesOrder", "<Other1>P1</Other1>") + "</SalesOrderAdd></SalesOrderAddRq>");
 
             GenerateExportData tables = GenerateExportData.GetInstance();
             foreach (Action<QBInvoicesListCollection> load in new Action<QBInvoicesListCollection>[] {
@@ -337,6 +339,18 @@ namespace TransactionImporter.Tests
             receipts.PopulateSalesReceiptListEntityFilter(file, "Bolt Ltd");
             DataRow receiptLabour = tables.CreateSalesReceiptDataTable(receipts).Rows.Cast<DataRow>().Single(row => Convert.ToString(row["RefNumber"]) == "7101" && Convert.ToString(row["ItemRefFullName"]) == "Labour");
             Assert.Equal(string.Empty, Convert.ToString(receiptLabour["Other1"]) + Convert.ToString(receiptLabour["Other2"]));
+            foreach (Action<QBSalesOrderCollection> load in new Action<QBSalesOrderCollection>[] {
+                orders => orders.PopulateSalesOrderListEntityFilter(file, "Bolt Ltd"),
+                orders => orders.PopulateSalesOrderList(file, "5201", "5201"),
+                orders => orders.PopulateSalesOrderList(file) })
+            {
+                QBSalesOrderCollection orders = new QBSalesOrderCollection();
+                load(orders);
+                DataRow[] rows = tables.CreateSalesOrderDataTable(orders).Rows.Cast<DataRow>().Where(row => Convert.ToString(row["RefNumber"]) == "5201").ToArray();
+                DataRow labour = rows.Single(row => Convert.ToString(row["ItemRefFullName"]) == "Labour"), widget = rows.Single(row => Convert.ToString(row["GroupLineItemFullName"]) == "WIDGET");
+                Assert.Equal("P1/", Convert.ToString(labour["Other1"]) + "/" + Convert.ToString(labour["Other2"]));
+                Assert.Equal("G1/G2", Convert.ToString(widget["Other1"]) + "/" + Convert.ToString(widget["Other2"]));
+            }
         }
 
         [Fact]
