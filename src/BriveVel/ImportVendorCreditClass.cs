@@ -1581,7 +1581,6 @@ namespace BriveVel
                                 }
                             }
                             #endregion
-                            pVendorCreditEntry.ExpenseLineAdd.Add(pExpenseLineAdd);
                             #endregion
                             #region Added Itemline in VendorCreditEntry
                             ItemLineAdd pItemLineAdd = new ItemLineAdd();
@@ -1991,6 +1990,9 @@ namespace BriveVel
                                 }
                             }
                             #endregion
+                            // The row's expense line joins the credit only now, once no value
+                            // of the row was cancelled, as a first row's lines join with its credit.
+                            pVendorCreditEntry.ExpenseLineAdd.Add(pExpenseLineAdd);
                             // Same rule as for the first row: an item line is added only when
                             // something was set on it.
                             if (pItemLineAdd.Amount != null || pItemLineAdd.BillableStatus != null || pItemLineAdd.ClassRef != null || pItemLineAdd.Cost != null || pItemLineAdd.CustomerRef != null || pItemLineAdd.Desc != null || pItemLineAdd.ItemRef != null || pItemLineAdd.OverrideItemAccountRef != null || pItemLineAdd.Quantity != null || pItemLineAdd.SalesTaxCodeRef != null || pItemLineAdd.UnitOfMeasure != null)

@@ -208,6 +208,23 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void VendorCreditRowOfAKnownRefNumberWhoseItemValueIsCancelledAddsNoExpenseLine()
+        {
+            string logs = string.Empty;
+            BriveVel.BillModule.VendorCreditEntryCollection credits;
+            using (new Fixtures.DialogCloser(DialogResult.Cancel))
+            {
+                credits = ImportVendorCreditClass.GetInstance().ImportVendorCreditData(m_CompanyFile, Sheet(
+                    "VendorFullName|RefNumber|AccountFullName|ExpenseAmount|ItemFullName|Quantity",
+                    "Parts Inc|VC-1|Office Expense|10|Bolt|2",
+                    "Parts Inc|VC-1|Office Expense|20|Nut|two"), ref logs, m_Settings);
+            }
+
+            Assert.Equal(1, credits.Single().ExpenseLineAdd.Count);
+            Assert.Equal(1, credits[0].ItemLineAdd.Count);
+        }
+
+        [Fact]
         public void ItemReceiptLineKeepsItsCostAndItsAmount()
         {
             string logs = string.Empty;
