@@ -272,9 +272,10 @@ namespace BriveVel
                         XmlNodeList mappings = root.ChildNodes.Item(i).ChildNodes;
                         foreach (XmlNode node in mappings)
                         {
-                            // Nothing here creates u, so this relies on the UserMappings section
-                            // appearing earlier in the document and holding the same name.
-                            if (node.FirstChild.InnerText == mappingName)
+                            // Nothing here creates u: an entry whose name no UserMappings entry
+                            // read earlier holds, such as the FunctionMappings entry that the
+                            // delete dialog leaves, is passed over and the template is not found.
+                            if (u != null && node.FirstChild.InnerText == mappingName)
                             {
                                 foreach (XmlNode mapNode in node.ChildNodes)
                                 {
@@ -299,7 +300,7 @@ namespace BriveVel
                         XmlNodeList mappings = root.ChildNodes.Item(i).ChildNodes;
                         foreach (XmlNode node in mappings)
                         {
-                            if (node.FirstChild.InnerText == mappingName)
+                            if (u != null && node.FirstChild.InnerText == mappingName)
                             {
                                 foreach (XmlNode mapNode in node.ChildNodes)
                                 {
@@ -519,7 +520,7 @@ namespace BriveVel
                         XmlNodeList mappings = root.ChildNodes.Item(i).ChildNodes;
                         foreach (XmlNode node in mappings)
                         {
-                            if (node.FirstChild.InnerText == mappingName)
+                            if (u != null && node.FirstChild.InnerText == mappingName)
                             {
                                 foreach (XmlNode mapNode in node.ChildNodes)
                                 {
@@ -544,7 +545,7 @@ namespace BriveVel
                         XmlNodeList mappings = root.ChildNodes.Item(i).ChildNodes;
                         foreach (XmlNode node in mappings)
                         {
-                            if (node.FirstChild.InnerText == mappingName)
+                            if (u != null && node.FirstChild.InnerText == mappingName)
                             {
                                 foreach (XmlNode mapNode in node.ChildNodes)
                                 {

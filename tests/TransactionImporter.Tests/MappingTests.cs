@@ -97,6 +97,23 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void AMappingTheDeleteDialogRemovedIsNotFoundAgain()
+        {
+            BillMapping(m_Name, "Vendor").Save();
+            try
+            {
+                // The import screen's delete dialog leaves the mapping's FunctionMappings entry.
+                BillMapping(m_Name, "Vendor").RemoveForDeleteDialog();
+
+                Assert.Null(new UserMappingsCollection().GetUserMapping(m_Name));
+            }
+            finally
+            {
+                BillMapping(m_Name, "Vendor").Remove();
+            }
+        }
+
+        [Fact]
         public void ExportMappingButtonWritesTheChosenMappingToThePickedFile()
         {
             string folder = Path.Combine(Path.GetTempPath(), m_Name);
