@@ -120,7 +120,7 @@ namespace BriveVel
                 }
             }
             // The table name is what the export step sees for this table.
-            outTable.TableName = "Employee";
+            outTable.TableName = "Other";
 
             return outTable;
         }

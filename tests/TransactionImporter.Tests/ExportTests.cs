@@ -219,6 +219,17 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void TheOtherNameListIsWrittenToExcelOnASheetNamedOther()
+        {
+            QBOtherListCollection others = new QBOtherListCollection();
+            others.PopulateOtherList(m_File);
+            DataTable table = GenerateExportData.GetInstance().CreateOtherDataTable(others);
+
+            using (FileStream excel = File.OpenRead(Export(table, others.GetXmlFileData(), ".xls")))
+                Assert.Equal("Other", new HSSFWorkbook(excel).GetSheetAt(0).SheetName);
+        }
+
+        [Fact]
         public void AReceivedPaymentKeepsTheDiscountOfItsAppliedTransaction()
         {
             QBReceivedPaymentsListCollection payments = new QBReceivedPaymentsListCollection();
