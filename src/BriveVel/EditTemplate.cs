@@ -1210,7 +1210,7 @@ namespace BriveVel
                     string[] forChangesForEditTemplate = new string[dataGridViewEditTemplate.ColumnCount];
                     for (int jcol = 0; jcol < dataGridViewEditTemplate.ColumnCount; jcol++)
                     {
-                        if (jcol == 6)
+                        if (jcol == 5)
                         {
                             if (dataGridViewEditTemplate.Rows[irow].Cells[jcol].FormattedValue.ToString().Equals("True"))
                             {
@@ -1479,7 +1479,7 @@ namespace BriveVel
                     string[] forChangesForEditTemplate = new string[dataGridViewEditTemplate.ColumnCount];
                     for (int jcol = 0; jcol < dataGridViewEditTemplate.ColumnCount; jcol++)
                     {
-                        if (jcol == 6)
+                        if (jcol == 5)
                         {
                             if (dataGridViewEditTemplate.Rows[irow].Cells[jcol].FormattedValue.ToString().Equals("True"))
                             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
@@ -110,6 +111,36 @@ namespace TransactionImporter.Tests
             finally
             {
                 BillMapping(m_Name, "Vendor").Remove();
+            }
+        }
+
+        [Fact]
+        public void TheTemplateEditorsCloseButtonHandsARuleOverWithItsBillableWordAndItsOperator()
+        {
+            string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
+            string settings = File.ReadAllText(settingsPath);
+            CommonUtilities common = CommonUtilities.GetInstance();
+            try
+            {
+                // A coding template with one billable "contains" rule, opened in the editor.
+                common.ConnectedSoftware = "MYOB";
+                common.WriteCodingTemplateFile(m_Name);
+                common.NewTemplateName = string.Empty;
+                common.CodingTemplateName = common.SelectedCodingTemplate = m_Name;
+                common.ModifyCodingXML(new List<string[]> { new[] { "RENT", "Landlord", "Rent", "", "", "Billable", "contains", "0" } });
+                using (EditTemplate editor = new EditTemplate())
+                {
+                    editor.ConnectedSoft = "MYOB";
+                    editor.CreateDatasetForEditTemplatePreview(new DataGridView(), false);
+                    editor.Show();
+                    Fixtures.MainWindow.Find<Button>(editor, "buttonCancel").PerformClick();
+                }
+
+                Assert.Equal(new[] { "RENT", "Billable", "contains" }, new[] { common.EditGridviewData[0][0], common.EditGridviewData[0][5], common.EditGridviewData[0][6] });
+            }
+            finally
+            {
+                File.WriteAllText(settingsPath, settings);
             }
         }
 
