@@ -331,14 +331,14 @@ namespace BriveVel
                     // produces no rows.
                     if (InvoiceObj.GroupTxnLineID[J] != null)
                     {
-                        // Every non-null group line under this group gets its own row, so an
-                        // invoice with 2 non-null groups and 3 non-null group lines yields 6 group
+                        // Every non-null group line of this group gets its own row, so an
+                        // invoice with 2 non-null groups and 3 non-null group lines yields 3 group
                         // rows. The inner index restarts at 0 for each group.
                         for (int i = 0; i < InvoiceObj.GroupLineTxnLineID.Length; i++)
                         {
                             // GroupLineTxnLineID is the deciding array. The other GroupLine arrays
                             // are read at the same index, so they must be at least as long as it.
-                            if (InvoiceObj.GroupLineTxnLineID[GroupLineTxnId] != null)
+                            if (InvoiceObj.GroupLineTxnLineID[GroupLineTxnId] != null && InvoiceObj.GroupLineGroupIndex[GroupLineTxnId] == J)
                             {
                                 DataRow dr = ExportDataTable.NewRow();
                                 dr["TxnID"] = InvoiceObj.TxnID;

@@ -738,6 +738,7 @@ namespace Streams
 													InvoicesListObj.GroupLineOther2[j] = GroupInvoiceLineRetNode.InnerText;
 												}
 											}
+											InvoicesListObj.GroupLineGroupIndex[j] = GroupCount;
 											// j advances once per nested InvoiceLineRet, so the
 											// nested line fields share an index by position among
 											// the nested lines of the invoice.

@@ -813,6 +813,7 @@ namespace Streams
                                                 InvoicesList.GroupLineOther2[i] = QBIvoicesNodeInfo3.InnerText;
                                             }
                                         }
+                                        InvoicesList.GroupLineGroupIndex[i] = Count1;
                                         i++;
                                     }
 

@@ -742,6 +742,7 @@ namespace Streams
                                         }
 
                                     }
+                                    DT_ILToBeAdded.GroupLineGroupIndex[k] = j;
                                     // Counts nested lines across all groups of the invoice.
                                     k++;
                                 }

@@ -792,6 +792,7 @@ namespace Streams
                                                 objInvoicesList.GroupLineOther2[txnLineCounter2] = nodeGroupInvoiceLine.InnerText;
                                             }
                                         }
+                                        objInvoicesList.GroupLineGroupIndex[txnLineCounter2] = txnGroupCounter;
                                         // The nested line index advances once for each
                                         // InvoiceLineRet child of the group. Other children such as
                                         // Desc or Quantity leave it unchanged. For a first group

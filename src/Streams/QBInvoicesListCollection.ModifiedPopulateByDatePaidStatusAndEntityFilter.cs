@@ -845,6 +845,7 @@ namespace Streams
                                             }
                                         }
 
+                                        newInvoice.GroupLineGroupIndex[i] = grpGCount;
                                         // i advances once per nested InvoiceLineRet inside the
                                         // group, whatever fields that line carried.
                                         ++i;

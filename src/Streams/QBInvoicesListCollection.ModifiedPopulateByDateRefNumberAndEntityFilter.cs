@@ -669,6 +669,7 @@ namespace Streams
                                             if (item.Name.Equals(QBInvoicesList.Other2.ToString()))
                                                 InvoicesList.GroupLineOther2[intGroupLine] = item.InnerText;
                                         }
+                                        InvoicesList.GroupLineGroupIndex[intGroupLine] = intGroupNo;
                                         // Only InvoiceLineRet elements nested in the group advance
                                         // the group-line index. Other group children such as Desc
                                         // or Quantity do not move it.

@@ -845,6 +845,7 @@ namespace Streams
 
                                             }
                                         }
+                                        QBInvoicesListInfo.GroupLineGroupIndex[GroupLineCount] = GroupLineRetCount;
                                         // The counter moves on once per nested line, whether or
                                         // not any of its fields were read.
                                         GroupLineCount++;

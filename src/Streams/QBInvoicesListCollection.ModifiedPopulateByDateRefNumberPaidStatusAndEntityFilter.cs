@@ -602,6 +602,7 @@ namespace Streams
                                             if (innerSubNode1.Name.Equals(BriveVel.QBInvoicesList.Other1.ToString())) data.GroupLineOther1[innerCounter] = innerSubNode1.InnerText;
                                             if (innerSubNode1.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString())) data.GroupLineOther2[innerCounter] = innerSubNode1.InnerText;
                                         }
+                                        data.GroupLineGroupIndex[innerCounter] = Grpcounter;
                                         // Advances once per nested line, so each nested line keeps
                                         // its own slot across the groups of the invoice.
                                         innerCounter++;

@@ -799,6 +799,7 @@ namespace Streams
                                                 PassInvList.GroupLineOther2[j] = node7.InnerText;
                                             }
                                         }
+                                        PassInvList.GroupLineGroupIndex[j] = k;
                                         // j moves on once per nested line element inside the
                                         // current group.
                                         j++;

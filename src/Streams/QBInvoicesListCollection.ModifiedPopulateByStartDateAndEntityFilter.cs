@@ -823,6 +823,7 @@ namespace Streams
                                                         objInvoiceData.GroupLineOther2[LineCount] = oGroupLineRef.InnerText;
                                                     }
                                                 }
+                                                objInvoiceData.GroupLineGroupIndex[LineCount] = GroupTxnLineID;
                                                 // Advances once per line inside the group, whether
                                                 // or not its children matched.
                                                 LineCount++;

@@ -886,6 +886,7 @@ namespace Streams
 
 
                                         }
+                                        InvoicesListItem.GroupLineGroupIndex[k] = j;
                                         // k advances once per InvoiceLineRet inside the group.
                                         // This keeps the GroupLine arrays aligned for that group.
                                         k++;

@@ -667,6 +667,7 @@ namespace Streams
                                                 InvoicesList.GroupLineOther2[gLCount] = grandchildInvoiceLinesNode.InnerText;
                                             }
                                         }
+                                        InvoicesList.GroupLineGroupIndex[gLCount] = gCount;
                                         // gLCount advances once per InvoiceLineRet nested in this
                                         // group. TxnLineID, item, description and the other fields
                                         // of one nested line share one slot.

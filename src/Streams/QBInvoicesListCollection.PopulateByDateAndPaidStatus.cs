@@ -698,6 +698,7 @@ namespace Streams
                                                 inovicelist.GroupLineOther2[k] = GroupInvoiceLineRef.InnerText;
                                             }
                                         }
+                                        inovicelist.GroupLineGroupIndex[k] = j;
                                         // k advances once per nested line, in the order the lines
                                         // appear in the XML.
                                         k++;

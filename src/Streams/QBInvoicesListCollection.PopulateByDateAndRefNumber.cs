@@ -751,6 +751,7 @@ namespace Streams
                                                 InvoicesListObj.GroupLineOther2[k] = xmlchildnode.InnerText;
                                             }
                                         }
+                                        InvoicesListObj.GroupLineGroupIndex[k] = j;
                                         // k advances once per nested line, even if none of its
                                         // fields matched.
                                         k++;

@@ -670,6 +670,7 @@ namespace Streams
                                                 InvoicesListObject.GroupLineOther2[l] = resultNode2.InnerText;
                                             }
                                         }
+                                        InvoicesListObject.GroupLineGroupIndex[l] = y;
                                         // Advances once per line inside the group.
                                         l++;
                                     }

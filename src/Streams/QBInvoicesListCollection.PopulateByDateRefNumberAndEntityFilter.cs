@@ -793,6 +793,7 @@ namespace Streams
                                                 InvItem.GroupLineOther2[lineCount] = InvoiceLineRetNode.InnerText;
                                             }
                                         }
+                                        InvItem.GroupLineGroupIndex[lineCount] = groupCount;
                                         // lineCount advances per nested line, across all groups of
                                         // the invoice.
                                         lineCount++;

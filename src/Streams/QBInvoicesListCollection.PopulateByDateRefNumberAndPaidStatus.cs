@@ -615,6 +615,7 @@ namespace Streams
                                         if (GroupLineRetNode.Name.Equals(BriveVel.QBInvoicesList.Other2.ToString()))
                                             InvoiceLst.GroupLineOther2[j] = GroupLineRetNode.InnerText;
                                     }
+                                    InvoiceLst.GroupLineGroupIndex[j] = k;
                                     // `j` only goes up for InvoiceLineRet children of the group.
                                     // Other group children, such as Desc or Quantity, fill the
                                     // group header slot `k` and do not use a nested line slot.

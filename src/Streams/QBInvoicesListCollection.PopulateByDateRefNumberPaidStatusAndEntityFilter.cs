@@ -860,6 +860,7 @@ namespace Streams
                                                     InvoicesList.GroupLineOther2[GroupLineCount] = Node3.InnerText;
                                                 }
                                             }
+                                            InvoicesList.GroupLineGroupIndex[GroupLineCount] = QBInvoicesGroupLineCount;
                                             // Moves to the next nested slot only at the end of a
                                             // nested InvoiceLineRet. Fields of one nested line
                                             // therefore share one GroupLine* index.

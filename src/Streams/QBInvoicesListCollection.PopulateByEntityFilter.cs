@@ -733,6 +733,7 @@ namespace Streams
                                                 varInvoices.GroupLineOther2[pcount] = node2.InnerText;
                                             }
                                         }
+                                        varInvoices.GroupLineGroupIndex[pcount] = jCount;
                                         // pcount moves on once per nested InvoiceLineRet inside a
                                         // group, so the GroupLine arrays stay lined up with the
                                         // lines of that group.

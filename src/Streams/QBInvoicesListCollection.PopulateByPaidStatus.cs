@@ -750,6 +750,7 @@ namespace Streams
                                                     indInvoicesList.GroupLineOther2[grouplineIndex1] = InvoicelineNode.InnerText;
                                                 }
                                             }
+                                            indInvoicesList.GroupLineGroupIndex[grouplineIndex1] = grouplineIndex;
                                             //Increment the index variable
                                             grouplineIndex1++;
                                         }

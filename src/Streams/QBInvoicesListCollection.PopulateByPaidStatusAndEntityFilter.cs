@@ -910,6 +910,7 @@ namespace Streams
                                                 }
 
                                             }
+                                            objQBInvoicesList.GroupLineGroupIndex[gg] = g;
                                             // gg moves on once per nested line element, keeping
                                             // all GroupLine arrays aligned for this group.
                                             gg++;

@@ -709,6 +709,7 @@ namespace Streams
                                             }
 
                                         }
+                                        QBInvoicesListEntry.GroupLineGroupIndex[linecnt] = rowcnt;
                                         linecnt += 1;
                                     }
                                 }

@@ -783,6 +783,7 @@ namespace Streams
 												objInvoicesList.GroupLineOther2[grlinecount] = child.InnerText;
 											}
 										}
+										objInvoicesList.GroupLineGroupIndex[grlinecount] = countGroup;
 										// The counter advances once per nested line element, in
 										// document order.
 										grlinecount++;

@@ -614,6 +614,7 @@ namespace Streams
                                             if (childnode1.Name.Equals(QBInvoicesList.Other2.ToString()))
                                             { objInvoicesList.GroupLineOther2[LineIndex] = childnode1.InnerText; }
                                         }
+                                        objInvoicesList.GroupLineGroupIndex[LineIndex] = GrpIndex;
                                         // Advances once per nested line element, so the GroupLine
                                         // arrays stay aligned within a group.
                                         ++LineIndex;

@@ -683,6 +683,7 @@ namespace Streams
                                                 Iteminfo.GroupLineOther2[lineCount] = grandChild.InnerText;
                                             }
                                         }
+                                        Iteminfo.GroupLineGroupIndex[lineCount] = grnt;
                                         // Counts every nested line of this group, including lines
                                         // with no recognised children.
                                         lineCount++;

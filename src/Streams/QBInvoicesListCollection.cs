@@ -599,6 +599,7 @@ namespace Streams
                                             if (SubNode2.Name.Equals(QBInvoicesList.Other2.ToString()))
                                                 invoicesListObj.GroupLineOther2[k] = SubNode2.InnerText;
                                         }
+                                        invoicesListObj.GroupLineGroupIndex[k] = j;
                                         // k moves on once per line inside the group, in the same
                                         // way as i for plain lines.
                                         k++;
