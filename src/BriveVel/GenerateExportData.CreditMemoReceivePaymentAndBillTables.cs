@@ -79,7 +79,7 @@ namespace BriveVel
 
                     for (int groupLineIndex = 0; groupLineIndex < creditMemo.GroupLineTxnLineID.Length; groupLineIndex++)
                     {
-                        if (creditMemo.GroupLineTxnLineID[groupLineIndex] == null)
+                        if (creditMemo.GroupLineTxnLineID[groupLineIndex] == null || creditMemo.GroupLineGroupIndex[groupLineIndex] != groupIndex)
                             continue;
 
                         DataRow groupRow = creditMemoTable.NewRow();

@@ -20,6 +20,7 @@ namespace Streams
         private decimal?[] m_GroupLineQuantity = new decimal?[200];
         private string[] m_GroupLineTxnLineID = new string[200];
         private string[] m_GroupLineUOM = new string[200];
+        private int?[] m_GroupLineGroupIndex = new int?[200];
         private string[] m_GroupTxnLineID = new string[200];
         private string[] m_ItemRefFullName = new string[200];
         private decimal?[] m_Rate = new decimal?[200];
@@ -144,6 +145,12 @@ namespace Streams
         {
             get { return m_GroupLineUOM; }
             set { m_GroupLineUOM = value; }
+        }
+
+        public int?[] GroupLineGroupIndex
+        {
+            get { return m_GroupLineGroupIndex; }
+            set { m_GroupLineGroupIndex = value; }
         }
 
         public string[] GroupTxnLineID

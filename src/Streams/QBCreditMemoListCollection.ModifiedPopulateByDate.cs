@@ -85,6 +85,7 @@ namespace Streams
                         objCreditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
                         objCreditMemoList.GroupLineTxnLineID = new string[groupLineSize];
                         objCreditMemoList.GroupLineUOM = new string[groupLineSize];
+                        objCreditMemoList.GroupLineGroupIndex = new int?[groupLineSize];
                         objCreditMemoList.GroupTxnLineID = new string[creditMemoNode.ChildNodes.Count];
                         objCreditMemoList.ItemRefFullName = new string[creditMemoNode.ChildNodes.Count];
                         objCreditMemoList.Rate = new decimal?[creditMemoNode.ChildNodes.Count];
@@ -664,6 +665,7 @@ namespace Streams
                                                 }
                                             }
                                         }
+                                        objCreditMemoList.GroupLineGroupIndex[j] = groupIndex;
                                         // This counts one nested line inside the current group,
                                         // whatever fields it carried, so the GroupLine arrays stay
                                         // aligned with each other.

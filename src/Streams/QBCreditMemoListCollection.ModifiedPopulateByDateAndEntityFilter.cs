@@ -79,6 +79,7 @@ namespace Streams
                         qbCMLObj.GroupLineQuantity = new decimal?[groupLineSize];
                         qbCMLObj.GroupLineTxnLineID = new string[groupLineSize];
                         qbCMLObj.GroupLineUOM = new string[groupLineSize];
+                        qbCMLObj.GroupLineGroupIndex = new int?[groupLineSize];
                         qbCMLObj.GroupTxnLineID = new string[qbCreditMemoNode.ChildNodes.Count];
 
                         qbCMLObj.ItemRefFullName = new string[qbCreditMemoNode.ChildNodes.Count];
@@ -683,6 +684,7 @@ namespace Streams
                                                 }
                                             }
                                         }
+                                        qbCMLObj.GroupLineGroupIndex[grouplineCount] = itemGroupLinkCount;
                                         // Advances once per nested line, whether or not any of its
                                         // fields matched.
                                         grouplineCount++;

@@ -100,6 +100,7 @@ namespace Streams
                         creditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
                         creditMemoList.GroupLineTxnLineID = new string[groupLineSize];
                         creditMemoList.GroupLineUOM = new string[groupLineSize];
+                        creditMemoList.GroupLineGroupIndex = new int?[groupLineSize];
                         creditMemoList.GroupTxnLineID = new string[xmlnodeCreditMemo.ChildNodes.Count];
                         creditMemoList.ItemRefFullName = new string[xmlnodeCreditMemo.ChildNodes.Count];
                         creditMemoList.Rate = new decimal?[xmlnodeCreditMemo.ChildNodes.Count];
@@ -428,6 +429,7 @@ namespace Streams
                                                      if (xmlNodeOfSalesTaxCodeRef.Name.Equals(BriveVel.QBCreditMemoList.FullName.ToString()))
                                                          creditMemoList.GroupLineSalesTaxCodeRefFullName[CRCount] = xmlNodeOfSalesTaxCodeRef.InnerText;
                                          }
+                                         creditMemoList.GroupLineGroupIndex[CRCount] = CrMemoGroupCount;
                                          CRCount++;
                                      }
 

@@ -85,6 +85,7 @@ namespace Streams
                         creditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
                         creditMemoList.GroupLineTxnLineID = new string[groupLineSize];
                         creditMemoList.GroupLineUOM = new string[groupLineSize];
+                        creditMemoList.GroupLineGroupIndex = new int?[groupLineSize];
                         creditMemoList.GroupTxnLineID = new string[creditMemoNode.ChildNodes.Count];
                         creditMemoList.ItemRefFullName = new string[creditMemoNode.ChildNodes.Count];
                         creditMemoList.Rate = new decimal?[creditMemoNode.ChildNodes.Count];
@@ -705,6 +706,7 @@ namespace Streams
                                                 }
                                             }
                                         }
+                                        creditMemoList.GroupLineGroupIndex[childCnt] = groupChildCount;
                                         // This advances once per CreditMemoLineRet inside the
                                         // group, so the next nested line goes to the next slot
                                         // of the GroupLine arrays.

@@ -85,6 +85,7 @@ namespace Streams
                         InfoCreditMemo.GroupLineQuantity = new Decimal?[groupLineSize];
                         InfoCreditMemo.GroupLineTxnLineID = new String[groupLineSize];
                         InfoCreditMemo.GroupLineUOM = new String[groupLineSize];
+                        InfoCreditMemo.GroupLineGroupIndex = new int?[groupLineSize];
                         InfoCreditMemo.GroupTxnLineID = new String[CreditMemoRetNodeListObj.ChildNodes.Count];
                         InfoCreditMemo.ItemRefFullName = new String[CreditMemoRetNodeListObj.ChildNodes.Count];
                         InfoCreditMemo.Rate = new Decimal?[CreditMemoRetNodeListObj.ChildNodes.Count];
@@ -640,6 +641,7 @@ namespace Streams
                                             }
 
                                         }
+                                        InfoCreditMemo.GroupLineGroupIndex[k] = j;
                                         // Advances only after a CreditMemoLineRet inside the
                                         // group. Other group children, such as TxnLineID or
                                         // ItemGroupRef, do not move k.

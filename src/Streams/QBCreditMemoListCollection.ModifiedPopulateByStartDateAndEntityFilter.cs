@@ -83,6 +83,7 @@ namespace Streams
                         QBEstimate.GroupLineQuantity = new decimal?[groupLineSize];
                         QBEstimate.GroupLineTxnLineID = new string[groupLineSize];
                         QBEstimate.GroupLineUOM = new string[groupLineSize];
+                        QBEstimate.GroupLineGroupIndex = new int?[groupLineSize];
                         QBEstimate.GroupTxnLineID = new string[node.ChildNodes.Count];
                         QBEstimate.ItemRefFullName = new string[node.ChildNodes.Count];
                         QBEstimate.Rate = new decimal?[node.ChildNodes.Count];
@@ -701,6 +702,7 @@ namespace Streams
                                                 }
                                             }
                                         }
+                                        QBEstimate.GroupLineGroupIndex[grplinecount] = grpLnCount;
                                         // The in-group index advances once per line inside the
                                         // group, so the GroupLine arrays stay aligned line by
                                         // line.

@@ -82,6 +82,7 @@ namespace Streams
                     creditMemo.GroupLineQuantity = new decimal?[groupLineSize];
                     creditMemo.GroupLineTxnLineID = new string[groupLineSize];
                     creditMemo.GroupLineUOM = new string[groupLineSize];
+                    creditMemo.GroupLineGroupIndex = new int?[groupLineSize];
                     creditMemo.GroupTxnLineID = new string[childCount];
                     creditMemo.ItemRefFullName = new string[childCount];
                     creditMemo.Rate = new decimal?[childCount];
@@ -628,6 +629,7 @@ namespace Streams
                                             }
                                         }
                                     }
+                                    creditMemo.GroupLineGroupIndex[groupLineIndex] = groupIndex;
                                     // Advances once per nested line, so nested lines fill the
                                     // GroupLine arrays in document order.
                                     groupLineIndex++;

@@ -83,6 +83,7 @@ namespace Streams
                         QBCreditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
                         QBCreditMemoList.GroupLineTxnLineID = new string[groupLineSize];
                         QBCreditMemoList.GroupLineUOM = new string[groupLineSize];
+                        QBCreditMemoList.GroupLineGroupIndex = new int?[groupLineSize];
                         QBCreditMemoList.GroupTxnLineID = new string[outerNode.ChildNodes.Count];
                         QBCreditMemoList.ItemRefFullName = new string[outerNode.ChildNodes.Count];
                         QBCreditMemoList.Rate = new decimal?[outerNode.ChildNodes.Count];
@@ -613,6 +614,7 @@ namespace Streams
                                                 }
                                             }
                                         }
+                                        QBCreditMemoList.GroupLineGroupIndex[GroupItemLine] = groupLine;
                                         // The index advances once per nested CreditMemoLineRet,
                                         // even when that line carries none of the fields read
                                         // below, which keeps the slots aligned with the line

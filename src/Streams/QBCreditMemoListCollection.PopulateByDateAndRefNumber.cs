@@ -80,6 +80,7 @@ namespace Streams
                         creditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
                         creditMemoList.GroupLineTxnLineID = new string[groupLineSize];
                         creditMemoList.GroupLineUOM = new string[groupLineSize];
+                        creditMemoList.GroupLineGroupIndex = new int?[groupLineSize];
                         creditMemoList.GroupTxnLineID = new string[CreditMemoNode.ChildNodes.Count];
                         creditMemoList.ItemRefFullName = new string[CreditMemoNode.ChildNodes.Count];
                         creditMemoList.Rate = new decimal?[CreditMemoNode.ChildNodes.Count];
@@ -662,6 +663,7 @@ namespace Streams
                                             }
                                         }
 
+                                        creditMemoList.GroupLineGroupIndex[creditMemoGroupLineCount] = creditMemoGroupCount;
                                         // The counter advances once per sub-line element, whatever
                                         // fields it held.
                                         creditMemoGroupLineCount++;

@@ -71,6 +71,7 @@ namespace Streams
                         ObjQBCreditMemoListCollection.GroupLineQuantity = new decimal?[groupLineSize];
                         ObjQBCreditMemoListCollection.GroupLineTxnLineID = new string[groupLineSize];
                         ObjQBCreditMemoListCollection.GroupLineUOM = new string[groupLineSize];
+                        ObjQBCreditMemoListCollection.GroupLineGroupIndex = new int?[groupLineSize];
                         ObjQBCreditMemoListCollection.GroupTxnLineID = new string[node.ChildNodes.Count];
                         ObjQBCreditMemoListCollection.ItemRefFullName = new string[node.ChildNodes.Count];
                         ObjQBCreditMemoListCollection.Rate = new decimal?[node.ChildNodes.Count];
@@ -595,6 +596,7 @@ namespace Streams
                                                 }
                                             }
                                         }
+                                        ObjQBCreditMemoListCollection.GroupLineGroupIndex[K] = J;
                                         K++;
                                     }
                                 }

@@ -80,6 +80,7 @@ namespace Streams
                         CreditMemoListItem.GroupLineQuantity = new decimal?[groupLineSize];
                         CreditMemoListItem.GroupLineTxnLineID = new string[groupLineSize];
                         CreditMemoListItem.GroupLineUOM = new string[groupLineSize];
+                        CreditMemoListItem.GroupLineGroupIndex = new int?[groupLineSize];
                         CreditMemoListItem.GroupTxnLineID = new string[_xmlNode.ChildNodes.Count];
                         CreditMemoListItem.ItemRefFullName = new string[_xmlNode.ChildNodes.Count];
                         CreditMemoListItem.Rate = new decimal?[_xmlNode.ChildNodes.Count];
@@ -675,6 +676,7 @@ namespace Streams
                                                 }
                                             }
                                         }
+                                        CreditMemoListItem.GroupLineGroupIndex[GroupLine] = GroupLineIndexWithinGroup;
                                         // Advances only after a nested line element, not after
                                         // TxnLineID or ItemGroupRef children of the group.
                                         GroupLine = GroupLine + 1;

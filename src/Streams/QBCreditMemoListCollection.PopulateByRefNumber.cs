@@ -80,6 +80,7 @@ namespace Streams
                         QBCreditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
                         QBCreditMemoList.GroupLineTxnLineID = new string[groupLineSize];
                         QBCreditMemoList.GroupLineUOM = new string[groupLineSize];
+                        QBCreditMemoList.GroupLineGroupIndex = new int?[groupLineSize];
                         QBCreditMemoList.GroupTxnLineID = new string[ItemNodeChild.ChildNodes.Count];
                         QBCreditMemoList.ItemRefFullName = new string[ItemNodeChild.ChildNodes.Count];
                         QBCreditMemoList.Rate = new decimal?[ItemNodeChild.ChildNodes.Count];
@@ -651,6 +652,7 @@ namespace Streams
                                                 }
                                             }
                                         }
+                                        QBCreditMemoList.GroupLineGroupIndex[gi] = gc;
                                         // gi moves on once per nested CreditMemoLineRet inside the
                                         // group, whether or not any field was matched.
                                         gi++;

@@ -81,6 +81,7 @@ namespace Streams
                         lst.GroupLineQuantity = new Decimal?[groupLineSize];
                         lst.GroupLineTxnLineID = new string[groupLineSize];
                         lst.GroupLineUOM = new string[groupLineSize];
+                        lst.GroupLineGroupIndex = new int?[groupLineSize];
                         lst.GroupTxnLineID = new string[node.ChildNodes.Count];
                         lst.ItemRefFullName = new string[node.ChildNodes.Count];
                         lst.Rate = new Decimal?[node.ChildNodes.Count];
@@ -665,6 +666,7 @@ namespace Streams
                                             }
 
                                         }
+                                        lst.GroupLineGroupIndex[linecount] = XmlGroupLineCount;
                                         // Advances once per nested line, so the next nested line
                                         // goes to the next GroupLine slot.
                                         linecount = linecount + 1;

@@ -97,6 +97,7 @@ namespace Streams
                         creditMemoList.GroupLineQuantity = new decimal?[groupLineSize];
                         creditMemoList.GroupLineTxnLineID = new string[groupLineSize];
                         creditMemoList.GroupLineUOM = new string[groupLineSize];
+                        creditMemoList.GroupLineGroupIndex = new int?[groupLineSize];
                         creditMemoList.GroupTxnLineID = new string[CreditMemoRetNodeItem.ChildNodes.Count];
                         creditMemoList.ItemRefFullName = new string[CreditMemoRetNodeItem.ChildNodes.Count];
                         creditMemoList.Rate = new decimal?[CreditMemoRetNodeItem.ChildNodes.Count];
@@ -810,6 +811,7 @@ namespace Streams
                                                 }
                                             }
                                         }
+                                        creditMemoList.GroupLineGroupIndex[CreditMemoLineRetCnt_3] = indexAssignCMLG;
                                         // Advances once per nested line, whether or not that line
                                         // had any recognised fields.
                                         CreditMemoLineRetCnt_3++;

@@ -365,6 +365,26 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void AnInvoicesAndACreditMemosGroupLinesStayUnderTheirOwnGroup()
+        {
+            // An invoice and a credit memo with two item groups, each with its own item line.
+            string file = Path.Combine(m_Folder, "twogroups.qbw");
+            File.Copy(m_File, file);
+            string groups = "<{0}LineGroupAdd><ItemGroupRef><FullName>Kit A</FullName></ItemGroupRef><{0}LineAdd><ItemRef><FullName>WIDGET</FullName></ItemRef><Quantity>1</Quantity></{0}LineAdd></{0}LineGroupAdd>"
+                + "<{0}LineGroupAdd><ItemGroupRef><FullName>Kit B</FullName></ItemGroupRef><{0}LineAdd><ItemRef><FullName>Labour</FullName></ItemRef><Quantity>1</Quantity></{0}LineAdd></{0}LineGroupAdd>";
+            ExportCompany.Send(file, "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>1102</RefNumber>" + string.Format(groups, "Invoice") + "</InvoiceAdd></InvoiceAddRq>"
+                + "<CreditMemoAddRq><CreditMemoAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>3010</RefNumber>" + string.Format(groups, "CreditMemo") + "</CreditMemoAdd></CreditMemoAddRq>");
+
+            QBInvoicesListCollection invoices = new QBInvoicesListCollection();
+            invoices.PopulateInvoicesListEntityFilter(file, "Bolt Ltd");
+            QBCreditMemoListCollection memos = new QBCreditMemoListCollection();
+            memos.PopulateCreditMemoList(file);
+            foreach (DataTable table in new[] { GenerateExportData.GetInstance().CreateInvoiceDataTable(invoices), GenerateExportData.GetInstance().CreateCreditMemoDataTable(memos) })
+                Assert.Equal(new[] { "Kit A/WIDGET", "Kit B/Labour" }, table.Rows.Cast<DataRow>().Where(row => (Convert.ToString(row["RefNumber"]) == "1102" || Convert.ToString(row["RefNumber"]) == "3010") && Convert.ToString(row["GroupLineItemFullName"]) != string.Empty)
+                    .Select(row => Convert.ToString(row["GroupItemFullName"]) + "/" + Convert.ToString(row["GroupLineItemFullName"])));
+        }
+
+        [Fact]
         public void RefNumberRangeNameAndPaidStatusChooseTheInvoices()
         {
             QBInvoicesListCollection range = new QBInvoicesListCollection();
