@@ -521,10 +521,10 @@ namespace BriveVel
                                     dr["GroupLineSalesTaxCodeFullName"] = InvoiceObj.GroupLineSalesTaxCodeFullName[GroupLineTxnId];
                                 }
 
-                                // Other1 and Other2 hold one value per plain line, so a group
-                                // row has no value of its own for them and stores them empty.
-                                dr["Other1"] = string.Empty;
-                                dr["Other2"] = string.Empty;
+                                // The group line's Other1 and Other2 come from the GroupLine
+                                // arrays, at the same index as its other fields.
+                                dr["Other1"] = InvoiceObj.GroupLineOther1[GroupLineTxnId] ?? string.Empty;
+                                dr["Other2"] = InvoiceObj.GroupLineOther2[GroupLineTxnId] ?? string.Empty;
                                 ExportDataTable.Rows.Add(dr);
                             }
                             GroupLineTxnId = GroupLineTxnId + 1;

@@ -343,8 +343,10 @@ namespace TransactionImporter.Tests
             {
                 QBInvoicesListCollection invoices = new QBInvoicesListCollection();
                 load(invoices);
-                DataRow labour = tables.CreateInvoiceDataTable(invoices).Rows.Cast<DataRow>().Single(row => Convert.ToString(row["RefNumber"]) == "1101" && Convert.ToString(row["ItemRefFullName"]) == "Labour");
+                DataRow[] rows = tables.CreateInvoiceDataTable(invoices).Rows.Cast<DataRow>().Where(row => Convert.ToString(row["RefNumber"]) == "1101").ToArray();
+                DataRow labour = rows.Single(row => Convert.ToString(row["ItemRefFullName"]) == "Labour"), widget = rows.Single(row => Convert.ToString(row["GroupLineItemFullName"]) == "WIDGET");
                 Assert.Equal(string.Empty, Convert.ToString(labour["Other1"]) + Convert.ToString(labour["Other2"]));
+                Assert.Equal("G1/G2", Convert.ToString(widget["Other1"]) + "/" + Convert.ToString(widget["Other2"]));
             }
             QBSalesReceiptListCollection receipts = new QBSalesReceiptListCollection();
             receipts.PopulateSalesReceiptListEntityFilter(file, "Bolt Ltd");
