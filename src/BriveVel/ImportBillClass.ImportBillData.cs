@@ -1996,13 +1996,6 @@ namespace BriveVel
                                             ExpenseLineAdd.BillableStatus = dr["BillableStatus"].ToString();
                                         }
                                     }
-                                    // In this branch the bill is already in the collection, so
-                                    // this expense line is kept from here on. A Cancel in the item
-                                    // checks below drops only this row's item line.
-                                    if (ExpenseLineAdd.AccountRef != null || ExpenseLineAdd.Amount != null || ExpenseLineAdd.BillableStatus != null || ExpenseLineAdd.ClassRef != null || ExpenseLineAdd.CustomerRef != null || ExpenseLineAdd.Memo != null || ExpenseLineAdd.SalesTaxCodeRef != null)
-                                    {
-                                        BillEntry.ExpenseLineAdd.Add(ExpenseLineAdd);
-                                    }
 
                                     #endregion
                                     #region Check For Item
@@ -2517,8 +2510,13 @@ namespace BriveVel
                                                 ItemLineAdd.OverrideItemAccountRef.FullName = null;
                                         }
                                     }
-                                    // Once this runs, the row's item line is kept in the bill
-                                    // already stored in the collection.
+                                    // In this branch the bill is already in the collection, so the
+                                    // row's lines join it only here, once no value of the row was
+                                    // cancelled; a Cancel above drops the whole row.
+                                    if (ExpenseLineAdd.AccountRef != null || ExpenseLineAdd.Amount != null || ExpenseLineAdd.BillableStatus != null || ExpenseLineAdd.ClassRef != null || ExpenseLineAdd.CustomerRef != null || ExpenseLineAdd.Memo != null || ExpenseLineAdd.SalesTaxCodeRef != null)
+                                    {
+                                        BillEntry.ExpenseLineAdd.Add(ExpenseLineAdd);
+                                    }
                                     if (ItemLineAdd.Amount != null || ItemLineAdd.BillableStatus != null || ItemLineAdd.ClassRef != null || ItemLineAdd.Cost != null || ItemLineAdd.CustomerRef != null || ItemLineAdd.Desc != null || ItemLineAdd.ItemRef != null || ItemLineAdd.LinkToTxn != null || ItemLineAdd.OverrideItemAccountRef != null || ItemLineAdd.Quantity != null || ItemLineAdd.SalesTaxCodeRef != null || ItemLineAdd.UnitOfMeasure != null)
                                     {
                                         BillEntry.ItemLineAdd.Add(ItemLineAdd);

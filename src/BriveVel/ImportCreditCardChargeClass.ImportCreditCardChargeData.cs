@@ -1844,13 +1844,6 @@ namespace BriveVel
                             }
 
 
-                            if (exp_Add.AccountRef != null || exp_Add.Amount != null || exp_Add.BillableStatus != null || exp_Add.ClassRef != null || exp_Add.CustomerRef != null || exp_Add.Memo != null || exp_Add.SalesTaxCodeRef != null)
-                            {
-                                cccEntry.ExpenseLineAdd.Add(exp_Add);
-                            }
-
-
-
                             CreditModule.ItemLineAdd item_Add = new CreditModule.ItemLineAdd();
                             if (defaultSettings == null)
                             {
@@ -2339,6 +2332,12 @@ namespace BriveVel
                                         item_Add.OverrideItemAccountRef.FullName = null;
                                     }
                                 }
+                            }
+                            // The entry is already in the collection, so the row's lines join it
+                            // only here, once no value of the row was cancelled.
+                            if (exp_Add.AccountRef != null || exp_Add.Amount != null || exp_Add.BillableStatus != null || exp_Add.ClassRef != null || exp_Add.CustomerRef != null || exp_Add.Memo != null || exp_Add.SalesTaxCodeRef != null)
+                            {
+                                cccEntry.ExpenseLineAdd.Add(exp_Add);
                             }
                             if (item_Add.Amount != null || item_Add.BillableStatus != null || item_Add.ClassRef != null || item_Add.Cost != null || item_Add.CustomerRef != null || item_Add.Desc != null || item_Add.ItemRef != null || item_Add.Quantity != null || item_Add.SalesTaxCodeRef != null || item_Add.UnitOfMeasure != null)
                             {

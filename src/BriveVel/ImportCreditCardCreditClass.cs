@@ -1980,10 +1980,6 @@ namespace BriveVel
                             }
                             #endregion
 
-                            if (expenseLineAdd.AccountRef != null || expenseLineAdd.Amount != null || expenseLineAdd.BillableStatus != null || expenseLineAdd.ClassRef != null || expenseLineAdd.CustomerRef != null || expenseLineAdd.Memo != null || expenseLineAdd.SalesTaxCodeRef != null)
-                            {
-                                creditcardCreditEx.ExpenseLineAdd.Add(expenseLineAdd);
-                            }
                             #endregion
 
                             #region ItemLineAdd
@@ -2548,6 +2544,12 @@ namespace BriveVel
                             }
                             #endregion
 
+                            // The credit is already in the collection, so the row's lines join it
+                            // only here, once no value of the row was cancelled.
+                            if (expenseLineAdd.AccountRef != null || expenseLineAdd.Amount != null || expenseLineAdd.BillableStatus != null || expenseLineAdd.ClassRef != null || expenseLineAdd.CustomerRef != null || expenseLineAdd.Memo != null || expenseLineAdd.SalesTaxCodeRef != null)
+                            {
+                                creditcardCreditEx.ExpenseLineAdd.Add(expenseLineAdd);
+                            }
                             if (ItemLineAdd.Amount != null || ItemLineAdd.BillableStatus != null || ItemLineAdd.ClassRef != null || ItemLineAdd.Cost != null || ItemLineAdd.CustomerRef != null || ItemLineAdd.Desc != null || ItemLineAdd.ItemRef != null || ItemLineAdd.Quantity != null || ItemLineAdd.SalesTaxCodeRef != null || ItemLineAdd.UnitOfMeasure != null)
                             {
                                 creditcardCreditEx.ItemLineAdd.Add(ItemLineAdd);

@@ -1848,9 +1848,9 @@ namespace BriveVel
                         }
                         #region AddExpense
 
-                        // Lines here go into an entry that is already in the collection. A Cancel
-                        // at a later prompt on this row skips the rest of the row but leaves any
-                        // line already added.
+                        // Lines here go into an entry that is already in the collection, so they
+                        // join it only at the end of the row. A Cancel at any prompt on this row
+                        // skips the whole row.
                         ExpenseLineAdd ExpenseLineAddItemPart;
                         ExpenseLineAddItemPart = new ExpenseLineAdd();
                         if (dt.Columns.Contains("ExpenseLineAddAccountFullName") && dr["ExpenseLineAddAccountFullName"].ToString() != string.Empty)
@@ -2197,15 +2197,6 @@ namespace BriveVel
                             {
                                 ExpenseLineAddItemPart.BillableStatus = dr["ExpenseLineAddBillableStatus"].ToString();
                             }
-                        }
-                        if (ExpenseLineAddItemPart.AccountRef != null ||
-                            ExpenseLineAddItemPart.Amount != null || ExpenseLineAddItemPart.BillableStatus != null ||
-                            ExpenseLineAddItemPart.ClassRef != null || ExpenseLineAddItemPart.CustomerRef != null ||
-                            ExpenseLineAddItemPart.Memo != null || ExpenseLineAddItemPart.SalesTaxCodeRef != null)
-                        {
-                            // Appended to the shared entry straight away; a Cancel later on this
-                            // row does not remove it.
-                            ItemReceiptQBEntryItem.ExpenseLineAdd.Add(ExpenseLineAddItemPart);
                         }
                         #endregion
 
@@ -2782,17 +2773,6 @@ namespace BriveVel
                         {
                             ItemLineAddItemPart.LinkToTxn = new LinkToTxn(dt.Columns.Contains("ItemLineAddLinkToTxnTxnID") ? dr["ItemLineAddLinkToTxnTxnID"].ToString() : string.Empty, dr["ItemLineAddLinkToTxnTxnLineID"].ToString());
                         }
-                        if (ItemLineAddItemPart.Amount != null || ItemLineAddItemPart.BillableStatus != null ||
-                            ItemLineAddItemPart.ClassRef != null || ItemLineAddItemPart.Cost != null ||
-                            ItemLineAddItemPart.CustomerRef != null || ItemLineAddItemPart.Desc != null ||
-                            ItemLineAddItemPart.InventorySiteRef != null || ItemLineAddItemPart.ItemRef != null ||
-                            ItemLineAddItemPart.LinkToTxn != null || ItemLineAddItemPart.OverrideItemAccountRef != null ||
-                            ItemLineAddItemPart.Quantity != null || ItemLineAddItemPart.SalesTaxCodeRef != null || ItemLineAddItemPart.UnitOfMeasure != null)
-                        {
-                            // Appended at once, before any group-line prompt on this row, so a
-                            // Cancel there leaves this item line in place.
-                            ItemReceiptQBEntryItem.ItemLineAdd.Add(ItemLineAddItemPart);
-                        }
                         #endregion
 
                         #region ItemGroupLineAdd
@@ -2951,6 +2931,24 @@ namespace BriveVel
                                     ItemGroupLineAddItemGroup.InventorySiteRef.FullName = null;
                                 }
                             }
+                        }
+                        // The receipt is already in the collection, so the row's lines join it
+                        // only here, once no value of the row was cancelled.
+                        if (ExpenseLineAddItemPart.AccountRef != null ||
+                            ExpenseLineAddItemPart.Amount != null || ExpenseLineAddItemPart.BillableStatus != null ||
+                            ExpenseLineAddItemPart.ClassRef != null || ExpenseLineAddItemPart.CustomerRef != null ||
+                            ExpenseLineAddItemPart.Memo != null || ExpenseLineAddItemPart.SalesTaxCodeRef != null)
+                        {
+                            ItemReceiptQBEntryItem.ExpenseLineAdd.Add(ExpenseLineAddItemPart);
+                        }
+                        if (ItemLineAddItemPart.Amount != null || ItemLineAddItemPart.BillableStatus != null ||
+                            ItemLineAddItemPart.ClassRef != null || ItemLineAddItemPart.Cost != null ||
+                            ItemLineAddItemPart.CustomerRef != null || ItemLineAddItemPart.Desc != null ||
+                            ItemLineAddItemPart.InventorySiteRef != null || ItemLineAddItemPart.ItemRef != null ||
+                            ItemLineAddItemPart.LinkToTxn != null || ItemLineAddItemPart.OverrideItemAccountRef != null ||
+                            ItemLineAddItemPart.Quantity != null || ItemLineAddItemPart.SalesTaxCodeRef != null || ItemLineAddItemPart.UnitOfMeasure != null)
+                        {
+                            ItemReceiptQBEntryItem.ItemLineAdd.Add(ItemLineAddItemPart);
                         }
                         if (ItemGroupLineAddItemGroup.InventorySiteRef != null || ItemGroupLineAddItemGroup.ItemGroupRef != null ||
                             ItemGroupLineAddItemGroup.Quantity != null || ItemGroupLineAddItemGroup.UnitOfMeasure != null)

@@ -208,20 +208,48 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
-        public void VendorCreditRowOfAKnownRefNumberWhoseItemValueIsCancelledAddsNoExpenseLine()
+        public void PurchaseRowOfAKnownRefNumberWhoseItemValueIsCancelledAddsNoExpenseLine()
         {
+            // Each import gets the same two rows of one RefNumber (vendor or payee, expense account and
+            // amount, item and description) under its own column names; the later row's description is
+            // too long, and its warning is answered with Cancel.
             string logs = string.Empty;
-            BriveVel.BillModule.VendorCreditEntryCollection credits;
+            string tooLong = new string('d', 4100);
+            string vendorColumns = "VendorFullName|RefNumber|AccountFullName|ExpenseAmount|ItemFullName|Description";
+            string cardColumns = "PayeeEntityFullName|RefNumber|ExpenseAccountFullName|ExpenseAmount|ItemFullName|Description";
+            Func<string, DataTable> sheet = delegate(string columns)
+            {
+                return Sheet(columns, "Parts Inc|P-1|Office Expense|10|Bolt|Bolts", "Parts Inc|P-1|Office Expense|20|Nut|" + tooLong);
+            };
             using (new Fixtures.DialogCloser(DialogResult.Cancel))
             {
-                credits = ImportVendorCreditClass.GetInstance().ImportVendorCreditData(m_CompanyFile, Sheet(
-                    "VendorFullName|RefNumber|AccountFullName|ExpenseAmount|ItemFullName|Quantity",
-                    "Parts Inc|VC-1|Office Expense|10|Bolt|2",
-                    "Parts Inc|VC-1|Office Expense|20|Nut|two"), ref logs, m_Settings);
+                BriveVel.BillModule.VendorCreditEntry credit = ImportVendorCreditClass.GetInstance().ImportVendorCreditData(m_CompanyFile, sheet(vendorColumns), ref logs, m_Settings).Single();
+                Assert.Equal(new[] { 1, 1 }, new[] { credit.ExpenseLineAdd.Count, credit.ItemLineAdd.Count });
+                BillEntry bill = ImportBillClass.GetInstance().ImportBillData(m_CompanyFile, sheet(vendorColumns), ref logs, m_Settings).Single();
+                Assert.Equal(new[] { 1, 1 }, new[] { bill.ExpenseLineAdd.Count, bill.ItemLineAdd.Count });
+                BriveVel.CreditModule.CreditCardChargeEntry charge = ImportCreditCardChargeClass.GetInstance().ImportCreditCardChargeData(m_CompanyFile, sheet(cardColumns), ref logs, m_Settings).Single();
+                Assert.Equal(new[] { 1, 1 }, new[] { charge.ExpenseLineAdd.Count, charge.ItemLineAdd.Count });
+                BriveVel.CreditCardModule.CreditCardCreditEntry cardCredit = ImportCreditCardCreditClass.GetInstance().ImportCreditCardCreditData(m_CompanyFile, sheet(cardColumns), ref logs, m_Settings).Single();
+                Assert.Equal(new[] { 1, 1 }, new[] { cardCredit.ExpenseLineAdd.Count, cardCredit.ItemLineAdd.Count });
+                ItemReceiptQBEntry receipt = ImportItemReceiptClass.GetInstance().ImportItemReceiptData(m_CompanyFile, sheet("VendorFullName|RefNumber|ExpenseLineAddAccountFullName|ExpenseLineAddAmount|ItemLineAddItemFullName|ItemLineAddDesc"), ref logs, m_Settings).Single();
+                Assert.Equal(new[] { 1, 1 }, new[] { receipt.ExpenseLineAdd.Count, receipt.ItemLineAdd.Count });
+            }
+        }
+
+        [Fact]
+        public void ItemReceiptRowOfAKnownRefNumberWhoseGroupValueIsCancelledAddsNoExpenseOrItemLine()
+        {
+            string logs = string.Empty;
+            ItemReceiptQBEntryCollection receipts;
+            using (new Fixtures.DialogCloser(DialogResult.Cancel))
+            {
+                receipts = ImportItemReceiptClass.GetInstance().ImportItemReceiptData(m_CompanyFile, Sheet(
+                    "VendorFullName|RefNumber|ExpenseLineAddAccountFullName|ExpenseLineAddAmount|ItemLineAddItemFullName|ItemGroupLineAddItemGroupFullName",
+                    "Parts Inc|IR-1|Office Expense|10|Bolt|Kit",
+                    "Parts Inc|IR-1|Office Expense|20|Nut|A group name longer than thirty-one characters"), ref logs, m_Settings);
             }
 
-            Assert.Equal(1, credits.Single().ExpenseLineAdd.Count);
-            Assert.Equal(1, credits[0].ItemLineAdd.Count);
+            Assert.Equal(new[] { 1, 1, 1 }, new[] { receipts.Single().ExpenseLineAdd.Count, receipts[0].ItemLineAdd.Count, receipts[0].ItemGroupLineAdd.Count });
         }
 
         [Fact]
