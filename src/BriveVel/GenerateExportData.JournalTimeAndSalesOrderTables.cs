@@ -487,23 +487,24 @@ namespace BriveVel
                         row1["Memo"] = SOList.Memo;
                         row1["LinkedTxnID"] = SOList.LinkedTxn;
                         // The group header fields (GroupTxnLineID, ItemGroupFullName, GroupDesc
-                        // and so on) are indexed by reCount, the same as the group line fields.
-                        // These arrays hold one entry per group line position, not one per group.
-                        if (SOList.GroupTxnLineID[reCount] == null)
+                        // and so on) are indexed by the line's group, which GroupLineGroupIndex
+                        // holds at reCount. These arrays hold one entry per group.
+                        int groupIndex = SOList.GroupLineGroupIndex[reCount].Value;
+                        if (SOList.GroupTxnLineID[groupIndex] == null)
                         { row1["GroupTxnLineID"] = String.Empty; }
-                        else { row1["GroupTxnLineID"] = SOList.GroupTxnLineID[reCount]; }
-                        if (SOList.ItemGroupFullName[reCount] == null)
+                        else { row1["GroupTxnLineID"] = SOList.GroupTxnLineID[groupIndex]; }
+                        if (SOList.ItemGroupFullName[groupIndex] == null)
                         { row1["GroupItemFullName"] = String.Empty; }
-                        else { row1["GroupItemFullName"] = SOList.ItemGroupFullName[reCount]; }
-                        if (SOList.GroupDesc[reCount] == null)
+                        else { row1["GroupItemFullName"] = SOList.ItemGroupFullName[groupIndex]; }
+                        if (SOList.GroupDesc[groupIndex] == null)
                         { row1["GroupDesc"] = String.Empty; }
-                        else { row1["GroupDesc"] = SOList.GroupDesc[reCount]; }
-                        if (SOList.GroupQuantity[reCount] == null)
+                        else { row1["GroupDesc"] = SOList.GroupDesc[groupIndex]; }
+                        if (SOList.GroupQuantity[groupIndex] == null)
                         { row1["GroupQuantity"] = String.Empty; }
-                        else { row1["GroupQuantity"] = SOList.GroupQuantity[reCount]; }
-                        if (SOList.IsPrintItemsInGroup[reCount] == null)
+                        else { row1["GroupQuantity"] = SOList.GroupQuantity[groupIndex]; }
+                        if (SOList.IsPrintItemsInGroup[groupIndex] == null)
                         { row1["IsPrintItemsInGroup"] = String.Empty; }
-                        else { row1["IsPrintItemsInGroup"] = SOList.IsPrintItemsInGroup[reCount]; }
+                        else { row1["IsPrintItemsInGroup"] = SOList.IsPrintItemsInGroup[groupIndex]; }
                         if (SOList.GroupLineTxnLineID[reCount] == null)
                         { row1["GroupLineTxnLineID"] = String.Empty; }
                         else { row1["GroupLineTxnLineID"] = SOList.GroupLineTxnLineID[reCount]; }

@@ -392,8 +392,8 @@ namespace BriveVel
                 for (int r1 = 0; r1 < sr.GroupTxnLineID.Length; r1++)
                 {
                     // groupLineCount is reset for each group, so the scan of GroupLineTxnLineID
-                    // starts at slot 0 every time. Every non-null group line is written under each
-                    // non-null group.
+                    // starts at slot 0 every time. Only the non-null group lines that
+                    // GroupLineGroupIndex puts in this group are written under it.
                     int groupLineCount = 0;
                     // A null group slot is skipped without scanning its lines. groupCount still
                     // advances, so it stays equal to r1.
@@ -404,7 +404,7 @@ namespace BriveVel
                         // GroupLineTxnLineID.
                         for (int r2 = 0; r2 < sr.GroupLineTxnLineID.Length; r2++)
                         {
-                            if (sr.GroupLineTxnLineID[groupLineCount] != null)
+                            if (sr.GroupLineTxnLineID[groupLineCount] != null && sr.GroupLineGroupIndex[groupLineCount] == groupCount)
                             {
                                 dro = outTable.NewRow();
 

@@ -273,14 +273,14 @@ namespace BriveVel
                     // forward.
                     i++;
                 }
-                // Group rows are built as a cross pairing. For each non-null group slot j, the
-                // inner loop emits one row for every non-null slot k, taking the group header
-                // values from j and the group line values from k. For example, two non-null slots
-                // give 2 × 2 = 4 group rows for the order.
+                // Group rows: for each non-null group slot j, the inner loop emits one row for
+                // the slot k equal to j, taking the group header values from j and the group line
+                // values from k. The reader keeps each group's values in the GroupLine arrays at
+                // the group's own slot, so two non-null slots give 2 group rows for the order.
                 for (int Count = 0; Count < QbPurchaseOrderList.GroupTxnLineID.Length; Count++)
                 {
-                    // k restarts for each group slot, so every j is paired again with all slots
-                    // from the beginning.
+                    // k restarts for each group slot and only the slot equal to j gives a row,
+                    // so no group is paired with another group's values.
                     int k = 0;
                     // Both loops are bounded by GroupTxnLineID.Length, so QBItemsDetails and the
                     // group arrays must cover that many positions.
@@ -288,7 +288,7 @@ namespace BriveVel
                     {
                         for (int l = 0; l < QbPurchaseOrderList.GroupTxnLineID.Length; l++)
                         {
-                            if (QbPurchaseOrderList.GroupTxnLineID[k] != null)
+                            if (QbPurchaseOrderList.GroupTxnLineID[k] != null && k == j)
                             {
                                 // Group rows carry the same header values as line rows, so rows
                                 // for one order can be grouped by TxnID whether they come from

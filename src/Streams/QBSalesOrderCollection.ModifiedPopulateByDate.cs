@@ -101,6 +101,7 @@ namespace Streams
                         aSalesOrderList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         aSalesOrderList.GroupLineOther1 = new string[groupLineSize];
                         aSalesOrderList.GroupLineOther2 = new string[groupLineSize];
+                        aSalesOrderList.GroupLineGroupIndex = new int?[groupLineSize];
 
                         foreach (XmlNode myNode in SalesOrderNode.ChildNodes)
                         {
@@ -703,6 +704,7 @@ namespace Streams
                                                 aSalesOrderList.GroupLineOther2[groupCount1] = subNode1.InnerText;
                                             }
                                         }
+                                        aSalesOrderList.GroupLineGroupIndex[groupCount1] = groupCount;
                                         groupCount1++;
                                     }
                                 }

@@ -123,6 +123,7 @@ namespace Streams
                         objSalesOrder.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         objSalesOrder.GroupLineOther1 = new string[groupLineSize];
                         objSalesOrder.GroupLineOther2 = new string[groupLineSize];
+                        objSalesOrder.GroupLineGroupIndex = new int?[groupLineSize];
          
                         #endregion
 
@@ -811,6 +812,7 @@ namespace Streams
 
                                         }
 
+                                        objSalesOrder.GroupLineGroupIndex[recordCountLine] = lineGroupCountSalesOrder;
                                         //End
                                         recordCountLine++;
                                     }

@@ -123,6 +123,7 @@ namespace Streams
                         coll.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         coll.GroupLineOther1 = new string[groupLineSize];
                         coll.GroupLineOther2 = new string[groupLineSize];
+                        coll.GroupLineGroupIndex = new int?[groupLineSize];
                         #endregion
                         // Children are matched by element name with independent if statements, so
                         // their order in the response does not matter. A repeated header element
@@ -741,6 +742,7 @@ namespace Streams
                                                 coll.GroupLineOther2[outercounter] = qbXmlSubNodeChildOfGroup.InnerText;
                                             }
                                         }
+                                        coll.GroupLineGroupIndex[outercounter] = m;
                                         // outercounter advances after each nested line, so the
                                         // nested lines of the order's groups occupy slots 0, 1, 2
                                         // and so on in document order.

@@ -104,6 +104,7 @@ namespace Streams
                         QBSalesOrderDetails.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         QBSalesOrderDetails.GroupLineOther1 = new string[groupLineSize];
                         QBSalesOrderDetails.GroupLineOther2 = new string[groupLineSize];
+                        QBSalesOrderDetails.GroupLineGroupIndex = new int?[groupLineSize];
                         // Child elements are matched by name in any order. An element that is
                         // repeated overwrites the earlier value for header fields.
                         foreach (XmlNode SalesOrderChildNode in SalesOrderNodeList.ChildNodes)
@@ -733,6 +734,7 @@ namespace Streams
                                                 QBSalesOrderDetails.GroupLineOther2[k] = GropuSalesChildNode.InnerText;
                                             }
                                         }
+                                        QBSalesOrderDetails.GroupLineGroupIndex[k] = j;
                                         // The counter advances once per line inside the group, so
                                         // the first line of a later group writes to the slot after
                                         // the earlier group's lines.

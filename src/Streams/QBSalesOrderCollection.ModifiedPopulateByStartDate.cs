@@ -108,6 +108,7 @@ namespace Streams
                         // at the group-line size, apart from the plain lines' arrays.
                         Item.GroupLineOther1 = new string[groupLineSize];
                         Item.GroupLineOther2 = new string[groupLineSize];
+                        Item.GroupLineGroupIndex = new int?[groupLineSize];
 
                         // Children are matched by element name, not by position, so the order of
                         // elements inside a SalesOrderRet does not matter. If a name repeats, the
@@ -739,6 +740,7 @@ namespace Streams
                                                 Item.GroupLineOther2[k] = childSalesOrderLineNode.InnerText;
                                             }
                                         }
+                                        Item.GroupLineGroupIndex[k] = j;
                                         // k advances once per nested SalesOrderLineRet. Group
                                         // lines are therefore stored in document order, whatever
                                         // children each one has.

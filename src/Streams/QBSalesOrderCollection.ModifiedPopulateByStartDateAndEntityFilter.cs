@@ -102,6 +102,7 @@ namespace Streams
                        SalesOrderList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                        SalesOrderList.GroupLineOther1 = new string[groupLineSize];
                        SalesOrderList.GroupLineOther2 = new string[groupLineSize];
+                       SalesOrderList.GroupLineGroupIndex = new int?[groupLineSize];
 
                        // Header fields, address blocks, lines and groups are all direct children
                        // of the order. Each child is tested against every known name, and children
@@ -701,6 +702,7 @@ namespace Streams
                                                SalesOrderList.GroupLineOther2[irefNumberSubGroup] = BillLineRetChild1.InnerText;
                                            }
                                        }
+                                       SalesOrderList.GroupLineGroupIndex[irefNumberSubGroup] = j;
                                        // The nested index advances once per member line, after
                                        // that line's fields are read.
                                        irefNumberSubGroup++;

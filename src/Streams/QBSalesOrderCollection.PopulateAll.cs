@@ -107,6 +107,7 @@ namespace Streams
                     objSalesOrderList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                     objSalesOrderList.GroupLineOther1 = new string[groupLineSize];
                     objSalesOrderList.GroupLineOther2 = new string[groupLineSize];
+                    objSalesOrderList.GroupLineGroupIndex = new int?[groupLineSize];
                     // Each child is tested against every known field name in turn rather than with
                     // else-if, so at most one branch matches a given child. A field that appears
                     // more than once keeps the last value read.
@@ -771,6 +772,7 @@ namespace Streams
                                             objSalesOrderList.GroupLineOther2[indexGroup] = GroupLineMain.InnerText;
                                         }
                                     }
+                                    objSalesOrderList.GroupLineGroupIndex[indexGroup] = indexGroupHeader;
                                     // Moves to the next group-line slot once each
                                     // SalesOrderLineRet inside the group has been read, keeping
                                     // the GroupLine* arrays in the order the lines appear in the

@@ -118,6 +118,7 @@ namespace Streams
                         SOlist.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         SOlist.GroupLineOther1 = new string[groupLineSize];
                         SOlist.GroupLineOther2 = new string[groupLineSize];
+                        SOlist.GroupLineGroupIndex = new int?[groupLineSize];
 
 
                         // Element names are matched exactly and are case sensitive. Any child with
@@ -758,6 +759,7 @@ namespace Streams
                                                 SOlist.GroupLineOther2[k] = XN4.InnerText;
                                             }
                                         }
+                                        SOlist.GroupLineGroupIndex[k] = j;
                                         // The index k moves on once for each nested
                                         // SalesOrderLineRet inside the group, so the GroupLine
                                         // arrays stay aligned by line across the groups of the

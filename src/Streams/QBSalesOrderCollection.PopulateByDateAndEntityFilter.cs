@@ -118,6 +118,7 @@ namespace Streams
                         SalesOrderLst.GroupLineSalesTaxCodeFullName = new String[groupLineSize];
                         SalesOrderLst.GroupLineOther1 = new String[groupLineSize];
                         SalesOrderLst.GroupLineOther2 = new String[groupLineSize];
+                        SalesOrderLst.GroupLineGroupIndex = new int?[groupLineSize];
 
 
                         // Children are matched by name and not by position, so tag order in the
@@ -755,6 +756,7 @@ namespace Streams
                                             }
 
                                         }
+                                        SalesOrderLst.GroupLineGroupIndex[groupLineCount] = inventoryGroupCount;
                                         groupLineCount++;
                                     }
                                 }

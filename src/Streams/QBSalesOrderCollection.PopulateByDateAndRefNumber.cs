@@ -108,6 +108,7 @@ namespace Streams
                         ObjSalesOrder.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         ObjSalesOrder.GroupLineOther1 = new string[groupLineSize];
                         ObjSalesOrder.GroupLineOther2 = new string[groupLineSize];
+                        ObjSalesOrder.GroupLineGroupIndex = new int?[groupLineSize];
 
                         //Identify The Node Type
                         foreach (XmlNode subNode in node.ChildNodes)
@@ -661,6 +662,7 @@ namespace Streams
                                                 ObjSalesOrder.GroupLineOther2[j] = node1.InnerText;
                                             }
                                         }
+                                        ObjSalesOrder.GroupLineGroupIndex[j] = n;
                                         // j moves forward once per nested line, so a group's
                                         // nested line fields share one index.
                                         j = j + 1;

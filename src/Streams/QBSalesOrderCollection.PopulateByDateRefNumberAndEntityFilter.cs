@@ -126,6 +126,7 @@ namespace Streams
                         objSalesOrderList.GroupLineSalesTaxCodeFullName = new String[groupLineSize];
                         objSalesOrderList.GroupLineOther1 = new String[groupLineSize];
                         objSalesOrderList.GroupLineOther2 = new String[groupLineSize];
+                        objSalesOrderList.GroupLineGroupIndex = new int?[groupLineSize];
                         // Child elements are matched by name only, so their order inside
                         // SalesOrderRet does not matter. When a header element repeats, the last
                         // one wins.
@@ -703,6 +704,7 @@ namespace Streams
                                             objSalesOrderList.GroupLineOther2[k] = subNode2.InnerText;
                                         }
                                     }
+                                    objSalesOrderList.GroupLineGroupIndex[k] = j;
                                     // The index k advances once per nested SalesOrderLineRet
                                     // inside the current group. For example, a first group with
                                     // three item lines fills slots 0, 1 and 2.

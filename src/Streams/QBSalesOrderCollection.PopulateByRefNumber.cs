@@ -112,6 +112,7 @@ namespace Streams
                         iIF.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         iIF.GroupLineOther1 = new string[groupLineSize];
                         iIF.GroupLineOther2 = new string[groupLineSize];
+                        iIF.GroupLineGroupIndex = new int?[groupLineSize];
 
                         // Each child is tested against every known element name. A child can match
                         // at most one name, and unknown names are skipped.
@@ -718,6 +719,7 @@ namespace Streams
                                                 iIF.GroupLineOther2[LineGroupLineIndex] = childNode.InnerText;
                                             }
                                         }
+                                        iIF.GroupLineGroupIndex[LineGroupLineIndex] = LineGroupIndex;
                                         // The index advances once per nested line element, whether
                                         // or not any of its fields matched.
                                         LineGroupLineIndex++;

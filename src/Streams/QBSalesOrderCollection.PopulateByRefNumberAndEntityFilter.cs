@@ -113,6 +113,7 @@ namespace Streams
                         mSalesOrderList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         mSalesOrderList.GroupLineOther1 = new string[groupLineSize];
                         mSalesOrderList.GroupLineOther2 = new string[groupLineSize];
+                        mSalesOrderList.GroupLineGroupIndex = new int?[groupLineSize];
                         // Child elements are matched by name against the enum member names.
                         // Element order in the response does not matter, and unknown elements are
                         // ignored. If an element repeats, the last one wins.
@@ -731,6 +732,7 @@ namespace Streams
                                                 mSalesOrderList.GroupLineOther2[GL] = SOLNode.InnerText;
                                             }
                                         }
+                                        mSalesOrderList.GroupLineGroupIndex[GL] = Group;
                                         // GL advances once per nested line element, keeping its
                                         // fields aligned with the other group line arrays at the
                                         // same index.

@@ -121,6 +121,7 @@ namespace Streams
                         c.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         c.GroupLineOther1 = new string[groupLineSize];
                         c.GroupLineOther2 = new string[groupLineSize];
+                        c.GroupLineGroupIndex = new int?[groupLineSize];
 
                         // Walks the direct children of the order once. Each child name is compared
                         // with every known tag, so the order of the tests below does not matter
@@ -735,6 +736,7 @@ namespace Streams
                                                 c.GroupLineOther2[linecount] = node.InnerText;
                                             }
                                         }
+                                        c.GroupLineGroupIndex[linecount] = groupcount;
                                         // Advances once per nested line inside this group.
                                         linecount++;
                                     }

@@ -75,6 +75,7 @@ namespace Streams
                         objSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         objSalesReceiptList.GroupLineOther1 = new string[groupLineSize];
                         objSalesReceiptList.GroupLineOther2 = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineGroupIndex = new int?[groupLineSize];
                         objSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         objSalesReceiptList.GroupLineRate = new Nullable<decimal>[groupLineSize];
                         objSalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
@@ -681,6 +682,7 @@ namespace Streams
                                             if (TempNode1.Name.Equals(Convert.ToString(QBSalesReceiptList.Other2)))
                                                 objSalesReceiptList.GroupLineOther2[LineCounter] = TempNode1.InnerText;
                                         }
+                                        objSalesReceiptList.GroupLineGroupIndex[LineCounter] = GroupCounter;
                                         // LineCounter advances once per line inside the group,
                                         // keeping group-line slots in document order.
                                         LineCounter++;

@@ -93,6 +93,7 @@ namespace Streams
                         item.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         item.GroupLineOther1 = new string[groupLineSize];
                         item.GroupLineOther2 = new string[groupLineSize];
+                        item.GroupLineGroupIndex = new int?[groupLineSize];
                         item.GroupLineOverrideUOM = new string[groupLineSize];
                         item.GroupLineRate = new decimal?[groupLineSize];
                         item.GroupLineServiceDate = new string[groupLineSize];
@@ -790,6 +791,7 @@ namespace Streams
                                                 item.GroupLineOther2[iGORCnt] = childNode2.InnerText;
                                             }
                                         }
+                                        item.GroupLineGroupIndex[iGORCnt] = iSGLineCnt;
                                         // The counter moves forward once per nested line, whether
                                         // or not any field in it matched.
                                         iGORCnt++;

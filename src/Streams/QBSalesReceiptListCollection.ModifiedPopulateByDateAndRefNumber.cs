@@ -84,6 +84,7 @@ namespace Streams
                         SalesReceiptListInfo.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         SalesReceiptListInfo.GroupLineOther1 = new string[groupLineSize];
                         SalesReceiptListInfo.GroupLineOther2 = new string[groupLineSize];
+                        SalesReceiptListInfo.GroupLineGroupIndex = new int?[groupLineSize];
                         SalesReceiptListInfo.GroupLineOverrideUOM = new string[groupLineSize];
                         SalesReceiptListInfo.GroupLineRate = new decimal?[groupLineSize];
                         SalesReceiptListInfo.GroupLineServiceDate = new string[groupLineSize];
@@ -767,6 +768,7 @@ namespace Streams
                                             }
 
                                         }
+                                        SalesReceiptListInfo.GroupLineGroupIndex[GroupLineCtr1] = GroupLineCtr;
                                         // The counter moves up once for each nested line, after
                                         // all of its fields are read.
                                         GroupLineCtr1++;

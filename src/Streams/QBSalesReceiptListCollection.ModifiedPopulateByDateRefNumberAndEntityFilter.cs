@@ -83,6 +83,7 @@ namespace Streams
                         othSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         othSalesReceiptList.GroupLineOther1 = new string[groupLineSize];
                         othSalesReceiptList.GroupLineOther2 = new string[groupLineSize];
+                        othSalesReceiptList.GroupLineGroupIndex = new int?[groupLineSize];
                         othSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         othSalesReceiptList.GroupLineRate = new decimal?[groupLineSize];
 
@@ -776,6 +777,7 @@ namespace Streams
                                             }
 
                                         }
+                                        othSalesReceiptList.GroupLineGroupIndex[salesReceiptLineRet] = salesReceiptLineGroup;
                                         // The member counter advances once per member line
                                         // element, whatever that element contained.
                                         salesReceiptLineRet++;

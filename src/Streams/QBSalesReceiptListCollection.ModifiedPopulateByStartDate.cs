@@ -77,6 +77,7 @@ namespace Streams
                         SalesReceiptListCollection.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         SalesReceiptListCollection.GroupLineOther1 = new string[groupLineSize];
                         SalesReceiptListCollection.GroupLineOther2 = new string[groupLineSize];
+                        SalesReceiptListCollection.GroupLineGroupIndex = new int?[groupLineSize];
                         SalesReceiptListCollection.GroupLineOverrideUOM = new string[groupLineSize];
                         SalesReceiptListCollection.GroupLineRate = new decimal?[groupLineSize];
                         SalesReceiptListCollection.GroupLineServiceDate = new string[groupLineSize];
@@ -786,6 +787,7 @@ namespace Streams
                                                 SalesReceiptListCollection.GroupLineOther2[GroupLineIndex] = invadChildNode.InnerText;
                                             }
                                         }
+                                        SalesReceiptListCollection.GroupLineGroupIndex[GroupLineIndex] = GroupLnIndex;
                                         // The index advances once per nested line, after all its
                                         // fields are read.
                                         GroupLineIndex++;

@@ -77,6 +77,7 @@ namespace Streams
                         _SalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         _SalesReceiptList.GroupLineOther1 = new string[groupLineSize];
                         _SalesReceiptList.GroupLineOther2 = new string[groupLineSize];
+                        _SalesReceiptList.GroupLineGroupIndex = new int?[groupLineSize];
                         _SalesReceiptList.GroupLineOverrideUOM=new string[groupLineSize];
                         _SalesReceiptList.GroupLineRate = new decimal?[groupLineSize];
                         _SalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
@@ -786,6 +787,7 @@ namespace Streams
                                                 _SalesReceiptList.GroupLineOther2[sc] = ans1.InnerText;
                                             }
                                         }
+                                        _SalesReceiptList.GroupLineGroupIndex[sc] = igroupcount;
                                         // sc moves forward once per nested line element, whatever
                                         // fields that line contained.
                                         sc = sc + 1;

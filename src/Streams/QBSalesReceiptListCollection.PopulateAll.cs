@@ -67,6 +67,7 @@ namespace Streams
                         salesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         salesReceiptList.GroupLineOther1 = new string[groupLineSize];
                         salesReceiptList.GroupLineOther2 = new string[groupLineSize];
+                        salesReceiptList.GroupLineGroupIndex = new int?[groupLineSize];
                         salesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         salesReceiptList.GroupLineRate = new decimal?[groupLineSize];
                         salesReceiptList.GroupLineServiceDate = new string[groupLineSize];
@@ -733,6 +734,7 @@ namespace Streams
                                                 salesReceiptList.GroupLineOther2[nm] = childData.InnerText;
                                             }
                                         }
+                                        salesReceiptList.GroupLineGroupIndex[nm] = g;
                                         nm = nm + 1;
                                     }
                                 }

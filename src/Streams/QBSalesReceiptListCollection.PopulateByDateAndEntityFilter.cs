@@ -87,6 +87,7 @@ namespace Streams
                         S.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         S.GroupLineOther1 = new string[groupLineSize];
                         S.GroupLineOther2 = new string[groupLineSize];
+                        S.GroupLineGroupIndex = new int?[groupLineSize];
                         S.GroupLineOverrideUOM = new string[groupLineSize];
                         S.GroupLineRate = new decimal?[groupLineSize];
                         S.GroupLineServiceDate =  new string[groupLineSize];
@@ -961,6 +962,7 @@ namespace Streams
                                             }
                                         }
 
+                                        S.GroupLineGroupIndex[grpLineCount] = grplinecount;
                                         // This advances once per nested line, keeping the
                                         // GroupLine arrays aligned by index in the same way as
                                         // linecount.

@@ -76,6 +76,7 @@ namespace Streams
                         oSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         oSalesReceiptList.GroupLineOther1 = new string[groupLineSize];
                         oSalesReceiptList.GroupLineOther2 = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineGroupIndex = new int?[groupLineSize];
                         oSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         oSalesReceiptList.GroupLineRate = new Decimal?[groupLineSize];
                         oSalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
@@ -772,6 +773,7 @@ namespace Streams
                                                 oSalesReceiptList.GroupLineOther2[GroupLineCnt] = oLineRet.InnerText;
                                             }                                            
                                         }
+                                        oSalesReceiptList.GroupLineGroupIndex[GroupLineCnt] = GroupCnt;
                                         // The index advances once per nested line element within
                                         // the current group.
                                         GroupLineCnt = GroupLineCnt + 1;

@@ -81,6 +81,7 @@ namespace Streams
                         SalesReceiptListDataObj.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         SalesReceiptListDataObj.GroupLineOther1 = new string[groupLineSize];
                         SalesReceiptListDataObj.GroupLineOther2 = new string[groupLineSize];
+                        SalesReceiptListDataObj.GroupLineGroupIndex = new int?[groupLineSize];
                         SalesReceiptListDataObj.GroupLineOverrideUOM = new string[groupLineSize];
                         SalesReceiptListDataObj.GroupLineRate = new decimal?[groupLineSize];
                         SalesReceiptListDataObj.GroupLineServiceDate = new string[groupLineSize];
@@ -728,6 +729,7 @@ namespace Streams
                                                 SalesReceiptListDataObj.GroupLineOther2[noOfSprLineloops] = grouplineChildChildNode.InnerText;
                                             }
                                         }
+                                        SalesReceiptListDataObj.GroupLineGroupIndex[noOfSprLineloops] = noOfSalesReceiptGrouploops;
                                         // Advances once per line nested in the current group,
                                         // whatever fields that line held.
                                         noOfSprLineloops = noOfSprLineloops + 1;

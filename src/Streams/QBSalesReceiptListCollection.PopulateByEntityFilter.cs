@@ -81,6 +81,7 @@ namespace Streams
                         objSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         objSalesReceiptList.GroupLineOther1 = new string[groupLineSize];
                         objSalesReceiptList.GroupLineOther2 = new string[groupLineSize];
+                        objSalesReceiptList.GroupLineGroupIndex = new int?[groupLineSize];
 
                         objSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         objSalesReceiptList.GroupLineRate = new decimal?[groupLineSize];
@@ -808,6 +809,7 @@ namespace Streams
                                                 objSalesReceiptList.GroupLineOther2[k] = salesReceiptLineGroupRet1.InnerText;
                                             }
                                         }
+                                        objSalesReceiptList.GroupLineGroupIndex[k] = i;
                                         // k advances once per nested line inside the group,
                                         // keeping the GroupLine* arrays for one nested line in
                                         // step with each other.

@@ -79,6 +79,7 @@ namespace Streams
                         salesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         salesReceiptList.GroupLineOther1 = new string[groupLineSize];
                         salesReceiptList.GroupLineOther2 = new string[groupLineSize];
+                        salesReceiptList.GroupLineGroupIndex = new int?[groupLineSize];
 
                         salesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         salesReceiptList.GroupLineRate = new decimal?[groupLineSize];
@@ -760,6 +761,7 @@ namespace Streams
                                                 salesReceiptList.GroupLineOther2[grouplineitemcounter] = SalesReceiptLineGroupRet_childSalesReceiptLineRetNodes.InnerText;
                                             }
                                         }
+                                        salesReceiptList.GroupLineGroupIndex[grouplineitemcounter] = grouplinecounter;
                                         // Advances once per nested SalesReceiptLineRet inside the
                                         // group, matching the per-line counter used for standalone
                                         // lines.

@@ -87,6 +87,7 @@ namespace Streams
                         SalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         SalesReceiptList.GroupLineOther1 = new string[groupLineSize];
                         SalesReceiptList.GroupLineOther2 = new string[groupLineSize];
+                        SalesReceiptList.GroupLineGroupIndex = new int?[groupLineSize];
                         SalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         SalesReceiptList.GroupLineRate = new decimal?[groupLineSize];                        
                         SalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
@@ -749,6 +750,7 @@ namespace Streams
                                                 SalesReceiptList.GroupLineOther2[j] = QBSalesReceiptListInGroupLineNode.InnerText;
                                             }
                                         }
+                                        SalesReceiptList.GroupLineGroupIndex[j] = k;
                                         // j advances after every line inside the group, so the
                                         // next nested line goes to the next slot.
                                         j++;

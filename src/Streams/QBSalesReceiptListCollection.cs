@@ -82,6 +82,7 @@ namespace Streams
                         oSalesReceiptList.GroupLineSalesTaxCodeFullName = new string[groupLineSize];
                         oSalesReceiptList.GroupLineOther1 = new string[groupLineSize];
                         oSalesReceiptList.GroupLineOther2 = new string[groupLineSize];
+                        oSalesReceiptList.GroupLineGroupIndex = new int?[groupLineSize];
                         oSalesReceiptList.GroupLineOverrideUOM = new string[groupLineSize];
                         oSalesReceiptList.GroupLineRate = new decimal?[groupLineSize];
                         oSalesReceiptList.GroupLineServiceDate = new string[groupLineSize];
@@ -759,6 +760,7 @@ namespace Streams
                                                 oSalesReceiptList.GroupLineOther2[count1] = myNodeCols.InnerText;
                                             };
                                         }
+                                        oSalesReceiptList.GroupLineGroupIndex[count1] = groupCount;
                                         // count1 advances once per nested line, whether or not any
                                         // field was found in it.
                                         count1++;

@@ -41,6 +41,7 @@ namespace Streams
         private string[] m_GroupLineSalesTaxCodeFullName = new string[200];
         private string[] m_GroupLineOther1 = new string[200];
         private string[] m_GroupLineOther2 = new string[200];
+        private int?[] m_GroupLineGroupIndex = new int?[200];
         private string m_RefNumber;
         private string m_CustomerListID;
         private string m_CustomerFullName;
@@ -289,6 +290,12 @@ namespace Streams
         {
             get { return m_GroupLineOther2; }
             set { m_GroupLineOther2 = value; }
+        }
+
+        public int?[] GroupLineGroupIndex
+        {
+            get { return m_GroupLineGroupIndex; }
+            set { m_GroupLineGroupIndex = value; }
         }
 
         public string RefNumber

@@ -46,6 +46,7 @@ namespace Streams
         private string[] m_GroupLineServiceDate = new string[200];
         private string[] m_GroupLineOther1 = new string[200];
         private string[] m_GroupLineOther2 = new string[200];
+        private int?[] m_GroupLineGroupIndex = new int?[200];
         private decimal?[] m_GroupQuantity = new decimal?[200];
         private string[] m_IsPrintItemsInGroup = new string[200];
         private string[] m_Other1 = new string[200];
@@ -309,6 +310,12 @@ namespace Streams
         {
             get { return m_GroupLineOther2; }
             set { m_GroupLineOther2 = value; }
+        }
+
+        public int?[] GroupLineGroupIndex
+        {
+            get { return m_GroupLineGroupIndex; }
+            set { m_GroupLineGroupIndex = value; }
         }
 
         public decimal?[] GroupQuantity
