@@ -569,10 +569,10 @@ namespace BriveVel
                                 {
                                     dro["GroupLineSalesTaxCodeFullName"] = sr.GroupLineSalesTaxCodeFullName[groupLineCount];
                                 }
-                                // Other1 and Other2 are item-line values, so group rows leave
-                                // them null like the other plain line columns.
-                                dro["Other1"] = DBNull.Value;
-                                dro["Other2"] = DBNull.Value;
+                                // The group line's Other1 and Other2 come from the GroupLine
+                                // arrays, indexed by groupLineCount.
+                                dro["Other1"] = sr.GroupLineOther1[groupLineCount];
+                                dro["Other2"] = sr.GroupLineOther2[groupLineCount];
 
                                 outTable.Rows.Add(dro);
                             }

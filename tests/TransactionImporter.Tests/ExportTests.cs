@@ -322,6 +322,32 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void EachOfTwoItemGroupsOfASalesReceiptSalesOrderAndPurchaseOrderKeepsOnlyItsOwnLines()
+        {
+            // Kit A holds WIDGET (with an Other1) and Gift box, Kit B holds Labour.
+            string file = Path.Combine(m_Folder, "twogroups.qbw");
+            File.Copy(m_File, file);
+            string groups = "<{0}LineGroupAdd><ItemGroupRef><FullName>Kit A</FullName></ItemGroupRef><{0}LineAdd><ItemRef><FullName>WIDGET</FullName></ItemRef><Other1>G1</Other1></{0}LineAdd>"
+                + "<{0}LineAdd><ItemRef><FullName>Gift box</FullName></ItemRef></{0}LineAdd></{0}LineGroupAdd>"
+                + "<{0}LineGroupAdd><ItemGroupRef><FullName>Kit B</FullName></ItemGroupRef><{0}LineAdd><ItemRef><FullName>Labour</FullName></ItemRef></{0}LineAdd></{0}LineGroupAdd>";
+            ExportCompany.Send(file, "<SalesReceiptAddRq><SalesReceiptAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>7201</RefNumber>" + string.Format(groups, "SalesReceipt") + "</SalesReceiptAdd></SalesReceiptAddRq>"
+                + "<SalesOrderAddRq><SalesOrderAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>5301</RefNumber>" + string.Format(groups, "SalesOrder") + "</SalesOrderAdd></SalesOrderAddRq>"
+                + "<PurchaseOrderAddRq><PurchaseOrderAdd><VendorRef><FullName>Supply Co</FullName></VendorRef><RefNumber>9201</RefNumber>" + string.Format(groups, "PurchaseOrder") + "</PurchaseOrderAdd></PurchaseOrderAddRq>");
+
+            QBSalesReceiptListCollection receipts = new QBSalesReceiptListCollection();
+            receipts.PopulateSalesReceiptList(file, "7201", "7201");
+            QBSalesOrderCollection orders = new QBSalesOrderCollection();
+            orders.PopulateSalesOrderList(file, "5301", "5301");
+            foreach (DataTable table in new[] { GenerateExportData.GetInstance().CreateSalesReceiptDataTable(receipts), GenerateExportData.GetInstance().CreateSalesOrderDataTable(orders) })
+                Assert.Equal(new[] { "Kit A/WIDGET/G1", "Kit A/Gift box/", "Kit B/Labour/" }, table.Rows.Cast<DataRow>().Where(row => Convert.ToString(row["GroupLineItemFullName"]) != string.Empty)
+                    .Select(row => Convert.ToString(row["GroupItemFullName"]) + "/" + Convert.ToString(row["GroupLineItemFullName"]) + "/" + Convert.ToString(row["Other1"])));
+            // A purchase order's group rows carry the group itself in the GroupLine columns, once each.
+            QBPurchaseOrderCollection purchaseOrders = new QBPurchaseOrderCollection();
+            purchaseOrders.PopulatePurchaseOrderList(file, "9201", "9201");
+            Assert.Equal(new[] { "Kit A", "Kit B" }, Column(GenerateExportData.GetInstance().CreatePurchaseOrderDataTable(purchaseOrders), "GroupLineItemFullName").Where(item => item != string.Empty));
+        }
+
+        [Fact]
         public void AGroupLinesOther1AndOther2StayOffTheItemLineAfterTheGroup()
         {
             // An invoice, a sales receipt and a sales order whose item group's line carries Other1 and Other2, then an item line with
