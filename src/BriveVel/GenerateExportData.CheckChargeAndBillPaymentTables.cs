@@ -310,14 +310,13 @@ namespace BriveVel
                   if (li.GroupTxnLineID[rowGroup] != null)
                   {
                       // Every group with a non-null ID walks the whole GroupLineTxnLineID array of
-                      // the transaction. Each non-null group line becomes a row under that group.
-                      // With 2 groups and 3 group lines, up to 6 rows are written, each pairing
-                      // one group name with one line.
+                      // the transaction. Each non-null group line of this group becomes a row
+                      // under it, so each line is written once, under its own group.
                       for (int l = 0; l < li.GroupLineTxnLineID.Length; l++)
                       {
                           // A null group-line ID marks an unused slot, and no row is written for
                           // it. rowGroupLine still advances, so it stays equal to l.
-                          if (li.GroupLineTxnLineID[rowGroupLine] != null)
+                          if (li.GroupLineTxnLineID[rowGroupLine] != null && li.GroupLineGroupIndex[rowGroupLine] == rowGroup)
                           {
                               DataRow dr = tbl.NewRow();
                               dr["TxnID"] = li.TxnID;
@@ -702,8 +701,8 @@ namespace BriveVel
                   }
                   rowItem++;
               }
-              // Each group with a non-null ID pairs with every non-null entry of the transaction's
-              // GroupLineTxnLineID array.
+              // Each group with a non-null ID pairs with the non-null entries of the transaction's
+              // GroupLineTxnLineID array that belong to it.
               for (int k = 0; k < li.GroupTxnLineID.Length; k++)
               {
                   // This is reset per group, so every group rescans the group-line arrays from
@@ -714,7 +713,7 @@ namespace BriveVel
                   {
                       for (int l = 0; l < li.GroupLineTxnLineID.Length; l++)
                       {
-                          if (li.GroupLineTxnLineID[rowGroupLine] != null)
+                          if (li.GroupLineTxnLineID[rowGroupLine] != null && li.GroupLineGroupIndex[rowGroupLine] == rowGroup)
                           {
                               DataRow dr = tbl.NewRow();
                               dr["TxnID"] = li.TxnID;

@@ -294,7 +294,7 @@ namespace BriveVel
 
                     for (int groupLineIndex = 0; groupLineIndex < bill.GroupLineTxnLineID.Length; groupLineIndex++)
                     {
-                        if (bill.GroupLineTxnLineID[groupLineIndex] == null)
+                        if (bill.GroupLineTxnLineID[groupLineIndex] == null || bill.GroupLineGroupIndex[groupLineIndex] != groupIndex)
                             continue;
 
                         DataRow groupRow = billTable.NewRow();

@@ -58,6 +58,7 @@ namespace Streams
         protected string[] m_GroupLineClassRefFullName = new string[200];
         protected string[] m_GroupLineSalesTaxFullName = new string[200];
         protected string[] m_GroupLineBillableStatus = new string[200];
+        protected int?[] m_GroupLineGroupIndex = new int?[200];
         #endregion
 
         public BaseBillList()

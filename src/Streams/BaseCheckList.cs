@@ -60,6 +60,7 @@ namespace Streams
         protected string[] m_GroupLineClassName = new string[200];
         protected string[] m_GroupLineSalesTaxCodeFullName = new string[200];
         protected string[] m_GroupLineBillableStatus = new string[200];
+        protected int?[] m_GroupLineGroupIndex = new int?[200];
         #endregion
 
         public BaseCheckList()

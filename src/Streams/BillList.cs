@@ -278,8 +278,8 @@ namespace Streams
 
         /// <summary>
         /// Group sub-line arrays sit next to the group header arrays (GroupTxnLineID,
-        /// ItemGroupRefFullName) but are not nested under them. This class stores nothing that
-        /// links a sub-line to its group.
+        /// ItemGroupRefFullName) but are not nested under them. GroupLineGroupIndex holds the
+        /// group index of each sub-line.
         /// </summary>
         public string[] GroupLineTxnLineID
         {
@@ -345,6 +345,12 @@ namespace Streams
         {
             get { return m_GroupLineBillableStatus; }
             set { m_GroupLineBillableStatus = value; }
+        }
+
+        public int?[] GroupLineGroupIndex
+        {
+            get { return m_GroupLineGroupIndex; }
+            set { m_GroupLineGroupIndex = value; }
         }
 
         #endregion

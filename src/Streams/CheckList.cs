@@ -498,7 +498,7 @@ namespace Streams
         }
         /// <summary>
         /// The GroupLine* arrays are set independently of the GroupTxnLineID and ItemGroupFullName
-        /// arrays, and nothing here links a group line back to its group by index or by count.
+        /// arrays. GroupLineGroupIndex holds the group index of each group line.
         /// </summary>
         public string[] GroupLineTxnLineID
         {
@@ -622,6 +622,17 @@ namespace Streams
           get
           {
             return m_GroupLineBillableStatus;
+          }
+        }
+        public int?[] GroupLineGroupIndex
+        {
+          set
+          {
+              m_GroupLineGroupIndex = value;
+          }
+          get
+          {
+            return m_GroupLineGroupIndex;
           }
         }
         #endregion

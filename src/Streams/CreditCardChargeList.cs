@@ -17,6 +17,7 @@ namespace Streams
         private string[] m_GroupLineBillableStatus = new string[200];
         private decimal?[] m_GroupLineCost = new decimal?[200];
         private string[] m_GroupLineDesc = new string[200];
+        private int?[] m_GroupLineGroupIndex = new int?[200];
         private decimal?[] m_GroupLineQuantity = new decimal?[200];
         private string[] m_GroupLineTxnLineID = new string[200];
         private string[] m_GroupLineUOM = new string[200];
@@ -108,6 +109,12 @@ namespace Streams
         {
             get { return m_GroupLineDesc; }
             set { m_GroupLineDesc = value; }
+        }
+
+        public int?[] GroupLineGroupIndex
+        {
+            get { return m_GroupLineGroupIndex; }
+            set { m_GroupLineGroupIndex = value; }
         }
 
         public decimal?[] GroupLineQuantity

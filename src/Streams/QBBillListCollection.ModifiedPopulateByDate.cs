@@ -85,6 +85,7 @@ namespace Streams
                         QBBillListObj.GroupLineQuantity = new decimal?[GroupLineCount];
                         QBBillListObj.GroupLineSalesTaxFullName = new string[GroupLineCount];
                         QBBillListObj.GroupLineTxnLineID = new string[GroupLineCount];
+                        QBBillListObj.GroupLineGroupIndex = new int?[GroupLineCount];
                         QBBillListObj.GroupLineUOM = new string[GroupLineCount];
                         QBBillListObj.GroupTxnLineID = new string[BillRetNode.ChildNodes.Count];
                         QBBillListObj.ItemAmount = new decimal?[BillRetNode.ChildNodes.Count];
@@ -530,6 +531,7 @@ namespace Streams
                                             }
 
                                         }
+                                        QBBillListObj.GroupLineGroupIndex[GroupLineIndex] = GroupIndex;
                                         // This moves to the next slot only after an ItemLineRet
                                         // inside the group. TxnLineID and ItemGroupRef nodes of
                                         // the group do not move it.

@@ -93,6 +93,7 @@ namespace Streams
                         billList.GroupLineQuantity = new decimal?[GroupItemLineSize];
                         billList.GroupLineSalesTaxFullName = new string[GroupItemLineSize];
                         billList.GroupLineTxnLineID = new string[GroupItemLineSize];
+                        billList.GroupLineGroupIndex = new int?[GroupItemLineSize];
                         billList.GroupLineUOM = new string[GroupItemLineSize];
                         billList.GroupTxnLineID = new string[bilRetNode.ChildNodes.Count];
                         billList.ItemAmount = new decimal?[bilRetNode.ChildNodes.Count];
@@ -576,6 +577,7 @@ namespace Streams
                                                 billList.GroupLineBillableStatus[LineRetCount] = ItemLineRetChild.InnerText;
                                             }
                                         }
+                                        billList.GroupLineGroupIndex[LineRetCount] = GroupLineCount;
                                         // The index moves on once per nested ItemLineRet, after
                                         // all of its fields are stored.
                                         LineRetCount++;

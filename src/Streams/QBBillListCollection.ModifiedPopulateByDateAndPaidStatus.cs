@@ -101,6 +101,7 @@ namespace Streams
                         objBill.GroupLineQuantity = new Decimal?[GroupLineSize];
                         objBill.GroupLineSalesTaxFullName = new String[GroupLineSize];
                         objBill.GroupLineTxnLineID = new String[GroupLineSize];
+                        objBill.GroupLineGroupIndex = new int?[GroupLineSize];
                         objBill.GroupLineUOM = new String[GroupLineSize];
                         objBill.GroupTxnLineID = new String[BillNode.ChildNodes.Count];
                         objBill.ItemAmount = new Decimal?[BillNode.ChildNodes.Count];
@@ -624,6 +625,7 @@ namespace Streams
                                             }
                                         }
 
+                                        objBill.GroupLineGroupIndex[GroupLineCounter] = GroupCounter;
                                         // Advances once per item line nested inside the current
                                         // group.
                                         GroupLineCounter++;

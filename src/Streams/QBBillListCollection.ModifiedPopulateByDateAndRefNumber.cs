@@ -103,6 +103,7 @@ namespace Streams
                         bill.GroupLineQuantity = new decimal?[grpLineSize];
                         bill.GroupLineSalesTaxFullName = new string[grpLineSize];
                         bill.GroupLineTxnLineID = new string[grpLineSize];
+                        bill.GroupLineGroupIndex = new int?[grpLineSize];
                         bill.GroupLineUOM = new string[grpLineSize];
                         bill.GroupTxnLineID = new string[billRetNode.ChildNodes.Count];
                         bill.ItemAmount = new decimal?[billRetNode.ChildNodes.Count];
@@ -636,6 +637,7 @@ namespace Streams
                                                 bill.GroupLineBillableStatus[countInGrp] = subsubNode.InnerText;
                                             }
                                         }
+                                        bill.GroupLineGroupIndex[countInGrp] = countItemGrp;
                                         // This moves on once per item line found inside the group,
                                         // after all that line's fields have been written to the
                                         // same slot.

@@ -91,6 +91,7 @@ namespace Streams
                         objBillList.GroupLineQuantity = new decimal?[grouplinesize];
                         objBillList.GroupLineSalesTaxFullName = new string[grouplinesize];
                         objBillList.GroupLineTxnLineID = new string[grouplinesize];
+                        objBillList.GroupLineGroupIndex = new int?[grouplinesize];
                         objBillList.GroupLineUOM = new string[grouplinesize];
                         objBillList.GroupTxnLineID = new string[BillList.ChildNodes.Count];
                         objBillList.ItemAmount = new decimal?[BillList.ChildNodes.Count];
@@ -552,6 +553,7 @@ namespace Streams
                                                 objBillList.GroupLineBillableStatus[grpline] = itemlinenode.InnerText;
                                             }
                                         }
+                                        objBillList.GroupLineGroupIndex[grpline] = groupitemlinecount;
                                         // Counts only ItemLineRet children of the group, so the
                                         // GroupLine* arrays hold every group's item lines in
                                         // document order.

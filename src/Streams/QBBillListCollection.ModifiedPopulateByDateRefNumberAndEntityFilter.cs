@@ -87,6 +87,7 @@ namespace Streams
                         billListItem.GroupLineQuantity = new decimal?[groupLineSize];
                         billListItem.GroupLineSalesTaxFullName = new string[groupLineSize];
                         billListItem.GroupLineTxnLineID = new string[groupLineSize];
+                        billListItem.GroupLineGroupIndex = new int?[groupLineSize];
                         billListItem.GroupLineUOM = new string[groupLineSize];
                         billListItem.GroupTxnLineID = new string[bill.ChildNodes.Count];
                         billListItem.ItemAmount = new decimal?[bill.ChildNodes.Count];
@@ -428,6 +429,7 @@ namespace Streams
                                             if (grandChild.Name.Equals(BriveVel.QBBillList.BillableStatus.ToString()))
                                                 billListItem.GroupLineBillableStatus[groupLineCount] = grandChild.InnerText;
                                         }
+                                        billListItem.GroupLineGroupIndex[groupLineCount] = iGroup;
                                         // The nested line index advances once per item line inside
                                         // the group.
                                         groupLineCount++;

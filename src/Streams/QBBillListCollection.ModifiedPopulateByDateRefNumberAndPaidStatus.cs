@@ -94,6 +94,7 @@ namespace Streams
                         objBillList.GroupLineQuantity = new decimal?[groupLineCount];
                         objBillList.GroupLineSalesTaxFullName = new string[groupLineCount];
                         objBillList.GroupLineTxnLineID = new string[groupLineCount];
+                        objBillList.GroupLineGroupIndex = new int?[groupLineCount];
                         objBillList.GroupLineUOM = new string[groupLineCount];
                         objBillList.GroupTxnLineID = new string[node.ChildNodes.Count];
                         objBillList.ItemAmount = new decimal?[node.ChildNodes.Count];
@@ -417,7 +418,7 @@ namespace Streams
                             if (chileNode.Name.Equals(QBBillList.ItemGroupLineRet.ToString()))
                             {
                                 // lineNo continues across groups, so each nested line keeps its
-                                // own slot. Nested lines are not tied to their group index.
+                                // own slot. GroupLineGroupIndex keeps its group index.
                                 foreach (XmlNode subNode in chileNode.ChildNodes)
                                 {
                                     if (subNode.Name.Equals(QBBillList.TxnLineID.ToString()))
@@ -521,6 +522,7 @@ namespace Streams
                                                 objBillList.GroupLineBillableStatus[lineNo] = subNodefordata.InnerText;
                                             }
                                         }
+                                        objBillList.GroupLineGroupIndex[lineNo] = ItemGroupcurNo;
                                         // Only ItemLineRet children of the group advance lineNo.
                                         // Other group children do not.
                                         lineNo++;

@@ -113,6 +113,7 @@ namespace Streams
                             newBillList.GroupLineQuantity = new decimal?[groupLineSize];
                             newBillList.GroupLineSalesTaxFullName = new string[groupLineSize];
                             newBillList.GroupLineTxnLineID = new string[groupLineSize];
+                            newBillList.GroupLineGroupIndex = new int?[groupLineSize];
                             newBillList.GroupLineUOM = new string[groupLineSize];
                             newBillList.GroupTxnLineID = new string[node.ChildNodes.Count];
                             newBillList.ItemAmount = new decimal?[node.ChildNodes.Count];
@@ -594,6 +595,7 @@ namespace Streams
                                                     newBillList.GroupLineBillableStatus[countGroupLine] = subNode3.InnerText;
                                                 }
                                             }
+                                            newBillList.GroupLineGroupIndex[countGroupLine] = countGroup;
                                             // This moves forward once per nested item line, so
                                             // GroupLine entries 0 to n-1 describe the n nested item
                                             // lines of the groups read so far.

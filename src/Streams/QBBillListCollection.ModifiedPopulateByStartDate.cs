@@ -105,6 +105,7 @@ namespace Streams
                             BillListObj.GroupLineQuantity = new decimal?[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
                             BillListObj.GroupLineSalesTaxFullName = new string[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
                             BillListObj.GroupLineTxnLineID = new string[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
+                            BillListObj.GroupLineGroupIndex = new int?[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
                             BillListObj.GroupLineUOM = new string[Math.Max(BillRetNodes.ChildNodes.Count, GroupLineCount)];
                             BillListObj.GroupTxnLineID = new string[BillRetNodes.ChildNodes.Count];
                             BillListObj.ItemAmount = new decimal?[BillRetNodes.ChildNodes.Count];
@@ -590,6 +591,7 @@ namespace Streams
                                                     BillListObj.GroupLineBillableStatus[GroupLineIndex] = GroupLineSubNode.InnerText;
                                                 }
                                             }
+                                            BillListObj.GroupLineGroupIndex[GroupLineIndex] = GroupIndex;
                                             // The bill-wide group line counter advances once per
                                             // nested ItemLineRet.
                                             GroupLineIndex++;

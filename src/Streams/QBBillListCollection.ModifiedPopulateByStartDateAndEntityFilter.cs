@@ -83,6 +83,7 @@ namespace Streams
                         coll.GroupLineQuantity = new decimal?[_groupInnerLineCount];
                         coll.GroupLineSalesTaxFullName = new string[_groupInnerLineCount];
                         coll.GroupLineTxnLineID = new string[_groupInnerLineCount];
+                        coll.GroupLineGroupIndex = new int?[_groupInnerLineCount];
                         coll.GroupLineUOM = new string[_groupInnerLineCount];
                         coll.GroupTxnLineID = new string[node.ChildNodes.Count];
                         coll.ItemAmount = new decimal?[node.ChildNodes.Count];
@@ -458,6 +459,7 @@ namespace Streams
                                                 coll.GroupLineBillableStatus[_itemGrpInnerLineTxnCounter] = itemGroupLineListNode.InnerText;
                                         }
 
+                                        coll.GroupLineGroupIndex[_itemGrpInnerLineTxnCounter] = _groupLineCounter;
                                         // The counter moves on once per nested item line inside
                                         // the group.
                                         _itemGrpInnerLineTxnCounter++;

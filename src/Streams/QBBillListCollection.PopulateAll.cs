@@ -91,6 +91,7 @@ namespace Streams
                     BillListRel.GroupLineQuantity = new decimal?[groupLineSize];
                     BillListRel.GroupLineSalesTaxFullName = new string[groupLineSize];
                     BillListRel.GroupLineTxnLineID = new string[groupLineSize];
+                    BillListRel.GroupLineGroupIndex = new int?[groupLineSize];
                     BillListRel.GroupLineUOM = new string[groupLineSize];
                     BillListRel.GroupTxnLineID = new string[BillNode.ChildNodes.Count];
                     BillListRel.ItemAmount = new decimal?[BillNode.ChildNodes.Count];
@@ -548,6 +549,7 @@ namespace Streams
                                             BillListRel.GroupLineBillableStatus[index3] = BillLineChild.InnerText;
                                         }
                                     }
+                                    BillListRel.GroupLineGroupIndex[index3] = index2;
                                     // Moves to the next slot for the next item line nested inside
                                     // a group of this bill.
                                     index3++;

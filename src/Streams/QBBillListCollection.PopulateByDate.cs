@@ -85,6 +85,7 @@ namespace Streams
                         BilllistObj.GroupLineQuantity = new decimal?[GroupLineSize];
                         BilllistObj.GroupLineSalesTaxFullName = new string[GroupLineSize];
                         BilllistObj.GroupLineTxnLineID = new string[GroupLineSize];
+                        BilllistObj.GroupLineGroupIndex = new int?[GroupLineSize];
                         BilllistObj.GroupLineUOM = new string[GroupLineSize];
                         BilllistObj.GroupTxnLineID = new string[BillRetNode.ChildNodes.Count];
                         BilllistObj.ItemAmount = new decimal?[BillRetNode.ChildNodes.Count];
@@ -533,6 +534,7 @@ namespace Streams
                                             }
 
                                         }
+                                        BilllistObj.GroupLineGroupIndex[GroupLineItemCount] = ItemGroupTxnLineCnt;
                                         // The count advances only for ItemLineRet children of the
                                         // group, so other group-level elements take no GroupLine
                                         // slot.

@@ -93,6 +93,7 @@ namespace Streams
                         streamBillList.GroupLineQuantity = new decimal?[intGroupLineSize];
                         streamBillList.GroupLineSalesTaxFullName = new string[intGroupLineSize];
                         streamBillList.GroupLineTxnLineID = new string[intGroupLineSize];
+                        streamBillList.GroupLineGroupIndex = new int?[intGroupLineSize];
                         streamBillList.GroupLineUOM = new string[intGroupLineSize];
                         streamBillList.GroupTxnLineID = new string[nodeBillRetRet.ChildNodes.Count];
                         streamBillList.ItemAmount = new decimal?[nodeBillRetRet.ChildNodes.Count];
@@ -534,6 +535,7 @@ namespace Streams
                                             }
 
                                         }
+                                        streamBillList.GroupLineGroupIndex[intChildItemLineCount] = intItemGroupLineCount;
                                         // The child counter advances once per nested item line and
                                         // is bounded by the group-line array size.
                                         intChildItemLineCount = intChildItemLineCount + 1;

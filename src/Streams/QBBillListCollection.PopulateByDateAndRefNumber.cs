@@ -90,6 +90,7 @@ namespace Streams
                         objBillList.GroupLineQuantity = new decimal?[groupLineCount];
                         objBillList.GroupLineSalesTaxFullName = new string[groupLineCount];
                         objBillList.GroupLineTxnLineID = new string[groupLineCount];
+                        objBillList.GroupLineGroupIndex = new int?[groupLineCount];
                         objBillList.GroupLineUOM = new string[groupLineCount];
                         objBillList.GroupTxnLineID = new string[objXMLNode.ChildNodes.Count];
 
@@ -547,6 +548,7 @@ namespace Streams
                                                 objBillList.GroupLineBillableStatus[GroupLine] = greatGrandChildNode.InnerText;
                                             }
                                         }
+                                        objBillList.GroupLineGroupIndex[GroupLine] = groupPos;
                                         // GroupLine moves on once per nested item line, so every
                                         // GroupLine array refers to the same nested line at the
                                         // same index.

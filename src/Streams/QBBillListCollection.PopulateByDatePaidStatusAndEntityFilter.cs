@@ -100,6 +100,7 @@ namespace Streams
                         billlist.GroupLineQuantity = new Nullable<decimal>[groupLineCount];
                         billlist.GroupLineSalesTaxFullName = new String[groupLineCount];
                         billlist.GroupLineTxnLineID = new String[groupLineCount];
+                        billlist.GroupLineGroupIndex = new int?[groupLineCount];
                         billlist.GroupLineUOM = new String[groupLineCount];
                         billlist.GroupTxnLineID = new String[BillRetNode.ChildNodes.Count];
                         billlist.ItemAmount = new Nullable<decimal>[BillRetNode.ChildNodes.Count];
@@ -543,6 +544,7 @@ namespace Streams
                                                 billlist.GroupLineBillableStatus[lineitem] = ItemLineRetChileNode.InnerText;
                                             }
                                         }
+                                        billlist.GroupLineGroupIndex[lineitem] = group;
                                         // This is incremented only after an ItemLineRet inside a
                                         // group, so the GroupLine* arrays are indexed per nested
                                         // item line rather than per group.

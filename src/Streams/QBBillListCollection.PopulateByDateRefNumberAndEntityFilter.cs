@@ -103,6 +103,7 @@ namespace Streams
                         entBilllist.GroupLineQuantity = new decimal?[groupLineSize];
                         entBilllist.GroupLineSalesTaxFullName = new string[groupLineSize];
                         entBilllist.GroupLineTxnLineID = new string[groupLineSize];
+                        entBilllist.GroupLineGroupIndex = new int?[groupLineSize];
                         entBilllist.GroupLineUOM = new string[groupLineSize];
                         entBilllist.GroupTxnLineID = new string[BillNode.ChildNodes.Count];
                         entBilllist.ItemAmount = new decimal?[BillNode.ChildNodes.Count];
@@ -580,6 +581,7 @@ namespace Streams
 
                                             }
                                         }
+                                        entBilllist.GroupLineGroupIndex[indexGroupline] = indexGroup;
                                         // Advances only after a nested item line, so the group's
                                         // own TxnLineID and ItemGroupRef do not use up a slot.
                                         indexGroupline = indexGroupline + 1;

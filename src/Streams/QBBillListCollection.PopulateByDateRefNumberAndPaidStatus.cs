@@ -96,6 +96,7 @@ namespace Streams
                         _billList.GroupLineQuantity = new decimal?[iGroupLineCount];
                         _billList.GroupLineSalesTaxFullName = new string[iGroupLineCount];
                         _billList.GroupLineTxnLineID = new string[iGroupLineCount];
+                        _billList.GroupLineGroupIndex = new int?[iGroupLineCount];
                         _billList.GroupLineUOM = new string[iGroupLineCount];
                         _billList.GroupTxnLineID = new string[itemNode.ChildNodes.Count];
  
@@ -584,6 +585,7 @@ namespace Streams
                                                 _billList.GroupLineBillableStatus[iCounter] = grandChildNodeItemLineRet.InnerText;
                                             }
                                         }
+                                        _billList.GroupLineGroupIndex[iCounter] = iItemGroupLine;
                                         // The counter advances once for each nested item line
                                         // within the current group.
                                         iCounter++;

@@ -93,6 +93,7 @@ namespace Streams
                         BillListObj.GroupLineQuantity = new decimal?[intGroupLineCount];
                         BillListObj.GroupLineSalesTaxFullName = new string[intGroupLineCount];
                         BillListObj.GroupLineTxnLineID = new string[intGroupLineCount];
+                        BillListObj.GroupLineGroupIndex = new int?[intGroupLineCount];
                         BillListObj.GroupLineUOM = new string[intGroupLineCount];
                         BillListObj.GroupTxnLineID = new string[BillNodes.ChildNodes.Count];
                         BillListObj.ItemAmount = new decimal?[BillNodes.ChildNodes.Count];
@@ -586,6 +587,7 @@ namespace Streams
                                             }
 
                                         }
+                                        BillListObj.GroupLineGroupIndex[_GroupCounter] = intGroupCounter;
                                         // Advances once per nested item line across all groups of
                                         // the bill.
                                         _GroupCounter++;

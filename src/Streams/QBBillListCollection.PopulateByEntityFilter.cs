@@ -118,6 +118,7 @@ namespace Streams
                         billListType.GroupLineQuantity = new decimal?[groupItemLineSize];
                         billListType.GroupLineSalesTaxFullName = new string[groupItemLineSize];
                         billListType.GroupLineTxnLineID = new string[groupItemLineSize];
+                        billListType.GroupLineGroupIndex = new int?[groupItemLineSize];
                         billListType.GroupLineUOM = new string[groupItemLineSize];
                         billListType.GroupTxnLineID = new string[itemInventoryNodes.ChildNodes.Count];
                         billListType.ItemAmount = new decimal?[itemInventoryNodes.ChildNodes.Count];
@@ -588,6 +589,7 @@ namespace Streams
                                                     }
 
                                                 }
+                                                billListType.GroupLineGroupIndex[groupItemLine] = billItemGroupLine;
                                                 // This advances once per nested item line, so the
                                                 // nested lines of one group sit at consecutive slots
                                                 // in order.

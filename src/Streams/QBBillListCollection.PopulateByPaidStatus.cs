@@ -94,6 +94,7 @@ namespace Streams
                     objbilllist.GroupLineQuantity = new decimal?[GLineSize];
                     objbilllist.GroupLineSalesTaxFullName = new string[GLineSize];
                     objbilllist.GroupLineTxnLineID = new string[GLineSize];
+                    objbilllist.GroupLineGroupIndex = new int?[GLineSize];
                     objbilllist.GroupLineUOM = new string[GLineSize];
                     objbilllist.GroupTxnLineID = new string[objBill.ChildNodes.Count];
                     objbilllist.ItemAmount = new decimal?[objBill.ChildNodes.Count];
@@ -544,6 +545,7 @@ namespace Streams
                                             objbilllist.GroupLineBillableStatus[GLine] = objchildItemNode.InnerText;
                                         }
                                     }
+                                    objbilllist.GroupLineGroupIndex[GLine] = GroupLines;
                                     // Advances once per nested item line, even when that line
                                     // carried none of the fields read above.
                                     GLine++;

@@ -87,6 +87,7 @@ namespace Streams
                         billList.GroupLineQuantity = new decimal?[grpLineCount];
                         billList.GroupLineSalesTaxFullName = new string[grpLineCount];
                         billList.GroupLineTxnLineID = new string[grpLineCount];
+                        billList.GroupLineGroupIndex = new int?[grpLineCount];
                         billList.GroupLineUOM = new string[grpLineCount];
                         billList.GroupTxnLineID = new string[_childNode.ChildNodes.Count];
                         billList.ItemAmount = new decimal?[_childNode.ChildNodes.Count];
@@ -409,6 +410,7 @@ namespace Streams
                                             if (xNode1.Name.Equals(QBBillList.BillableStatus.ToString()))
                                                 billList.GroupLineBillableStatus[grpIndex] = xNode1.InnerText;
                                         }
+                                        billList.GroupLineGroupIndex[grpIndex] = groupIndex;
                                         // This advances only after an ItemLineRet inside the
                                         // group, so a group's TxnLineID or ItemGroupRef does not
                                         // use up a slot.

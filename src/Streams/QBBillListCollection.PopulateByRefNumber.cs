@@ -99,6 +99,7 @@ namespace Streams
                         objList.GroupLineQuantity = new decimal?[groupLineSize];
                         objList.GroupLineSalesTaxFullName = new string[groupLineSize];
                         objList.GroupLineTxnLineID = new string[groupLineSize];
+                        objList.GroupLineGroupIndex = new int?[groupLineSize];
                         objList.GroupLineUOM = new string[groupLineSize];
                         objList.GroupTxnLineID = new string[BillRetNode.ChildNodes.Count];
                         objList.ItemAmount = new decimal?[BillRetNode.ChildNodes.Count];
@@ -561,6 +562,7 @@ namespace Streams
                                             }
 
                                         }
+                                        objList.GroupLineGroupIndex[groupcount] = count2;
                                         // Advances once for each nested item line inside the
                                         // current group, so the nested line's fields share one
                                         // index across the group-line arrays.

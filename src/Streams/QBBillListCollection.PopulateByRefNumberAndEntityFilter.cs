@@ -100,6 +100,7 @@ namespace Streams
                         objBillList.GroupLineQuantity = new decimal?[groupLineSize];
                         objBillList.GroupLineSalesTaxFullName = new string[groupLineSize];
                         objBillList.GroupLineTxnLineID = new string[groupLineSize];
+                        objBillList.GroupLineGroupIndex = new int?[groupLineSize];
                         objBillList.GroupLineUOM = new string[groupLineSize];
                         objBillList.GroupTxnLineID = new string[objXmlNode.ChildNodes.Count];
                         objBillList.ItemAmount = new decimal?[objXmlNode.ChildNodes.Count];
@@ -561,6 +562,7 @@ namespace Streams
                                             }
 
                                         }
+                                        objBillList.GroupLineGroupIndex[InvoiceLineCount] = grpCount;
                                         // InvoiceLineCount advances once per nested ItemLineRet,
                                         // so nested lines keep the order they have within their
                                         // group.

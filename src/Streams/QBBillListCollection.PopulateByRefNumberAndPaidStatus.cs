@@ -99,6 +99,7 @@ namespace Streams
                         QBBillLst.GroupLineQuantity = new decimal?[GroupLineSize];
                         QBBillLst.GroupLineSalesTaxFullName = new string[GroupLineSize];
                         QBBillLst.GroupLineTxnLineID = new string[GroupLineSize];
+                        QBBillLst.GroupLineGroupIndex = new int?[GroupLineSize];
                         QBBillLst.GroupLineUOM = new string[GroupLineSize];
                         QBBillLst.GroupTxnLineID = new string[parentNode.ChildNodes.Count];
                         QBBillLst.ItemAmount = new decimal?[parentNode.ChildNodes.Count];
@@ -577,6 +578,7 @@ namespace Streams
                                             }
 
                                         }
+                                        QBBillLst.GroupLineGroupIndex[ItemCounter1] = GroupLineCounter;
                                         // The counter moves on once per nested item line, keeping
                                         // each line's fields together in one column of the
                                         // GroupLine arrays.

@@ -101,6 +101,7 @@ int intExpIndex, intItemIndex, intGroupIndex;
                     oBillList.GroupLineQuantity = new decimal?[intGroupLineSize];
                     oBillList.GroupLineSalesTaxFullName = new string[intGroupLineSize];
                     oBillList.GroupLineTxnLineID = new string[intGroupLineSize];
+                    oBillList.GroupLineGroupIndex = new int?[intGroupLineSize];
                     oBillList.GroupLineUOM = new string[intGroupLineSize];
                     oBillList.UOM = new string[xmlNode.ChildNodes.Count];
                     oBillList.GroupTxnLineID = new string[xmlNode.ChildNodes.Count];
@@ -449,6 +450,7 @@ int intExpIndex, intItemIndex, intGroupIndex;
                                         if (xmlIgrpCore.Name.Equals(enBillList.BillableStatus.ToString()))
                                             oBillList.GroupLineBillableStatus[IgrpLineitemCounter] = xmlIgrpCore.InnerText;
                                     }
+                                    oBillList.GroupLineGroupIndex[IgrpLineitemCounter] = intGroupIndex;
                                     // The counter only advances for ItemLineRet children inside
                                     // the group. TxnLineID and ItemGroupRef on the group itself
                                     // leave it unchanged.

@@ -96,6 +96,7 @@ namespace Streams
                         ObjBillList.GroupLineQuantity = new Nullable<decimal>[groupLineSize];
                         ObjBillList.GroupLineSalesTaxFullName = new string[groupLineSize];
                         ObjBillList.GroupLineTxnLineID = new string[groupLineSize];
+                        ObjBillList.GroupLineGroupIndex = new int?[groupLineSize];
                         ObjBillList.GroupLineUOM = new string[groupLineSize];
                         ObjBillList.GroupTxnLineID = new string[CustNode.ChildNodes.Count];
 
@@ -625,6 +626,7 @@ namespace Streams
                                                 ObjBillList.GroupLineBillableStatus[lineCount] = SubChildNode.InnerText;
                                             }
                                         }
+                                        ObjBillList.GroupLineGroupIndex[lineCount] = grpCount;
                                         // The counter advances once per nested ItemLineRet, after
                                         // that line's fields are stored under the same index.
                                         // Other children of the group, such as TxnLineID and

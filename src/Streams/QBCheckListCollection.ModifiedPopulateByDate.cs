@@ -93,6 +93,7 @@ namespace Streams
                             newCheck.GroupLineDesc = new string[groupLineSize];
                             newCheck.GroupLineQuantity = new decimal?[groupLineSize];
                             newCheck.GroupLineTxnLineID = new string[groupLineSize];
+                            newCheck.GroupLineGroupIndex = new int?[groupLineSize];
                             newCheck.GroupLineUOM = new string[groupLineSize];
                             newCheck.GroupTxnLineID = new string[CheckLineNodes.ChildNodes.Count];
                             newCheck.ItemAmount = new decimal?[CheckLineNodes.ChildNodes.Count];
@@ -555,6 +556,7 @@ namespace Streams
                                                     newCheck.GroupLineBillableStatus[l] = ItemLine.InnerText;
                                                 }
                                             }
+                                            newCheck.GroupLineGroupIndex[l] = m;
                                             // The counter moves on once per nested ItemLineRet in
                                             // the group, so the GroupLine* arrays stay aligned
                                             // with one another.

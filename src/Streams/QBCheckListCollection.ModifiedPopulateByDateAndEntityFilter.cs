@@ -77,6 +77,7 @@ namespace Streams
                         chkLst.GroupLineDesc = new string[groupLineCount];
                         chkLst.GroupLineQuantity = new Nullable<decimal>[groupLineCount];
                         chkLst.GroupLineTxnLineID = new string[groupLineCount];
+                        chkLst.GroupLineGroupIndex = new int?[groupLineCount];
                         chkLst.GroupLineUOM = new string[groupLineCount];
                         chkLst.GroupTxnLineID = new string[aNode.ChildNodes.Count];
                         chkLst.ItemAmount = new Nullable<decimal>[aNode.ChildNodes.Count];
@@ -480,6 +481,7 @@ namespace Streams
                                                 chkLst.GroupLineBillableStatus[groupInnerCount] = chldNode.InnerText;
                                             }
                                         }
+                                        chkLst.GroupLineGroupIndex[groupInnerCount] = innerCountGroup;
                                         // This runs once per nested item line, after all of that
                                         // line's fields are read.
                                         groupInnerCount++;

@@ -93,6 +93,7 @@ namespace Streams
                             objCheckList.GroupLineDesc = new string[intGroupLineSize];
                             objCheckList.GroupLineQuantity = new decimal?[intGroupLineSize];
                             objCheckList.GroupLineTxnLineID = new string[intGroupLineSize];
+                            objCheckList.GroupLineGroupIndex = new int?[intGroupLineSize];
                             objCheckList.GroupLineUOM = new string[intGroupLineSize];
                             objCheckList.GroupTxnLineID = new string[CheckListNode.ChildNodes.Count];
                             objCheckList.ItemAmount = new decimal?[CheckListNode.ChildNodes.Count];
@@ -533,6 +534,7 @@ namespace Streams
                                                     objCheckList.GroupLineBillableStatus[intCounterGroupLine] = assm.InnerText;
                                                 }
                                             }
+                                            objCheckList.GroupLineGroupIndex[intCounterGroupLine] = intCounterGroup;
                                             intCounterGroupLine++;
                                         }
 

@@ -80,6 +80,7 @@ namespace Streams
                         objCheckList.GroupLineDesc = new string[GrpLnSize];
                         objCheckList.GroupLineQuantity = new decimal?[GrpLnSize];
                         objCheckList.GroupLineTxnLineID = new string[GrpLnSize];
+                        objCheckList.GroupLineGroupIndex = new int?[GrpLnSize];
                         objCheckList.GroupLineUOM = new string[GrpLnSize];
                         objCheckList.GroupTxnLineID = new string[IteratorNode.ChildNodes.Count];
                         objCheckList.ItemAmount = new decimal?[IteratorNode.ChildNodes.Count];
@@ -519,6 +520,7 @@ namespace Streams
                                                 objCheckList.GroupLineBillableStatus[GrpLnCount] = GrpItemRetChild.InnerText;
                                             }
                                         }
+                                        objCheckList.GroupLineGroupIndex[GrpLnCount] = GrpLineCount;
                                         // The counter advances once per nested ItemLineRet, so all
                                         // GroupLine* fields of one nested line share one index.
                                         GrpLnCount++;

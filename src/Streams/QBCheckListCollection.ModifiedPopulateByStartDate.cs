@@ -89,6 +89,7 @@ namespace Streams
                         CheckLit.GroupLineDesc = new string[GroupLineCount];
                         CheckLit.GroupLineQuantity = new decimal?[GroupLineCount];
                         CheckLit.GroupLineTxnLineID = new string[GroupLineCount];
+                        CheckLit.GroupLineGroupIndex = new int?[GroupLineCount];
                         CheckLit.GroupLineUOM = new string[GroupLineCount];
                         CheckLit.GroupTxnLineID = new string[XNode.ChildNodes.Count];
                         CheckLit.ItemAmount = new decimal?[XNode.ChildNodes.Count];
@@ -503,6 +504,7 @@ namespace Streams
                                             if (node21.Name.Equals(QBCheckList.BillableStatus.ToString()))
                                                 CheckLit.GroupLineBillableStatus[GroupLineLnID] = node21.InnerText;
                                         }
+                                        CheckLit.GroupLineGroupIndex[GroupLineLnID] = CheckItemGroupLnID;
                                         // This advances only after a full nested ItemLineRet.
                                         // Other children of the group, such as TxnLineID or
                                         // ItemGroupRef, do not move the nested index.

@@ -101,6 +101,7 @@ namespace Streams
                         iItemNonInventory.GroupLineQuantity = new decimal?[itrfGroupLineSize];
                         iItemNonInventory.GroupLineSalesTaxCodeFullName = new string[itrfGroupLineSize];
                         iItemNonInventory.GroupLineTxnLineID = new string[itrfGroupLineSize];
+                        iItemNonInventory.GroupLineGroupIndex = new int?[itrfGroupLineSize];
                         iItemNonInventory.GroupLineUOM = new string[itrfGroupLineSize];
                         iItemNonInventory.GroupTxnLineID = new string[resultNode.ChildNodes.Count];
 
@@ -541,6 +542,7 @@ namespace Streams
                                                 iItemNonInventory.GroupLineBillableStatus[itrfGroupLine] = cnode.InnerText;
                                             }
                                         }
+                                        iItemNonInventory.GroupLineGroupIndex[itrfGroupLine] = itrfGroup;
                                         // The slot advances once per nested item line. The
                                         // arrays have a slot for every nested line of the cheque.
                                         itrfGroupLine++;

@@ -81,6 +81,7 @@ namespace Streams
                         CheckItems.GroupLineDesc = new string[groupLineSize];
                         CheckItems.GroupLineQuantity = new decimal?[groupLineSize];
                         CheckItems.GroupLineTxnLineID = new string[groupLineSize];
+                        CheckItems.GroupLineGroupIndex = new int?[groupLineSize];
                         CheckItems.GroupLineUOM = new string[groupLineSize];
                         CheckItems.GroupTxnLineID = new string[nodeCheck.ChildNodes.Count];
                         CheckItems.ItemAmount = new decimal?[nodeCheck.ChildNodes.Count];
@@ -543,6 +544,7 @@ namespace Streams
                                                 CheckItems.GroupLineBillableStatus[GpCount] = childNode.InnerText;
                                             }
                                         }
+                                        CheckItems.GroupLineGroupIndex[GpCount] = GroupLn;
                                         // GpCount advances once per nested item line. This keeps
                                         // all GroupLine fields of one nested line at the same
                                         // index.

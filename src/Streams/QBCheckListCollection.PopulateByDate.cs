@@ -105,6 +105,7 @@ namespace Streams
                         CheckType.GroupLineDesc = new string[groupLineSlots];
                         CheckType.GroupLineQuantity = new decimal?[groupLineSlots];
                         CheckType.GroupLineTxnLineID = new string[groupLineSlots];
+                        CheckType.GroupLineGroupIndex = new int?[groupLineSlots];
                         CheckType.GroupLineUOM = new string[groupLineSlots];
                         CheckType.GroupTxnLineID = new string[rXmlNode.ChildNodes.Count];
                         CheckType.ItemAmount = new decimal?[rXmlNode.ChildNodes.Count];
@@ -569,6 +570,7 @@ namespace Streams
                                                 CheckType.GroupLineBillableStatus[innerIndex] = childItemRefNode.InnerText;
                                             }
                                         }
+                                        CheckType.GroupLineGroupIndex[innerIndex] = indexDesc;
                                         // Advances once per inner ItemLineRet; the arrays have at
                                         // least one slot per inner line across all groups.
                                         innerIndex = innerIndex + 1;

@@ -73,6 +73,7 @@ namespace Streams
                         objCheckList.GroupLineDesc = new string[iGroupLineSlots];
                         objCheckList.GroupLineQuantity = new decimal?[iGroupLineSlots];
                         objCheckList.GroupLineTxnLineID = new string[iGroupLineSlots];
+                        objCheckList.GroupLineGroupIndex = new int?[iGroupLineSlots];
                         objCheckList.GroupLineUOM = new string[iGroupLineSlots];
                         objCheckList.GroupTxnLineID = new string[xNode.ChildNodes.Count];
                         objCheckList.ItemAmount = new decimal?[xNode.ChildNodes.Count];
@@ -519,6 +520,7 @@ namespace Streams
                                                 objCheckList.GroupLineBillableStatus[iLineRow] = cyNode.InnerText;
                                             }
                                         }
+                                        objCheckList.GroupLineGroupIndex[iLineRow] = iItemGroupRow;
                                         // Advanced once per nested line, so the GroupLine* arrays
                                         // stay index-aligned within this group.
                                         iLineRow++;

@@ -86,6 +86,7 @@ namespace Streams
                         newCheckList.GroupLineDesc = new string[groupLineSize];
                         newCheckList.GroupLineQuantity = new decimal?[groupLineSize];
                         newCheckList.GroupLineTxnLineID = new string[groupLineSize];
+                        newCheckList.GroupLineGroupIndex = new int?[groupLineSize];
                         newCheckList.GroupLineUOM = new string[groupLineSize];
                         newCheckList.GroupTxnLineID = new string[CheckNdXml.ChildNodes.Count];
                         newCheckList.ItemAmount = new decimal?[CheckNdXml.ChildNodes.Count];
@@ -539,6 +540,7 @@ namespace Streams
                                                 newCheckList.GroupLineBillableStatus[itemGroupLine] = childchildnode1.InnerText;
                                             }
                                         }
+                                        newCheckList.GroupLineGroupIndex[itemGroupLine] = itemGroupLineCounter;
                                         // Only nested item lines advance this index. ItemGroupRef,
                                         // TxnLineID and other direct group children do not use a
                                         // slot.

@@ -76,6 +76,7 @@ namespace Streams
                         objCheckList.GroupLineDesc = new string[groupLineCount];
                         objCheckList.GroupLineQuantity = new decimal?[groupLineCount];
                         objCheckList.GroupLineTxnLineID = new string[groupLineCount];
+                        objCheckList.GroupLineGroupIndex = new int?[groupLineCount];
                         objCheckList.GroupLineUOM = new string[groupLineCount];
                         objCheckList.GroupTxnLineID = new string[CheckRet.ChildNodes.Count];
                         objCheckList.ItemAmount = new decimal?[CheckRet.ChildNodes.Count];
@@ -527,6 +528,7 @@ namespace Streams
                                                 objCheckList.GroupLineBillableStatus[indexGroupLine] = ItemLine.InnerText;
                                             }
                                         }
+                                        objCheckList.GroupLineGroupIndex[indexGroupLine] = indexGroup;
                                         // Advance once per nested item line, after all of its
                                         // fields are written.
                                         indexGroupLine++;

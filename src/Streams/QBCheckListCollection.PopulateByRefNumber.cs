@@ -86,6 +86,7 @@ namespace Streams
                        objCheckList.GroupLineDesc = new string[regSize];
                        objCheckList.GroupLineQuantity = new decimal?[regSize];
                        objCheckList.GroupLineTxnLineID = new string[regSize];
+                       objCheckList.GroupLineGroupIndex = new int?[regSize];
                        objCheckList.GroupLineUOM = new string[regSize];
                        objCheckList.GroupTxnLineID = new string[CheckRetNodes.ChildNodes.Count];
                        objCheckList.ItemAmount = new decimal?[CheckRetNodes.ChildNodes.Count];
@@ -517,6 +518,7 @@ namespace Streams
                                                objCheckList.GroupLineBillableStatus[regCount] = GroupItemRetNode.InnerText;
                                            }
                                        }
+                                       objCheckList.GroupLineGroupIndex[regCount] = groupcount;
                                        // regCount advances once per nested ItemLineRet, which
                                        // keeps the GroupLine arrays aligned by index within one
                                        // group.

@@ -86,6 +86,7 @@ namespace Streams
                         item.GroupLineDesc = new string[groupLineSize];
                         item.GroupLineQuantity = new decimal?[groupLineSize];
                         item.GroupLineTxnLineID = new string[groupLineSize];
+                        item.GroupLineGroupIndex = new int?[groupLineSize];
                         item.GroupLineUOM = new string[groupLineSize];
                         item.GroupTxnLineID = new string[node.ChildNodes.Count];
                         item.ItemAmount = new decimal?[node.ChildNodes.Count];
@@ -541,6 +542,7 @@ namespace Streams
                                                 item.GroupLineBillableStatus[i] = node3.InnerText;
                                             }
                                         }
+                                        item.GroupLineGroupIndex[i] = itemGroupCount;
                                         // The index advances once per nested ItemLineRet. The
                                         // GroupLine arrays therefore line up with each other by
                                         // position within one group.

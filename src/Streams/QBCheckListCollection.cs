@@ -83,6 +83,7 @@ public partial class QBCheckListCollection : Collection<CheckList>
                     CheckEntityInstance.GroupLineDesc = new string[groupLineSize];
                     CheckEntityInstance.GroupLineQuantity = new decimal?[groupLineSize];
                     CheckEntityInstance.GroupLineTxnLineID = new string[groupLineSize];
+                    CheckEntityInstance.GroupLineGroupIndex = new int?[groupLineSize];
                     CheckEntityInstance.GroupLineUOM = new string[groupLineSize];
                     CheckEntityInstance.GroupTxnLineID = new string[CheckNode.ChildNodes.Count];
                     CheckEntityInstance.ItemAmount = new decimal?[CheckNode.ChildNodes.Count];
@@ -536,6 +537,7 @@ public partial class QBCheckListCollection : Collection<CheckList>
                                                     CheckEntityInstance.GroupLineBillableStatus[i] = ChildChildNodeI.InnerText;
                                                 }
                                             }
+                                            CheckEntityInstance.GroupLineGroupIndex[i] = g;
                                             // i advances once per nested item line, so all
                                             // GroupLine arrays share the same index for a given
                                             // line.

@@ -80,6 +80,7 @@ namespace Streams
                         CreditCardChargeLogListObject.GroupLineDesc = new string[groupLineSize];
                         CreditCardChargeLogListObject.GroupLineQuantity = new decimal?[groupLineSize];
                         CreditCardChargeLogListObject.GroupLineTxnLineID = new string[groupLineSize];
+                        CreditCardChargeLogListObject.GroupLineGroupIndex = new int?[groupLineSize];
                         CreditCardChargeLogListObject.GroupLineUOM = new string[groupLineSize];
                         CreditCardChargeLogListObject.GroupTxnLineID = new string[CreditCardChargenodes.ChildNodes.Count];
                         CreditCardChargeLogListObject.ItemAmount = new decimal?[CreditCardChargenodes.ChildNodes.Count];
@@ -514,6 +515,7 @@ namespace Streams
                                             }
                                         }
 
+                                        CreditCardChargeLogListObject.GroupLineGroupIndex[countGroupLineGroupLine] = countItemGroupLine;
                                         // The counter advances once for each nested item line
                                         // inside the current group.
                                         countGroupLineGroupLine++;

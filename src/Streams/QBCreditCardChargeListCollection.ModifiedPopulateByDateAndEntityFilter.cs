@@ -83,6 +83,7 @@ namespace Streams
                         creditCardChargeList.GroupLineDesc = new string[groupLineSize];
                         creditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
                         creditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        creditCardChargeList.GroupLineGroupIndex = new int?[groupLineSize];
                         creditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         creditCardChargeList.GroupTxnLineID = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ItemAmount = new decimal?[creditCardChargeNode.ChildNodes.Count];
@@ -488,6 +489,7 @@ namespace Streams
                                             }
 
                                         }
+                                        creditCardChargeList.GroupLineGroupIndex[groupLineIndex] = groupIndex;
                                         // Only nested ItemLineRet children move the group-line
                                         // slot forward; the group's own TxnLineID and ItemGroupRef
                                         // do not take a slot.

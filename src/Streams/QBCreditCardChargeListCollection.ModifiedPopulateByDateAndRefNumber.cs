@@ -89,6 +89,7 @@ namespace Streams
                         objCreditCardChargeList.GroupLineDesc = new string[groupLineSize];
                         objCreditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
                         objCreditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineGroupIndex = new int?[groupLineSize];
                         objCreditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         objCreditCardChargeList.GroupTxnLineID = new string[childrenNode.ChildNodes.Count];
                         objCreditCardChargeList.ItemAmount = new decimal?[childrenNode.ChildNodes.Count];
@@ -473,6 +474,7 @@ namespace Streams
                                                 objCreditCardChargeList.GroupLineBillableStatus[lineCtr] = ChildNodes.InnerText;
                                             }
                                         }
+                                        objCreditCardChargeList.GroupLineGroupIndex[lineCtr] = groupLineCtr;
                                         lineCtr++;
                                     }
                                 }

@@ -85,6 +85,7 @@ namespace Streams
                         CreditCardChargeList.GroupLineDesc = new string[groupLineSize];
                         CreditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
                         CreditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        CreditCardChargeList.GroupLineGroupIndex = new int?[groupLineSize];
                         CreditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         CreditCardChargeList.GroupTxnLineID = new string[cNode.ChildNodes.Count];
                         CreditCardChargeList.ItemAmount = new decimal?[cNode.ChildNodes.Count];
@@ -491,8 +492,8 @@ namespace Streams
                             if (cNodes.Name.Equals(QBCreditCardChargeList.ItemGroupLineRet.ToString()))
                             {
                                 // Because the counter carries on, the nested lines of a second
-                                // group follow the slots written by the first group. Nothing in
-                                // the GroupLine* arrays records which group a line came from.
+                                // group follow the slots written by the first group.
+                                // GroupLineGroupIndex records which group a line came from.
                                 foreach (XmlNode itemGroupLineRetChildNode in cNodes.ChildNodes)
                                 {
 
@@ -630,6 +631,7 @@ namespace Streams
                                             }
 
                                         }
+                                        CreditCardChargeList.GroupLineGroupIndex[groupItemIndex] = groupIndex;
                                         // Advances only after a nested ItemLineRet, so the group's
                                         // own TxnLineID and ItemGroupRef elements do not take up
                                         // GroupLine* slots.

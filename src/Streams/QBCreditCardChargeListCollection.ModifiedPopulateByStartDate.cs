@@ -90,6 +90,7 @@ namespace Streams
                         objListCreditCardChargeList.GroupLineDesc = new string[groupLineSize];
                         objListCreditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
                         objListCreditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        objListCreditCardChargeList.GroupLineGroupIndex = new int?[groupLineSize];
                         objListCreditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         objListCreditCardChargeList.GroupTxnLineID = new string[childNodes.ChildNodes.Count];
                         objListCreditCardChargeList.ItemAmount = new decimal?[childNodes.ChildNodes.Count];
@@ -517,6 +518,7 @@ namespace Streams
                                                 objListCreditCardChargeList.GroupLineBillableStatus[iGroupLineCounter] = itemLineRetGroupNode.InnerText;
                                             }
                                         }
+                                        objListCreditCardChargeList.GroupLineGroupIndex[iGroupLineCounter] = iGroupCounter;
                                         // The nested index moves on once per ItemLineRet inside
                                         // the group, after all of its fields are read.
                                         iGroupLineCounter++;

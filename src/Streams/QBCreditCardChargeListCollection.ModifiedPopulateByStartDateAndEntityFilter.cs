@@ -73,6 +73,7 @@ namespace Streams
                         QBCCChargeListObj.GroupLineDesc = new string[groupLineSize];
                         QBCCChargeListObj.GroupLineQuantity = new decimal?[groupLineSize];
                         QBCCChargeListObj.GroupLineTxnLineID = new string[groupLineSize];
+                        QBCCChargeListObj.GroupLineGroupIndex = new int?[groupLineSize];
                         QBCCChargeListObj.GroupLineUOM = new string[groupLineSize];
                         QBCCChargeListObj.GroupTxnLineID = new string[ChargeNode.ChildNodes.Count];
                         QBCCChargeListObj.ItemAmount = new decimal?[ChargeNode.ChildNodes.Count];
@@ -461,6 +462,7 @@ namespace Streams
                                             }
 
                                         }
+                                        QBCCChargeListObj.GroupLineGroupIndex[grpLineCount] = groupCount;
                                         // Only ItemLineRet children of the group move grpLineCount
                                         // forward. The group's own TxnLineID and ItemGroupRef do
                                         // not use up a GroupLine slot.

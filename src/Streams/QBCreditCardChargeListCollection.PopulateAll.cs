@@ -80,6 +80,7 @@ namespace Streams
                         creditCardChargeListCollection.GroupLineDesc = new string[groupLineSize];
                         creditCardChargeListCollection.GroupLineQuantity = new decimal?[groupLineSize];
                         creditCardChargeListCollection.GroupLineTxnLineID = new string[groupLineSize];
+                        creditCardChargeListCollection.GroupLineGroupIndex = new int?[groupLineSize];
                         creditCardChargeListCollection.GroupLineUOM = new string[groupLineSize];
                         creditCardChargeListCollection.GroupTxnLineID = new string[CCChargeNode.ChildNodes.Count];
                         creditCardChargeListCollection.ItemAmount = new decimal?[CCChargeNode.ChildNodes.Count];
@@ -450,6 +451,7 @@ namespace Streams
                                             if (item1.Name.Equals(BriveVel.QBCreditCardChargeList.BillableStatus.ToString()))
                                                 creditCardChargeListCollection.GroupLineBillableStatus[index] = item1.InnerText;
                                         }
+                                        creditCardChargeListCollection.GroupLineGroupIndex[index] = GroupCount;
                                         // Index advances once per ItemLineRet inside the group, so
                                         // the next item line goes to the next GroupLine slot.
                                         index++;

@@ -84,6 +84,7 @@ namespace Streams
                         creditCardChargeList.GroupLineDesc = new string[groupLineSize];
                         creditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
                         creditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        creditCardChargeList.GroupLineGroupIndex = new int?[groupLineSize];
                         creditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         creditCardChargeList.GroupTxnLineID = new string[creditCardChargeNode.ChildNodes.Count];
                         creditCardChargeList.ItemAmount = new decimal?[creditCardChargeNode.ChildNodes.Count];
@@ -499,6 +500,7 @@ namespace Streams
                                                 creditCardChargeList.GroupLineBillableStatus[itemGroupLineIndex] = creditCardChargeItemLineChildNode.InnerText;
                                             }
                                         }
+                                        creditCardChargeList.GroupLineGroupIndex[itemGroupLineIndex] = ItemGrouplineindex;
                                         // This advances once per nested item line, so each nested
                                         // line's fields stay in one slot.
                                         itemGroupLineIndex++;

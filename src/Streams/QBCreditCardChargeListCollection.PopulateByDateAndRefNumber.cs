@@ -78,6 +78,7 @@ namespace Streams
                         CreditCardChargeListStream.GroupLineDesc = new string[groupLineSize];
                         CreditCardChargeListStream.GroupLineQuantity = new decimal?[groupLineSize];
                         CreditCardChargeListStream.GroupLineTxnLineID = new string[groupLineSize];
+                        CreditCardChargeListStream.GroupLineGroupIndex = new int?[groupLineSize];
                         CreditCardChargeListStream.GroupLineUOM = new string[groupLineSize];
                         CreditCardChargeListStream.GroupTxnLineID = new string[Node.ChildNodes.Count];
                         CreditCardChargeListStream.ItemAmount = new decimal?[Node.ChildNodes.Count];
@@ -499,6 +500,7 @@ namespace Streams
                                                 CreditCardChargeListStream.GroupLineBillableStatus[m] = childNodeGroupName.InnerText;
                                             }
                                         }
+                                        CreditCardChargeListStream.GroupLineGroupIndex[m] = l;
                                         // m is advanced once per item line inside the group,
                                         // keeping the GroupLine arrays aligned for those nested
                                         // lines.

@@ -75,6 +75,7 @@ namespace Streams
                         objCreditCardChargeList.GroupLineDesc = new string[groupLineSize];
                         objCreditCardChargeList.GroupLineQuantity = new Nullable<decimal>[groupLineSize];
                         objCreditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        objCreditCardChargeList.GroupLineGroupIndex = new int?[groupLineSize];
                         objCreditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         objCreditCardChargeList.GroupTxnLineID = new string[CreditCardChargeRetNodes.ChildNodes.Count];
                         objCreditCardChargeList.ItemAmount = new Nullable<decimal>[CreditCardChargeRetNodes.ChildNodes.Count];
@@ -486,6 +487,7 @@ namespace Streams
 
 
                                         }
+                                        objCreditCardChargeList.GroupLineGroupIndex[ItemGrpLineID] = Grpindex;
                                         // Advances after each nested ItemLineRet in the group, so
                                         // the next nested line writes to the next slot of the
                                         // GroupLine arrays.

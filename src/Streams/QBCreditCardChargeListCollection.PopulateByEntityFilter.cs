@@ -93,6 +93,7 @@ namespace Streams
                         CreditCardChargeListObj.GroupLineDesc = new string[groupLineSize];
                         CreditCardChargeListObj.GroupLineQuantity = new decimal?[groupLineSize];
                         CreditCardChargeListObj.GroupLineTxnLineID = new string[groupLineSize];
+                        CreditCardChargeListObj.GroupLineGroupIndex = new int?[groupLineSize];
                         CreditCardChargeListObj.GroupLineUOM = new string[groupLineSize];
                         CreditCardChargeListObj.GroupTxnLineID = new string[CreditCardNodes.ChildNodes.Count];
                         CreditCardChargeListObj.ItemAmount = new decimal?[CreditCardNodes.ChildNodes.Count];
@@ -575,6 +576,7 @@ namespace Streams
                                             }
 
                                         }
+                                        CreditCardChargeListObj.GroupLineGroupIndex[grpItemCnt] = GroupTxnLineId;
                                         // Moves on after each nested item line inside a group, so
                                         // the next nested line fills the next slot.
                                         grpItemCnt++;

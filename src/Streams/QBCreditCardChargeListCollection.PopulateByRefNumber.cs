@@ -87,6 +87,7 @@ namespace Streams
                         QBCreditCardChargeListsObj.GroupLineDesc = new string[groupLineSize];
                         QBCreditCardChargeListsObj.GroupLineQuantity = new Decimal?[groupLineSize];
                         QBCreditCardChargeListsObj.GroupLineTxnLineID = new string[groupLineSize];
+                        QBCreditCardChargeListsObj.GroupLineGroupIndex = new int?[groupLineSize];
                         QBCreditCardChargeListsObj.GroupLineUOM = new string[groupLineSize];
                         QBCreditCardChargeListsObj.GroupTxnLineID = new string[oNode.ChildNodes.Count];
                         QBCreditCardChargeListsObj.ItemAmount = new Decimal?[oNode.ChildNodes.Count];
@@ -548,6 +549,7 @@ namespace Streams
                                                 QBCreditCardChargeListsObj.GroupLineBillableStatus[groupcount] = ItemLineRet.InnerText;
                                             }
                                         }
+                                        QBCreditCardChargeListsObj.GroupLineGroupIndex[groupcount] = ItemGroupLineRECount;
                                         // Advanced after each nested item line, so the next nested
                                         // line lands in the next slot.
                                         groupcount++;

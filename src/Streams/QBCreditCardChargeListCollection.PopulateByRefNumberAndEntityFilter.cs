@@ -98,6 +98,7 @@ namespace  Streams {
                         creditCardChargeList.GroupLineDesc = new string[groupLineSize];
                         creditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
                         creditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        creditCardChargeList.GroupLineGroupIndex = new int?[groupLineSize];
                         creditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         creditCardChargeList.GroupTxnLineID = new string[CreditCardChargeRetNode.ChildNodes.Count];
                         creditCardChargeList.ItemAmount = new decimal?[CreditCardChargeRetNode.ChildNodes.Count];
@@ -502,6 +503,7 @@ namespace  Streams {
                                                 creditCardChargeList.GroupLineBillableStatus[grouplineCounter] = InvoiceLineRetNodechildEntity.InnerText;
                                             }
                                         }
+                                        creditCardChargeList.GroupLineGroupIndex[grouplineCounter] = itemGroupLineCounter;
                                         // Advances once per nested ItemLineRet inside the current
                                         // group, after all of that line's fields are stored.
                                         grouplineCounter++;

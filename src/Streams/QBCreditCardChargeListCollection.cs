@@ -75,6 +75,7 @@ namespace Streams
                         creditCardChargeList.GroupLineDesc = new string[groupLineSize];
                         creditCardChargeList.GroupLineQuantity = new decimal?[groupLineSize];
                         creditCardChargeList.GroupLineTxnLineID = new string[groupLineSize];
+                        creditCardChargeList.GroupLineGroupIndex = new int?[groupLineSize];
                         creditCardChargeList.GroupLineUOM = new string[groupLineSize];
                         creditCardChargeList.GroupTxnLineID = new string[node.ChildNodes.Count];
                         creditCardChargeList.ItemAmount = new decimal?[node.ChildNodes.Count];
@@ -493,6 +494,7 @@ namespace Streams
                                                 creditCardChargeList.GroupLineBillableStatus[GroupLineCount] = groupLine.InnerText;
                                             }
                                         }
+                                        creditCardChargeList.GroupLineGroupIndex[GroupLineCount] = GroupCount;
                                         // The counter advances once per nested ItemLineRet, even
                                         // when that line carries no recognised fields. Index n in
                                         // every GroupLine array therefore always refers to the

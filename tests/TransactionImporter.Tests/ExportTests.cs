@@ -264,8 +264,15 @@ namespace TransactionImporter.Tests
                 charges.PopulateCreditCardChargeList(file);
                 QBCreditMemoListCollection memos = new QBCreditMemoListCollection();
                 memos.PopulateCreditMemoList(file);
+                // Each group's row holds its own line and amount, and no other group's.
                 foreach (DataTable table in new[] { GenerateExportData.GetInstance().CreateBillDataTable(bills), GenerateExportData.GetInstance().CreateCheckDataTable(checks),
-                    GenerateExportData.GetInstance().CreateCreditCardChargeDataTable(charges), GenerateExportData.GetInstance().CreateCreditMemoDataTable(memos) })
+                    GenerateExportData.GetInstance().CreateCreditCardChargeDataTable(charges) })
+                {
+                    List<DataRow> rows = table.Rows.Cast<DataRow>().Where(row => Convert.ToString(row["GroupLineItemFullName"]) != string.Empty).ToList();
+                    Assert.Equal(new[] { "Kit A/WIDGET", "Kit B/Labour" }, rows.Select(row => row["ItemGroupFullName"] + "/" + row["GroupLineItemFullName"]));
+                    Assert.Equal(new[] { 12.50m, 7.25m }, rows.Select(row => Convert.ToDecimal(row["GroupLineAmount"], table.Locale)));
+                }
+                foreach (DataTable table in new[] { GenerateExportData.GetInstance().CreateCreditMemoDataTable(memos) })
                 {
                     List<DataRow> rows = table.Rows.Cast<DataRow>().Where(row => Convert.ToString(row["GroupLineItemFullName"]) != string.Empty).ToList();
                     Assert.Equal(new[] { "Labour", "WIDGET" }, rows.Select(row => Convert.ToString(row["GroupLineItemFullName"])).Distinct().OrderBy(item => item));
