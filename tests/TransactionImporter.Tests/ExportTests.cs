@@ -272,12 +272,10 @@ namespace TransactionImporter.Tests
                     Assert.Equal(new[] { "Kit A/WIDGET", "Kit B/Labour" }, rows.Select(row => row["ItemGroupFullName"] + "/" + row["GroupLineItemFullName"]));
                     Assert.Equal(new[] { 12.50m, 7.25m }, rows.Select(row => Convert.ToDecimal(row["GroupLineAmount"], table.Locale)));
                 }
-                foreach (DataTable table in new[] { GenerateExportData.GetInstance().CreateCreditMemoDataTable(memos) })
-                {
-                    List<DataRow> rows = table.Rows.Cast<DataRow>().Where(row => Convert.ToString(row["GroupLineItemFullName"]) != string.Empty).ToList();
-                    Assert.Equal(new[] { "Labour", "WIDGET" }, rows.Select(row => Convert.ToString(row["GroupLineItemFullName"])).Distinct().OrderBy(item => item));
-                    Assert.Equal(12.50m, rows.Where(row => Convert.ToString(row["GroupLineItemFullName"]) == "WIDGET").Select(row => Convert.ToDecimal(row["GroupLineAmount"], table.Locale)).Distinct().Single());
-                }
+                DataTable memoTable = GenerateExportData.GetInstance().CreateCreditMemoDataTable(memos);
+                List<DataRow> memoRows = memoTable.Rows.Cast<DataRow>().Where(row => Convert.ToString(row["GroupLineItemFullName"]) != string.Empty).ToList();
+                Assert.Equal(new[] { "Labour", "WIDGET" }, memoRows.Select(row => Convert.ToString(row["GroupLineItemFullName"])).Distinct().OrderBy(item => item));
+                Assert.Equal(12.50m, memoRows.Where(row => Convert.ToString(row["GroupLineItemFullName"]) == "WIDGET").Select(row => Convert.ToDecimal(row["GroupLineAmount"], memoTable.Locale)).Distinct().Single());
             }
             finally
             {
