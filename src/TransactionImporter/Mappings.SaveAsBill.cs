@@ -83,12 +83,12 @@ namespace TransactionImporter
                 }
 
                 bill.Name = messageMapping.mapName;
-                // This assigns the same Mappings object as the selected mapping, so the Set calls
-                // in the loop below also change tempBill's entries. If tempBill is null (the
+                // This copies the selected mapping's entries, so the Set calls in the loop below
+                // leave tempBill's entries as they were. If tempBill is null (the
                 // column check above is skipped in that case), the new mapping keeps its own.
                 if (tempBill != null)
                 {
-                    bill.Mappings = tempBill.Mappings;
+                    bill.Mappings = new System.Collections.Specialized.NameValueCollection(tempBill.Mappings);
                     bill.MappingType = tempBill.MappingType;
                 }
 
@@ -150,8 +150,8 @@ namespace TransactionImporter
                                                          "If you press cancel this record will not be added to QuickBooks.If Ignore it will proceed.";
                                         // The user decides what happens to an unparseable date.
                                         // Cancel clears both cells and stops the whole save,
-                                        // leaving the earlier rows already written into the shared
-                                        // mappings. Ignore keeps the constant and drops the
+                                        // leaving the earlier rows already written into the unsaved
+                                        // new mapping. Ignore keeps the constant and drops the
                                         // column. Any other answer leaves both cells as they are.
                                         DialogResult Answer = CommonUtilities.ShowMappingMessage(message, MessageBoxIcon.Warning);
                                       // The answer is compared by its enum name, so only the exact

@@ -75,7 +75,7 @@ namespace TransactionImporter
                 Mapping.Name = dbForm.mapName;
                 if (Mapping1 != null)
                 {
-                    Mapping.Mappings = Mapping1.Mappings;
+                    Mapping.Mappings = new System.Collections.Specialized.NameValueCollection(Mapping1.Mappings);
                     Mapping.MappingType = Mapping1.MappingType;
                 }
 

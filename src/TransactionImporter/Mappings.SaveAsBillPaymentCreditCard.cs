@@ -79,7 +79,7 @@ namespace TransactionImporter
                 // The grid values below then overwrite its entries field by field.
                 if (selectedMappings != null)
                 {
-                    objUserMappings.Mappings = selectedMappings.Mappings;
+                    objUserMappings.Mappings = new System.Collections.Specialized.NameValueCollection(selectedMappings.Mappings);
                     objUserMappings.MappingType = selectedMappings.MappingType;
                 }
 

@@ -66,11 +66,11 @@ namespace TransactionImporter
                     }
                 }
                 ums.Name = msg.mapName;
-                // When a mapping is selected, the new mapping takes its collection object, so the
-                // Set calls below write into that object too.
+                // When a mapping is selected, the new mapping takes a copy of its collection, so
+                // the Set calls below leave the selected mapping as it was.
                 if (um != null)
                 {
-                    ums.Mappings = um.Mappings;
+                    ums.Mappings = new System.Collections.Specialized.NameValueCollection(um.Mappings);
                     ums.MappingType = um.MappingType;
                 }
                 foreach (DataGridViewRow dr in this.dataGridViewMapping.Rows)

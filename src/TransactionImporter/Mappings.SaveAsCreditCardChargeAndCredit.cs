@@ -82,7 +82,7 @@ namespace TransactionImporter
                 newTableMapping.Name = mappingfileName.mapName;
                 if (maps != null)
                 {
-                    newTableMapping.Mappings = maps.Mappings;
+                    newTableMapping.Mappings = new System.Collections.Specialized.NameValueCollection(maps.Mappings);
                     newTableMapping.MappingType = maps.MappingType;
                 }
 
@@ -587,7 +587,7 @@ namespace TransactionImporter
                 newTableMapping.Name = mappingfileName.mapName;
                 if (maps != null)
                 {
-                    newTableMapping.Mappings = maps.Mappings;
+                    newTableMapping.Mappings = new System.Collections.Specialized.NameValueCollection(maps.Mappings);
                     newTableMapping.MappingType = maps.MappingType;
                 }
 

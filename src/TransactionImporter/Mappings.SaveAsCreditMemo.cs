@@ -85,7 +85,7 @@ namespace TransactionImporter
                 userMappings.Name = objMessge.mapName;
                 if (um != null)
                 {
-                    userMappings.Mappings = um.Mappings;
+                    userMappings.Mappings = new System.Collections.Specialized.NameValueCollection(um.Mappings);
                     userMappings.MappingType = um.MappingType;
                 }
                 // Each row is cleaned in place. A "<None>" or empty column selection becomes null,

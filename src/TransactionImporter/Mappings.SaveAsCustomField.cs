@@ -60,7 +60,7 @@ namespace TransactionImporter
                 newMappings.Name = mappingMsg.mapName;                                                               
                 if (originalMappings != null)
                 {
-                    newMappings.Mappings = originalMappings.Mappings;
+                    newMappings.Mappings = new System.Collections.Specialized.NameValueCollection(originalMappings.Mappings);
                     newMappings.MappingType = originalMappings.MappingType;
                 }
                 foreach (DataGridViewRow dr in dataGridViewMapping.Rows)

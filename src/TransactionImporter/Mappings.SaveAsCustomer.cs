@@ -86,7 +86,7 @@ namespace TransactionImporter
 				newMap.Name = test.mapName;		
 				if (map != null)
 				{
-					newMap.Mappings = map.Mappings;
+					newMap.Mappings = new System.Collections.Specialized.NameValueCollection(map.Mappings);
 					newMap.MappingType=map.MappingType;
 				}
 				// Each grid row is one target field. Cell 0 holds the field name, cell 1 the

@@ -92,7 +92,7 @@ namespace TransactionImporter
                 // values are then written over it by name in the loop below.
                 if (objMappings != null)
                 {
-                    objUserMappings.Mappings = objMappings.Mappings;
+                    objUserMappings.Mappings = new System.Collections.Specialized.NameValueCollection(objMappings.Mappings);
                     objUserMappings.MappingType = objMappings.MappingType;
                 }
 

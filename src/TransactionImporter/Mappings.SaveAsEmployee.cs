@@ -85,7 +85,7 @@ namespace TransactionImporter
                     mappingobj.Name = alertmap.mapName;
                     if (excelmapping != null)
                     {
-                        mappingobj.Mappings = excelmapping.Mappings;
+                        mappingobj.Mappings = new System.Collections.Specialized.NameValueCollection(excelmapping.Mappings);
                         mappingobj.MappingType = excelmapping.MappingType;
                     }
 

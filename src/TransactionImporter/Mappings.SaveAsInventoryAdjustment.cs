@@ -88,7 +88,7 @@ namespace TransactionImporter
 
                 mapList.Name = messageMapping.mapName;
                 if (sInventoryMapList != null)
-                    mapList.Mappings = sInventoryMapList.Mappings;
+                    mapList.Mappings = new System.Collections.Specialized.NameValueCollection(sInventoryMapList.Mappings);
 
                 foreach (DataGridViewRow dataRow in dataGridViewMapping.Rows)
                 {

@@ -82,7 +82,7 @@ namespace TransactionImporter
                 newUserMapping.Name = MsgMap.mapName;
                 if (userSelectedMapping != null)
                 {
-                    newUserMapping.Mappings = userSelectedMapping.Mappings;
+                    newUserMapping.Mappings = new System.Collections.Specialized.NameValueCollection(userSelectedMapping.Mappings);
                     newUserMapping.MappingType = userSelectedMapping.MappingType;
                 }
                 // Grid columns by position: 0 is the field name and the switch key, 1 is the

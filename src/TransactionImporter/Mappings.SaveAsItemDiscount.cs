@@ -69,7 +69,7 @@ namespace TransactionImporter
                 UserMap.Name = newCNDialog.mapName;
                 if (OriginalMap != null)
                 {
-                    UserMap.Mappings = OriginalMap.Mappings;
+                    UserMap.Mappings = new System.Collections.Specialized.NameValueCollection(OriginalMap.Mappings);
                     UserMap.MappingType = OriginalMap.MappingType;
                 }
                 foreach (DataGridViewRow r in dataGridViewMapping.Rows)

@@ -65,7 +65,7 @@ namespace TransactionImporter
                 map.Name = f.mapName;
                 if (Selectedmap != null)
                 {
-                    map.Mappings = Selectedmap.Mappings;
+                    map.Mappings = new System.Collections.Specialized.NameValueCollection(Selectedmap.Mappings);
                     map.MappingType = Selectedmap.MappingType;
                 }
 

@@ -80,7 +80,7 @@ namespace TransactionImporter
                 userMappings.Name = messageMapping.mapName;
                 if (testUserMappings != null)
                 {
-                    userMappings.Mappings = testUserMappings.Mappings;
+                    userMappings.Mappings = new System.Collections.Specialized.NameValueCollection(testUserMappings.Mappings);
                     userMappings.MappingType = testUserMappings.MappingType;
                 }
 
@@ -361,7 +361,7 @@ namespace TransactionImporter
                 userMappings.Name = messageMapping.mapName;
                 if (testUserMappings != null)
                 {
-                    userMappings.Mappings = testUserMappings.Mappings;
+                    userMappings.Mappings = new System.Collections.Specialized.NameValueCollection(testUserMappings.Mappings);
                     userMappings.MappingType = testUserMappings.MappingType;
                 }
 

@@ -67,12 +67,12 @@ namespace TransactionImporter
 
                     // Set mapping details
                     mapping3.Name = mapping.mapName;
-                    // The new mapping takes this Mappings object from the selected mapping rather
-                    // than a fresh one, so the Set calls in the row loop write into it. If no
+                    // The new mapping takes a copy of the selected mapping's Mappings, so the Set
+                    // calls in the row loop leave the selected mapping as it was. If no
                     // mapping is selected, the new mapping keeps its own.
                     if (inventoryAssemblyMappings != null)
                     {
-                        mapping3.Mappings = inventoryAssemblyMappings.Mappings;
+                        mapping3.Mappings = new System.Collections.Specialized.NameValueCollection(inventoryAssemblyMappings.Mappings);
                         mapping3.MappingType = inventoryAssemblyMappings.MappingType;
                     }
 

@@ -88,7 +88,7 @@ namespace TransactionImporter
             newMapping.Name = messageMapping.mapName;
             if (selectedMapping != null)
             {
-                newMapping.Mappings = selectedMapping.Mappings;
+                newMapping.Mappings = new System.Collections.Specialized.NameValueCollection(selectedMapping.Mappings);
                 newMapping.MappingType = selectedMapping.MappingType;
             }
 

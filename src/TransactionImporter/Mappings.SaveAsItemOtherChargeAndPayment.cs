@@ -84,7 +84,7 @@ namespace TransactionImporter
                 oUserMaps.Name = mapping.mapName;
                 if (oUserMapsRef != null)
                 {
-                    oUserMaps.Mappings = oUserMapsRef.Mappings;
+                    oUserMaps.Mappings = new System.Collections.Specialized.NameValueCollection(oUserMapsRef.Mappings);
                     oUserMaps.MappingType = oUserMapsRef.MappingType;
                 }
                 foreach (DataGridViewRow dr in this.dataGridViewMapping.Rows)
@@ -642,7 +642,7 @@ namespace TransactionImporter
                 oUserMaps.Name = mapping.mapName;
                 if (oUserMapsRef != null)
                 {
-                    oUserMaps.Mappings = oUserMapsRef.Mappings;
+                    oUserMaps.Mappings = new System.Collections.Specialized.NameValueCollection(oUserMapsRef.Mappings);
                     oUserMaps.MappingType = oUserMapsRef.MappingType;
                 }
                 foreach (DataGridViewRow dr in this.dataGridViewMapping.Rows)

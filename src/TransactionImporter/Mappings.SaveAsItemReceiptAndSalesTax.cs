@@ -56,7 +56,7 @@ namespace TransactionImporter
                 userMapping.Name = mappingMessage.mapName;
                 if (mapping != null)
                 {
-                    userMapping.Mappings = mapping.Mappings;
+                    userMapping.Mappings = new System.Collections.Specialized.NameValueCollection(mapping.Mappings);
                     userMapping.MappingType = mapping.MappingType;
                 }
 
@@ -523,7 +523,7 @@ namespace TransactionImporter
                 userMapping.Name = mappingMessage.mapName;
                 if (mapping != null)
                 {
-                    userMapping.Mappings = mapping.Mappings;
+                    userMapping.Mappings = new System.Collections.Specialized.NameValueCollection(mapping.Mappings);
                     userMapping.MappingType = mapping.MappingType;
                 }
 

@@ -87,7 +87,7 @@ namespace TransactionImporter
                     currentmapNew.Name = mapping.mapName;
                     if (currentmapActual != null)
                     {
-                        currentmapNew.Mappings = currentmapActual.Mappings;
+                        currentmapNew.Mappings = new System.Collections.Specialized.NameValueCollection(currentmapActual.Mappings);
                         currentmapNew.MappingType = currentmapActual.MappingType;
                     }
 
@@ -397,7 +397,7 @@ namespace TransactionImporter
                     currentmapNew.Name = mapping.mapName;
                     if (currentmapActual != null)
                     {
-                        currentmapNew.Mappings = currentmapActual.Mappings;
+                        currentmapNew.Mappings = new System.Collections.Specialized.NameValueCollection(currentmapActual.Mappings);
                         currentmapNew.MappingType = currentmapActual.MappingType;
                     }
 

@@ -68,11 +68,11 @@ namespace TransactionImporter
 
                 }
                 selectedMapping.Name = msgMapping.mapName;
-                // Assigns the same Mappings object rather than a copy, so the Set calls below also
-                // write into the loaded mapping.
+                // Assigns a copy of the loaded mapping's Mappings, so the Set calls below leave the
+                // loaded mapping as it was.
                 if (LoadedMapping != null)
                 {
-                    selectedMapping.Mappings = LoadedMapping.Mappings;
+                    selectedMapping.Mappings = new System.Collections.Specialized.NameValueCollection(LoadedMapping.Mappings);
                     selectedMapping.MappingType = LoadedMapping.MappingType;
                 }
 

@@ -76,7 +76,7 @@ namespace TransactionImporter
                 dealUsersMapping.Name = mess.mapName;
                 if (userSelectedMapping != null)
                 {
-                    dealUsersMapping.Mappings = userSelectedMapping.Mappings;
+                    dealUsersMapping.Mappings = new System.Collections.Specialized.NameValueCollection(userSelectedMapping.Mappings);
                     dealUsersMapping.MappingType = userSelectedMapping.MappingType;
                 }
                 DateTime dateTime;

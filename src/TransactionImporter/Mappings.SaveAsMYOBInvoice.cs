@@ -75,7 +75,7 @@ namespace TransactionImporter
                 newMapping.Name = messageMappingForm.mapName;
                 if (mapping != null)
                 {
-                    newMapping.Mappings = mapping.Mappings;
+                    newMapping.Mappings = new System.Collections.Specialized.NameValueCollection(mapping.Mappings);
                     newMapping.MappingType = mapping.MappingType;
                 }
 

@@ -77,7 +77,7 @@ namespace TransactionImporter
                 // Its entries then start from that mapping's entries, and the grid then sets each
                 // one field by field.
                 newMyob.Name = dlg.mapName;
-                newMyob.Mappings = selectedMyob != null ? selectedMyob.Mappings : newMyob.Mappings;
+                newMyob.Mappings = selectedMyob != null ? new System.Collections.Specialized.NameValueCollection(selectedMyob.Mappings) : newMyob.Mappings;
                 newMyob.MappingType = selectedMyob != null ? selectedMyob.MappingType : newMyob.MappingType;
 
                 foreach (DataGridViewRow dataGridRow in dataGridViewMapping.Rows)

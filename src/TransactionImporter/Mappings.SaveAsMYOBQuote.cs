@@ -78,7 +78,7 @@ namespace TransactionImporter
                 myMapping.Name = mark.mapName;
                 if (current != null)
                 {
-                    myMapping.Mappings = current.Mappings;
+                    myMapping.Mappings = new System.Collections.Specialized.NameValueCollection(current.Mappings);
                     myMapping.MappingType = current.MappingType;
                 }
                 // Each row holds the field name in cell 0, the mapped sheet column in cell 1, the

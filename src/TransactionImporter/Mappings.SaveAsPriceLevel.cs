@@ -75,11 +75,11 @@ namespace TransactionImporter
                 }
                 newUserMappings.Name = mapping.mapName;
 
-                // The new mapping is given the selected mapping's collection and then updated in
-                // place through Set. Nothing here makes a separate copy.
+                // The new mapping is given a copy of the selected mapping's collection and then
+                // updated in place through Set.
                 if (pobjUserMappings != null)
                 {
-                    newUserMappings.Mappings = pobjUserMappings.Mappings;
+                    newUserMappings.Mappings = new System.Collections.Specialized.NameValueCollection(pobjUserMappings.Mappings);
                     newUserMappings.MappingType = pobjUserMappings.MappingType;
                 }
 

@@ -74,11 +74,11 @@ namespace TransactionImporter
                 // The name comes from the dialog, not textBoxMappingName. That text box is only
                 // checked for emptiness in new mode further down.
                 currentUserMapping.Name = MsgMapping.mapName;
-                // This assigns the same collection reference, so the Set calls in the loop below
-                // also change the selected mapping's Mappings in memory.
+                // This assigns a copy of the collection, so the Set calls in the loop below
+                // leave the selected mapping's Mappings in memory as they were.
                 if (userMapping != null)
                 {
-                    currentUserMapping.Mappings = userMapping.Mappings;
+                    currentUserMapping.Mappings = new System.Collections.Specialized.NameValueCollection(userMapping.Mappings);
                     currentUserMapping.MappingType = userMapping.MappingType;
                 }
 
@@ -902,8 +902,7 @@ namespace TransactionImporter
                         }
                     }
                     // Null cells are stored as empty strings. These three Set calls write to
-                    // currentUserMapping, which shares its Mappings collection with the selected
-                    // mapping.
+                    // currentUserMapping only.
                     currentUserMapping.Mappings.Set(dr.Cells[0].Value.ToString(), dr.Cells[1].Value == null ? string.Empty : dr.Cells[1].Value.ToString());
                     currentUserMapping.ConstantMappings.Set(dr.Cells[0].Value.ToString(), dr.Cells[2].Value == null ? string.Empty : dr.Cells[2].Value.ToString());
                     // A function cell of "<None>" is stored as empty, the same as no function.

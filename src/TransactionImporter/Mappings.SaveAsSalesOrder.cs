@@ -85,7 +85,7 @@ namespace TransactionImporter
                     userMapping.Name = msg.mapName;
                     if (SelectMapping != null)
                     {
-                        userMapping.Mappings = SelectMapping.Mappings;
+                        userMapping.Mappings = new System.Collections.Specialized.NameValueCollection(SelectMapping.Mappings);
                         userMapping.MappingType = SelectMapping.MappingType;
                     }
 

@@ -70,13 +70,11 @@ namespace TransactionImporter
                     }
                 }
                 objMappingNew.Name = objMessageMapping.mapName;
-                // The new mapping starts from the selected mapping's collection, if one is
-                // selected, and the grid values are then written over it through Set. No separate
-                // copy is made here, so the Set calls below act on whatever object that property
-                // returns.
+                // The new mapping starts from a copy of the selected mapping's collection, if one
+                // is selected, and the grid values are then written over it through Set.
                 if (objMapping != null)
                 {
-                    objMappingNew.Mappings = objMapping.Mappings;
+                    objMappingNew.Mappings = new System.Collections.Specialized.NameValueCollection(objMapping.Mappings);
                     objMappingNew.MappingType = objMapping.MappingType;
                 }
                 foreach (DataGridViewRow dr in dataGridViewMapping.Rows)

@@ -91,11 +91,11 @@ namespace TransactionImporter
                 // The selected mapping's values are carried over only when one is selected;
                 // otherwise the new mapping keeps its own defaults.
                 newmapping.Name = mb1.mapName;
-                // The new mapping takes the same Mappings object as the selected one, so the Set
-                // calls in the loop below also change the selected mapping's column values.
+                // The new mapping takes a copy of the selected one's Mappings, so the Set calls
+                // in the loop below leave the selected mapping's column values as they were.
                 if (mapping != null)
                 {
-                    newmapping.Mappings = mapping.Mappings;
+                    newmapping.Mappings = new System.Collections.Specialized.NameValueCollection(mapping.Mappings);
                     newmapping.MappingType = mapping.MappingType;
                 }
                 string messageboxstr;

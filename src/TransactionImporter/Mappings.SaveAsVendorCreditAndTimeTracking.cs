@@ -67,7 +67,7 @@ namespace TransactionImporter
                 newMapping.Name = objMessageMapping.mapName;
                 if (selectedMapping != null)
                 {
-                    newMapping.Mappings = selectedMapping.Mappings;
+                    newMapping.Mappings = new System.Collections.Specialized.NameValueCollection(selectedMapping.Mappings);
                     newMapping.MappingType = selectedMapping.MappingType;
                 }
                
@@ -382,7 +382,7 @@ namespace TransactionImporter
                 newMapping.Name = objMessageMapping.mapName;
                 if (selectedMapping != null)
                 {
-                    newMapping.Mappings = selectedMapping.Mappings;
+                    newMapping.Mappings = new System.Collections.Specialized.NameValueCollection(selectedMapping.Mappings);
                     newMapping.MappingType = selectedMapping.MappingType;
                 }
                 foreach (DataGridViewRow dr in this.dataGridViewMapping.Rows)

@@ -387,6 +387,34 @@ namespace TransactionImporter.Tests
             }
         }
 
+        /// <summary>
+        /// A Save As of an item non-inventory mapping that is cancelled at the mixed sales fields warning leaves
+        /// the selected mapping's columns as they were in memory.
+        /// </summary>
+        [Fact]
+        public void CancelledSaveAsLeavesTheSelectedMappingsColumnsAsTheyWere()
+        {
+            global::TransactionImporter.Mappings.GetInstance().ConnectedSoft = "QuickBooks";
+            CommonUtilities.GetInstance().SelectedImportType = ImportType.ItemNonInventory;
+            UserMappings selected = new UserMappings();
+            selected.Name = m_Name + "-chosen";
+            selected.Mappings["SalesOrPurchaseDesc"] = "Note";
+            CommonUtilities.GetInstance().SelectedMapping = selected;
+            try
+            {
+                System.Collections.Generic.List<string> texts = PressSaveAs(ImportType.ItemNonInventory, m_Name, DialogResult.Cancel, new object[] { "Name", null, "Widget", null },
+                    new object[] { "SalesOrPurchaseDesc", "Ref", null, null }, new object[] { "SalesAndPurchaseSalesDesc", null, "Fixed", null });
+
+                Assert.True(texts.Count == 1 && new UserMappingsCollection().GetUserMapping(m_Name) == null, string.Join(" | ", texts.ToArray()));
+                Assert.Equal("Note", CommonUtilities.GetInstance().SelectedMapping.Mappings["SalesOrPurchaseDesc"]);
+            }
+            finally
+            {
+                BillMapping(m_Name, "Vendor").Remove();
+                CommonUtilities.GetInstance().SelectedMapping = null;
+            }
+        }
+
         /// <summary>Fills the mapping dialog's grid with the fields of a fresh mapping and presses Save.</summary>
         private static void SaveThroughDialog(global::TransactionImporter.Mappings mappings, params object[] rows)
         {
