@@ -60,9 +60,8 @@ namespace TransactionImporter
                             strOutputValue = strOutputValue.Replace("=0A=\r\n", "\n");
                             strOutputValue = strOutputValue.Replace("=\r\n", string.Empty);
                             strOutputValue = strOutputValue.Replace("=0A=", string.Empty);
-                            // As written, every "=20" becomes a line break rather than a space.
-                            // The parsers downstream receive the text in that form.
-                            strOutputValue = strOutputValue.Replace("=20", "\n");
+                            // "=20" (an encoded space) is turned into a space.
+                            strOutputValue = strOutputValue.Replace("=20", " ");
 
                             // Carriage returns are stripped so that the header below and the
                             // result lines split on "\n" never end in a stray "\r". If the text

@@ -80,9 +80,8 @@ namespace TransactionImporter
                             strTransData = strTransData.Replace("=0A=\r\n", "\n");
                             strTransData = strTransData.Replace("=\r\n", string.Empty);
                             strTransData = strTransData.Replace("=0A=", string.Empty);
-                            // "=20" is turned into a newline here, not a space, so an encoded
-                            // space ends a record line for the parsers below.
-                            strTransData = strTransData.Replace("=20", "\n");
+                            // "=20" (an encoded space) is turned into a space.
+                            strTransData = strTransData.Replace("=20", " ");
                             // Carriage returns are removed last, so every line ends with a bare
                             // "\n" and the first-line split below works on "\n" alone.
                             strTransData = strTransData.Replace("\r", string.Empty);
@@ -938,7 +937,7 @@ namespace TransactionImporter
                                 strTransData = strTransData.Replace("=0A=\r\n", "\n");
                                 strTransData = strTransData.Replace("=\r\n", string.Empty);
                                 strTransData = strTransData.Replace("=0A=", string.Empty);
-                                strTransData = strTransData.Replace("=20", "\n");
+                                strTransData = strTransData.Replace("=20", " ");
                                 strTransData = strTransData.Replace("\r", string.Empty);
 
                                 // This is the same header split as the inbox path. If the data has
