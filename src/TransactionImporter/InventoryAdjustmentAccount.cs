@@ -55,13 +55,13 @@ namespace TransactionImporter
             String filename = String.Empty;
             try
             {
-                // The current session ticket is ended before a new session is opened on
-                // QBFileName.
+                // The current session ticket is ended, and the new session opened on QBFileName
+                // becomes the current one.
                 BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(BriveVel.CommonUtilities.GetInstance().QBSessionTicket);
 
                 filename = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.BeginSession(QBFileName, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
                 resp = BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.ProcessRequest(filename, input);
-                BriveVel.CommonUtilities.GetInstance().QBRequestProcessor.EndSession(filename);
+                BriveVel.CommonUtilities.GetInstance().QBSessionTicket = filename;
 
             }
             catch (System.Runtime.InteropServices.COMException comex)
