@@ -602,6 +602,22 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void TheSharedSessionStillWorksAfterTheAdjustmentDialogLoads()
+        {
+            using (ExportTests.ExportCompany company = new ExportTests.ExportCompany())
+            {
+                // The main window's session on the company file, then the dialog's account list.
+                CommonUtilities common = CommonUtilities.GetInstance();
+                common.QBSessionTicket = common.QBRequestProcessor.BeginSession(company.File, Interop.QBXMLRP2.QBFileMode.qbFileOpenDoNotCare);
+                using (InventoryAdjustmentAccount dialog = new InventoryAdjustmentAccount(company.File, "HD|0101|SA", 0))
+                    dialog.Show();
+                string response = common.QBRequestProcessor.ProcessRequest(common.QBSessionTicket, "<?xml version=\"1.0\"?><?qbxml version=\"13.0\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><AccountQueryRq requestID=\"1\" /></QBXMLMsgsRq></QBXML>");
+                common.QBRequestProcessor.EndSession(common.QBSessionTicket);
+                Assert.Contains("<AccountQueryRs requestID=\"1\" statusCode=\"0\"", response);
+            }
+        }
+
+        [Fact]
         public void InboxRulePassImportsTheMatchingAttachmentOfAMessageWithTwo()
         {
             // A received message whose first attachment is the invoice sheet and whose second is a note.
