@@ -243,10 +243,9 @@ namespace BriveVel
                                 }
                             }
 
-                            // The reference is stored only when the row also gave a non-empty,
-                            // non-"<None>" date string. A row with a reference but no date leaves
-                            // RefNumber unset on the entry.
-                            if (dt.Columns.Contains("RefNumber") && strBldDate != string.Empty && dr["RefNumber"].ToString() != string.Empty)
+                            // The reference is stored whether or not the row gave a date, so
+                            // later rows of the same reference find this entry.
+                            if (dt.Columns.Contains("RefNumber") && dr["RefNumber"].ToString() != string.Empty)
                             {
                                 string strRefNumber = dr["RefNumber"].ToString();
                                 // The reference limit is 11 characters. For a 15-character

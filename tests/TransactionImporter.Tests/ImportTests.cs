@@ -318,6 +318,34 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void TransferRowsOfOneRefNumberWithoutATxnDateAreOneTransferThatKeepsItsRefNumber()
+        {
+            string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
+            string settings = File.ReadAllText(settingsPath);
+            try
+            {
+                CommonUtilities.GetInstance().CompanyFile = m_CompanyFile;
+                m_Settings.File = m_CompanyFile;
+                m_Settings.save();
+                m_MainWindow.Software = "QuickBooks";
+                m_MainWindow.Controls.Find("growLabelQBCompanyFile", true)[0].Text = m_CompanyFile;
+                m_MainWindow.MapsNames = ImportType.TransferInventory.ToString();
+                m_MainWindow.ImportData(Sheet(
+                    "RefNumber|TxnDate|FromInventorySiteRefFullName|ToInventorySiteRefFullName|ItemRefFullName|QuantityToTransfer",
+                    "TI-2||Main|Annex|Bolt|10",
+                    "TI-2||Main|Annex|Nut|5"));
+            }
+            finally
+            {
+                File.WriteAllText(settingsPath, settings);
+            }
+
+            XmlDocument transfers = Query("TransferInventoryQueryRq");
+            Assert.Equal(new[] { "TI-2" }, transfers.SelectNodes("//TransferInventoryRet/RefNumber").Cast<XmlNode>().Select(n => n.InnerText));
+            Assert.Equal(new[] { "10", "5" }, transfers.SelectNodes("//TransferInventoryRet/TransferInventoryLineRet/QuantityToTransfer").Cast<XmlNode>().Select(n => n.InnerText));
+        }
+
+        [Fact]
         public void StatementRowsBecomeChecksAndASalesReceiptOfABankAccountAndChargesAndACreditOfACreditCardAccount()
         {
             string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
