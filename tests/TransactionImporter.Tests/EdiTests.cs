@@ -393,9 +393,9 @@ namespace TransactionImporter.Tests
         [Fact]
         public void InboxMenuAddsAStoreOrderToQuickBooks()
         {
-            // An osCommerce order as Send/Receive stores it, and the default item settings of the
-            // company file the Connect button opens.
-            int id = StoreReceived("Shop", "Order 501", "order.txt", StoreOrderTests.OSCommerceOrder());
+            // An osCommerce order as Send/Receive stores it, its delivery name's space quoted-printable
+            // encoded, and the default item settings of the company file the Connect button opens.
+            int id = StoreReceived("Shop", "Order 501", "order.txt", StoreOrderTests.OSCommerceOrder().Replace("Jane Doe", "Jane=20Doe"));
             DBConnection.MySqlDataAcess.ExecuteNonQuery("UPDATE message_schema SET MailProtocolID = 5 WHERE MessageID = " + id);
             DBConnection.MySqlDataAcess.StoreEDIRegistry(true);
             string company = Path.Combine(Path.GetTempPath(), "edi-" + Guid.NewGuid().ToString("N") + ".qbw");
@@ -425,45 +425,6 @@ namespace TransactionImporter.Tests
                     Assert.Equal(1, CommonUtilities.CheckAndGetRefNoExistsInQuickBooks("SalesReceipt", "501", company).Count);
                 }
                 Assert.Equal("Processed", Inbox()[0]["Name"]);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("QB_COMPANY_FILE", openFile);
-                File.WriteAllText(settingsFile, settings);
-                File.Delete(company);
-            }
-        }
-
-        [Fact]
-        public void InboxMenuKeepsAnEncodedSpaceInsideItsField()
-        {
-            // The order's delivery name reaches the inbox with its space quoted-printable encoded.
-            int id = StoreReceived("Shop", "Order 501", "order.txt", StoreOrderTests.OSCommerceOrder().Replace("Jane Doe", "Jane=20Doe"));
-            DBConnection.MySqlDataAcess.ExecuteNonQuery("UPDATE message_schema SET MailProtocolID = 5 WHERE MessageID = " + id);
-            DBConnection.MySqlDataAcess.StoreEDIRegistry(true);
-            string company = Path.Combine(Path.GetTempPath(), "edi-" + Guid.NewGuid().ToString("N") + ".qbw");
-            string settingsFile = Path.Combine(Application.StartupPath, "Settings.xml");
-            string settings = File.ReadAllText(settingsFile);
-            string openFile = Environment.GetEnvironmentVariable("QB_COMPANY_FILE");
-            Environment.SetEnvironmentVariable("QB_COMPANY_FILE", company);
-            DefaultAccountSettings accounts = new DefaultAccountSettings();
-            accounts.File = company;
-            accounts.Type = "Service";
-            accounts.save();
-            try
-            {
-                using (Fixtures.MainWindow main = new Fixtures.MainWindow())
-                using (new Fixtures.DialogCloser())
-                {
-                    Fixtures.MainWindow.ShowTab(main.Window, "tabPageConnection");
-                    Control<Button>(main.Window, "buttonQuickBooksConnect").PerformClick();
-                    Fixtures.MainWindow.ShowTab(main.Window, "tabPageEDI");
-                    DataGridView grid = Control<DataGridView>(main.Window, "radGridViewEDI");
-                    grid.Rows[0].Selected = true;
-                    Invoke(main.Window, "radGridViewEDI_MouseClick", grid, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
-                    ToolStripItem salesReceipt = grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(item => item.Text == "Sales Receipt");
-                    Invoke(main.Window, "contextMenuStripAddTo_ItemClicked", grid.ContextMenuStrip, new ToolStripItemClickedEventArgs(salesReceipt));
-                }
                 System.Xml.XmlDocument stored = new System.Xml.XmlDocument();
                 stored.Load(company);
                 Assert.Equal("Jane Doe", stored.SelectSingleNode("//SalesReceiptRet/ShipAddress/Addr1").InnerText);

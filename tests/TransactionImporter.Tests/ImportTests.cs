@@ -294,9 +294,10 @@ namespace TransactionImporter.Tests
                 m_MainWindow.Controls.Find("growLabelQBCompanyFile", true)[0].Text = m_CompanyFile;
                 // The mail rules name the type where the Import button names the mapping.
                 m_MainWindow.MapsNames = ImportType.TransferInventory.ToString();
+                // The first row gives no date; its RefNumber still gathers the next row.
                 m_MainWindow.ImportData(Sheet(
                     "RefNumber|TxnDate|FromInventorySiteRefFullName|ToInventorySiteRefFullName|ItemRefFullName|QuantityToTransfer",
-                    "TI-1|2026-03-01|Main|Annex|Bolt|10",
+                    "TI-1||Main|Annex|Bolt|10",
                     "TI-1|2026-03-01|Main|Annex|Nut|5"));
                 Assert.Equal(1, m_MainWindow.Successes);
                 Assert.Equal(new[] { "10", "5" }, Query("TransferInventoryQueryRq").SelectNodes("//TransferInventoryLineRet/QuantityToTransfer").Cast<XmlNode>().Select(n => n.InnerText));
@@ -315,34 +316,6 @@ namespace TransactionImporter.Tests
 
             Assert.Equal(1, m_MainWindow.Successes);
             Assert.Equal(new[] { "7" }, Query("TransferInventoryQueryRq").SelectNodes("//TransferInventoryLineRet/QuantityToTransfer").Cast<XmlNode>().Select(n => n.InnerText));
-        }
-
-        [Fact]
-        public void TransferRowsOfOneRefNumberWithoutATxnDateAreOneTransferThatKeepsItsRefNumber()
-        {
-            string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
-            string settings = File.ReadAllText(settingsPath);
-            try
-            {
-                CommonUtilities.GetInstance().CompanyFile = m_CompanyFile;
-                m_Settings.File = m_CompanyFile;
-                m_Settings.save();
-                m_MainWindow.Software = "QuickBooks";
-                m_MainWindow.Controls.Find("growLabelQBCompanyFile", true)[0].Text = m_CompanyFile;
-                m_MainWindow.MapsNames = ImportType.TransferInventory.ToString();
-                m_MainWindow.ImportData(Sheet(
-                    "RefNumber|TxnDate|FromInventorySiteRefFullName|ToInventorySiteRefFullName|ItemRefFullName|QuantityToTransfer",
-                    "TI-2||Main|Annex|Bolt|10",
-                    "TI-2||Main|Annex|Nut|5"));
-            }
-            finally
-            {
-                File.WriteAllText(settingsPath, settings);
-            }
-
-            XmlDocument transfers = Query("TransferInventoryQueryRq");
-            Assert.Equal(new[] { "TI-2" }, transfers.SelectNodes("//TransferInventoryRet/RefNumber").Cast<XmlNode>().Select(n => n.InnerText));
-            Assert.Equal(new[] { "10", "5" }, transfers.SelectNodes("//TransferInventoryRet/TransferInventoryLineRet/QuantityToTransfer").Cast<XmlNode>().Select(n => n.InnerText));
         }
 
         [Fact]
