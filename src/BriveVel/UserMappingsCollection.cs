@@ -629,7 +629,7 @@ namespace BriveVel
                         XmlNodeList mappings = root.ChildNodes.Item(i).ChildNodes;
                         foreach (XmlNode node in mappings)
                         {
-                            if (node.FirstChild.InnerText == mappingName)
+                            if (u != null && node.FirstChild.InnerText == mappingName)
                             {
                                 foreach (XmlNode mapNode in node.ChildNodes)
                                 {
@@ -936,7 +936,7 @@ namespace BriveVel
                             XmlNodeList mappings = root.ChildNodes.Item(i).ChildNodes;
                             foreach (XmlNode node in mappings)
                             {
-                                if (node.FirstChild.InnerText == mappingName)
+                                if (u != null && node.FirstChild.InnerText == mappingName)
                                 {
                                     foreach (XmlNode mapNode in node.ChildNodes)
                                     {

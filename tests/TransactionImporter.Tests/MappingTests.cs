@@ -115,6 +115,29 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void TheDeleteLookupOfASettingsFileWithConstantMappingsFirstDoesNotThrow()
+        {
+            string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
+            string settings = File.ReadAllText(settingsPath);
+            try
+            {
+                // A settings file whose ConstantMappings section comes before UserMappings; the
+                // lookup stops after that section, so the name is not found.
+                XmlDocument doc = new XmlDocument();
+                doc.Load(settingsPath);
+                doc.DocumentElement.PrependChild(doc.DocumentElement["ConstantMappings"]);
+                doc.Save(settingsPath);
+                BillMapping(m_Name, "Vendor").Save();
+
+                Assert.Null(new UserMappingsCollection().GetUserMappingForDelete(m_Name));
+            }
+            finally
+            {
+                File.WriteAllText(settingsPath, settings);
+            }
+        }
+
+        [Fact]
         public void TheTemplateEditorsCloseButtonHandsARuleOverWithItsBillableWordAndItsOperator()
         {
             string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
