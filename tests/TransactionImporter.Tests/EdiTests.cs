@@ -121,6 +121,31 @@ namespace TransactionImporter.Tests
             return id;
         }
 
+        /// <summary>Runs the job while another program keeps storing messages of the status on its own connection.</summary>
+        private void WhileMessagesAreStored(int status, Action job)
+        {
+            ManualResetEvent done = new ManualResetEvent(false);
+            Thread other = new Thread(() =>
+            {
+                using (OdbcConnection connection = new OdbcConnection(m_Db.ConnectionString))
+                {
+                    connection.Open();
+                    while (!done.WaitOne(0))
+                        new OdbcCommand("INSERT INTO message_schema (Subject, Status) VALUES ('Other', " + status + ")", connection).ExecuteNonQuery();
+                }
+            });
+            other.Start();
+            try
+            {
+                job();
+            }
+            finally
+            {
+                done.Set();
+                other.Join();
+            }
+        }
+
         #endregion
 
         #region Jobs
@@ -241,7 +266,8 @@ namespace TransactionImporter.Tests
 
             Outlook outlook = new Outlook("QuickBooks");
             Invoke(outlook, "POP3ConnectionDetails");
-            new SendRecieveProgress(outlook, "QuickBooks", null, new DefaultAccountSettings(), string.Empty).ShowDialog();
+            // Meanwhile the program's exports store outbox messages (status 1).
+            WhileMessagesAreStored(1, () => new SendRecieveProgress(outlook, "QuickBooks", null, new DefaultAccountSettings(), string.Empty).ShowDialog());
 
             DataRow received = Inbox().Cast<DataRow>().Single();
             Assert.Equal(new object[] { "Invoice 7", "Received" }, new[] { received["Subject"], received["Name"] });
@@ -329,7 +355,8 @@ namespace TransactionImporter.Tests
         {
             string file = Path.Combine(Path.GetTempPath(), "OR" + Guid.NewGuid().ToString("N") + ".ism");
             File.WriteAllText(file, "SO|1|Acme\r\n");
-            Assert.True(EDI.Exports.Exports.ExportISMtoOutBox(file, "0101120000", "Sales Order list update"));
+            // Meanwhile the store-order monitor stores its orders (status 10) as inbox messages.
+            WhileMessagesAreStored(10, () => Assert.True(EDI.Exports.Exports.ExportISMtoOutBox(file, "0101120000", "Sales Order list update")));
 
             DataRow message = Outbox().Cast<DataRow>().Single();
             Assert.Equal("Sales Order list update", message["Subject"]);

@@ -3,6 +3,7 @@ using System.IO;
 using System.Data.Odbc;
 using EDI.Constant;
 using DBConnection;
+using OB.ApplicationBlocks.Data;
 
 namespace EDI.Exports
 {
@@ -32,11 +33,15 @@ namespace EDI.Exports
                     // Stores a new outbox message with the date as both message and archive date
                     // and empty addresses and body.
                     string strQuery = string.Format(SQLQueries.Queries.SQ001, sentDate, sentDate, string.Empty, string.Empty, EscapeSql(RefMessageID), EscapeSql(subjectLine), string.Empty, "1", 0);
-                    MySqlDataAcess.ExecuteNonQuery(strQuery);
-
-                    // The new message Id comes from a later max Id query, so a message inserted in
-                    // between could get the attachment.
-                    Object objMessageId = MySqlDataAcess.ExecuteScaler(SQLQueries.Queries.SQ027);
+                    Object objMessageId;
+                    // The new message Id is this insert's own (LAST_INSERT_ID() on the same
+                    // connection), so a message inserted meanwhile cannot get the attachment.
+                    using (OdbcConnection connection = new OdbcConnection(TransactionImporter.TransactionImporter.GetConnectionValueFromReg("MySQLConnectionString")))
+                    {
+                        connection.Open();
+                        OdbcHelper.ExecuteNonQuery(connection, System.Data.CommandType.Text, strQuery);
+                        objMessageId = OdbcHelper.ExecuteScalar(connection, System.Data.CommandType.Text, "SELECT LAST_INSERT_ID()");
+                    }
 
                     string strAttachmentQuery = string.Empty;
 

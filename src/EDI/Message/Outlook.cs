@@ -172,15 +172,15 @@ namespace EDI.Message
                 if (attachmentNames.Count == attachments.Count)
                 {
                     string attachmentPath = GetDirectory("\\Recieve");
-                    // The highest message id is taken to be the row saved just above.
-                    int maxMessageId = controller.GetMaxMessageId();
+                    // The id of the row saved just above.
+                    int messageId = formMessage.MessageID;
                     for (int counter = 0; counter < attachmentNames.Count; counter++)
                     {
                         // A part without a name is not stored.
                         if (attachmentNames[counter] == String.Empty)
                             continue;
                         MailAttachment mailAttachment = new MailAttachment();
-                        mailAttachment.MessageID = maxMessageId;
+                        mailAttachment.MessageID = messageId;
                         mailAttachment.AttachName = attachmentNames[counter];
                         string fileWritePath = GetAttachmentWritePath(attachmentPath, attachmentNames[counter]);
                         // The content was decoded with Encoding.Default, so it is turned back into
