@@ -229,6 +229,13 @@ namespace MessageMonitoringService
                                 objStreamWriterTemp.WriteLine("\n------------------------------------------------------------\n");
                                 objStreamWriterTemp.Close();
                             }
+                            // A file that could not be opened is passed over, so the pass goes on
+                            // with the next file.
+                            if (objFileStreamTemp == null)
+                            {
+                                odbcConnection.Close();
+                                continue;
+                            }
                             BinaryReader binAttachFile = new BinaryReader(objFileStreamTemp);
 
                             // MessageDate is stored as text on a 24-hour clock, unlike the log
