@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Telerik.WinControls.UI;
 using System.IO;
 using System.Data;
+using System.Text.RegularExpressions;
 namespace MYOBEntities
 {
     /// <summary>
@@ -733,12 +734,10 @@ namespace MYOBEntities
                         StreamReader reader = new StreamReader(FilePath);
                         string streamline = reader.ReadToEnd();
                         reader.Close();
-                        // The duplicate test is a plain substring search on Name. A customer named
-                        // "Smith" is skipped if the file already contains "John Smith", or if that
-                        // text appears anywhere else in the file. If FilePath names a file that
-                        // does not exist, StreamReader throws and the method returns an empty
-                        // string.
-                        if (!streamline.Contains(MyobCustomerData.Rows[i][BriveVel.MyobCustomerColumns.Name.ToString()].ToString()))
+                        // A customer is a duplicate when a record line of the file already
+                        // starts with its whole Name. If FilePath names a file that does not
+                        // exist, StreamReader throws and the method returns an empty string.
+                        if (!("\n" + streamline).Contains("\nRC|U|" + MyobCustomerData.Rows[i][BriveVel.MyobCustomerColumns.Name.ToString()].ToString() + "|"))
                         {
                             myobCus.Name = MyobCustomerData.Rows[i][BriveVel.MyobCustomerColumns.Name.ToString()].ToString();
                             myobCus.CustomerId = MyobCustomerData.Rows[i][BriveVel.MyobCustomerColumns.CUSTOMERID.ToString()].ToString();
@@ -782,8 +781,8 @@ namespace MYOBEntities
 
         /// <summary>
         /// Supplier version of the customer stream. It reuses the customer record type, so the
-        /// supplier's SupplierID column is stored in the CustomerId field. The substring duplicate
-        /// check on Name is the same as for customers.
+        /// supplier's SupplierID column is stored in the CustomerId field. The duplicate check on
+        /// the whole Name is the same as for customers.
         /// </summary>
         public string GenerateISMSupplierStream(DataTable MyobSupplierData, string ClientID, string FilePath)
         {
@@ -798,7 +797,7 @@ namespace MYOBEntities
                         StreamReader reader = new StreamReader(FilePath);
                         string streamline = reader.ReadToEnd();
                         reader.Close();
-                        if (!streamline.Contains(MyobSupplierData.Rows[i][BriveVel.MyobCustomerColumns.Name.ToString()].ToString()))
+                        if (!("\n" + streamline).Contains("\nRC|U|" + MyobSupplierData.Rows[i][BriveVel.MyobCustomerColumns.Name.ToString()].ToString() + "|"))
                         {
                             myobCus.Name = MyobSupplierData.Rows[i][BriveVel.MyobCustomerColumns.Name.ToString()].ToString();
                             myobCus.CustomerId = MyobSupplierData.Rows[i][BriveVel.MyobCustomerColumns.SupplierID.ToString()].ToString();
@@ -840,8 +839,8 @@ namespace MYOBEntities
             }
         }
         /// <summary>
-        /// Appends item records to the stream file. Duplicates are detected by a substring search
-        /// for ItemName in the existing file, not by ItemNumber. Returns FilePath, or an empty
+        /// Appends item records to the stream file. Duplicates are detected by the whole ItemName
+        /// field of the records already in the file, not by ItemNumber. Returns FilePath, or an empty
         /// string on error.
         /// </summary>
         public string GenerateISMItemStream(DataTable MyobItemData, string ClientID, string FilePath)
@@ -858,7 +857,7 @@ namespace MYOBEntities
                         StreamReader reader = new StreamReader(FilePath);
                         string streamline = reader.ReadToEnd();
                         reader.Close();
-                        if (!streamline.Contains(MyobItemData.Rows[i][BriveVel.MyobItemColumns.ItemName.ToString()].ToString()))
+                        if (!Regex.IsMatch(streamline, @"^IT\|U\|[^|\r\n]*\|" + Regex.Escape(MyobItemData.Rows[i][BriveVel.MyobItemColumns.ItemName.ToString()].ToString()) + @"\|", RegexOptions.Multiline))
                         {
                             MyobItemListColl.ItemNumber = MyobItemData.Rows[i][BriveVel.MyobItemColumns.ItemNumber.ToString()].ToString();
                             MyobItemListColl.ItemName = MyobItemData.Rows[i][BriveVel.MyobItemColumns.ItemName.ToString()].ToString();

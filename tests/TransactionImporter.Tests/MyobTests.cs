@@ -182,12 +182,15 @@ namespace TransactionImporter.Tests
                 DataRow invoice = Myob.GetData("SELECT sales.InvoiceNumber, Customers.CustomerID, sales.InvoiceDate, sales.ShipToAddressLine1, sales.CustomerPONumber, ShippingMethods.ShippingMethod FROM sales LEFT OUTER JOIN Customers ON Sales.CardRecordid = Customers.CardRecordId LEFT OUTER JOIN ShippingMethods ON sales.ShippingMethodID = ShippingMethods.ShippingMethodID WHERE sales.invoicestatusid = 'O'").Tables[0].Rows[0];
                 DataSet lines = Myob.GetData("SELECT SALES.InvoiceNumber, ItemSaleLines.LineNumber, Items.ItemNumber, ItemSaleLines.Quantity, Items.Itemid FROM SALES JOIN ITEMSALELINES ON SALES.SaleId = ItemSaleLines.SaleId JOIN Items ON ItemSaleLines.ItemID = Items.Itemid WHERE SALES.INVOICESTATUSID = 'O'");
                 Myob.GenerateISMInvoiceStream(invoice, lines, "T1", invoiceFile);
-                Myob.GenerateISMCustomerStream(Myob.GetData("SELECT CUSTOMERS.NAME, CUSTOMERS.CUSTOMERID, ADDRESS.CONTACTNAME, ADDRESS.PHONE1, ADDRESS.STREETLINE1, ADDRESS.STREETLINE2, ADDRESS.CITY, ADDRESS.STATE, ADDRESS.POSTCODE, ADDRESS.COUNTRY, ADDRESS.EMAIL FROM CUSTOMERS LEFT OUTER JOIN ADDRESS ON CUSTOMERS.CARDRECORDID = ADDRESS.CARDRECORDID WHERE CUSTOMERS.CUSTOMERID = 1").Tables[0], "T1", customerFile);
+                // The second customer's name is part of the first one's.
+                Assert.Equal("true", Myob.MYOBExecuteNonQuery("UPDATE Customers SET Name = 'Smith' WHERE CustomerID = 2"));
+                Myob.GenerateISMCustomerStream(Myob.GetData("SELECT CUSTOMERS.NAME, CUSTOMERS.CUSTOMERID, ADDRESS.CONTACTNAME, ADDRESS.PHONE1, ADDRESS.STREETLINE1, ADDRESS.STREETLINE2, ADDRESS.CITY, ADDRESS.STATE, ADDRESS.POSTCODE, ADDRESS.COUNTRY, ADDRESS.EMAIL FROM CUSTOMERS LEFT OUTER JOIN ADDRESS ON CUSTOMERS.CARDRECORDID = ADDRESS.CARDRECORDID WHERE CUSTOMERS.CUSTOMERID IN (1, 2)").Tables[0], "T1", customerFile);
 
                 string[] invoiceLines = File.ReadAllLines(invoiceFile);
                 Assert.StartsWith("OR1|A|00000102|2|", invoiceLines[1]);
                 Assert.Equal(new[] { "OR2|A|00000102||BOOK|2" }, invoiceLines.Where(l => l.StartsWith("OR2")));
-                Assert.Equal("RC|U|Smith, John|1||John Smith|02 9000 0001|1 George St||Sydney|NSW|2000|Australia|john@example.com", File.ReadAllLines(customerFile)[1]);
+                Assert.Equal(new[] { "RC|U|Smith, John|1||John Smith|02 9000 0001|1 George St||Sydney|NSW|2000|Australia|john@example.com", "RC|U|Smith|2||||||||||" },
+                    File.ReadAllLines(customerFile).Skip(1));
             }
             finally
             {
