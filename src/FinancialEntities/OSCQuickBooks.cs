@@ -1252,13 +1252,13 @@ namespace FinancialEntities
                     CreateItem(stream);
                     try
                     {
-                        if (stream[2].Trim().Contains(":"))
+                        if (stream[2].Trim().Contains(": "))
                         {
-                            // This removes the one character right after the first colon, for
+                            // This removes the space after the first colon that has one, for
                             // example "A: B" becomes "A:B". It runs after CreateItem, so the item
                             // may have been created with a name segment that still contains that
-                            // character.
-                            stream[2] = stream[2].Remove((stream[2].IndexOf(":") + 1), 1);
+                            // space.
+                            stream[2] = stream[2].Remove((stream[2].IndexOf(": ") + 1), 1);
                         }
                     }
                     catch { }
@@ -1320,9 +1320,9 @@ namespace FinancialEntities
                     CreateItem(stream);
                     try
                     {
-                        if (stream[2].Trim().Contains(":"))
+                        if (stream[2].Trim().Contains(": "))
                         {
-                            stream[2] = stream[2].Remove((stream[2].IndexOf(":") + 1), 1);
+                            stream[2] = stream[2].Remove((stream[2].IndexOf(": ") + 1), 1);
                         }
                     }
                     catch { }
@@ -1381,9 +1381,9 @@ namespace FinancialEntities
                     CreateItem(stream);
                     try
                     {
-                        if (stream[2].Trim().Contains(":"))
+                        if (stream[2].Trim().Contains(": "))
                         {
-                            stream[2] = stream[2].Remove((stream[2].IndexOf(":") + 1), 1);
+                            stream[2] = stream[2].Remove((stream[2].IndexOf(": ") + 1), 1);
                         }
                     }
                     catch { }

@@ -1184,13 +1184,13 @@ namespace FinancialEntities
                     CreateItem(stream);
                     try
                     {
-                        if (stream[5].Trim().Contains(":"))
+                        if (stream[5].Trim().Contains(": "))
                         {
-                            // Removes the single character after the first colon. For "Parts:
+                            // Removes the space after the first colon that has one. For "Parts:
                             // Bolts" this gives "Parts:Bolts". It runs after CreateItem, which saw
                             // the unedited name, so names that differ only here can refer to items
                             // other than the ones created.
-                            stream[5] = stream[5].Remove(stream[5].IndexOf(":") + 1, 1);
+                            stream[5] = stream[5].Remove(stream[5].IndexOf(": ") + 1, 1);
                         }
                     }
                     catch { }
@@ -1250,9 +1250,9 @@ namespace FinancialEntities
                     CreateItem(stream);
                     try
                     {
-                        if (stream[5].Trim().Contains(":"))
+                        if (stream[5].Trim().Contains(": "))
                         {
-                            stream[5] = stream[5].Remove(stream[5].IndexOf(":") + 1, 1);
+                            stream[5] = stream[5].Remove(stream[5].IndexOf(": ") + 1, 1);
                         }
                     }
                     catch { }
@@ -1305,9 +1305,9 @@ namespace FinancialEntities
                     CreateItem(stream);
                     try
                     {
-                        if (stream[5].Trim().Contains(":"))
+                        if (stream[5].Trim().Contains(": "))
                         {
-                            stream[5] = stream[5].Remove(stream[5].IndexOf(":") + 1, 1);
+                            stream[5] = stream[5].Remove(stream[5].IndexOf(": ") + 1, 1);
                         }
                     }
                     catch { }

@@ -1214,13 +1214,13 @@ namespace FinancialEntities
                     CreateItem(stream);
                     try
                     {
-                        if (stream[3].Trim().Contains(":"))
+                        if (stream[3].Trim().Contains(": "))
                         {
                             // The item reference is changed after CreateItem has run. The
-                            // character right after the first colon is removed, so "Shirts: Red"
+                            // space after the first colon that has one is removed, so "Shirts: Red"
                             // becomes "Shirts:Red". A failure here is swallowed, and the reference
                             // is then used unchanged.
-                            stream[3] =    stream[3].Remove((stream[3].IndexOf(":") + 1), 1);
+                            stream[3] =    stream[3].Remove((stream[3].IndexOf(": ") + 1), 1);
                         }
                     }
                     catch
@@ -1312,9 +1312,9 @@ namespace FinancialEntities
                     CreateItem(stream);
                     try
                     {
-                        if (stream[3].Trim().Contains(":"))
+                        if (stream[3].Trim().Contains(": "))
                         {
-                            stream[3] = stream[3].Remove((stream[3].IndexOf(":") + 1), 1);
+                            stream[3] = stream[3].Remove((stream[3].IndexOf(": ") + 1), 1);
                         }
                     }
                     catch
@@ -1372,9 +1372,9 @@ namespace FinancialEntities
                     CreateItem(stream);
                     try
                     {
-                        if (stream[3].Trim().Contains(":"))
+                        if (stream[3].Trim().Contains(": "))
                         {
-                            stream[3] = stream[3].Remove((stream[3].IndexOf(":") + 1), 1);
+                            stream[3] = stream[3].Remove((stream[3].IndexOf(": ") + 1), 1);
                         }
                     }
                     catch

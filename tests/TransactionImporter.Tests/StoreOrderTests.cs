@@ -221,10 +221,11 @@ namespace TransactionImporter.Tests
             FinancialEntities.ZenCartQuickBooks importer = new FinancialEntities.ZenCartQuickBooks(0);
             importer.ShippingItem = "Shipping";
             using (new Fixtures.DialogCloser())
-                importer.Parse(ZenCartOrder(), m_CompanyFile);
+                importer.Parse(ZenCartOrder().Replace("WIDGET", "PARTS:WIDGET"), m_CompanyFile);
 
             XmlDocument stored = Query("SalesReceiptQueryRq");
-            Assert.Equal(new[] { "WIDGET", "Shipping" }, Lines(stored, "//SalesReceiptLineRet/ItemRef/FullName"));
+            // A sub-item's line names it whole.
+            Assert.Equal(new[] { "PARTS:WIDGET", "Shipping" }, Lines(stored, "//SalesReceiptLineRet/ItemRef/FullName"));
             Assert.Equal("9.50", stored.SelectSingleNode("//SalesReceiptLineRet[ItemRef/FullName='Shipping']/Amount").InnerText);
         }
 
