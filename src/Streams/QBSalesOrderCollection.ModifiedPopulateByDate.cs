@@ -36,7 +36,7 @@ namespace Streams
             BackgroundWorker objBGW = objTransactionImporter.backgroundWorkerQBItemLoader;
 
             XmlDocument objXDoc = new XmlDocument();
-            string _country = string.Empty;
+            string _country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // Loading and parsing are skipped on an empty response. Malformed non-empty XML makes
             // LoadXml throw to the caller.
             if (sXmlFileData != string.Empty)

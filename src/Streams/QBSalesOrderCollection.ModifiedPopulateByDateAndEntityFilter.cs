@@ -40,7 +40,7 @@ namespace Streams
             BackgroundWorker worker = mc.backgroundWorkerQBItemLoader;
             System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
             // The service date format depends on this value matching "United States" exactly.
-            string powerRegionalSetting = string.Empty;
+            string powerRegionalSetting = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             
             
             // An empty qbXML response skips parsing altogether, so the method returns this

@@ -39,7 +39,7 @@ namespace Streams
 
             // IsUnited picks the service-date layout: month-first only when it equals "United
             // States", otherwise day-first.
-            string IsUnited = string.Empty; 
+            string IsUnited = System.Globalization.RegionInfo.CurrentRegion.EnglishName; 
             int g = 0;
             int m = 0;
             #region UI gets stuck while importing transaction

@@ -31,7 +31,7 @@ namespace Streams
             // The request asks for sales orders filtered by the given date range, reference range
             // and entity filter. The full reply is returned as one XML string.
             QBSalesOrderXML=QBCommonUtilities.ModifiedGetListFromQuickBook("SalesOrderQueryRq",QBFileName,FromDate,ToDate,FromRefNum,ToRefNum, entityFilter);
-            string cName = string.Empty;
+            string cName = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             int i = 0, j = 0, k = 0;
             SalesOrderList QBSalesOrderDetails;
             // The open importer form provides the background worker, and its cancellation flag is

@@ -35,7 +35,7 @@ namespace Streams
 
             XmlDocument xmldocument = new XmlDocument();
 
-            string Country = string.Empty;
+            string Country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
 
             // The document is loaded only when text came back. LoadXml throws on malformed XML,
@@ -500,9 +500,9 @@ namespace Streams
                                         try
                                         {
                                             DateTime OrderDate = Convert.ToDateTime(childSalesOrderLineNode.InnerText);
-                                            // Country is the local set to empty at the top of the
-                                            // method and is never assigned in the code shown. This
-                                            // comparison therefore decides between the two
+                                            // Country holds the current region's English name,
+                                            // read once at the top of the method. This
+                                            // comparison decides between the two
                                             // formats.
                                             if (Country == "United States")
                                             {

@@ -32,7 +32,7 @@ namespace Streams
            TransactionImporter.TransactionImporter objTransactionImporter = (TransactionImporter.TransactionImporter)Application.OpenForms["TransactionImporter"];
            System.ComponentModel.BackgroundWorker bgWorker = objTransactionImporter.backgroundWorkerQBItemLoader;
            System.Xml.XmlDocument salesOrderXmlDoc = new System.Xml.XmlDocument();
-           string customerTaxCode = string.Empty;
+           string customerTaxCode = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
            // With an empty response no XML is loaded and XmlFileData keeps its previous value. The
            // method still returns this rather than null, so callers can tell "no orders" apart

@@ -24,7 +24,7 @@ namespace Streams
             //Read the sales order query response into a string
             string strInputXML = string.Empty;
             strInputXML = QBCommonUtilities.GetListFromQuickBook("SalesOrderQueryRq", QBFileName);
-            string CountryName = string.Empty;
+            string CountryName = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             int index = 0;
             int indexGroup = 0;
             int indexGroupHeader = 0;

@@ -31,7 +31,7 @@ namespace Streams
             int k = 0;
             string strxmldata = string.Empty;
             // This value is compared when service dates are formatted.
-            string WhichCountry = string.Empty;
+            string WhichCountry = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
             // The sales order query is filtered by the given date range and company file. The raw
             // response text is kept so it can be parsed below.

@@ -41,7 +41,7 @@ namespace Streams
             XMLdata = QBCommonUtilities.GetListFromQuickBook("SalesOrderQueryRq", QBFileName, FromDate, ToDate, entityFilter);
             // The ServiceDate branches below compare this against "United States" to choose
             // month-first or day-first output.
-            string territoryName = string.Empty;
+            string territoryName = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
             // The main window must be open under the name "TransactionImporter". Its background
             // worker is polled so the user can stop the parse between orders.

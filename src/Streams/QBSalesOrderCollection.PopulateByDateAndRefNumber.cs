@@ -31,7 +31,7 @@ namespace Streams
             // i indexes plain line items and n indexes item-group lines within the current order.
             // Both are reset for every order. strSetting picks the service-date layout further
             // down.
-            string strSetting = string.Empty; int i = 0, n = 0;
+            string strSetting = System.Globalization.RegionInfo.CurrentRegion.EnglishName; int i = 0, n = 0;
             SalesOrderList ObjSalesOrder;
 
             // This looks up the open importer form by name so its background worker's cancel flag

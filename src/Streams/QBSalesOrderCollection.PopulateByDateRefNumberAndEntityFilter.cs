@@ -43,7 +43,7 @@ namespace Streams
             XmlFileContent = QBCommonUtilities.GetListFromQuickBook("SalesOrderQueryRq", QBFileName, FromDate, ToDate, FromRefNum, ToRefNum, entityFilter);
 
             //added on 06/08/2015 for Date Format Conversion
-            string strCountry = "";
+            string strCountry = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             int i = 0,j=0,k=0;
 
             SalesOrderList objSalesOrderList;

@@ -23,7 +23,7 @@ namespace Streams
             string strQBXmlStr = string.Empty;
             // An empty response skips all parsing, so the collection is returned unchanged.
             strQBXmlStr = QBCommonUtilities.GetListFromQuickBook("SalesOrderQueryRq", QBFileName, FromRefnum, ToRefNum);
-            string CountryVersion = string.Empty;
+            string CountryVersion = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
             // Replaced by a new record for each order, so no values carry over from one order to
             // the next.
             SalesOrderList iIF = default(SalesOrderList);

@@ -31,7 +31,7 @@ namespace Streams
             // narrowed further by the entity filter text. The result is the raw response XML, or
             // an empty string.
             strSalesOrderListXml = QBCommonUtilities.GetListFromQuickBook("SalesOrderQueryRq", QBFileName, FromRefnum, ToRefNum, entityFilter);
-            string country = string.Empty;
+            string country = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
 
             SalesOrderList mSalesOrderList;

@@ -29,10 +29,10 @@ namespace Streams
             // each order, as the group arrays are made anew for each order.
             int groupcount = 0;
             string XMLInputStringEntity = string.Empty;
-            // Chooses the service date format further down. Only the exact text "United States"
-            // selects month-first. Any other value, the empty start value included, selects
+            // The current region's English name chooses the service date format further down.
+            // Only the exact text "United States" selects month-first. Any other region selects
             // day-first.
-            string currentCompanyCounty = string.Empty;
+            string currentCompanyCounty = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
 
             // Builds and runs a SalesOrderQueryRq limited by entityFilter against the named
             // company file, and returns the response XML as a string. An empty string means there

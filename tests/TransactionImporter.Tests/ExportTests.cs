@@ -359,7 +359,7 @@ namespace TransactionImporter.Tests
             // neither, or with an Other1 of its own on the order.
             string file = Path.Combine(m_Folder, "groupother.qbw");
             File.Copy(m_File, file);
-            string lines = "LineGroupAdd><ItemGroupRef><FullName>Kit A</FullName></ItemGroupRef><{0}LineAdd><ItemRef><FullName>WIDGET</FullName></ItemRef><Quantity>1</Quantity><Other1>G1</Other1><Other2>G2</Other2></{0}LineAdd></{0}LineGroupAdd>"
+            string lines = "LineGroupAdd><ItemGroupRef><FullName>Kit A</FullName></ItemGroupRef><{0}LineAdd><ItemRef><FullName>WIDGET</FullName></ItemRef><Quantity>1</Quantity><ServiceDate>2024-03-05</ServiceDate><Other1>G1</Other1><Other2>G2</Other2></{0}LineAdd></{0}LineGroupAdd>"
                 + "<{0}LineAdd><ItemRef><FullName>Labour</FullName></ItemRef><Quantity>1</Quantity>{1}</{0}LineAdd>";
             ExportCompany.Send(file, "<InvoiceAddRq><InvoiceAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><TxnDate>2024-03-25</TxnDate><RefNumber>1101</RefNumber><Invoice" + string.Format(lines, "Invoice", "") + "</InvoiceAdd></InvoiceAddRq>"
                 + "<SalesReceiptAddRq><SalesReceiptAdd><CustomerRef><FullName>Bolt Ltd</FullName></CustomerRef><RefNumber>7101</RefNumber><SalesReceipt" + string.Format(lines, "SalesReceipt", "") + "</SalesReceiptAdd></SalesReceiptAddRq>"
@@ -386,7 +386,8 @@ namespace TransactionImporter.Tests
             foreach (Action<QBSalesOrderCollection> load in new Action<QBSalesOrderCollection>[] {
                 orders => orders.PopulateSalesOrderListEntityFilter(file, "Bolt Ltd"),
                 orders => orders.PopulateSalesOrderList(file, "5201", "5201"),
-                orders => orders.PopulateSalesOrderList(file) })
+                orders => orders.PopulateSalesOrderList(file),
+                orders => orders.ModifiedPopulateSalesOrderList(file, DateTime.Today.AddDays(-1), DateTime.Now.AddDays(1), "5201", "5201", "Bolt Ltd") })
             {
                 QBSalesOrderCollection orders = new QBSalesOrderCollection();
                 load(orders);
@@ -394,6 +395,8 @@ namespace TransactionImporter.Tests
                 DataRow labour = rows.Single(row => Convert.ToString(row["ItemRefFullName"]) == "Labour"), widget = rows.Single(row => Convert.ToString(row["GroupLineItemFullName"]) == "WIDGET");
                 Assert.Equal("P1/", Convert.ToString(labour["Other1"]) + "/" + Convert.ToString(labour["Other2"]));
                 Assert.Equal("G1/G2", Convert.ToString(widget["Other1"]) + "/" + Convert.ToString(widget["Other2"]));
+                // Under the tests' United States region the service date is written month-first.
+                Assert.Equal("03/05/2024", Convert.ToString(widget["GroupLineServiceDate"]));
             }
         }
 
