@@ -158,7 +158,6 @@ namespace BriveVel
             if (isNew)
             {
                 MessageController controller = new MessageController();
-                m_messageId = controller.GetMaxMessageId();
                 if (m_attachFile != string.Empty && File.Exists(m_attachFile))
                 {
                     string copy = Path.Combine(outlook.GetDirectory(Path.DirectorySeparatorChar + "Send"), Path.GetFileName(m_attachFile));

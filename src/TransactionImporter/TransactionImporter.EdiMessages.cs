@@ -618,10 +618,17 @@ namespace TransactionImporter
                     EscapeSqlValue(subjectLine),
                     string.Empty,
                     1, 0);
-                DBConnection.MySqlDataAcess.ExecuteNonQuery(insertQuery);
+                Object messageID;
+                // The attachment takes this insert's own Id (LAST_INSERT_ID() on the same
+                // connection), not that of a message stored meanwhile.
+                using (OdbcConnection connection = new OdbcConnection(GetConnectionValueFromReg("MySQLConnectionString")))
+                {
+                    connection.Open();
+                    OB.ApplicationBlocks.Data.OdbcHelper.ExecuteNonQuery(connection, CommandType.Text, insertQuery);
 
-                /* Add email attachment details to the database */
-                Object messageID = DBConnection.MySqlDataAcess.ExecuteScaler(Queries.SQ027);
+                    /* Add email attachment details to the database */
+                    messageID = OB.ApplicationBlocks.Data.OdbcHelper.ExecuteScalar(connection, CommandType.Text, "SELECT LAST_INSERT_ID()");
+                }
                 string insertQueryAttachment = string.Empty;
                 if (messageID != null)
                 {

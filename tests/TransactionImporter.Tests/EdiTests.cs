@@ -233,7 +233,8 @@ namespace TransactionImporter.Tests
             message.richTextBoxBody.Text = "The order is attached.";
             using (Fixtures.DialogCloser closer = new Fixtures.DialogCloser())
             {
-                Control<Button>(message, "buttonSend").PerformClick();
+                // Meanwhile the store-order monitor stores its orders (status 10).
+                WhileMessagesAreStored(10, () => Control<Button>(message, "buttonSend").PerformClick());
                 Assert.Empty(closer.Captions);
             }
 

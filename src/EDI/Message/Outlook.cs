@@ -227,7 +227,10 @@ namespace EDI.Message
             // other id updates the existing row.
             if (sendMessage.MessageId == 0)
             {
-                return (new MessageController().SaveMessage(mailMessage));
+                bool saved = new MessageController().SaveMessage(mailMessage);
+                // The draft takes the id of its own new row.
+                sendMessage.MessageId = mailMessage.MessageID;
+                return saved;
             }
             else
             {
