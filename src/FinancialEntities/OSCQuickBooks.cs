@@ -426,9 +426,9 @@ namespace FinancialEntities
                     isValue = false;
                 }
 
-                // Each segment of a colon-separated name is looked up on its own, and any segment
-                // that is missing is created. For example, "A:B:C" checks "A", then "B" with
-                // parent "A", then "C" with parent "A:B".
+                // Each segment of a colon-separated name is looked up by its path, and any segment
+                // that is missing is created. For example, "A:B:C" checks "A", then "A:B" (made as
+                // "B" with parent "A"), then "A:B:C" (made as "C" with parent "A:B").
                 for (int intCount = 0; intCount < name.Length; intCount++)
                 {
                     if (name[intCount] != null && name[intCount] != string.Empty)
@@ -451,7 +451,7 @@ namespace FinancialEntities
                         ItemQueryAddRs.SetAttribute("requestID", "1");
 
                         XmlElement FullName = pxmldocResponses.CreateElement("FullName");
-                        FullName.InnerText = name[intCount];
+                        FullName.InnerText = string.Join(":", name, 0, intCount + 1);
                         ItemQueryAddRs.AppendChild(FullName);
 
 

@@ -546,9 +546,9 @@ namespace FinancialEntities
                         qbXMLMsgsRqforItem.AppendChild(itemQueryRq);
                         itemQueryRq.SetAttribute("requestID", "1");
                         XmlElement FullName = requestXmlDocforItem.CreateElement("FullName");
-                        // Each level is looked up by its own segment only, not by its full path.
-                        // So "Bolts" under "Parts" is looked up as "Bolts".
-                        FullName.InnerText = newItem[i];
+                        // Each level is looked up by its full path, so "Bolts" under "Parts" is
+                        // looked up as "Parts:Bolts".
+                        FullName.InnerText = string.Join(":", newItem, 0, i + 1);
                         itemQueryRq.AppendChild(FullName);
                         string inputforItem = requestXmlDocforItem.OuterXml;
 

@@ -508,8 +508,9 @@ namespace FinancialEntities
                     subItem[0] = stream[3].Trim();
                 }
 
-                // Each level is checked and, if missing, created in turn, parent before child. For
-                // "A:B:C" the loop queries and adds "A", then "B" under A, then "C" under "A:B".
+                // Each level is checked by its path and, if missing, created in turn, parent before
+                // child. For "A:B:C" the loop queries "A", "A:B" and "A:B:C", and adds "A", then
+                // "B" under A, then "C" under "A:B".
                 for (int i = 0; i < subItem.Length; i++)
                 {
                     if (subItem[i] != null && subItem[i] != string.Empty)
@@ -526,7 +527,7 @@ namespace FinancialEntities
                         messageRq.AppendChild(itemQueueRq);
                         itemQueueRq.SetAttribute("requestID", "1");
                         XmlElement fullName1 = myXMLDoc.CreateElement("FullName");
-                        fullName1.InnerText = subItem[i];
+                        fullName1.InnerText = string.Join(":", subItem, 0, i + 1);
                         itemQueueRq.AppendChild(fullName1);					
                         string strItemQueue = myXMLDoc.OuterXml;
                         string strRes = string.Empty;  

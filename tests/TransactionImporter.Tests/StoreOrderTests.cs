@@ -221,11 +221,15 @@ namespace TransactionImporter.Tests
             FinancialEntities.ZenCartQuickBooks importer = new FinancialEntities.ZenCartQuickBooks(0);
             importer.ShippingItem = "Shipping";
             using (new Fixtures.DialogCloser())
+            {
+                importer.Parse(ZenCartOrder(), m_CompanyFile);
                 importer.Parse(ZenCartOrder().Replace("WIDGET", "PARTS:WIDGET"), m_CompanyFile);
+            }
 
             XmlDocument stored = Query("SalesReceiptQueryRq");
-            // A sub-item's line names it whole.
-            Assert.Equal(new[] { "PARTS:WIDGET", "Shipping" }, Lines(stored, "//SalesReceiptLineRet/ItemRef/FullName"));
+            // A sub-item's line names it whole, and the sub-item is made beside the top-level item of its name.
+            Assert.Equal(new[] { "WIDGET", "Shipping", "PARTS:WIDGET", "Shipping" }, Lines(stored, "//SalesReceiptLineRet/ItemRef/FullName"));
+            Assert.Single(Lines(Query("ItemQueryRq"), "//ItemQueryRs/*[FullName='PARTS:WIDGET']"));
             Assert.Equal("9.50", stored.SelectSingleNode("//SalesReceiptLineRet[ItemRef/FullName='Shipping']/Amount").InnerText);
         }
 
