@@ -126,6 +126,28 @@ namespace DBConnection
             }
         }
 
+        /// <summary>
+        /// Runs an insert and returns the id it made, read with LAST_INSERT_ID() on the same
+        /// connection, so a row stored meanwhile by another connection is never taken for it.
+        /// </summary>
+        public static object ExecuteInsert(string commandText)
+        {
+            try
+            {
+                OdbcConnection insertConnection = Open();
+                OdbcHelper.ExecuteNonQuery(insertConnection, CommandType.Text, commandText);
+                return OdbcHelper.ExecuteScalar(insertConnection, CommandType.Text, "SELECT LAST_INSERT_ID()");
+            }
+            catch (OdbcException)
+            {
+                throw new Exception(MessageCodes.GetValue("ZaldaBex ER018"));
+            }
+            finally
+            {
+                Close();
+            }
+        }
+
        
         
         #region ========Obtaining mails and attachment from MySQL db========

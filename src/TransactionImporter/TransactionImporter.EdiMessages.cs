@@ -618,17 +618,10 @@ namespace TransactionImporter
                     EscapeSqlValue(subjectLine),
                     string.Empty,
                     1, 0);
-                Object messageID;
-                // The attachment takes this insert's own Id (LAST_INSERT_ID() on the same
-                // connection), not that of a message stored meanwhile.
-                using (OdbcConnection connection = new OdbcConnection(GetConnectionValueFromReg("MySQLConnectionString")))
-                {
-                    connection.Open();
-                    OB.ApplicationBlocks.Data.OdbcHelper.ExecuteNonQuery(connection, CommandType.Text, insertQuery);
+                // The attachment takes this insert's own Id, not that of a message stored meanwhile.
+                Object messageID = DBConnection.MySqlDataAcess.ExecuteInsert(insertQuery);
 
-                    /* Add email attachment details to the database */
-                    messageID = OB.ApplicationBlocks.Data.OdbcHelper.ExecuteScalar(connection, CommandType.Text, "SELECT LAST_INSERT_ID()");
-                }
+                /* Add email attachment details to the database */
                 string insertQueryAttachment = string.Empty;
                 if (messageID != null)
                 {

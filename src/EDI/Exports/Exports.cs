@@ -3,7 +3,6 @@ using System.IO;
 using System.Data.Odbc;
 using EDI.Constant;
 using DBConnection;
-using OB.ApplicationBlocks.Data;
 
 namespace EDI.Exports
 {
@@ -33,15 +32,9 @@ namespace EDI.Exports
                     // Stores a new outbox message with the date as both message and archive date
                     // and empty addresses and body.
                     string strQuery = string.Format(SQLQueries.Queries.SQ001, sentDate, sentDate, string.Empty, string.Empty, EscapeSql(RefMessageID), EscapeSql(subjectLine), string.Empty, "1", 0);
-                    Object objMessageId;
-                    // The new message Id is this insert's own (LAST_INSERT_ID() on the same
-                    // connection), so a message inserted meanwhile cannot get the attachment.
-                    using (OdbcConnection connection = new OdbcConnection(TransactionImporter.TransactionImporter.GetConnectionValueFromReg("MySQLConnectionString")))
-                    {
-                        connection.Open();
-                        OdbcHelper.ExecuteNonQuery(connection, System.Data.CommandType.Text, strQuery);
-                        objMessageId = OdbcHelper.ExecuteScalar(connection, System.Data.CommandType.Text, "SELECT LAST_INSERT_ID()");
-                    }
+                    // The new message Id is this insert's own, so a message inserted meanwhile
+                    // cannot get the attachment.
+                    Object objMessageId = MySqlDataAcess.ExecuteInsert(strQuery);
 
                     string strAttachmentQuery = string.Empty;
 

@@ -23,14 +23,9 @@ namespace EDI.Message
             {
                 // Dates are written to the minute, so seconds are lost when stored.
                 string strQuery = string.Format(SQLQueries.Queries.SQ021, message.MessageDate.ToString("yyyy-MM-dd HH:mm"), message.ArchiveDate.ToString("yyyy-MM-dd HH:mm"), EscapeSql(message.FromAddress), EscapeSql(message.ToAddress), EscapeSql(message.RefMessageId), EscapeSql(message.Subject), EscapeSql(message.Body), message.Status, message.ReadFlag, EscapeSql(message.Cc));
-                // The message takes this insert's own Id (LAST_INSERT_ID() on the same connection),
-                // whatever other messages are stored meanwhile.
-                using (OdbcConnection connection = new OdbcConnection(TransactionImporter.TransactionImporter.GetConnectionValueFromReg("MySQLConnectionString")))
-                {
-                    connection.Open();
-                    OB.ApplicationBlocks.Data.OdbcHelper.ExecuteNonQuery(connection, CommandType.Text, strQuery);
-                    message.MessageID = Convert.ToInt32(OB.ApplicationBlocks.Data.OdbcHelper.ExecuteScalar(connection, CommandType.Text, "SELECT LAST_INSERT_ID()"));
-                }
+                // The message takes this insert's own Id, whatever other messages are stored
+                // meanwhile.
+                message.MessageID = Convert.ToInt32(DBConnection.MySqlDataAcess.ExecuteInsert(strQuery));
                 return true;
             }
             catch (Exception ex)
