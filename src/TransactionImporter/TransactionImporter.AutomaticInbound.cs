@@ -49,7 +49,7 @@ namespace TransactionImporter
                         foreach (DataRow dr in dataSetAttachment.Tables[0].Rows)
                         {
                             // Get the byte information and convert to string format.
-                            string strOutputValue = System.Text.Encoding.ASCII.GetString((byte[])dr.ItemArray[1]);
+                            string strOutputValue = System.Text.Encoding.UTF8.GetString((byte[])dr.ItemArray[1]);
 
                             // The replacements undo quoted-printable style soft line breaks in the
                             // attachment text, so their order matters. "=0A=\r\n" must be handled

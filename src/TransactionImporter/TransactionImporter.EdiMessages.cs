@@ -156,14 +156,14 @@ namespace TransactionImporter
                 // The numbers passed after the message id and file name are positional arguments
                 // to GetAttachmentFile, and each attachment link uses its own set. Keep them
                 // matched to the folder the label belongs to. The returned bytes are decoded as
-                // ASCII, so non-ASCII characters show as '?'.
+                // UTF-8.
                 object objAttachment = objMessageController.GetAttachmentFile(Convert.ToInt32(objLinkLabel.Tag),
                                                                               objLinkLabel.Text,
                                                                               3,
                                                                               5,
                                                                               7,
                                                                               10);
-                objfrmAttachmentViewer.AttachmentContent = Encoding.ASCII.GetString((byte[])objAttachment);
+                objfrmAttachmentViewer.AttachmentContent = Encoding.UTF8.GetString((byte[])objAttachment);
                 objfrmAttachmentViewer.ShowDialog();
             }
             catch (Exception ex)
@@ -186,7 +186,7 @@ namespace TransactionImporter
                                                                               0,
                                                                               0,
                                                                               0);
-                objfrmAttachmentViewer.AttachmentContent = Encoding.ASCII.GetString((byte[])objAttachment);
+                objfrmAttachmentViewer.AttachmentContent = Encoding.UTF8.GetString((byte[])objAttachment);
                 objfrmAttachmentViewer.ShowDialog();
             }
             catch (Exception ex)
@@ -209,7 +209,7 @@ namespace TransactionImporter
                                                                               8,
                                                                               0,
                                                                               0);
-                objfrmAttachmentViewer.AttachmentContent = Encoding.ASCII.GetString((byte[])objAttachment);
+                objfrmAttachmentViewer.AttachmentContent = Encoding.UTF8.GetString((byte[])objAttachment);
                 objfrmAttachmentViewer.ShowDialog();
             }
             catch (Exception ex)

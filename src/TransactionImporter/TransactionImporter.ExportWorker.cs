@@ -219,6 +219,9 @@ namespace TransactionImporter
                         }
                         catch (COMException)
                         {
+                            // A QuickBooks error while loading ends the export in the outer
+                            // catch: no file from a partial collection, no last export date.
+                            throw;
                         }
                         catch (Exception ex)
                         {
@@ -439,6 +442,8 @@ namespace TransactionImporter
                         }
                         catch (COMException)
                         {
+                            // Ends the export in the outer catch, as in the first branch.
+                            throw;
                         }
                         catch (Exception ex)
                         {
@@ -628,6 +633,8 @@ namespace TransactionImporter
                             }
                             catch (COMException)
                             {
+                                // Ends the export in the outer catch, as in the first branch.
+                                throw;
                             }
                             catch (Exception ex)
                             {
@@ -1133,6 +1140,8 @@ namespace TransactionImporter
                         }
                         catch (COMException)
                         {
+                            // Ends the export in the outer catch, as in the first branch.
+                            throw;
                         }
                         catch (Exception ex)
                         {
@@ -1451,6 +1460,8 @@ namespace TransactionImporter
                             }
                             catch (COMException)
                             {
+                                // Ends the export in the outer catch, as in the first branch.
+                                throw;
                             }
                             catch (Exception ex)
                             {
@@ -1792,6 +1803,8 @@ namespace TransactionImporter
                         }
                         catch (COMException)
                         {
+                            // Ends the export in the outer catch, as in the first branch.
+                            throw;
                         }
                         catch (Exception ex)
                         {
@@ -1986,6 +1999,8 @@ namespace TransactionImporter
                         }
                         catch (COMException)
                         {
+                            // Ends the export in the outer catch, as in the first branch.
+                            throw;
                         }
                         catch (Exception ex)
                         {
@@ -2177,6 +2192,8 @@ namespace TransactionImporter
                         }
                         catch (COMException)
                         {
+                            // Ends the export in the outer catch, as in the first branch.
+                            throw;
                         }
                         catch (Exception ex)
                         {

@@ -239,9 +239,9 @@ namespace TransactionImporter
                             mailAttachments = new EDI.Message.MailAttachment();
                             mailAttachments.AttachID = Convert.ToInt32(dr.ItemArray[0]);
                             mailAttachments.AttachName = dr.ItemArray[1].ToString();
-                            // Turns the stored bytes into text with the ASCII decoder. Any byte
-                            // above 127 comes out as "?", so binary attachments lose data here.
-                            mailAttachments.AttachFile = Encoding.ASCII.GetString((byte[])dr.ItemArray[2]);
+                            // Turns the stored bytes into text as UTF-8, as the File import tab
+                            // reads the same file, so letters above 127 are kept.
+                            mailAttachments.AttachFile = Encoding.UTF8.GetString((byte[])dr.ItemArray[2]);
                             mailAttachments.MessageID = Convert.ToInt32(dr.ItemArray[3]);
                             mailAttachments.Status = dr.ItemArray[4].ToString();
                             msgObject.MailAttachment.Add(mailAttachments);

@@ -70,13 +70,13 @@ namespace TransactionImporter
                     {
                         foreach (DataRow dr in dsAttachment.Tables[0].Rows)
                         {
-                            // Attachment bytes are read as ASCII, so any byte above 127 becomes
-                            // '?'. The replacements below then undo soft line breaks and encoded
+                            // Attachment bytes are read as UTF-8, so letters above 127 are kept.
+                            // The replacements below then undo soft line breaks and encoded
                             // newlines. Their order matters: "=0A=\r\n" must be replaced before
                             // "=\r\n", or that rule would strip the trailing "=\r\n" and leave a
                             // stray "=0A" in the data. Example: "eBay|1|PC=0A=\r\nLINE2" becomes
                             // "eBay|1|PC\nLINE2".
-                            string strTransData = System.Text.Encoding.ASCII.GetString((byte[])dr.ItemArray[1]);
+                            string strTransData = System.Text.Encoding.UTF8.GetString((byte[])dr.ItemArray[1]);
                             strTransData = strTransData.Replace("=0A=\r\n", "\n");
                             strTransData = strTransData.Replace("=\r\n", string.Empty);
                             strTransData = strTransData.Replace("=0A=", string.Empty);
@@ -930,7 +930,7 @@ namespace TransactionImporter
                         {
                             foreach (DataRow dr in dsAttachment.Tables[0].Rows)
                             {
-                                string strTransData = System.Text.Encoding.ASCII.GetString((byte[])dr.ItemArray[1]);
+                                string strTransData = System.Text.Encoding.UTF8.GetString((byte[])dr.ItemArray[1]);
                                 // The replacements use the same order as the inbox path:
                                 // "=0A=\r\n" must go before "=\r\n", and "\r" must be removed
                                 // last.

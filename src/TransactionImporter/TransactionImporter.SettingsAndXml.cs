@@ -108,8 +108,8 @@ namespace TransactionImporter
                                             attach.AttachID = Convert.ToInt32(drow["AttachID"]);
                                             attach.AttachName = drow["AttachName"].ToString();
                                             // The stored attachment bytes are turned into text as
-                                            // ASCII, so any byte above 127 becomes '?'.
-                                            attach.AttachFile = Encoding.ASCII.GetString((byte[])drow["AttachFile"]);
+                                            // UTF-8, as the File import tab reads the same file.
+                                            attach.AttachFile = Encoding.UTF8.GetString((byte[])drow["AttachFile"]);
                                             attach.MessageID = Convert.ToInt32(drow["MessageId"]);
                                             attach.Status = drow["Status"].ToString();
                                             m.MailAttachment.Add(attach);

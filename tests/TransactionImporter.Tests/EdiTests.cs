@@ -610,6 +610,7 @@ namespace TransactionImporter.Tests
         public void InboxRulePassImportsTheMatchingAttachmentOfAMessageWithTwo()
         {
             // A received message whose first attachment is the invoice sheet and whose second is a note.
+            // The invoice number carries a letter above 127.
             string name = "edi-" + Guid.NewGuid().ToString("N");
             UserMappings mapping = new UserMappings();
             mapping.Name = name;
@@ -629,7 +630,7 @@ namespace TransactionImporter.Tests
             message.Status = ((int)PROCESS_STATUS.READ).ToString();
             MessageController controller = new MessageController();
             Assert.True(controller.SaveMessage(message));
-            foreach (string[] file in new[] { new[] { "invoice.csv", "Customer,Ref,Item\r\nAcme,INV-7,Consulting\r\n" }, new[] { "note.txt", "Thanks\r\n" } })
+            foreach (string[] file in new[] { new[] { "invoice.csv", "Customer,Ref,Item\r\nAcme,INV-\u00fc7,Consulting\r\n" }, new[] { "note.txt", "Thanks\r\n" } })
             {
                 MailAttachment attachment = new MailAttachment();
                 attachment.MessageID = controller.GetMaxMessageId();
@@ -664,7 +665,7 @@ namespace TransactionImporter.Tests
                     // Opening the inbox passes its unread messages through the rules.
                     Fixtures.MainWindow.ShowTab(main.Window, "tabPageEDI");
                     Invoke(main.Window, "inboxToolStripMenuItem_Click", null, EventArgs.Empty);
-                    Assert.Equal(1, CommonUtilities.CheckAndGetRefNoExistsInQuickBooks("Invoice", "INV-7", company).Count);
+                    Assert.Equal(1, CommonUtilities.CheckAndGetRefNoExistsInQuickBooks("Invoice", "INV-\u00fc7", company).Count);
                 }
             }
             finally

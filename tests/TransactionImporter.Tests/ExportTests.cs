@@ -484,6 +484,19 @@ namespace TransactionImporter.Tests
             Assert.StartsWith("PT1|A|9001|", lines[1]);
             Assert.Equal("PT2||9001|WIDGET|10", lines[2]);
             Assert.DoesNotContain(lines, line => line.Contains("9002"));
+
+            // With the company file out of reach the load fails: no ISM file, no new last export date.
+            File.Delete(Fixtures.MainWindow.Field<string>(m_MainWindow, "strQBISMFilePath"));
+            ExportSettings settings = new ExportSettings("QuickBooks");
+            settings.SaveLastExportDate("Purchase Order", new DateTime(2024, 1, 1));
+            Fixtures.MainWindow.Find<GrowLabel>(m_MainWindow, "growLabelQBCompanyFile").Text = Path.Combine(m_Folder, "missing.qbw");
+            using (new Fixtures.FileDialogAnswer(dialog, path))
+            using (new Fixtures.DialogCloser())
+            {
+                Fixtures.MainWindow.Find<Button>(m_MainWindow, "buttonOK").PerformClick();
+            }
+            Assert.False(File.Exists(Fixtures.MainWindow.Field<string>(m_MainWindow, "strQBISMFilePath")));
+            Assert.Equal(new DateTime(2024, 1, 1), settings.GetLastExportDate("Purchase Order"));
         }
 
         [Fact]
