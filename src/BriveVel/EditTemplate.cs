@@ -852,10 +852,11 @@ namespace BriveVel
         {
             DataGridView.HitTestInfo info;
             info = dataGridViewEditTemplate.HitTest(e.X, e.Y);
-            // HitTest gives -1 for clicks on headers or empty space. UpdateEditTemplateControll
-            // ignores -1, but rowIndex keeps it for Save.
-            rowIndex = info.RowIndex;
-            UpdateEditTemplateControll(rowIndex);
+            // HitTest gives -1 for clicks on headers or empty space. rowIndex then keeps the row
+            // the editor shows, and UpdateEditTemplateControll ignores -1.
+            if (info.RowIndex != -1)
+                rowIndex = info.RowIndex;
+            UpdateEditTemplateControll(info.RowIndex);
 
         }
 
@@ -932,7 +933,7 @@ namespace BriveVel
         }
 
         /// <summary>
-        /// Writes the editor back into the row last clicked (rowIndex), after the same checks that
+        /// Writes the editor back into the row it shows (rowIndex), after the same checks that
         /// New makes.
         /// </summary>
         private void buttonSave_Click(object sender, EventArgs e)
@@ -980,8 +981,8 @@ namespace BriveVel
                     if (!string.IsNullOrEmpty(keywordCheckList[c][0]) && !string.IsNullOrEmpty(keywordCheckList[c][1]))
                     {
                         // The row being edited is skipped, so saving a row with its keyword and
-                        // operator unchanged does not clash with itself. rowIndex is the row last
-                        // clicked in the grid.
+                        // operator unchanged does not clash with itself. rowIndex is the row the
+                        // editor shows.
                         if (rowIndex != c)
                         {
                             if (keywordCheckList[c][0].ToString().ToLower().Equals(textBoxKeyword.Text.Trim().ToLower()) && keywordCheckList[c][1].ToString().ToLower().Equals(checkoperator))
@@ -1315,13 +1316,14 @@ namespace BriveVel
             {
                 if (!dataGridViewEditTemplate.ReadOnly)
                 {
-                    // This local rowIndex hides the field, so the field keeps the last clicked
-                    // row. Only the first selected row is removed.
+                    // This local rowIndex hides the field; the field is set below to row 0, which
+                    // the editor then edits. Only the first selected row is removed.
                     int rowIndex = dataGridViewEditTemplate.Rows.GetFirstRow(DataGridViewElementStates.Selected);
                     // Check if any row is selected.
                     if (rowIndex > -1)
                     {
                         dataGridViewEditTemplate.Rows.RemoveAt(rowIndex);
+                        this.rowIndex = 0;
                         //Create a blank row after the last row in the grid was removed.
                         if (dataGridViewEditTemplate.RowCount.Equals(0))
                         {

@@ -1162,8 +1162,8 @@ namespace BriveVel
                                 if (dr["ExchangeRate"].ToString() != string.Empty)
                                 {
                                     Decimal exchangeRate;
-                                    // A rate that parses as a decimal is rounded to two places and
-                                    // zero-padded. For example, "1.2345" becomes "000001.23".
+                                    // A rate that parses as a decimal is kept to six places and
+                                    // zero-padded. For example, "1.2345" becomes "00000001.234500".
                                     if (!Decimal.TryParse(dr["ExchangeRate"].ToString(), out exchangeRate))
                                     {
                                         if (!isIgnoreAll)
@@ -1196,7 +1196,7 @@ namespace BriveVel
                                             Journalcoll.ExchangeRate = dr["ExchangeRate"].ToString();
                                     }
                                     else
-                                        Journalcoll.ExchangeRate = string.Format("{0:000000.00}", Convert.ToDouble(dr["ExchangeRate"].ToString()));
+                                        Journalcoll.ExchangeRate = string.Format("{0:00000000.000000}", Convert.ToDouble(dr["ExchangeRate"].ToString()));
                                 }
                             }
                             if (dt.Columns.Contains("IsBillable"))
@@ -1687,7 +1687,7 @@ namespace BriveVel
                                             Journalcoll.ExchangeRate = dr["ExchangeRate"].ToString();
                                     }
                                     else
-                                        Journalcoll.ExchangeRate = string.Format("{0:000000.00}", Convert.ToDouble(dr["ExchangeRate"].ToString()));
+                                        Journalcoll.ExchangeRate = string.Format("{0:00000000.000000}", Convert.ToDouble(dr["ExchangeRate"].ToString()));
                                 }
                             }
                             if (dt.Columns.Contains("IsBillable"))
@@ -2122,7 +2122,7 @@ namespace BriveVel
                                         Journalcoll.ExchangeRate = dr["ExchangeRate"].ToString();
                                 }
                                 else
-                                    Journalcoll.ExchangeRate = string.Format("{0:000000.00}", Convert.ToDouble(dr["ExchangeRate"].ToString()));
+                                    Journalcoll.ExchangeRate = string.Format("{0:00000000.000000}", Convert.ToDouble(dr["ExchangeRate"].ToString()));
                             }
                         }
                         if (dt.Columns.Contains("IsBillable"))

@@ -266,6 +266,15 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void JournalKeepsTheExchangeRatesDecimals()
+        {
+            string logs = string.Empty;
+            JournalQBEntryCollection journals = ImportJournalClass.GetInstance().ImportJournalData(Sheet("RefNumber|ExchangeRate|Debit|Credit", "J-1|1.2345||"), ref logs);
+
+            Assert.Equal(1.2345m, Convert.ToDecimal(journals[0].ExchangeRate));
+        }
+
+        [Fact]
         public void ItemDiscountImportQuitOnAWarningAddsNoParentItem()
         {
             string logs = string.Empty;

@@ -168,6 +168,54 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void TheTemplateEditorsSaveButtonWritesIntoTheRowItShowsAfterAHeaderClickOrADelete()
+        {
+            string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
+            string settings = File.ReadAllText(settingsPath);
+            CommonUtilities common = CommonUtilities.GetInstance();
+            try
+            {
+                common.ConnectedSoftware = "MYOB";
+                common.WriteCodingTemplateFile(m_Name);
+                common.NewTemplateName = string.Empty;
+                common.CodingTemplateName = common.SelectedCodingTemplate = m_Name;
+                common.ModifyCodingXML(new List<string[]> { new[] { "RENT", "", "", "", "", "", "contains", "0" },
+                    new[] { "WATER", "", "", "", "", "", "contains", "0" }, new[] { "POWER", "", "", "", "", "", "contains", "0" } });
+                using (EditTemplate editor = new EditTemplate())
+                {
+                    editor.ConnectedSoft = "MYOB";
+                    editor.CreateDatasetForEditTemplatePreview(new DataGridView(), false);
+                    editor.Show();
+                    DataGridView grid = Fixtures.MainWindow.Find<DataGridView>(editor, "dataGridViewEditTemplate");
+                    TextBox keyword = Fixtures.MainWindow.Find<TextBox>(editor, "textBoxKeyword");
+                    System.Drawing.Rectangle row1 = grid.GetCellDisplayRectangle(0, 1, false);
+                    Action<int, int> click = (x, y) => typeof(EditTemplate).GetMethod("dataGridViewEditTemplate_MouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(editor, new object[] { grid, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+
+                    // Row 1 is clicked and edited, then the column header is clicked before Save.
+                    click(row1.X + 5, row1.Y + 5);
+                    keyword.Text = "GAS";
+                    click(row1.X + 5, 2);
+                    Fixtures.MainWindow.Find<Button>(editor, "buttonSave").PerformClick();
+                    Assert.Equal("GAS", grid.Rows[1].Cells[0].Value);
+
+                    // Row 1 is deleted through the menu; the editor then shows row 0, which Save edits.
+                    click(row1.X + 5, row1.Y + 5);
+                    grid.ClearSelection();
+                    grid.Rows[1].Selected = true;
+                    typeof(EditTemplate).GetMethod("deleteRowsToolStripMenuItem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(editor, new object[] { null, EventArgs.Empty });
+                    keyword.Text = "RATES";
+                    Fixtures.MainWindow.Find<Button>(editor, "buttonSave").PerformClick();
+                    Assert.Equal(new object[] { "RATES", "POWER" }, new[] { grid.Rows[0].Cells[0].Value, grid.Rows[1].Cells[0].Value });
+                }
+            }
+            finally
+            {
+                File.WriteAllText(settingsPath, settings);
+            }
+        }
+
+        [Fact]
         public void ExportMappingButtonWritesTheChosenMappingToThePickedFile()
         {
             string folder = Path.Combine(Path.GetTempPath(), m_Name);
