@@ -170,9 +170,24 @@ namespace MessageMonitoringService
                                         }
 
                                     }
-                                    catch
+                                    catch (Exception ex)
                                     {
-
+                                        // A spreadsheet that can't be converted is passed over this pass,
+                                        // like a file that can't be opened. The partial CSV is removed
+                                        // before the log write, else the next pass would store it as a file
+                                        // of its own.
+                                        if (streamWrite != null)
+                                        {
+                                            streamWrite.Close();
+                                            File.Delete(csvPath);
+                                        }
+                                        FileStream objNewFileStreamTemp = new FileStream(String.Empty, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                                        StreamWriter objStreamWriterTemp = new StreamWriter(objNewFileStreamTemp);
+                                        objStreamWriterTemp.BaseStream.Seek(0, SeekOrigin.End);
+                                        objStreamWriterTemp.WriteLine(ex.Message + "\n\n" + ex.StackTrace); objStreamWriterTemp.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
+                                        objStreamWriterTemp.WriteLine("\n------------------------------------------------------------\n");
+                                        objStreamWriterTemp.Close();
+                                        continue;
                                     }
                                     finally
                                     {
@@ -190,12 +205,21 @@ namespace MessageMonitoringService
                                         streamWrite.Dispose();
                                     }
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
+                                    FileStream objNewFileStreamTemp = new FileStream(String.Empty, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                                    StreamWriter objStreamWriterTemp = new StreamWriter(objNewFileStreamTemp);
+                                    objStreamWriterTemp.BaseStream.Seek(0, SeekOrigin.End);
+                                    objStreamWriterTemp.WriteLine(ex.Message + "\n\n" + ex.StackTrace); objStreamWriterTemp.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
+                                    objStreamWriterTemp.WriteLine("\n------------------------------------------------------------\n");
+                                    objStreamWriterTemp.Close();
+                                    continue;
                                 }
 
                             }
-                            var odbcConnection = new OdbcConnection();
+                            // The using declaration closes the connection when this file's block is
+                            // left, also when an insert below throws.
+                            using var odbcConnection = new OdbcConnection();
                             odbcConnection.ConnectionString = String.Empty;
                             var sqlCommand = new OdbcCommand();
                             sqlCommand.Connection = odbcConnection;
