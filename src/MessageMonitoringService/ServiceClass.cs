@@ -170,24 +170,17 @@ namespace MessageMonitoringService
                                         }
 
                                     }
-                                    catch (Exception ex)
+                                    catch
                                     {
-                                        // A spreadsheet that can't be converted is passed over this pass,
-                                        // like a file that can't be opened. The partial CSV is removed
-                                        // before the log write, else the next pass would store it as a file
-                                        // of its own.
+                                        // A spreadsheet that can't be converted is passed over this pass
+                                        // by the catch below, which logs it. Its partial CSV is removed
+                                        // first, else the next pass would store it as a file of its own.
                                         if (streamWrite != null)
                                         {
                                             streamWrite.Close();
                                             File.Delete(csvPath);
                                         }
-                                        FileStream objNewFileStreamTemp = new FileStream(String.Empty, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
-                                        StreamWriter objStreamWriterTemp = new StreamWriter(objNewFileStreamTemp);
-                                        objStreamWriterTemp.BaseStream.Seek(0, SeekOrigin.End);
-                                        objStreamWriterTemp.WriteLine(ex.Message + "\n\n" + ex.StackTrace); objStreamWriterTemp.WriteLine("Log Date :" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
-                                        objStreamWriterTemp.WriteLine("\n------------------------------------------------------------\n");
-                                        objStreamWriterTemp.Close();
-                                        continue;
+                                        throw;
                                     }
                                     finally
                                     {

@@ -137,29 +137,26 @@ namespace TransactionImporter.Tests
             }
         }
 
-        [Fact]
-        public void TheTemplateEditorsCloseButtonHandsARuleOverWithItsBillableWordAndItsOperator()
+        /// <summary>Opens a coding template of the rules in the editor, as the statement import does, and hands it to use.</summary>
+        private void WithTemplateEditor(List<string[]> rules, Action<EditTemplate> use)
         {
             string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
             string settings = File.ReadAllText(settingsPath);
             CommonUtilities common = CommonUtilities.GetInstance();
             try
             {
-                // A coding template with one billable "contains" rule, opened in the editor.
                 common.ConnectedSoftware = "MYOB";
                 common.WriteCodingTemplateFile(m_Name);
                 common.NewTemplateName = string.Empty;
                 common.CodingTemplateName = common.SelectedCodingTemplate = m_Name;
-                common.ModifyCodingXML(new List<string[]> { new[] { "RENT", "Landlord", "Rent", "", "", "Billable", "contains", "0" } });
+                common.ModifyCodingXML(rules);
                 using (EditTemplate editor = new EditTemplate())
                 {
                     editor.ConnectedSoft = "MYOB";
                     editor.CreateDatasetForEditTemplatePreview(new DataGridView(), false);
                     editor.Show();
-                    Fixtures.MainWindow.Find<Button>(editor, "buttonCancel").PerformClick();
+                    use(editor);
                 }
-
-                Assert.Equal(new[] { "RENT", "Billable", "contains" }, new[] { common.EditGridviewData[0][0], common.EditGridviewData[0][5], common.EditGridviewData[0][6] });
             }
             finally
             {
@@ -168,51 +165,44 @@ namespace TransactionImporter.Tests
         }
 
         [Fact]
+        public void TheTemplateEditorsCloseButtonHandsARuleOverWithItsBillableWordAndItsOperator()
+        {
+            // A coding template with one billable "contains" rule.
+            WithTemplateEditor(new List<string[]> { new[] { "RENT", "Landlord", "Rent", "", "", "Billable", "contains", "0" } },
+                editor => Fixtures.MainWindow.Find<Button>(editor, "buttonCancel").PerformClick());
+
+            CommonUtilities common = CommonUtilities.GetInstance();
+            Assert.Equal(new[] { "RENT", "Billable", "contains" }, new[] { common.EditGridviewData[0][0], common.EditGridviewData[0][5], common.EditGridviewData[0][6] });
+        }
+
+        [Fact]
         public void TheTemplateEditorsSaveButtonWritesIntoTheRowItShowsAfterAHeaderClickOrADelete()
         {
-            string settingsPath = Path.Combine(Application.StartupPath, "Settings.xml");
-            string settings = File.ReadAllText(settingsPath);
-            CommonUtilities common = CommonUtilities.GetInstance();
-            try
+            WithTemplateEditor(new List<string[]> { new[] { "RENT", "", "", "", "", "", "contains", "0" },
+                new[] { "WATER", "", "", "", "", "", "contains", "0" }, new[] { "POWER", "", "", "", "", "", "contains", "0" } }, editor =>
             {
-                common.ConnectedSoftware = "MYOB";
-                common.WriteCodingTemplateFile(m_Name);
-                common.NewTemplateName = string.Empty;
-                common.CodingTemplateName = common.SelectedCodingTemplate = m_Name;
-                common.ModifyCodingXML(new List<string[]> { new[] { "RENT", "", "", "", "", "", "contains", "0" },
-                    new[] { "WATER", "", "", "", "", "", "contains", "0" }, new[] { "POWER", "", "", "", "", "", "contains", "0" } });
-                using (EditTemplate editor = new EditTemplate())
-                {
-                    editor.ConnectedSoft = "MYOB";
-                    editor.CreateDatasetForEditTemplatePreview(new DataGridView(), false);
-                    editor.Show();
-                    DataGridView grid = Fixtures.MainWindow.Find<DataGridView>(editor, "dataGridViewEditTemplate");
-                    TextBox keyword = Fixtures.MainWindow.Find<TextBox>(editor, "textBoxKeyword");
-                    System.Drawing.Rectangle row1 = grid.GetCellDisplayRectangle(0, 1, false);
-                    Action<int, int> click = (x, y) => typeof(EditTemplate).GetMethod("dataGridViewEditTemplate_MouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                        .Invoke(editor, new object[] { grid, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+                DataGridView grid = Fixtures.MainWindow.Find<DataGridView>(editor, "dataGridViewEditTemplate");
+                TextBox keyword = Fixtures.MainWindow.Find<TextBox>(editor, "textBoxKeyword");
+                System.Drawing.Rectangle row1 = grid.GetCellDisplayRectangle(0, 1, false);
+                Action<int, int> click = (x, y) => typeof(EditTemplate).GetMethod("dataGridViewEditTemplate_MouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(editor, new object[] { grid, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
 
-                    // Row 1 is clicked and edited, then the column header is clicked before Save.
-                    click(row1.X + 5, row1.Y + 5);
-                    keyword.Text = "GAS";
-                    click(row1.X + 5, 2);
-                    Fixtures.MainWindow.Find<Button>(editor, "buttonSave").PerformClick();
-                    Assert.Equal("GAS", grid.Rows[1].Cells[0].Value);
+                // Row 1 is clicked and edited, then the column header is clicked before Save.
+                click(row1.X + 5, row1.Y + 5);
+                keyword.Text = "GAS";
+                click(row1.X + 5, 2);
+                Fixtures.MainWindow.Find<Button>(editor, "buttonSave").PerformClick();
+                Assert.Equal("GAS", grid.Rows[1].Cells[0].Value);
 
-                    // Row 1 is deleted through the menu; the editor then shows row 0, which Save edits.
-                    click(row1.X + 5, row1.Y + 5);
-                    grid.ClearSelection();
-                    grid.Rows[1].Selected = true;
-                    typeof(EditTemplate).GetMethod("deleteRowsToolStripMenuItem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(editor, new object[] { null, EventArgs.Empty });
-                    keyword.Text = "RATES";
-                    Fixtures.MainWindow.Find<Button>(editor, "buttonSave").PerformClick();
-                    Assert.Equal(new object[] { "RATES", "POWER" }, new[] { grid.Rows[0].Cells[0].Value, grid.Rows[1].Cells[0].Value });
-                }
-            }
-            finally
-            {
-                File.WriteAllText(settingsPath, settings);
-            }
+                // Row 1 is deleted through the menu; the editor then shows row 0, which Save edits.
+                click(row1.X + 5, row1.Y + 5);
+                grid.ClearSelection();
+                grid.Rows[1].Selected = true;
+                typeof(EditTemplate).GetMethod("deleteRowsToolStripMenuItem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(editor, new object[] { null, EventArgs.Empty });
+                keyword.Text = "RATES";
+                Fixtures.MainWindow.Find<Button>(editor, "buttonSave").PerformClick();
+                Assert.Equal(new object[] { "RATES", "POWER" }, new[] { grid.Rows[0].Cells[0].Value, grid.Rows[1].Cells[0].Value });
+            });
         }
 
         [Fact]
