@@ -247,10 +247,9 @@ namespace MessageMonitoringService
                                 objStreamWriterTemp.Close();
                             }
                             // A file that could not be opened is passed over, so the pass goes on
-                            // with the next file.
+                            // with the next file; leaving the block closes the connection.
                             if (objFileStreamTemp == null)
                             {
-                                odbcConnection.Close();
                                 continue;
                             }
                             BinaryReader binAttachFile = new BinaryReader(objFileStreamTemp);
